@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component; it defines no behaviour yet.
+/// </summary>
+public class ArenaDefinition : MonoBehaviour
+{
+	// Use this for initialization
+	void Start () 
+	{
+	}
+
+	// Update is called once per frame
+	void Update () 
+	{
+	}
+
+}

@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using Server;
+using Newtonsoft.Json.Linq;
+using Common.Extension;
+using Common.ObjectManager;
+using Account;
+using Common.EventManagement;
+
+namespace ClientData
+{
+    public class VariablesFetchedEvent : GameEvent
+    {
+        public ClientVariables Variables;
+
+        public VariablesFetchedEvent(ClientVariables variables)
+        {
+            Variables = variables;
+        }
+    }
+
+	public partial class ClientVariables : ObjectWithDispatcher
+	{
+		#region Member variables
+		
+		/// <summary>
+		/// Keyed by the int value of ClientVariableType. Holds only values set locally or parsed
+		/// from a fetch.
+		/// </summary>
+		Dictionary<int, string> variables = new Dictionary<int, string>();
+		
+		#endregion
+		
+		#region Constructors
+		
+		public ClientVariables()
+		{
+		}
+
+		#endregion
+
+        public void FetchVariables()
+        {
+            RequestVariables();
+        }
+
+        public void ApplyFetchedVariables(JObject result)
+        {
+            ParseResult(result);
+        }
+
+		public void SetVariable(ClientVariableType variable, string variableValue)
+		{
+			JObject obj = new JObject();
+			obj.Add("name", (int)variable);
+			obj.Add("value", variableValue);
+
+			// The cache is updated before the guest check, so GetVariable returns the new value on
+			// both paths.
+			variables[(int)variable] = variableValue;
+
+			// Guests send nothing to the server. The profile is told of the change instead.
+			if (ObjectManagerHub.CM.Account.RunningGuestPath())
+			{
+				ObjectManagerHub.CM.AccountProfile.HandleVariableChanged(variable);
+				return;
+			}
+            var request = GameServer.Send("VariableChangeRequest", obj);
+        }
+
+		/// <summary>
+		/// Returns null for a variable never set or fetched, rather than throwing.
+		/// </summary>
+		public string GetVariable(ClientVariableType variable)
+		{
+			if (variables.ContainsKey((int)variable))
+				return variables[(int)variable];
+
+			return null;
+		}
+
+        public void RequestVariables()
+        {
+            // The response goes through ParseResult, the same path as ApplyFetchedVariables.
+            var request = GameServer.Send("ClientVariablesRequest", null, ParseResult);
+        }
+	}
+}

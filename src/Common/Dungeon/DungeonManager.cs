@@ -1,0 +1,175 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using Common.ObjectManager;
+using Common.Scene;
+using Common.Util;
+
+namespace Common.Dungeon {
+	[System.Serializable]
+	public class DungeonInfo : Common.Type.TypeBase {
+		public bool unlocked;
+		public bool reward_given;
+		public int highscore = 0;
+		public long cooldown = 0;
+		public long remaining_cooldown = 0;
+		public int star_rating;
+		public int[] next_dungeons;
+
+		public override string ToString()
+		{
+			return JsonConvert.SerializeObject(this);
+		}
+	}
+
+	public partial class DungeonManager {
+		/// <summary>
+		/// Map id to dungeon id to info.
+		/// </summary>
+		Dictionary<int, Dictionary<int, DungeonInfo>> dungeonInfo = new Dictionary<int, Dictionary<int, DungeonInfo>>();
+
+		/// <summary>
+		/// Per map, dungeons that went from locked to unlocked since the last TakePendingUnlocks.
+		/// </summary>
+		Dictionary<int, List<int>> unlockedDungeons = new Dictionary<int, List<int>>();
+
+		int lastPosition = -1;
+		long _lastRetryTimeStamp = -1;
+
+		public void RequestDungeonList()
+		{
+			Server.GameServer.Send(Server.Request.DUNGEON_INFO,
+			                null,
+			                OnRequestDungeonInfoServerReply,
+			                Server.RequestType.Normal);
+		}
+
+		public void ApplyDungeonList(JObject reply)
+		{
+			OnRequestDungeonInfoServerReply(reply);
+		}
+
+		public long GetTimeSinceUpdate() {
+			return  DateTime.Now.ToUnixTimestamp() - _lastRetryTimeStamp;
+		}
+
+		public void TryEnterDungeon(int mapId, int dungeonId) {
+			var dungeon = ObjectManagerHub.Instance.dataMgr.dungeonProgressionLoader.FindDungeonProgression(dungeonId, mapId);
+
+			if (dungeon != null) {
+				var dungeonInfoEntry = GetOrCreateInfo(mapId, dungeonId);
+
+				// Too few keys shows the lack-of-keys popup. The lock and march checks below only
+				// log.
+				if (dungeon.torches_needed <= ObjectManagerHub.Instance.heroMgr.GetDungeonKeys().GetKeyCount()) {
+					if (dungeonInfoEntry.unlocked && dungeon.IsUnlocked() && ObjectManagerHub.Instance.characterMgr.IsMarchReady()) {
+						EnterDungeon(mapId, dungeonId);
+					}
+					else {
+						Common.Util.Logger.LogError(string.Format("Did not send request on entering dungeon map id: {0}, dungeonID: {1} cannot enter", mapId, dungeonId), LoggerCategory.NO_CATEGORY);
+					}
+
+
+				} else {
+					DungeonKeysUtil.ShowLackOfKeysPopup(null);
+				}
+			}
+			else {
+				Common.Util.Logger.LogError(string.Format("Did not send request on entering dungeon map id: {0}, dungeonID: {1} null", mapId, dungeonId), LoggerCategory.NO_CATEGORY);
+			}
+		}
+
+		public void EnterDungeonWithData(int dungeonMapId, int dungeonId, JObject reply)
+		{
+			EnterDungeon(dungeonMapId, dungeonId, reply);
+		}
+
+		private void EnterDungeon(int dungeonMapId, int dungeonId, JObject reply = null)
+		{
+			var instance = DungeonInstance.Create(dungeonId, dungeonMapId);
+			ObjectManagerHub.Instance.characterMgr.SetDungeonInstance(instance);
+			lastPosition = dungeonId;
+
+			// Without a reply a new attempt is counted. With one, the instance is built from the
+			// server data.
+			if (reply == null) {
+				instance.IncreaseAttemptCounter();
+			} else {
+				instance.CreateDungeonFromReply(reply);
+			}
+		}
+
+		public DungeonInfo GetOrCreateInfo(int mapId, int dungeonId)
+		{
+			// mapId must already be a key in dungeonInfo, or the indexer throws
+			// KeyNotFoundException. SetInfo and TakePendingUnlocks need the same for
+			// unlockedDungeons.
+			if (dungeonInfo[mapId].ContainsKey(dungeonId)) {
+				return dungeonInfo[mapId][dungeonId];
+			}
+
+			// A default, locked entry is created only for dungeons in the progression data.
+			// Unknown ids return null.
+			if(ObjectManagerHub.Instance.dataMgr.dungeonProgressionLoader.FindDungeonProgression(dungeonId, mapId) != null) {
+				var info = new DungeonInfo();
+				info.id = dungeonId;
+				SetInfo(mapId, info);
+				return info;
+			}
+
+			return null;
+		}
+
+		public void SetInfo(int mapId, DungeonInfo d)
+		{
+			// Read by GetTimeSinceUpdate.
+			_lastRetryTimeStamp = DateTime.Now.ToUnixTimestamp();
+
+			// Only a change of an existing entry counts as an unlock. A first entry that is
+			// already unlocked is not queued.
+			if (dungeonInfo[mapId].ContainsKey(d.id)) {
+				if (!dungeonInfo[mapId][d.id].unlocked && d.unlocked) {
+					unlockedDungeons[mapId].Add(d.id);
+				}
+			}
+
+			dungeonInfo[mapId][d.id] = d;
+		}
+
+		/// <summary>
+		/// Returns the queued unlocks and clears them.
+		/// </summary>
+		public List<int> TakePendingUnlocks(int mapId)
+		{
+			var list = unlockedDungeons[mapId];
+			unlockedDungeons[mapId] = new List<int>();
+
+			return list;
+		}
+
+		/// <summary>
+		/// Returns -1 when nothing was entered since the last call.
+		/// </summary>
+		public int TakeLastEnteredDungeon()
+		{
+			var value = lastPosition;
+			lastPosition = -1;
+			return value;
+		}
+
+		public int GetTotalStarRating()
+		{
+			var count = 0;
+			foreach (var mapId in dungeonInfo.Keys) {
+				foreach (var dungeon in dungeonInfo[mapId]) {
+					count += dungeon.Value.star_rating;
+				}
+			}
+
+			return count;
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+
+using Common.EventManagement;
+
+using Common.ObjectManager;
+
+using Common.Item;
+
+namespace Common.Hero {
+	/// <summary>
+	/// Stripped down version of the Hero.
+	/// </summary>
+	public class SilentHero : Hero {
+
+		public SilentHero( HeroData pData ) : base( pData ) {
+		}
+		
+		/// <summary>
+		/// Clears only weapon and offhand items. Stats are then recomputed without them.
+		/// </summary>
+		public void UnequipNonHandItems() {
+			
+			for( int i = 0; i < mEquippedItems.Length; i++ ) {
+				
+				var item = mEquippedItems[i];
+				if( item != null ) {
+					var type = item.GetItemType();
+					if( type == EQUIPABLE_ITEM_TYPE.WEAPON || type == EQUIPABLE_ITEM_TYPE.OFFHAND ) {
+						mEquippedItems[i] = null;
+					}
+				}
+			}
+			
+			CalculateTotalAttributesAndCombatStats( false );
+		}
+		
+		/// <summary>
+		/// Left empty, so game events are ignored.
+		/// </summary>
+		protected override void HandleGameEvent (GameEvent e) {
+		}
+
+		public static SilentHero CloneHero( Hero pHero ) {
+			
+			// The JSON round trip gives the clone its own HeroData.
+			SilentHero hero = new SilentHero( pHero.ToJson().ToObject< HeroData >( Util.JSONUtil.SERIALIZER ) );
+			if( hero != null ) {
+				ObjectManagerHub.Instance.CACHE_MANAGER.AddCachedObject( hero );
+			}
+			return hero;
+		}
+	}
+}

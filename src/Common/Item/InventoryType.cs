@@ -1,0 +1,12 @@
+namespace Common.Item
+{
+    /// <summary>
+    /// GENERIC is 0 and is the default kind.
+    /// </summary>
+    public enum InventoryType
+    {
+        GENERIC,
+        BACKPACK,
+        STASH
+    }   
+}

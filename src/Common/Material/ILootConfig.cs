@@ -1,0 +1,10 @@
+namespace Common.Material
+{
+	/// <summary>
+	/// Exposes only the CurrencyAddMode, and Full is that enum's default value.
+	/// </summary>
+	public interface ILootConfig
+	{
+		CurrencyAddMode GetCurrencyAddMode();
+	}
+}

@@ -1,0 +1,332 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Newtonsoft.Json.Linq;
+using Common.ObjectManager;
+using Common.Util;
+using Common.EventManagement;
+using Common.EventManagement.Events;
+
+
+namespace Common.Messaging
+{
+	public partial class MessageManager : ObjectWithDispatcher
+	{
+		/// <summary>
+		/// Guards SendFriendMessageAcks so only one acknowledgement request is in flight. It is set
+		/// just before sending and cleared in ProcessMessageCallback.
+		/// </summary>
+		private bool isRequestCallbackAvailable = false;
+		private Dictionary<int, Message> messages;
+		private int[] requestIds;
+		
+		private Action requestProcessesCompleted;
+		
+		/// <summary>
+		/// Ids removed on the client. SaveMessages skips them, so a later fetch cannot bring a
+		/// deleted message back.
+		/// </summary>
+		private HashSet<int> deletedMessageIds;
+		
+		public MessageManager()
+		{
+			messages = new Dictionary<int, Message>();
+			deletedMessageIds = new HashSet<int>();
+		}
+		
+		public void Initialize()
+		{
+			// Both Initialize overloads register the listener before loading messages. The second
+			// overload takes a response already in hand instead of asking the server.
+			Dispatcher.AddListener<MessageEvent>(OnMessageRequestProcessed);
+			RequestMessages();
+		}
+		
+		public void Initialize(JObject parameters)
+		{
+			Dispatcher.AddListener<MessageEvent>(OnMessageRequestProcessed);
+			RequestCallback(parameters);
+		}
+		
+		public void RequestMessages()
+		{
+			Server.GameServer.Send(RequestHelper.Message.GET_MESSAGE_LIST, null, RequestCallback);
+		}
+		
+		private void RequestCallback(JObject response)
+		{
+			// If the list key is missing, Value returns null and ProcessMessageArray does nothing.
+			ProcessMessageArray(response.Value<JArray>(RequestHelper.Message.Param.MESSAGE_LIST));
+		}
+		
+		public void ProcessMessageArray(JArray args)
+		{
+			// A null or empty list changes nothing. Messages missing from a response are kept, not
+			// removed.
+			if (args != null && args.Count > 0)
+			{
+				SaveMessages(args);
+			}
+		}
+		
+		private void SaveMessages(JArray args)
+		{
+			List<MessageData> msgDatas = args.ToObject<List<MessageData>>(JSONUtil.serializer);
+			
+			foreach (MessageData msgData in msgDatas)
+			{
+				if (deletedMessageIds.Contains(msgData.id))
+				{
+					Logger.Log(string.Format("Received deleted message {0} - ignoring it.", msgData.id), LoggerCategory.NO_CATEGORY);
+					continue;
+				}
+				
+				Message tm;
+				// A known id is updated in place. Only an id not seen before raises a New event.
+				bool first = !messages.TryGetValue(msgData.id, out tm);
+				if (first)
+				{
+					messages[msgData.id] = new Message(msgData, this);
+					
+					Dispatcher.DispatchEvent(new MessageEvent(MessageEventType.New, messages[msgData.id]));
+				}
+				else
+				{
+					UpdateMessage(tm, msgData);
+				}
+			}
+		}
+		
+		public void UpdateMessage(Message pMsg, MessageData msg)
+		{
+			// Updated fires only when Initialize reports a change.
+			if (pMsg.Initialize(msg))
+			{
+				Dispatcher.DispatchEvent(new MessageEvent(MessageEventType.Updated, pMsg));
+			}
+		}
+		
+		public Dictionary<int, Message> GetMessages()
+		{
+			return messages;
+		}
+		
+		/// <summary>
+		/// Messages whose type is in the arguments are left out. The result is sorted by
+		/// MessageUtil.SortMessages.
+		/// </summary>
+		public List<Message> GetMessagesByType(params MessageUtil.MessageType[] ignore)
+		{
+			List<Message> result = new List<Message>();
+			
+			foreach (Message msg in messages.Values)
+			{
+				if (MessageUtil.IsMessageHidden(msg))
+				{
+					if (IgnoreMsg(ignore, msg))
+					{
+						continue;
+					}
+					
+					result.Add(msg);
+				}
+			}
+			
+			MessageUtil.SortMessages(ref result);
+			return result;
+		}
+		
+		private bool IgnoreMsg(MessageUtil.MessageType[] types, Message msg)
+		{
+			foreach (MessageUtil.MessageType type in types)
+			{
+				if (type == msg.GetMessageType())
+				{
+					return true;
+				}
+			}
+			
+			return false;
+		}
+		
+		public List<Message> GetFriendMessages()
+		{
+			return GetMessagesByType(MessageUtil.MessageType.FriendRequest, MessageUtil.MessageType.FriendDeleted, MessageUtil.MessageType.FriendRequestAccepted);
+		}
+		
+		public void SendFriendMessageAcks()
+		{
+			if (!isRequestCallbackAvailable)
+			{
+				List<Message> notificationMessages = GetFriendMessages();
+				if (notificationMessages.Count > 0)
+				{
+					List<int> ids = new List<int>();
+					
+					for (int counter = 0; counter < notificationMessages.Count; counter++)
+					{
+						if (notificationMessages[counter].GetState() == MessageStatus.New)
+						{
+							// Each message is put into its processing state before the request is
+							// sent.
+							messages[ notificationMessages[counter].GetId() ].BeginProcess();
+							ids.Add(notificationMessages[counter].GetId());
+						}
+					}
+					
+					if (ids.Count > 0)
+					{
+						isRequestCallbackAvailable = true;
+						
+						JObject param = new JObject();
+						param[RequestHelper.Message.Param.MESSAGE_IDS] = new JArray(ids.ToArray());
+						Server.GameServer.Send(RequestHelper.Message.PROCESS_MESSAGE, param, ProcessMessageCallback);
+					}
+				}
+				
+			}
+		}
+		
+		private void ProcessMessageCallback(JObject response)
+		{
+			Logger.Log("MsgData : " + response.ToString(), LoggerCategory.NO_CATEGORY);
+			JToken errorResponse;
+			if (response.TryGetValue(RequestHelper.Message.ERROR, out errorResponse))
+			{
+				HandleError((JArray)errorResponse);
+			}
+			
+			// Cleared whether or not the server returned an error, so later acks can be sent.
+			isRequestCallbackAvailable = false;
+		}
+		
+		/// <summary>
+		/// Inside this method, "messages" is the list argument, not the dictionary field.
+		/// </summary>
+		public void ProcessMessages(List<Message> messages, Action processCompleted = null)
+		{
+			int listCount = messages.Count;
+			int[] requestIds = new int[listCount];
+			for (int counter = 0; counter < listCount; counter++)
+			{
+				int id = messages[counter].GetId();
+				requestIds[counter] = id;
+			}
+			
+			ProcessMessages(requestIds, processCompleted);
+		}
+		
+		/// <summary>
+		/// Every id must be in the dictionary, or the lookup throws KeyNotFoundException. One batch
+		/// is held at a time: a new call replaces the pending ids and callback.
+		/// </summary>
+		public void ProcessMessages(int[] requestIds, Action processCompleted = null)
+		{
+			this.requestProcessesCompleted = processCompleted;
+			
+			List<int> msgIds = new List<int>();
+			for (int counter = 0; counter < requestIds.Length; counter++)
+			{
+				int msgId = requestIds[counter];
+				Message tm = messages[msgId];
+				
+				// Ids that cannot be marked read are dropped from the request.
+				if (tm.CanMarkRead())
+				{
+					msgIds.Add(msgId);
+					
+					tm.BeginMarkRead();
+				}
+			}
+			
+			this.requestIds = msgIds.ToArray();
+			if (this.requestIds != null && this.requestIds.Length > 0)
+			{
+				JObject processMessageParam = new JObject();
+				processMessageParam[RequestHelper.Message.Param.MESSAGE_IDS] = new JArray(this.requestIds);
+				string url = RequestHelper.Message.PROCESS_MESSAGE;
+				Server.GameServer.Send(url, processMessageParam, HandleProcessMessageCallback);
+			}
+			else
+			{
+				// With nothing to send, the completion callback still runs, synchronously and with
+				// a null response.
+				this.requestIds = null;
+				HandleProcessMessageCallback(null);
+			}
+		}
+		
+		private void HandleProcessMessageCallback(JObject response)
+		{
+			if (requestIds != null)
+			{
+				foreach (int reqId in requestIds)
+				{
+					Message message = messages[reqId];
+					message.OnMarkReadResponse(response);
+				}
+				
+				// Cleared so the same batch is not handled twice.
+				requestIds = null;
+			}
+			
+			ObjectUtil.ExecuteIfNotNull(requestProcessesCompleted);
+			requestProcessesCompleted = null;
+		}
+		
+		private void AddIfNotAttachmentIsNotPresent(List<IAttachment> attachments, IAttachment attach)
+		{
+			foreach (IAttachment item in attachments)
+			{
+				if (item.IsSameAs(attach))
+				{
+					return;
+				}
+			}
+			
+			attachments.Add(attach);
+		}
+		
+		private MessageData GetEmptyMessageData()
+		{
+			return new MessageData
+			{
+				id = -1,
+				attachments = new JObject[0]
+			};
+		}
+		
+		public void RemoveMessage(Message message)
+		{
+			bool removed = messages.Remove(message.GetId());
+			// Recorded even if the id was not in the dictionary. The Deleted event fires in either
+			// case.
+			bool added = deletedMessageIds.Add(message.GetId());
+			
+			Dispatcher.DispatchEvent(new MessageEvent(MessageEventType.Deleted, message));
+		}
+		
+		private void OnMessageRequestProcessed(MessageEvent e)
+		{
+			MessageEventType type = e.EventType;
+			switch (type)
+			{
+			case MessageEventType.Processed:
+				ProcessMessageRequestResponse(e.GetMessage());
+				break;
+			}
+		}
+		
+		private void ProcessMessageRequestResponse(Message message)
+		{
+		}
+		
+		public void Uninitialize()
+		{
+			if (Dispatcher != null)
+			{
+				Dispatcher.RemoveListener<MessageEvent>(OnMessageRequestProcessed);
+			}
+		}
+	}
+}

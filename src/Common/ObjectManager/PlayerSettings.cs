@@ -1,0 +1,36 @@
+using Common.Dungeon;
+using Common.Item;
+using Common.Util;
+using Common.Progression;
+using Game.Core;
+using Game.Loot;
+using System.Collections.Generic;
+using UIManagement;
+
+namespace Common.ObjectManager
+{
+	/// <summary>
+	/// Player settings served through Static.PlayerSettings. DungeonKeys, IconRendering,
+	/// Regeneration and the string fields start null until assigned.
+	/// </summary>
+	public class PlayerSettings
+	{
+		public DungeonKeyConfig DungeonKeys;
+		public int SaveSlot;
+		public string NameTag;
+		public string Title;
+		public string Tag;
+		public float MusicVolume;
+		public float SoundVolume;
+		public IconRenderSettings IconRendering;
+		public RegenerationSettings Regeneration;
+		/// <summary>
+		/// The dictionaries start empty, never null, so lookups and adds need no null check.
+		/// </summary>
+		public Dictionary<int, InventorySlotUnlock> UnlockedSlots = new Dictionary<int, InventorySlotUnlock>();
+		public Dictionary<MessageUtil.MessageType, int> MessageCounts = new Dictionary<MessageUtil.MessageType, int>();
+		public Dictionary<string, DistributionData> LootDistributions = new Dictionary<string, DistributionData>();
+		public Dictionary<string, string> Overrides = new Dictionary<string, string>();
+		public Dictionary<string, bool> Flags = new Dictionary<string, bool>();
+	}
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using Common.Data;
+using Common.Managers;
+using Matrix.Common;
+using Matrix;
+using Newtonsoft.Json.Linq;
+using Common.EventManagement;
+
+namespace Common.Social
+{
+    /// <summary>
+    /// Receives the players found by a search.
+    /// </summary>
+    public delegate void UserSearchFinishedCallback(List<Player> searchResults);
+}

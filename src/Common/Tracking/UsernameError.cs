@@ -1,0 +1,12 @@
+namespace Common.Tracking
+{
+    /// <summary>
+    /// Reasons a chosen username can be rejected.
+    /// </summary>
+    public enum UsernameError
+    {
+        TooShort, 
+        Offensive,
+        Exists
+    }
+}

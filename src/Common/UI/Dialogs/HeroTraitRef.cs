@@ -1,0 +1,157 @@
+using Common.Info;
+using Common.Item;
+using Common.Material;
+using Common.ObjectManager;
+using Common.Util;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Common.UI.Dialogs
+{
+    /// <summary>
+    /// One trait row. It shows Active, Ready or Locked visuals and offers a gold unlock when ready.
+    /// </summary>
+    public class HeroTraitRef : MonoBehaviour, IInfo
+    {
+        public enum State
+        {
+            Active,
+            Ready,
+            Locked
+        }
+
+        public UILabel traitType;
+
+        public UILabel traitValue;
+
+        public UILabel level;
+
+        public UILabel levelNumber;
+
+        public UILabel traitValueUnlock;
+
+        public List<GameObjectStates> states;
+
+        public UIButton trainingButton;
+
+        public List<UISprite> icons;
+
+        private HeroTraitAttribute mAttribute;
+
+        private HeroTraitUnlocker mUnlocker;
+
+        private State mState;
+
+        private void Awake()
+        {
+            if (this.trainingButton != null)
+            {
+                EventDelegate.Add(this.trainingButton.onClick, new EventDelegate.Callback(this.OnClickUnlockTraitButton));
+            }
+        }
+
+        /// <summary>
+        /// The result is ignored; state is re-read from the trait whether the unlock succeeded or
+        /// not.
+        /// </summary>
+        private void OnUnlockCompleted(bool success)
+        {
+            this.UpdateState();
+        }
+
+        public void SetData(HeroTraitAttribute attribute)
+        {
+            this.mAttribute = attribute;
+            this.mUnlocker = new HeroTraitUnlocker(this.mAttribute.trait.id);
+            this.UpdateState();
+        }
+
+        private void UpdateState()
+        {
+            this.SelectState();
+            this.UpdateIcon();
+            this.UpdateLabels();
+            this.UpdateGOStates();
+            this.UpdateButton();
+        }
+
+        private void SelectState()
+        {
+            // Unlocked takes precedence over level. A hero level equal to levelToUnlock already
+            // counts as Ready.
+            if (this.mAttribute.trait.unlocked)
+            {
+                this.mState = State.Active;
+            }
+            else if (ObjectManagerHub.instance.heroStore.currentHero.info.level >= this.mAttribute.trait.levelToUnlock)
+            {
+                this.mState = State.Ready;
+            }
+            else
+            {
+                this.mState = State.Locked;
+            }
+        }
+
+        private void UpdateIcon()
+        {
+            foreach (UISprite current in this.icons)
+            {
+                current.spriteName = this.mAttribute.trait.icon;
+            }
+        }
+
+        private void UpdateLabels()
+        {
+            this.traitType.text = this.mAttribute.traitName;
+            this.traitValue.text = this.mAttribute.traitValue;
+            if (this.traitValueUnlock != null)
+            {
+                this.traitValueUnlock.text = this.traitValue.text;
+            }
+            this.level.text = TextUtil.FormatAmountLabel(this.mAttribute.trait.levelToUnlock);
+            this.levelNumber.text = TextUtil.FormatInteger(this.mAttribute.trait.levelToUnlock);
+        }
+
+        private void UpdateGOStates()
+        {
+            // Each entry's objects are active only when its state matches. An object listed under
+            // several states ends with the last entry's value.
+            foreach (GameObjectStates current in this.states)
+            {
+                foreach (GameObject current2 in current.gameObjects)
+                {
+                    current2.SetActive(current.state == this.mState);
+                }
+            }
+        }
+
+        private void UpdateButton()
+        {
+            if (this.trainingButton != null)
+            {
+                // The button is set up with the trait's unlock cost in gold.
+                UIUtil.SetActiveButton(this.trainingButton.gameObject, new Currency(CURRENCY_IDs.GOLD, this.mAttribute.trait.unlockCost));
+            }
+        }
+
+        public InfoData GetInfoText()
+        {
+            return new InfoData(this.mAttribute.traitName, this.mAttribute.traitDescription);
+        }
+
+        private void OnClickUnlockTraitButton()
+        {
+            // Unlocking is only offered while a village camera exists; elsewhere an explanatory
+            // popup is shown instead.
+            if (VillageCamera.GetInstance() != null)
+            {
+                CreateUtil.GetCreateDialogEvent(this.mUnlocker, new CreateFinished(this.OnUnlockCompleted), null, base.gameObject);
+            }
+            else
+            {
+                PopUpUtil.ShowPopUp("LevelUp_Text_3", "LevelUp_Title_2", null, string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
+            }
+        }
+    }
+}

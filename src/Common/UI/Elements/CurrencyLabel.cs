@@ -1,0 +1,85 @@
+namespace Common.UI.Elements
+{
+    using System.Collections;
+    using Common.Item;
+    using Common.ObjectManager;
+    using Common.Util;
+    using EventManagement;
+    using UnityEngine;
+
+	public class CurrencyLabel : MonoBehaviour
+	{
+		public UISprite icon;
+		public UILabel label;
+		public UIWidget limit;
+		public UILabel limitLabel;
+		public CURRENCY_IDs currency;
+
+		private IEnumerator _delay;
+
+		void Awake()
+		{
+			// Subscribes here and unsubscribes in OnDestroy; Start then shows the current value
+			// once.
+			icon.spriteName = CurrencyUtil.GetCurrencyKey(currency);
+		    ObjectManagerHub.instance.Managers.GetCurrencyManager().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
+		}
+
+		void Start()
+		{
+			OnCurrencyChanged();
+		}
+
+		void OnClick()
+		{
+			if (limit != null)
+			{
+				limit.gameObject.SetActive(true);
+
+                // Stops the earlier timer so repeated taps keep the limit visible for a full 3
+                // seconds from the last tap.
+                if (_delay != null)
+                {
+                    StopCoroutine(_delay);
+                }
+
+			    _delay = DisableLimit();
+			    StartCoroutine(_delay);
+			}
+		}
+
+		IEnumerator DisableLimit()
+        {
+            yield return new WaitForSeconds(3f);
+            limit.gameObject.SetActive(false);
+		}
+
+		void OnCurrencyChanged(CurrencyEvent e = null)
+		{
+            // A null event, the initial refresh from Start, always updates the label; events for
+            // other currencies are ignored.
+            if (e != null && e.Currency != currency)
+            {
+                return;
+            }
+
+			label.text = TextExtension.GetText(this, ObjectManagerHub.instance.Managers.GetCurrencyManager().CurrencyValue(currency));
+		}
+
+		void OnDestroy()
+        {
+		    // Each link is checked so teardown doesn't throw when the managers, the currency
+		    // manager or its dispatcher are already gone.
+		    if (ObjectManagerHub.instance.Managers != null)
+		    {
+                if (ObjectManagerHub.instance.Managers.GetCurrencyManager() != null)
+                {
+                    if (ObjectManagerHub.instance.Managers.GetCurrencyManager().Dispatcher != null)
+                    {
+                        ObjectManagerHub.instance.Managers.GetCurrencyManager().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyChanged);
+                    }
+                }
+            }
+		}
+	}
+}

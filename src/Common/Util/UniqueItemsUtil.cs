@@ -1,0 +1,40 @@
+using UnityEngine;
+using Game;
+using Common;
+using Game.Collectable;
+using Common.Tutorial;
+
+using LitJson;
+using Common.Action;
+using Common.Player;
+using Common.Item;
+using Common.ObjectManager;
+
+
+using Common.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Matrix;
+using SimpleJSON;
+using System.Collections.Generic;
+
+
+namespace Common.Util{
+	public class UniqueItemsUtil { 
+		/// <summary>
+		/// Builds one JSON entry per identifier, in input order, so duplicates appear twice.
+		/// </summary>
+		public static JArray ToItemNameJArray(List<string> uniqueItemIdentifiers){ 
+
+			var items = new JArray();
+
+			foreach(string id in uniqueItemIdentifiers){ 
+				var item = ObjectManagerHub.DC.InventoryCatalog.inventoryForEquipableItemId( id );
+				items.Add(item.ToJson());
+			}
+
+			return items;
+
+		}
+	}
+}

@@ -1,0 +1,219 @@
+using UnityEngine;
+using System;
+
+using Game.UI.HUDElements;
+using Common.ObjectManager;
+using Common.World;
+using Common.Dungeon;
+using Common.Hero;
+using Common.Util;
+using Common.Map;
+using Common.UI;
+using UIManagement;
+
+using Game.Gameplay;
+using Game.Quest;
+using Game.Inventory;
+using Game.Summoning;
+using Game.Loot;
+using Game.Skills;
+using Game.Vendor;
+using Game.Crafting;
+using Game.NPC;
+using Game.FX;
+using Game.Item;
+using Game.Enchanting;
+
+namespace Game.Core {
+	public class GameManager : GameManagerBase {
+		
+		private bool PlayerDied = false;
+		
+		private LootManager lootManager;
+
+		public GameObject startRoomAnimation;
+
+		private bool showedFloorOverlay;
+			
+		/** Constructors **/
+		
+		public GameManager() : base() {}
+		
+		/** Functions **/
+
+		protected override void OnAwake(GameObject camera) {
+			// Each floor starts with empty barrier and encounter registries; OnDestroy empties
+			// them again on leaving.
+			NavMeshBarrierManager.GetInstance().UnregisterAll();
+			EnemyEncounterManager.GetInstance().UnregisterAll();
+
+			pickupsEnabled = false;
+			showedFloorOverlay = false;
+
+			Hero player = ObjectManagerHub.Instance.CurrentDungeon.GetHero();
+
+			if(!player.IsSpawned()) {
+				SpawnPlayer(player);
+			}
+			
+			//Create globaly drop shadow
+			GameObject dropShadowHelper = new GameObject("dropShadowHelper");
+			DropShadowRenderer dropShadowRenderer = dropShadowHelper.AddComponent<DropShadowRenderer>();
+		}
+
+		private void Start() {
+			
+			Hero player = ObjectManagerHub.Instance.CurrentDungeon.GetHero();
+			bool playerLoaded = player.IsSpawned();
+
+			DungeonInstance inst = ObjectManagerHub.Instance.CurrentActivity.CurrentDungeonInstance;
+
+			if (inst != null) {
+				inst.CheckAndCreateDungeonStats();
+				inst.TrySpawnBuildings();
+			}
+
+			LoadingScreen.FadeForGame(playerLoaded);
+			
+			Resume(false);
+			
+			// Setting PlayerDied keeps OnUpdate from starting the death sequence while the already
+			// spawned hero is reset; pickups stay off.
+			if(playerLoaded) {
+				PlayerDied = true;
+				ObjectManagerHub.Instance.CurrentDungeon.ResetHero(player);
+			}
+			else {
+				PickupsAllowed = true;
+			}
+			
+		}
+
+
+		public override string GetAIManagerParamsID() {
+			return "AIManagerParams";
+		}
+		
+		//Shows the floor overlay
+		private void ShowFloorInfo() {
+			DungeonInstance dungeon = ObjectManagerHub.Instance.CurrentActivity.CurrentDungeonInstance;
+
+			// On the starting floor the intro text replaces the entry banner entirely.
+			if(dungeon != null && dungeon.IsStartingFloor() && !dungeon.LevelIntroShown) {
+				TextOverlayBase introOverlay = TextOverlayBase.CreateOverlay(TextOverlayType.LevelIntro, dungeon.GetIntroString(), true);
+				return;
+			}
+			
+			// An inactive banner object is treated as missing and dropped.
+			if(startRoomAnimation == null || startRoomAnimation.gameObject.activeInHierarchy == false) {
+				Logger.Log("Banner state machine does not exists or wasn't active!", LoggerCategory.BANNER);
+				startRoomAnimation = null;
+			} else {
+				Logger.Log("Banner state machine exists!", LoggerCategory.BANNER);
+			}
+
+			if(dungeon != null && !dungeon.LevelIntroShown) {
+				string enterString = LocaUtil.GetString("gameplay.floorinfo.enter", new string[] {"floor", DungeonUtil.IntToRomanString(dungeon.GetDungeonLayout())});
+				string floorName = LocaUtil.GetString(Helpers.StringTable.GetString2(72079) + dungeon.GetLevelName());
+				string enterOverlayText = LocaUtil.GetString("quest.mi.goal.start.basement.floor", new string[] {"floor", floorName});
+				
+				TextOverlayBase enterOverlay = TextOverlayBase.CreateOverlay(TextOverlayType.LevelIntro, enterString + Helpers.StringTable.GetString2(6776) + enterOverlayText, true);
+			}
+		}
+		
+		public void SpawnPlayer(Hero h) {
+			// First use a spawn point specified in the map
+			string spawnPointName = "PlayerSpawn";
+
+			GameObject spawnPoint = GameObject.Find(spawnPointName);
+			// Without a named spawn point the hero appears at a random portal.
+			if (!spawnPoint) {
+
+				GameObject[] portals = GameObject.FindGameObjectsWithTag(Helpers.StringTable.GetString2(62199));
+				if (portals == null || portals.Length == 0) Logger.LogError("No Portals in map " + Application.loadedLevelName, LoggerCategory.NO_CATEGORY);
+
+				// The integer Range excludes its upper bound, so any index from 0 to Length - 1
+				// can be picked.
+				spawnPoint = portals[UnityEngine.Random.Range(0, portals.Length)];
+			}
+			
+			
+			SpawnPlayerAt(h, spawnPoint);
+			// Clearing the flag lets OnUpdate detect the loss of this hero.
+			PlayerDied = false;
+
+			ObjectManagerHub om = ObjectManagerHub.Instance;
+			CurrentActivity objects = om.CurrentActivity;
+			DungeonInstance instance = objects.CurrentDungeonInstance;
+			if (instance != null)
+				if (instance.DungeonStats != null)
+					instance.DungeonStats.CountHere();
+
+			// The used spawn point or portal is removed once the hero is placed.
+			Destroy(spawnPoint);
+		}
+		
+		protected override void OnUpdate() {
+			// Needs a dungeon before the floor can be shown
+			if (ObjectManagerHub.Instance.CurrentActivity.HasDungeon()) {
+				if (!showedFloorOverlay) {
+					// Set before the hero check, so the floor info is scheduled at most once per
+					// floor.
+					showedFloorOverlay = true;
+
+					if (!ObjectManagerHub.Instance.CurrentDungeon.GetHero().IsSpawned()) {
+						Invoker.Invoke(ShowFloorInfo, 1f);	// Wait one second before showing info
+					}
+				}
+			}
+
+			// A missing player object is treated as death; the flag is set first so the sequence
+			// starts only once.
+			if(PlayerExtension.GetPlayerObject(this) == null && !PlayerDied) {
+				
+				PlayerDied = true;
+				
+				UIExtension.HideDialog(this, DIALOG_TYPE.HERO_HUD);
+				
+				gameObject.AddComponent<PlayerDeathSequence>();	
+				
+				//Kill the player
+				ObjectManagerHub.Instance.CurrentDungeon.GetHero().Kill(false);
+			}			
+		}
+		
+		private void OnDisable() {
+			// Stores the controller's current model on the hero before leaving the floor.
+			if(PlayerExtension.GetPlayerController(this) != null)
+				ObjectManagerHub.Instance.CurrentDungeon.GetHero().SetModel(PlayerExtension.GetPlayerController(this).GetModel());
+
+			ObjectManagerHub.Instance.CameraP.ZoomTo(0);
+			ObjectManagerHub.Instance.CameraControl = null;
+			UIExtension.HideDialog(this, DIALOG_TYPE.HERO_HUD);
+		}
+		
+		private void OnDestroy() {
+			NavMeshBarrierManager nbm = NavMeshBarrierManager.GetInstance(); // Remember, only singletons
+			nbm.UnregisterAll();
+			EnemyEncounterManager eem = EnemyEncounterManager.GetInstance(); // Remember, only singletons
+			eem.UnregisterAll();
+
+			ObjectManagerHub UI = ObjectManagerHub.Instance;
+			UIManager UIMgr = UI.UIManager;
+			GameObject uicanvas = UIMgr.GetHudSlotOne();
+
+			if(uicanvas!=null) {
+				TextOverlayBase[] overlays = uicanvas.GetComponentsInChildren<TextOverlayBase>(true); // even if inactive
+				for(int i =0; i< overlays.Length; i++) {
+					GameObject go = overlays[i].gameObject;
+					Destroy(go);
+				}
+			}
+		}
+
+		public static GameManager GetGameManagerInstance() {
+			// Null when the shared instance is not a GameManager.
+			return instance as GameManager;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Game.Core
+{
+    /// <summary>
+    /// Implemented by objects that do preparation work ahead of use through Warmup.
+    /// </summary>
+    public interface IWarmupable
+    {
+        void Warmup();
+    }
+}

@@ -1,0 +1,124 @@
+using UnityEngine;
+using Common.ObjectManager;
+using Common.Event;
+using Common.Util.BehaviourUtil;
+using Common.Util.ArrayUtil;
+using Common.Util;
+using Common.EventManagement;
+using Common.EventManagement.Events;
+using Common.Item;
+using Common.Item.ItemType;
+using Common.Item.ItemData;
+using Common.UI.Dialogs;
+using Common.UI.Elements;
+using Common.Interactable;
+using Tutorial;
+
+namespace Game.Gameplay
+{
+	public class ItemPickup : Pickup
+	{
+		public GameObject itemRoot;
+		protected int itemId;
+		protected int itemAmount;
+
+		public virtual void SetItem(int item, int amount)
+		{
+			itemId = item;
+			itemAmount = amount;
+			// Removes the previous mesh so reusing the pickup does not stack items.
+			GameObjectUtil.DestroyChildren(itemRoot);
+			GameObject itemGo = ItemUtil.CreateItemObject(item);
+			if(itemGo != null)
+			{
+				itemGo.transform.parent = itemRoot.transform;
+				itemGo.transform.localScale = Vector3.one * 4;
+				itemGo.transform.localPosition = new Vector3(0, 0, 0);
+			}
+			else
+			{
+				Logger.LogWarning("No item mesh found for item: " + itemId,LoggerCategory.NO_CATEGORY);
+			}
+		}
+
+		public override void CopyMaterialValues (GameObject go)
+		{
+			// go must carry an ItemPickup; the item and amount are re-applied there, creating its
+			// mesh.
+			var ip = go.GetComponent<ItemPickup>();
+			ip.SetItem(itemId, itemAmount);
+		}
+
+		protected override bool FitsInventory ()
+		{
+			var playerInv = ObjectManagerHub.OM.PlayerControl.Inventory;
+			// No inventory counts as not fitting.
+			if(playerInv!=null)
+			if(playerInv.Fits(itemId,itemAmount))
+				return true;
+			return false;
+		}
+
+		protected override string CantFitInventoryMessage ()
+		{
+			string hudMessageKey = "hud_message_inventory_cant_fit_item_";
+			string[] hudMessageParameter = new string[2];
+			hudMessageParameter[0] = "hud_message_inventory_cant_fit_item_name_prefix";
+			hudMessageParameter[1] = TypeUtil.GetLocalizedTypeName(ObjectManagerHub.OM.DataLoader.GetItemDataService().GetItemFromId(itemId));
+			return LocaUtil.GetText( hudMessageKey, hudMessageParameter);
+		}
+
+		protected override bool OnlyPickUpIfFitsInventory ()
+		{
+			return true;
+		}
+
+		bool AddItemToInventory(Inventory backpack)
+		{
+			// Multiplayer asks the network controller. A positive result means the pickup was
+			// granted.
+			if(ObjectManagerHub.OM.ActiveDungeonManager.IsMultiplayer())
+				return ObjectManagerHub.OM.ActiveDungeonManager.FirstPlayerController.NetworkController.RequestItemPickup(itemId,itemAmount)>0;
+			else if(TutorialManager.ShouldCleanupTutorial())
+				return backpack.Add(itemId, itemAmount, true);
+			else
+				LogAddToInventoryWarning();
+			return false;
+		}
+
+		protected override void AddToUI()
+		{
+			base.AddToUI();
+			
+			// Checked before the add, so the message reflects the inventory before this pickup.
+			bool fitsInventory = FitsInventory();
+			var backpack = ObjectManagerHub.OM.PlayerControl.Inventory;
+			if(backpack != null)
+			{
+				if(AddItemToInventory(backpack))
+				{
+					EventManager.SharedInstance.AddEvent(new PickupEvent(itemId,itemAmount));
+				}
+			}
+			if(!fitsInventory)
+			{
+				ObjectManagerHub.OM.DialogManager.HUDDialog.ShowHUDMessage(CantFitInventoryMessage(),true);
+			}
+		}
+
+		public override void OnCollectedTriggered()
+		{
+			if(ObjectManagerHub.OM == null) return;
+			var invButtonGO = ObjectManagerHub.OM.DialogManager.GetPositionByType(UIPositions.Positions.INVENTORY);
+			InventoryButton ib = invButtonGO.GetComponent<InventoryButton>();
+			ib.ShowItem(ItemLoader.LoadItemModel(ObjectManagerHub.OM.DataLoader.GetItemDataService().GetItemFromId(itemId)));
+		}
+
+		protected override void Update()
+		{
+			// Spins the mesh about the pickup's own position at rotationSpeed degrees per second.
+			itemMesh.RotateAround(cachedTransform.position, Vector3.up, Time.deltaTime*rotationSpeed);
+			base.Update();
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using Common.Util;
+
+namespace Game.Level
+{
+    public class BossWingUnlockedTrigger : Game.Gameplay.PlayerTrigger
+    {
+        public bool locked = true;
+        public Gameplay.BehaviourMapping[] openedMappings = new Gameplay.BehaviourMapping[] {};
+
+        void Start()
+        {
+            // Assumes OM.Instance exists. Without a dungeon, locked keeps its inspector value.
+            Common.ObjectManager.OM om = Common.ObjectManager.OM.Instance;
+            Common.ObjectManager.CurrentActivity currentActivity = om.currentActivity;
+            Common.Dungeon.DungeonInstance dungeon = currentActivity.dungeonInstance;
+
+            if (dungeon != null)
+            {
+                // locked holds the result of IsArenaWingUnlocked.
+                locked = dungeon.IsArenaWingUnlocked() ; 
+                
+                int kills = dungeon.GetTotalVillainKills();
+                int bossKey = dungeon.GetBossKey();
+                int wingIndex = Common.Settings.SettingsUtil.GetArenaIndex(bossKey);
+
+                bool killsUnlocked = kills <= wingIndex;
+                
+                // Opened states are applied only when locked is false and the kill count does not
+                // exceed the arena index.
+                if (!locked && killsUnlocked)
+                {
+                    foreach (Gameplay.BehaviourMapping mapping in openedMappings)
+                    {
+                        mapping.obj.ApplyState(mapping.state);
+                    }
+                }
+            }
+        }
+
+        override protected bool ValidateCollider(Collider collider)
+        {
+            // The player trigger is ignored while locked is true.
+            return base.ValidateCollider(collider) && !locked;
+        }
+    }
+}

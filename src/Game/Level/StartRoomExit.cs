@@ -1,0 +1,17 @@
+using UnityEngine;
+using Common;
+using Common.Dungeon;
+using Common.ObjectManager;
+
+namespace Game.Level {
+	public class StartRoomExit : MonoBehaviour {
+
+		private void OnTriggerEnter(Collider col)
+		{
+			// Only a Player-tagged collider completes the level.
+			if(col.tag == "Player") {
+				OM.Instance.DungeonState.Dungeon.WinLevel();
+			}
+		}
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Game.NPC {
+    public static class DebugDungeonMaster {
+        private static DungeonMaster instance = null;
+        /// <summary>
+        /// Lazily builds one shared DungeonMaster. Later calls return the same one until
+        /// ResetInstance clears it.
+        /// </summary>
+        public static DungeonMaster GetInstance() {
+            if (instance == null) {
+                // The static-data managers refresh their links before the enemy info for the
+                // loaded scene is looked up.
+                Common.ObjectManager.ObjectManagerHub.instance.staticData.enemyManager.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.instance.staticData.harmonyManager.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.instance.staticData.resistanceManager.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.instance.staticData.npcFactory.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.instance.staticData.touchPatternManager.UpdateLinks();
+                Common.Dungeon.DungeonBlueprintEnemyInfo d = Common.ObjectManager.ObjectManagerHub.instance.staticData.enemyManager.GetEnemyInfoFromSceneName(Application.loadedLevelName);
+                instance = new DungeonMaster(d);
+            }
+            return instance;
+        }
+
+        /// <summary>
+        /// The next GetInstance call builds a new master for whatever scene is loaded then.
+        /// </summary>
+        public static void ResetInstance() {
+            instance = null;
+        }
+    }
+}

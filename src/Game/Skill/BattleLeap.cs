@@ -1,0 +1,21 @@
+using UnityEngine;
+using Common.Util;
+using Game.Gameplay;
+using Game.Core;
+
+namespace Game.Skill
+{
+    public class BattleLeap :  SkillEffectBase
+    {
+        /// <summary>
+        /// Hands the level to a BattleLeapAction on the caster and always reports success.
+        /// </summary>
+        public override bool Activate( SkillLevel level , GameObject caster ) 
+        {
+            BattleLeapAction battleLeapAction = caster.AddComponent<BattleLeapAction>();
+            battleLeapAction.SetParams(level);
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using Game.Core;
+using Game.Logic.Actions;
+using Game.Common.Event;
+using Game.Common.Util;
+using Game.Logic.Core;
+using Game.Logic;
+using Game.Common;
+namespace Game.Skill
+{
+    /// <summary>
+    /// 天降神锤
+    /// </summary>
+    public class HammerOfTheGods : SkillEffectBase
+    {
+        private GameObject _effectPrefab;
+
+        /// <summary>
+        /// The effect prefab is loaded once per skill instance, so every cast reuses the same
+        /// prefab.
+        /// </summary>
+        public HammerOfTheGods()
+        {
+            _effectPrefab = ResourceUtil.GetEffect<GameObject>("xarrow_c_yj_009", false);
+        }
+
+        public override bool OnAdvance(SkillLevel skillLevel, GameObject owner)
+        {
+            // Each cast adds a new HammerOfTheGodsAction component to the caster; it receives the
+            // level and effect before it runs.
+            var action = owner.AddComponent<HammerOfTheGodsAction>();
+            action.SetParams(_effectPrefab, skillLevel);
+            return true;
+        }
+    }
+}

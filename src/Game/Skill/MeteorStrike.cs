@@ -1,0 +1,36 @@
+using UnityEngine;
+using Game.Core;
+using Game.Logic.Actions;
+using Game.Common.Event;
+using Game.Common.Util;
+using Game.Logic.Core;
+using Game.Logic;
+using Game.Common;
+
+namespace Game.Skill
+{
+    /// <summary>
+    /// 陨石术
+    /// </summary>
+    public class MeteorStrike : SkillEffectBase
+    {
+        private GameObject _effectPrefab;
+
+        /// <summary>
+        /// The prefab is fetched here, once per skill instance, and shared by all casts.
+        /// </summary>
+        public MeteorStrike()
+        {
+            _effectPrefab = ResourceUtil.GetEffect<GameObject>("xarrow_c_yj_007", false);
+        }
+
+        public override bool OnAdvance(SkillLevel skillLevel, GameObject owner)
+        {
+            // Every cast adds a separate MeteorStrikeAction to the caster, so overlapping casts
+            // each keep their own level.
+            var action = owner.AddComponent<MeteorStrikeAction>();
+            action.SetParams(_effectPrefab, skillLevel);
+            return true;
+        }
+    }
+}

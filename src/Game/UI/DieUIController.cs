@@ -1,0 +1,227 @@
+using UnityEngine;
+
+using Common.Util;
+using Common.Hero;
+using Common.ObjectManager;
+using Common.EventManagement;
+using Common.UI;
+using Common.Dungeon;
+
+using Game.Core;
+using Game.NPC;
+using Game.Audio;
+
+using Server;
+
+namespace Game.UI
+{
+    /// <summary>
+    /// The script for the hero death UI
+    /// </summary>
+    public partial class DieUIController : MonoBehaviour, UIManagement.IHistory
+    {
+        public UILabel soulCostLabel;
+        public UIButton reviveWithScrollButton;
+        public UIButton reviveWithSoulsButton;
+        public UILabel scrollsLabel;
+
+        public GameObject bossContainer;
+
+        public UILabel heroName;
+        public UILabel heroDates;
+
+        public AmbientOneShots ambientOneShots;
+        public SoundTriggers ambientLoop;
+
+        int floor;
+
+        bool uiOpened;
+
+        CharacterSounds characterSounds;
+
+        ReviveCostType reviveCostType;
+        
+
+        /// <summary>
+        /// Loads the boss prefab from "Bosses/" plus the given name and parents it under
+        /// bossContainer at a fixed 2.4x scale, with zero local position and rotation.
+        /// </summary>
+        void InstantiateBossByName(string bossName)
+        {
+            var bossAsset = ResourceUtil.Load<GameObject>("Bosses/" + bossName, true);
+            var boss = Instantiate(bossAsset) as GameObject;
+
+            // adjust transform
+            boss.transform.parent = bossContainer.transform;
+            boss.transform.localScale = Vector3.one * 2.4f;
+            boss.transform.localPosition = Vector3.zero;
+            boss.transform.localEulerAngles = Vector3.zero;
+
+            // Every child is moved to the "UI" layer, not just the root, so the whole model shares
+            // the screen's layer.
+            SetLayerForAllChildren(boss.transform, "UI");
+            boss.GetComponent<NPCModelInfo>().ApplyAnimationOverrides();
+            // The sounds component is kept in a field because the delayed callback reads it. The
+            // monster pack is loaded here so the engage voice can play one second later.
+            characterSounds = boss.GetComponent<CharacterSounds>();
+            ObjectManagerHub.Instance.Audio.LoadMonsterPack(characterSounds.monsterSoundGroup);
+            Invoker.Invoke(DelayedEngageSound, 1);
+        }
+
+        void DelayedEngageSound()
+        {
+            ObjectManagerHub.Instance.Audio.PlayRandomLibrarySound(characterSounds.engageVoice, ObjectManagerHub.Instance.CameraControl.audioListener.transform.position,
+                SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
+        }
+
+        public void ReviveWithScroll()
+        {
+            CheckForReviveOptions(ReviveCostType.SCROLL);
+        }
+
+        public void ReviveWithSouls()
+        {
+            CheckForReviveOptions(ReviveCostType.SOULS);
+        }
+
+        /// <summary>
+        /// Both revive buttons share this entry, and it is ignored once a revive or exit is under
+        /// way. The cost type is stored in a field because the elite path only uses it after the
+        /// dialog answer arrives.
+        /// </summary>
+        void CheckForReviveOptions(ReviveCostType reviveCostType)
+        {
+            if (uiOpened)
+                return;
+
+            this.reviveCostType = reviveCostType;
+
+            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.Level.CurrentInstance;
+            // elite dungeon case
+            if (dungeonInstance.IsEliteDungeon)
+            {
+                GameObject popup = ObjectManagerHub.Instance.Windows.ShowDialog(DIALOG_TYPE.RETRY_ELITE_DUNGEON_UI, gameObject, true, string.Empty, false);
+                // The handler removes this listener on the first answer, so each dialog is
+                // answered once.
+                Events.Instance.AddListener<EliteDungeonReviveEvent>(OnReviveOptionChosen);
+            }
+            else
+            {
+                Revive();
+
+                ResetMainCamera();
+
+                if (GameManagerBase.GetInstance() != null)
+                {
+                    GameManagerBase.GetInstance().floorParams.ApplyFloorParams();
+                }
+                this.OpenDialogForObject(string.Empty);
+            }
+        }
+
+        void PrepareRevival()
+        {
+            // turn off ambient loops
+            ambientLoop.StopPlayingSounds();
+            ambientOneShots.enabled = false;
+            // fade out the channels
+            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.Ambient, false);
+            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.Effect, false);
+            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.DungeonMisc, false);
+            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.Music, false);
+
+            // Set here so both revive paths block the revive and exit buttons until Back clears
+            // it.
+            uiOpened = true;
+        }
+
+        void Revive()
+        {
+            PrepareRevival();
+
+            // actual revive logic
+            ObjectManagerHub.Instance.HeroManager.RevivePlayer(reviveCostType);
+        }
+
+        /// <summary>
+        /// Back is the only choice that clears uiOpened, which lets the player choose again.
+        /// </summary>
+        void OnReviveOptionChosen(EliteDungeonReviveEvent e)
+        {
+            Events.Instance.RemoveListener<EliteDungeonReviveEvent>(OnReviveOptionChosen);
+            switch (e.EliteDungeonType)
+            {
+                case EliteDungeonReviveEventType.Retry:
+                    Revive();
+                    Events.Instance.AddListener<HeroRevivedEvent>(RestartDungeon);
+                    break;
+                case EliteDungeonReviveEventType.GoToWorldmap:
+                    // Leaving prepares the screen the same way a revive does but never calls
+                    // RevivePlayer. The map request still carries the chosen cost type.
+                    PrepareRevival();
+
+                    CompositeRequest request = new CompositeRequest("request-name", null, RequestType.Persistent);
+                    request.AddDelegate(ObjectManagerHub.Instance.HeroManager.PlayerIntoMysticTowerMapSet(reviveCostType).Execute);
+                    // The request is registered as the instance's final request, run locally, then
+                    // sent to the server.
+                    ObjectManagerHub.Instance.Level.CurrentInstance.AddFinalRequest(request);
+                    request.Run(null);
+                    Request r = GameServer.Send(request);
+                    this.OpenDialogForObject(string.Empty);
+                    break;
+                case EliteDungeonReviveEventType.Back:
+                    uiOpened = false;
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        void RestartDungeon(HeroRevivedEvent e)
+        {
+        }
+
+        /// <summary>
+        /// Ignored once a revive or exit has started. ExitConfirmed is the callback handed to the
+        /// popup.
+        /// </summary>
+        public void Exit()
+        {
+            if (uiOpened)
+                return;
+
+            GameObject popup = PopUpUtil.ShowTwoButtonPopUp("Exit Dungeon", "Are you sure you want to exit the dungeon?",
+                null, ExitConfirmed, string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, PopUpUtil.ButtonType.Cancel, true, true, null, 0);
+        }
+
+        void ExitConfirmed()
+        {
+            // Set first so no revive or second exit can start while leaving.
+            uiOpened = true;
+            ResetMainCamera();
+            this.OpenDialogForObject(string.Empty);
+
+            // A tutorial quit is tracked as a give-up and ends the session instead of loading the
+            // world map.
+            if (ObjectManagerHub.Instance.Level.TutorialDungeonActive())
+            {
+                ((Common.Tracking.IEventTracker)ObjectManagerHub.Instance.Tracking).TrackHeroEvent(Common.Tracking.HeroTrackingEventType.GiveUp, 0, 0);
+                ObjectManagerHub.Instance.Level.CurrentInstance.EndGameSession(false);
+            }
+            else
+                LoadingScreen.StartLoading(Constants.WorldMapScene, null, LoadingScreen.Mode.Full);
+        }
+        public void ResetMainCamera()
+        {
+            ObjectManagerHub.Instance.Windows.CopyUIRootValues(HUD_LAYERS.DUNGEON, true);
+        }
+
+        /// <summary>
+        /// Handle when going back one step in history
+        /// </summary>
+        public void OnHistoryBack()
+        {
+            // Do nothing here since this is a persistent window essentially
+        }
+    }
+}

@@ -1,0 +1,10 @@
+public enum HUD_LAYERS
+{
+	/// <summary>
+	/// DEFAULT is 0, so an unset HUD_LAYERS reads as DEFAULT.
+	/// </summary>
+	DEFAULT,
+	DUNGEON,
+	VILLAGE,
+	INFO
+}

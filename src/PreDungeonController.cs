@@ -1,0 +1,28 @@
+using Common.UI;
+using UnityEngine;
+
+using Common.ObjectManager;
+
+public class PreDungeonController : MonoBehaviour
+{
+  /// <summary>
+  /// Blocks game UI input for as long as this dialog exists.
+  /// </summary>
+  private void Start()
+  {
+    OM.Instance<UnityLifecycleService>().BlockInput(DIALOG_TYPE.GAME_UI, false);
+  }
+
+  public void Close()
+  {
+    this.PlayAnimForDialogAndRemove(string.Empty);
+  }
+
+  /// <summary>
+  /// Restores input; runs however the dialog gets removed, not just through Close.
+  /// </summary>
+  private void OnDestroy()
+  {
+    OM.Instance<UnityLifecycleService>().BlockInput(DIALOG_TYPE.GAME_UI, true);
+  }
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using Common.Hero;
+using Game.Skill;
+using Common.Util;
+using UnityEngine;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+
+namespace Server.DServer
+{
+  public class HeroFactory
+  {
+    private static JArray femaleFirstNames;
+    private static JArray maleFirstNames = null;
+
+    public HeroFactory ()
+    {
+    }
+
+    /// <summary>
+    /// Each list is created once with a single placeholder name. Later calls keep the existing
+    /// lists.
+    /// </summary>
+    private static void InitNames()
+    {
+      if (HeroFactory.femaleFirstNames == null)
+      {
+        femaleFirstNames = new JArray();
+        HeroFactory.femaleFirstNames.Add("TestFEMALE");
+      }
+
+      if (HeroFactory.maleFirstNames == null)
+      {
+        maleFirstNames = new JArray();
+        HeroFactory.maleFirstNames.Add("TestMale");
+      }
+    }
+
+    private static JArray ReadNames(string jsonFile)
+    {
+      TextAsset fnJson = ResourceUtil.LoadBinaryJSON<TextAsset>(jsonFile);
+      JObject jsonObject = JsonConvert.DeserializeObject<JObject>(fnJson.text);
+      // The file must hold an object whose "firstNames" is an array, or the cast throws.
+      return (JArray)jsonObject["firstNames"];
+    }
+
+    public static HeroData CreateHero(int id = 0)
+    {
+      InitNames();
+      HeroData data = new HeroData();
+
+      // Basic attributes
+      data.heroClass = RandomUtil.RandomEnumValue<Class>((Class[])Enum.GetValues(typeof(Class)));
+      // Twelve equipment slots, all starting null.
+      data.equippedItems = new string[12];
+      // Unity's int Range excludes the maximum: stats fall in 8 to 11, life expectancy in 60 to
+      // 79, and age in 18 to 29.
+      data.strength = (int)UnityEngine.Random.Range(8, 12);
+      data.intelligence = (int)UnityEngine.Random.Range(8, 12);
+      data.dexterity = (int)UnityEngine.Random.Range(8, 12);
+      data.liveExpectancy = UnityEngine.Random.Range(60, 80);
+      data.age = UnityEngine.Random.Range(18, 30);
+      data.alive = true;
+      data.gender = EnumUtil.RandomEnum<Gender>();
+
+      // A gender other than MALE or FEMALE leaves the name unassigned.
+      if (data.gender == Gender.MALE)
+      {
+        // The exclusive upper bound keeps the index valid. With one name it is always 0.
+        data.name = (string)maleFirstNames[UnityEngine.Random.Range(0, maleFirstNames.Count)];
+      }
+      else if(data.gender == Gender.FEMALE)
+      {
+        data.name = (string)femaleFirstNames[UnityEngine.Random.Range(0, femaleFirstNames.Count)];
+      }
+      
+      data.id = id;
+
+      // Build and skills.
+      data.build = Build.CreateDefault().ToData();
+
+      return data;
+    }
+  }
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+using Common.Util;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
+
+namespace Server.DServer
+{
+	public abstract class RequestHandler
+	{
+		public static bool debugLogging = false;
+
+		protected string storageKey = string.Empty;
+
+		public abstract void Load(string _XMLData);
+		public abstract void Save(string _XMLData);
+		public abstract bool Handle(string _Key, Request _request);
+
+		public string GetStorageKey()
+		{
+			return storageKey;
+		}
+
+		protected string ReadPreference(string _XMLData)
+		{
+			// The slot name is the prefix plus the handler key, so "save1" and "skill" give
+			// "save1.skill". A missing slot reads as an empty string.
+			string data = PlayerPrefs.GetString(_XMLData + "." + storageKey);
+			if (debugLogging)
+			{
+				// Logs the full stored value, only while debugLogging is on.
+				Logger.Log("Get " + storageKey + "<" + data + System.Environment.NewLine);
+			}
+			return data;
+		}
+
+		protected void WritePreference(string _XMLData, string _SetXMLData)
+		{
+			if (debugLogging)
+			{
+				Logger.Log("Set " + storageKey + "<" + _SetXMLData + System.Environment.NewLine);
+			}
+			PlayerPrefs.SetString(_XMLData + "." + storageKey, _SetXMLData);
+		}
+
+		protected JArray ToJsonArray<T>(T[] array)
+		{
+			JArray j_array = new JArray();
+			// Each element must serialise to a JSON object; a null array throws.
+			foreach (T t in array)
+			{
+				j_array.Add(JObject.FromObject(t, JSONUtil.AllowIntegerEnumSerializer));
+			}
+			
+			return j_array;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace Server
+{
+	/// <summary>
+	/// TokenInvalid is 0, so an unset ErrorCode reads as TokenInvalid.
+	/// </summary>
+	public enum ErrorCode
+	{
+		TokenInvalid,
+		AccountBlocked
+	}
+}

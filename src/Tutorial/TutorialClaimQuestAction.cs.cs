@@ -1,0 +1,66 @@
+using UnityEngine;
+using Common.Item;
+using Common.ObjectManager;
+using Common.UI;
+using Common.Messaging;
+using Common.Util;
+using Common.Util.Messages;
+using Common.Util.View;
+using Common.Util.Messaging;
+using Common.EventManagement;
+using Common.EventManagement.Events;
+using Common.Util.Management;
+using Common.Util.Management.GameManager;
+using Common.Util.Management.Issuer;
+
+
+namespace Tutorial
+{
+/// <summary>
+/// Advances the tutorial when a story quest reward message has been processed by the questing
+/// dispatcher.
+/// </summary>
+public class TutorialClaimQuestAction : TutorialAction
+{
+	public ActionKey[] onSuccessDeactivate;
+	public ActionKey[] onSuccessActivate;
+	public ActionKey restartOnAction;
+	public TutorialValueSet[] onSuccessSets;
+
+	protected override void SetActive(bool active)
+	{
+		base.SetActive(active);
+		if(active)
+			ObjectManagerHub.questing.Dispatcher.AddHandler<MessageEvent>(OnMessageEvent);
+		else
+			ObjectManagerHub.questing.Dispatcher.RemoveHandler<MessageEvent>(OnMessageEvent);
+	}
+	private void OnMessageEvent(MessageEvent e)
+	{
+		Common.Messaging.Message message = e.message;
+
+		// Other message types, and reward messages not yet Processed, are ignored.
+		if(message.GetMessageType() == MessageUtil.MessageType.StoryQuestReward)
+		{
+			if(e.type == MessageEventType.Processed)
+			{
+				foreach(TutorialValueSet v in onSuccessSets)
+					ObjectManagerHub.tutorial.tutorialValues.SetValue(v);
+
+				foreach(ActionKey key in onSuccessDeactivate)
+					ObjectManagerHub.tutorial.RemoveActiveKey(key);
+
+				foreach(ActionKey key in onSuccessActivate)
+					ObjectManagerHub.tutorial.AddActiveKey(key);
+
+				// Checked after the key changes above, so a restartOnAction key activated by this
+				// same reward already counts. When it is active, the village control re-evaluates
+				// which tutorial actions to run.
+				bool result = ObjectManagerHub.tutorial.IsKeyActive(restartOnAction);
+				if(result)
+					tutorialVillageControl.TriggerAppropriateTutorialActions();
+			}
+		}
+	}
+}
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using Common.Calc;
+using Common.Entity.Calc;
+using Common.UI;
+using Common.Item;
+using Common.ObjectManager;
+using Common.Matching;
+using Common.Util.View;
+using Common.Util;
+using Common.EventManagement;
+using Common.Entity;
+using Common.Matching.Events;
+using Common.Entity.Match;
+using Common.Util.Notification;
+using Common.Idle;
+using Common.StatSystem;
+using Common.Monster;
+using Common.Worker;
+using Common.Worker.Calc;
+using Common.Helpers;
+using Common.UI.NGUI;
+using Storm;
+using Common.Entity.Idle;
+using GameUtil;
+using Common.VC;
+using DarkMatter;
+using Common.Entity.Calc.Conversion;
+using Common.Util.Messages;
+using Common.EventManagement.Events;
+
+
+
+
+
+namespace Tutorial
+{
+    /// <summary>
+    /// Advances the tutorial when an item of one of the listed equipable types is crafted.
+    /// </summary>
+    public class TutorialCraftAction : TutorialAction
+    {
+        public List<EQUIPABLE_ITEM_TYPE> itemTypesToCraft;
+        public ActionKey onCraftingDeactivate;
+        public ActionKey onCraftingAction;
+        public TutorialValueSet[] onCraftingSets;
+
+        protected override void SetActive(bool active)
+        {
+            base.SetActive(active);
+            if(active)
+                ObjectManagerHub.eventSystem.Dispatcher.AddHandler<ItemCraftedEvent>(OnItemCraftedEvent);
+            else
+                ObjectManagerHub.eventSystem.Dispatcher.RemoveHandler<ItemCraftedEvent>(OnItemCraftedEvent);
+        }
+
+        private void OnItemCraftedEvent(ItemCraftedEvent e)
+        {
+            // An empty itemTypesToCraft accepts any crafted item. Otherwise only the listed types
+            // advance, and other crafts are ignored while the step stays active.
+            if(itemTypesToCraft.Count == 0 || itemTypesToCraft.Contains(e.equipableType))
+            {
+                foreach(TutorialValueSet v in onCraftingSets)
+                    ObjectManagerHub.tutorial.tutorialValues.SetValue(v);
+
+                // Both removals run before the addition, so onCraftingAction stays active even if
+                // it equals key or onCraftingDeactivate.
+                ObjectManagerHub.tutorial.RemoveActiveKey(key);
+                ObjectManagerHub.tutorial.RemoveActiveKey(onCraftingDeactivate);
+                ObjectManagerHub.tutorial.AddActiveKey(onCraftingAction);
+            }
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using Common.Calc;
+using Common.Entity.Calc;
+using Common.UI;
+using Common.Item;
+using Common.ObjectManager;
+using Common.Util.View;
+using Common.Util;
+using Common.EventManagement;
+using Common.EventManagement.Events;
+using Common.Entity;
+using Common.Matching.Events;
+using Common.Entity.Match;
+using Common.Util.Notification;
+using Common.Idle;
+using Common.StatSystem;
+using Common.Monster;
+using Common.Worker;
+using Common.Worker.Calc;
+using Common.Helpers;
+using Common.UI.NGUI;
+using Storm;
+using Common.Entity.Idle;
+using GameUtil;
+using Common.VC;
+using Common.Entity.Calc.Conversion;
+
+
+
+namespace Tutorial
+{
+    /// <summary>
+    /// Advances the tutorial on currency events for one configured currency.
+    /// </summary>
+    public class TutorialCurrencyAction : TutorialAction
+    {
+        public Common.Item.CURRENCY_IDs currencyId;
+        public ActionKey[] deactivateKeys;
+        public ActionKey[] activateKeys;
+        public TutorialValueSet valueSet;
+
+        protected override void SetActive(bool active)
+        {
+            base.SetActive(active);
+            if(active)
+                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.AddHandler<CurrencyEvent>(OnCurrencyEvent);
+            else
+                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.RemoveHandler<CurrencyEvent>(OnCurrencyEvent);
+        }
+
+        private void OnCurrencyEvent(CurrencyEvent e)
+        {
+            // Any event for this currency counts, whatever the amount or direction. While the step
+            // stays active, every matching event reapplies the value set and keys.
+            if(e.currencyId == currencyId)
+            {
+                ObjectManagerHub.tutorial.tutorialValues.SetValue(valueSet);
+                // Removals run before additions, so a key listed in both arrays ends up active.
+                foreach(ActionKey key in deactivateKeys)
+                    ObjectManagerHub.tutorial.RemoveActiveKey(key);
+
+                foreach(ActionKey key in activateKeys)
+                    ObjectManagerHub.tutorial.AddActiveKey(key);
+            }
+        }
+    }
+}

@@ -1,0 +1,95 @@
+//////////////////////////////////////////////////////////
+// TutorialFamilyTreeAction.cs
+// Created by Assembly\Create from TutorialAction on Fri Jun  1 09:58:59 PDT 2012
+// In the Editor do not overwrite this file!
+//
+//////////////////////////////////////////////////////////
+
+using UnityEngine;
+
+using Common.EventManagement;
+using Common.ObjectManager;
+using Common.Tracking;
+using Common.UI.NGUI;
+using Common.Extensions;
+using Common.UI;
+
+namespace Tutorial
+{		
+	/// <summary>
+	/// Tutorial step that waits for the select tab to be turned on, then points at the unlock
+	/// button. It completes when a hero unlock succeeds.
+	/// </summary>
+	public class TutorialFamilyTreeAction : TutorialAction
+    {
+        public TutorialValueSet[] onUpgradesSucceededSets;
+        public UIAdvancedButton unlockButton;
+        public UIToggle selectTab;
+        private bool selectedHero;
+        private HintPointer pointer;
+        public ActionKey followAction;
+        public ActionKey[] deactivateActions;
+
+        protected override void SetActive(bool active)
+        {
+            base.SetActive(active);
+            if (active)
+            {
+                ObjectManagerHub.instance.FamilyTreeManager.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
+                pointObject.SetActive(true);
+                pointer = pointObject.GetComponentInChildren<HintPointer>();
+                UIUtil.EnableButton(unlockButton, true); 
+                selectedHero = false;
+                // tree_tapped is tracked on every activation of this step, not only the first.
+                ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.tree_tapped);
+            }
+            else
+            {                
+                ObjectManagerHub.instance.FamilyTreeManager.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
+            }
+        }
+
+        /// <summary>
+        /// Polls the toggle every physics step. The selectedHero flag limits the pointer move and
+        /// the funnel event to once per activation.
+        /// </summary>
+        void FixedUpdate()
+        {
+            if (IsActive)
+            {
+                if (!selectedHero)
+                {
+                    if (selectTab.value)
+                    {
+                        ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.strength_tab_tapped);
+                        UIUtil.EnableButton(unlockButton, false); 
+                        pointer.SetTarget(unlockButton.transform);
+                        selectedHero = true;
+                    }
+                }
+            }
+        }
+
+        private void OnFamilyTreeEvent(FamilyTreeEvent e)
+        {
+            // Only a successful hero unlock is handled; every other tree event is ignored.
+            switch (e.EventType)
+            {
+                case TreeEventType.HERO_UNLOCKED_SUCCESS:
+                    ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.souls_spent);
+                    // The keys are removed before followAction is added, so followAction stays
+                    // active even if it is listed in deactivateActions.
+                    foreach (ActionKey ak in deactivateActions)
+                    {
+                        ObjectManagerHub.instance.Tutorial.RemoveActiveKey(ak);
+                    }
+                    ObjectManagerHub.instance.Tutorial.AddActiveKey(followAction);
+                    foreach (TutorialValueSet value in onUpgradesSucceededSets)
+                    {
+                        ObjectManagerHub.instance.Tutorial.Values.SetValue(value);
+                    }
+                    break;
+            }
+        }
+    }
+}

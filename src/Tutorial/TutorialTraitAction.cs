@@ -1,0 +1,54 @@
+using UnityEngine;
+using Common.EventManagement;
+using Common.EventManagement.Events;
+using Common.ObjectManager;
+
+
+namespace Tutorial
+{
+    /// <summary>
+    /// Completes on the first family-tree UPGRADE event, which is listened for on GameEventSystem.
+    /// </summary>
+    public class TutorialTraitAction : TutorialAction
+    {
+        public ActionKey onUpgradeSucceededDeactivate;
+        public ActionKey onUpgradeSucceeded;
+        public TutorialValueSet[] onUpgradeSucceededSets;
+
+        protected override void SetActive(bool active)
+        {
+            base.SetActive(active);
+
+            if (active)
+            {
+                ObjectManagerHub.Instance.GameEventSystem.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);
+            }
+            else
+            {
+                ObjectManagerHub.Instance.GameEventSystem.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);
+            }
+        }
+
+        void OnFamilyTreeEvent(FamilyTreeEvent e)
+        {
+            var type = e.Type;
+            switch (type)
+            {
+                case TreeEventType.UPGRADE:
+                    {
+                        // This step's key and onUpgradeSucceededDeactivate are removed before
+                        // onUpgradeSucceeded is added. Other tree event types are ignored.
+                        ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
+                        ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(onUpgradeSucceededDeactivate);
+                        ObjectManagerHub.Instance.TutorialManager.AddActiveKey(onUpgradeSucceeded);
+
+                        foreach (var set in onUpgradeSucceededSets)
+                        {
+                            ObjectManagerHub.Instance.TutorialManager.Values.SetValue(set);
+                        }
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace UIManagement
+{
+	public class UIDungeonTrigger : MonoBehaviour
+	{
+		void OnClick()
+		{
+			Common.Dungeon.DungeonInstance dungeon = Common.Dungeon.DungeonInstance.GetLayout( 1000, 0 );
+			Common.ObjectManager.ObjectManagerHub.Instance.DungeonControl.LoadDungeon( dungeon );
+			// Layout is initialized only after the hub has loaded the dungeon.
+			dungeon.InitializeLayout();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using Common.ObjectManager;
+using Common.Util;
+using Common.Scene;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+
+namespace UIManagement
+{
+	public class UIPersistence : MonoBehaviour
+	{
+		private void Awake()
+		{
+			// Keeps this UI object alive across scene loads instead of letting it be destroyed
+			// with the scene.
+			DontDestroyOnLoad(this.gameObject);
+		}
+	}
+}

@@ -1,0 +1,313 @@
+using System.Collections.Generic;
+using UnityEngine;
+using System.Linq;
+
+using Village.Crafting;
+using Village.Buildings;
+using Newtonsoft.Json.Linq;
+using Server;
+using Common.Item;
+using Common.ObjectManager;
+using Common.Util;
+using Common.Material;
+using Common.EventManagement;
+using Village.Util;
+
+namespace Village.Crafting
+{
+    public class Recipe : CreateableFromMaterial, IMaterials
+    {
+        public bool IsUpgrade;
+
+        private RecipeBlueprint blueprint;
+        private RecipeCost recipeCost;
+        private EquipableItem equipableItem;
+        private string CraftedItemGUID;
+        private Building building;
+        private int currentLvl;
+
+        public Recipe() { }
+
+        /// <summary>
+        /// recipeCost must be assigned before ResetLevel, since SetLevel resolves the level index
+        /// and gold cost from it.
+        /// </summary>
+        public Recipe(RecipeBlueprint blueprint)
+        {
+            this.blueprint = blueprint;
+            recipeCost = (RecipeCost)ObjectManagerHub.gameCube.iLevelDataManager.blueLevelManager.recipeCost(blueprint.id);
+            building = BuildingUtil.buildingByType(blueprint.type);
+            ResetLevel();
+        }
+        
+        #region CreateableFromMaterial
+
+        List<Cubelet> IMaterials.costs()
+        {
+            return recipeCost.getLevels()[currentLvl].cubelets;
+        }
+        #endregion
+
+        public Building GetBuilding()
+        {
+            return building;
+        }
+
+        public RecipeBlueprint GetBlueprint()
+        {
+            return blueprint;
+        }
+        
+        public void ResetLevel()
+        {
+            SetLevel(0f);
+        }
+
+        /// <summary>
+        /// Stores the gold cost as converted by the currency manager for this equipment kind,
+        /// unlike SetLevelAndCost, which stores the raw interpolated recipe cost.
+        /// </summary>
+        public void SetLevel(float tier)
+        {
+            currentLvl = recipeCost.indexByTier(tier);
+
+            materialCost.currencies.Clear();
+            materialCost.currencies.Add(new Currency(CURRENCY_IDs.GOLD, currentCurrencyCost(tier)));
+        }
+
+        public int GetCostForLevel(float tier)
+        {
+            return currentCost(tier);
+        }
+
+        int currentCost(float tier = 0)
+        {
+            return RecipeHelper.ComputeRecipeCost(recipeCost, tier);
+        }
+
+        int currentCurrencyCost(float tier = 0)
+        {
+            return ObjectManagerHub.gameCube.currencyManager.currentCurrencyCost(equipmentString(blueprint.type), currentCost(tier));
+        }
+
+        /// <summary>
+        /// 0 when no currency entry has been set.
+        /// </summary>
+        public int GetCurrencyAmount()
+        {
+            if (HasCurrency())
+                return materialCost.currencies[0].amount;
+
+            return 0;
+        }
+
+        public void SetLevelAndCost(float tier)
+        {
+            currentLvl = recipeCost.indexByTier(tier);
+
+            materialCost.currencies.Clear();
+            materialCost.currencies.Add(new Currency(CURRENCY_IDs.GOLD, GetCostForLevel(tier)));
+        }
+
+        /// <summary>
+        /// Keys passed to the currency manager; any other recipe type throws.
+        /// </summary>
+        string equipmentString(RECIPE_TYPE type)
+        {
+            switch (type)
+            {
+                case RECIPE_TYPE.ARMOR:
+                    return "armors";
+                case RECIPE_TYPE.JEWLERY:
+                    return "jewlery";
+                case RECIPE_TYPE.WEAPON:
+                    return "weapons";
+                default:
+                    throw new System.ArgumentOutOfRangeException("type");
+            }
+        }
+
+        public bool HasCurrency()
+        {
+            return materialCost.currencies.Count > 0;
+        }
+
+        public override bool CanCraft()
+        {
+            Inventory inventory = ObjectManagerHub.gameCube.playerSaveGame.inventoryData().inventory();
+            bool hasEnoughSubComponents = true;
+
+            // Entries with a zero amount are skipped, and the loop stops at the first component
+            // the inventory lacks.
+            foreach (Cubelet subComponent in (this as IMaterials).costs())
+            {
+                if (subComponent.amount == 0)
+                    continue;
+
+                int id = ObjectManagerHub.gameCube.playerSaveGame.tradingData().itemIndexByTypes(subComponent.id, subComponent.tier);
+                hasEnoughSubComponents = inventory.hasItem(id, subComponent.amount);
+
+                if (!hasEnoughSubComponents)
+                    break;
+
+                bool removed = inventory.removeItem(id, subComponent.amount, false);
+            }
+
+            // The unlock-level check wins over the missing-components notice, and inventory space
+            // is only checked when both pass.
+            if (building.GetCurrentLevel().level < recipeCost.levels[currentLvl].unlock_level)
+            {
+                GameObject popup = PopUpUtil.ShowPopUp("", "Notice", null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true);
+
+                return false;
+            }
+            else if (!hasEnoughSubComponents)
+            {
+                GameObject popup = PopUpUtil.ShowPopUp("Missing Components", "Required components are not available in the inventory\nPlease visit Trading Post building", null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true);
+
+                return false;
+            }
+
+            if (!inventory.hasEnoughInventorySpace())
+            {
+                GameObject popup = PopUpUtil.ShowPopUp(LocaKeys.NOTICE_INVENTORY_MAX, LocaUtil.getString(LocaKeys.NOTICE_INVENTORY_MAX), null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true);
+                return false;
+            }
+
+            return true;
+        }
+
+        public override void Craft()
+        {
+            building.AddExperience(recipeCost.getLevels()[currentLvl].xp);
+
+            // CraftedItemGUID is only set by ReadCraftedItem, so this lookup depends on a
+            // successful server reply first.
+            equipableItem = ObjectManagerHub.gameCube.iLevelDataManager.equipableItemsData.equipableItemWithGUID(CraftedItemGUID);
+            // Analytics reads currencies[0] and the current level's cubelets, so it must run
+            // before ResetLevel drops back to tier 0.
+            craftedItem();
+            bool usedMaterials = ObjectManagerHub.gameCube.playerSaveGame.removeMaterial(this);
+            bool addedItem = ObjectManagerHub.gameCube.playerSaveGame.inventoryData().addEquipableItem(CraftedItemGUID, true);
+
+            Events.instance.AddEvent(new ItemCraftedEvent(blueprint.idString, blueprint.type, blueprint.equipableItemType));    // DONT MOVE THIS TO OTHER METHOD OR AFTER RESET()
+            ResetLevel();    // ONLY after JSON Data created
+
+            base.Craft();
+        }
+
+        void craftedItem()
+        {
+            ObjectManagerHub.gameCube.analyticsData.itemCrafted(equipableItem.intValue(), equipableItem.itemData().itemTier, materialCost.currencies[0].amount, (this as  IMaterials).costs());
+        }
+
+        public override void ResetState()
+        {
+            ResetLevel();
+            base.ResetState();
+        }
+
+        JObject craftItemDataForServer()
+        {
+            // Sends the level index, not the tier value.
+            return new JObject
+            { 
+                { "recipe_id", blueprint.id },
+                { "level", currentLvl }
+            };
+        }
+
+        public EquipableItem GetItem()
+        {
+            return equipableItem;
+        }
+
+        public float GetTier()
+        {
+            return recipeCost.getLevels()[currentLvl].tier;
+        }
+
+        public RecipeLevel GetLevel()
+        {
+            return recipeCost.getLevels()[currentLvl];
+        }
+
+        public RecipeCost GetCostData()
+        {
+            return recipeCost;
+        }
+
+        public override void SendCraftRequest()
+        {
+            string requestType;
+
+            if (IsUpgrade)
+                requestType = "Crafting/constructEquipableItemLockedMaterials";
+            else
+                requestType = "Crafting/constructEquipableItem";
+
+            Request request = GameServer.Send(requestType, craftItemDataForServer(), onSendDataCallback);
+        }
+
+        public override bool ReadCraftedItem(JObject json)
+        {
+            // Returns false and leaves CraftedItemGUID unchanged when the reply carries no GUID.
+            CraftedItemData data = json["crafted_item"].ToObject<CraftedItemData>(JSONUtil.parser);
+
+            if (data.GUID != null)
+            {
+                ObjectManagerHub.gameCube.iLevelDataManager.equipableItemsData.addCraftedItem(data);
+                CraftedItemGUID = data.GUID;
+                return true;
+            }
+
+            return false;
+        }
+    }
+
+    public static class RecipeHelper
+    {
+        /// <summary>
+        /// Below tier 0.5 the cost scales from 0 to the first level's cost, e.g. tier 0.25 with a
+        /// first cost of 100 gives 25. Otherwise an exact tier or the last level returns that
+        /// level's cost as is.
+        /// </summary>
+        public static int ComputeRecipeCost(RecipeCost costs, float tier)
+        {
+            List<RecipeLevel> levels = costs.getLevels();
+
+            if (tier < 0.5f)
+            {
+                return calcInterpolatedCost(0, levels[0].cost, (decimal)tier);
+            }
+
+            int currentIndex = costs.indexByTier(tier);
+            RecipeLevel curLvl = levels[currentIndex];
+            int nextIndex = currentIndex + 1;
+
+            RecipeLevel nextLvl = levels.Count > nextIndex ? levels[nextIndex] : null;
+
+            if (tier == curLvl.tier || nextLvl == null)
+            {
+                // when at the highest tier, or we are on the correct tier
+                return curLvl.cost;
+            }
+            else
+            {
+                int lowTierTick = Mathf.FloorToInt(tier); // we build up to the next level in a linear order, hence we need the 'skip lvl' cost the "step" prices from level to level.
+                // Blends this level and the next by the fractional part of the tier, e.g. costs
+                // 200 and 400 at tier 1.5 give 300.
+                int cost = calcInterpolatedCost(curLvl.cost, nextLvl.cost, (decimal)(tier - lowTierTick));
+
+                return cost;
+            }
+        }
+
+        private static int calcInterpolatedCost(int lowTier, int highTier, decimal factor)
+        {
+            // Decimal avoids float rounding in the blend, and the cast truncates, so 250.9 becomes
+            // 250.
+            return (int)(lowTier * (1.0m - factor) + highTier * factor);
+        }
+    }
+}

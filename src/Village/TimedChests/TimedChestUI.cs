@@ -1,0 +1,510 @@
+using System;
+using System.Collections.Generic;
+using Common.Material;
+using Common.UI;
+using Common.UI.Elements;
+using Common.UI.FSM;
+using Common.Util;
+using Game.Audio;
+using UnityEngine;
+
+namespace Village.TimedChests
+{
+    public class TimedChestUnlockingDisplay : MonoBehaviour
+    {
+        /// <summary>
+        /// Chooses which of the free or premium object sets is visible.
+        /// </summary>
+        public enum ChestState
+        {
+            Free,
+            Premium
+        }
+
+        /// <summary>
+        /// Listed in the order a successful purchase moves through. A failed purchase goes straight
+        /// back to Idle.
+        /// </summary>
+        public enum PurchaseState
+        {
+            Idle,
+            TransitionToPurchase,
+            Purchase,
+            PurchaseFinished,
+            Rewards,
+            RewardsCollected
+        }
+
+        public delegate void StateChanged(PurchaseState newState);
+        public event StateChanged OnPurchaseStateChanged;
+
+        public StateMachine chestState = StateMachine.c83e7fe3edf87307c4ec844d6f5d1c8a5<ChestState>();
+        public StateMachine purchaseState = StateMachine.c83e7fe3edf87307c4ec844d6f5d1c8a5<PurchaseState>();
+
+        public UILabel nameLabel;
+        public UILabel descLabel;
+        public UILabel timeLabel;
+
+        public UIButton premiumButton;
+        public UIButton freeButton;
+        public List<GameObject> premiumGameObjects;
+        public List<GameObject> freeGameObjects;
+        public Animation freeAnimation;
+        public Animation premiumAnimation;
+
+        public TweenPosition chestPosition;
+        public TweenScale chestScale;
+
+        public TweenPosition rewardChestPosition;
+        public TweenScale rewardChestScale;
+
+        public List<GameObject> disabledWhilePurchasing;
+
+        public UIButton tapToContinue;
+        public UILabel tapToContinueLabel;
+        public UIWidget tapCollider;
+
+        public GameObject rewardContainer;
+        public GenericRewardScrollView rewards;
+        public TweenScale rewardScrollScale;
+
+        public GameObject rays;
+
+        public List<GenericRewardCountDown> countDowns;
+
+        public TimedChestViewModel viewModel;
+        public List<GameObject> chestGlows;
+
+        private static float staticTimer;
+
+        private TimedChestObserver observer;
+        private TimedChestInstance chest;
+        private float purchaseStartTime;
+
+        public static string freeClip;
+        public static string premiumClip;
+
+        /// <summary>
+        /// The free and premium buttons share one purchase check. The chest-state modifiers and
+        /// both state machines are built here, before any Set call applies a state.
+        /// </summary>
+        private void Awake()
+        {
+            var eventDelegate = EventDelegate.c12ef414282a0fdb1f130918578137f5c(premiumButton.onClick, CheckPurchaseInit);
+            var eventDelegate2 = EventDelegate.c12ef414282a0fdb1f130918578137f5c(freeButton.onClick, CheckPurchaseInit);
+            var eventDelegate3 = EventDelegate.c12ef414282a0fdb1f130918578137f5c(tapToContinue.onClick, ContinueTapped);
+            TimedChestUnlockingHelper.ApplyChestStateModifiers(this, ChestState.Free, freeGameObjects, premiumGameObjects);
+            TimedChestUnlockingHelper.ApplyChestStateModifiers(this, ChestState.Premium, premiumGameObjects, freeGameObjects);
+            TimedChestUnlockingHelper.BuildStateMachines(this);
+        }
+
+        /// <summary>
+        /// Unregisters from the previous observer before replacing it, so the old observer's events
+        /// no longer reach this display. Always ends in Idle, whatever state the display was in.
+        /// </summary>
+        public void Set(TimedChestObserver observer)
+        {
+            Unregister();
+            this.observer = observer;
+            Register();
+            UpdateChest((this.observer != null) ? observer.chest : null);
+            UpdateChestState();
+            UpdatePurchaseState(PurchaseState.Idle);
+        }
+
+        private void Unregister()
+        {
+            if (observer != null)
+            {
+                observer.OnTimeUpdated -= UpdateTime;
+                observer.OnChestReceived -= UpdateChest;
+                observer.OnUpdatedData -= UpdateData;
+            }
+        }
+
+        private void Register()
+        {
+            if (observer != null)
+            {
+                observer.OnTimeUpdated += UpdateTime;
+                observer.OnChestReceived += UpdateChest;
+                observer.OnUpdatedData += UpdateData;
+            }
+        }
+
+        private void UpdateData()
+        {
+            nameLabel.text = chest.cdd88007e168f0fb9f4ea73ad4a26d0e1();
+            descLabel.text = chest.c0198c268ebaabf4f239fdf8737508c42();
+            UpdateTime(chest.cbe729f3d365490441876847927dc7dc8());
+            // The premium price is shown in SKULLS currency.
+            UIUtil.c875c7b33c94e373f76fb94c4a06f94aa(premiumButton.gameObject, new Currency(global::Common.Item.CURRENCY_IDs.SKULLS, chest.cf1992f099b6dbbff4a45f81e3ddf2f3d()));
+        }
+
+        private void UpdateTime(int timeLeft)
+        {
+            TimedChestHelper.cf12219682b288803d9c476e2da6e19ed(timeLabel, timeLeft);
+
+        }
+        /// <summary>
+        /// Called by the observer when a chest arrives, and refreshes every label from it.
+        /// </summary>
+        private void UpdateChest(TimedChestInstance chest)
+        {
+            this.chest = chest;
+            UpdateData();
+        }
+
+        /// <summary>
+        /// A null observer falls back to Free.
+        /// </summary>
+        private void UpdateChestState()
+        {
+            if (observer != null)
+            {
+                chestState.c320c546fe81acd8a4fc3461028268adc((Enum)(observer.premium ? ChestState.Premium : ChestState.Free));
+            }
+            else
+            {
+                chestState.c320c546fe81acd8a4fc3461028268adc(ChestState.Free);
+            }
+        }
+
+        /// <summary>
+        /// The state machine is switched before listeners are told, so handlers of
+        /// OnPurchaseStateChanged see the new state already applied.
+        /// </summary>
+        public void UpdatePurchaseState(PurchaseState state)
+        {
+            this.purchaseState.c320c546fe81acd8a4fc3461028268adc(state);
+
+            if (OnPurchaseStateChanged != null)
+                OnPurchaseStateChanged(state);
+
+            // Idle restores the object that every other state hides, so it stays hidden during the
+            // whole purchase flow.
+            if (state == PurchaseState.Idle)
+            {
+                ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cb1aae0b3a14a86ab9f42c30c214dfbcf().get_c14e724b41efdc1a214e8db1371132c10().Restore();
+            }
+            else
+            {
+                ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cb1aae0b3a14a86ab9f42c30c214dfbcf().get_c14e724b41efdc1a214e8db1371132c10().Hide();
+            }
+        }
+        /// <summary>
+        /// The same value UpdateData passes to UpdateTime gates the purchase. While it is above
+        /// zero, the popup is shown and no purchase starts.
+        /// </summary>
+        private void CheckPurchaseInit()
+        {
+            if (chest.cbe729f3d365490441876847927dc7dc8() > 0)
+            {
+                TimedChestUtil.ShowGenericPopup();
+            }
+            else
+            {
+                chest.c2bc451df82680169b1e11032de305e17(OnFinishedPurchase, OnStartedPurchase, gameObject);
+            }
+        }
+
+        /// <summary>
+        /// true moves into the transition state; false only records the start time that
+        /// CheckPurchase measures its 0.7 s from.
+        /// </summary>
+        private void OnStartedPurchase(bool starting)
+        {
+            if (starting)
+            {
+                UpdatePurchaseState(PurchaseState.TransitionToPurchase);
+            }
+            else
+            {
+                purchaseStartTime = Time.realtimeSinceStartup;
+            }
+        }
+
+        private void OnFinishedPurchase(bool success)
+        {
+            if (success)
+            {
+                CheckPurchase();
+            }
+            else
+            {
+                TimedChestUtil.ShowGenericPopup();
+                UpdatePurchaseState(PurchaseState.Idle);
+            }
+            // Reset after every outcome so a later purchase cannot measure from this one's start
+            // time.
+            purchaseStartTime = 0f;
+        }
+
+        /// <summary>
+        /// Holds the chest on the transition for at least 0.7 s of unscaled time, measured from
+        /// purchaseStartTime. For example, if 0.2 s have passed, the switch runs 0.5 s later. If
+        /// purchaseStartTime was never set, it is still 0, so elapsed is the whole time since
+        /// startup and the switch usually happens at once.
+        /// </summary>
+        private void CheckPurchase()
+        {
+            var elapsed = Time.realtimeSinceStartup - purchaseStartTime;
+            // Uses unscaled time so a paused or slowed timeScale neither stretches nor skips the
+            // minimum display time.
+            if (elapsed > 0.7f)
+            {
+                SwitchToPurchaseState();
+            }
+            else
+            {
+                Invoker.InvokeUnscaled(() =>
+                {
+                    SwitchToPurchaseState();
+                }, 0.7f - elapsed
+                );
+            }
+        }
+
+        private void SwitchToPurchaseState()
+        {
+            UpdatePurchaseState(PurchaseState.Purchase);
+            rewards.Set(chest.c5b5ca76264bebbfc0854c299403ef9bb());
+        }
+
+        /// <summary>
+        /// Purchase and Rewards advance one step. Every other state, including PurchaseFinished and
+        /// RewardsCollected, returns to Idle, which also steps the view model back.
+        /// </summary>
+        private void ContinueTapped()
+        {
+            var purchase = (PurchaseState) purchaseState.c36a54ed3dfe56a290ecda1cac0af04ea();
+            switch (purchase)
+            {
+                case PurchaseState.Purchase:
+                    UpdatePurchaseState(PurchaseState.PurchaseFinished);
+                    break;
+                case PurchaseState.Rewards:
+                    SwitchToRewardsCollectedState();
+                    break;
+                default:
+                    SwitchToIdleState();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The countdowns start before RewardsCollected is applied, so they are already running
+        /// when that state schedules the return to Idle.
+        /// </summary>
+        private void SwitchToRewardsCollectedState()
+        {
+            chest.c1dc8d597f0a38ee35a5a3eb76ff4a9e3();
+            foreach (var countDown in countDowns)
+            {
+                countDown.StartCount();
+            }
+            UpdatePurchaseState(PurchaseState.RewardsCollected);
+        }
+
+        /// <summary>
+        /// Also reached from RewardsCollected through a 1 s unscaled invoke, so finishing a
+        /// purchase closes the screen through viewModel.OnHistoryBack when a view model is set.
+        /// </summary>
+        public void SwitchToIdleState()
+        {
+            UpdatePurchaseState(PurchaseState.Idle);
+            if (viewModel != null)
+                viewModel.OnHistoryBack();
+        }
+
+        /// <summary>
+        /// Back is consumed only while the tap-to-continue button is active, and then acts like a
+        /// tap. A false result leaves back handling to the caller.
+        /// </summary>
+        public bool HandleHistoryBack()
+        {
+            var gameObject = this.tapToContinue.gameObject;
+            var activeSelf = gameObject.activeSelf;
+            if (activeSelf)
+                ContinueTapped();
+            return activeSelf;
+        }
+
+        private void OnDestroy()
+        {
+            Unregister();
+            Invoker.CancelInvokeUnscaled(SwitchToPurchaseState);
+            Invoker.CancelInvokeUnscaled(SwitchToIdleState);
+        }
+    }
+
+    public static class TimedChestUnlockingHelper
+    {
+        /// <summary>
+        /// Each chest state shows its own list and hides the other. Both chest animations are reset
+        /// to their idle clip's start in either state.
+        /// </summary>
+        public static void ApplyChestStateModifiers(TimedChestUnlockingDisplay display, TimedChestUnlockingDisplay.ChestState state, List<GameObject> shownObjects, List<GameObject> hiddenObjects)
+        {
+            display.chestState.c32bba749f02c7740700b072f95ea1e37(state, GameObjectModifier.c31c67bafb7756defdea2004f49598d7d(shownObjects.ToArray()));
+            display.chestState.c32bba749f02c7740700b072f95ea1e37(state, GameObjectModifier.cacf2fd61460a18213409b93108af4a02(hiddenObjects.ToArray()));
+            display.chestState.c0eea9765dcd8741a32427650b0d9113e(state, new AnimationSetToStartModifier(display.freeAnimation,  "Chest_Free_Idle"));
+            display.chestState.c0eea9765dcd8741a32427650b0d9113e(state, new AnimationSetToStartModifier(display.premiumAnimation,  "Chest_Premium_Idle"));
+        }
+
+        public static void BuildStateMachines(TimedChestUnlockingDisplay display)
+        {
+            SetupIdleState(display);
+            SetupTransitionToPurchaseState(display);
+            SetupPurchaseState(display);
+            SetupPurchaseFinishedState(display);
+            SetupRewardsState(display);
+            SetupRewardsCollectedState(display);
+        }
+
+        private static void SetupIdleState(TimedChestUnlockingDisplay display)
+        {
+            AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.Idle, true);
+            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.Idle, new StateModifier[]
+            {
+                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                new TweenSetToStartModifier(display.chestPosition, true),
+                new TweenSetToStartModifier(display.chestScale, true)
+            });
+        }
+
+        private static void SetupTransitionToPurchaseState(TimedChestUnlockingDisplay display)
+        {
+            AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.TransitionToPurchase, false);
+            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.TransitionToPurchase, new StateModifier[]
+            {
+                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                new TweenForwardModifier(display.chestPosition, false, false),
+                new TweenForwardModifier(display.chestScale, false, false)
+            });
+        }
+
+        /// <summary>
+        /// The chest tweens are snapped to their end, so the chest lands in place even if the
+        /// transition tweens have not finished.
+        /// </summary>
+        private static void SetupPurchaseState(TimedChestUnlockingDisplay display)
+        {
+            AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.Purchase, false);
+            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.Purchase, new StateModifier[]
+            {
+                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                new TweenSetToEndModifier(display.chestPosition, false),
+                new TweenSetToEndModifier(display.chestScale, false),
+                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.tapToContinue.gameObject, true),
+                new LabelLocaModifier("TIMED_CHEST_REWARDS_COLLECT_BUTTON", display.tapToContinueLabel, false)
+            });
+        }
+
+        /// <summary>
+        /// Moves on to Rewards by itself after 1.5 s unscaled, without a tap. Each glow is switched
+        /// on 0.85 s into this state.
+        /// </summary>
+        private static void SetupPurchaseFinishedState(TimedChestUnlockingDisplay display)
+        {
+            AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, false);
+            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, new StateModifier[]
+            {
+                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                new TweenSetToEndModifier(display.chestPosition, false),
+                new TweenSetToEndModifier(display.chestScale, false),
+                new AnimationPlayModifier(display.premiumAnimation, "Chest_Premium_Idle"),
+                new AnimationPlayModifier(display.freeAnimation, "Chest_Free_Idle"),
+                new InvokeUnscaled(()=> { display.UpdatePurchaseState(TimedChestUnlockingDisplay.PurchaseState.Rewards); }, 1.5f),
+                new PlayUISound(SoundEffectType.UIJingleWingComplete, 0f)
+            });
+
+            foreach (var glow in display.chestGlows)
+            {
+                display.purchaseState.c0eea9765dcd8741a32427650b0d9113e(TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, new DelayedGameObjectModifier(glow, true, 0.85f));
+            }
+        }
+
+        /// <summary>
+        /// The tap collider is resized while tap-to-continue is shown again with its continue
+        /// label.
+        /// </summary>
+        private static void SetupRewardsState(TimedChestUnlockingDisplay display)
+        {
+            AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.Rewards, false);
+            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.Rewards, new StateModifier[]
+            {
+                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.tapToContinue.gameObject, true),
+                new LabelLocaModifier("TIMED_CHEST_REWARDS_COMPLETE_CONTINUE", display.tapToContinueLabel, false),
+                new WidgetColliderResize(display.tapCollider),
+                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rewardContainer, true),
+                new TweenForwardModifier(display.rewardChestPosition, true, false),
+                new TweenForwardModifier(display.rewardChestScale, true, false),
+                new TweenForwardModifier(display.rewardScrollScale, true, false),
+                new AnimationSetToEndModifier(display.premiumAnimation,  "Chest_Premium_Idle"),
+                new AnimationSetToEndModifier(display.freeAnimation,  "Chest_Free_Idle"),
+                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rays, true)
+            });
+            AddChestGlows(TimedChestUnlockingDisplay.PurchaseState.Rewards, display);
+        }
+
+        /// <summary>
+        /// Hides tap-to-continue, so a back press is no longer consumed here and the 1 s invoke
+        /// leads to Idle.
+        /// </summary>
+        private static void SetupRewardsCollectedState(TimedChestUnlockingDisplay display)
+        {
+            AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, false);
+            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, new StateModifier[]
+            {
+                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.tapToContinue.gameObject, true),
+                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rewardContainer, true),
+                new TweenSetToEndModifier(display.rewardChestPosition, false),
+                new TweenSetToEndModifier(display.rewardChestScale, false),
+                new TweenSetToEndModifier(display.rewardScrollScale, true),
+                new AnimationSetToEndModifier(display.premiumAnimation,  "Chest_Premium_Idle"),
+                new AnimationSetToEndModifier(display.freeAnimation,  "Chest_Free_Idle"),
+                new InvokeUnscaled(display.SwitchToIdleState, 1f),
+                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rays, true)
+            });
+            AddChestGlows(TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, display);
+        }
+
+        private static void AddChestGlows(TimedChestUnlockingDisplay.PurchaseState state, TimedChestUnlockingDisplay display)
+        {
+            foreach (var current in display.chestGlows)
+            {
+                display.purchaseState.c0eea9765dcd8741a32427650b0d9113e(state, GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(current, true));
+            }
+        }
+
+        /// <summary>
+        /// Only Idle passes true. Every other purchase state hides these objects, so they stay off
+        /// until the flow returns to Idle.
+        /// </summary>
+        private static void AddDisabledWhilePurchasing(TimedChestUnlockingDisplay display, TimedChestUnlockingDisplay.PurchaseState purchaseState, bool enabled = false)
+        {
+            var stateMachine = display.purchaseState;
+            var state = purchaseState;
+            GameObjectModifier[] modifiers;
+            if (enabled)
+            {
+                modifiers = GameObjectModifier.c31c67bafb7756defdea2004f49598d7d(display.disabledWhilePurchasing.ToArray());
+            }
+            else
+            {
+                modifiers = GameObjectModifier.cacf2fd61460a18213409b93108af4a02(display.disabledWhilePurchasing.ToArray());
+            }
+            stateMachine.c32bba749f02c7740700b072f95ea1e37(state, modifiers);
+        }
+    }
+
+    public static class TimedChestUtil
+    {
+        public static void ShowGenericPopup()
+        {
+            // Used both when time still remains on the chest and when a purchase fails.
+            var gameObject = PopUpUtil.ShowPopUp("RESTOCK_FAILED_TITLE", "RESTOCK_FAILED_DESCRIPTION", null, string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+using Common.EventManagement;
+using Common.Manager;
+using Common.ObjectManager;
+using Common.Resource;
+using Common.Item;
+using Common.Util;
+using Common.Protokoll;
+using Common.UI.Manager;
+
+namespace Village.UI {
+	/// <summary>
+	/// Entry in the cubelet type grid. Centring it selects its type in the vault view.
+	/// </summary>
+	public class CubeletTypeRef : MonoBehaviour {
+
+		public UILabel tier;
+		public UISprite icon;
+		public UISprite bg;
+
+		private CUBELET_IDs id;
+
+		public void SetData(CUBELET_IDs id) {
+			this.id = id;
+			UpdateData ();
+		}
+
+		public void UpdateData() {
+			tier.text = LocaUtil.formatLocaString(CubeletsUtil.GetType (id));
+			icon.spriteName = CubeletsUtil.GetIcon (id);
+			bg.color = CubeletsUtil.GetColor (id);
+			// Set after the colour, so the half transparency applies to the type colour.
+			bg.alpha = 0.5f;
+		}
+
+		public CUBELET_IDs GetId() {
+			return id;
+		}
+
+	}
+}

@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using Common.EventManagement;
+using Common.Hero;
+using Common.Item;
+using Common.Material;
+using Common.ObjectManager;
+using Common.Util;
+using Common.UI.Dialogs;
+using Common.UI.Manager;
+using UnityEngine;
+using Common.UI;
+using Tutorial;
+using Common.UI.Elements;
+using Helpers;
+
+namespace Village.UI {
+
+	public class RecruitViewModel : ViewModel, UIManagement.IHistory {
+		
+		public delegate void HeroDeliveredEvent();
+
+		public HeroDisplay heroDisplay;
+		public List<AttributeData> attributes;
+		public List<Common.UI.Dialogs.HeroTraitRef> traitRefs;
+		public UIButton recruit;
+		public UIButton reroll;
+		public HeroDeliveredEvent onHeroDelivered;
+
+		/// <summary>
+		/// Only these three attributes are requested for display, so the attributes list needs a
+		/// slot for each entry the lookup returns.
+		/// </summary>
+		private static List<ITEM_EFFECT_TYPE> displayAttributes = new List<ITEM_EFFECT_TYPE> {
+			ITEM_EFFECT_TYPE.STRENGTH, ITEM_EFFECT_TYPE.INTELLECT, ITEM_EFFECT_TYPE.DEXTERITY
+		};
+
+		void UIManagement.IHistory.OnHistoryBack() {
+			 
+		}
+
+		public override void InitViewModel() {
+			EventDelegate.c12ef414282a0fdb1f130918578137f5c(recruit.onClick, DeliverHero);
+			EventDelegate.c12ef414282a0fdb1f130918578137f5c( reroll.onClick, Reroll);
+			UpdateState();
+						
+			TutorialValues trackValues = ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c775222983891fd1d51695e54f349f17d().get_c7be590849d36cffffef537b054b0602b();
+			int introTutorial = trackValues.GetValue(TutorialValue.IntroTutorial);
+			int recruitTutorial = trackValues.GetValue(TutorialValue.RecruitTutorial);
+			 
+			// Tutorial
+			if (introTutorial >= 20) {
+				// The recruit hint waits until the intro tutorial value reaches 20. It is then
+				// marked as 1 whatever Trigger returns, so it shows at most once.
+				if (recruitTutorial == 0) {
+					bool success = TutorialInfoUI.Trigger(StringTable.GetString2(120950), this.gameObject);
+					trackValues.SetValue(TutorialValue.RecruitTutorial, 1, true, false);
+				}
+			}
+		}
+
+		private void UpdateState() {
+			UpdatePrice();
+			SetHero( ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().c1e127ffae2af3848bb15378a0be75ad7() );
+		}
+
+		private void SetHero(Hero hero) {
+			heroDisplay.SetHero(hero);
+			int counter = 0;
+		
+			// Slots are filled in the order the lookup returns them. A slot left over keeps its
+			// old data, and more entries than slots would index past the list.
+			foreach( KeyValuePair<string,FormattedAttributeBase> pair in AttributeUtil.c5aa4b43df9f6f8dfb40d2c7d5fffdb37(hero, false, false, displayAttributes) ) {
+				attributes[counter].SetData( pair.Value );
+				counter++;
+			}
+
+			counter = 0;
+			// Trait slots follow the same rule as the attribute slots: one per returned trait, in
+			// order.
+			foreach(KeyValuePair<string, HeroTraitAttribute> pair in AttributeUtil.c5a74a2ebf5079b3281dcfcfd5ab1f80e( hero ) ) {
+				traitRefs[counter].SetData( pair.Value );
+				counter++;
+			}
+		}
+
+		private void DeliverHero() {
+			ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().c5e48ad7cb76cdbe7fecef26e321a1897();
+
+			if(onHeroDelivered != null)
+				onHeroDelivered();
+
+			UIExtension.OpenDialogForObject(this, string.Empty);
+		}
+
+		private void Reroll() {
+			ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().cab556daeac919ef6028204de54674302(new CreateFinished(OnRerolled), gameObject);
+		}
+		
+		/// <summary>
+		/// State is refreshed whether or not the reroll succeeded, so the price and hero always
+		/// match the current data.
+		/// </summary>
+		private void OnRerolled(bool success) {
+			UpdateState();
+		}
+
+		/// <summary>
+		/// Only the first entry of the currency list is shown as the reroll price, so that list
+		/// must not be empty.
+		/// </summary>
+		private void UpdatePrice() {
+			UIUtil.c875c7b33c94e373f76fb94c4a06f94aa( reroll.gameObject, ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().c3cbc84379c1bd19310f199a765a17cec.currencies[0]);
+		}
+	}
+}

@@ -1,0 +1,299 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Village.Familytree;
+using Common.Util;
+using Common.Material;
+using Common.EventManagement.Events;
+using Common.EventManagement;
+using Common.Item;
+using Common.ObjectManager;
+using Common.UI;
+using Common.UI.Manager;
+
+namespace Village.UI
+{
+    /// <summary>
+    /// Panel for one trait path: shows the current bonus, the next upgrade's effect and price, one
+    /// marker per upgrade, and swaps the upgrade button for an unlock button once the path holds
+    /// enough upgrades.
+    /// </summary>
+    public class TraitReference : MonoBehaviour
+    {
+        public UILabel currentSumLabel;
+        public UILabel upgradeValueLabel;
+
+        public UIButton upgradeButton;
+        public UIButton unlockButton;
+
+        public GameObject entryParent;
+
+        public List<UISprite> backgrounds;
+        public List<GameObject> fullGOs;
+        public List<GameObject> fullAndSelectedGOs;
+        public List<GameObject> disabledSelectedGOs;
+        public UISprite selection;
+        public UISprite connector;
+        public List<UISprite> lightGlow;
+        public List<UISprite> darkGlow;
+        public List<UISprite> smallInnerGlow;
+        public List<UISprite> mediumInnerGlow;
+        public UISprite specialTraitIcon;
+        public GameObject specialTraitFull;
+        public GameObject specialTraitLocked;
+
+        TraitEntry[] traitEntries;
+
+        Trait cachedTrait;
+
+        FamilyTree cachedFamilyTree;
+
+        private int cachedUpgradeCount;
+
+        private TraitProgress cachedTraitProgress;
+
+        private TraitPathBlueprint cachedTraitPath;
+
+        private int gotUpgradeCountForPath;
+
+        private SpecialTrait cachedSelectedSpecialTrait;
+
+        public State state;
+
+        private EventDelegate.Callback specialTraitCallback;
+
+        public enum State
+        {
+            Normal,
+            Full,
+            Selected
+        }
+
+
+        /// <summary>
+        /// Must run before Start and OnEnable do useful work: Start subscribes on the cached tree,
+        /// and UpdateState returns early while no trait is set.
+        /// </summary>
+        public void SetTrait(Trait trait, FamilyTree tree, EventDelegate.Callback callback)
+        {
+            specialTraitCallback = callback;
+            cachedFamilyTree = tree;
+            cachedTrait = trait;
+
+            // Set replaces earlier handlers, so calling this again does not stack unlock
+            // callbacks.
+            EventDelegate.Set(unlockButton.onClick, TryToUnlockSpecialTrait);
+
+            // Entries and the path blueprint have to be cached before UpdateState, which reads
+            // both.
+            InitEntries();
+            UpdateColors();
+            UpdateState();
+        }
+
+        private void Start()
+        {
+            // Throws if SetTrait has not run, since the tree is only cached there.
+            cachedFamilyTree.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);
+
+            EventDelegate.Set(upgradeButton.onClick, OnUpgradeCategory);
+        }
+
+        //Init all
+        private void InitEntries()
+        {
+            // Throws when the path id is missing from the blueprint dictionary.
+            cachedTraitPath = OM.HelperData.PathTree.DictIdToTreePath[(int)cachedTrait.PathId];
+
+            // Entries keep hierarchy order; each index stands for one upgrade step.
+            traitEntries = entryParent.GetComponentsInChildren<TraitEntry>();
+        }
+
+        //Call if unlocking
+        public virtual void UpdateState()
+        {
+            if (cachedTrait == null)
+                return;
+
+            // Full wins over Selected: a selected special trait only marks the panel when the path
+            // is not yet full.
+            state = CanUnlockSpecialTrait() ? State.Full :
+                              State.Normal;
+
+            //Check Selected:
+            if (state == State.Normal && cachedSelectedSpecialTrait != null)
+            {
+                if (cachedSelectedSpecialTrait.PathId == cachedTrait.PathId)
+                {
+                    state = State.Selected;
+                }
+            }
+
+            // Level 0 gives the bonus already gained; the current level gives the value of the
+            // next upgrade.
+            var currentSum = AttributeUtil.CreateFormattedFromTrait(cachedTrait, 0f);
+
+
+
+            currentSumLabel.text = currentSum.ValueString(false);
+
+            if (state != State.Full)
+            {
+                var upgrade = AttributeUtil.CreateFormattedFromTrait(cachedTrait, cachedTrait.GetCurrentLevel());
+                upgradeValueLabel.text = upgrade.EffectString();
+            }
+            else
+            {
+                upgradeValueLabel.text = LocaUtil.GetNoNameTextByKey(LocaConstants.KeyLabelFull);
+            }
+
+
+            // Shows the upgrade button again with the price; UpdateButtons then hides it again
+            // when the state is Full.
+            UIUtil.ActivateGOandUpdatePrice(upgradeButton.gameObject, new Currency(CURRENCY_IDs.SOULS, cachedTrait.TraitProgress.priceOfNextUpgrade));
+            UpdateTraitEntries();
+            UpdateButtons();
+            UpdateGOs();
+        }
+
+        //Check if I can unlock the special trait and store them
+        public bool CanUnlockSpecialTrait()
+        {
+            // Also refreshes cachedUpgradeCount, which UpdateTraitEntries reads, so it has to run
+            // before that method.
+            cachedUpgradeCount = OM.MainUserData.PathTree.GetPathById(cachedTrait.PathId).upgradeCount;
+
+            return cachedUpgradeCount >= cachedTraitPath.upgradesNeededForUnlock;
+        }
+
+        private void UpdateColors()
+        {
+            foreach (var item in backgrounds)
+            {
+                item.color = TraitUtil.GetHeaderBgColor(cachedTrait.PathId);
+            }
+
+            foreach (var item in lightGlow)
+            {
+                item.color = TraitUtil.GetInnerFill(cachedTrait.PathId);
+            }
+
+            foreach (var item in darkGlow)
+            {
+                item.color = TraitUtil.GetIconColor(cachedTrait.PathId);
+            }
+
+            foreach (var item in smallInnerGlow)
+            {
+                item.color = TraitUtil.GetSmallInnerColor(cachedTrait.PathId);
+            }
+
+            foreach (var item in mediumInnerGlow)
+            {
+                item.color = TraitUtil.GetMediumInnerColor(cachedTrait.PathId);
+            }
+
+
+            selection.color = TraitUtil.GetSelectionColor(cachedTrait.PathId);
+            connector.color = TraitUtil.GetConnectorColor(cachedTrait.PathId);
+            specialTraitIcon.color = TraitUtil.GetIconColor(cachedTrait.PathId);
+        }
+
+        private void UpdateButtons()
+        {
+            upgradeButton.gameObject.SetActive(state != State.Full);
+            // Exactly one of the two buttons is visible at a time.
+            unlockButton.gameObject.SetActive(!upgradeButton.gameObject.activeSelf);
+
+            UIUtil.SetButtonState(upgradeButton, OM.MainUserData.UpgradeTrees.CanUpgrade(cachedTrait) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
+        }
+
+        private void UpdateGOs()
+        {
+            // Shown for Full and Selected, hidden only for Normal.
+            GameObjectUtil.ShowOrHideGameObjects(state != State.Normal ? true : state == State.Selected, fullAndSelectedGOs.ToArray());
+            GameObjectUtil.ShowOrHideGameObjects(state == State.Full, fullGOs.ToArray());
+            GameObjectUtil.ShowOrHideGameObjects(state != State.Selected, disabledSelectedGOs.ToArray());
+
+            specialTraitFull.SetActive(state == State.Full);
+
+            specialTraitLocked.SetActive(!specialTraitFull.activeSelf);
+        }
+
+
+        private void OnEnable()
+        {
+            // Repaints with user data that may have changed while the panel was hidden; no-op
+            // before SetTrait.
+            UpdateState();
+
+        }
+
+        private void UpdateTraitEntries()
+        {
+            // With an upgrade count of 2 and five entries, the first two are Active and the rest
+            // Inactive; when Full, all five are FullActive.
+            int count = 0;
+            TraitEntry.State entryState = TraitEntry.State.Inactive;
+
+            if (state == State.Full)
+                entryState = TraitEntry.State.FullActive;
+
+            for (int i = 0; i < traitEntries.Length; i++)
+            {
+                if (entryState != TraitEntry.State.FullActive)
+                {
+                    if (cachedUpgradeCount > count)
+                    {
+                        entryState = TraitEntry.State.Active;
+                    }
+                    else
+                    {
+                        entryState = TraitEntry.State.Inactive;
+                    }
+                }
+                traitEntries[i].Set(entryState, cachedTrait.PathId);
+
+                count++;
+            }
+        }
+
+        public void OnUpgradeCategory()
+        {
+            // The result is not used; the repaint comes from the family tree event dispatched
+            // after the change.
+            bool success = this.GetRootDialog().GetComponent<FamilyTreeData>().GetData().UpgradeTrait(cachedTrait);
+        }
+
+        private void OnFamilyTreeEvent(FamilyTreeEvent e)
+        {
+            UpdateState();
+        }
+
+
+        private void TryToUnlockSpecialTrait()
+        {
+            specialTraitCallback();
+        }
+
+        private void OnDestroy()
+        {
+            // Guards against panels destroyed before SetTrait.
+            if (cachedFamilyTree != null)
+                cachedFamilyTree.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);
+        }
+
+        public Trait GetTrait()
+        {
+            return cachedTrait;
+        }
+
+        public void SetSpecialTrait(SpecialTrait specialTrait)
+        {
+            cachedSelectedSpecialTrait = specialTrait;
+            // A null special trait throws here.
+            specialTraitIcon.spriteName = specialTrait.GetDefaultSprite();
+
+            UpdateState();
+        }
+    }
+}

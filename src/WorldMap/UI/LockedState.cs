@@ -1,0 +1,25 @@
+using Common;
+using Common.Dungeon;
+using Common.Util;
+using Common.FiniteStateMachine;
+using Common.ScriptableObjects;
+namespace WorldMap.UI
+{
+	public class LockedState : DifficultyState
+	{
+		public LockedState () {
+		}
+		
+		public override DungeonState DungeonState {
+			get {
+				return DungeonState.Locked;
+			}
+		}
+		
+		public override void OnEnter() {
+			base.OnEnter ();
+			// Locked always shows the same fixed name key rather than the level's own name.
+			SetLevelText (DungeonUtil.GetDifficultyNameForId ("DUNGEON_MAP.MODAL.LOGO_SPIRIT_TRIALS"));
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using Common.Util;
+using Common.Dungeon;
+using Common.FiniteStateMachine;
+using Common.ScriptableObjects;
+namespace WorldMap.UI
+{
+	public class UnlockedState : DifficultyState
+	{
+		public UnlockedState () {
+		}
+		
+		public override DungeonState DungeonState {
+			get {
+				return DungeonState.Unlocked;
+			}
+		}
+		
+		public override void OnEnter() {
+			base.OnEnter ();
+			// The name comes from the difficulty ID, so it depends on SetData having stored a
+			// difficulty.
+			SetLevelText(DungeonUtil.GetDifficultyNameForId(base.referenceObject.GetDifficulty()));
+		}
+
+	}
+}
