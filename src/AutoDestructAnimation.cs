@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Util.EffectPooling;
 
 /// <summary>
 /// Battle damage effects destructor. Used to destruct animated game objects after animation ends.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.AI;
 using Common.Util;
-using Common.Managers;
 /// <summary>
 /// The main effect of the teleporter: the spawning of the gnomes and the yellow magical light
 /// </summary>

@@ -5,8 +5,6 @@ using Common.Item;
 using Common.EventManagement;
 using Common.UI.Manager;
 using Common.UI;
-using Game.UI.TriggerUI;
-using Village.Shared;
 using Village.Familytree;
 using Common.ObjectManager;
 using Game.Core;

@@ -7,7 +7,6 @@ using Common.ObjectManager;
 using Common.UI;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.MenuManagement;
 using Common.Banner;
 using UIManagement;
 using Game.UI;

@@ -1,12 +1,5 @@
-using Common.Function;
-using Common.Information;
-using Common.Manager;
-using Common.Model.Store;
 using Common.Server;
-using Common.Service;
-using Common.Service.Model.Store;
 using Common.Util;
-using Common.Util.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

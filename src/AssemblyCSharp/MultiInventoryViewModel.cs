@@ -5,7 +5,6 @@ using Common.UI;
 using Common.UI.Dialogs;
 using Common.UI.Elements;
 using Common.UI.Manager;
-using Common.UI.Menu;
 using Common.Util;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Server;
 using Newtonsoft.Json.Linq;
-using Common.Extension;
 using Common.ObjectManager;
-using Account;
 using Common.EventManagement;
 
 namespace ClientData

@@ -10,10 +10,8 @@ using Common;
 using Common.UI.Elements;
 using Common.UI.Manager;
 using Common.EventManagement;
-using Common.EventManagement.Dispatchers;
 using Common.EventManagement.Events;
 using Game.Util;
-using Loca.Util;
 
 namespace Common
 {

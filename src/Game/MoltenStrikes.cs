@@ -1,11 +1,9 @@
 using Game.Core;
 using Common.Util;
 using Game.Util;
-using Game.Model;
 using Game.Skill;
 using Game.Gameplay;
 using Common;
-using Common.Data;
 using UnityEngine;
 
 namespace Game

@@ -1,6 +1,5 @@
 using Game.Audio;
 using Game.Core;
-using Game.Model;
 using Game.Skill;
 using Game.Util;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Common;
 using Common.Util;
 using Game.Audio;
 using Game.Core;
-using Game.Model;
 using Game.Skill;
 using Game.Util;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.Extension;
 using Common.ObjectManager;
 using Newtonsoft.Json.Linq;
 

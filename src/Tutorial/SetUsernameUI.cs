@@ -11,14 +11,11 @@ using Server;
 using Common;
 using Common.UI.NGUI;
 using Common.Util;
-using Common.Player;
 using Common.EventManagement;
 using Common.EventManagement.Events;
 using Common.Banner;
 using Common.ObjectManager;
-using Database;
 using Common.Hero;
-using Common.Profanity;
 using Game.Util;
 
 namespace Tutorial

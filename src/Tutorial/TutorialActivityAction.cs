@@ -1,4 +1,3 @@
-using Common.Matchmaking;
 using Common.ObjectManager;
 using Common.UI.NGUI;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.Matchmaking;
 using Common.ObjectManager;
 using Common.UI.NGUI;
 using UnityEngine;

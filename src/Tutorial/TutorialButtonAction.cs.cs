@@ -2,11 +2,9 @@ using Common.ObjectManager;
 using Common.UI;
 using Common.UI.NGUI;
 using Common.Util;
-using Common.Util.View;
 using Common.Helpers;
 using Common.Item;
 using Game.Util;
-using DataObject;
 using UnityEngine;
 using System.Reflection;
 

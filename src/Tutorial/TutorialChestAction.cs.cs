@@ -4,13 +4,8 @@ using Common.ObjectManager;
 using Common.UI;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.Util.Messages;
-using Common.Util.View;
-using Common.Util.Messaging;
 using Common.Messaging;
 using Common.UI.NGUI;
-using Common.Util.Management;
-using Common.Util.Management.GameManager;
 using Village.TimedChests;
 
 

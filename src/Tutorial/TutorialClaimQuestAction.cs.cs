@@ -4,14 +4,8 @@ using Common.ObjectManager;
 using Common.UI;
 using Common.Messaging;
 using Common.Util;
-using Common.Util.Messages;
-using Common.Util.View;
-using Common.Util.Messaging;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.Util.Management;
-using Common.Util.Management.GameManager;
-using Common.Util.Management.Issuer;
 
 
 namespace Tutorial

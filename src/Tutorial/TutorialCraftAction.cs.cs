@@ -1,32 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Common.Calc;
-using Common.Entity.Calc;
 using Common.UI;
 using Common.Item;
 using Common.ObjectManager;
-using Common.Matching;
-using Common.Util.View;
 using Common.Util;
 using Common.EventManagement;
-using Common.Entity;
-using Common.Matching.Events;
-using Common.Entity.Match;
-using Common.Util.Notification;
-using Common.Idle;
-using Common.StatSystem;
-using Common.Monster;
-using Common.Worker;
-using Common.Worker.Calc;
 using Common.Helpers;
 using Common.UI.NGUI;
-using Storm;
-using Common.Entity.Idle;
-using GameUtil;
-using Common.VC;
-using DarkMatter;
-using Common.Entity.Calc.Conversion;
-using Common.Util.Messages;
 using Common.EventManagement.Events;
 
 

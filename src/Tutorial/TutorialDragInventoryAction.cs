@@ -9,7 +9,6 @@ using System.Linq;
 using UnityEngine;
 
 using Common.EventManagement;
-using Common.Extensions;
 using Common.Hero;
 using Common.Item;
 using Common.ObjectManager;

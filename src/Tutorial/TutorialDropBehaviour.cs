@@ -1,4 +1,3 @@
-using Common.Harvesting;
 using Common.Hero;
 using Common.Item;
 using Common.Material;

@@ -3,7 +3,6 @@ using Game.Core;
 using Game.Gameplay;
 using Common.Hero;
 using Common.Item;
-using Common.Meta;
 using Common.ObjectManager;
 using Common.Stats;
 using Common.Tracking;

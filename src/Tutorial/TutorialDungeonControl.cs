@@ -15,7 +15,6 @@ using Common.EventManagement;
 using Game.Audio;
 using UIManagement;
 using Game.UI;
-using Loca.Util;
 using Common.UI.Dialogs;
 using Common.Util;
 using Common.Tracking;

@@ -13,7 +13,6 @@ using Common.ObjectManager;
 using Common.Tracking;
 using Common.UI.Dialogs;
 using Common.UI.Elements;
-using Common.Extensions;
 using Common.UI;
 
 namespace Tutorial

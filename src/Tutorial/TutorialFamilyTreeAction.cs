@@ -11,7 +11,6 @@ using Common.EventManagement;
 using Common.ObjectManager;
 using Common.Tracking;
 using Common.UI.NGUI;
-using Common.Extensions;
 using Common.UI;
 
 namespace Tutorial

@@ -8,7 +8,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Common.Extensions;
 using Common.Hero;
 using Common.ObjectManager;
 using Village;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.UI.Components;
 using System.Collections.Generic;
 using Common.UI.Dialogs;
 using Common.EventManagement;

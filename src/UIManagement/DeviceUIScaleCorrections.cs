@@ -2,7 +2,6 @@ using System;
 using Common.Util;
 using Newtonsoft.Json.Linq;
 using Common.ObjectManager;
-using Common.Data.Definitions;
 using Common.UI;
 
 namespace UIManagement

@@ -1,6 +1,5 @@
 using Common.ObjectManager;
 using Common.Util;
-using Common.Scene;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Common.Data.Definitions;
 using Common.ObjectManager;
 using Common.Util;
 using UnityEngine;

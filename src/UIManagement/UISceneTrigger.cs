@@ -1,5 +1,4 @@
 using System;
-using Common.Scene;
 using Common.UI;
 using Common.ObjectManager;
 using Common.Util;

@@ -1,8 +1,6 @@
 using Server;
 using System.Collections.Generic;
 using Common.ObjectManager;
-using Common.Scene;
-using Common.Data;
 using Common.Util;
 using Common.Dungeon;
 using Common.UI;
@@ -10,7 +8,6 @@ using Common.UI.Dialogs;
 using Common.UI.Manager;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.State;
 using Common.Banner;
 using DarkTonic.MasterAudio;
 using Common.Shop;

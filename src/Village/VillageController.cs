@@ -7,7 +7,6 @@ using UIManagement;
 using Common.Banner;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.MenuManagement;
 using Common.UI;
 using Game.UI;
 

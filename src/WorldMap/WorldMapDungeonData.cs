@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Common;
 using Common.Quest;
-using Common.Achievement;
 using Common.Dungeon;
 using Common.ObjectManager;
 using Common.UI.Manager;

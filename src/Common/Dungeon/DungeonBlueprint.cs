@@ -1,8 +1,5 @@
 using Blueprint;
-using Blueprint.Base;
 using Blueprint.Factory;
-using Game.Data;
-using GameplayEntity;
 using Common;
 
 namespace Common.Dungeon

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using Common.ObjectManager;
-using Common.Scene;
 using Common.Util;
 
 namespace Common.Dungeon {

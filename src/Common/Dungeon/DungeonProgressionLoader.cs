@@ -4,7 +4,6 @@ using Blueprint.Factory;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Common.Util;
-using Common.Worldmap;
 
 namespace Common.Dungeon {
 	public class DungeonProgressionLoader : BlueprintLoader {

@@ -1,8 +1,4 @@
 using Common.EventManagement;
-using Common.EventManagement.Inventory;
-using Matrix.Common;
-using Common.Utility;
-using Common.EventManagement.Loading;
 
 namespace Common.EventManagement
 {

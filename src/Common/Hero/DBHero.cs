@@ -1,16 +1,8 @@
 using System;
-using Common.Data;
-using Common.EventManagement.Inventory;
-using Common.Inventory;
 using Common.Item;
-using Common.ItemObserver;
 using Common.ObjectManager;
-using Common.Skill;
-using Common.Utility;
-using Matrix.Common;
 using Common.EventManagement;
 using Common.Social;
-using Common.UI.Tooltips;
 using Common.Stats;
 
 

@@ -5,7 +5,6 @@ using Common.Util;
 
 using Common.Material;
 using Common.Item;
-using Village.Recruit;
 using UnityEngine;
 using Helpers;
 

@@ -8,7 +8,6 @@ using Helpers;
 
 namespace Common.Hero {
 	
-	using Item;
 	
 	public class HeroXp : BlueprintLoader  {
 		

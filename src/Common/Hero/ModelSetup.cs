@@ -4,7 +4,6 @@ using Helpers;
 
 namespace Common.Hero {
 
-	using Util;
 
 	public class ModelSetup : MonoBehaviour {
 

@@ -1,7 +1,5 @@
-using Common.Data;
 using Newtonsoft.Json.Linq;
 
-using Matrix.Common;
 
 namespace Common.Item
 {

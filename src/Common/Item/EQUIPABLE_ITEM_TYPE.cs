@@ -1,4 +1,3 @@
-using Common.Data;
 
 namespace Common.Item
 {

@@ -1,4 +1,3 @@
-using Common.Data;
 using Matrix;
 
 namespace Common.Item

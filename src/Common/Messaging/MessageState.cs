@@ -1,6 +1,3 @@
-using Common.Data;
-using Common.Managers;
-using Matrix.Common;
 using Matrix;
 using Newtonsoft.Json.Linq;
 using Common.EventManagement;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.EventManagement;
 using Common.UI;
-using Common.Util.Extensions;
 using Game.Core;
 using Game.Skill;
 

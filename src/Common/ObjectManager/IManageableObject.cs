@@ -1,5 +1,4 @@
 using Common.EventManagement;
-using Matrix.Common;
 
 namespace Common.ObjectManager
 {

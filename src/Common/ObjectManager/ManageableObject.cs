@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.Util;
-using Common.Util.Extensions;
 using Common.Events;
 
 namespace Common.ObjectManager

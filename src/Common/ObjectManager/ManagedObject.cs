@@ -1,6 +1,5 @@
 using Common.EventManagement;
 using UnityEngine;
-using Common.Util.Extensions;
 
 
 namespace Common.ObjectManager

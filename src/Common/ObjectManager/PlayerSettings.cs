@@ -1,7 +1,6 @@
 using Common.Dungeon;
 using Common.Item;
 using Common.Util;
-using Common.Progression;
 using Game.Core;
 using Game.Loot;
 using System.Collections.Generic;

@@ -1,14 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Assets.Script.Common.Hero;
-using Assets.Scripts.Common.Util;
 using Blueprint.Factory;
 using Common.Dungeon;
 using Common.Item;
 using Common.Util;
 using Common.Hero;
-using Common.Progression;
 using Game.AI;
 using Game.Core;
 using Game.NPC;
@@ -18,7 +15,6 @@ using UnityEngine;
 using Village.Alchemist;
 using Village.Buildings;
 using Village.Crafting;
-using Village.Crafting.Cost;
 using Village.Familytree;
 using Village.TimedChests;
 

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Common.Data;
-using Common.Managers;
-using Matrix.Common;
 using Matrix;
 using Newtonsoft.Json.Linq;
 using Common.EventManagement;

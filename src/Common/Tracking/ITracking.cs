@@ -1,4 +1,3 @@
-using Common.Character;
 using Common.Dungeon;
 using Blueprint.Factory;
 

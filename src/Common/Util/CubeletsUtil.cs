@@ -1,14 +1,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Common.Database;
-using Common.Database.Item;
-using Common.Database.Player;
 using Common.Item;
 using Common.Material;
 using Common.ObjectManager;
-using Common.UI.Modules.Reward;
-using Common.Util.Localization;
-using Game.World;
-using Game.World.Zone;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

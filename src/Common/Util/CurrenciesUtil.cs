@@ -1,5 +1,4 @@
 using CodeStage.AntiCheat.ObscuredTypes;
-using Common.Util.Localization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;

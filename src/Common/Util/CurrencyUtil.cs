@@ -1,10 +1,5 @@
-using Common.Database;
-using Common.Database.ConfigData;
 using Game.Core;
-using Common.Database.Entity;
 using Common.Item;
-using Common.Util.Localization;
-using Common.Resource;
 
 namespace Common.Util
 {

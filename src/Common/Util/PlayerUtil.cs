@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Ley;
 using Common;
 using Common.ObjectManager;
 using Common.UI.NGUI.List;
 using Common.UI.Dialogs;
 using Common.Hero;
 using Common.Social;
-using Common.Hero.Enums;
 using Newtonsoft.Json.Linq;
 
 namespace Common.Util {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ley;
 using Common;
 using Common.ObjectManager;
 using Common.UI.Dialogs;

@@ -3,15 +3,11 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
-using Common.Colors;
-using Common.Dialogs;
 using Common.ObjectManager;
 using Common.UI;
 using Common.UI.Dialogs;
 
 using Game.Skill;
-using Game.Logging;
-using Game.FormulaUtil;
 
 namespace Common.Util
 {

@@ -4,10 +4,8 @@ using UnityEngine;
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
-using Common.Extension;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Highrise.Client.Shop;
 
 namespace Common.Util
 {

@@ -1,12 +1,9 @@
 #pragma warning disable 1591
 using UnityEngine;
 using WELVIVIK;
-using Highrise.Client;
 using GameDataEditor;
-using BuildingUp;
 using Newtonsoft.Json.Linq;
 using Common.ObjectManager;
-using Highrise.Client.BuildMode;
 
 namespace Common.Util
 {

@@ -1,9 +1,6 @@
 using UnityEngine;
-using Game.Display;
 using Common.Util;
-using Game.Dungeon;
 using Game.Core;
-using Game.Player;
 using Common;
 using Common.Item;
 using Game;

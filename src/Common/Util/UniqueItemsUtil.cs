@@ -1,12 +1,9 @@
 using UnityEngine;
 using Game;
 using Common;
-using Game.Collectable;
 using Common.Tutorial;
 
 using LitJson;
-using Common.Action;
-using Common.Player;
 using Common.Item;
 using Common.ObjectManager;
 

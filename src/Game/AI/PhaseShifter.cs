@@ -3,7 +3,6 @@ namespace Game.AI
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
-	using Game.NPC.Behavior;
 	using UnityEngine;
 	using Game.Core;
 	using Game.Core.Attacks;

@@ -1,13 +1,10 @@
 namespace Game.AI
 {
 	using System;
-	using Game.NPC.Behavior;
 	using UnityEngine;
 	using Common.FiniteStateMachine;
 	using Common.ObjectManager;
-	using Game.NPC.Behavior.Conditions;
 	using Game.Gameplay;
-	using Game.AI.Behaviors.Conditions;
 
 	public class PhaseShifterWanderState : WanderState
 	{

@@ -1,6 +1,5 @@
 namespace Game.AI
 {
-	using Game.NPC.Behavior;
 	using Game.NPC;
 	using Game.Core.Attacks;
 	using Common.ObjectManager;

@@ -1,17 +1,12 @@
 namespace Game.AI
 {
-	using Game.NPC.Behavior;
 	using Game.NPC;
 	using Game.Core.Attacks;
 	using Common.ObjectManager;
 	using Common.FiniteStateMachine;
 
-	using Game.NPC.Knowledge;
 	using Game.Gameplay;
-	using Game.Core.Targeting;
 	using UnityEngine;
-	using Game.Gameplay.Barriers;
-	using Game.NPC.Decisions;
 	using Common.Util;
 
 	/// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Game.Util;
 using Common;
-using Game.Platform.LoRGameCenter;
-using Common.MobileServices;
 
 namespace Game.Audio
 {

@@ -3,7 +3,6 @@ using Game.Core;
 using Game.Gameplay;
 using UnityEngine;
 using Common.Util;
-using Game.Data;
 using Game.Util;
 using Game.Skill;
 

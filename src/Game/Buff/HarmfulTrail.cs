@@ -1,6 +1,5 @@
 using System;
 using Common.ObjectManager;
-using Common.ObjectPool;
 using Common.Util;
 using Game.Core;
 using Game.Gameplay;

@@ -3,7 +3,6 @@ namespace Game.Buff
     using Common.Util;
     using Game.Core;
     using UnityEngine;
-    using Game.FX.Toolbox;
 
     /// <summary>
     /// Spinning area-damage buff. While it is active it rotates the character's model, and for

@@ -3,26 +3,16 @@ using System;
 
 using Game.UI.HUDElements;
 using Common.ObjectManager;
-using Common.World;
 using Common.Dungeon;
 using Common.Hero;
 using Common.Util;
-using Common.Map;
 using Common.UI;
 using UIManagement;
 
 using Game.Gameplay;
-using Game.Quest;
-using Game.Inventory;
-using Game.Summoning;
 using Game.Loot;
-using Game.Skills;
-using Game.Vendor;
-using Game.Crafting;
 using Game.NPC;
 using Game.FX;
-using Game.Item;
-using Game.Enchanting;
 
 namespace Game.Core {
 	public class GameManager : GameManagerBase {

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Common.Loading;
 using System;
 using Common.Util;
-using Common.File;
 using Common.ObjectManager;
 using Common.Hero;
 using Game.Core;
@@ -10,17 +8,10 @@ using Game.Core.CameraBehaviour;
 using Game.Level;
 
 using Game.Skill;
-using Game.Skill.Filter;
 using Common.EventManagement;
 using Game.AI;
 using Game.NPC;
-using Common.CombatStatus;
 using Common.Item;
-using Game.Achievements;
-using Framework.Notification;
-using Framework.Achievements;
-using Common.REST;
-using Common.REST.Purchase;
 using Game.FX;
 using ModelList = Common.Item.ModelList;
 using ProgressControl = Game.Progress.ProgressControl;

@@ -3,10 +3,6 @@ using Common.ObjectManager;
 using Game.Core.CameraBehaviour;
 using Game.Skill;
 using Common.Util;
-using Common.CombatStatus;
-using Common.Animation;
-using Common.Audio;
-using Common.File;
 using Game.Core;
 
 namespace Game.Core

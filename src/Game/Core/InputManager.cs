@@ -1,18 +1,12 @@
 using UnityEngine;
 using Common.Dungeon;
-using Common.MapBehaviours;
-using Common.Menu;
 using Common.Util;
 using Game.AI;
 using Game.Core.Attacks;
-using Game.Core.Projectiles;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Common.ObjectBehaviours;
 using Common.ObjectManager;
 using Common.UI.Elements;
-using Common.AdManagement;
-using AssetPackage;
 using Game.UI;
 
 namespace Game.Core

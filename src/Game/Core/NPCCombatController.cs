@@ -1,8 +1,6 @@
 using UnityEngine;
-using Game.Core.AI;
 using Game.AI;
 using Game.Core.Attacks;
-using Game.Data;
 using Common.FiniteStateMachine;
 using Common.Util;
 

@@ -1,10 +1,6 @@
-using AssetManagement;
 using Blueprint.Factory;
 using Common.Item;
-using Common.Logging;
-using Common.Resource;
 using Common.Util;
-using Common.Util.Extensions;
 using UnityEngine;
 
 namespace Game.Core {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Blueprint.Factory;
-using Blueprint.Health;
 
 namespace Game.Core
 {

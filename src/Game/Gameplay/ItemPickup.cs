@@ -1,17 +1,11 @@
 using UnityEngine;
 using Common.ObjectManager;
-using Common.Event;
-using Common.Util.BehaviourUtil;
-using Common.Util.ArrayUtil;
 using Common.Util;
 using Common.EventManagement;
 using Common.EventManagement.Events;
 using Common.Item;
-using Common.Item.ItemType;
-using Common.Item.ItemData;
 using Common.UI.Dialogs;
 using Common.UI.Elements;
-using Common.Interactable;
 using Tutorial;
 
 namespace Game.Gameplay

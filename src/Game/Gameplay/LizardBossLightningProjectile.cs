@@ -1,7 +1,5 @@
 using UnityEngine;
-using Game.Core.Jump;
 using Game.Core;
-using Common.Util.ArrayUtil;
 
 namespace Game.Gameplay
 {

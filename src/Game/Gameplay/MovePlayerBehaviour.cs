@@ -1,7 +1,6 @@
 using Common.EventManagement;
 using Common.EventManagement.Events;
 using Common.ObjectManager;
-using Common.Settings;
 using Common.Util;
 using Game.Core;
 using Game.UI;

@@ -1,4 +1,3 @@
-using UnityEngine.UI;
 using Common.Util;
 using Common.ObjectManager;
 using UnityEngine;

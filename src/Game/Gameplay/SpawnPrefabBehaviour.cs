@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.GameobjectPool;
 using Common.Util;
 using Game.AI;
 

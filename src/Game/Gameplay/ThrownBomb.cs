@@ -1,8 +1,6 @@
 using UnityEngine;
 using Common.Util;
 using Game.AI;
-using Game.RemoteAssets.Paths;
-using Game.RemoteAssets;
 
 namespace Game.Gameplay
 {

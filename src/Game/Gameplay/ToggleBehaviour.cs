@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.Gameplay;
 
 namespace Game.Gameplay
 {

@@ -3,7 +3,6 @@ using Common.EventManagement;
 using Common.Item;
 using Common.UI.Dialogs;
 using Common.UI.Elements;
-using Common.UserManagement.Profiles;
 using Common.Util;
 using Game.Core;
 using Game.Util;

@@ -6,7 +6,6 @@ using Game.UI.HUDElements;
 
 using Common.EventManagement;
 using Common.ObjectManager;
-using Common.Settings;
 using Common.Util;
 
 using Game.Util;

@@ -1,7 +1,5 @@
 using Common.ObjectManager;
 using Common.Util;
-using Common.Factories;
-using Game.Quest.Arguments;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Common.Util;
 using Common.Dungeon;
-using Common.SFS;
 
 using Game.Gameplay;
 using Game.Audio;

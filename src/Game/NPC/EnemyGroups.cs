@@ -1,7 +1,6 @@
 using Blueprint.Factory;
 using Common.Util;
 using Common;
-using Core.CalviviaDateTime;
 using Game.NPC;
 using System;
 using System.Collections.Generic;

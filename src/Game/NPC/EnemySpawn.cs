@@ -1,4 +1,3 @@
-using Core.CalviviaDateTime;
 using Common.Util;
 using Game.AI;
 using Game.Core;

@@ -5,7 +5,6 @@ using Game.Core;
 using Game.Util;
 using Game.Gameplay;
 using Game.UI;
-using Common.Helper;
 using Helpers;
 namespace Game.Skill
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using Game.Core;
-using Game.Logic.Actions;
-using Game.Common.Event;
 using Game.Common.Util;
-using Game.Logic.Core;
-using Game.Logic;
 using Game.Common;
 namespace Game.Skill
 {

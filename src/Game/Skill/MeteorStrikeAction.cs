@@ -1,8 +1,6 @@
-using Common.Singleton;
 using Common.Util;
 using Game.Core;
 using Game.Gameplay;
-using Game.GUI.HUD;
 using Game.Util;
 using UnityEngine;
 

@@ -1,11 +1,6 @@
 using UnityEngine;
 using Game.Core;
 using Game.Common.Util;
-using Game.Common.Event;
-using Game.Common.Info;
-using Game.Logic;
-using Game.Logic.Actions;
-using Game.Logic.Core;
 
 namespace Game.Skill
 {

@@ -2,7 +2,6 @@ using Common.EventManagement;
 using Common.Util;
 using Game.Core;
 using Game.Gameplay;
-using Game.GUI.HUD;
 using Game.Util;
 using System;
 using UnityEngine;

@@ -5,7 +5,6 @@ using Game.Core;
 using Common.Util;
 using Common.EventManagement.Events;
 using Common.EventManagement;
-using Game.GUI.HUD;
 using Game.Gameplay;
 
 namespace Game.Skill

@@ -2,8 +2,6 @@ using Common;
 using Common.Util;
 using Game.Buff;
 using Game.Core;
-using Game.GUI;
-using Game.GUI.HUD;
 using Game.Util;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Game.Buff;
 using Game.Core;
 using Game.Util;
 using Common.Util;
-using Game.GUI.HUD;
 using Game.Gameplay;
 
 namespace Game.Skill

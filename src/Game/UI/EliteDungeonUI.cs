@@ -1,6 +1,5 @@
 namespace Game.UI
 {
-	using Common.Element;
 	using Common.EventManagement;
 	using Common.EventManagement.Events;
 	using Common.Localization;

@@ -1,11 +1,8 @@
 namespace Game.UI
 {
 	using Common;
-	using Common.Guide;
 	using Common.Localization;
 	using Common.UI;
-	using Game.Element;
-	using Game.Quest;
 	using UnityEngine;
 
 	public class ExitController : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.UI.Elements;
 using Common.EventManagement;
-using Game.Controller;
 using Game.Util;
 using Game.Core;
 

@@ -2,11 +2,8 @@ using UnityEngine;
 using Common.UI.Elements;
 using Common.Util;
 using Common.EventManagement;
-using Common.ObjectManagement;
-using Common.Data;
 
 using UIManagement;
-using Common.Data.Resources;
 
 namespace Game.UI
 {

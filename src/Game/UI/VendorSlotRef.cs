@@ -1,6 +1,5 @@
 namespace Game.UI
 {
-	using Common.Element;
 	using Common.Dungeon;
 	using Common.Item;
 	using Common.Material;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Util.EffectPooling;
 
 namespace Game.Util
 {

@@ -1,7 +1,6 @@
 using System;
 using Common.Util;
 using UnityEngine;
-using Common.Molecules;
 
 namespace Game.Util
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.EventManagement;
 using Common.Item;
-using Common.Logic;
 using Common.Material;
 using Common.ObjectManager;
 using Common.Util;

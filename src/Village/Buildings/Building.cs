@@ -5,7 +5,6 @@ using UnityEngine;
 
 using Common.EventManagement;
 using Common.Item;
-using Common.Manager;
 using Common.Material;
 using Common.ObjectManager;
 using Common.Util;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Common.Manager;
 using Common.ObjectManager;
 using Common.Util;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Common.EventManagement;
-using Common.Manager;
 using Common.ObjectManager;
 using Common.UI.Manager;
 using Common.Util;

@@ -8,7 +8,6 @@ using Common.Item;
 using Common.ObjectManager;
 using Common.Material;
 using Game.Core;
-using QuestTracking;
 using Common.Util;
 using Common.UI.Dialogs;
 using Common.Info;

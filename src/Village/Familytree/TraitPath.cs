@@ -4,7 +4,6 @@ using Blueprint.Factory;
 using System;
 using System.Collections.Generic;
 using Common.Util;
-using Common.Manager;
 using Newtonsoft.Json.Linq;
 using Server;
 using Common.UI.Dialogs;

@@ -1,5 +1,4 @@
 using Blueprint.Factory;
-using Common.Manager;
 using Newtonsoft.Json.Linq;
 
 namespace Village.Familytree

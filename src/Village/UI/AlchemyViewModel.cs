@@ -11,7 +11,6 @@ using Common.ObjectManager;
 using Village.Buildings;
 
 using Common.Item;
-using Common.Manager;
 using Common.Hero;
 using Common.UI.Util;
 using Common.UI.Manager;

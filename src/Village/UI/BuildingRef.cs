@@ -4,7 +4,6 @@ using Common.UI.Manager;
 
 using Village.Buildings;
 
-using Common.Zone;
 
 using Common.Tutorial;
 using Village.Util;

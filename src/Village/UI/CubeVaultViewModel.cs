@@ -1,19 +1,14 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common.Util;
-using Common.Manager;
 using Common.ObjectManager;
-using Common.Villages;
 using Common.Item;
 using Village.Buildings;
-using Common.Log;
-using Common.Multithreading;
 using Common.Debug;
 using Village;
 using Common;
 using Common.UI.Manager;
 using Common.Info;
-using Common.ResourceManagement;
 using Common.EventManagement;
 using Common.UI;
 

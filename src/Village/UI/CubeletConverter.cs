@@ -1,13 +1,9 @@
 using UnityEngine;
 using Common.EventManagement;
-using Common.Manager;
 using Common.ObjectManager;
-using Common.Resource;
 using Common.Item;
 using Common.Debug;
 using Common.Util;
-using Common.Protokoll;
-using Common.Multithreading;
 using Common.UI;
 
 namespace Village.UI {

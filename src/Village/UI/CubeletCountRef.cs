@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.UI.Dialogs;
-using Common.Registry;
 using Common.Util;
 
 using Common.Material;

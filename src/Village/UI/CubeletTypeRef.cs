@@ -1,11 +1,8 @@
 using UnityEngine;
 using Common.EventManagement;
-using Common.Manager;
 using Common.ObjectManager;
-using Common.Resource;
 using Common.Item;
 using Common.Util;
-using Common.Protokoll;
 using Common.UI.Manager;
 
 namespace Village.UI {

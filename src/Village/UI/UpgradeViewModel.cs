@@ -1,4 +1,3 @@
-using Common.Dialog;
 using Common.Material;
 using Common.Math;
 using Common.UI;
@@ -8,7 +7,6 @@ using UnityEngine;
 
 
 using Common.ObjectManager;
-using Common.Zone;
 using Village.Buildings;
 using Village.Util;
 using Common.Util;

@@ -1,4 +1,3 @@
-using Common.Dialog;
 using Common.Material;
 using Common.Math;
 using Common.UI;
@@ -11,15 +10,12 @@ using UnityEngine;
 
 
 using Common.ObjectManager;
-using Common.Zone;
 using Village.Buildings;
 using Village.Util;
 using Common.Util;
 using Common.Config;
 using Common.Tutorial;
-using Common.Analytics;
 using Common.EventManagement;
-using Common.UI.Content.Dialog;
 using UIManagement;
 
 namespace Village.UI

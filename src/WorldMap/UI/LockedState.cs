@@ -2,7 +2,6 @@ using Common;
 using Common.Dungeon;
 using Common.Util;
 using Common.FiniteStateMachine;
-using Common.ScriptableObjects;
 namespace WorldMap.UI
 {
 	public class LockedState : DifficultyState

@@ -1,7 +1,6 @@
 using Common.Util;
 using Common.Dungeon;
 using Common.FiniteStateMachine;
-using Common.ScriptableObjects;
 namespace WorldMap.UI
 {
 	public class UnlockedState : DifficultyState

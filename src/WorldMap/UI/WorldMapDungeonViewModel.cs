@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Common.Arena;
 using Common.Dungeon;
 using Common.EventManagement;
 using Common.ObjectManager;
@@ -16,8 +15,6 @@ using UIManagement;
 
 using Debug = UnityEngine.Debug;
 using System;
-using Common.Util.NGUI;
-using Game.Data;
 
 namespace WorldMap.UI
 {

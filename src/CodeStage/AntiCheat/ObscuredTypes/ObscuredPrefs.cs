@@ -1,6 +1,5 @@
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    using CodeStage.AntiCheat.Utils;
     using System;
     using System.Text;
     using UnityEngine;

@@ -10,7 +10,6 @@ using Common.UI.Manager;
 using Common.Util;
 using Game.Skill;
 using Matrix;
-using Blueprint.Impl.Hero;
 
 namespace Common.UI.Dialogs {
 

@@ -1,7 +1,6 @@
 namespace Common.UI.Dialogs
 {
     using Common.UI.Manager;
-    using Game.Data;
     using UnityEngine;
 
     public class BundlePickupDataRef : MonoBehaviour, IData<BundlePickupData>

@@ -2,24 +2,14 @@ namespace Common.UI.Dialogs
 {
     using Common.Item;
     using Common.Material;
-    using Common.Material.AssetUpdation;
     using Common.ObjectManager;
     using Common.UI.Elements;
     using Common.UI.Manager;
-    using Common.UI.Tooltips;
-    using Common.UI.UIPopups;
     using Common.Util;
     using Game.Audio;
-    using Game.Data;
-    using Game.Mechanics;
     using Game.Util;
-    using KingdomOfWar.UI.Elements;
-    using KingdomOfWar.UI.UIPopups;
-    using Loca.Util;
-    using ModelMatrix.Util;
     using System;
     using System.Collections.Generic;
-    using TapJoy;
     using UIManagement;
     using UnityEngine;
 

@@ -11,11 +11,6 @@ using Common.Util;
 using Common.EventManagement;
 using Common.EventManagement.Events;
 using Common.Material;
-using Matrix.Language;
-using Common.Battle;
-using Common.Perk;
-using Spell;
-using Common.Character;
 using Helpers;
 
 namespace Common.UI.Dialogs

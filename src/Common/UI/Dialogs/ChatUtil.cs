@@ -1,5 +1,4 @@
 using System;
-using Common.Asset;
 using Common.ObjectManager;
 using Common.Util;
 using UnityEngine;

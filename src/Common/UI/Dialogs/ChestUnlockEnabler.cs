@@ -1,10 +1,8 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Matrix;
-using Common.Inventory;
 using Common.Item;
 using Common.Util;
-using Blueprint.Impl.Item;
 using Common.ObjectManager;
 using Common.Tutorial;
 

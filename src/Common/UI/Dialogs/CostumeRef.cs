@@ -1,4 +1,3 @@
-using Blueprint.Impl.Item;
 using Common.Hero;
 using Common.Info;
 using Common.ObjectManager;

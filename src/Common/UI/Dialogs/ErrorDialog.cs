@@ -3,7 +3,6 @@ using UnityEngine;
 using Common.Game;
 using Common.UI.Manager;
 using Common.UI.NGUI;
-using Common.UI.Anim;
 using Common.EventManagement;
 using Common.ObjectManager;
 

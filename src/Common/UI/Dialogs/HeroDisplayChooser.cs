@@ -1,6 +1,5 @@
 namespace Common.UI.Dialogs
 {
-    using Common.Base;
     using Common.EventManagement;
     using Common.ObjectManager;
     using Common.UI.Elements;

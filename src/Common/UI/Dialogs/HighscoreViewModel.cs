@@ -1,4 +1,3 @@
-using Common.DataManagement.Proto;
 using Common.Hero;
 using Common.UI.Elements;
 using Common.UI.Manager;

@@ -5,14 +5,11 @@ using Common.Game;
 using Common.Item;
 using Common.UI.Manager;
 using Common.Util;
-using Common.UI.Challenges;
 using Common.Util;
 using Common.UI.Elements;
 using Common.Dungeon;
 using Common.ObjectManager;
 using Common.EventManagement;
-using Common.Audio;
-using Common.Player;
 
 namespace Common.UI.Dialogs
 {

@@ -1,4 +1,3 @@
-using Common.Gui;
 using Common.Item;
 using Common.UI.Dialogs;
 using Common.Util;

@@ -5,9 +5,6 @@ using Common.Util;
 using Common.Social;
 using Common.EventManagement;
 using Common.ObjectManager;
-using Common.Gui;
-using Common.UI.Dialogs.Asset;
-using Common.WaterCooler;
 using Server;
 using UnityEngine;
 

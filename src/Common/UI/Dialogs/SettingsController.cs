@@ -4,7 +4,6 @@ using Common;
 using Common.UI;
 using Common.UI.Dialogs;
 using Common.Util;
-using Common.Settings;
 using Common.UI.Elements;
 using Common.ObjectManager;
 

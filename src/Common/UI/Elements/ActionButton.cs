@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace Common.UI.Elements
 {
-    using EventManagement;
     using UI;
 
     public class ActionButton : InGameButtonWithIcon

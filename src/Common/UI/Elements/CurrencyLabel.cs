@@ -4,7 +4,6 @@ namespace Common.UI.Elements
     using Common.Item;
     using Common.ObjectManager;
     using Common.Util;
-    using EventManagement;
     using UnityEngine;
 
 	public class CurrencyLabel : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Common.ResourceManagement.Provider;
 using Common.EventManagement;
 
 namespace Common.UI.Elements

@@ -4,7 +4,6 @@ using Common.Dungeon;
 using Common.EventManagement;
 using Common.Item;
 using Common.ObjectManager;
-using Common.Progression;
 using Common.Util;
 using Helpers;
 using Village.Buildings;

@@ -4,7 +4,6 @@ using Common.Item;
 using Common.ObjectManager;
 using Common.EventManagement;
 using Common.EventManagement.Events;
-using Matrix.Attributes;
 using Common.Util;
 using Village.Buildings;
 

@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
-using Game.Params;
 using Game.Gameplay;
-using Game.Dungeon;
-using Common.Gameplay;
 using Common.Util;
-using Game.EventSystem;
 
 namespace Game.Core.Attacks
 {

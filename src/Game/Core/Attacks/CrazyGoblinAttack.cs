@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Game.Core.Characters;
 using Game.Gameplay;
 
 namespace Game.Core.Attacks

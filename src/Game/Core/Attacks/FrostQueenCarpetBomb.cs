@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Common.Util;
 using Game.Gameplay;
-using Game.Core.Characters;
 
 namespace Game.Core.Attacks
 {

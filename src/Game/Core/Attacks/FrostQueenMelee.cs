@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Game.Gameplay;
-using Common.Gameplay;
 using Common.Util;
 
 namespace Game.Core.Attacks

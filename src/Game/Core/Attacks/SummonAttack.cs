@@ -1,8 +1,6 @@
 using Common;
 using Common.ObjectManager;
-using Common.ObjectPool;
 using Common.Util;
-using Common.Volume;
 using Game.Core;
 using Game.Core.Attacks;
 using Game.Core.Combat;
@@ -13,7 +11,6 @@ using Game.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 namespace Game.Core.Attacks
 {

@@ -1,8 +1,6 @@
 using Common;
 using Common.ObjectManager;
-using Common.ObjectPool;
 using Common.Util;
-using Common.Volume;
 using Game.Core;
 using Game.Core.Attacks;
 using Game.Core.Combat;
@@ -11,7 +9,6 @@ using Game.Gameplay;
 using Game.UI;
 using System;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 namespace Game.Core.Attacks
 {

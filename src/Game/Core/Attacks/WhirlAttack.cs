@@ -1,7 +1,5 @@
 using Common;
-using Common.ObjectPool;
 using Common.Util;
-using Common.Volume;
 using Game.Core;
 using Game.Core.Attacks;
 using Game.Core.Combat;
@@ -10,7 +8,6 @@ using Game.Gameplay;
 using Game.UI;
 using System;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 namespace Game.Core.Attacks
 {

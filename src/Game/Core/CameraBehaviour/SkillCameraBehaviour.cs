@@ -1,5 +1,4 @@
 using System;
-using Game.Core.Entities;
 using UnityEngine;
 
 namespace Game.Core.CameraBehaviour

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using Common.ObjectManager;
-using Common.ResourceManager;
 using Common.UI.Dialogs;
 using Common.UI.Elements;
 using Common.Util;
 using Common.Info;
-using Game.Resource;
 using Game.Skill;
 using UnityEngine;
 

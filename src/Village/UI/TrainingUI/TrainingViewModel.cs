@@ -12,7 +12,6 @@ using Server;
 using System.Collections.Generic;
 using UIManagement;
 using UnityEngine;
-using Village.Main;
 using Village.Util;
 
 namespace Village.UI.TrainingUI
