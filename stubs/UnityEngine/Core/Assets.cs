@@ -1,0 +1,248 @@
+// Stand-in for Unity's asset types (Unity engine): plain objects that keep what is set on them;
+// nothing is drawn or played.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public int width { get; set; }
+
+		public int height { get; set; }
+
+		public FilterMode filterMode { get; set; }
+
+		public TextureWrapMode wrapMode { get; set; }
+	}
+
+	public enum FilterMode
+	{
+		Point,
+		Bilinear,
+		Trilinear
+	}
+
+	public enum TextureWrapMode
+	{
+		Repeat,
+		Clamp
+	}
+
+	public enum TextureFormat
+	{
+		Alpha8 = 1,
+		RGB24 = 3,
+		RGBA32 = 4,
+		ARGB32 = 5
+	}
+
+	public class Texture2D : Texture
+	{
+		Color[] pixels;
+
+		public Texture2D()
+		{
+		}
+
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+			pixels = new Color[width * height];
+		}
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+		{
+		}
+
+		public void SetPixel(int x, int y, Color color)
+		{
+			pixels[y * width + x] = color;
+		}
+
+		public Color GetPixel(int x, int y)
+		{
+			return pixels[y * width + x];
+		}
+
+		public Color[] GetPixels()
+		{
+			return (Color[])pixels.Clone();
+		}
+
+		public void SetPixels(Color[] colors)
+		{
+			pixels = (Color[])colors.Clone();
+		}
+
+		public void Apply()
+		{
+		}
+
+		public bool LoadImage(byte[] data)
+		{
+			return data != null && data.Length > 0;
+		}
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name)
+		{
+			return new Shader { name = name };
+		}
+
+		public static int PropertyToID(string name)
+		{
+			return name.GetHashCode();
+		}
+
+		public static int globalMaximumLOD { get; set; } = int.MaxValue;
+
+		public static void WarmupAllShaders()
+		{
+		}
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> properties = new Dictionary<string, object>();
+
+		public Shader shader;
+
+		public int renderQueue;
+
+		public Material()
+		{
+		}
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			renderQueue = source.renderQueue;
+			name = source.name;
+			foreach (KeyValuePair<string, object> p in source.properties)
+			{
+				properties[p.Key] = p.Value;
+			}
+		}
+
+		T Get<T>(string name, T fallback)
+		{
+			object v;
+			return properties.TryGetValue(name, out v) && v is T t ? t : fallback;
+		}
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public Texture mainTexture
+		{
+			get { return GetTexture("_MainTex"); }
+			set { SetTexture("_MainTex", value); }
+		}
+
+		public Vector2 mainTextureOffset
+		{
+			get { return Get("_MainTex_ST_Offset", Vector2.zero); }
+			set { properties["_MainTex_ST_Offset"] = value; }
+		}
+
+		public Vector2 mainTextureScale
+		{
+			get { return Get("_MainTex_ST_Scale", Vector2.one); }
+			set { properties["_MainTex_ST_Scale"] = value; }
+		}
+
+		public void CopyPropertiesFromMaterial(Material mat)
+		{
+			foreach (KeyValuePair<string, object> p in mat.properties)
+			{
+				properties[p.Key] = p.Value;
+			}
+		}
+
+		public bool HasProperty(string name)
+		{
+			return properties.ContainsKey(name);
+		}
+
+		public Color GetColor(string name)
+		{
+			return Get(name, Color.white);
+		}
+
+		public void SetColor(string name, Color value)
+		{
+			properties[name] = value;
+		}
+
+		public float GetFloat(string name)
+		{
+			return Get(name, 0f);
+		}
+
+		public void SetFloat(string name, float value)
+		{
+			properties[name] = value;
+		}
+
+		public int GetInt(string name)
+		{
+			return Get(name, 0);
+		}
+
+		public void SetInt(string name, int value)
+		{
+			properties[name] = value;
+		}
+
+		public Vector4 GetVector(string name)
+		{
+			return Get(name, Vector4.zero);
+		}
+
+		public void SetVector(string name, Vector4 value)
+		{
+			properties[name] = value;
+		}
+
+		public Texture GetTexture(string name)
+		{
+			return Get<Texture>(name, null);
+		}
+
+		public void SetTexture(string name, Texture value)
+		{
+			properties[name] = value;
+		}
+
+		public void SetTextureOffset(string name, Vector2 offset)
+		{
+			properties[name + "_ST_Offset"] = offset;
+		}
+
+		public void EnableKeyword(string keyword)
+		{
+			properties["keyword:" + keyword] = true;
+		}
+
+		public void DisableKeyword(string keyword)
+		{
+			properties.Remove("keyword:" + keyword);
+		}
+
+		public bool IsKeywordEnabled(string keyword)
+		{
+			return properties.ContainsKey("keyword:" + keyword);
+		}
+	}
+}

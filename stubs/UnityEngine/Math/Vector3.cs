@@ -1,0 +1,326 @@
+// Stand-in for UnityEngine.Vector3 (Unity engine): real vector math for the game's scripts.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector3 : IEquatable<Vector3>
+	{
+		public const float kEpsilon = 1E-05f;
+		public const float kEpsilonNormalSqrt = 1E-15f;
+
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+
+		public Vector3(float x, float y)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = 0f;
+		}
+
+		public float this[int index]
+		{
+			get
+			{
+				switch (index)
+				{
+					case 0: return x;
+					case 1: return y;
+					case 2: return z;
+					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+				}
+			}
+			set
+			{
+				switch (index)
+				{
+					case 0: x = value; break;
+					case 1: y = value; break;
+					case 2: z = value; break;
+					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
+				}
+			}
+		}
+
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
+		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
+		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
+		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
+
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public Vector3 normalized { get { return Normalize(this); } }
+
+		public void Set(float newX, float newY, float newZ)
+		{
+			x = newX;
+			y = newY;
+			z = newZ;
+		}
+
+		public void Normalize()
+		{
+			this = Normalize(this);
+		}
+
+		public void Scale(Vector3 scale)
+		{
+			x *= scale.x;
+			y *= scale.y;
+			z *= scale.z;
+		}
+
+		public static Vector3 Normalize(Vector3 value)
+		{
+			float mag = Magnitude(value);
+			if (mag > kEpsilon)
+			{
+				return value / mag;
+			}
+			return zero;
+		}
+
+		public static float Magnitude(Vector3 vector) { return (float)Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z); }
+		public static float SqrMagnitude(Vector3 vector) { return vector.x * vector.x + vector.y * vector.y + vector.z * vector.z; }
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static float Dot(Vector3 lhs, Vector3 rhs) { return lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z; }
+
+		public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
+		{
+			return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
+		}
+
+		public static float Distance(Vector3 a, Vector3 b)
+		{
+			float dx = a.x - b.x;
+			float dy = a.y - b.y;
+			float dz = a.z - b.z;
+			return (float)Math.Sqrt(dx * dx + dy * dy + dz * dz);
+		}
+
+		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+		}
+
+		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
+		{
+			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
+		}
+
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 d = target - current;
+			float sqDist = d.sqrMagnitude;
+			if (sqDist == 0f || (maxDistanceDelta >= 0f && sqDist <= maxDistanceDelta * maxDistanceDelta))
+			{
+				return target;
+			}
+			float dist = (float)Math.Sqrt(sqDist);
+			return current + d / dist * maxDistanceDelta;
+		}
+
+		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
+		{
+			float sqr = vector.sqrMagnitude;
+			if (sqr > maxLength * maxLength)
+			{
+				float mag = (float)Math.Sqrt(sqr);
+				return vector / mag * maxLength;
+			}
+			return vector;
+		}
+
+		public static float Angle(Vector3 from, Vector3 to)
+		{
+			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+			if (denominator < kEpsilonNormalSqrt)
+			{
+				return 0f;
+			}
+			float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
+			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
+		}
+
+		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
+		{
+			float unsigned = Angle(from, to);
+			Vector3 c = Cross(from, to);
+			float sign = Math.Sign(axis.x * c.x + axis.y * c.y + axis.z * c.z);
+			return unsigned * sign;
+		}
+
+		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
+		{
+			float sqrMag = Dot(onNormal, onNormal);
+			if (sqrMag < Mathf.Epsilon)
+			{
+				return zero;
+			}
+			return onNormal * (Dot(vector, onNormal) / sqrMag);
+		}
+
+		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
+		{
+			return vector - Project(vector, planeNormal);
+		}
+
+		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
+		{
+			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
+		}
+
+		// Unit vector perpendicular to the unit vector n.
+		internal static Vector3 AnyPerpendicular(Vector3 n)
+		{
+			Vector3 p = Cross(n, right);
+			if (p.sqrMagnitude < 1E-06f)
+			{
+				p = Cross(n, up);
+			}
+			return Normalize(p);
+		}
+
+		// Rotates unit vector a towards unit vector b (dot = Dot(a, b)) by angle radians, in their common plane.
+		private static Vector3 RotateUnit(Vector3 a, Vector3 b, float dot, float angle)
+		{
+			Vector3 ortho = b - a * dot;
+			if (ortho.sqrMagnitude < 1E-12f)
+			{
+				if (dot > 0f)
+				{
+					return a;
+				}
+				ortho = AnyPerpendicular(a);
+			}
+			else
+			{
+				ortho = Normalize(ortho);
+			}
+			return a * (float)Math.Cos(angle) + ortho * (float)Math.Sin(angle);
+		}
+
+		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
+		{
+			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
+		}
+
+		public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
+		{
+			float ma = a.magnitude;
+			float mb = b.magnitude;
+			if (ma < kEpsilon || mb < kEpsilon)
+			{
+				return LerpUnclamped(a, b, t);
+			}
+			Vector3 na = a / ma;
+			Vector3 nb = b / mb;
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			float theta = (float)Math.Acos(dot) * t;
+			return RotateUnit(na, nb, dot, theta) * (ma + (mb - ma) * t);
+		}
+
+		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
+		{
+			float ma = current.magnitude;
+			float mb = target.magnitude;
+			if (ma < kEpsilon || mb < kEpsilon)
+			{
+				return MoveTowards(current, target, maxMagnitudeDelta);
+			}
+			Vector3 na = current / ma;
+			Vector3 nb = target / mb;
+			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
+			float angle = (float)Math.Acos(dot);
+			float step = Math.Min(angle, maxRadiansDelta);
+			float newMag = Mathf.MoveTowards(ma, mb, maxMagnitudeDelta);
+			return RotateUnit(na, nb, dot, step) * newMag;
+		}
+
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Mathf.CurrentDeltaTime());
+		}
+
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Mathf.CurrentDeltaTime());
+		}
+
+		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			smoothTime = Math.Max(0.0001f, smoothTime);
+			float omega = 2f / smoothTime;
+			float x = omega * deltaTime;
+			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+			Vector3 change = current - target;
+			Vector3 originalTo = target;
+			float maxChange = maxSpeed * smoothTime;
+			float sqrMag = change.sqrMagnitude;
+			if (sqrMag > maxChange * maxChange)
+			{
+				float mag = (float)Math.Sqrt(sqrMag);
+				change = change / mag * maxChange;
+			}
+			target = current - change;
+			Vector3 temp = (currentVelocity + omega * change) * deltaTime;
+			currentVelocity = (currentVelocity - omega * temp) * exp;
+			Vector3 output = target + (change + temp) * exp;
+			if (Dot(originalTo - current, output - originalTo) > 0f)
+			{
+				output = originalTo;
+				currentVelocity = (output - originalTo) / deltaTime;
+			}
+			return output;
+		}
+
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+
+		public static bool operator ==(Vector3 lhs, Vector3 rhs)
+		{
+			float dx = lhs.x - rhs.x;
+			float dy = lhs.y - rhs.y;
+			float dz = lhs.z - rhs.z;
+			return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
+		}
+
+		public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
+
+		public override bool Equals(object other) { return other is Vector3 && Equals((Vector3)other); }
+		public bool Equals(Vector3 other) { return x == other.x && y == other.y && z == other.z; }
+		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
+
+		public override string ToString() { return ToString("F1"); }
+
+		public string ToString(string format)
+		{
+			CultureInfo c = CultureInfo.InvariantCulture;
+			return string.Format(c, "({0}, {1}, {2})", x.ToString(format, c), y.ToString(format, c), z.ToString(format, c));
+		}
+	}
+}
