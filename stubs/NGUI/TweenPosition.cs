@@ -1,0 +1,32 @@
+// Working replacement for NGUI's TweenPosition (Unity UI plug-in): tweens the local (or world) position from one point to another.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+	public Vector3 from;
+
+	public Vector3 to;
+
+	public bool worldSpace;
+
+	public Vector3 value
+	{
+		get { return worldSpace ? transform.position : transform.localPosition; }
+		set
+		{
+			if (worldSpace)
+			{
+				transform.position = value;
+			}
+			else
+			{
+				transform.localPosition = value;
+			}
+		}
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		value = from * (1f - factor) + to * factor;
+	}
+}

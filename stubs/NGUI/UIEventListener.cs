@@ -1,0 +1,102 @@
+// Working replacement for NGUI's UIEventListener (Unity UI plug-in): a component that turns the touch messages an object receives (OnClick, OnPress, OnDrag...) into delegate calls.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+
+	public delegate void BoolDelegate(GameObject go, bool state);
+
+	public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
+	public VoidDelegate onSubmit;
+
+	public VoidDelegate onClick;
+
+	public BoolDelegate onHover;
+
+	public BoolDelegate onPress;
+
+	public BoolDelegate onSelect;
+
+	public VoidDelegate onDragStart;
+
+	public VectorDelegate onDrag;
+
+	public VoidDelegate onDragEnd;
+
+	void OnSubmit()
+	{
+		if (onSubmit != null)
+		{
+			onSubmit(gameObject);
+		}
+	}
+
+	void OnClick()
+	{
+		if (onClick != null)
+		{
+			onClick(gameObject);
+		}
+	}
+
+	void OnHover(bool isOver)
+	{
+		if (onHover != null)
+		{
+			onHover(gameObject, isOver);
+		}
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (onPress != null)
+		{
+			onPress(gameObject, isPressed);
+		}
+	}
+
+	void OnSelect(bool selected)
+	{
+		if (onSelect != null)
+		{
+			onSelect(gameObject, selected);
+		}
+	}
+
+	void OnDragStart()
+	{
+		if (onDragStart != null)
+		{
+			onDragStart(gameObject);
+		}
+	}
+
+	void OnDrag(Vector2 delta)
+	{
+		if (onDrag != null)
+		{
+			onDrag(gameObject, delta);
+		}
+	}
+
+	void OnDragEnd()
+	{
+		if (onDragEnd != null)
+		{
+			onDragEnd(gameObject);
+		}
+	}
+
+	/// <summary>The listener of the object, added when it has none.</summary>
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null)
+		{
+			listener = go.AddComponent<UIEventListener>();
+		}
+		return listener;
+	}
+}

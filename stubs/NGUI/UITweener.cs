@@ -1,0 +1,332 @@
+// Working replacement for NGUI's UITweener (Unity UI plug-in): the base of the tweens; advances its factor by Time (unscaled when ignoreTimeScale) after the delay, in Once/Loop/PingPong style with easing, and at the end of a Once tween disables itself and runs onFinished with UITweener.current set.
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+	public enum Method
+	{
+		Linear,
+		EaseIn,
+		EaseOut,
+		EaseInOut,
+		BounceIn,
+		BounceOut
+	}
+
+	public enum Style
+	{
+		Once,
+		Loop,
+		PingPong
+	}
+
+	public static UITweener current;
+
+	public Method method = Method.Linear;
+
+	public Style style = Style.Once;
+
+	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+
+	public bool ignoreTimeScale = true;
+
+	public float delay;
+
+	public float duration = 1f;
+
+	public bool steeperCurves;
+
+	public int tweenGroup;
+
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+	public GameObject eventReceiver;
+
+	public string callWhenFinished;
+
+	bool mStarted;
+
+	float mStartTime;
+
+	float mDuration;
+
+	float mAmountPerDelta = 1000f;
+
+	float mFactor;
+
+	List<EventDelegate> mTemp;
+
+	/// <summary>The change of the factor per second, signed by the direction of play.</summary>
+	public float amountPerDelta
+	{
+		get
+		{
+			if (mDuration != duration)
+			{
+				mDuration = duration;
+				mAmountPerDelta = Mathf.Abs(duration > 0f ? 1f / duration : 1000f) * Mathf.Sign(mAmountPerDelta);
+			}
+			return mAmountPerDelta;
+		}
+	}
+
+	public float tweenFactor
+	{
+		get { return mFactor; }
+		set { mFactor = Mathf.Clamp01(value); }
+	}
+
+	protected virtual void Start()
+	{
+		DoUpdate();
+	}
+
+	protected void Update()
+	{
+		DoUpdate();
+	}
+
+	protected void DoUpdate()
+	{
+		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float time = ignoreTimeScale ? Time.unscaledTime : Time.time;
+		if (!mStarted)
+		{
+			delta = 0f;
+			mStarted = true;
+			mStartTime = time + delay;
+		}
+		if (time < mStartTime)
+		{
+			return;
+		}
+		mFactor += duration == 0f ? 1f : amountPerDelta * delta;
+		if (style == Style.Loop)
+		{
+			if (mFactor > 1f)
+			{
+				mFactor -= Mathf.Floor(mFactor);
+			}
+		}
+		else if (style == Style.PingPong)
+		{
+			if (mFactor > 1f)
+			{
+				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
+				mAmountPerDelta = -mAmountPerDelta;
+			}
+			else if (mFactor < 0f)
+			{
+				mFactor = -mFactor;
+				mFactor -= Mathf.Floor(mFactor);
+				mAmountPerDelta = -mAmountPerDelta;
+			}
+		}
+		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+		{
+			mFactor = Mathf.Clamp01(mFactor);
+			Sample(mFactor, true);
+			enabled = false;
+			if (current != this)
+			{
+				UITweener before = current;
+				current = this;
+				try
+				{
+					if (onFinished != null)
+					{
+						// The list may be changed by its own delegates; what was in it stays unless one-shot.
+						mTemp = onFinished;
+						onFinished = new List<EventDelegate>();
+						EventDelegate.Execute(mTemp);
+						foreach (EventDelegate ed in mTemp)
+						{
+							if (ed != null && !ed.oneShot)
+							{
+								EventDelegate.Add(onFinished, ed, ed.oneShot);
+							}
+						}
+						mTemp = null;
+					}
+					if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+					{
+						eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+					}
+				}
+				finally
+				{
+					current = before;
+				}
+			}
+		}
+		else
+		{
+			Sample(mFactor, false);
+		}
+	}
+
+	public void AddOnFinished(EventDelegate.Callback del)
+	{
+		EventDelegate.Add(onFinished, del);
+	}
+
+	public void AddOnFinished(EventDelegate del)
+	{
+		EventDelegate.Add(onFinished, del);
+	}
+
+	protected virtual void OnDisable()
+	{
+		mStarted = false;
+	}
+
+	/// <summary>Applies the tween at the factor, through the easing method and the curve.</summary>
+	public void Sample(float factor, bool isFinished)
+	{
+		float val = Mathf.Clamp01(factor);
+		if (method == Method.EaseIn)
+		{
+			val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
+			if (steeperCurves)
+			{
+				val *= val;
+			}
+		}
+		else if (method == Method.EaseOut)
+		{
+			val = Mathf.Sin(0.5f * Mathf.PI * val);
+			if (steeperCurves)
+			{
+				val = 1f - val;
+				val = 1f - val * val;
+			}
+		}
+		else if (method == Method.EaseInOut)
+		{
+			const float pi2 = Mathf.PI * 2f;
+			val = val - Mathf.Sin(val * pi2) / pi2;
+			if (steeperCurves)
+			{
+				val = val * 2f - 1f;
+				float sign = Mathf.Sign(val);
+				val = 1f - Mathf.Abs(val);
+				val = 1f - val * val;
+				val = sign * val * 0.5f + 0.5f;
+			}
+		}
+		else if (method == Method.BounceIn)
+		{
+			val = BounceLogic(val);
+		}
+		else if (method == Method.BounceOut)
+		{
+			val = 1f - BounceLogic(1f - val);
+		}
+		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
+	}
+
+	static float BounceLogic(float val)
+	{
+		if (val < 0.363636f)
+		{
+			val = 7.5685f * val * val;
+		}
+		else if (val < 0.727272f)
+		{
+			val -= 0.545454f;
+			val = 7.5625f * val * val + 0.75f;
+		}
+		else if (val < 0.90909f)
+		{
+			val -= 0.818181f;
+			val = 7.5625f * val * val + 0.9375f;
+		}
+		else
+		{
+			val -= 0.9545454f;
+			val = 7.5625f * val * val + 0.984375f;
+		}
+		return val;
+	}
+
+	public void Play()
+	{
+		Play(true);
+	}
+
+	public void PlayForward()
+	{
+		Play(true);
+	}
+
+	public void PlayReverse()
+	{
+		Play(false);
+	}
+
+	/// <summary>Plays forward or in reverse from where the tween is; a disabled tween is enabled and restarts its delay.</summary>
+	public virtual void Play(bool forward)
+	{
+		mAmountPerDelta = Mathf.Abs(amountPerDelta);
+		if (!forward)
+		{
+			mAmountPerDelta = -mAmountPerDelta;
+		}
+		if (!enabled)
+		{
+			enabled = true;
+			mStarted = false;
+		}
+		DoUpdate();
+	}
+
+	/// <summary>Goes back to the start of the current direction and applies it.</summary>
+	public void ResetToBeginning()
+	{
+		mStarted = false;
+		mFactor = amountPerDelta < 0f ? 1f : 0f;
+		Sample(mFactor, false);
+	}
+
+	protected abstract void OnUpdate(float factor, bool isFinished);
+
+	/// <summary>The tween of the type on the object (added when missing), reset to play once from the start.</summary>
+	public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
+	{
+		T comp = go.GetComponent<T>();
+		if (comp != null && comp.tweenGroup != 0)
+		{
+			comp = null;
+			foreach (T t in go.GetComponents<T>())
+			{
+				if (t != null && t.tweenGroup == 0)
+				{
+					comp = t;
+					break;
+				}
+			}
+		}
+		if (comp == null)
+		{
+			comp = go.AddComponent<T>();
+		}
+		comp.mStarted = false;
+		comp.mFactor = 0f;
+		comp.duration = duration;
+		comp.mDuration = duration;
+		comp.delay = delay;
+		comp.mAmountPerDelta = duration > 0f ? Mathf.Abs(1f / duration) : 1000f;
+		comp.style = Style.Once;
+		comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+		comp.eventReceiver = null;
+		comp.callWhenFinished = null;
+		comp.onFinished.Clear();
+		if (comp.mTemp != null)
+		{
+			comp.mTemp.Clear();
+		}
+		comp.enabled = true;
+		return comp;
+	}
+}
