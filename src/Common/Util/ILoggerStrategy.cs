@@ -5,10 +5,10 @@ namespace Common.Util
 		/// <summary>
 		/// Category defaults to NO_CATEGORY, so callers may omit it.
 		/// </summary>
-		void WriteLogInfo(object message, LoggerCategory category = LoggerCategory.NO_CATEGORY);
+		void Log(object message, LoggerCategory category = LoggerCategory.NO_CATEGORY);
 
-		void WriteLogWarning(object message, LoggerCategory category = LoggerCategory.NO_CATEGORY);
+		void LogWarning(object message, LoggerCategory category = LoggerCategory.NO_CATEGORY);
 
-		void WriteLogError(object message, LoggerCategory category = LoggerCategory.NO_CATEGORY);
+		void LogError(object message, LoggerCategory category = LoggerCategory.NO_CATEGORY);
 	}
 }

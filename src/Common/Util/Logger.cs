@@ -14,16 +14,22 @@ namespace Common.Util
 		[Conditional("LOGGING")]
 		public static void Log( object message, LoggerCategory category = LoggerCategory.NO_CATEGORY )
 		{
+			if( IsLoggingEnabled( category ) )
+				Strategy.Log( message, category );
 		}
 
 		[Conditional("LOGGING")]
 		public static void LogWarning( object message, LoggerCategory category = LoggerCategory.NO_CATEGORY )
 		{
+			if( IsLoggingEnabled( category ) )
+				Strategy.LogWarning( message, category );
 		}
 
 		[Conditional("LOGGING")]
 		public static void LogError( object message, LoggerCategory category = LoggerCategory.NO_CATEGORY )
 		{
+			if( IsLoggingEnabled( category ) )
+				Strategy.LogError( message, category );
 		}
 
 		/// <summary>

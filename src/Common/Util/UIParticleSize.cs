@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 
 namespace Common.Util{
+	using Material = UnityEngine.Material;
 	public class UIParticleSize : MonoBehaviour {
 		
 	
