@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Util;
 using Common.ObjectManager;
 using Common.UI.Manager;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.UI.Manager;
 
 public class PositionStartEnd : MonoBehaviourWithUIEvents {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using Common.UI.Dialogs;
 using Common.UI.Elements;

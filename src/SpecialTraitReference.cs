@@ -1,5 +1,4 @@
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Village.Familytree;
 using Common.Util;
 using System.Collections.Generic;

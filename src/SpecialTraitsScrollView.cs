@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Village.Familytree;
 using Common.UI.Elements;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using UnityEngine;
 
 /// <summary>

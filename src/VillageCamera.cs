@@ -6,7 +6,6 @@ using Common.Localization;
 using Common.ObjectManager;
 using Common.UI;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Banner;
 using UIManagement;
 using Game.UI;

@@ -10,7 +10,6 @@ using Common;
 using Common.UI.Elements;
 using Common.UI.Manager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Game.Util;
 
 namespace Common

@@ -31,11 +31,11 @@ namespace Login
 
 		void Start ()
 		{
-			Common.EventManagement.Events.instance.AddListener <Toy.ToyEvent> (OnToyEvent);
+			Common.EventManagement.Events.Instance.AddListener <Toy.ToyEvent> (OnToyEvent);
 
-			if (Common.ObjectManager.ObjectManagerHub.instance.environmentManager.isDevelopment) {
+			if (Common.ObjectManager.ObjectManagerHub.Instance.environmentManager.isDevelopment) {
 				messageLabel.text = "Toy is not initialized yet.(Dev Mode)";
-			} else if (Common.ObjectManager.ObjectManagerHub.instance.environmentManager.isProductionDebug) {
+			} else if (Common.ObjectManager.ObjectManagerHub.Instance.environmentManager.isProductionDebug) {
 				messageLabel.text = "Toy is not initialized yet.(ProdDebug Mode)";
 			}
 
@@ -56,13 +56,13 @@ namespace Login
 		{
 			// PreLogin disabled the buttons, so they are re-enabled here to let the player retry.
 			SwitchButtonState (true);
-			messageLabel.text = Common.Util.LocaUtil.GetKeyValue (errorMessage);
+			messageLabel.text = Common.Util.LocaUtil.GetText (errorMessage);
 		}
 
 		public void LoginSucceeded ()
 		{
 			// Unsubscribe before leaving so later events no longer change this screen's buttons.
-			Common.EventManagement.Events.instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
+			Common.EventManagement.Events.Instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
 
 			UIExtension.OpenDialogForObject (this, string.Empty);
 		}
@@ -71,7 +71,7 @@ namespace Login
 		{
 			// Only an exactly empty name is rejected; whitespace passes.
 			if (usernameField.value == string.Empty) {
-				messageLabel.text = Common.Util.LocaUtil.GetKeyValue ("toy_unify_s_r4sg_insert_username_key");
+				messageLabel.text = Common.Util.LocaUtil.GetText ("toy_unify_s_r4sg_insert_username_key");
 
 				return false;
 			} else {
@@ -139,7 +139,7 @@ namespace Login
 			messageLabel.text = "toy_unify_s_r4sg_msg_device_logout";
 
 			PlayerPrefs.DeleteKey("login");
-			Common.ObjectManager.ObjectManagerHub.instance.environmentManager.ResetToyLanguage();
+			Common.ObjectManager.ObjectManagerHub.Instance.environmentManager.ResetToyLanguage();
 		}
 			
 		private void PreLogin ()
@@ -149,7 +149,7 @@ namespace Login
 			// The name is saved before the outcome is known, so it is kept even if login fails.
 			SetInputValue (ref usernameField, USERNAME_KEY);
 
-			messageLabel.text = Common.Util.LocaUtil.GetKeyValue ("toy_unify_s_r4sg_ing_login_key");
+			messageLabel.text = Common.Util.LocaUtil.GetText ("toy_unify_s_r4sg_ing_login_key");
 		}
 
 

@@ -21,7 +21,7 @@ namespace Login
 
 			Common.Util.Logger.Log (string.Format("[DeviceLogin] Script start of DeviceLogin. time : {0}", loginStartTime), Common.Util.LoggerCategory.LOGIN);
 
-			Common.EventManagement.Events.instance.AddListener <Toy.ToyEvent> (OnToyEvent);
+			Common.EventManagement.Events.Instance.AddListener <Toy.ToyEvent> (OnToyEvent);
 
 			loginHelper = new LoginHelper (this);
 
@@ -71,9 +71,9 @@ namespace Login
 		private void ShowLogin()
 		{
 			// Unsubscribe so this instance stops reacting once the login screen takes over.
-			Common.EventManagement.Events.instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
+			Common.EventManagement.Events.Instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
 
-			Common.ObjectManager.ObjectManagerHub.instance.ShowLoginUI();
+			Common.ObjectManager.ObjectManagerHub.Instance.ShowLoginUI();
 		}
 
 		public void LoginSucceeded ()
@@ -82,7 +82,7 @@ namespace Login
 
 			Common.Util.Logger.Log ("[DeviceLogin] Login has succeeded.", Common.Util.LoggerCategory.LOGIN);
 
-			Common.EventManagement.Events.instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
+			Common.EventManagement.Events.Instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
 
 			Common.Util.Logger.Log (string.Format("[DeviceLogin] End of login. time : {0}, Deltatime between Start & End : {1}", endTime, (endTime - loginStartTime)), Common.Util.LoggerCategory.LOGIN);
 		}

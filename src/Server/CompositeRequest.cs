@@ -91,6 +91,14 @@ namespace Server
             }
         }
 
+        /// <summary>
+        /// A persistent composite needs its request id for the payload that Run builds.
+        /// </summary>
+        private bool CompositeRequired
+        {
+            get { return IsPersistent; }
+        }
+
         public static void SendComposite(String msg, ServerCallback callback, params CompositeRequestDelegate[] args)
         {
             // Uses the default RequestType.Normal.

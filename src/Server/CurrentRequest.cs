@@ -91,7 +91,7 @@ namespace Server
                         this.SetStatus(RequestStatus.Received);
                         this.ProcessReceived();
                     }
-                    else if (ElapsedSeconds >= RemoteServer.MaxTime)
+                    else if (ElapsedSeconds >= RemoteServer.MaxRequestTime)
                     {
                         throw new TimeoutException(Constant.REQUEST + mRequest.RequestType);
                     }
@@ -112,7 +112,7 @@ namespace Server
 
             if (mSendStatusChangeEvent)
             {
-                Events.Instance.SendEvent(new RequestStatusEvent(mStatus));
+                Events.Instance.Dispatch(new RequestStatusEvent(mStatus));
                 mSendStatusChangeEvent = false;
             }
         }
@@ -121,7 +121,7 @@ namespace Server
         {
             if (!string.IsNullOrEmpty(mWwwClient.error))
             {
-                ErrorHandling.HandleConnectionError(mRequest, string.Format(Constant.CONNECTION_ERROR_FORMAT, mWwwClient.error, mWwwClient.url, TextUtil.SerializeJson(mRequest.Parameters)), string.Empty);
+                ErrorHandling.HandleConnectionError(mRequest, string.Format(Constant.CONNECTION_ERROR_FORMAT, mWwwClient.error, mWwwClient.url, TextUtil.SerializeJson(mRequest.RawPayload)), string.Empty);
             }
             else
             {
@@ -252,7 +252,7 @@ namespace Server
                 }
                 catch (Exception e)
                 {
-                    ErrorHandling.ShowErrorPopup(request, string.Format(Constant.RESULT_ERROR, request.RequestType, request.Method, e.Message, e.Source, e.StackTrace, TextUtil.SerializeJson(body)), PopUpUtil.PopupErrorType.Default);
+                    ErrorHandling.ShowErrorPopup(request, string.Format(Constant.RESULT_ERROR, request.RequestType, request.CallbackName, e.Message, e.Source, e.StackTrace, TextUtil.SerializeJson(body)), PopUpUtil.PopupErrorType.Default);
                     return;
                 }
             }
@@ -302,7 +302,7 @@ namespace Server
                 Constant.SEPARATOR,
                 TextUtil.SerializeJson(iResponse.Value<JObject>(RequestData.KEY_REQUEST_HEAD)),
                 Constant.REQUEST_PARAMS,
-                TextUtil.SerializeJson(request.Parameters)
+                TextUtil.SerializeJson(request.RawPayload)
             });
             ErrorHandling.ShowErrorPopup(request, message, PopUpUtil.PopupErrorType.Default);
         }

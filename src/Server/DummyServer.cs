@@ -34,6 +34,7 @@ namespace Server
         "InventoryHandler",
         "PartyHandler",
         "PlayerHandler",
+        "LoginHandler",
         "TrapperHandler"
       };
       handlerNames = handlers;
@@ -110,14 +111,14 @@ namespace Server
     public Request RouteRequest(Request req)
     {
       Logger.Log("Processing request: "
-        + req.URL + ", " + req.json);
+        + req.Command + ", " + req.RawPayload);
 
       // The URL needs exactly one '/': "Crafting/getRecipes" gives tag "Crafting" and method
       // "getRecipes". Both "a" and "a/b/c" are rejected.
-      string[] tags = req.URL.Split('/');
+      string[] tags = req.Command.Split('/');
       if (tags.Length != 2)
       {
-        Logger.LogError("Invalid url: " + req.URL);
+        Logger.LogError("Invalid url: " + req.Command);
         return null;
       }
       string tag = tags[0];
@@ -129,7 +130,7 @@ namespace Server
         // An unknown tag or method is only logged. The request is still returned.
         if (!handler.Handle(method, req))
         {
-          Logger.LogError("Can't not process request: " + req.URL);
+          Logger.LogError("Can't not process request: " + req.Command);
         }
       }
       else

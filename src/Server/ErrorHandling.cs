@@ -20,7 +20,7 @@ namespace Server
                 // Reset runs before the callback, so the popup appears after server state is
                 // cleared.
                 GameServer.Reset();
-                Common.ObjectManager.ObjectManagerHub.Instance.UnityWrapper.Log(message, string.Empty, LogType.Error);
+                Common.ObjectManager.ObjectManagerHub.Instance.HockeyApp.HandleLog(message, string.Empty, LogType.Error);
 
                 result();
             }
@@ -64,7 +64,7 @@ namespace Server
                 request.MarkPersisted();
 
                 var instance = PopUpUtil.ShowLostConnectionDialog(delegate {
-                    GameServer.Cancel(GameServer.Request.Update);
+                    GameServer.Cancel();
                     Request s_request = GameServer.Send(request);
                 }, "Connection lost");
             }
@@ -72,13 +72,12 @@ namespace Server
             {
                 // In a room during or after a battle, or during tutorial cleanup, only a retry
                 // popup is shown and the update is cancelled, without calling Reset.
-                if ((Common.ObjectManager.ObjectManagerHub.Instance.LobbyManager.IsLookingRoom() &&
-                    Common.ObjectManager.ObjectManagerHub.Instance.LobbyManager.UserData.isInOrPlayedBattle()) ||
+                if (Common.ObjectManager.ObjectManagerHub.Instance.CurrentActivity.HasDungeon() ||
                     Tutorial.TutorialManager.ShouldCleanupTutorial())
                 {
                     Logger.Log("OnTimeout - InOrPlayedBattle", LoggerCategory.COMMUNICATION);
                     var instance = PopUpUtil.ShowPopUp("Network Error", "Network connection is bad\nPlease try again!!", null, string.Empty, DIALOG_TYPE.RETRY_CONNECTION, PopUpUtil.ButtonType.Ok, true, true, null, 0);
-                    GameServer.Cancel(GameServer.Request.Update);
+                    GameServer.Cancel();
                     return;
                 }
 

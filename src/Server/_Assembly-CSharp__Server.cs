@@ -192,7 +192,7 @@ namespace Server
         static float mMaxRequestTime = 15.0f; // seconds
 
         #region private members
-        private string mBaseURL = "http://gameserver.example/";
+        private string mBaseURL = System.Environment.GetEnvironmentVariable(ObjectManagerHub.ServerUrlSetting) ?? "http://gameserver.example/";
         private List<Request> mRequests = new List<Request>();
         private CurrentRequest mCurrentRequest = new CurrentRequest();
         private string mSessionToken = string.Empty;
@@ -501,6 +501,17 @@ namespace Server
         /// Whether the request never times out
         /// </summary>
         /// <value><c>true</c> if this instance is unlimited persistent; otherwise, <c>false</c>.</value>
+        /// <summary>
+        /// Persistent requests show the busy indicator, and are resent after a lost connection.
+        /// </summary>
+        public bool IsShowIndicator
+        {
+            get
+            {
+                return IsPersistent;
+            }
+        }
+
         public bool IsUnlimitedPersistent
         {
             get
@@ -511,6 +522,7 @@ namespace Server
 
         #region Properties
         public string RequestId { get { return requestId; } }
+        public RequestType RequestType { get { return requestType; } }
         public bool IsPersistentRetry { get { return persisted; } }
         public string Command { get { return command; } }
         public JObject RawPayload { get { return payload; } }

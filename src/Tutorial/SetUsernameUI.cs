@@ -12,7 +12,6 @@ using Common;
 using Common.UI.NGUI;
 using Common.Util;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Banner;
 using Common.ObjectManager;
 using Common.Hero;

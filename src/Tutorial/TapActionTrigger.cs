@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Common;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using UnityEngine;
 

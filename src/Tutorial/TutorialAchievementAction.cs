@@ -1,7 +1,6 @@
 using Common;
 using Common.Achievements;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using Common.UI.NGUI;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Common.Util;
 using Common.ObjectManager;
 using Common.UI;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Messaging;
 using Common.UI.NGUI;
 using Village.TimedChests;

@@ -5,7 +5,6 @@ using Common.UI;
 using Common.Messaging;
 using Common.Util;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 
 
 namespace Tutorial

@@ -7,7 +7,6 @@ using Common.Util;
 using Common.EventManagement;
 using Common.Helpers;
 using Common.UI.NGUI;
-using Common.EventManagement.Events;
 
 
 

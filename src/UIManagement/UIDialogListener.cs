@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 using Game.Core;
 

@@ -5,7 +5,6 @@ using Common.Util;
 using Common.UI.Dialogs;
 using Common.UI.Manager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Tutorial;
 using UnityEngine;
 

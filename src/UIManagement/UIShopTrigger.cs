@@ -7,7 +7,6 @@ using Common.UI;
 using Common.UI.Dialogs;
 using Common.UI.Manager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Banner;
 using DarkTonic.MasterAudio;
 using Common.Shop;

@@ -6,7 +6,6 @@ using Common.Localization;
 using UIManagement;
 using Common.Banner;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.UI;
 using Game.UI;
 

@@ -2,7 +2,6 @@ namespace WorldMap
 {
 	using Common;
 	using Common.EventManagement;
-	using Common.EventManagement.Events;
 	using Common.ObjectManager;
 	using Common.Util;
 	using Game.Arena;

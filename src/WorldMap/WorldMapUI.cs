@@ -4,7 +4,6 @@ using UIManagement;
 using Common.Util;
 using Game.Audio;
 using Game.UI;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 using Common;
 using Common.ObjectManager;

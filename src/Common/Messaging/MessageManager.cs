@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using Common.ObjectManager;
 using Common.Util;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 
 
 namespace Common.Messaging

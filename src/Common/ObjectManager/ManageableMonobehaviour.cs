@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common.EventManagement;
 using Common.Util;
-using Common.Events;
 
 namespace Common.ObjectManager
 {

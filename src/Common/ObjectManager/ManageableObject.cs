@@ -1,6 +1,5 @@
 using UnityEngine;
 using Common.Util;
-using Common.Events;
 
 namespace Common.ObjectManager
 {

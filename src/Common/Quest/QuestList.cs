@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Server;
 using Newtonsoft.Json.Linq;
-using Common.EventManagement.Events;
 using Game.Core;
 using Common.Messaging;
 using Common.ObjectManager;

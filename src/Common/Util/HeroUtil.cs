@@ -5,7 +5,6 @@ using UnityEngine;
 using Common.ObjectManager;
 using Common.Item;
 using Common.Hero;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 
 using Village.UI;

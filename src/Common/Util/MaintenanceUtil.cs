@@ -10,11 +10,11 @@ namespace Common.Util
 			// absent, maintenance is cleared with 0 seconds.
 			if ( json.TryGetValue( Config.JsonTags.MAINTENANCE_SECONDS_UNTIL_MAINTENANCE, out mView ) )
 			{
-				ObjectManager.ObjectManagerHub.Depot.MaintenanceContainer.UpdateMaintenance( true, mView.ToObject<int>() );
+				ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowMaintenanceOverlay( true, mView.ToObject<int>() );
 			}
 			else
 			{
-				ObjectManager.ObjectManagerHub.Depot.MaintenanceContainer.UpdateMaintenance( false, 0 );
+				ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowMaintenanceOverlay( false, 0 );
 			}
 		}
 	}

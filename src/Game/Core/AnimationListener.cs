@@ -5,7 +5,6 @@ namespace Game.Core
     using System.Linq;
     using Common.EventManagement;
     using Common.ObjectManager;
-    using Common.EventManagement.Events;
 
     /// <summary>
     /// Receives Animator clip events on the model and re-raises them through the dispatcher as

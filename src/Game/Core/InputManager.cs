@@ -4,7 +4,6 @@ using Common.Util;
 using Game.AI;
 using Game.Core.Attacks;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using Common.UI.Elements;
 using Game.UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Common.ObjectManager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Util;
 using Game.Core;
 using Game.Core.CameraBehaviour;

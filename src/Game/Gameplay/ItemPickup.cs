@@ -2,7 +2,6 @@ using UnityEngine;
 using Common.ObjectManager;
 using Common.Util;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Item;
 using Common.UI.Dialogs;
 using Common.UI.Elements;

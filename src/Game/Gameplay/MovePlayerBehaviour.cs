@@ -1,5 +1,4 @@
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using Common.Util;
 using Game.Core;

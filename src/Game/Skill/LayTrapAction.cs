@@ -2,7 +2,6 @@ using Game.Core;
 using Game.Gameplay;
 using Game.Util;
 using UnityEngine;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 using Common.Util;
 

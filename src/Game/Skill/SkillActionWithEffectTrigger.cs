@@ -3,7 +3,6 @@ using UnityEngine;
 using Game.Buff;
 using Game.Core;
 using Common.Util;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 using Game.Gameplay;
 

@@ -1,7 +1,6 @@
 namespace Game.UI
 {
 	using Common.EventManagement;
-	using Common.EventManagement.Events;
 	using Common.Localization;
 	using Common.UI.Dialogs;
 	using Common.Util;

@@ -38,7 +38,7 @@ namespace Server.DServer
             break;
           case 1:
             // The whole request body becomes the stored text. No response is sent for set.
-            HandleSetData(req.json.ToString());
+            HandleSetData(req.RawPayload.ToString());
             break;
           default:
             return false;

@@ -117,7 +117,7 @@ namespace Server.DServer
 
         void Revive(Request request)
         {
-            JObject data = request.RequestDataJObject;
+            JObject data = request.RawPayload;
             JObject response   = new JObject();
 
             int heroId = data.Value<int>(k_ServerIDIndex);
@@ -141,7 +141,7 @@ namespace Server.DServer
 
         void Resurrect(Request request)
         {
-            JObject data = request.RequestDataJObject;
+            JObject data = request.RawPayload;
             int heroId = data.Value<int>(k_ServerIDIndex);
             
             HeroData heroData = GetOwnedHero(heroId);
@@ -152,7 +152,7 @@ namespace Server.DServer
                 heroData.alive = true;
                 heroData.liveExpectancy--;
 
-                response.Add(k_ResultIndex, JToken.FromObject(k_ResultOK));
+                response.Add(k_ResultIndex, JToken.FromObject(k_OK));
                 response.Add("hero", JObject.FromObject(heroData));
             }
 

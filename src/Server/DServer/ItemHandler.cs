@@ -111,7 +111,7 @@ namespace Server.DServer
 
         void Update(Request request)
         {
-            JObject requestData = request.RequestDataJObject;
+            JObject requestData = request.RawPayload;
             JArray inventoryArray = requestData.Value<JArray>(k_InventoryIndex);
             JArray equipmentArray = requestData.Value<JArray>(k_EquipmentIndex);
 
@@ -129,7 +129,7 @@ namespace Server.DServer
 
         void FakeDrop(Request request)
         {
-            JObject requestData = request.RequestDataJObject;
+            JObject requestData = request.RawPayload;
             int blueprintID = Random.Range(3,19);
             if (requestData != null)
             {

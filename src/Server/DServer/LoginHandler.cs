@@ -21,7 +21,7 @@ namespace Server.DServer
 
         public override bool Handle(string type, Request request)
         {
-            JObject loggedCredentials = request.RequestDataJObject;
+            JObject loggedCredentials = request.RawPayload;
             string userKey = loggedCredentials.Value<string>(k_KeyIndex);
             string password = loggedCredentials.Value<string>(k_PasswordIndex);
 

@@ -9,6 +9,23 @@ namespace Server.DServer
 	{
 		public static bool debugLogging = false;
 
+		// The keys of the requests' and responses' JSON, and the result values.
+		public const string k_KeyIndex = "key";
+		public const string k_PasswordIndex = "password";
+		public const string k_ResultIndex = "result";
+		public const string k_ErrorIndex = "error";
+		public const string k_InventoryIndex = "inventory";
+		public const string k_EquipmentIndex = "equipment";
+		public const string k_BlueprintIndex = "blueprint";
+		public const string k_OwnedIndex = "owned";
+		public const string k_UpgradableIndex = "upgradable";
+		public const string k_HeroIDCounterIndex = "hero_id_counter";
+		public const string k_ServerIDIndex = "server_id";
+		public const string k_ReviveCostIndex = "revive_cost";
+		public const int k_OK = 0;
+		public const int k_Fail = 1;
+		public const int k_Duplicated = 2;
+
 		protected string storageKey = string.Empty;
 
 		public abstract void Load(string _XMLData);

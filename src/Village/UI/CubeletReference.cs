@@ -3,7 +3,6 @@ using Common;
 using Common.Item;
 using UnityEngine;
 using Common.ObjectManager;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 using Common.UI.Dialogs;
 using Common.Util;

@@ -1,5 +1,4 @@
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Hero;
 using Common.Info;
 using Common.UI;

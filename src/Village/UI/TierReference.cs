@@ -1,7 +1,6 @@
 using Common.Item;
 using UnityEngine;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using Common.Util;
 using Common.UI.Dialogs;

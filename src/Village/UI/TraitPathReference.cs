@@ -1,7 +1,6 @@
 using UnityEngine;
 using Village.Familytree;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Util;
 
 namespace Village.UI {

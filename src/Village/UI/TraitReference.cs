@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Village.Familytree;
 using Common.Util;
 using Common.Material;
-using Common.EventManagement.Events;
 using Common.EventManagement;
 using Common.Item;
 using Common.ObjectManager;

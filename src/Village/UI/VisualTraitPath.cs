@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Village.Familytree;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.ObjectManager;
 using Common.UI;
 using Common.Util;

@@ -9,7 +9,6 @@ using Common.ObjectManager;
 using Common.UI;
 using Common.Util;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Material;
 using Helpers;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.EventManagement.Events;
 using Newtonsoft.Json.Linq;
 using Common.Util;
 using Common.Social;

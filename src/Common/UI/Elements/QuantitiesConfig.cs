@@ -1,5 +1,4 @@
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using UIManagement;
 
 namespace Common.UI.Elements {

@@ -3,7 +3,6 @@ using System;
 using Common.Item;
 using Common.ObjectManager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using Common.Util;
 using Village.Buildings;
 

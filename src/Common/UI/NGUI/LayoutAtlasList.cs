@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common.Util;
 using Common.ObjectManager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 
 namespace Common.UI.NGUI
 {

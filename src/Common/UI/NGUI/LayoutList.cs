@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common.Util;
 using Common.ObjectManager;
 using Common.EventManagement;
-using Common.EventManagement.Events;
 using UnityEngine;
 using Common.UI.Manager;
 

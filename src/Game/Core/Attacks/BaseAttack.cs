@@ -1,7 +1,6 @@
 namespace Game.Core.Attacks
 {
     using Common.EventManagement;
-    using Common.EventManagement.Events;
     using Common.Util;
     using UnityEngine;
     using System.Collections.Generic;

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+
+namespace Common.EventManagement
+{
+	/// <summary>
+	/// An event dispatcher. Listeners register per event class and receive every event of exactly
+	/// that class; Instance is the game's global dispatcher, and objects with their own dispatcher
+	/// create one with new Events().
+	/// </summary>
+	public class Events
+	{
+		public delegate void EventDelegate<T>(T e) where T : GameEvent;
+
+		private delegate void EventDelegate(GameEvent e);
+
+		private static readonly Events instance = new Events();
+
+		private readonly Dictionary<System.Type, EventDelegate> delegates = new Dictionary<System.Type, EventDelegate>();
+
+		private readonly Dictionary<Delegate, EventDelegate> delegateLookup = new Dictionary<Delegate, EventDelegate>();
+
+		public static Events Instance
+		{
+			get { return instance; }
+		}
+
+		/// <summary>
+		/// Adding the same listener twice has no further effect.
+		/// </summary>
+		public virtual void AddListener<T>(EventDelegate<T> listener) where T : GameEvent
+		{
+			if (listener == null || delegateLookup.ContainsKey(listener))
+			{
+				return;
+			}
+			EventDelegate internalDelegate = e => listener((T)e);
+			delegateLookup[listener] = internalDelegate;
+			EventDelegate existing;
+			delegates[typeof(T)] = delegates.TryGetValue(typeof(T), out existing) ? existing + internalDelegate : internalDelegate;
+		}
+
+		public virtual void RemoveListener<T>(EventDelegate<T> listener) where T : GameEvent
+		{
+			EventDelegate internalDelegate;
+			if (listener == null || !delegateLookup.TryGetValue(listener, out internalDelegate))
+			{
+				return;
+			}
+			EventDelegate existing;
+			if (delegates.TryGetValue(typeof(T), out existing))
+			{
+				existing -= internalDelegate;
+				if (existing == null)
+				{
+					delegates.Remove(typeof(T));
+				}
+				else
+				{
+					delegates[typeof(T)] = existing;
+				}
+			}
+			delegateLookup.Remove(listener);
+		}
+
+		/// <summary>
+		/// Hands the event to the listeners of its class, in the order they were added.
+		/// </summary>
+		public void Dispatch(GameEvent e)
+		{
+			EventDelegate listeners;
+			if (e != null && delegates.TryGetValue(e.GetType(), out listeners))
+			{
+				listeners(e);
+			}
+		}
+	}
+}
