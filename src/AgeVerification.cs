@@ -75,7 +75,7 @@ public class AgeVerification : MonoBehaviour
 
 		void UpdateButtonState ()
 		{
-						Common.UI.UIUtil.ChangeButtonState (button, (ValidDate ()) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
+						Common.UI.UIUtil.SetButtonState (button, (ValidDate ()) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
 		}
 
 		bool ValidDate ()

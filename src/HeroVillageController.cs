@@ -80,7 +80,7 @@ public class HeroVillageController : ViewModel, IHistory {
 
 	private void UpdateButtonStates() {
 		// The overview button is disabled whenever the hero lookup returns null.
-		UIUtil.cdee270b9223502f733b0b6076a1ecd39(overviewButton, ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c() == null ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal);
+		UIUtil.SetButtonState(overviewButton, ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c() == null ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal);
 		var village = ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c();
 		heroName.text = village.cdd88007e168f0fb9f4ea73ad4a26d0e1();
 		heroLevel.text = TextUtil.FormatAmountLabel(village.ca10aa3cf343e8b9c219ca28863665e4a().cf84bddbef6060c54bfec076c31b11f70());

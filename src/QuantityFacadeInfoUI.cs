@@ -61,9 +61,9 @@ public class QuantityFacadeInfoUI : MonoBehaviour
         // the body text.
         string quantityTypeKey = quantity.QuantityType.ToString().ToLower();
         icon.spriteName = quantity.SpriteName;
-        titleLabel.text = LocaUtil.LocalizeAatrix(quantityTypeKey);
+        titleLabel.text = LocaUtil.GetText(quantityTypeKey);
         numbersLabel.text = GetNumberLabel(quantity);
-        textLabel.text = LocaUtil.LocalizeAatrix("quantity_facade_info_more_" + quantityTypeKey);
+        textLabel.text = LocaUtil.GetText("quantity_facade_info_more_" + quantityTypeKey);
 
         SetNumberFillWidth(quantity);
 

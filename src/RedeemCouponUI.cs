@@ -33,7 +33,7 @@ public class RedeemCouponUI : MonoBehaviour, IHistory
 
 		void UpdateButtonState ()
 		{
-				Common.UI.UIUtil.ChangeButtonState (redeemBtn, (ValidCode ()) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
+				Common.UI.UIUtil.SetButtonState(redeemBtn, (ValidCode ()) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
 		}
 
 		bool ValidCode ()

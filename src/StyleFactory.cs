@@ -24,7 +24,7 @@ public class StyleFactory
             // texture's initial contents.
             back.Apply();
             _debugButtonAD.normal.background = back;
-            _debugButtonAD.font = ResourceUtil.Asset<Font>(ResourcePath.UI_FONT, false);
+            _debugButtonAD.font = ResourceUtil.Load<Font>(ResourcePath.UI_FONT, false);
             _debugButtonAD.fontSize = 16;
             _debugButtonAD.normal.textColor = Color.gray;
         }
@@ -47,7 +47,7 @@ public class StyleFactory
             back.SetPixel(0, 0, new Color(0.0f, 0.0f, 0.0f, 0.4f));
             back.Apply();
             _debugBoxRed.normal.background = back;
-            _debugBoxRed.font = ResourceUtil.Asset<Font>(ResourcePath.UI_FONT, false);
+            _debugBoxRed.font = ResourceUtil.Load<Font>(ResourcePath.UI_FONT, false);
             _debugBoxRed.fontSize = 20;
             _debugBoxRed.fontStyle = FontStyle.Bold;
             _debugBoxRed.normal.textColor = Color.white;
@@ -66,7 +66,7 @@ public class StyleFactory
         {
             _debugBox = new GUIStyle();
             _debugBox.alignment = TextAnchor.MiddleCenter;
-            _debugBox.font = ResourceUtil.Asset<Font>(ResourcePath.UI_FONT, false);
+            _debugBox.font = ResourceUtil.Load<Font>(ResourcePath.UI_FONT, false);
             _debugBox.fontSize = 20;
             _debugBox.fontStyle = FontStyle.Bold;
             _debugBox.normal.textColor = Color.white;
@@ -88,7 +88,7 @@ public class StyleFactory
             back.SetPixel(0, 0, new Color(0.2f, 1.0f, 0.2f, 0.8f));
             back.Apply();
             _debugButton.normal.background = back;
-            _debugButton.font = ResourceUtil.Asset<Font>(ResourcePath.UI_FONT, false);
+            _debugButton.font = ResourceUtil.Load<Font>(ResourcePath.UI_FONT, false);
             _debugButton.fontSize = 16;
             _debugButton.normal.textColor = Color.gray;
         }
@@ -105,7 +105,7 @@ public class StyleFactory
         {
             _debugHeading = new GUIStyle();
             _debugHeading.alignment = TextAnchor.MiddleCenter;
-            _debugHeading.font = ResourceUtil.Asset<Font>(ResourcePath.UI_FONT, false);
+            _debugHeading.font = ResourceUtil.Load<Font>(ResourcePath.UI_FONT, false);
             _debugHeading.fontSize = 60;
             _debugHeading.normal.textColor = Color.white;
         }

@@ -32,9 +32,9 @@ public static class UIExtension
 		// no longer exists.
 		if ( ObjectManagerHub.Instance != null )
 		{
-			if ( ObjectManagerHub.Instance.UIM != null )
+			if ( ObjectManagerHub.Instance.DialogManager != null )
 			{
-				return ObjectManagerHub.Instance.UIM.ShowDialog<A, T1>( d, t1, parent );
+				return ObjectManagerHub.Instance.DialogManager.ShowDialog<A, T1>( d, t1, parent );
 			}
 		}
 		return null;
@@ -65,7 +65,7 @@ public static class UIExtension
 		}
 
 		// Unlike the other overloads, this assumes the hub and its UIM exist.
-		return ObjectManagerHub.Instance.UIM.ShowDialog( d, parent, true );
+		return ObjectManagerHub.Instance.DialogManager.ShowDialog( d, parent, true );
 	}
 
 	/// <summary>
@@ -76,9 +76,9 @@ public static class UIExtension
 		// Does nothing when the hub or UIM is missing.
 		if ( ObjectManagerHub.Instance != null )
 		{
-			if ( ObjectManagerHub.Instance.UIM != null )
+			if ( ObjectManagerHub.Instance.DialogManager != null )
 			{
-				ObjectManagerHub.Instance.UIM.CloseDialog( d );
+				ObjectManagerHub.Instance.DialogManager.CloseDialog( d );
 			}
 		}
 	}
@@ -92,11 +92,11 @@ public static class UIExtension
 	{
 		if ( ObjectManagerHub.Instance != null )
 		{
-			if ( ObjectManagerHub.Instance.UIM != null )
+			if ( ObjectManagerHub.Instance.DialogManager != null )
 			{
-				if ( ObjectManagerHub.Instance.UIM.IsDialogShown( d ) )
+				if ( ObjectManagerHub.Instance.DialogManager.IsDialogOpen( d ) )
 				{
-					ObjectManagerHub.Instance.UIM.CloseDialog( d );
+					ObjectManagerHub.Instance.DialogManager.CloseDialog( d );
 				}
 			}
 		}
@@ -109,7 +109,7 @@ public static class UIExtension
 	public static bool IsDialogOpen( this MonoBehaviour a, DIALOG_TYPE d )
 	{
 		// Requires the hub and its UIM to exist.
-		return ObjectManagerHub.Instance.UIM.IsDialogShown( d );
+		return ObjectManagerHub.Instance.DialogManager.IsDialogOpen( d );
 	}
 
 	private static Inventory GetInventoryForDialog( DIALOG_TYPE d )
@@ -127,7 +127,7 @@ public static class UIExtension
 
 	private static GameObject ShowFamilyTreeDialog( this MonoBehaviour a, GameObject parent )
 	{
-		return ObjectManagerHub.Instance.UIM.ShowDialog<FamilyTreeData, FamilyTree>( DIALOG_TYPE.FAMILYTREE_DIALOG, ObjectManagerHub.Instance.FamilyTree, parent );
+		return ObjectManagerHub.Instance.DialogManager.ShowDialog<FamilyTreeData, FamilyTree>( DIALOG_TYPE.FAMILYTREE_DIALOG, ObjectManagerHub.Instance.FamilyTree, parent );
 	}
 
 	/// <summary>
@@ -199,7 +199,7 @@ public static class UIExtension
 		{
 			// Skipped while the application is quitting, because the dialog may already be
 			// destroyed by then.
-			ObjectManagerHub.Instance.UIM.CloseDialog( a.GetRootUIObject(), sourceName );
+			ObjectManagerHub.Instance.DialogManager.CloseDialogObject( a.GetRootUIObject(), sourceName );
 		}
 	}
 
@@ -209,7 +209,7 @@ public static class UIExtension
 	/// <returns>The type.</returns>
 	public static DIALOG_TYPE GetDialogType( this MonoBehaviour a )
 	{
-		return ObjectManagerHub.Instance.UIM.GetType( a.GetRootUIObject() );
+		return ObjectManagerHub.Instance.DialogManager.GetDialogType( a.GetRootUIObject() );
 	}
 
 	public static DIALOG_TYPE GetDialogType( this GameObject a )
@@ -217,7 +217,7 @@ public static class UIExtension
 		// A null object maps to DIALOG_TYPE.NONE without touching the UI manager.
 		if ( a != null )
 		{
-			return ObjectManagerHub.Instance.UIM.GetType( a.GetRootUIObject() );
+			return ObjectManagerHub.Instance.DialogManager.GetDialogType( a.GetRootUIObject() );
 
 		}
 		return DIALOG_TYPE.NONE;

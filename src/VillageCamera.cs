@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Common.Config;
-using Common.Localization;
 using Common.ObjectManager;
 using Common.UI;
 using Common.EventManagement;
@@ -68,7 +67,7 @@ public class VillageCamera : MonoBehaviour
 		I = this;
 		// The main viewpoint is identified by this localized string, so its child under
 		// cameraPositions must carry exactly that name.
-		lastAnimationState = ObjectManagerHub.Instance.Localization.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN);
+		lastAnimationState = Common.Util.LocaUtil.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN);
 		light = GetComponentInChildren<Light>();
 	}
 
@@ -79,7 +78,7 @@ public class VillageCamera : MonoBehaviour
 		UICamera.onPress += OnPress;
 
 		// Checked once at Start; later quality changes do not toggle the effect.
-		GetComponent<AmplifyColorEffect>().enabled = QualityManager.CurrentSetting >= QSetting.MED ? true : false;
+		GetComponent<AmplifyColorEffect>().enabled = QualityManager.qualityLevel >= QualityManager.QualityLevel.MediumQuality ? true : false;
 	}
 
 	void Update()
@@ -123,13 +122,13 @@ public class VillageCamera : MonoBehaviour
 				transform.rotation = anchor.rotation;	
 
 				// Reverses the dialog and trigger state that ZoomTo set when the flight began.
-				ObjectManagerHub.Instance.UIManager.SetDialogsEnabled(false);
+				ObjectManagerHub.Instance.DialogManager.SetDialogsEnabled(false);
 
 				villageTriggers.SetActive(true);
 				
 				// Arriving at the main viewpoint counts as a zoom-out. An upgrade child has its
 				// own name, so it takes the zoom-in path even for the main viewpoint.
-				if (target.name == ObjectManagerHub.Instance.Localization.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN))
+				if (target.name == Common.Util.LocaUtil.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN))
 					FinishedReverseAnimation();
 				else 
 					FinishedAnimation();	
@@ -216,7 +215,7 @@ public class VillageCamera : MonoBehaviour
 		
 		BoxColliderEnable(false);
 		// True here when the main viewpoint resolved to its upgrade child.
-		if (lastAnimationState == ObjectManagerHub.Instance.Localization.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN))
+		if (lastAnimationState == Common.Util.LocaUtil.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN))
 		{
 			heroSelection.ActivateHeroes();
 		}
@@ -249,7 +248,7 @@ public class VillageCamera : MonoBehaviour
 	 * */
 	public void ZoomTo(string name, LightConfig lightConfig = null, bool useUpgradePosIfAvailable = true)
 	{
-		if (ObjectManagerHub.Instance.TutorialManager.IsActive)
+		if (ObjectManagerHub.Instance.TutorialManager.cIsActive)
 		{
 			SpeechBubbleController[] speechBubbleController = UnityEngine.Object.FindObjectsOfType<SpeechBubbleController>();
 			
@@ -284,14 +283,14 @@ public class VillageCamera : MonoBehaviour
 		{
 			// Records the requested name, not the upgrade child's name.
 			lastAnimationState = name;
-			if (ObjectManagerHub.Instance.UIManager.IsDialogOpen(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG))
+			if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG))
 			{
-				ObjectManagerHub.Instance.UIManager.CloseDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG, string.Empty);
+				ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG, string.Empty);
 			}
 			
-			if (ObjectManagerHub.Instance.UIManager.IsDialogOpen(DIALOG_TYPE.HERO_VILLAGE_DIALOG))
+			if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_VILLAGE_DIALOG))
 			{
-				ObjectManagerHub.Instance.UIManager.CloseDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG, string.Empty);
+				ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG, string.Empty);
 			}
 			
 			// Starts from the current pose, so a new request can interrupt a running flight.
@@ -305,7 +304,7 @@ public class VillageCamera : MonoBehaviour
 
 			heroSelection.DeactivateHeroes();
 
-			bool zoomingOut = name == ObjectManagerHub.Instance.Localization.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN);
+			bool zoomingOut = name == Common.Util.LocaUtil.Get(Global.LOCALIZE_ANIMATIONSTATEMAIN);
 			zoomSpeed = zoomingOut ? zoomOutTimeModifier : zoomInTimeModifier;
 			// Duration grows with distance. Zooming in over 5 units at modifier 1 takes 5 s;
 			// zooming out at 0.5 takes 2.5 s. A 0.3-unit hop is raised to the 0.4 s minimum.
@@ -326,7 +325,7 @@ public class VillageCamera : MonoBehaviour
 				light.enabled = false;
 			}
 			
-			ObjectManagerHub.Instance.UIManager.SetDialogsEnabled(true);
+			ObjectManagerHub.Instance.DialogManager.SetDialogsEnabled(true);
 			villageTriggers.SetActive(false);
 			EnableVillageInfoLabels(false);
 			
@@ -338,7 +337,7 @@ public class VillageCamera : MonoBehaviour
 	
 	private static void EnableVillageInfoLabels(bool enable)
 	{
-		ObjectManagerHub.Instance.UIManager.SetHudLayerActive(HUD_LAYERS.INFO, enable);
+		ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.INFO, enable);
 	}
 
 	void OnDestroy() {

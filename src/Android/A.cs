@@ -1,5 +1,6 @@
 using Common.Server;
 using Common.Util;
+using Helpers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -82,8 +82,8 @@ namespace IconRendering
 		private void PurgeInvisibleIcons()
 		{
 			ObjectManagerHub	om = ObjectManagerHub.Instance;
-			Static			sm = om.stm;
-			PlayerSettings	ps = sm.psm;
+			Static			sm = om.Static;
+			PlayerSettings	ps = sm.PlayerSettings;
 			IconRenderSettings	irs = ps.IconRendering;
 
 			// The cap is the square of Size over Padding, rounded. For example, Size 400 with

@@ -72,7 +72,7 @@ namespace Server
             {
                 // In a room during or after a battle, or during tutorial cleanup, only a retry
                 // popup is shown and the update is cancelled, without calling Reset.
-                if (Common.ObjectManager.ObjectManagerHub.Instance.CurrentActivity.HasDungeon() ||
+                if (Common.Util.DungeonUtil.IsDungeonLevel() ||
                     Tutorial.TutorialManager.ShouldCleanupTutorial())
                 {
                     Logger.Log("OnTimeout - InOrPlayedBattle", LoggerCategory.COMMUNICATION);

@@ -214,12 +214,12 @@ namespace Server
 
         public static float MaxRequestTime { get { return mMaxRequestTime; } }
         public int RetryCount { get { return mEngineVersion; } }
-        public bool IsBusy { get { return mCurrentRequest.IsActive; } }
+        public bool IsBusy { get { return mCurrentRequest.InProgress; } }
         public bool IsConnected
         {
             get
             {
-                if (!mCurrentRequest.IsActive)
+                if (!mCurrentRequest.InProgress)
                 {
                     return mRequests.Count > 0;
                 }
@@ -282,7 +282,7 @@ namespace Server
         /// </summary>
         public void Connect()
         {
-            if (mCurrentRequest.IsActive)
+            if (mCurrentRequest.InProgress)
             {
                 try
                 {
@@ -361,7 +361,7 @@ namespace Server
             string payload = request.PayloadString;
             if (!string.IsNullOrEmpty(payload))
             {
-                form.AddField("payload", mCurrentRequest.PayloadEncryptionProvider.Encrypt(payload));
+                form.AddField("payload", mCurrentRequest.EncryptionProvider.Encrypt(payload));
             }
 
             Logger.Log("GameServer::doSend(" + request.Command + ")", LoggerCategory.COMMUNICATION);

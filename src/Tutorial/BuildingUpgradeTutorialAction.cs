@@ -33,14 +33,14 @@ namespace Tutorial
 
             if (active)
             {
-				ObjectManagerHub.OM.BuildingManager.Dispatcher.AddListener<BuildingEvent>(OnBuildingEvent);
+				ObjectManagerHub.Instance.BuildingManager.Dispatcher.AddListener<BuildingEvent>(OnBuildingEvent);
 				pageNav.Dispatcher.AddListener<PageNavEvent>(OnPageNavEvent);
 
 				pointer = pointObject.GetComponentInChildren<HintPointer>();
             }
             else
             {
-				ObjectManagerHub.OM.BuildingManager.Dispatcher.RemoveListener<BuildingEvent>(OnBuildingEvent);
+				ObjectManagerHub.Instance.BuildingManager.Dispatcher.RemoveListener<BuildingEvent>(OnBuildingEvent);
 				pageNav.Dispatcher.RemoveListener<PageNavEvent>(OnPageNavEvent);
 
 				pointer = null;
@@ -74,8 +74,8 @@ namespace Tutorial
         {
             if(CheckUpgradeCondition())
             {
-                ObjectManagerHub.OM.TutorialManager.RemoveAction(key);
-                ObjectManagerHub.OM.TutorialManager.SetPrimaryAction(resultKey);
+                ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
+                ObjectManagerHub.Instance.TutorialManager.AddActiveKey(resultKey);
             }
         }
 
@@ -93,7 +93,7 @@ namespace Tutorial
 					{
                         // The success values are applied inside the check, before the caller
                         // switches to the next action.
-                        ObjectManagerHub.OM.TutorialManager.TutorialValuesManager.ApplyTutorialValueSet(successValueSet);
+                        ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(successValueSet);
 						return true;
 					}
 				}

@@ -31,25 +31,25 @@ namespace Tutorial {
     private Transform            _equipTarget;
 
     private void Start() {
-      Events.instance.AddListener<HeroEvent>(OnHeroEquipEvent);
-      _playerInventory = ObjectManagerHub.instance.hero.Inventory();
+      Events.Instance.AddListener<HeroEvent>(OnHeroEquipEvent);
+      _playerInventory = ObjectManagerHub.Instance.hero.Inventory();
       _playerInventory.Dispatcher.AddListener<ItemEvent>(OnItemEvent);
 
       // Transform.Find only matches a child path under equipTargetParent. If nothing matches, the
       // tween target is null.
       _equipTarget     = equipTargetParent.transform.Find(equipTargetName);
 
-      ObjectManagerHub.instance.uiMgr.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+      ObjectManagerHub.Instance.uiMgr.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
     }
 
     private void RemoveListeners() {
-      Events.instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
+      Events.Instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
       _playerInventory.Dispatcher.RemoveListener<ItemEvent>(OnItemEvent);
       // The UI manager and its dispatcher are null-checked before removal, unlike the other two
       // sources.
-      if (ObjectManagerHub.instance.uiMgr != null) {
-        if (ObjectManagerHub.instance.uiMgr.Dispatcher != null) {
-          ObjectManagerHub.instance.uiMgr.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+      if (ObjectManagerHub.Instance.uiMgr != null) {
+        if (ObjectManagerHub.Instance.uiMgr.Dispatcher != null) {
+          ObjectManagerHub.Instance.uiMgr.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
         }
       }
     }
@@ -64,7 +64,7 @@ namespace Tutorial {
     }
 
     private bool ItemIsEquipped() {
-      Hero hero = ObjectManagerHub.instance.heroManager.GetActiveHero();
+      Hero hero = ObjectManagerHub.Instance.heroManager.GetActiveHero();
       foreach (EquipableItem eItem in hero.GetEquippedItems()) {
         int eqBlueprintId = GetBluePrintId(eItem);
         if (eqBlueprintId == blueprintId) {
@@ -167,19 +167,19 @@ namespace Tutorial {
         if (e.DialogEventType == DialogEventType.Destroyed) {
           // Hero and item listeners go on every close of the hero overview dialog. The dialog
           // listener stays unless the item is equipped, so a later close is checked again.
-          Events.instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
+          Events.Instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
           _playerInventory.Dispatcher.RemoveListener<ItemEvent>(OnItemEvent);
 
-          ObjectManagerHub.instance.tutorialMgr.SetTutorialStepCompleted(ActionKey.EquipOtherWeapon);
+          ObjectManagerHub.Instance.tutorialMgr.SetTutorialStepCompleted(ActionKey.EquipOtherWeapon);
 
           if (ItemIsEquipped()) {
             RemoveListeners();
             PlayerExtension.GetSpeechBubbleController(this).Clear();
             PlayerExtension.GetSpeechBubbleController(this).AddIdString("OTutorialClickAttackOnGoblin", 4f, 0f);
 
-            ObjectManagerHub.instance.tutorialMgr.SetTutorialStepAllowed(ActionKey.ShootGoblin); // allow showing dialog on how to click attack
+            ObjectManagerHub.Instance.tutorialMgr.SetTutorialStepAllowed(ActionKey.ShootGoblin); // allow showing dialog on how to click attack
           } else {
-            ObjectManagerHub.instance.tutorialMgr.SetTutorialStepAllowed(ActionKey.EquipOtherWeapon); // show dialog on how to equip again
+            ObjectManagerHub.Instance.tutorialMgr.SetTutorialStepAllowed(ActionKey.EquipOtherWeapon); // show dialog on how to equip again
           }
         }
       }

@@ -26,16 +26,16 @@ namespace Tutorial
 
 			if (active)
 			{
-				ObjectManagerHub.OM.StashManager.Stash().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
-				ObjectManagerHub.OM.StashManager.Backpack().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
+				ObjectManagerHub.Instance.StashManager.Stash().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
+				ObjectManagerHub.Instance.StashManager.Backpack().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
                 stashViewModel.ItemModelDisplay += OnModelDisplayChanged;
 
 				Validate();
 			}
 			else
 			{
-				ObjectManagerHub.OM.StashManager.Stash().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
-				ObjectManagerHub.OM.StashManager.Backpack().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
+				ObjectManagerHub.Instance.StashManager.Stash().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
+				ObjectManagerHub.Instance.StashManager.Backpack().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
 				stashViewModel.ItemModelDisplay -= OnModelDisplayChanged;
 			}
 		}
@@ -57,18 +57,18 @@ namespace Tutorial
 
 		bool HasStashFreeSlots()
         {
-            return ObjectManagerHub.OM.StashManager.Stash().HasFreeSlot();
+            return ObjectManagerHub.Instance.StashManager.Stash().HasFreeSlot();
             
         }
 
         bool HasBackpackFreeSlots()
         {
-            return ObjectManagerHub.OM.StashManager.Backpack().HasFreeSlot();
+            return ObjectManagerHub.Instance.StashManager.Backpack().HasFreeSlot();
         }
 
 		protected override void BeforeUnregister()
 		{
-			ObjectManagerHub.OM.TutorialManager.RemoveAction(key);
+			ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
 		}
 
 		/// <summary>

@@ -22,14 +22,14 @@ namespace Tutorial
 
 		void OnEnable()
 		{
-            Events.OM.AddListener<SelectedUIEvent>(OnSelected);
+            Events.Instance.AddListener<SelectedUIEvent>(OnSelected);
 			scrollView.onDragStarted += Hide;
 			scrollView.onStoppedMoving += Show;
 		}
 
         void OnDisable()
         {
-            Events.OM.RemoveListener<SelectedUIEvent>(OnSelected);
+            Events.Instance.RemoveListener<SelectedUIEvent>(OnSelected);
 			scrollView.onDragStarted -= Hide;
 			scrollView.onStoppedMoving -= Show;
         }
@@ -59,7 +59,7 @@ namespace Tutorial
             if (this.target == null)
                 return;
 
-			GameObject selectedObject = e.Selected;
+			GameObject selectedObject = e.SelectedGameObject;
 			RecipeReference selectedRecipeReference = selectedObject.GetComponent<RecipeReference>();
 			if (selectedRecipeReference == null)
 				return;

@@ -75,7 +75,7 @@ namespace Tutorial
             // ValidateName can tell it apart from typed text.
             if (playerName == null || playerName.Length < 2)
             {
-                string randomDefaultName = LocaUtil.GetLocalizedTermByKey("texts.setUsernameRandomDefaultNames");
+                string randomDefaultName = LocaUtil.GetText("texts.setUsernameRandomDefaultNames");
                 playerConcepName = randomDefaultName;
                 userNameInput.label.text = randomDefaultName;
             }
@@ -205,7 +205,7 @@ namespace Tutorial
 
         void SetInfoTextKey(string locaKey)
         {
-            speechBubble.ShowText(LocaUtil.GetLocalizedTermByKey(locaKey), speechBubble.frameMinWidth, speechBubble.frameMinHeight);
+            speechBubble.ShowText(LocaUtil.GetText(locaKey), speechBubble.frameMinWidth, speechBubble.frameMinHeight);
         }
 
         private void TrackEnteredSomething()
@@ -318,7 +318,7 @@ namespace Tutorial
         {
             ObjectManagerHub.Instance.Player.SetName(playerName);
             ObjectManagerHub.Instance.DialogManager.HideDialog(DIALOG_TYPE.SET_USERNAME_DIALOG, string.Empty);
-            ObjectManagerHub.Instance.TutorialManager.TutorialValues.SetValue(TutorialValue.IntroTutorial, 15, true, false);
+            ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 15, true, false);
             FindObjectOfType<TutorialVillageControl>().TriggerAppropriateTutorialActions();
             ObjectManagerHub.Instance.BannerManager.TriggerBanner(BannerPlacement.UsernameSet);
             ObjectManagerHub.Instance.AccountButtonManager.HandleAccountButton();

@@ -28,11 +28,11 @@ namespace Tutorial
             // Add/Remove event for AchievementEvents
             if (active)
             {
-                ObjectManagerHub.Instance.AchievementManager.Dispatcher.AddEventDelegate<AchievementEvent>(OnAchievementEvent);
+                ObjectManagerHub.Instance.AchievementManager.Dispatcher.AddListener<AchievementEvent>(OnAchievementEvent);
             }
             else
             {
-                ObjectManagerHub.Instance.AchievementManager.Dispatcher.RemoveEventDelegate<AchievementEvent>(OnAchievementEvent);
+                ObjectManagerHub.Instance.AchievementManager.Dispatcher.RemoveListener<AchievementEvent>(OnAchievementEvent);
             }
 
             // Runs on deactivation too, so the completion branch can fire then.
@@ -73,7 +73,7 @@ namespace Tutorial
                 // active other stuffs
                 foreach (TutorialValueSet tutorialValueSet in valueSets)
                 {
-                    ObjectManagerHub.Instance.TutorialManager.TutorialValues.SetValue(tutorialValueSet);
+                    ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(tutorialValueSet);
                 }
                 foreach (ActionKey key in deactivateActions)
                 {

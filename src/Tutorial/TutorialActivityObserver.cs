@@ -28,7 +28,7 @@ namespace Tutorial
             // Subscribes only when a dialog is configured.
             if (reInitOnSpawn != DIALOG_TYPE.NONE)
             {
-                ObjectManagerHub.Instance.DialogManager.Dispatcher.AddEventDelegate<DialogEvent>(OnDialogEvent);
+                ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
             }
         }
         
@@ -57,7 +57,7 @@ namespace Tutorial
         
         private void OnDestroy()
         {
-            ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveEventDelegate<DialogEvent>(OnDialogEvent);
+            ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
         }
 
 

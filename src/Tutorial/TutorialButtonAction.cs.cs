@@ -47,16 +47,16 @@ namespace Tutorial
 		if(valueSets != null)
 		{
 			foreach(TutorialValueSet v in valueSets)
-				ObjectManagerHub.tutorial.tutorialValues.SetValue(v);
+				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(v);
 		}
 
 		// Unlike valueSets, these arrays have no null check and must be assigned, even if empty.
 		// Removals run before additions, so a key in both lists ends up active.
 		foreach(ActionKey key in deactivateActions)
-			ObjectManagerHub.tutorial.RemoveActiveKey(key);
+			ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
 
 		foreach(ActionKey key in activateActions)
-			ObjectManagerHub.tutorial.AddActiveKey(key);
+			ObjectManagerHub.Instance.TutorialManager.AddActiveKey(key);
 
 		trackEvent.Trigger();
 	}

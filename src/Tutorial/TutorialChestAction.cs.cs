@@ -38,7 +38,7 @@ namespace Tutorial
             base.SetActive(active);
             if(active)
             {
-                ObjectManagerHub.eventSystem.Dispatcher.AddHandler<TimedChestEvent>(OnTimedChestEvent);
+                ObjectManagerHub.eventSystem.Dispatcher.AddListener<TimedChestEvent>(OnTimedChestEvent);
                 viewModel.onStateChanged += OnStateChanged;
                 unlockingDisplay.onStateChanged += OnPurchaseStateChanged;
 
@@ -53,7 +53,7 @@ namespace Tutorial
             }
             else
             {
-                ObjectManagerHub.eventSystem.Dispatcher.RemoveHandler<TimedChestEvent>(OnTimedChestEvent);
+                ObjectManagerHub.eventSystem.Dispatcher.RemoveListener<TimedChestEvent>(OnTimedChestEvent);
                 viewModel.onStateChanged -= OnStateChanged;
                 unlockingDisplay.onStateChanged -= OnPurchaseStateChanged;
             }
@@ -66,7 +66,7 @@ namespace Tutorial
         /// </summary>
         void LateUpdate()
         {
-            if(!isInProgress)
+            if(!IsActive)
                 return;
 
             if(!_isPremiumShown && premiumRewardsButton.isActiveAndEnabled)
@@ -156,7 +156,7 @@ namespace Tutorial
                     pointObject.SetActive(false);
                     // onOpenedSets must be assigned, even if empty.
                     foreach(TutorialValueSet v in onOpenedSets)
-                        ObjectManagerHub.tutorial.tutorialValues.SetValue(v);
+                        ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(v);
 
                     break;
             }

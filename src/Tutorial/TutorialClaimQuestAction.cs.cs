@@ -24,9 +24,9 @@ public class TutorialClaimQuestAction : TutorialAction
 	{
 		base.SetActive(active);
 		if(active)
-			ObjectManagerHub.questing.Dispatcher.AddHandler<MessageEvent>(OnMessageEvent);
+			ObjectManagerHub.questing.Dispatcher.AddListener<MessageEvent>(OnMessageEvent);
 		else
-			ObjectManagerHub.questing.Dispatcher.RemoveHandler<MessageEvent>(OnMessageEvent);
+			ObjectManagerHub.questing.Dispatcher.RemoveListener<MessageEvent>(OnMessageEvent);
 	}
 	private void OnMessageEvent(MessageEvent e)
 	{
@@ -38,18 +38,18 @@ public class TutorialClaimQuestAction : TutorialAction
 			if(e.type == MessageEventType.Processed)
 			{
 				foreach(TutorialValueSet v in onSuccessSets)
-					ObjectManagerHub.tutorial.tutorialValues.SetValue(v);
+					ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(v);
 
 				foreach(ActionKey key in onSuccessDeactivate)
-					ObjectManagerHub.tutorial.RemoveActiveKey(key);
+					ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
 
 				foreach(ActionKey key in onSuccessActivate)
-					ObjectManagerHub.tutorial.AddActiveKey(key);
+					ObjectManagerHub.Instance.TutorialManager.AddActiveKey(key);
 
 				// Checked after the key changes above, so a restartOnAction key activated by this
 				// same reward already counts. When it is active, the village control re-evaluates
 				// which tutorial actions to run.
-				bool result = ObjectManagerHub.tutorial.IsKeyActive(restartOnAction);
+				bool result = ObjectManagerHub.Instance.TutorialManager.IsKeyActive(restartOnAction);
 				if(result)
 					tutorialVillageControl.TriggerAppropriateTutorialActions();
 			}

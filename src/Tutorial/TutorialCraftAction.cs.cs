@@ -28,9 +28,9 @@ namespace Tutorial
         {
             base.SetActive(active);
             if(active)
-                ObjectManagerHub.eventSystem.Dispatcher.AddHandler<ItemCraftedEvent>(OnItemCraftedEvent);
+                ObjectManagerHub.eventSystem.Dispatcher.AddListener<ItemCraftedEvent>(OnItemCraftedEvent);
             else
-                ObjectManagerHub.eventSystem.Dispatcher.RemoveHandler<ItemCraftedEvent>(OnItemCraftedEvent);
+                ObjectManagerHub.eventSystem.Dispatcher.RemoveListener<ItemCraftedEvent>(OnItemCraftedEvent);
         }
 
         private void OnItemCraftedEvent(ItemCraftedEvent e)
@@ -40,13 +40,13 @@ namespace Tutorial
             if(itemTypesToCraft.Count == 0 || itemTypesToCraft.Contains(e.equipableType))
             {
                 foreach(TutorialValueSet v in onCraftingSets)
-                    ObjectManagerHub.tutorial.tutorialValues.SetValue(v);
+                    ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(v);
 
                 // Both removals run before the addition, so onCraftingAction stays active even if
                 // it equals key or onCraftingDeactivate.
-                ObjectManagerHub.tutorial.RemoveActiveKey(key);
-                ObjectManagerHub.tutorial.RemoveActiveKey(onCraftingDeactivate);
-                ObjectManagerHub.tutorial.AddActiveKey(onCraftingAction);
+                ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
+                ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(onCraftingDeactivate);
+                ObjectManagerHub.Instance.TutorialManager.AddActiveKey(onCraftingAction);
             }
         }
     }

@@ -46,7 +46,7 @@ public class TutorialCraftingResultAction : TutorialAction
 			viewModel.onStateChanged -= OnStateChanged;
 
 			foreach(ActionKey key in onCraftingResults)
-				ObjectManagerHub.tutorial.AddActiveKey(key);
+				ObjectManagerHub.Instance.TutorialManager.AddActiveKey(key);
 
 			onCraftingEvent.Trigger();
 		}

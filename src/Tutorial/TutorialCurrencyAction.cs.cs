@@ -24,9 +24,9 @@ namespace Tutorial
         {
             base.SetActive(active);
             if(active)
-                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.AddHandler<CurrencyEvent>(OnCurrencyEvent);
+                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyEvent);
             else
-                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.RemoveHandler<CurrencyEvent>(OnCurrencyEvent);
+                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyEvent);
         }
 
         private void OnCurrencyEvent(CurrencyEvent e)
@@ -35,13 +35,13 @@ namespace Tutorial
             // stays active, every matching event reapplies the value set and keys.
             if(e.currencyId == currencyId)
             {
-                ObjectManagerHub.tutorial.tutorialValues.SetValue(valueSet);
+                ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
                 // Removals run before additions, so a key listed in both arrays ends up active.
                 foreach(ActionKey key in deactivateKeys)
-                    ObjectManagerHub.tutorial.RemoveActiveKey(key);
+                    ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
 
                 foreach(ActionKey key in activateKeys)
-                    ObjectManagerHub.tutorial.AddActiveKey(key);
+                    ObjectManagerHub.Instance.TutorialManager.AddActiveKey(key);
             }
         }
     }

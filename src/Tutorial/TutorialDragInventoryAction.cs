@@ -51,11 +51,11 @@ namespace Tutorial
             base.SetActive(active);
             if (active)
             {
-                Events.instance.AddListener<HeroEvent>(OnHeroEquipEvent);
-                inventory = ObjectManagerHub.instance.InventoryManager.GetInventory();
+                Events.Instance.AddListener<HeroEvent>(OnHeroEquipEvent);
+                inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
                 inventory.Dispatcher.AddListener<ItemEvent>(OnItemEvent);
                 equipTarget = equipTargetParent.transform.Find(equipTargetName);
-                ObjectManagerHub.instance.UI.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+                ObjectManagerHub.Instance.UI.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
                 // The item search runs one second after activation. It runs again whenever an item
                 // with this blueprint lands in a new inventory slot.
                 Invoker.Invoke(FindItemUIElement, 1f);
@@ -68,15 +68,15 @@ namespace Tutorial
             }
             else
             {
-                Events.instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
+                Events.Instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
                 inventory.Dispatcher.RemoveListener<ItemEvent>(OnItemEvent);
                 // The UI or its dispatcher can be null by the time this step is deactivated, so
                 // each is checked before unsubscribing.
-                if (ObjectManagerHub.instance.UI != null)
+                if (ObjectManagerHub.Instance.UI != null)
                 {
-                    if (ObjectManagerHub.instance.UI.Dispatcher != null)
+                    if (ObjectManagerHub.Instance.UI.Dispatcher != null)
                     {
-                        ObjectManagerHub.instance.UI.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+                        ObjectManagerHub.Instance.UI.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
                     }
                 }
                 animator.SetTrigger("MoveSpells");
@@ -88,7 +88,7 @@ namespace Tutorial
 
         private bool ItemIsEquipped()
         {
-            foreach (EquipableItem item in ObjectManagerHub.instance.HeroManager.GetActiveHero().GetEquippedItems())
+            foreach (EquipableItem item in ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetEquippedItems())
             {
                 int id = GetBluePrintId(item);
                 if (id == blueprintId) { return true; }
@@ -215,19 +215,19 @@ namespace Tutorial
                     //Check if item is equipped
                     if (ItemIsEquipped())
                     {
-                        ObjectManagerHub.instance.Tutorial.Values.SetValue(valueSet);
+                        ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
                         // Keys are removed before others are added, so a key listed in both arrays
                         // ends up active.
                         foreach (ActionKey ak in onSuccessDeactivate)
                         {
-                            ObjectManagerHub.instance.Tutorial.RemoveActiveKey(ak);
+                            ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ak);
                         }
                         foreach (ActionKey ak in onSuccessActivate)
                         {
-                            ObjectManagerHub.instance.Tutorial.AddActiveKey(ak);
+                            ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ak);
                         }
                     }
-                    ObjectManagerHub.instance.Tutorial.RemoveActiveKey(key);
+                    ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);
                     exitHintPointer.SetActive(false);
                 }
             }

@@ -43,7 +43,7 @@ namespace Tutorial
 			// when the reply arrives.
 			if (!tm.GetFlag (Flag.TutorialCleanupTriggered)) {
 				//do load screen
-				LoadingScreen.Display (false, LoadingScreen.Mode.LoadingTextOnly);
+				LoadingScreen.SetVisible (false);
 
 				foreach (TutorialDropBehaviour itemDropBehaviour in itemDropBehaviours) {
 					//add saved weapons and gear prebacks
@@ -85,7 +85,7 @@ namespace Tutorial
 
 			// projection tracking
 			TutorialManager tutorialManager = ObjectManagerHub.GetOM ().TutorialManager;
-			tutorialManager.ValueTracker.SetValue (TutorialValue.TutorialDungeon, 1, true, true);
+			tutorialManager.pTutorialValues.SetValue (TutorialValue.TutorialDungeon, 1, true, true);
 		}
 
 		/// <summary>

@@ -176,8 +176,8 @@ namespace Tutorial
 
 			foreach (var npcSpawner in npcSpawners)
 			{
-				BlueprintBase blueprint = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c00f1e0e6d7fd9c4ff6a95237b1476702.
-					cb83d0b53838a115de419320ce3ae5395.c3f532d6910f5fe8869e6e288fa023041(npcSpawner.NPCToSpawn);
+				BlueprintBase blueprint = ObjectManagerHub.Instance.Static.
+					NPCFactory.GetBlueprint(npcSpawner.NPCToSpawn);
 				npcIDs.Add(blueprint.id);
 			}
 		
@@ -185,8 +185,8 @@ namespace Tutorial
 
 			foreach (var npcSpawn in enemySpawns)
 			{
-				npcIDs.Add(ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c00f1e0e6d7fd9c4ff6a95237b1476702.cb83d0b53838a115de419320ce3ae5395.c3f532d6910f5fe8869e6e288fa023041(npcSpawn.NPCToSpawn).
-					ca2e0d08c65fb74fa12fff87fc841ef75());
+				npcIDs.Add(ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(npcSpawn.NPCToSpawn).
+					id);
 			}
 			
 			DungeonMaster.EnumerateNpcIds(npcIDs);
@@ -844,7 +844,7 @@ namespace Tutorial
 			ClearSpeech();
 		
 			// change string key with player name,
-			string sentence = LocaUtil.cc7f1577a7b7a102fa2f62ffeb608c6f0(idString, "PlayerAdress",
+			string sentence = LocaUtil.GetText(idString, "PlayerAdress",
 				playerName);
 		
 			// vo line

@@ -45,7 +45,7 @@ namespace Tutorial {
 			
 			// Removed first, and added back half a second later by DelayedPointer only when the
 			// target dungeon is selected in area view.
-			Common.ObjectManager.ObjectManagerHub.manager.tutorialManager.RemoveActiveKey( dungeonSelectedAction );
+			Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey( dungeonSelectedAction );
 
 
 			ToggleOverviewPointer( false );
@@ -72,7 +72,7 @@ namespace Tutorial {
 		}
 
 		private void DelayedPointer() {
-			Common.ObjectManager.ObjectManagerHub.manager.tutorialManager.AddActiveKey( dungeonSelectedAction );
+			Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey( dungeonSelectedAction );
 		}
 	}
 }

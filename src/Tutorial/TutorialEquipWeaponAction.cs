@@ -36,16 +36,16 @@ namespace Tutorial
             base.SetActive(active);
             if (active)
             {
-                Events.instance.AddListener<HeroEvent>(OnHeroEquipEvent);
-                Events.instance.AddListener<SelectedUIEvent>(OnGameObjectSelected);
+                Events.Instance.AddListener<HeroEvent>(OnHeroEquipEvent);
+                Events.Instance.AddListener<SelectedUIEvent>(OnGameObjectSelected);
                 pointObject.SetActive(true);
                 pointer = pointObject.GetComponentInChildren<HintPointer>();
                 ValidatePointer();
             }
             else
             {
-                Events.instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
-                Events.instance.RemoveListener<SelectedUIEvent>(OnGameObjectSelected);
+                Events.Instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
+                Events.Instance.RemoveListener<SelectedUIEvent>(OnGameObjectSelected);
                 pointObject.SetActive(false);
             }
         }
@@ -56,16 +56,16 @@ namespace Tutorial
             // weapon completes the step.
             if (e.item.GetWeaponType() == TutorialUtil.RequiredWeaponType)
             {
-                ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Second_Castle, FunnelEvent.equip_tapped);
+                ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Second_Castle, FunnelEvent.equip_tapped);
                 pointObject.SetActive(false);
                 // Deactivation runs before onFinishAction is added, so that key stays active even
                 // if it is also listed in onFinishDeactivate.
                 foreach(ActionKey ak in onFinishDeactivate)
                 {
-                    ObjectManagerHub.instance.Tutorial.RemoveActiveKey(ak);
+                    ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ak);
                 }
-                ObjectManagerHub.instance.Tutorial.AddActiveKey(onFinishAction);
-                ObjectManagerHub.instance.Tutorial.Values.SetValue(valueSet);
+                ObjectManagerHub.Instance.TutorialManager.AddActiveKey(onFinishAction);
+                ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
             }
             else
             {
@@ -75,7 +75,7 @@ namespace Tutorial
 
         private void OnGameObjectSelected(SelectedUIEvent e)
         {
-            GameInventoryItem item = e.SelectedElement.GetComponent<GameInventoryItem>();
+            GameInventoryItem item = e.SelectedGameObject.GetComponent<GameInventoryItem>();
             if (item == null)
             {
                 return;
@@ -87,7 +87,7 @@ namespace Tutorial
                 {
                     // The pointer is re-checked only when the selected weapon's creatorUsername
                     // matches the player's account id.
-                    if (string.Equals(e_item.GetItemData().creatorUsername, ObjectManagerHub.instance.Player.GetAccountId()))
+                    if (string.Equals(e_item.GetItemData().creatorUsername, ObjectManagerHub.Instance.Player.GetAccountId()))
                     {
                         ValidatePointer();
                     }
@@ -117,7 +117,7 @@ namespace Tutorial
                         }
                         else
                         {
-                            ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Second_Castle, FunnelEvent.weapon_selected);
+                            ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Second_Castle, FunnelEvent.weapon_selected);
                             pointer.SetTarget(equipButton);
                         }
                         return;

@@ -16,10 +16,10 @@ namespace Tutorial {
 			switch( currentMapState ) {
 				case WorldMapState.Overworld:
 				case WorldMapState.Area:
-					Common.ObjectManager.ObjectManagerHub.manager.tutorialManager.AddActiveKey( exitAction );
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey( exitAction );
 					break;
 				default:
-					Common.ObjectManager.ObjectManagerHub.manager.tutorialManager.RemoveActiveKey( exitAction );
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey( exitAction );
 					break;
 				
 			}

@@ -34,17 +34,17 @@ namespace Tutorial
             base.SetActive(active);
             if (active)
             {
-                ObjectManagerHub.instance.FamilyTreeManager.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
+                ObjectManagerHub.Instance.FamilyTreeManager.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
                 pointObject.SetActive(true);
                 pointer = pointObject.GetComponentInChildren<HintPointer>();
                 UIUtil.EnableButton(unlockButton, true); 
                 selectedHero = false;
                 // tree_tapped is tracked on every activation of this step, not only the first.
-                ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.tree_tapped);
+                ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.tree_tapped);
             }
             else
             {                
-                ObjectManagerHub.instance.FamilyTreeManager.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
+                ObjectManagerHub.Instance.FamilyTreeManager.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
             }
         }
 
@@ -60,7 +60,7 @@ namespace Tutorial
                 {
                     if (selectTab.value)
                     {
-                        ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.strength_tab_tapped);
+                        ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.strength_tab_tapped);
                         UIUtil.EnableButton(unlockButton, false); 
                         pointer.SetTarget(unlockButton.transform);
                         selectedHero = true;
@@ -75,17 +75,17 @@ namespace Tutorial
             switch (e.EventType)
             {
                 case TreeEventType.HERO_UNLOCKED_SUCCESS:
-                    ObjectManagerHub.instance.Tutorial.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.souls_spent);
+                    ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.souls_spent);
                     // The keys are removed before followAction is added, so followAction stays
                     // active even if it is listed in deactivateActions.
                     foreach (ActionKey ak in deactivateActions)
                     {
-                        ObjectManagerHub.instance.Tutorial.RemoveActiveKey(ak);
+                        ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ak);
                     }
-                    ObjectManagerHub.instance.Tutorial.AddActiveKey(followAction);
+                    ObjectManagerHub.Instance.TutorialManager.AddActiveKey(followAction);
                     foreach (TutorialValueSet value in onUpgradesSucceededSets)
                     {
-                        ObjectManagerHub.instance.Tutorial.Values.SetValue(value);
+                        ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(value);
                     }
                     break;
             }

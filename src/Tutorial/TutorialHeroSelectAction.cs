@@ -30,7 +30,7 @@ namespace Tutorial
             base.SetActive(active);
             if (active)
             {
-                List<Hero> heroes = ObjectManagerHub.instance.HeroManager.GetAliveHeroes();
+                List<Hero> heroes = ObjectManagerHub.Instance.HeroManager.GetAliveHeroes();
                 Hero foundHero = null;
                 foreach (HeroStage stage in heroStages)
                 {
@@ -70,10 +70,10 @@ namespace Tutorial
 
         private void ActivateFoundHero(Hero foundHero)
         {
-            ObjectManagerHub.instance.HeroManager.SelectHero(foundHero.GetFamileHeroIndex());
+            ObjectManagerHub.Instance.HeroManager.SelectHero(foundHero.GetFamileHeroIndex());
             heroSelection.UpdateHeroStates(false);
             this.HideDialog(DIALOG_TYPE.TUTORIAL_WORLDPOINTER);
-            ObjectManagerHub.instance.Tutorial.AddActiveKey(followAction);
+            ObjectManagerHub.Instance.TutorialManager.AddActiveKey(followAction);
         }
 	}
 } // Tutorial

@@ -48,14 +48,14 @@ public class TutorialManager {
 		
 				UnityEngine.GameObject obj = HintStatementUI.SetupAsCached( true );
 
-				Common.ObjectManager.ObjectManagerHub.Instance.pUIManager.Dispatcher.Subscribe<Common.EventManagement.DialogEvent>( DialogEventHandler );
+				Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( DialogEventHandler );
 	
 				// Runs while mIsActive is still false; UpdateActiveActions does not check that
 				// flag, so the active keys are applied at once.
 				this.UpdateActiveActions();
 			} else {
 		
-				Common.ObjectManager.ObjectManagerHub.Instance.pUIManager.Dispatcher.Unsubscribe<Common.EventManagement.DialogEvent>( DialogEventHandler );
+				Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( DialogEventHandler );
 				
 				// Must come before mIsActive turns false. ClearActiveKeys only works while active,
 				// and its update toggles every action off and resumes a frozen game.
@@ -196,7 +196,7 @@ public class TutorialManager {
 				mIsInterfaceFrozen = true;
 				gameManager.Pause( true );
  
-				GameObject obj = Common.ObjectManager.ObjectManagerHub.Instance.pUIManager.Create( DIALOG_TYPE.VIGNETTE, gameManager.gameObject, true, string.Empty, false );
+				GameObject obj = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowDialog( DIALOG_TYPE.VIGNETTE, gameManager.gameObject, true, string.Empty, false );
 				mTutorialVignette = obj.GetComponent<VignetteFade>();
 
 			} else if ( gameManager.GamePaused() && this.mIsInterfaceFrozen && !freezeGameplay ) {
@@ -260,14 +260,14 @@ public class TutorialManager {
 		if ( p_action.dialogTriggerActions != null && p_action.dialogTriggerActions.Length > 0 ) {
 			foreach ( TutorialAction.DialogTriggerAction dialogTriggerAction in p_action.dialogTriggerActions ) {
 
-				if ( dialogTriggerAction.dialogType == p_event.GetDialogType() && dialogTriggerAction.eventType == p_event.eventType ) {
+				if ( dialogTriggerAction.dialogType == p_event.GetDialogType() && dialogTriggerAction.eventType == p_event.EventType ) {
 	
-					this.TutorialDebugLog( "AddingDialogTriggerAction:actionKey:" + p_action.key + " - " + p_event.eventType + " - " + p_event.GetDialogType() );
+					this.TutorialDebugLog( "AddingDialogTriggerAction:actionKey:" + p_action.key + " - " + p_event.EventType + " - " + p_event.GetDialogType() );
 						
 					bool passedDialogCheck = true;
 	
 					if ( p_event.GetDialogType() == DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG ) {
-						if ( p_event.eventType == Common.EventManagement.DialogEventType.Spawned ) {
+						if ( p_event.EventType == Common.EventManagement.DialogEventType.Spawned ) {
 							GameObject dialog = p_event.GetDialogObject();
 	
 							Village.UI.BuildingOverviewDataRef bodr = dialog.GetComponent<Village.UI.BuildingOverviewDataRef>();
@@ -290,11 +290,11 @@ public class TutorialManager {
 					}
 					
 					if ( p_event.GetDialogType() == DIALOG_TYPE.UPGRADE_DIALOG ) {
-						if ( p_event.eventType == Common.EventManagement.DialogEventType.Spawned ) {
+						if ( p_event.EventType == Common.EventManagement.DialogEventType.Spawned ) {
 							GameObject dialog = p_event.GetDialogObject();
 							Village.Buildings.Building building = dialog.GetInterface<Common.UI.Manager.IData<Village.Buildings.Building>>().GetData();
 	
-							Village.UI.BuildingOverviewData data = Village.Util.BuildingUtil.GetUpgradeData( building );
+							Village.UI.BuildingOverviewData data = Village.Util.BuildingUtil.GetOverviewData( building );
 
 							if ( data != null ) {
 								if ( data.buttonData != null ) {
@@ -346,7 +346,7 @@ public class TutorialManager {
 							}
 							
 							if ( dialogTriggerAction.destroyStatementUI ) {
-								Common.ObjectManager.ObjectManagerHub.Instance.pUIManager.CloseDialog( DIALOG_TYPE.TUTORIAL_STATEMENT, string.Empty );
+								Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.CloseDialog( DIALOG_TYPE.TUTORIAL_STATEMENT, string.Empty );
 							}						
 						}
 					}
@@ -412,7 +412,7 @@ public class TutorialManager {
 	}
 
 	public void TrackFunnelEvent( Common.Tracking.Funnel p_funnel, Common.Tracking.FunnelEvent p_event ) {
-		( (Common.Tracking.ITrackerBase)Common.ObjectManager.ObjectManagerHub.Instance.pTrackerIntegrator ).TrackFunnelStep( p_funnel, p_event, string.Empty );
+		( (Common.Tracking.ITrackerBase)Common.ObjectManager.ObjectManagerHub.Instance.MetricsTracker ).TrackFunnelStep( p_funnel, p_event, string.Empty );
 	}
 
 	/// <summary>
@@ -422,7 +422,7 @@ public class TutorialManager {
 	public static bool ShouldCleanupTutorial() {
 
 		if ( Application.loadedLevelName.Equals( Common.ObjectManager.ObjectManagerHub.VillageScene ) ) {
-			return !Common.ObjectManager.ObjectManagerHub.Instance.pCommanderProfile.GetFlag( Flag.TutorialCleanupTriggered );
+			return !Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.GetFlag( Flag.TutorialCleanupTriggered );
 		}
 
 		return false;

@@ -149,7 +149,7 @@ namespace Tutorial
 			
 			foreach(TutorialValueSet valueSet in valueSets)
 			{
-				ObjectManagerHub.Instance.TutorialManager.Values.SetValue(valueSet);
+				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
 			}
 			
 			ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(key);

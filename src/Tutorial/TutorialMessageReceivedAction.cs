@@ -40,7 +40,7 @@ namespace Tutorial
 			bool areNewMessages = TutorialUtil.HasDungeonFirstTimeReward();
 			if(!areNewMessages)
 			{
-				ObjectManagerHub.Instance.TutorialManager.Values.SetValue(valueSet);
+				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
 				
 				foreach(ActionKey a in deactivateActions)
 				{

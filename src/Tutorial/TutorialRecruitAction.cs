@@ -28,7 +28,7 @@ namespace Tutorial
 			// Every recruit applies all sets, whichever hero was recruited.
 			foreach(TutorialValueSet valueSet in onRecruiteSets)
 			{
-				ObjectManagerHub.Instance.TutorialManager.Values.SetValue(valueSet);
+				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
 			}
 		}
 	}

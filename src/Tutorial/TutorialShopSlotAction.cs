@@ -141,7 +141,7 @@ namespace Tutorial
 
             foreach (var valueSet in valueSets)
             {
-                om.TutorialManager.Values.SetValue(valueSet);
+                om.TutorialManager.pTutorialValues.SetValue(valueSet);
             }
         }
     }

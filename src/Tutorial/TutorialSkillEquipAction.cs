@@ -132,7 +132,7 @@ namespace Tutorial
                 foreach (var valueSet in valueSets)
                 {
                     ObjectManagerHub om3 = ObjectManagerHub.Instance;
-                    om3.TutorialManager.Values.SetValue(valueSet);
+                    om3.TutorialManager.pTutorialValues.SetValue(valueSet);
                 }
             }
         }

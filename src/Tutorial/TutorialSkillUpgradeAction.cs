@@ -92,7 +92,7 @@ namespace Tutorial
         void BooksClosed()
         {
             // Closing the book while closeCondition is not met adds onCloseAndNoSuccess.
-            bool result = ObjectManagerHub.Instance.TutorialManager.Values.CheckCondition(closeCondition);
+            bool result = ObjectManagerHub.Instance.TutorialManager.pTutorialValues.CheckCondition(closeCondition);
             if (!result)
             {
                 ObjectManagerHub.Instance.TutorialManager.AddActiveKey(onCloseAndNoSuccess);
@@ -147,7 +147,7 @@ namespace Tutorial
 
                     foreach (var set in onUpgradesSucceededSets)
                     {
-                        ObjectManagerHub.Instance.TutorialManager.Values.SetValue(set);
+                        ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(set);
                     }
                 break;
             }

@@ -43,7 +43,7 @@ namespace Tutorial
 
                         foreach (var set in onUpgradeSucceededSets)
                         {
-                            ObjectManagerHub.Instance.TutorialManager.Values.SetValue(set);
+                            ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(set);
                         }
                     }
                     break;

@@ -18,7 +18,7 @@ namespace Tutorial{
 		/// Counts only when a slot for the starter blueprint exists and holds at least one item.
 		/// </summary>
 		public static bool HasStarterItemInInventory(){
-			var bp = (Common.Item.ItemBlueprint)Common.ObjectManager.ObjectManagerHub.Instance.StaticData.ItemInfo.GetBlueprint(StarterItemBlueprintId);
+			var bp = (Common.Item.ItemBlueprint)Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(StarterItemBlueprintId);
 			var slot = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetSlotByBlueprintId(bp.id);
 			return slot != null && slot.storedCount > 0;
 		}
@@ -38,7 +38,7 @@ namespace Tutorial{
 
 		public static bool IsPrimarySkillUnlocked(){
 			Common.Hero.Hero hero = GetActiveHero();
-			return Common.ObjectManager.ObjectManagerHub.Instance.StaticData.SkillInfo.IsUnlocked(hero.GetEquipment().primarySkillId);
+			return Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().primarySkillId);
 		}
 
 		/// <summary>
@@ -47,14 +47,14 @@ namespace Tutorial{
 		/// </summary>
 		public static bool IsSecondarySkillUnlocked(){
 			Common.Hero.Hero hero = GetActiveHero();
-			bool hasItem = Common.ObjectManager.ObjectManagerHub.Instance.StaticData.SkillInfo.IsUnlocked(hero.GetEquipment().secondarySkillId);
-			bool isEnergyEnough = hasItem || Common.ObjectManager.ObjectManagerHub.Instance.StaticData.SkillInfo.IsUnlocked(hero.GetEquipment().secondarySkillAltId);
+			bool hasItem = Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().secondarySkillId);
+			bool isEnergyEnough = hasItem || Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().secondarySkillAltId);
 			return isEnergyEnough;
 		}
 
 		public static bool IsTertiarySkillUnlocked(){
 			Common.Hero.Hero hero = GetActiveHero();
-			return Common.ObjectManager.ObjectManagerHub.Instance.StaticData.SkillInfo.IsUnlocked(hero.GetEquipment().tertiarySkillId);
+			return Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().tertiarySkillId);
 		}
 		#endregion
 
@@ -76,7 +76,7 @@ namespace Tutorial{
 			Common.ObjectManager.ObjectManagerHub om = Common.ObjectManager.ObjectManagerHub.Instance;
 			Game.Skill.SkillManager skillManager = om.SkillManager;
 			foreach(int skillid in skillManager.GetSkillIds()){
-				var bp = Common.ObjectManager.ObjectManagerHub.Instance.StaticData.SkillInfo.GetBlueprint(skillid);
+				var bp = Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(skillid);
 				var skillDes = (Game.Skill.SkillDescription)bp;
 				if(skillDes.type == type){
 					return true;
@@ -99,7 +99,7 @@ namespace Tutorial{
 
 			if(!checkIsPassiveSetUp()){
 				if(!checkIsUltimateSkillSetUp()){
-					if(Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.IsActive){
+					if(Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.cIsActive){
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.ClearActiveKeys();
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.SetActive(false);
 					}
@@ -113,7 +113,7 @@ namespace Tutorial{
 		/// is added too.
 		/// </summary>
 		private static bool checkIsPassiveSetUp(){
-			if(Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Values.GetValue(TutorialValue.PassiveSkillEquipped) < 1){
+			if(Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.PassiveSkillEquipped) < 1){
 				if(HasPassiveSkill()){
 					if(!IsSecondarySkillUnlocked()){
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.SetActive(true);
@@ -134,7 +134,7 @@ namespace Tutorial{
 		/// Same pattern as the passive check, keyed on UltimateSkillEquipped and the tertiary slot.
 		/// </summary>
 		private static bool checkIsUltimateSkillSetUp(){
-			if(Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Values.GetValue(TutorialValue.UltimateSkillEquipped) < 1){
+			if(Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.UltimateSkillEquipped) < 1){
 				if(HasUltimateSkill()){
 					if(!IsTertiarySkillUnlocked()){
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.SetActive(true);
@@ -169,7 +169,7 @@ namespace Tutorial{
 		}
 
 		private static bool checkDungeonUnlocked(string bpID){
-			var bp = Common.ObjectManager.ObjectManagerHub.Instance.StaticData.DungeonInfo.GetBlueprintById(bpID);
+			var bp = Common.ObjectManager.ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(bpID);
 			var dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.GetDungeonInfo(0, bp.id);
 			return dungeon.unlocked;
 		}
@@ -180,7 +180,7 @@ namespace Tutorial{
 		/// only the latter is blocked; at 140 or more neither is.
 		/// </summary>
 		public static bool IsDungeonTutorialBlocked(Common.Dungeon.DungeonBlueprint dungeon){
-			var tutValue = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Values.GetValue(Tutorial.TutorialValue.IntroTutorial);
+			var tutValue = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(Tutorial.TutorialValue.IntroTutorial);
 			if(tutValue < 90){
 				if(dungeon.idString == Helpers.StringTable.GetString2(116605)){
 					return true;
@@ -247,7 +247,7 @@ namespace Tutorial{
 		}
 
 		public static int GetIntroTutorialValue(){
-			return Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Values.GetValue(TutorialValue.IntroTutorial);
+			return Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial);
 		}
 		#endregion
 	}

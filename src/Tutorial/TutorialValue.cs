@@ -102,7 +102,7 @@ namespace Tutorial{
 			int intKey = (int)key;
 			JToken val;
 			if(tutorialStates.TryGetValue(intKey.ToString(), out val)) {
-				return int.Parse(LinqExtensions.Value<string>(val));
+				return int.Parse(Extensions.Value<string>(val));
 			}
 			return 0;
 		}

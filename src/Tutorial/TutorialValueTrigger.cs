@@ -9,7 +9,7 @@ namespace Tutorial{
 		public FunnelTrackingEvent[] trackingEvents; 
 
 		void Start () {
-			int v = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Values.GetValue(TutorialValue.IntroTutorial);
+			int v = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial);
 			// The range is half-open: with largerEqual 10 and lowerThan 20, values 10 to 19
 			// trigger. Otherwise the objects in elseDeactivate are hidden and no keys or events
 			// fire.
@@ -19,7 +19,7 @@ namespace Tutorial{
 					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(key);
 				}
 				foreach(FunnelTrackingEvent trackingEvent in trackingEvents){
-					trackingEvent.triggerEvent();
+					trackingEvent.Trigger();
 				}
 			}else{
 				foreach(GameObject go in elseDeactivate){

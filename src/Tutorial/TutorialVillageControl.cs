@@ -27,6 +27,11 @@ namespace Tutorial {
 			public Common.UI.Dialogs.VillageInfoSpawner familyTree;
 		}
 
+		/// <summary>
+		/// The PlayerPrefs key of the hero selected last; HeroManager.SelectHero saves it.
+		/// </summary>
+		public static readonly string PLAYERPREFS_CURRENT_HERO = Helpers.StringTable.GetString2(14217);
+
 		private TutorialManager tutorialManager;
 
 		private bool showPopup = false;
@@ -38,10 +43,10 @@ namespace Tutorial {
 		/// arriving until this object is destroyed.
 		/// </summary>
 		void Awake() {
-			tutorialManager = ObjectManagerHub.manager.tutorialManager;
-			Events.manager.AddListener<LoginEvent>(OnLoginComplete);
+			tutorialManager = ObjectManagerHub.Instance.TutorialManager;
+			Events.Instance.AddListener<LoginEvent>(OnLoginComplete);
 			TriggerAppropriateTutorialActions();
-			ObjectManagerHub.manager.events.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
 		}
 
 		private void SpawnUsernameDialog() {
@@ -50,7 +55,7 @@ namespace Tutorial {
 		}
 
 		private void BlockQuestDeliveries(bool quests) {
-			ObjectManagerHub.manager.notificationManager.BlockNotifications(quests);
+			ObjectManagerHub.Instance.notificationManager.BlockNotifications(quests);
 		}
 
 		/// <summary>
@@ -58,11 +63,26 @@ namespace Tutorial {
 		/// step stop matching.
 		/// </summary>
 		public static bool HasTutorialDraftProgress() {
-			return ObjectManagerHub.manager.tutorialManager.tutorialGameData.GetProgress(TutorialValue.IntroTutorial) >= 20;
+			return ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial) >= 20;
+		}
+
+		/// <summary>
+		/// Told by the hero selection when no drafted hero is left to recruit. Below progress 20
+		/// this ends the first-recruit step and runs the next step in the loaded village.
+		/// </summary>
+		public static void OnHeroDraftComplete() {
+			TutorialValues values = ObjectManagerHub.Instance.TutorialManager.pTutorialValues;
+			if ( values.GetValue(TutorialValue.IntroTutorial) < 20 ) {
+				values.SetValue(TutorialValue.IntroTutorial, 20, true, false);
+				TutorialVillageControl control = FindObjectOfType<TutorialVillageControl>();
+				if ( control != null ) {
+					control.TriggerAppropriateTutorialActions();
+				}
+			}
 		}
 
 		private void TrackStep(Common.Tracking.Funnel funnel, FunnelEvent evt) {
-			ObjectManagerHub.manager.tutorialManager.TrackFunnelEvent(funnel, evt);
+			ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(funnel, evt);
 		}
 
 		/// <summary>
@@ -76,8 +96,8 @@ namespace Tutorial {
 
 			SideMenuController.State nextStep = SideMenuController.State.Normal;
 
-			int tutorialStep = tutorialManager.tutorialGameData.GetProgress(TutorialValue.IntroTutorial);
-			int heroCount = ObjectManagerHub.manager.heroManager.GetHeroes().Count;
+			int tutorialStep = tutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial);
+			int heroCount = ObjectManagerHub.Instance.HeroManager.GetAliveHeroes().Count;
 
 			if ( tutorialStep < 200 ) {
 
@@ -85,7 +105,7 @@ namespace Tutorial {
 				// another state.
 				nextStep = SideMenuController.State.None;
 
-				if ( !tutorialManager.IsActive ) {
+				if ( !tutorialManager.cIsActive ) {
 					tutorialManager.SetActive(true);
 				}
 
@@ -123,12 +143,12 @@ namespace Tutorial {
 
 					// Guests get the login dialog here instead of the username dialog.
 					// OnLoginComplete opens the username dialog after a real login.
-					var pa = ObjectManagerHub.manager.playerManager;
+					var pa = WELVIVIK.NPAccount.Instance;
 
-					if ( pa.LoginType == WELVIVIK.NPLoginType.NPLoginTypeGuest ) {
+					if ( pa.GetLoginType() == WELVIVIK.NPLoginType.NPLoginTypeGuest ) {
 						var data = new ToyLoginData();
 
-						GameObject go = ObjectManagerHub.manager.events.ShowDialog<ToyLoginDataRef, ToyLoginData>( DIALOG_TYPE.TOY_LOGIN, data, gameObject, string.Empty, false );
+						GameObject go = ObjectManagerHub.Instance.DialogManager.ShowDialog<ToyLoginDataRef, ToyLoginData>( DIALOG_TYPE.TOY_LOGIN, data, gameObject, string.Empty, false );
 						
 					}
 					else {
@@ -161,7 +181,7 @@ namespace Tutorial {
 
 				} else if ( tutorialStep < 60 && !TutorialUtil.IsPrimarySkillUnlocked() ) {		// Skills
 
-					ObjectManagerHub.manager.tutorialManager.TrackFunnelEvent( Funnel.First_Castle, FunnelEvent.library_closed);
+					ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent( Funnel.First_Castle, FunnelEvent.library_closed);
 
 					BlockQuestDeliveries(true);
 
@@ -335,14 +355,14 @@ namespace Tutorial {
 
 					infoModeTween.FadeIn();
 
-					ObjectManagerHub.manager.bannerManager.BannerRequest( Common.Banner.BannerPlacement.TutorialOver, null, false );
+					ObjectManagerHub.Instance.BannerManager.ShowBanner( Common.Banner.BannerPlacement.TutorialOver, null, false );
 				}
 
 			}
 			else {
 				// Deactivation and the Normal state happen only on the first load after
 				// completion, while the manager is still active.
-				if ( tutorialManager.IsActive ) {
+				if ( tutorialManager.cIsActive ) {
 					nextStep = SideMenuController.State.Normal;
 					tutorialManager.SetActive(false);
 				}
@@ -353,7 +373,7 @@ namespace Tutorial {
 			// inactive.
 			if( tutorialStep >= 200) {
 				nextStep = SideMenuController.State.Normal;
-				ObjectManagerHub.manager.notificationManager.BlockNotifications(false);
+				ObjectManagerHub.Instance.notificationManager.BlockNotifications(false);
 				TutorialUtil.UpdateSkillEquipTutorial();
 			}
 
@@ -366,11 +386,11 @@ namespace Tutorial {
 		/// Runs for every progress below 160. It changes nothing when the first hero added is male.
 		/// </summary>
 		private void SetWarriorAsCurrentHero() {
-			Hero firstHero = ObjectManagerHub.manager.heroManager.GetFirstHeroAddedToList();
-			if ( firstHero == null || firstHero.GetGender() != Gender.Male ) {
-				foreach ( Hero hero in ObjectManagerHub.manager.heroManager.GetHeroes() ) {
-					if ( hero.GetGender() == Gender.Male ) {
-						ObjectManagerHub.manager.heroManager.SwitchCurrentHero( hero.GetID() );
+			Hero firstHero = ObjectManagerHub.Instance.HeroManager.GetFirstHeroAddedToList();
+			if ( firstHero == null || firstHero.GetGender() != Gender.MALE ) {
+				foreach ( Hero hero in ObjectManagerHub.Instance.HeroManager.GetAliveHeroes() ) {
+					if ( hero.GetGender() == Gender.MALE ) {
+						ObjectManagerHub.Instance.HeroManager.SelectHero( hero.GetID() );
 					}
 				}
 			}
@@ -391,7 +411,7 @@ namespace Tutorial {
 		private void OnLoginComplete(LoginEvent e) {
 			switch( e.Kind ) {
 				case LoginEvent.EventKind.REAL_PHOTON_LOGIN:
-                    if (tutorialManager.tutorialGameData.GetProgress(TutorialValue.IntroTutorial) < 15)
+                    if (tutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial) < 15)
                     {
                         SpawnUsernameDialog();
                     }
@@ -407,9 +427,9 @@ namespace Tutorial {
 		/// Clearing the keys here stops village tutorial keys from reaching the next scene.
 		/// </summary>
 		private void OnDestroy() {
-			ObjectManagerHub.manager.events.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
-			ObjectManagerHub.manager.tutorialManager.ClearActiveKeys();
-			Events.manager.RemoveListener<LoginEvent>(OnLoginComplete);
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+			ObjectManagerHub.Instance.TutorialManager.ClearActiveKeys();
+			Events.Instance.RemoveListener<LoginEvent>(OnLoginComplete);
 		}
 	}
 }

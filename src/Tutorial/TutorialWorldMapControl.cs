@@ -11,18 +11,18 @@ namespace Tutorial {
 		private TutorialManager tutorialManager;
 
 		void Awake() {
-			tutorialManager = ObjectManagerHub.manager.tutorialManager;
+			tutorialManager = ObjectManagerHub.Instance.TutorialManager;
 			TriggerAppropriateTutorialAction();
 		}
 
 		private void TrackStep(Common.Tracking.Funnel funnel, FunnelEvent evt) {
-			ObjectManagerHub.manager.tutorialManager.TrackFunnelEvent( funnel, evt);
+			ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent( funnel, evt);
 		}
 
 		private void TriggerAppropriateTutorialAction() {
-			int tutorialStep = tutorialManager.tutorialGameData.GetProgress( TutorialValue.IntroTutorial );
+			int tutorialStep = tutorialManager.pTutorialValues.GetValue( TutorialValue.IntroTutorial );
 			if ( tutorialStep < 200 ) {
-				if ( !tutorialManager.IsActive ) {
+				if ( !tutorialManager.cIsActive ) {
 					tutorialManager.SetActive(true);
 				}
 
@@ -47,7 +47,7 @@ namespace Tutorial {
 					tutorialManager.AddActiveKey( ActionKey.WorldmapDungeon2Select );
 				}
 				else if( tutorialStep >= 159) {
-					ObjectManagerHub.manager.tutorialManager.tutorialGameData.SetProgress(TutorialValue.IntroTutorial, 200, true, false);
+					ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 200, true, false);
 					tutorialManager.SetActive(false);
 				}
 			}

@@ -22,7 +22,7 @@ namespace Tutorial {
 		protected override void SetActive(bool active) {
 			base.SetActive( active );
 			if ( active ) {
-				Events.manager.AddListener<WorldMapDungeonEvent>(OnDungeonEvent);
+				Events.Instance.AddListener<WorldMapDungeonEvent>(OnDungeonEvent);
 				worldmapCamera.onWorldMapStateChanged += OnWorldmapStateChanged;
 
 				// The panel must be read before the first validation, because subclasses set its
@@ -32,7 +32,7 @@ namespace Tutorial {
 				ValidateDungeonPointers();
 			}
 			else {
-				Events.manager.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
+				Events.Instance.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
 				worldmapCamera.onWorldMapStateChanged -= OnWorldmapStateChanged;
 			}
 		}
@@ -61,8 +61,8 @@ namespace Tutorial {
 		/// The null check allows for Events.manager already being gone at teardown.
 		/// </summary>
 		private void OnDestroy() {
-			if ( Events.manager != null)
-				Events.manager.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
+			if ( Events.Instance != null)
+				Events.Instance.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
 		}
 	}
 }

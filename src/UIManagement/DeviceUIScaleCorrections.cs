@@ -24,7 +24,7 @@ namespace UIManagement
 
 		public void LoadCorrections()
 		{
-			string jsonStr = ObjectManagerHub.Instance.ResourceManager.GetTextContent(GetCorrectionsSource());
+			string jsonStr = ObjectManagerHub.Instance.Static.ReadText(GetCorrectionsSource());
 			Logger.Log("JSON STRING: " + jsonStr, LoggerCategory.DEBUG_SELBEDOR);
 
 			JObject rootObject = JObject.Parse(jsonStr);

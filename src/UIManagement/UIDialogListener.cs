@@ -33,7 +33,7 @@ namespace UIManagement
         /// </summary>
         private void OnDialogEvent(DialogEvent evt)
         {
-            switch (evt.DialogEventType)
+            switch (evt.EventType)
             {
                 case DialogEventType.Spawned:
                     HandleDialogSpawned();
@@ -74,7 +74,7 @@ namespace UIManagement
                         {
                             // Camera state is cleared only when expanding; shrinking does not
                             // restore it.
-                            manager.CameraControl.ClearAll(true);
+                            Common.ObjectManager.ObjectManagerHub.Instance.CameraControl.ClearAll(true);
                         }
                     }                    
                     break;
@@ -108,7 +108,7 @@ namespace UIManagement
                 case DIALOG_TYPE.HERO_VILLAGE_DIALOG:
 
                     // If no other window is present return the camera to townHall
-                    if (Common.ObjectManager.ObjectManagerHub.DialogCity.UIManager.GetDialogHistoryCount() == 0)
+                    if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetDialogHistoryCount() == 0)
                     {
                         if (VillageCamera.GetInstance() != null)
                         {

@@ -156,10 +156,10 @@ namespace UIManagement
 			{
 				if(_damageDisplaysPool==null)
 				{
-					_damageDisplaysPool=Common.Util.ResourceUtil.LoadResource<GameObject>(UIPrefabPaths.GetPrefabPath(UI_PREFAB_TYPE.DAMAGE_DISPLAY), false);
+					_damageDisplaysPool=Common.Util.ResourceUtil.Load<GameObject>(UIPrefabPaths.GetPrefabPath(UI_PREFAB_TYPE.DAMAGE_DISPLAY), false);
 					// The pool is loaded once and shared by all instances. The first access
 					// prewarms one pooled copy.
-					_damageDisplaysPool.PrewarmPool(1);
+					_damageDisplaysPool.CreatePool(1);
 				}
 				return _damageDisplaysPool;
 			}
@@ -175,8 +175,8 @@ namespace UIManagement
 			// DamageDisplaysPool has been read.
 			if(_damageDisplaysPool==null)
 			{
-				_damageDisplaysPool=Common.Util.ResourceUtil.LoadResource<GameObject>(UIPrefabPaths.GetPrefabPath(UI_PREFAB_TYPE.DAMAGE_DISPLAY), false);
-				_damageDisplaysPool.PrewarmPool(5);
+				_damageDisplaysPool=Common.Util.ResourceUtil.Load<GameObject>(UIPrefabPaths.GetPrefabPath(UI_PREFAB_TYPE.DAMAGE_DISPLAY), false);
+				_damageDisplaysPool.CreatePool(5);
 			
 				// One display and one label are placed at the warmup position and kept until the
 				// end of the frame, then destroyed.
@@ -184,7 +184,7 @@ namespace UIManagement
 				GameObject tmp1 = GameObject.Instantiate(_damageDisplaysPool) as GameObject;
 				tmp1.transform.position = pos;
 				
-				GameObject tmp2 = GameObject.Instantiate(Common.Util.ResourceUtil.LoadResource<GameObject>(UIPrefabPaths.GetPrefabPath(UI_PREFAB_TYPE.DAMAGE_DISPLAY_LABEL), false)) as GameObject;
+				GameObject tmp2 = GameObject.Instantiate(Common.Util.ResourceUtil.Load<GameObject>(UIPrefabPaths.GetPrefabPath(UI_PREFAB_TYPE.DAMAGE_DISPLAY_LABEL), false)) as GameObject;
 				tmp2.transform.position = pos;
 				
 				yield return new WaitForEndOfFrame();
@@ -247,10 +247,26 @@ namespace UIManagement
 		{
 			// The path is the HUD folder plus the name, for example "UI/HUD/MainFontTable".
 			// Initialize runs on the result before any lookup.
-			TextAsset tmp_asset = Common.Util.ResourceUtil.LoadResource<TextAsset>(string.Format("{0}{1}",UIManager.HUD_PREFAB_FOLDER,name), false);
+			TextAsset tmp_asset = Common.Util.ResourceUtil.Load<TextAsset>(string.Format("{0}{1}",UIManager.HUD_PREFAB_FOLDER,name), false);
 			T layoutFontList = JsonConvert.DeserializeObject<T>(tmp_asset.text);
-			layoutFontList.Initialize();
+			layoutFontList.InitLayouts();
 			return layoutFontList;
+		}
+		
+		/// <summary>
+		/// Builds the UI root: reads the atlas and font tables, loads the root prefab with its
+		/// dialog roots, gives every HUD layer its list and starts following the dialog events.
+		/// </summary>
+		private void CreateRoot(bool withLoader)
+		{
+			LoadLayoutConfigurations();
+			LoadRootPrefab(withLoader);
+			foreach(HUD_LAYERS layer in System.Enum.GetValues(typeof(HUD_LAYERS)))
+			{
+				if(!uiHUDLayers.ContainsKey(layer))
+					uiHUDLayers[layer] = new List<GameObject>();
+			}
+			_listener.Initialize(this);
 		}
 		
 		private void LoadRootPrefab(bool withLoader)
@@ -261,7 +277,7 @@ namespace UIManagement
 				CloseAllDialogs(false);
 			
 			string prefabName = withLoader ? Helpers.StringTable.GetString2(47564) : Helpers.StringTable.GetString2(47617);
-			_uiRoot = GameObject.Instantiate(Common.Util.ResourceUtil.LoadResource<GameObject>(UIDialogPaths.BasePath + prefabName, false)) as GameObject;
+			_uiRoot = GameObject.Instantiate(Common.Util.ResourceUtil.Load<GameObject>(UIDialogPaths.BasePath + prefabName, false)) as GameObject;
 			m_dialogCache = _uiRoot.AddComponent<DialogCache>();
 			// Children are looked up by name. If a child is missing, FindChild returns null and
 			// the .gameObject access throws.
@@ -359,7 +375,7 @@ namespace UIManagement
 		{
 			// The object is parented under slot one of the hub's manager, which may not be this
 			// instance.
-			GameObject tmp_hud = NGUITools.AddChild(Common.ObjectManager.ObjectManagerHub.Instance.UiManager.GetHudSlotOne(), gameObj);
+			GameObject tmp_hud = NGUITools.AddChild(Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetHudSlotOne(), gameObj);
 			RegisterHudObject(tmp_hud, layer);
 			return tmp_hud;
 		}
@@ -405,21 +421,21 @@ namespace UIManagement
 			// replacement.
 			foreach(string name in atlasNames)
 			{
-				UIAtlas hudAtlas = Common.Util.ResourceUtil.LoadResource<UIAtlas>(UI_PANELS_ATLASE_FOLDER + name, false);
+				UIAtlas hudAtlas = Common.Util.ResourceUtil.Load<UIAtlas>(UI_PANELS_ATLASE_FOLDER + name, false);
 				LayoutDefinition hudAtlasDef = LayoutAtlasFactory.CreateLayoutAtlas(name, _uiLayout);
-				string hudPath =  Common.ObjectManager.ObjectManagerHub.Instance.UiManager.IsBiggerTablet ? hudAtlasDef.path2x : hudAtlasDef.path1x;
-				UIAtlas replacement = Common.Util.ResourceUtil.LoadResource<UIAtlas>(hudPath, false);
+				string hudPath =  Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.IsBiggerTablet ? hudAtlasDef.path2x : hudAtlasDef.path1x;
+				UIAtlas replacement = Common.Util.ResourceUtil.Load<UIAtlas>(hudPath, false);
 				hudAtlas.replacement = replacement;
 				overridenAtlases.Add(hudAtlas);
 			}
 			
 			foreach(string name in fontNames)
 			{
-				UIFont hudFont = Common.Util.ResourceUtil.LoadResource<UIFont>(UI_PANELS_ATLASE_FOLDER + name, false);
+				UIFont hudFont = Common.Util.ResourceUtil.Load<UIFont>(UI_PANELS_ATLASE_FOLDER + name, false);
 				// Font variants also depend on the language that is current when this runs.
-				LayoutFont hudFontDef = LayoutFontFactory.CreateLayoutFont(name, _uiLayout, Common.Util.LocaUtil.GetCurrentLanguage());
-				string hudPath =  Common.ObjectManager.ObjectManagerHub.Instance.UiManager.IsBiggerTablet ? hudFontDef.path2x : hudFontDef.path1x;
-				UIFont replacement = Common.Util.ResourceUtil.LoadResource<UIFont>(hudPath, false);
+				LayoutFont hudFontDef = LayoutFontFactory.CreateLayoutFont(name, _uiLayout, Common.Util.LocaUtil.Language);
+				string hudPath =  Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.IsBiggerTablet ? hudFontDef.path2x : hudFontDef.path1x;
+				UIFont replacement = Common.Util.ResourceUtil.Load<UIFont>(hudPath, false);
 				hudFont.replacement = replacement;
 				overridenFonts.Add(hudFont);
 				
@@ -507,7 +523,7 @@ namespace UIManagement
 			if (!m_dialogCache.Activate(type))
 			{
 				//Get the loaded prefab of the dialog and store its configuration
-				GameObject prefab = Common.Util.ResourceUtil.LoadResource<GameObject>(name, false);
+				GameObject prefab = Common.Util.ResourceUtil.Load<GameObject>(name, false);
 				dialogConfigRef=prefab.GetComponent<Common.UI.Manager.UIDialogConfigRef>();
 				if(dialogConfigRef!=null)
 					dialogConfig = dialogConfigRef.config;
@@ -791,6 +807,22 @@ namespace UIManagement
 		}
 
 		/// <summary>
+		/// Stretches an anchored dialog over its anchor node: every edge on the node's edge, with
+		/// no offset.
+		/// </summary>
+		public void SetAnchorOffsets(GameObject child)
+		{
+			UIRect rect = child.GetComponent<UIRect>();
+			if(rect == null)
+				return;
+			rect.leftAnchor.Set(0f, 0f);
+			rect.rightAnchor.Set(1f, 0f);
+			rect.bottomAnchor.Set(0f, 0f);
+			rect.topAnchor.Set(1f, 0f);
+			rect.ResetAndUpdateAnchors();
+		}
+
+		/// <summary>
 		/// Parents the given object to the UI root.
 		/// </summary>
 		public void SetDialogParent(GameObject child)
@@ -837,7 +869,7 @@ namespace UIManagement
 			{
 				dialogs[dialogType].SetActive(state);
 				// The event is sent even when the state does not change.
-				DispatchDialogEvent(state?Common.EventManagement.DialogEventType.Shown:Common.EventManagement.DialogEventType.Hidden, dialogType,dialogs[dialogType], string.Empty);
+				DispatchDialogEvent(state?Common.EventManagement.DialogEventType.Activated:Common.EventManagement.DialogEventType.Deactivated, dialogType,dialogs[dialogType], string.Empty);
 				return true;
 			}
 			return false;
@@ -1037,6 +1069,18 @@ namespace UIManagement
 			Application.Quit();
 		}
 
+		/// <summary>
+		/// Ends the level-up step of a level change: the level-up popup, which leaves the back step
+		/// to this, is closed.
+		/// </summary>
+		public void PopLevelChangeSequence()
+		{
+			GameObject popup = GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			Common.UI.Manager.UIDialogConfigRef configRef = popup == null ? null : popup.GetComponent<Common.UI.Manager.UIDialogConfigRef>();
+			if(configRef != null && configRef.GetConfig().tag == Common.UI.Dialogs.DialogNames.LevelUpDialog)
+				CloseDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG, string.Empty);
+		}
+
 		public void ShowPopUp()
 		{
 			if(!IsAndroidPlatform())
@@ -1149,6 +1193,11 @@ namespace UIManagement
 		public float ResourceScale { get { return resourceScalar; } }
 		
 		/// <summary>
+		/// The device's UI size correction from the config (1 when none applies).
+		/// </summary>
+		public float ScaleCorrection { get { return GetDeviceScale(); } }
+		
+		/// <summary>
 		/// DPI corrections for some devices, based on the project's config file. Some devices might dislay UI elements too small/too big if we rely solely on the DPI. 
 		/// This solves the discrepancies.
 		/// </summary>
@@ -1156,9 +1205,9 @@ namespace UIManagement
 		{
 			// return default value if the object manager's config/DeviceDPI corrections are not loaded yet
 			if(Common.ObjectManager.ObjectManagerHub.Instance==null ||
-				Common.ObjectManager.ObjectManagerHub.Instance.StaticConfig==null ||
-					Common.ObjectManager.ObjectManagerHub.Instance.StaticConfig.deviceUIScaleCorrections==null ||
-					Common.ObjectManager.ObjectManagerHub.Instance.StaticConfig.deviceUIScaleCorrections.deviceUIScaleCorrector==null)
+				Common.ObjectManager.ObjectManagerHub.Instance.Static==null ||
+					Common.ObjectManager.ObjectManagerHub.Instance.Static.DeviceUIScaleCorrections==null ||
+					Common.ObjectManager.ObjectManagerHub.Instance.Static.DeviceUIScaleCorrections.Corrections==null)
 				return 1;
 			
 			string deviceName = SystemInfo.deviceModel;
@@ -1166,7 +1215,7 @@ namespace UIManagement
 			// The first entry whose partialModelString occurs in the model name wins, so list
 			// order matters. The match is case sensitive, and a scale of 1.25 gives 1 / 1.25 =
 			// 0.8.
-			foreach(DeviceUIScaleCorrection dui in Common.ObjectManager.ObjectManagerHub.Instance.StaticConfig.deviceUIScaleCorrections.deviceUIScaleCorrector)
+			foreach(DeviceUIScaleCorrection dui in Common.ObjectManager.ObjectManagerHub.Instance.Static.DeviceUIScaleCorrections.Corrections)
 			{
 				if(deviceName.Contains(dui.partialModelString))
 				{

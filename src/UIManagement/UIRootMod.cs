@@ -44,14 +44,14 @@ namespace UIManagement
 						// Without the hub, no scale correction is applied in this branch.
 						if(ObjectManagerHub.Instance != null)
 							return
-								Mathf.RoundToInt(screenHeight * ObjectManagerHub.Instance.ConfigManager.ScaleCorrection);
+								Mathf.RoundToInt(screenHeight * ObjectManagerHub.Instance.DialogManager.ScaleCorrection);
 				
 						return Mathf.RoundToInt(screenHeight);
 
 					}
 					default:
 					{
-						return Mathf.RoundToInt(base.activeHeight * ObjectManagerHub.Instance.ConfigManager.ScaleCorrection);
+						return Mathf.RoundToInt(base.activeHeight * ObjectManagerHub.Instance.DialogManager.ScaleCorrection);
 					}
 				}
 			}

@@ -81,7 +81,7 @@ namespace UIManagement
 
 		public void GotoScene()
 		{
-			LoadingScreen.ShowScreen2(this.sceneName, this.message, this.loadingScreenMode);
+			LoadingScreen.Show(this.sceneName, this.message, this.loadingScreenMode);
 		}
 	}
 }

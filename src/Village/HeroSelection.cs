@@ -98,11 +98,11 @@ namespace Village
 		/// </summary>
 		public void CheckForHeroDraft(bool tutorialForce = false)
 		{
-			if (ObjectManagerHub.Instance.HeroManager.GetDrafting().HasHeroes())
+			if (ObjectManagerHub.Instance.HeroManager.GetDrafting().HasHero())
 			{
 				if( (TutorialVillageControl.HasTutorialDraftProgress()) || tutorialForce )
 				{
-					if (ObjectManagerHub.Instance.DialogManager.IsDialogShowing(DIALOG_TYPE.PRELOADER))
+					if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER))
 					{
 						// While the preloader is up, the dialog waits. OnShowRecruitUI re-checks
 						// on every DialogEvent and removes itself once the preloader is gone.
@@ -227,10 +227,10 @@ namespace Village
 				// an active hero, because GetId is called on it.
 				if (stages[i].hero != null)
 				{
-					int heroId = stages[i].hero.GetId();
+					int heroId = stages[i].hero.GetID();
 					HeroManager heroMan = ObjectManagerHub.Instance.HeroManager;
 					Hero h = heroMan.GetActiveHero();
-					int selectedHeroId = h.GetId();
+					int selectedHeroId = h.GetID();
 					if (heroId == selectedHeroId)
 					{
 						// Stage i is the selected one.
@@ -251,7 +251,7 @@ namespace Village
 			{
 				// Goes through the mapped stages, not the stages array. Only the active hero's
 				// stage sets the voice and talks, but every stage gets its collider enabled.
-				if (ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetId() == heroStage.GetId())
+				if (ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetID() == heroStage.GetId())
 				{
 					// This is a selected stage.
 					HeroManager manager = ObjectManagerHub.Instance.HeroManager;
@@ -287,10 +287,10 @@ namespace Village
 			{
 				if (stages[i].hero != null)
 				{
-					int heroId = stages[i].hero.GetId();
+					int heroId = stages[i].hero.GetID();
 					HeroManager heroMan = ObjectManagerHub.Instance.HeroManager;
 					Hero h = heroMan.GetActiveHero();
-					int selectedHeroId = h.GetId();
+					int selectedHeroId = h.GetID();
 					// Only the selected stage refreshes its data when an attribute changes.
 					if (heroId == selectedHeroId)
 					{
@@ -309,9 +309,9 @@ namespace Village
 
 		private void ShowHeroDraft()
 		{
-			if (ObjectManagerHub.Instance.HeroManager.GetDrafting().HasHeroes())
+			if (ObjectManagerHub.Instance.HeroManager.GetDrafting().HasHero())
 			{
-				GameObject go = ObjectManagerHub.Instance.DialogManager.ShowDialogBox(DIALOG_TYPE.RECRUIT_UI, null, true, string.Empty, false);
+				GameObject go = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.RECRUIT_UI, null, true, string.Empty, false);
 			}
 		}
 		
@@ -321,7 +321,7 @@ namespace Village
 		/// </summary>
 		private void OnShowRecruitUI(DialogEvent e = null)
 		{
-			if (!ObjectManagerHub.Instance.DialogManager.IsDialogShowing(DIALOG_TYPE.PRELOADER))
+			if (!ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER))
 			{
 				ShowHeroDraft();
 				ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnShowRecruitUI);

@@ -66,7 +66,7 @@ namespace Village
 			targetPosition = localStartPosition;
 			
 			// "Activeness" control.
-			GameObjectUtil.SetLocalActiveForMultiple(false, canTrainGOs.ToArray());
+			GameObjectUtil.SetActive(false, canTrainGOs.ToArray());
 		}
 
 		/// <summary>
@@ -203,7 +203,7 @@ namespace Village
 		{
 			if( hero != null )
 			{
-				return hero.GetId();
+				return hero.GetID();
 			}
 			else
 			{

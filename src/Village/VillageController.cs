@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine;
 using Common.ObjectManager;
-using Common.Localization;
 using UIManagement;
 using Common.Banner;
 using Common.EventManagement;
@@ -28,7 +27,7 @@ namespace Village
 			if (ObjectManagerHub.Instance.TutorialManager.IsIntroCompleted())
 				ObjectManagerHub.Instance.GameController.TouchJoystickSetEnabled(false);
 
-			ObjectManagerHub.Instance.UIManager.Dispatcher.AddListener<DialogEvent>(OnDialog);
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialog);
 
 			GameObject d = this.ShowDialog(DIALOG_TYPE.DEBUG_DIALOG, gameObject);
 			GameObject d1 = this.ShowDialog(DIALOG_TYPE.INFOMODE, gameObject);
@@ -50,7 +49,7 @@ namespace Village
 					
 					List<BannerPlacement> placements = new List<BannerPlacement>() {BannerPlacement.EnterVillage1, BannerPlacement.EnterVillage2, BannerPlacement.EnterVillage3};
 					
-					bm.ShowBanners(placements, ObjectManagerHub.Instance.GameController.OnBannersClosed, false);
+					bm.ShowSequence(placements, ObjectManagerHub.Instance.GameController.OnBannersClosed, false);
 				}
 			}
 		}
@@ -58,8 +57,8 @@ namespace Village
 		void OnDestroy() 
 		{
 			// The UI manager may already be gone during teardown.
-			if (ObjectManagerHub.Instance.UIManager != null)
-				ObjectManagerHub.Instance.UIManager.Dispatcher.RemoveListener<DialogEvent>(OnDialog);
+			if (ObjectManagerHub.Instance.DialogManager != null)
+				ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialog);
 		}
 	}
 }

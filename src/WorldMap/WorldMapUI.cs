@@ -61,7 +61,7 @@ namespace WorldMap
         {
             // Hidden until the first world map state change shows them. Hiding is not state-driven
             // for the hero button outside SetButtonsActive.
-            GameObjectUtil.SetActiveAll(false, heroButton, footerBg);
+            GameObjectUtil.SetActive(false, heroButton, footerBg);
             TouchJoystick.PauseByForce();
         }
 
@@ -147,7 +147,7 @@ namespace WorldMap
             }
 
             ObjectManagerHub.Instance.Game.CreateVillage();
-            Common.UI.LoadingScreen.ShowForTransition("ui.loading_level", null, Common.UI.LoadingScreen.Mode.FullAutoHide);
+            Common.UI.LoadingScreen.Show("ui.loading_level", null, Common.UI.LoadingScreen.Mode.FullAutoHide);
         }
 
         private void OnWorldmapStateChange(WorldMapState state)
@@ -203,7 +203,7 @@ namespace WorldMap
 
         private void SetButtonsActive(bool active)
         {
-            GameObjectUtil.SetActiveAll(active, villageBtn.gameObject, openDifficulty.gameObject, heroButton);
+            GameObjectUtil.SetActive(active, villageBtn.gameObject, openDifficulty.gameObject, heroButton);
         }
 
         private void OpenDifficulty()

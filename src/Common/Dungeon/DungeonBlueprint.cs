@@ -20,4 +20,13 @@ namespace Common.Dungeon
     {
         Normal, Tough, Hard, Brutal, Nightmare, Insane, Hell
     }
+
+    /// <summary>
+    /// A dungeon of the world map.
+    /// </summary>
+    [System.Serializable]
+    public class DungeonBlueprint : BlueprintBase
+    {
+        public DungeonDifficultyLevel[] difficultyLevels = new DungeonDifficultyLevel[0];
+    }
 }

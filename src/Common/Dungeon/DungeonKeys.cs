@@ -45,7 +45,7 @@ namespace Common.Dungeon {
 			_max = keyInfo.Value<int>(JsonConstants.DUNGEON_KEY_MAX);
 			// Next key is due one full period after the server's elapsed count, plus 2 seconds.
 			// With replenish_time 600 and 150 outstanding, it is due 452 seconds from now.
-			_nextReplenish = ObjectManagerHub.Instance.dataMgr.dungeonConfig.keys.replenish_time - keyInfo.Value<int>(JsonConstants.DUNGEON_TIME_OUTSTANDING) + 2 + TimeUtil.GetCurrentTime();
+			_nextReplenish = ObjectManagerHub.Instance.Static.PlayerSettings.DungeonKeys.replenish_time - keyInfo.Value<int>(JsonConstants.DUNGEON_TIME_OUTSTANDING) + 2 + TimeUtil.GetCurrentTime();
 		}
 
 		#endregion
@@ -104,7 +104,7 @@ namespace Common.Dungeon {
 				if (_amount >= max) {
 					break;
 				} else {
-					_nextReplenish += ObjectManagerHub.Instance.dataMgr.dungeonConfig.keys.replenish_time;
+					_nextReplenish += ObjectManagerHub.Instance.Static.PlayerSettings.DungeonKeys.replenish_time;
 					_amount++;   
 				}
 			}
@@ -112,7 +112,7 @@ namespace Common.Dungeon {
 			// At or above max, the timer keeps restarting from now, so spending a key at the cap
 			// waits a full period.
 			if (_amount >= max) {
-				_nextReplenish = time + ObjectManagerHub.Instance.dataMgr.dungeonConfig.keys.replenish_time;
+				_nextReplenish = time + ObjectManagerHub.Instance.Static.PlayerSettings.DungeonKeys.replenish_time;
 			}
 
 

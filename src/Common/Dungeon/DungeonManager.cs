@@ -56,7 +56,7 @@ namespace Common.Dungeon {
 		}
 
 		public void TryEnterDungeon(int mapId, int dungeonId) {
-			var dungeon = ObjectManagerHub.Instance.dataMgr.dungeonProgressionLoader.FindDungeonProgression(dungeonId, mapId);
+			var dungeon = ObjectManagerHub.Instance.Static.DungeonProgressionLoader.FindDungeonProgression(dungeonId, mapId);
 
 			if (dungeon != null) {
 				var dungeonInfoEntry = GetOrCreateInfo(mapId, dungeonId);
@@ -112,7 +112,7 @@ namespace Common.Dungeon {
 
 			// A default, locked entry is created only for dungeons in the progression data.
 			// Unknown ids return null.
-			if(ObjectManagerHub.Instance.dataMgr.dungeonProgressionLoader.FindDungeonProgression(dungeonId, mapId) != null) {
+			if(ObjectManagerHub.Instance.Static.DungeonProgressionLoader.FindDungeonProgression(dungeonId, mapId) != null) {
 				var info = new DungeonInfo();
 				info.id = dungeonId;
 				SetInfo(mapId, info);

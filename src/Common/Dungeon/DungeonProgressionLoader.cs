@@ -13,7 +13,7 @@ namespace Common.Dungeon {
 		/// <summary>
 		/// Blueprint file name is the full type name.
 		/// </summary>
-		public override string GetFileName()
+		public override string GetBlueprintKey()
 		{
 			return GetType().ToString();
 		}
@@ -28,7 +28,7 @@ namespace Common.Dungeon {
 		public DungeonProgression FindDungeonProgression(int dungeonId, int mapId)
 		{
 			// The map id is the blueprint key. Returns null when the map has no such dungeon.
-			var difficulty = (DungeonProgressionPerDifficulty)Lookup(mapId);
+			var difficulty = (DungeonProgressionPerDifficulty)GetBlueprint(mapId);
 			return GetDungeon(difficulty.dungeons, dungeonId);
 		}
 
@@ -48,7 +48,7 @@ namespace Common.Dungeon {
 
 		public DungeonProgression GetFirstDungeonForDifficulty(DungeonDifficulty difficulty)
 		{
-			var dungeondatas = (DungeonProgressionPerDifficulty)Lookup((int)difficulty);
+			var dungeondatas = (DungeonProgressionPerDifficulty)GetBlueprint((int)difficulty);
 
 			// The enum value is used as the blueprint id. An empty dungeon list throws
 			// IndexOutOfRangeException.
@@ -60,7 +60,7 @@ namespace Common.Dungeon {
 		/// skipped with a warning.
 		/// </summary>
 		public List<DungeonProgression> GetAllDungeonProgressions() {
-			var array = All();
+			var array = GetBlueprints();
 			var list = new List<DungeonProgression>();
 
 			foreach (var item in array) {

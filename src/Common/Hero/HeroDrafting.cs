@@ -65,7 +65,7 @@ namespace Common.Hero
 				// the drafted hero could be null - so if hero is not set from json then set it as the init null value
 				if (draftedHeroJson[StringTable.GetString2(11493)] != null)
 				{
-					recruitedHero = new Hero(draftedHeroJson[StringTable.GetString2(11493)].ToObject<HeroData>(JSONUtil.DeserializerSettings));
+					recruitedHero = new Hero(draftedHeroJson[StringTable.GetString2(11493)].ToObject<HeroData>(JSONUtil.Settings));
 					// With no hero in the reply, recruitClass keeps its last value, and the next
 					// refund uses that value.
 					recruitClass = recruitedHero.getHeroClass();

@@ -72,6 +72,14 @@ namespace Common.Hero
 			return mainHero;
 		}
 
+		/// <summary>
+		/// The hero owned longest (the first of the owned list); null without heroes.
+		/// </summary>
+		public Hero GetFirstHeroAddedToList()
+		{
+			return ownedHeroList.Count > 0 ? ownedHeroList[0] : null;
+		}
+
 		public void EnsureActiveHero()
 		{
 			if (mainHero != null)

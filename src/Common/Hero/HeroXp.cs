@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Blueprint.Factory;
+using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
 
@@ -16,7 +17,7 @@ namespace Common.Hero {
 		/// </summary>
 		private Dictionary< int, int > mTraitPoolLookup = new Dictionary<int,int>();
 		
-		public override string GetDataFileName() {
+		public override string GetBlueprintKey() {
 			
 			return StringTable.GetString2(15106);
 		}
@@ -37,9 +38,9 @@ namespace Common.Hero {
 			}
 		}
 		
-		protected override BlueprintBase ConvertToBlueprint(Newtonsoft.Json.Linq.JObject pJson) {
+		protected override BlueprintBase ParseBlueprint(Newtonsoft.Json.Linq.JObject pJson) {
 			
-			Level level = pJson.ToObject<Level>( JSONUtil.SERIALIZER );
+			Level level = pJson.ToObject<Level>( JSONUtil.Settings );
 			
 			return level;
 		}
@@ -58,7 +59,7 @@ namespace Common.Hero {
 		/// </summary>
 		public int GetRequiredXp( int pLevel ) {
 			
-			Level l = Get( pLevel ) as Level;
+			Level l = GetBlueprint( pLevel ) as Level;
 			if( l != null ) {
 				return l.required_xp;
 			}

@@ -43,7 +43,7 @@ namespace Common.Hero {
 		public static SilentHero CloneHero( Hero pHero ) {
 			
 			// The JSON round trip gives the clone its own HeroData.
-			SilentHero hero = new SilentHero( pHero.ToJson().ToObject< HeroData >( Util.JSONUtil.SERIALIZER ) );
+			SilentHero hero = new SilentHero( pHero.ToJson().ToObject< HeroData >( Util.JSONUtil.Settings ) );
 			if( hero != null ) {
 				ObjectManagerHub.Instance.CACHE_MANAGER.AddCachedObject( hero );
 			}

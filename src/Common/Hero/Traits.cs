@@ -69,7 +69,7 @@ namespace Common.Hero
                     continue;
                 }
                 int dataId = traitData[i].id;
-                traitDictionary[dataId] = (HeroTrait)ObjectManagerHub.Instance.StaticBlueprint.HeroTraitFactory.Create(dataId);
+                traitDictionary[dataId] = (HeroTrait)ObjectManagerHub.Instance.Static.HeroTraitFactory.GetInstance(dataId);
                 if (traitDictionary[dataId] != null)
                 {
                     // Traits get a 1-based position: the entry at index 0 is initialised with 1.

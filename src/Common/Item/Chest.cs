@@ -35,7 +35,7 @@ namespace Common.Item
         public Chest(ItemBlueprint blueprint)
             : base(blueprint)
         {
-            chestBlueprint = (ChestBlueprint)ObjectManagerHub.Instance.StaticBlueprint.ChestFactory.Get(dataId);
+            chestBlueprint = (ChestBlueprint)ObjectManagerHub.Instance.Static.ChestInfo.GetBlueprint(dataId);
             if (chestBlueprint == null)
             {
                 throw new InvalidOperationException(string.Format("_Exception_Invalid_Chest_Id_of_gObject_with_Id_x_gObject_DataId", dataId));

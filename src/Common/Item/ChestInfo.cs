@@ -5,13 +5,13 @@ namespace Common.Item
 {
     public class ChestInfo : BlueprintLoader
     {
-        protected override BlueprintBase CreateBlueprint(JObject data)
+        protected override BlueprintBase ParseBlueprint(JObject data)
         {
             // JSON property names map directly onto the ChestBlueprint fields.
             return data.ToObject<ChestBlueprint>();
         }
 
-        public override string GetLoaderKey()
+        public override string GetBlueprintKey()
         {
             // Registry key for chest blueprints.
             return "Chest";

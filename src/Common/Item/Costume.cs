@@ -45,10 +45,20 @@ namespace Common.Item
             return idString;
         }
 
+        public int GetTypeId()
+        {
+            return id;
+        }
+
+        public string GetTypeName()
+        {
+            return idString;
+        }
+
         public GameObject InstantiatePrefab()
         {
             // A prefab named "Knight", for example, is loaded from "Prefabs/Costumes/Knight".
-            GameObject gameObject = ResourceUtil.Resource<GameObject>(string.Format("{0}/{1}", ASSET_DIRECTORY_COSTUMES, prefabName), false);
+            GameObject gameObject = ResourceUtil.Load<GameObject>(string.Format("{0}/{1}", ASSET_DIRECTORY_COSTUMES, prefabName), false);
             if (gameObject != null)
             {
                 return Object.Instantiate(gameObject) as GameObject;

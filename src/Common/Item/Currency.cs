@@ -26,7 +26,7 @@ namespace Common.Item
 
 		public static ItemEffect GetItemEffect(int id){
 			if(IsGem(id)){
-				return ((GemBlueprint)ObjectManagerHub.Instance.Static.GemFactory.GetBlueprint(id)).GetItemEffect();
+				return ((GemBlueprint)ObjectManagerHub.Instance.Static.GemInfo.GetBlueprint(id)).GetItemEffect();
 			} else {
 				throw new InvalidOperationException("Tried to fetch value of non gem");
 			}
@@ -52,7 +52,7 @@ namespace Common.Item
 							if(gemIDs.Length > i){
 								// An id of -1 marks an empty socket, which is shown with
 								// ItemDb.EmptyItem rather than built by the factory.
-								gemIcon.SetItem(gemIDs[i] != -1 ? (Item)ObjectManagerHub.Instance.Static.ItemFactory.MakeItem(gemIDs[i]) : ItemDb.EmptyItem);
+								gemIcon.SetItem(gemIDs[i] != -1 ? (Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(gemIDs[i]) : ItemDb.EmptyItem);
 							}
 							// Icons beyond the item's socket count are hidden, so three sockets
 							// with five icons shows three.
@@ -118,7 +118,7 @@ namespace Common.Item
 		public Item GetItem(){
 			if(item == null){
 				if(itemId >= 0){
-					item = (Item)ObjectManagerHub.Instance.Static.ItemFactory.MakeItem(itemId);
+					item = (Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId);
 				} else if(!string.IsNullOrEmpty(itemKey)){
 					item = ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(itemKey);
 				}

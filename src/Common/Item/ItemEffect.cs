@@ -44,4 +44,15 @@ namespace Common.Item
         ARCANE_RESISTANCE,
         POISON_RESISTANCE
     }
+
+    /// <summary>
+    /// One attribute an item, trait or level gives: its type, how it applies and its amount.
+    /// </summary>
+    [System.Serializable]
+    public class ItemEffect
+    {
+        public ITEM_EFFECT_TYPE type;
+        public ITEM_EFFECT_MODIFIER modifier;
+        public float value;
+    }
 }

@@ -260,7 +260,7 @@ namespace Common.Item
 		/// <returns>instantiated icon</returns>
 		public static GameObject CreateItemObject(int itemId)
 		{
-			Item item = (Item)ObjectManagerHub.Instance.Static.ItemInfo.GetItemListById(itemId);
+			Item item = (Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId);
 			// A failed id lookup returns null rather than throwing.
 			if (item == null)
 				return null;
@@ -306,12 +306,12 @@ namespace Common.Item
 		/// <returns>instantiated icon</returns>
 		public static GameObject LoadItemPrefab(string weaponType)
 		{
-			GameObject icon = Common.Util.ResourceUtil.LoadPrefab<GameObject>(Constant.CString.WEAPON_ICON + weaponType, false);
+			GameObject icon = Common.Util.ResourceUtil.Load<GameObject>(Constant.CString.WEAPON_ICON + weaponType, false);
 
 			if (icon == null)
 			{
 				// Names with no matching prefab fall back to the default weapon icon.
-				icon = Common.Util.ResourceUtil.LoadPrefab<GameObject>(Constant.CString.WEAPON_ICON_DEFAULT, false);
+				icon = Common.Util.ResourceUtil.Load<GameObject>(Constant.CString.WEAPON_ICON_DEFAULT, false);
 			}
 			GameObject instantiated = Object.Instantiate(icon) as GameObject;
 			// Keeps the prefab's name instead of Unity's "(Clone)" suffix.

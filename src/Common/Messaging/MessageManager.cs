@@ -70,7 +70,7 @@ namespace Common.Messaging
 		
 		private void SaveMessages(JArray args)
 		{
-			List<MessageData> msgDatas = args.ToObject<List<MessageData>>(JSONUtil.serializer);
+			List<MessageData> msgDatas = args.ToObject<List<MessageData>>(JSONUtil.Settings);
 			
 			foreach (MessageData msgData in msgDatas)
 			{

@@ -21,7 +21,7 @@ namespace Common.Messaging {
 		}
 
 		public override void Load(JObject data) {
-			var plainItem = data["plain_item"].ToObject<Common.Item.CraftedItemData>(Common.Util.JSONUtil.Converter);
+			var plainItem = data["plain_item"].ToObject<Common.Item.CraftedItemData>(Common.Util.JSONUtil.Settings);
 			// Must register the crafted data before the GUID lookup below can find it.
 			ObjectManagerHub.manager.Item.ItemLister.AddCraftedItemData(plainItem);
 			guid = plainItem.GUID;

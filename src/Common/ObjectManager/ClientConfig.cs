@@ -7,6 +7,8 @@ namespace Common.ObjectManager
 	{
 		static Dictionary<string, string> _Data;
 
+		public const string LocalConfigPath = "Config/ClientConfig";
+
 		/// <summary>
 		/// A missing key, or a table not yet created, logs an error and returns null.
 		/// </summary>
@@ -32,6 +34,31 @@ namespace Common.ObjectManager
 			}
 			Logger.LogError( "Client config not yet created !", LoggerCategory.NO_CATEGORY );
 			return false;
+		}
+
+		/// <summary>
+		/// Replaces the table with the config's entries; a null config leaves an empty table.
+		/// </summary>
+		public static void Set( Newtonsoft.Json.Linq.JObject config )
+		{
+			_Data = new Dictionary<string, string>();
+			if ( config != null )
+			{
+				foreach ( KeyValuePair<string, Newtonsoft.Json.Linq.JToken> entry in config )
+				{
+					_Data[entry.Key] = entry.Value.ToString();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Fills the table from the local config file (Resources/Config/ClientConfig), for the
+		/// DummyServer path, which asks no server for its config.
+		/// </summary>
+		public static void SetLocal()
+		{
+			UnityEngine.TextAsset config = UnityEngine.Resources.Load<UnityEngine.TextAsset>( LocalConfigPath );
+			Set( config != null ? Newtonsoft.Json.Linq.JObject.Parse( config.text ) : null );
 		}
 
 		public static void ClearSettings()

@@ -30,12 +30,12 @@ namespace Common.ObjectManager
 		{
 		}
 
-		protected override BlueprintBase DeserializeSettings(JObject j)
+		protected override BlueprintBase ParseBlueprint(JObject j)
 		{
-			return j.ToObject<DailyQuestSettings>(JSONUtil.JsonSerializer);
+			return j.ToObject<DailyQuestSettings>(JSONUtil.Settings);
 		}
 
-		public override string GetBlueprintFileName()
+		public override string GetBlueprintKey()
 		{
 			return Helpers.StringTable.GetString2(21083);
 		}
@@ -44,7 +44,7 @@ namespace Common.ObjectManager
 		{
 			// Reads the entry stored under key 1; the cast relies on DeserializeSettings building
 			// every entry as DailyQuestSettings.
-			return (DailyQuestSettings)GetByKey(1);
+			return (DailyQuestSettings)GetBlueprint(1);
 		}
 	}
 }

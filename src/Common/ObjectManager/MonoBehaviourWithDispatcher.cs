@@ -28,13 +28,13 @@ namespace Common.ObjectManager
 		{
 			if ( _Dispatcher != null )
 			{
-				_Dispatcher.Trigger( e );
+				_Dispatcher.Dispatch( e );
 
 			}
 			else
 			{
 				// Fire to main dispatcher
-				Events.Instance.Trigger( e );
+				Events.Instance.Dispatch( e );
 			}
 		}
 

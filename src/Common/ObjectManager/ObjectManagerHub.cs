@@ -21,6 +21,10 @@ namespace Common.ObjectManager
 
 		public static ObjectManagerHub Instance { get; private set; }
 
+		/// <summary>The names of the levels that are no dungeon.</summary>
+		public static string VillageScene = "Village";
+		public static string WorldMapScene = "GLOBAL_MAP";
+
 		public ServerType serverType { get; private set; }
 
 		public EnvironmentManager environmentManager { get; private set; }
@@ -31,7 +35,9 @@ namespace Common.ObjectManager
 
 		public RequestLog Event { get; private set; }
 
-		public CurrentActivity CurrentActivity { get; private set; }
+		public DataService DataServ { get; private set; }
+
+		public UpdateService UpdateServ { get; private set; }
 
 		public bool IsQuitting { get; private set; }
 
@@ -47,7 +53,8 @@ namespace Common.ObjectManager
 			Logger.Log("[ObjectManagerHub] Starting the services", LoggerCategory.OM);
 
 			Event = new RequestLog();
-			CurrentActivity = new CurrentActivity();
+			DataServ = new DataService();
+			UpdateServ = new UpdateService();
 			StartServer();
 			environmentManager = new EnvironmentManager(serverType);
 			HockeyApp = new HockeyApp();
@@ -63,6 +70,7 @@ namespace Common.ObjectManager
 			{
 				serverType = ServerType.Dummy;
 				GameServer.CreateDummyServer();
+				ClientConfig.SetLocal();
 			}
 			else
 			{
@@ -88,7 +96,6 @@ namespace Common.ObjectManager
 		{
 			Logger.Log("[ObjectManagerHub] Back to the title", LoggerCategory.OM);
 			DialogManager.CloseAllDialogs(true);
-			CurrentActivity.ClearActivity();
 			GameServer.Reset();
 			GameServer.Shutdown();
 			StartServer();

@@ -29,12 +29,12 @@ namespace Common.ObjectManager
 		{
 			if ( dispatcher != null )
 			{
-				dispatcher.Trigger( e );
+				dispatcher.Dispatch( e );
 			}
 			else
 			{
 				// Fire to main dispatcher
-				Events.Instance.Trigger( e );
+				Events.Instance.Dispatch( e );
 			}
 		}
 	}

@@ -28,12 +28,12 @@ namespace Common.Quest
         public string GetLocalizedName()
         {
             // Localization keys are the lower-cased idString.
-            return LocaUtil.GetTextByName(this.idString.ToLower());
+            return LocaUtil.GetText(this.idString.ToLower());
         }
         
         public string GetLocalizedDescription()
         {
-            return LocaUtil.GetDescByName(this.idString.ToLower());
+            return LocaUtil.GetText(this.idString.ToLower() + LocaUtil.DescSuffix);
         }
 
         public string GetObjectiveText()

@@ -26,8 +26,8 @@ namespace Common.Quest
 		public override string ToString()
 		{
 			string diff = string.Empty;
-			diff = difficulty != -1 ? string.Format("<color=#{0}>{1}</color>" , LocaUtil.GetLocaString(ColorCode.Hightlight1), LocaUtil.GetLocaString(DungeonUtil.GetDungeonCompCon(difficulty))):string.Empty;
-			return LocaUtil.GetLocaString("Objective: ", new string[]{ "<color=#" + ColorCode.value + ">", LocaUtil.GetLocaString(type.ToString().ToLower()), " ", TextUtil.FormatCapped(currentValue,targetValue), " ", LocaUtil.GetLocaString(string.Format("{0}", tag.ToLower())), "</color>", diff });
+			diff = difficulty != -1 ? string.Format("<color=#{0}>{1}</color>" , LocaUtil.GetText(ColorCode.Hightlight1), LocaUtil.GetText(DungeonUtil.GetDungeonCompCon(difficulty))):string.Empty;
+			return LocaUtil.GetText("Objective: ", new string[]{ "<color=#" + ColorCode.value + ">", LocaUtil.GetText(type.ToString().ToLower()), " ", TextUtil.FormatCapped(currentValue,targetValue), " ", LocaUtil.GetText(string.Format("{0}", tag.ToLower())), "</color>", diff });
 		}
 
 		public string GetProgressText()

@@ -22,8 +22,8 @@ namespace Common.UI
         {
             // The village layer stays hidden while this indicator exists; OnDestroy turns it back
             // on.
-            ObjectManagerHub.Instance.viewManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, false);
-            this.hudTextObject = ObjectManagerHub.Instance.viewManager.AddChildHud(this.hudTextPrefab, HUD_LAYERS.VILLAGE);
+            ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, false);
+            this.hudTextObject = ObjectManagerHub.Instance.DialogManager.CreateHudObject(this.hudTextPrefab, HUD_LAYERS.VILLAGE);
             this.hudTextObject.GetComponent<UIFollowTarget>().target = base.gameObject.transform;
             this.hudTextRef = this.hudTextObject.GetComponentInChildren<HUDText>();
             this.UpdateMessageCount();
@@ -46,10 +46,10 @@ namespace Common.UI
         {
             // Managers can already be gone while the scene is torn down, so each is null-checked
             // before use.
-            if (ObjectManagerHub.Instance.viewManager != null)
+            if (ObjectManagerHub.Instance.DialogManager != null)
             {
-                ObjectManagerHub.Instance.viewManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, true);
-                ObjectManagerHub.Instance.viewManager.DestroyChildAtHud(this.hudTextObject, HUD_LAYERS.VILLAGE);
+                ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, true);
+                ObjectManagerHub.Instance.DialogManager.DestroyHudObject(this.hudTextObject, HUD_LAYERS.VILLAGE);
             }
             if (ObjectManagerHub.Instance.eventManager != null)
             {

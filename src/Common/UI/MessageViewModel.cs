@@ -35,7 +35,7 @@ namespace Common.UI
 
         public override void InitViewModel()
         {
-            ObjectManagerHub.Instance.viewManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, false);
+            ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, false);
             ObjectManagerHub.Instance.eventManager.Dispatcher.AddListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
             // The accept-all button calls the model's ProcessAll directly.
             EventDelegate.Add(this.acceptAllBtn.onClick, new EventDelegate.Callback(ObjectManagerHub.Instance.messageModel.ProcessAll));
@@ -175,10 +175,10 @@ namespace Common.UI
 
         private void OnDestroy()
         {
-            if (ObjectManagerHub.Instance.viewManager != null)
+            if (ObjectManagerHub.Instance.DialogManager != null)
             {
                 // Restores the village HUD layer that InitViewModel hid.
-                ObjectManagerHub.Instance.viewManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, true);
+                ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, true);
             }
             if (ObjectManagerHub.Instance.eventManager != null)
             {

@@ -95,11 +95,11 @@ namespace Common.Util {
 		}
 
 		public static string FormatCubeletLabel(Cubelet cubelet) {
-			return LocaUtil.getLocalizedString("cubelet_name", new string[] { Helpers.StringTable.GetString2(18086), LocaUtil.getLocalizedString(CubeletsUtil.BuildCubeletKeyName(cubelet.id)), "tier", TextUtil.FormatInteger(cubelet.tier) });
+			return LocaUtil.GetText("cubelet_name", new string[] { Helpers.StringTable.GetString2(18086), LocaUtil.GetText(CubeletsUtil.BuildCubeletKeyName(cubelet.id)), "tier", TextUtil.FormatInteger(cubelet.tier) });
 		}
 
 		public static string FormatTierLabel(int tier) {
-			return LocaUtil.getLocalizedString("cubelet_name", new string[] { "tier", TextUtil.FormatInteger(tier) });
+			return LocaUtil.GetText("cubelet_name", new string[] { "tier", TextUtil.FormatInteger(tier) });
 		}
 
 		/// <summary>
@@ -211,10 +211,10 @@ namespace Common.Util {
 		}
 
 		public static void ShowCubeletTierPopup(int tier) {
-			String title = LocaUtil.getLocalizedString("cubelet_not_enough_title");
+			String title = LocaUtil.GetText("cubelet_not_enough_title");
 			// The amount shown is DECIMAL_SHIFTING_FACTOR, the same factor ApplyTierDecay divides
 			// by per tier.
-			String desc = LocaUtil.getLocalizedString("cubelet_not_enough", new string[] { "amount", TextUtil.FormatInteger(Cubelets.DECIMAL_SHIFTING_FACTOR) });
+			String desc = LocaUtil.GetText("cubelet_not_enough", new string[] { "amount", TextUtil.FormatInteger(Cubelets.DECIMAL_SHIFTING_FACTOR) });
 
 			var popup = PopUpUtil.ShowPopUp(title, desc, null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, false, null, 0);
 		}
@@ -230,7 +230,7 @@ namespace Common.Util {
 		/// Gold cost of one cubelet at the given tier, read from the config conversion table.
 		/// </summary>
 		public static Currency CreateCubeletGoldPrice(int tier) {
-			return new Currency(CURRENCY_IDs.GOLD, Helpers.CubeletConversionCaster.Cast(ObjectManagerHub.database.config_data.cubelet_conversions.getConversion(tier)).price_per_cubelet);
+			return new Currency(CURRENCY_IDs.GOLD, Helpers.CubeletConversionCaster.Cast(ObjectManagerHub.Instance.Static.CubeletConversions.GetBlueprint(tier)).price_per_cubelet);
 		}
 		#endregion
 	}

@@ -27,12 +27,12 @@ namespace Common.Util
 		{
 			// Unlike GetCurrencyKey, this key has no "currency_" prefix and is just the lowercase
 			// enum name.
-			return LocaUtil.getLocalizedString(currency_id.ToString().ToLower());
+			return LocaUtil.GetText(currency_id.ToString().ToLower());
 		}
 
 		public static string GetCurrencyLocalizedText(CURRENCY_IDs currency_id)
 		{
-			return LocaUtil.getCurrencyDescription(currency_id.ToString().ToLower());
+			return LocaUtil.GetText(currency_id.ToString().ToLower() + LocaUtil.DescSuffix);
 		}
 		#endregion
 

@@ -16,6 +16,20 @@ namespace Common.Util
 		/// <summary>The body key of a popup is its title key plus this.</summary>
 		public const string TextSuffix = "_text";
 
+		/// <summary>The description key of a name key is the name key plus this.</summary>
+		public const string DescSuffix = "_desc";
+
+		/// <summary>The key of a trait's perks text is its header key plus this.</summary>
+		public const string PERKS = "_perks";
+
+		/// <summary>The prefix of the keys every screen shares.</summary>
+		public const string LOC_KEY_COMMON = "common_";
+
+		/// <summary>The part of a cockpit help key between the help prefix and the quantity type.</summary>
+		public const string SUFFIX_COCKPIT_GEN_OBJECTIVE = "cockpit_gen_objective_";
+
+		public const string NEW_LINE = "\n";
+
 		private static Dictionary<string, string> texts;
 
 		private static string language = DefaultLanguage;
@@ -88,23 +102,11 @@ namespace Common.Util
 		}
 
 		/// <summary>
-		/// The text of the key with its {0}, {1}... filled from the arguments in order.
+		/// The same lookup as GetText.
 		/// </summary>
-		public static string Localize(string key, params string[] args)
+		public static string Localize(string key, params string[] nameValuePairs)
 		{
-			string text = GetText(key);
-			if (text == null || args == null || args.Length == 0)
-			{
-				return text;
-			}
-			try
-			{
-				return string.Format(text, args);
-			}
-			catch (System.FormatException)
-			{
-				return text;
-			}
+			return GetText(key, nameValuePairs);
 		}
 	}
 }

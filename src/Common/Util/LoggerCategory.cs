@@ -29,6 +29,7 @@ public enum LoggerCategory
     DEBUG_PHILIPP,
     DEBUG_KAISER,
     DEBUG_ERIK,
-    DEBUG_GERNOT
+    DEBUG_GERNOT,
+    DEBUG_SELBEDOR
 }
 }

@@ -35,14 +35,14 @@ namespace Common.Util
 			{
 				// The GoldPickup prefab's modelRefs must hold at least 5 entries, or indexing
 				// throws.
-				UnityEngine.GameObject gobj = UnityEngine.Object.Instantiate( ResourceUtil.Find<UnityEngine.GameObject>( "Warmup/GoldPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
+				UnityEngine.GameObject gobj = UnityEngine.Object.Instantiate( ResourceUtil.Load<UnityEngine.GameObject>( "Warmup/GoldPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
 				Game.Gameplay.GoldPickup pu = gobj.GetComponent<Game.Gameplay.GoldPickup>();
 				pu.SetAmount( pu.modelRefs[currencyCount].amount );
 				UnityEngine.Object.Destroy( gobj );
 			}
 
 			// Cubelet Base
-			UnityEngine.GameObject cub = UnityEngine.Object.Instantiate( ResourceUtil.Find<UnityEngine.GameObject>( "Cubelet/CubeletBase", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
+			UnityEngine.GameObject cub = UnityEngine.Object.Instantiate( ResourceUtil.Load<UnityEngine.GameObject>( "Cubelet/CubeletBase", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
 			UnityEngine.Object.Destroy( cub );
 
 			// Cubelets
@@ -51,7 +51,7 @@ namespace Common.Util
 				// Tiers run 1 to 6 inclusive for every queued cubelet id.
 				for( int tCount = 1; tCount <= 6; ++tCount )
 				{
-					UnityEngine.GameObject iobj = UnityEngine.Object.Instantiate( ResourceUtil.Find<UnityEngine.GameObject>( "Cubelet/CubeletPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
+					UnityEngine.GameObject iobj = UnityEngine.Object.Instantiate( ResourceUtil.Load<UnityEngine.GameObject>( "Cubelet/CubeletPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
 					Game.Gameplay.CubeletPickup pu = iobj.GetComponent<Game.Gameplay.CubeletPickup>();
 					pu.SetCubelet( loopGChar, tCount, 1 );
 					UnityEngine.Object.Destroy( iobj );
@@ -61,7 +61,7 @@ namespace Common.Util
 			// Items
 			foreach( int loopItemId in ItemIds )
 			{
-				UnityEngine.GameObject iobj = UnityEngine.Object.Instantiate( ResourceUtil.Find<UnityEngine.GameObject>( "Item/ItemPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
+				UnityEngine.GameObject iobj = UnityEngine.Object.Instantiate( ResourceUtil.Load<UnityEngine.GameObject>( "Item/ItemPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
 				Game.Gameplay.ItemPickup pu = iobj.GetComponent<Game.Gameplay.ItemPickup>();
 				pu.SetItem( loopItemId, 1 );
 				UnityEngine.Object.Destroy( iobj );
@@ -70,14 +70,14 @@ namespace Common.Util
 			// Unique Items
 			foreach( string loopGuid in UniqueItemIds )
 			{
-				UnityEngine.GameObject uobj = UnityEngine.Object.Instantiate( ResourceUtil.Find<UnityEngine.GameObject>( "Item/UniqueItemPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
+				UnityEngine.GameObject uobj = UnityEngine.Object.Instantiate( ResourceUtil.Load<UnityEngine.GameObject>( "Item/UniqueItemPickup", false ), spawnLocation, UnityEngine.Quaternion.identity ) as UnityEngine.GameObject;
 				Game.Gameplay.UniqueItemPickup upu = uobj.GetComponent<Game.Gameplay.UniqueItemPickup>();
 				upu.SetItem( loopGuid );
 				UnityEngine.Object.Destroy( uobj );
 			}
 
 			// Chests
-			UnityEngine.Object chobj = UnityEngine.Object.Instantiate( ResourceUtil.Find<UnityEngine.GameObject>( "Chest/ChestPickup", false ), spawnLocation, UnityEngine.Quaternion.identity );
+			UnityEngine.Object chobj = UnityEngine.Object.Instantiate( ResourceUtil.Load<UnityEngine.GameObject>( "Chest/ChestPickup", false ), spawnLocation, UnityEngine.Quaternion.identity );
 			UnityEngine.Object.Destroy( chobj );
 		}
 

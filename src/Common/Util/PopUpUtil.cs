@@ -50,7 +50,7 @@ namespace Common.Util {
 		/// </summary>
 		public static int TopPanelDepth = 100000004;
 
-		private static string DialogPrefabFolder = "dialog";
+		private static string DialogPrefabFolder = "dialog/";
 
 		private static string ButtonPrefabName = "button-02";
 
@@ -67,7 +67,7 @@ namespace Common.Util {
 
 			data.buttons.Add(button);
 
-			return ObjectManagerHub.Instance.DialogManager.OpenDialog<PopUpDataRef, PopUpData>(dialogType, data, null, guideImage, true);
+			return ObjectManagerHub.Instance.DialogManager.ShowDialog<PopUpDataRef, PopUpData>(dialogType, data, null, guideImage, true);
 		}
 
 		/// <summary>
@@ -83,7 +83,7 @@ namespace Common.Util {
 		public static GameObject ShowLeaveGameDialog()
 		{
 
-			return PopUpUtil.ShowTwoButtonPopUp("leave_confirmation_title", "leave_confirmation_text", null, new EventDelegate.Callback(ObjectManagerHub.Instance.DialogManager.LeaveGame), string.Empty, DIALOG_TYPE.LEAVE_GAME_DIALOG, PopUpUtil.ButtonType.Ok, PopUpUtil.ButtonType.Cancel, true, true, null, TopPanelDepth);
+			return PopUpUtil.ShowTwoButtonPopUp("leave_confirmation_title", "leave_confirmation_text", null, new EventDelegate.Callback(ObjectManagerHub.Instance.DialogManager.QuitApplication), string.Empty, DIALOG_TYPE.LEAVE_GAME_DIALOG, PopUpUtil.ButtonType.Ok, PopUpUtil.ButtonType.Cancel, true, true, null, TopPanelDepth);
 		}
 
 		public static GameObject ShowLostConnectionDialog(EventDelegate.Callback onRetry = null, string header = "lost_connection")
@@ -100,7 +100,7 @@ namespace Common.Util {
 
 			PopUpData data = CreatePopUpData(header, text, closeOnBgClick, localize, onHistoryBack, panelDepthOffset);
 
-			return ObjectManagerHub.Instance.DialogManager.OpenDialog<PopUpDataRef, PopUpData>(dialogType, data, null, guideImage, true);
+			return ObjectManagerHub.Instance.DialogManager.ShowDialog<PopUpDataRef, PopUpData>(dialogType, data, null, guideImage, true);
 		}
 
 		public static GameObject ShowTwoButtonPopUp(string header, string text, EventDelegate.Callback onCancel = null, EventDelegate.Callback onConfirm = null, string guideImage = "", DIALOG_TYPE dialogType = DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType confirmType = PopUpUtil.ButtonType.Ok, PopUpUtil.ButtonType cancelType = PopUpUtil.ButtonType.Cancel, bool closeOnBgClick = true, bool localize = true, EventDelegate.Callback onHistoryBack = null, int panelDepthOffset = 0)
@@ -118,7 +118,7 @@ namespace Common.Util {
 
 			data.buttons.Add(confirmButton);
 
-			return ObjectManagerHub.Instance.DialogManager.OpenDialog<PopUpDataRef, PopUpData>(dialogType, data, null, guideImage, false);
+			return ObjectManagerHub.Instance.DialogManager.ShowDialog<PopUpDataRef, PopUpData>(dialogType, data, null, guideImage, false);
 		}
 
 		public static GameObject ShowErrorPopUp(string message, EventDelegate.Callback onOk, PopUpUtil.PopupErrorType errorType = PopUpUtil.PopupErrorType.Default)
@@ -164,7 +164,7 @@ namespace Common.Util {
 			// The message is only logged. The player sees the fixed localized texts.
 			Logger.LogError(message, LoggerCategory.NO_CATEGORY);
 
-			return ObjectManagerHub.Instance.DialogManager.OpenDialog<PopUpDataRef, PopUpData>(DIALOG_TYPE.RETRY_CONNECTION, data1, null, "guide_left_hand", true);
+			return ObjectManagerHub.Instance.DialogManager.ShowDialog<PopUpDataRef, PopUpData>(DIALOG_TYPE.RETRY_CONNECTION, data1, null, "guide_left_hand", true);
 
 		}
 
@@ -380,7 +380,7 @@ namespace Common.Util {
 		private static void OpenStoreDialog()
 		{
 
-			GameObject go = ObjectManagerHub.Instance.DialogManager.OpenDialog(DIALOG_TYPE.STORE_DIALOG, null, true, string.Empty, false);
+			GameObject go = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.STORE_DIALOG, null, true, string.Empty, false);
 
 		}
 

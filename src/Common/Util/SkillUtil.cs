@@ -128,7 +128,7 @@ namespace Common.Util
             // The first eight pairs are a stat name and its value. The next eight are a label and
             // a colour code, in the same stat order. Reordering the array shifts which entry sits
             // at each index.
-            return LocaUtil.GetLocalizedDescription(descId, new string[] {
+            return LocaUtil.GetText(descId, new string[] {
                 LocaUtil.GetText(59122), GetUnitString(desSkill.manaCost, false),
                 LocaUtil.GetText(59123), GetUnitString(desSkill.coolDown, false),
                 LocaUtil.GetText(59124), GetUnitString(desSkill.impactRange, false),

@@ -18,7 +18,7 @@ namespace Common.Util{
 		/// </summary>
 		public static string DescriptionForHeroTrait(int heroLevel, int traitId){ 
 			if(traitId == -1){
-				return LocaUtil.LocalizedString(LocaUtil.LOC_KEY_COMMON + "no_trait");	
+				return LocaUtil.GetText(LocaUtil.LOC_KEY_COMMON + "no_trait");	
 			} 
 
 			switch(heroLevel){ 

@@ -11,12 +11,12 @@ namespace Common.Util{
 		/// T().
 		/// </summary>
 		public static string GetLocalizedTypeName(this Common.Type.IType a){ 
-			return LocaUtil.LocalizedString( a.T() );
+			return LocaUtil.GetText( a.GetTypeName() );
 		}
 
 
 		public static string GetLocalizedTypeDescription(this Common.Type.IType a){ 
-			return LocaUtil.ShortLocalizedString( a.T() );
+			return LocaUtil.GetText(a.GetTypeName() + LocaUtil.DescSuffix);
 		}
 
 	}

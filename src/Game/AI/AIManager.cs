@@ -49,7 +49,7 @@ namespace Game.AI
 
             public static AIManagerParams LoadFromJson()
             {
-                string jsonfile = ObjectManagerHub.Instance.ConfigAssetManager.GetTextFileStringByName(GetParamsResourcePath());
+                string jsonfile = ObjectManagerHub.Instance.Static.ReadText(GetParamsResourcePath());
                 JObject jo = JObject.Parse(jsonfile);
                 // With errorWhenNoMatch set, a file without "Parameters" throws instead of
                 // returning null.
@@ -155,7 +155,7 @@ namespace Game.AI
                 return;
             }
 
-            activeParams = ObjectManagerHub.Instance.ConfigAssetManager.AIManagerParams.GetParamSet(GameManagerBase.GetInstance().GetAIManagerParamsID());
+            activeParams = ObjectManagerHub.Instance.Static.AIManagerParams.GetParamSet(GameManagerBase.GetInstance().GetAIManagerParamsID());
 
             if (activeParams != null)
             {

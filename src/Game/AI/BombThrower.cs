@@ -8,7 +8,7 @@ namespace Game.AI
         public override void SetupAttacks()
         {
             var bomb = (BombAttack)ObjectManagerHub.Instance.GameplayData.AllCombatData.GetItemById(59958);
-            bomb.projectilePrefab = Common.Util.ResourceUtil.LoadResource<UnityEngine.GameObject>("Projectiles/Projectile_Bomb", false);
+            bomb.projectilePrefab = Common.Util.ResourceUtil.Load<UnityEngine.GameObject>("Projectiles/Projectile_Bomb", false);
 
             var stab = (MeleeAttack)ObjectManagerHub.Instance.GameplayData.AllCombatData.GetItemById(59989);
             // Replaces the attack list without calling base.SetupAttacks; index 0 is the bomb, 1

@@ -27,7 +27,7 @@ namespace Game.AI
         public override void SetupAttacks()
         {
             CrazyGoblinAttack attack = new CrazyGoblinAttack();
-            attack.explosionPrefab = ResourceUtil.LoadResource<GameObject>("Projectiles/Projectile_Bomb", false);
+            attack.explosionPrefab = ResourceUtil.Load<GameObject>("Projectiles/Projectile_Bomb", false);
             cachedCombatController.Attacks = new BaseAttack[] { attack };
         }
 

@@ -32,7 +32,7 @@ namespace Game.AI {
             // is kept.
             if (newNpcInfo.projectile != null) {
                 if (newNpcInfo.projectile != string.Empty) {
-                    projectilePrefab = ResourceUtil.LoadObject<GameObject>(newNpcInfo.projectile, false);
+                    projectilePrefab = ResourceUtil.Load<GameObject>(newNpcInfo.projectile, false);
                 }
             }
         }

@@ -56,7 +56,7 @@ namespace Game.Arena
         {
             DeathNotification.SetParent(this);
 
-            LoadingScreen.Instance.DisplayScreen(false);
+            LoadingScreen.SetVisible(false);
 
             Resume(false, false);
 
@@ -304,7 +304,7 @@ namespace Game.Arena
             string rawText = "UI_ARENA_WAVE";
             // Wave ids start at zero, so id 0 is shown as wave 1.
             string[] param = new string[2] { "UI_CONSTANT_WAVE", (currentWaveData.id + 1).ToString() };
-            string locaText = LocaUtil.GetLocalizedString(rawText, param);
+            string locaText = LocaUtil.GetText(rawText, param);
             TextOverlayLevelIntro overlayLevelIntro = TextOverlayBase.CreateOverlay(TextOverlayType.LevelIntro, locaText, true, false) as TextOverlayLevelIntro;
             overlayLevelIntro.stayDuration = 2.5f;
         }
@@ -316,7 +316,7 @@ namespace Game.Arena
             bool ignoreQueue = false,
             TextOverlayType type = TextOverlayType.Arena)
         {
-            var overlay = TextOverlayBase.CreateOverlay(type, LocaUtil.GetLocalizedString(locaKey), true, ignoreQueue) as TextOverlayArena;
+            var overlay = TextOverlayBase.CreateOverlay(type, LocaUtil.GetText(locaKey), true, ignoreQueue) as TextOverlayArena;
             overlay.stayDuration = duration;
 
             if (soundEffectType != SoundEffectType.None)

@@ -50,7 +50,7 @@ namespace Game.Arena
         {
             // The full loading screen stays up until the start response replaces it with the arena
             // name.
-            LoadingScreen.Ensure(false, LoadingScreen.Mode.Full);
+            LoadingScreen.SetVisible(false);
 
             //Get the wave data from the server.
             JObject json = new JObject();
@@ -74,7 +74,7 @@ namespace Game.Arena
 
             ObjectManagerHub.gmAndPl.evenTracker.TrackArenaEvent(ArenaTrackingEventType.Enter, arena_.GetTrackingType());
 
-            LoadingScreen.Ensure(arena_.arena_name, null, LoadingScreen.Mode.Full);
+            LoadingScreen.Show(arena_.arena_name, null, LoadingScreen.Mode.Full);
         }
 
         private void ParseData(JObject response)
@@ -253,7 +253,7 @@ namespace Game.Arena
             {
                 ObjectManagerHub.gmAndPl.currentPLayerAtlas.Show();
                 ObjectManagerHub.gmAndPl.bottomMenu.EnableMenu();
-                LoadingScreen.Ensure(Helpers.StringTable.GetString2(9684), null, LoadingScreen.Mode.Full);
+                LoadingScreen.Show(Helpers.StringTable.GetString2(9684), null, LoadingScreen.Mode.Full);
             }
         }
 

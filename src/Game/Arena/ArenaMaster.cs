@@ -41,7 +41,7 @@ namespace Game.Arena
         }
         private void Start()
         {
-            LoadingScreen.HideLoadingScreen();
+            LoadingScreen.SetVisible(false);
             Resume();
             DeathNotification.SetParent(this);
             // The first wave uses the same multiplier the clear formula would give with an

@@ -28,7 +28,7 @@ namespace Game.Buff
             
             if (cc is PlayerController)
             {
-                var wind = ResourceUtil.LoadPrefab<GameObject>("Effects/E_XuanBao", clone: false);
+                var wind = ResourceUtil.Load<GameObject>("Effects/E_XuanBao", clone: false);
                 var windGo = GameObject.Instantiate(wind, cc.transform.position, cc.transform.rotation) as GameObject;
                 windGo.transform.parent = cc.transform;
                 windGo.GetComponent<SkillCameraAnimator>().duration = duration;

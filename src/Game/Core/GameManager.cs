@@ -103,9 +103,9 @@ namespace Game.Core {
 			}
 
 			if(dungeon != null && !dungeon.LevelIntroShown) {
-				string enterString = LocaUtil.GetString("gameplay.floorinfo.enter", new string[] {"floor", DungeonUtil.IntToRomanString(dungeon.GetDungeonLayout())});
-				string floorName = LocaUtil.GetString(Helpers.StringTable.GetString2(72079) + dungeon.GetLevelName());
-				string enterOverlayText = LocaUtil.GetString("quest.mi.goal.start.basement.floor", new string[] {"floor", floorName});
+				string enterString = LocaUtil.GetText("gameplay.floorinfo.enter", new string[] {"floor", DungeonUtil.IntToRomanString(dungeon.GetDungeonLayout())});
+				string floorName = LocaUtil.GetText(Helpers.StringTable.GetString2(72079) + dungeon.GetLevelName());
+				string enterOverlayText = LocaUtil.GetText("quest.mi.goal.start.basement.floor", new string[] {"floor", floorName});
 				
 				TextOverlayBase enterOverlay = TextOverlayBase.CreateOverlay(TextOverlayType.LevelIntro, enterString + Helpers.StringTable.GetString2(6776) + enterOverlayText, true);
 			}

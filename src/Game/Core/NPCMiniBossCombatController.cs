@@ -45,7 +45,7 @@ namespace Game.Core
 			                    shownUltimateCharging = true;
 
 			                    TextOverlayBase overlay = TextOverlayBase.CreateOverlay(TextOverlayType.UltimateCharged,
-			                        LocaUtil.GetString("LOC_ENEMY_IS_ULTIMATE_CHARGING") + "6776" + LocaUtil.GetString(npcController.localizationID), true, false);
+			                        LocaUtil.GetText("LOC_ENEMY_IS_ULTIMATE_CHARGING") + "6776" + LocaUtil.GetText(npcController.localizationID), true, false);
 			                }
 			            }
 			        }

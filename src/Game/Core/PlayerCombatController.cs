@@ -155,7 +155,7 @@ namespace Game.Core
         protected override void Awake()
         {
             m_PlayerController = GetComponent<PlayerController>();
-            var regenerationSettings = ObjectManagerHub.Instance.StaticData.PlayerSettings.regenerationSettings;
+            var regenerationSettings = ObjectManagerHub.Instance.Static.PlayerSettings.Regeneration;
             m_AnimationData = GetComponentInChildren<CharacterAnimationData>();
 
             if (regenerationSettings != null)
@@ -311,10 +311,10 @@ namespace Game.Core
 
 				var type = weapon.GetWeaponType();
 
-                var combos = ObjectManagerHub.Instance.StaticData.weaponComboInfo;
+                var combos = ObjectManagerHub.Instance.Static.WeaponComboInfo;
 
                 // Get Player Attacks Data
-                var attackDataCombo = (PlayerAttackComboData)combos.Get((int)type);
+                var attackDataCombo = (PlayerAttackComboData)combos.GetBlueprint((int)type);
 
                 // Use attacks from the offhand if needed
                 if (isMainHand)
@@ -345,7 +345,7 @@ namespace Game.Core
                         var r = attack as RangedAttack;
                         var weaponModel = Common.Item.WeaponInfo.GetWeaponModel(type, weapon.GetDamageType());
 
-                        r.projectilePrefab = Common.Util.ResourceUtil.LoadResource<GameObject>(weaponModel, false);
+                        r.projectilePrefab = Common.Util.ResourceUtil.Load<GameObject>(weaponModel, false);
                         
                         if(r.projectilePrefab != null)
                         {
@@ -363,7 +363,7 @@ namespace Game.Core
                         var m = attack as MeleeAttack;
 
                         var weaponViewScriptName = "Melee" + Common.Item.WeaponInfo.GetMeleeFunctionNameFromDamageType(weapon.GetDamageType());
-                        var weaponView = Common.Util.ResourceUtil.LoadResource<GameObject>(weaponViewScriptName, false);
+                        var weaponView = Common.Util.ResourceUtil.Load<GameObject>(weaponViewScriptName, false);
 
                         m.impactEffectPrefab = weaponView;
                         m.coneAngle = a.attackConeIfMelee;
@@ -409,10 +409,10 @@ namespace Game.Core
             }
             else
             {
-                var combos = ObjectManagerHub.Instance.StaticData.weaponComboInfo;
+                var combos = ObjectManagerHub.Instance.Static.WeaponComboInfo;
 
                 // Get Player Attacks Data
-                var attackDataCombo = (PlayerAttackComboData)combos.Get(0);
+                var attackDataCombo = (PlayerAttackComboData)combos.GetBlueprint(0);
 
                 m_DualWieldingAndStartedWithMelee = attackDataCombo.repeatLastCombo;
 
@@ -449,7 +449,7 @@ namespace Game.Core
                     attack.attackMovementTotalDistance = parameters.forwardMotionTotalDistance;
                     cameraOffsetCurves[i] = parameters.cameraOffsetCurve;
 
-                    attack.impactEffectPrefab = Common.Util.ResourceUtil.LoadResource<GameObject>("Melee_Sword_Pack_Player", false);
+                    attack.impactEffectPrefab = Common.Util.ResourceUtil.Load<GameObject>("Melee_Sword_Pack_Player", false);
 					attacks[i] = attack;
                 }
 

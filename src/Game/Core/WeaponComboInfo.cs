@@ -12,7 +12,7 @@ public class WeaponComboInfo : BlueprintLoader
 	    /// <summary>
     /// The name of the .json file containing the blueprints
     /// </summary>
-    public override string GetFileName()
+    public override string GetBlueprintKey()
     {
 		return "WeaponComboInfoBlueprints";
     }
@@ -20,7 +20,7 @@ public class WeaponComboInfo : BlueprintLoader
     /// <summary>
     /// Create a blueprint object from a json description
     /// </summary>
-    protected override BlueprintBase CreateFromJson(Newtonsoft.Json.Linq.JObject desc)
+    protected override BlueprintBase ParseBlueprint(Newtonsoft.Json.Linq.JObject desc)
     {
         // Each JSON entry becomes a PlayerAttackComboData, with fields matched by name.
         return desc.ToObject<PlayerAttackComboData>();

@@ -27,7 +27,7 @@ namespace Game.Gameplay
 			//must be done here since the hero is not ready in the editor.
 			var h = HeroUtil.CreateSilentHero();
 
-			this.costume =  ObjectManagerHub.Instance.Static.costumeFactory.GetItem(id) as Costume;
+			this.costume =  ObjectManagerHub.Instance.Static.CostumeFactory.GetInstance(id) as Costume;
 			this.costumeGO = costume.InstantiatePrefab();
 
 			//when the player is at the sell vendor there is no hero instance, so update the costume visually only
@@ -53,7 +53,7 @@ namespace Game.Gameplay
 			// Zero means no costume is equipped.
 			if (hd.equippedCostume != 0)
 			{
-				string matName = (ObjectManagerHub.Instance.Static.costumeFactory.GetItem(hd.equippedCostume) as Costume).GetIdString();
+				string matName = (ObjectManagerHub.Instance.Static.CostumeFactory.GetInstance(hd.equippedCostume) as Costume).GetIdString();
 				MeshUtil.ApplyMaterial(heroMesh, matName);
 			}
 
@@ -120,7 +120,7 @@ namespace Game.Gameplay
 			base.AddToUI();
 			// Picking up a costume unlocks it on the character equipment.
 			ObjectManagerHub.Instance.invManager.GetCharacterEquip().UnlockCostume(id);
-			SendMessageToPlayer("converter_unlocked: " + LocaUtil.GetCostumeName(costume.GetIdString()));
+			SendMessageToPlayer("converter_unlocked: " + LocaUtil.GetText(costume.GetIdString()));
 		}
 		
 		public override void OnCollectedTriggered()

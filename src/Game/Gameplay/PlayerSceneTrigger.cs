@@ -13,7 +13,7 @@ namespace Game.Gameplay
         public override void ExecuteTrigger()
         {
             base.ExecuteTrigger();
-            LoadingScreen.ShowLoadingScreen(scene, null, LoadingScreen.Mode.Full);
+            LoadingScreen.Show(scene, null, LoadingScreen.Mode.Full);
         }
     }
 }

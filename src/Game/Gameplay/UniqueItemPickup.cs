@@ -91,7 +91,7 @@ namespace Game.Gameplay
 
         protected override string CantFitInventoryMessage()
         {
-            return Common.Util.LocaUtil.Translate("CantFitInventory");
+            return Common.Util.LocaUtil.GetText("CantFitInventory");
         }
         protected override bool OnlyPickUpIfFitsInventory()
         {

@@ -16,7 +16,7 @@ namespace Game.NPC {
         public void RecordSpawnedNpcs(bool clearUpcomingAttacks = false) {
             EnemySpawn[] allSpawns = GameObject.FindObjectsOfType<EnemySpawn>();
             foreach(EnemySpawn spawn in allSpawns) {
-                enemiesSpawned.Add(Common.ObjectManager.ObjectManagerHub.instance.staticData.npcFactory.GetBlueprint(spawn.NPCToSpawn).id);
+                enemiesSpawned.Add(Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(spawn.NPCToSpawn).id);
             }
         }
 
@@ -95,7 +95,7 @@ namespace Game.NPC {
 
             int newEnemies = 0;
             foreach(int enemyType in spawns) {
-                NPCModelInfo info = Common.ObjectManager.ObjectManagerHub.instance.staticData.npcFactory.GetBlueprint(enemyType);
+                NPCModelInfo info = Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(enemyType);
                 // Only types flagged Wave or Boss are respawned, and all of them at the same
                 // position.
                 if((info.clone & Blueprint.Factory.BlueprintEnemyInfo.CloneGUI.Wave) > 0 || (info.clone & Blueprint.Factory.BlueprintEnemyInfo.CloneGUI.Boss) > 0) {

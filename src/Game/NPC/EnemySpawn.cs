@@ -44,7 +44,7 @@ namespace Game.NPC
         {
             if (spawnEffectPrefab == null)
             {
-                spawnEffectPrefab = ResourceUtil.LoadFromBundle<GameObject>("enemy_spawn_effect", false);
+                spawnEffectPrefab = ResourceUtil.Load<GameObject>("enemy_spawn_effect", false);
             }
 
             ObjectPool.CreatePool(spawnEffectPrefab, 15);
@@ -59,7 +59,7 @@ namespace Game.NPC
                 this.spawnDelay = 3.5f; // Delay this long, so the boss don't commit suicide on the spawn wall during the animation
             }
             // The NPC is created up front so the wave can hook its controller before it appears.
-            GameObject npc = (GameObject)Common.ObjectManager.ObjectManagerHub.Instance.blueprints.monsters.CreateNPCFromId(NPCToSpawn);
+            GameObject npc = (GameObject)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetInstance(NPCToSpawn);
             if (npc == null)
             {
                 Logger.LogError("EnemySpawn, Monster not found: " + NPCToSpawn, LoggerCategory.NO_CATEGORY);

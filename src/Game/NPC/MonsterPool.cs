@@ -28,7 +28,7 @@ namespace Game.NPC
 		{
 			foreach (EncounterDefinitionLine line in encounterDefinition.lines)
 			{
-				NPCInfo npcInfo = (NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.CreateBlueprint(line.enemy);
+				NPCInfo npcInfo = (NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(line.enemy);
 				// Range's int max is exclusive, so the +1 makes maxNumber reachable: 2 and 4 give
 				// 2, 3 or 4.
 				AddMonster(npcInfo.id, UnityEngine.Random.Range(line.minNumber, line.maxNumber + 1), npcInfo.difficultyRating);
@@ -54,7 +54,7 @@ namespace Game.NPC
 			monsterPoolLine2.Count = amount;
 			if (float.IsPositiveInfinity(difficultyRating))
 			{
-				monsterPoolLine2.DifficultyRating = ((NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.CreateBlueprint(NPCInfoID)).difficultyRating;
+				monsterPoolLine2.DifficultyRating = ((NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(NPCInfoID)).difficultyRating;
 			}
 			else
 			{

@@ -19,7 +19,7 @@ namespace Game.NPC
 			return "Blueprints/NPCAttackInfo";
 		}
 
-		protected override object CreateBlueprint(IBlueprint iBlueprint)
+		protected override object CreateItem(IBlueprint iBlueprint)
 		{
 			NPCAttackInfo nPCAttackInfo = (NPCAttackInfo)iBlueprint;
 			// class_name is looked up only in Game.Core.Attacks. An unknown name leaves GetType

@@ -41,11 +41,11 @@ namespace Game.NPC
 			return "Blueprints/NPCInfo";
 		}
 
-		protected override object CreateBlueprint(IBlueprint iBlueprint)
+		protected override object CreateItem(IBlueprint iBlueprint)
 		{
 			NPCInfo nPCInfo = (NPCInfo)iBlueprint;
 			// A missing "Enemy/" asset is logged and null is returned.
-			GameObject gameObject = ResourceUtil.GetAsset<GameObject>("Enemy/" + nPCInfo.meshName, false);
+			GameObject gameObject = ResourceUtil.Load<GameObject>("Enemy/" + nPCInfo.meshName, false);
 			if (gameObject != null)
 			{
 				gameObject = UnityEngine.Object.Instantiate(gameObject) as GameObject;
@@ -184,7 +184,7 @@ namespace Game.NPC
 				// and skipped.
 				foreach (string blueprint in skills)
 				{
-					NPCSkillInfo nPCSkillInfo = (NPCSkillInfo)ObjectManagerHub.Instance.Static.NPCSkillFactory.CreateBlueprint(blueprint);
+					NPCSkillInfo nPCSkillInfo = (NPCSkillInfo)ObjectManagerHub.Instance.Static.NPCSkillFactory.GetBlueprint(blueprint);
 					if (nPCSkillInfo != null)
 					{
 						if (nPCSkillInfo.skillType == Game.Skill.SkillType.ACTIVE)

@@ -50,8 +50,8 @@ namespace Game.NPC
         public void AttachNavMeshAgentAndDestroy() {
             // Get movement speed from NPCInfo
             var om = Common.ObjectManager.ObjectManagerHub.Instance;
-            var instance = om.staticData;
-            var factory = instance.npcFactory;
+            var instance = om.Static;
+            var factory = instance.NPCFactory;
             var info = factory.GetBlueprint(gameObject.name);
             var npcInfo = (NPCInfo)info;
             float baseSpeed = npcInfo.movementSpeed;

@@ -68,17 +68,17 @@ namespace Game.NPC
     }
 
     public class NPCSkillFactory : BlueprintFactory {
-        override public string GetFactoryKey() {
+        override public string GetBlueprintKey() {
             return "JSON/Skills/NPCs";
         }
 
-        override protected object CreateBlueprintObject(IBlueprint bs) {
+        override protected object CreateItem(IBlueprint bs) {
             return new NPCSkill((NPCSkillInfo)bs);
         }
 
         override protected BlueprintBase ParseBlueprint(JObject jobject) {
             // Blueprint JSON is read with the shared default serializer settings.
-            return jobject.ToObject<NPCSkillInfo>(Common.Util.JSONUtil.DefaultSerializer);
+            return jobject.ToObject<NPCSkillInfo>(Common.Util.JSONUtil.Settings);
         }
     }
 }

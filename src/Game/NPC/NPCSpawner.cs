@@ -25,10 +25,10 @@ namespace Game.NPC
         
         void Start() {
 			var om = Common.ObjectManager.ObjectManagerHub.Instance;
-			var instance = om.staticData;
-			var factory = instance.npcFactory;
+			var instance = om.Static;
+			var factory = instance.NPCFactory;
 
-			var info = factory.Instantiate(NPCToSpawn);
+			var info = factory.GetInstance(NPCToSpawn);
             GameObject npc = (GameObject)info;
 
             // Placed before the agent is attached, so the NavMeshAgent is created at the marker.

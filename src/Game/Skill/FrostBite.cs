@@ -14,7 +14,7 @@ namespace Game.Skill
 
         public FrostBite() : base()
         {
-            this.prefab = ResourceUtil.AddResourcesFolder<GameObject>("Prefabs/Effect/frostBite", false);
+            this.prefab = ResourceUtil.Load<GameObject>("Prefabs/Effect/frostBite", false);
         }
 
         public override bool DoEffect(SkillLevel skill, GameObject monster)

@@ -10,7 +10,7 @@ namespace Game.Skill
 
         public FrostNova() : base()
         {
-            this.prefab = ResourceUtil.AddResourcesFolder<GameObject>("Prefabs/Effect/frostNova", false);
+            this.prefab = ResourceUtil.Load<GameObject>("Prefabs/Effect/frostNova", false);
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace Game.Skill
         /// </summary>
         public HammerOfTheGods()
         {
-            _effectPrefab = ResourceUtil.GetEffect<GameObject>("xarrow_c_yj_009", false);
+            _effectPrefab = ResourceUtil.Load<GameObject>("xarrow_c_yj_009", false);
         }
 
         public override bool OnAdvance(SkillLevel skillLevel, GameObject owner)

@@ -10,7 +10,7 @@ namespace Game.Skill
 
       public HolyAura ()
       {
-         holyAuraCircle = Common.Util.ResourceUtil.LoadPrefab<GameObject>("Prefabs/Skill/Special/PsychicForce/HolyAuraBlast");
+         holyAuraCircle = Common.Util.ResourceUtil.Load<GameObject>("Prefabs/Skill/Special/PsychicForce/HolyAuraBlast");
       }
 
       public override bool Apply (SkillLevel skillDef, GameObject instigator)

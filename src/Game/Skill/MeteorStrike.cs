@@ -17,7 +17,7 @@ namespace Game.Skill
         /// </summary>
         public MeteorStrike()
         {
-            _effectPrefab = ResourceUtil.GetEffect<GameObject>("xarrow_c_yj_007", false);
+            _effectPrefab = ResourceUtil.Load<GameObject>("xarrow_c_yj_007", false);
         }
 
         public override bool OnAdvance(SkillLevel skillLevel, GameObject owner)

@@ -30,7 +30,7 @@ namespace Game.Skill
         {
             if (Controller is PlayerController)
             {
-                GameObject castEffect = GameObject.Instantiate(ResourceUtil.LoadRequiredPrefab<GameObject>("Prefabs/GameplayObjects/Casting_generic_arms_up", false), transform.position, transform.rotation) as GameObject;
+                GameObject castEffect = GameObject.Instantiate(ResourceUtil.Load<GameObject>("Prefabs/GameplayObjects/Casting_generic_arms_up", false), transform.position, transform.rotation) as GameObject;
                 castEffect.transform.parent = transform;
             }
         }

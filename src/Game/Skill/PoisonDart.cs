@@ -11,8 +11,8 @@ namespace Game.Skill
 
       public PoisonDart ()
       {
-         dart = Common.Util.ResourceUtil.LoadPrefab<GameObject>("Prefabs/Skill/PoisonDart/PoisonDartNeedle");
-         cloud = Common.Util.ResourceUtil.LoadPrefab<GameObject>("Prefabs/Skill/PoisonDart/PoisonDartCloud");
+         dart = Common.Util.ResourceUtil.Load<GameObject>("Prefabs/Skill/PoisonDart/PoisonDartNeedle");
+         cloud = Common.Util.ResourceUtil.Load<GameObject>("Prefabs/Skill/PoisonDart/PoisonDartCloud");
       }
 
       public override bool Apply (SkillLevel skillDef, GameObject instigator)

@@ -15,7 +15,7 @@ namespace Game.Skill
 
       public PowerStrike ()
       {
-         powerStrikeObject = Common.Util.ResourceUtil.LoadPrefab<GameObject>("Prefabs/Skill/Special/PowerStrike/PowerStrike");
+         powerStrikeObject = Common.Util.ResourceUtil.Load<GameObject>("Prefabs/Skill/Special/PowerStrike/PowerStrike");
       }
 
       public override bool Apply (SkillLevel skillDef, GameObject instigator)

@@ -40,13 +40,13 @@ namespace Game.UI
 		/// Indexed by multiplier / 5; the last entry also covers every higher multiple.
 		/// </summary>
 		private MultiplierMessage[] multiplierMessages = new MultiplierMessage[] {
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level1-combo-messages:empowring|invincible|ultimate|power-boost|amaze ing").Split('|')),
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level2-combo-messages:more-quantity|more-strengthening|pure-strightforward-power|bigger|bigger|bigger").Split('|')),
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level3-combo-messages:feeling-cloudy|inconceivalbe|i-cant-seem-to-think|Temporary|Temporary-power|Super-force").Split('|')),
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level4-combo-messages:beware-of-invitebles|dont-be-reckless|Chop-Chop|Slash-Slash|Hurt-Hurt").Split('|')),
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level5-combo-messages:Amazing-scrolling-and-chopping|Once-more-into-the-breach|Hit-Vanguish|epic").Split('|')),
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level6-combo-messages:its-over-9-thousand|antidisestablishmentarianism").Split('|')),
-			new MultiplierMessage(Common.Util.LocaUtil.LOC("ui-level7-combo-messages").Split('|'))
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level1-combo-messages:empowring|invincible|ultimate|power-boost|amaze ing").Split('|')),
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level2-combo-messages:more-quantity|more-strengthening|pure-strightforward-power|bigger|bigger|bigger").Split('|')),
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level3-combo-messages:feeling-cloudy|inconceivalbe|i-cant-seem-to-think|Temporary|Temporary-power|Super-force").Split('|')),
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level4-combo-messages:beware-of-invitebles|dont-be-reckless|Chop-Chop|Slash-Slash|Hurt-Hurt").Split('|')),
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level5-combo-messages:Amazing-scrolling-and-chopping|Once-more-into-the-breach|Hit-Vanguish|epic").Split('|')),
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level6-combo-messages:its-over-9-thousand|antidisestablishmentarianism").Split('|')),
+			new MultiplierMessage(Common.Util.LocaUtil.GetText("ui-level7-combo-messages").Split('|'))
 		};
 		MultiplierLabelState labelState = MultiplierLabelState.Idle;
 		#endregion

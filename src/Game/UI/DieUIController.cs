@@ -209,7 +209,7 @@ namespace Game.UI
                 ObjectManagerHub.Instance.Level.CurrentInstance.EndGameSession(false);
             }
             else
-                LoadingScreen.StartLoading(Constants.WorldMapScene, null, LoadingScreen.Mode.Full);
+                LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, LoadingScreen.Mode.Full);
         }
         public void ResetMainCamera()
         {

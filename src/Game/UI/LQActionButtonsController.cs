@@ -311,7 +311,7 @@ namespace Game.UI
 			component.topAnchor.absolute = num2;
 			Events.Instance.AddListener<DungeonChestEvent>(HandleDungeonChestEvent);
 			m_playerTransform = ObjectManagerHub.Instance.PlayerManager.PlayerController.NamesContainer.transform.Find("player_names");
-			m_hudTextContainer = ObjectManagerHub.Instance.UIManager.CreateHudObject(ResourceUtil.Asset<GameObject>("GUI/HUD/Game/HUD_DungeonHudText", false), HUD_LAYERS.DUNGEON);
+			m_hudTextContainer = ObjectManagerHub.Instance.UIManager.CreateHudObject(ResourceUtil.Load<GameObject>("GUI/HUD/Game/HUD_DungeonHudText", false), HUD_LAYERS.DUNGEON);
 			m_hudTextContainer.GetComponent<UIFollowTarget>().target = m_playerTransform;
 			m_hudText = m_hudTextContainer.GetComponentInChildren<HUDText>();
 		}

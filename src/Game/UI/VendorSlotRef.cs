@@ -3,6 +3,7 @@ namespace Game.UI
 	using Common.Dungeon;
 	using Common.Item;
 	using Common.Material;
+	using Item = Common.Item.Item;
 	using UnityEngine;
 
 	/**

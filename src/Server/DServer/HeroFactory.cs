@@ -39,7 +39,7 @@ namespace Server.DServer
 
     private static JArray ReadNames(string jsonFile)
     {
-      TextAsset fnJson = ResourceUtil.LoadBinaryJSON<TextAsset>(jsonFile);
+      TextAsset fnJson = ResourceUtil.Load<TextAsset>(jsonFile);
       JObject jsonObject = JsonConvert.DeserializeObject<JObject>(fnJson.text);
       // The file must hold an object whose "firstNames" is an array, or the cast throws.
       return (JArray)jsonObject["firstNames"];

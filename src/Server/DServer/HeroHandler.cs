@@ -45,8 +45,8 @@ namespace Server.DServer
 
                 m_HeroIDCounter = unserializedData.Value<int>(k_HeroIDCounterIndex);
 
-                m_OwnedHeroes = ownedHeroesArray.ToObject<List<HeroData>>(JSONUtil.CHOO_JSON_SERIALIZER);
-                m_UpgradableHeroes = upgradableHeroesArray.ToObject<List<HeroData>>(JSONUtil.CHOO_JSON_SERIALIZER);
+                m_OwnedHeroes = ownedHeroesArray.ToObject<List<HeroData>>(JSONUtil.Settings);
+                m_UpgradableHeroes = upgradableHeroesArray.ToObject<List<HeroData>>(JSONUtil.Settings);
             }
             else
             {

@@ -8,12 +8,12 @@ namespace Server.DServer
 {
     public class LootFactory : BlueprintFactory
     {
-        public override string GetBlueprintName()
+        public override string GetBlueprintKey()
         {
             return "Loot";
         }
 
-        protected override object CreateInstance(IBlueprint blueprint)
+        protected override object CreateItem(IBlueprint blueprint)
         {
             return new LootInstance((LootBlueprint)blueprint);
         }
@@ -25,7 +25,7 @@ namespace Server.DServer
 
         public override object GetInstance(int index = 0)
         {
-            int indexToUse = ValidIndex(index) ? index : 0;
+            int indexToUse = ContainsId(index) ? index : 0;
             return base.GetInstance(indexToUse);
         }
     }

@@ -92,10 +92,10 @@ namespace Server.DServer
 			if (lootFacotry == null)
 			{
 				lootFacotry = new LootFactory();
-				lootFacotry.Init();
+				lootFacotry.LoadBlueprint();
 			}
 
-			JObject param = request.param;
+			JObject param = request.RawPayload;
 			// Throws if Key, Level or ShipClass is missing or not an integer, or if the instance
 			// is not a LootInstance.
 			LootInstance loot_instance = (LootInstance)lootFacotry.GetInstance((int)param["Key"]);

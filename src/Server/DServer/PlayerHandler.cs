@@ -53,7 +53,7 @@ namespace Server.DServer
 					case 1:
 						// Stores the whole param as JSON text, not one field of it; set_nickname
 						// sends no response.
-						keyLocal = request.param.ToString();
+						keyLocal = request.RawPayload.ToString();
 						break;
 
 					default:

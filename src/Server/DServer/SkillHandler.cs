@@ -106,7 +106,7 @@ namespace Server.DServer
 
 		private void UpSkill(Request request)
 		{
-			JObject param = request.param;
+			JObject param = request.RawPayload;
 
 			// A missing "id" reads as 0.
 			int id = param.Value<int>("id");
@@ -114,7 +114,7 @@ namespace Server.DServer
 
 			if (!currentSkillData.ContainsKey(id))
 			{
-				Logger.LogError("<color=red>invalid id! please check " + request.param, LoggerCategory.NO_CATEGORY);
+				Logger.LogError("<color=red>invalid id! please check " + request.RawPayload, LoggerCategory.NO_CATEGORY);
 			}
 			else
 			{
@@ -122,7 +122,7 @@ namespace Server.DServer
 				if ((int)currentSkillData[id].level > 0)
 				{
 					Logger.LogError(
-						"<color=red>skill is already open!! - " + request.param, LoggerCategory.NO_CATEGORY);
+						"<color=red>skill is already open!! - " + request.RawPayload, LoggerCategory.NO_CATEGORY);
 				}
 				else
 				{

@@ -16,8 +16,8 @@ namespace Village.Alchemist
         /// </summary>
         public static void LockItemsNamed(String uuid)
         {
-            ObjectManagerHub om = ObjectManagerHub.instance;
-            HeroManager heroManager = om.heroManager;
+            ObjectManagerHub om = ObjectManagerHub.Instance;
+            HeroManager heroManager = om.HeroManager;
             List<Hero> heroes = heroManager.GetAliveHeroes();
             foreach (Hero hero in heroes)
             {

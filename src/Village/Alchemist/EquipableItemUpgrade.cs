@@ -37,7 +37,7 @@ namespace Village.Alchemist
             // Replaces any earlier orb, so materials always hold exactly one unit of the chosen
             // orb.
             materials.items.Clear();
-            targetItemId = item.id;
+            targetItemId = item.dataId;
             materials.items.Add(new Common.Material.Item(targetItemId, 1));
         }
 
@@ -67,7 +67,7 @@ namespace Village.Alchemist
             bool noOp = ObjectManagerHub.Instance.Inventory.Raffle(this);
             ObjectManagerHub.Instance.Blacksmith.Equipables.QueueData(newData);
             AlchemyHelper.LockItemsNamed(newData.GUID);
-            Events.Instance.Raise(new ItemUpgraded(newData, targetItemId, ItemUpgradedEventType.ORB));
+            Events.Instance.Dispatch(new ItemUpgraded(newData, targetItemId, ItemUpgradedEventType.ORB));
             AddExperience();
             Cleanup();
             base.Execute();
@@ -96,7 +96,7 @@ namespace Village.Alchemist
             // A null response returns false and leaves newData as it was.
             if (data != null)
             {
-                CraftedItemData cid = data.ToObject<CraftedItemData>(JSONUtil.craftedItemDataSerializer);
+                CraftedItemData cid = data.ToObject<CraftedItemData>(JSONUtil.Settings);
                 newData = cid;
                 return true;
             }

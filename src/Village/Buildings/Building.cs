@@ -61,6 +61,16 @@ namespace Village.Buildings
             return materials.currencies;
         }
 
+        List<Common.Material.Item> IMaterials.GetEquipables()
+        {
+            return materials.items;
+        }
+
+        List<Cubelet> IMaterials.GetCubelets()
+        {
+            return materials.cubelets;
+        }
+
         #endregion IMaterials
 
         public BUILDING_IDs GetBuildingId()
@@ -141,7 +151,7 @@ namespace Village.Buildings
             // Components must exist before UpgradeToLevel so RefreshComponents reaches them.
             // buildingInitialized is still false, so this first call always runs and raises no
             // event or sound.
-            BuildingUtil.SetComponentsForBuilding(this);
+            BuildingUtil.CreateComponents(this);
 
             UpgradeToLevel(value);
 
@@ -259,7 +269,7 @@ namespace Village.Buildings
             if (workingLevel.level == 0) return string.Empty;
 
             string pre = LocaKeys.KEEP_LEVEL;
-            return LocaUtil.LocalizeString(pre, "", TextUtil.FormatInteger(workingLevel.level));
+            return LocaUtil.Localize(pre, "", TextUtil.FormatInteger(workingLevel.level));
         }
 
         public void RefreshComponents()
@@ -328,7 +338,7 @@ namespace Village.Buildings
         {
             get
             {
-                return Common.ObjectManager.ObjectManagerHub.Instance.Logic.GetCostAdjustedByQuality(UpgradesConstants.BUILDINGS, _cost);
+                return Common.ObjectManager.ObjectManagerHub.Instance.Logic.GetRoundedModifiedValue(UpgradesConstants.BUILDINGS, _cost);
             }
             set
             {

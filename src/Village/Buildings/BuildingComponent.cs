@@ -51,7 +51,7 @@ namespace Village.Buildings
         public virtual bool OpenDialog(GameObject go)
         {
             // Returns true whatever the dialog call returns.
-            GameObject dialog = ObjectManagerHub.Instance.Dialog.OpenDialog(GetDialogType(), go, true, string.Empty, false);
+            GameObject dialog = ObjectManagerHub.Instance.DialogManager.ShowDialog(GetDialogType(), go, true, string.Empty, false);
             return true;
         }
 

@@ -42,7 +42,7 @@ namespace Village.Buildings
 
         public override bool OpenDialog(GameObject go)
         {
-            GameObject dialog = ObjectManagerHub.Instance.Dialog.OpenDialog<RecipeTypeData, System.Enum>(GetDialogType(), workshopType, go, "", false);
+            GameObject dialog = ObjectManagerHub.Instance.DialogManager.ShowDialog<RecipeTypeData, System.Enum>(GetDialogType(), workshopType, go, "", false);
             // Banners appear only once the intro tutorial value reaches 130. Recipe types other
             // than these three open no banner.
             if (TutorialUtil.GetIntroTutorialValue() >= 130)
@@ -50,13 +50,13 @@ namespace Village.Buildings
                 switch (workshopType)
                 {
                     case RECIPE_TYPE.JEWLERY:
-                        ObjectManagerHub.Instance.Banner.OpenBanner(global::Common.Banner.BannerPlacement.EnterJewelry, null, false);
+                        ObjectManagerHub.Instance.BannerManager.ShowBanner(global::Common.Banner.BannerPlacement.EnterJewelry, null, false);
                         break;
                     case RECIPE_TYPE.WEAPON:
-                        ObjectManagerHub.Instance.Banner.OpenBanner(global::Common.Banner.BannerPlacement.EnterWeaponry, null, false);
+                        ObjectManagerHub.Instance.BannerManager.ShowBanner(global::Common.Banner.BannerPlacement.EnterWeaponry, null, false);
                         break;
                     case RECIPE_TYPE.ARMOR:
-                        ObjectManagerHub.Instance.Banner.OpenBanner(global::Common.Banner.BannerPlacement.EnterArmory, null, false);
+                        ObjectManagerHub.Instance.BannerManager.ShowBanner(global::Common.Banner.BannerPlacement.EnterArmory, null, false);
                         break;
                 }
             }
@@ -68,7 +68,7 @@ namespace Village.Buildings
             string pre = LocaKeys.CAN_CRAFT_UP_TO_LEVEL;
             // Shows level.value + 1, so a value of 4 reads as crafting up to level 5. level must
             // not be null.
-            return LocaUtil.LocalizeString(pre, "", TypeUtil.GetLocalizedTypeName(building), ":", TextUtil.FormatInteger(level.value + 1));
+            return LocaUtil.Localize(pre, "", TypeUtil.GetLocalizedTypeName(building), ":", TextUtil.FormatInteger(level.value + 1));
         }
     }
 }

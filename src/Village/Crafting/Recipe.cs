@@ -35,16 +35,26 @@ namespace Village.Crafting
         public Recipe(RecipeBlueprint blueprint)
         {
             this.blueprint = blueprint;
-            recipeCost = (RecipeCost)ObjectManagerHub.gameCube.iLevelDataManager.blueLevelManager.recipeCost(blueprint.id);
-            building = BuildingUtil.buildingByType(blueprint.type);
+            recipeCost = (RecipeCost)ObjectManagerHub.Instance.Static.RecipeCost.GetBlueprint(blueprint.id);
+            building = BuildingUtil.GetBuildingTypeForRecipe(blueprint.type);
             ResetLevel();
         }
         
         #region CreateableFromMaterial
 
-        List<Cubelet> IMaterials.costs()
+        List<Cubelet> IMaterials.GetCubelets()
         {
             return recipeCost.getLevels()[currentLvl].cubelets;
+        }
+
+        List<Common.Material.Item> IMaterials.GetEquipables()
+        {
+            return materials.items;
+        }
+
+        List<Currency> IMaterials.GetCurrencies()
+        {
+            return materials.currencies;
         }
         #endregion
 
@@ -71,8 +81,8 @@ namespace Village.Crafting
         {
             currentLvl = recipeCost.indexByTier(tier);
 
-            materialCost.currencies.Clear();
-            materialCost.currencies.Add(new Currency(CURRENCY_IDs.GOLD, currentCurrencyCost(tier)));
+            materials.currencies.Clear();
+            materials.currencies.Add(new Currency(CURRENCY_IDs.GOLD, currentCurrencyCost(tier)));
         }
 
         public int GetCostForLevel(float tier)
@@ -87,7 +97,7 @@ namespace Village.Crafting
 
         int currentCurrencyCost(float tier = 0)
         {
-            return ObjectManagerHub.gameCube.currencyManager.currentCurrencyCost(equipmentString(blueprint.type), currentCost(tier));
+            return ObjectManagerHub.Instance.Logic.GetRoundedModifiedValue(equipmentString(blueprint.type), currentCost(tier));
         }
 
         /// <summary>
@@ -96,7 +106,7 @@ namespace Village.Crafting
         public int GetCurrencyAmount()
         {
             if (HasCurrency())
-                return materialCost.currencies[0].amount;
+                return materials.currencies[0].amount;
 
             return 0;
         }
@@ -105,8 +115,8 @@ namespace Village.Crafting
         {
             currentLvl = recipeCost.indexByTier(tier);
 
-            materialCost.currencies.Clear();
-            materialCost.currencies.Add(new Currency(CURRENCY_IDs.GOLD, GetCostForLevel(tier)));
+            materials.currencies.Clear();
+            materials.currencies.Add(new Currency(CURRENCY_IDs.GOLD, GetCostForLevel(tier)));
         }
 
         /// <summary>
@@ -129,17 +139,17 @@ namespace Village.Crafting
 
         public bool HasCurrency()
         {
-            return materialCost.currencies.Count > 0;
+            return materials.currencies.Count > 0;
         }
 
-        public override bool CanCraft()
+        public override bool CanUpgrade()
         {
             Inventory inventory = ObjectManagerHub.gameCube.playerSaveGame.inventoryData().inventory();
             bool hasEnoughSubComponents = true;
 
             // Entries with a zero amount are skipped, and the loop stops at the first component
             // the inventory lacks.
-            foreach (Cubelet subComponent in (this as IMaterials).costs())
+            foreach (Cubelet subComponent in (this as IMaterials).GetCubelets())
             {
                 if (subComponent.amount == 0)
                     continue;
@@ -170,18 +180,18 @@ namespace Village.Crafting
 
             if (!inventory.hasEnoughInventorySpace())
             {
-                GameObject popup = PopUpUtil.ShowPopUp(LocaKeys.NOTICE_INVENTORY_MAX, LocaUtil.getString(LocaKeys.NOTICE_INVENTORY_MAX), null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true);
+                GameObject popup = PopUpUtil.ShowPopUp(LocaKeys.NOTICE_INVENTORY_MAX, LocaUtil.GetText(LocaKeys.NOTICE_INVENTORY_MAX), null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true);
                 return false;
             }
 
             return true;
         }
 
-        public override void Craft()
+        public override void Execute()
         {
             building.AddExperience(recipeCost.getLevels()[currentLvl].xp);
 
-            // CraftedItemGUID is only set by ReadCraftedItem, so this lookup depends on a
+            // CraftedItemGUID is only set by TryParseResponse, so this lookup depends on a
             // successful server reply first.
             equipableItem = ObjectManagerHub.gameCube.iLevelDataManager.equipableItemsData.equipableItemWithGUID(CraftedItemGUID);
             // Analytics reads currencies[0] and the current level's cubelets, so it must run
@@ -190,15 +200,15 @@ namespace Village.Crafting
             bool usedMaterials = ObjectManagerHub.gameCube.playerSaveGame.removeMaterial(this);
             bool addedItem = ObjectManagerHub.gameCube.playerSaveGame.inventoryData().addEquipableItem(CraftedItemGUID, true);
 
-            Events.instance.AddEvent(new ItemCraftedEvent(blueprint.idString, blueprint.type, blueprint.equipableItemType));    // DONT MOVE THIS TO OTHER METHOD OR AFTER RESET()
+            Events.Instance.Dispatch(new ItemCraftedEvent(blueprint.idString, blueprint.type, blueprint.equipableItemType));    // DONT MOVE THIS TO OTHER METHOD OR AFTER RESET()
             ResetLevel();    // ONLY after JSON Data created
 
-            base.Craft();
+            base.Execute();
         }
 
         void craftedItem()
         {
-            ObjectManagerHub.gameCube.analyticsData.itemCrafted(equipableItem.intValue(), equipableItem.itemData().itemTier, materialCost.currencies[0].amount, (this as  IMaterials).costs());
+            ObjectManagerHub.gameCube.analyticsData.itemCrafted(equipableItem.intValue(), equipableItem.itemData().itemTier, materials.currencies[0].amount, (this as  IMaterials).GetCubelets());
         }
 
         public override void ResetState()
@@ -237,7 +247,7 @@ namespace Village.Crafting
             return recipeCost;
         }
 
-        public override void SendCraftRequest()
+        public override void SendUpgradeRequest()
         {
             string requestType;
 
@@ -246,13 +256,13 @@ namespace Village.Crafting
             else
                 requestType = "Crafting/constructEquipableItem";
 
-            Request request = GameServer.Send(requestType, craftItemDataForServer(), onSendDataCallback);
+            Request request = GameServer.Send(requestType, craftItemDataForServer(), ServerMatrixResponseParser);
         }
 
-        public override bool ReadCraftedItem(JObject json)
+        public override bool TryParseResponse(JObject json)
         {
             // Returns false and leaves CraftedItemGUID unchanged when the reply carries no GUID.
-            CraftedItemData data = json["crafted_item"].ToObject<CraftedItemData>(JSONUtil.parser);
+            CraftedItemData data = json["crafted_item"].ToObject<CraftedItemData>(JSONUtil.Settings);
 
             if (data.GUID != null)
             {

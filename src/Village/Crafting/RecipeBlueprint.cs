@@ -69,7 +69,7 @@ namespace Village.Crafting
         /// Lists with an initialiser stay empty rather than null when the JSON omits the key.
         /// baseAttributes and the three attribute blocks below have no initialiser and stay null.
         /// </summary>
-        public List<CubeletCount> cubelets = new List<CubeletCount>();
+        public List<Cubelet> cubelets = new List<Cubelet>();
         public List<Currency> currencies = new List<Currency>();
         public int variationId;
 
@@ -179,12 +179,12 @@ namespace Village.Crafting
 
         }
 
-        public override string GetDataFileName()
+        public override string GetBlueprintKey()
         {
             return "Data/Items/variations";
         }
         
-        protected override Blueprint.Factory.BlueprintBase ConvertToBlueprint(Newtonsoft.Json.Linq.JObject blueprint)
+        protected override Blueprint.Factory.BlueprintBase ParseBlueprint(Newtonsoft.Json.Linq.JObject blueprint)
         {
             return blueprint.ToObject<ItemVariationDescription>();
         }

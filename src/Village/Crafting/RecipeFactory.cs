@@ -10,14 +10,14 @@ namespace Village.Crafting
 	public class RecipeFactory : BlueprintFactory {
 		public RecipeFactory() : base() { }
 		public RecipeFactory(BlueprintLoader.ErrorLogger errorLogger) : base(errorLogger) { }
-		public override string GetDataFileName() {
+		public override string GetBlueprintKey() {
 			return "Data/Recipes/roundrecipes";
 		}
 		/// <summary>
 		/// Weapon, armour and jewellery all build the same Recipe class. Any other type is logged
 		/// and yields null, which GetRecipesOfType would then add to its list.
 		/// </summary>
-		protected override BlueprintBase ConvertToBlueprint(JObject blueprint) {
+		protected override BlueprintBase ParseBlueprint(JObject blueprint) {
 			return blueprint.ToObject<RecipeBlueprint>();
 		}
 		protected override object CreateItem(IBlueprint iblueprint) {

@@ -79,7 +79,7 @@ namespace Village.Familytree
 			case Village.Familytree.SpecialTraitType.DamageIncrease:
 				if(!appliedUnlock)
 				{
-					List<Hero> heroes = ObjectManagerHub.get_Instance().get_dHero().GetHeroList();
+					List<Hero> heroes = ObjectManagerHub.Instance.HeroManager.GetAliveHeroes();
 					
 					foreach(Hero hero in heroes)
 					{
@@ -91,7 +91,7 @@ namespace Village.Familytree
 				break;
 				
 			case SpecialTraitType.GlobalModifier:
-				ObjectManagerHub.get_Instance().get_dMods().AddMutator(blueprint.tag, blueprint.amount);
+				ObjectManagerHub.Instance.Logic.SetModifier(blueprint.tag, blueprint.amount);
 				break;
 			}
 		}
@@ -109,7 +109,7 @@ namespace Village.Familytree
 				case Village.Familytree.SpecialTraitType.HeroItemEffect:
 					ItemEffect effect = new ItemEffect();
 					effect.type = blueprint.itemEffectType;
-					effect.value = (blueprint.amount).ToString();
+					effect.value = blueprint.amount;
 					// The amount is passed as text and added as a percentage.
 					effect.modifier = ITEM_EFFECT_MODIFIER.ADD_PERCENTAGE;
 					hero.addItemEffect(effect);
@@ -138,14 +138,14 @@ namespace Village.Familytree
 				value = 1- (blueprint.amount);
 			}
 			
-			string formated = this.GetHeaderTextKey() + LocaUtil.PERKS;
+			string formated = this.GetTypeName() + LocaUtil.PERKS;
 			// Adding 0.01 lifts a float result just under a whole number, such as 19.9999, above
 			// it before formatting.
 			string mod = TextUtil.FormatFloatValue(value*100 + 0.01f);
 			
 			string infoText = LocaUtil.GetText(formated, "%", mod);
 			
-			InfoData data = new InfoData(LocaUtil.GetText(this.GetHeaderTextKey()), String.Empty, infoText, infoText);
+			InfoData data = new InfoData(LocaUtil.GetText(this.GetTypeName()), String.Empty, infoText, infoText);
 			return data;
 		}
 	}

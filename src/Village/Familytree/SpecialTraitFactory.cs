@@ -11,7 +11,7 @@ namespace Village.Familytree
 		}
 		
 		#region implemented abstract members of BlueprintFactory
-		public override string GetBlueprintName ()
+		public override string GetBlueprintKey()
 		{
 			return "SpecialTraits";
 		}

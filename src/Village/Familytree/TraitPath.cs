@@ -31,27 +31,27 @@ namespace Village.Familytree
 		/// <summary>
 		/// Static and shared by all paths. Upgrades here cost only the currency held in inUse.
 		/// </summary>
-		private static List<Item> itemList = new List<Item>();
+		private static List<Common.Material.Item> itemList = new List<Common.Material.Item>();
 		private static List<Cubelet> cubeletList = new List<Cubelet>();
 		
 		#region IMaterials implementation
-		List<Item> IMaterials.getItemList ()
+		List<Common.Material.Item> IMaterials.GetEquipables ()
 		{
 			return itemList;
 		}
 		
 		/// <summary>
-		/// Holds exactly one souls entry after RefreshCosts. GetCost and HandleUpgradeResponse read
+		/// Holds exactly one souls entry after RefreshCosts. GetCost and TryParseResponse read
 		/// index 0, so they throw until ApplyData has run.
 		/// </summary>
 		private List<Currency> inUse = new List<Currency>();
 		
-		List<Currency> IMaterials.getCurrencyList ()
+		List<Currency> IMaterials.GetCurrencies ()
 		{
 			return inUse;
 		}
 		
-		List<Cubelet> IMaterials.getCubletList ()
+		List<Cubelet> IMaterials.GetCubelets ()
 		{
 			return cubeletList;
 		}
@@ -74,7 +74,7 @@ namespace Village.Familytree
 			
 			foreach(int trait in blueprint.special_traits)
 			{
-				SpecialTrait trait2 = (SpecialTrait) ObjectManagerHub.get_Instance().get_factories().get_dSpecialTraits().createObject(trait);
+				SpecialTrait trait2 = (SpecialTrait) ObjectManagerHub.Instance.Static.SpecialTraitFactory.GetInstance(trait);
 				trait2.Index = index;
 				specialTraitList.Add(trait2); 
 				index++;
@@ -176,7 +176,7 @@ namespace Village.Familytree
 		{
 			
 			//apply stat change to all heroes
-			List<Hero> heroes = ObjectManagerHub.get_Instance().get_dHero().GetHeroList();
+			List<Hero> heroes = ObjectManagerHub.Instance.HeroManager.GetAliveHeroes();
 			foreach( Hero hero in heroes)
 			{
 				// Only strength, dexterity and intellect change heroes. Each hero gets one
@@ -198,40 +198,40 @@ namespace Village.Familytree
 			}
 
 			// Hero data is requested once, after every hero is updated.
-			ObjectManagerHub.get_Instance().get_dHero().requestData();
+			ObjectManagerHub.Instance.HeroManager.RequestHeroList();
 		}
 
 		public override void SendUpgradeRequest()
 		{
 			JObject json = new JObject();
 			json.Add("path_id",GetPathId());
-			Request req = GameServer.Send(ServerMessages.FAMILY_UPGRADE, json, HandleUpgradeResponse, RequestType.Normal);
+			Request req = GameServer.Send(ServerMessages.FAMILY_UPGRADE, json, ServerMatrixResponseParser, RequestType.Normal);
 
 		}
 		
-		public override bool HandleUpgradeResponse (JObject result)
+		public override bool TryParseResponse (JObject result)
 		{
-			// The parsed data stays pending until FinishUpgrade applies and clears it.
+			// The parsed data stays pending until Execute applies and clears it.
 			newData = result.ToObject<TraitPathData>();
 			if(newData != null)
 			{
-				ObjectManagerHub.get_Instance().get_dCurrency().ModifyCurrency(GetPathId(), inUse[0].amount);
+				ObjectManagerHub.Instance.get_dCurrency().ModifyCurrency(GetPathId(), inUse[0].amount);
 				return true;
 			}
 			return false;
 		}
 
-		public override void FinishUpgrade()
+		public override void Execute()
 		{
 			// Checkout runs before ApplyData, while inUse still holds the price that was paid.
 			// ApplyData then replaces it with the next price.
-			bool invChanged = ObjectManagerHub.get_Instance().GetnManager().Checkout(this); 
+			bool invChanged = ObjectManagerHub.Instance.Inventory.Raffle(this); 
 			ApplyData(newData);
 			newData = null;
 			
 			// Bonuses are applied after the new data, so heroes get the upgraded path.
 			ApplyAttributeBonuses();
-			base.FinishUpgrade();
+			base.Execute();
 		}
 		
 		public void RefreshCosts()

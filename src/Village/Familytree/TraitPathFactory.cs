@@ -12,7 +12,7 @@ namespace Village.Familytree
 		}
 		
 		#region implemented abstract members of BlueprintFactory
-		public override string GetBlueprintName ()
+		public override string GetBlueprintKey()
 		{
 			return "FamilyTree";
 		}

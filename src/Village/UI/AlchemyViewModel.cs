@@ -200,7 +200,7 @@ namespace Village.UI
 
         public void OnSelectedUIElement(SelectedUIEvent e)
         {
-            if (e.UIElementType == UI_ELEMENT_TYPE.ORB)
+            if (e.EventType == UI_ELEMENT_TYPE.ORB)
             {
                 this.currentItemSelected = e.SelectedGameObject;
             }

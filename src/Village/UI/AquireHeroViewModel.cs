@@ -22,7 +22,7 @@ namespace Village.UI {
 			// must have its data set before this runs.
 			IData<AquiredHeroData> heroData = this.GetInterface<IData<AquiredHeroData>>();
 			this.heroDisplay.SetHero(new SilentHero(heroData.GetData().Hero));
-			this.header.text = LocaUtil.cc7f1577a7b7a102fa2f62ffeb608c6f0(heroData.GetData().HeaderText);
+			this.header.text = LocaUtil.GetText(heroData.GetData().HeaderText);
 
 			// Tapping to continue does the same as going back.
 			EventDelegate.c12ef414282a0fdb1f130918578137f5c(this.tapToContinue.onClick, OnHistoryBack);

@@ -5,12 +5,10 @@ using Common.UI.Manager;
 using Village.Buildings;
 
 
-using Common.Tutorial;
 using Village.Util;
 using Common.ObjectManager;
 using Village.UI;
 
-using Localization = Common.UI.Localization;
 
 namespace Village.UI
 {

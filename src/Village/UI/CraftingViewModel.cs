@@ -264,9 +264,9 @@ namespace Village.UI
                 case CraftingState.RecipeSelection:
                     // In recipe selection only recipe elements are acted on, and other selected UI
                     // events fall through.
-                    if (e.UIType == UI_ELEMENT_TYPE.RECIPE)
+                    if (e.EventType == UI_ELEMENT_TYPE.RECIPE)
                     {
-                        recipe = e.RootSelected.GetComponent<RecipeReference>().GetRecipe();
+                        recipe = e.SelectedGameObject.GetComponent<RecipeReference>().GetRecipe();
                         if (recipe != null)
                         {
                             // Set the state to selection
@@ -286,7 +286,7 @@ namespace Village.UI
                 case CraftingState.GearSelection:
                     // Selections without a RecipeLevelRef come back null and are ignored in this
                     // state.
-                    RecipeLevelRef levelRef = e.RootSelected.GetComponent<RecipeLevelRef>();
+                    RecipeLevelRef levelRef = e.SelectedGameObject.GetComponent<RecipeLevelRef>();
                     if (levelRef != null)
                     {
                         recipeTier = levelRef.GetTier();
@@ -480,7 +480,7 @@ namespace Village.UI
         public void ShowResult()
         {
             Common.ObjectManager.ObjectManagerHub.Instance.UIManager.NotificationList.Restore();
-            resultDescription.text = Common.Util.LocaUtil.GetLocalizedTypeDescription(recipe.GetBlueprint().idString);
+            resultDescription.text = Common.Util.LocaUtil.GetText(recipe.GetBlueprint().idString + Common.Util.LocaUtil.DescSuffix);
             resultDisplay.GetComponent<TweenPosition>().PlayForward();
         }
 

@@ -189,7 +189,7 @@ namespace Village.UI {
 		}
 
 		private void OnSelectedUIElement(SelectedUIEvent e) {
-			IInfo info = e.GetSelected().GetInterface<IInfo> ();
+			IInfo info = e.SelectedGameObject.GetInterface<IInfo> ();
 			if (info != null) {
 				SetInfo (info.GetInfoText ());
 			}

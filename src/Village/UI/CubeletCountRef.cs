@@ -17,9 +17,9 @@ namespace Village.UI
         public UISprite bg;
         public UISprite icon;
         public UILabel amount;
-        CubeletCount cubeletCount;
+        Cubelet cubeletCount;
 
-        public void SetData(CubeletCount c)
+        public void SetData(Cubelet c)
         {            
             cubeletCount = c;
             // An amount of zero or less shows the unknown icon and "???" instead of the real
@@ -74,9 +74,9 @@ namespace Village.UI
             // The localization text depends on the order of these parameters: padding, amount,
             // padding, then the localized cube name.
             var parameter = new string[] { "     ", TextUtil.getFormatedNumbers(cubeletCount.amount), "   ",
-                LocaUtil.getLocalization(CubeletsUtil.getCubeName(cubeletCount.id)) };
+                LocaUtil.Localize(CubeletsUtil.getCubeName(cubeletCount.id)) };
 
-			return new InfoData (LocaUtil.getLocalization(textID, parameter));
+			return new InfoData (LocaUtil.Localize(textID, parameter));
 		}
     }
 }

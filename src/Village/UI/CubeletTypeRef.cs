@@ -23,7 +23,7 @@ namespace Village.UI {
 		}
 
 		public void UpdateData() {
-			tier.text = LocaUtil.formatLocaString(CubeletsUtil.GetType (id));
+			tier.text = LocaUtil.GetText(CubeletsUtil.GetType (id));
 			icon.spriteName = CubeletsUtil.GetIcon (id);
 			bg.color = CubeletsUtil.GetColor (id);
 			// Set after the colour, so the half transparency applies to the type colour.

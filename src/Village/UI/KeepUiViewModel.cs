@@ -71,14 +71,14 @@ namespace Village.UI {
         }
 
         private void OnHeroSelected(SelectedUIEvent e) {
-            switch (e.UIElementType) {
+            switch (e.EventType) {
                 case UI_ELEMENT_TYPE.HERO_KEEP:
-                    UpdateSelectedHero(e.Object, true);
+                    UpdateSelectedHero(e.SelectedGameObject, true);
                     break;
                 default:
                     // Other element types only update the info text, and only when they implement
                     // IInfo.
-                    IInfo info = e.Object.GetInterface<IInfo>();
+                    IInfo info = e.SelectedGameObject.GetInterface<IInfo>();
                     if (info != null) {
                         SetInfo(info.GetInfoText());
                     }
@@ -117,8 +117,8 @@ namespace Village.UI {
                     }
                 }
 
-                levelLabel.text = LocaUtil.Loca(LocaKeys.LevelLabelFormat, new string[] { Helpers.StringTable.GetString2(117869), HeroUtil.GetQualityLabel(selectedHero.GetQuality().GetValue()) });
-                traitLabel.text = LocaUtil.Loca(LocaKeys.TraitLabelFormat, new string[] { Helpers.StringTable.GetString2(51108), AttributeUtil.DescribeHeroTraits(selectedHero) });
+                levelLabel.text = LocaUtil.GetText(LocaKeys.LevelLabelFormat, new string[] { Helpers.StringTable.GetString2(117869), HeroUtil.GetQualityLabel(selectedHero.GetQuality().GetValue()) });
+                traitLabel.text = LocaUtil.GetText(LocaKeys.TraitLabelFormat, new string[] { Helpers.StringTable.GetString2(51108), AttributeUtil.DescribeHeroTraits(selectedHero) });
                 
                 if (recenter) {
                     center.CenterOn(gameObject.transform);

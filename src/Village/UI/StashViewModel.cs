@@ -201,8 +201,8 @@ namespace Village.UI {
 			Item selectedItem = null;
 
 			//if the selected UI element is an item, get data
-			if(e.get_c50158f01dfe43982aa9a07d10cbc57a4() == UI_ELEMENT_TYPE.ITEM) {
-				this.selectedItem = e.get_c1f649f7c1425eecb6d58ba638f50a429().GetComponent<GameInventoryItem>();
+			if(e.EventType == UI_ELEMENT_TYPE.ITEM) {
+				this.selectedItem = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 				selectedItem = this.selectedItem.GetItem();
 			}
 
@@ -232,7 +232,7 @@ namespace Village.UI {
 		 * Will show a default text in the items infotext.
 		 */
 		void ShowDefaultInfoText() {
-			SetInfo( new InfoData(LocaUtil.cc7f1577a7b7a102fa2f62ffeb608c6f0(StringTable.GetString2(120987))) );
+			SetInfo( new InfoData(LocaUtil.GetText(StringTable.GetString2(120987))) );
 		}
 
 		/**

@@ -30,7 +30,7 @@ namespace Village.UI {
             state = s;
             UpdateColors(pathId);
             bool active = state != State.Inactive;
-            GameObjectUtil.ChangeGOState(active, activeGOs.ToArray());
+            GameObjectUtil.SetActive(active, activeGOs.ToArray());
         }
 
         private void UpdateColors(int id) {

@@ -142,7 +142,7 @@ namespace Village.UI
             }
             else
             {
-                upgradeValueLabel.text = LocaUtil.GetNoNameTextByKey(LocaConstants.KeyLabelFull);
+                upgradeValueLabel.text = LocaUtil.GetText(LocaKeys.KeyLabelFull);
             }
 
 
@@ -209,9 +209,9 @@ namespace Village.UI
         private void UpdateGOs()
         {
             // Shown for Full and Selected, hidden only for Normal.
-            GameObjectUtil.ShowOrHideGameObjects(state != State.Normal ? true : state == State.Selected, fullAndSelectedGOs.ToArray());
-            GameObjectUtil.ShowOrHideGameObjects(state == State.Full, fullGOs.ToArray());
-            GameObjectUtil.ShowOrHideGameObjects(state != State.Selected, disabledSelectedGOs.ToArray());
+            GameObjectUtil.SetActive(state != State.Normal ? true : state == State.Selected, fullAndSelectedGOs.ToArray());
+            GameObjectUtil.SetActive(state == State.Full, fullGOs.ToArray());
+            GameObjectUtil.SetActive(state != State.Selected, disabledSelectedGOs.ToArray());
 
             specialTraitFull.SetActive(state == State.Full);
 

@@ -65,7 +65,7 @@ namespace Village.UI
         {
             // Needs both a startable upgrade and an existing next level. Enable and SetState are
             // both set so the look matches whether the button can be clicked.
-            bool enable = data.CanStartUpgrade() && data.GetNextLevel() != null;
+            bool enable = data.CanUpgrade() && data.GetNextLevel() != null;
             
             upgradeButton.Enable(enable);   
             
@@ -77,7 +77,7 @@ namespace Village.UI
 
         public void UpgradeBuilding()
         {
-            CreateUtil.StartUpgradeCreate(data, OnUpgradeFinished, null, gameObject);
+            CreateUtil.Create(data, OnUpgradeFinished, null, gameObject);
         }
         
         //EVENTS

@@ -91,7 +91,7 @@ namespace Village.UI
             // 1 = 5, so 6 pages.
             if (data.GetNextLevel() == null || data.GetNextLevel().level - 1 == data.GetBlueprint().levels.Count)
             {
-                upgradeHeaderEntries.Add(Localization.Get("MAX_LEVEL_REACHED"));
+                upgradeHeaderEntries.Add(LocaUtil.Get("MAX_LEVEL_REACHED"));
             }
 
             upgradeHeader.Entries = upgradeHeaderEntries;
@@ -114,7 +114,7 @@ namespace Village.UI
         {
             if (data.CanUpgrade())
             {                
-                CreateUtil.StartUpgradeCreate(data, OnUpgradeFinished, null, gameObject);
+                CreateUtil.Create(data, OnUpgradeFinished, null, gameObject);
             }
             else
             {
@@ -129,7 +129,7 @@ namespace Village.UI
         {
             // Needs the overview data to have a first entry with OpenDialog set. Only a true
             // result switches the dialog to the default target.
-            if (BuildingUtil.GetBuildingOverviewData(data).buttonData[0].OpenDialog(gameObject))
+            if (BuildingUtil.GetOverviewData(data).buttonData[0].OpenDialog(gameObject))
             {
                 this.OpenDialogForObject(UIDialogListener.DefaultTarget);
             }

@@ -19,7 +19,7 @@ namespace Village.Util
         {
             // Maps by enum member name, so every RECIPE_TYPE used here needs a BUILDING_IDs member
             // with the same name, or Enum.Parse throws.
-            return Common.ObjectManager.ObjectManagerHub.Model.VillageMap.GetBuildingById((BUILDING_IDs)Enum.Parse(typeof(BUILDING_IDs), type.ToString()));
+            return Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.GetBuilding((BUILDING_IDs)Enum.Parse(typeof(BUILDING_IDs), type.ToString()));
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Village.Util
                 return data;
             }
             data = new BuildingOverviewData();
-            data.headerIdString = building.GetName();
+            data.headerIdString = building.GetTypeName();
             foreach (var item in building.GetComponents().Values)
             {
                 ButtonData buttonData = new ButtonData();
@@ -115,7 +115,7 @@ namespace Village.Util
             {
                 // "00" plus the two-digit level gives Keep_0003 for level 3 and Keep_0012 for
                 // level 12, but Keep_00123 for level 123.
-                go = Common.Util.ResourceUtil.Load<GameObject>($"Prefabs/VillageIndoor/{building.GetName()}/{building.GetName()}_00{i.ToString("00")}", false);
+                go = Common.Util.ResourceUtil.Load<GameObject>($"Prefabs/VillageIndoor/{building.GetTypeName()}/{building.GetTypeName()}_00{i.ToString("00")}", false);
                 if (go != null)
                 {
                     break;

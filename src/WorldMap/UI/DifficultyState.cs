@@ -43,7 +43,7 @@ namespace WorldMap.UI
 		private void UpdateExpandedView(bool expanding) {
 			bool activeIfExpanding = expanding;
 			GameObject[] objectsToToggle = { base.referenceObject.expanded.gameObject };
-			Common.Util.GameObjectUtil.ActiveStatus(activeIfExpanding, objectsToToggle);
+			Common.Util.GameObjectUtil.SetActive(activeIfExpanding, objectsToToggle);
 
 			bool activeIfShrinking = !expanding;
 			GameObject[] objectsToToggle2 = { 
@@ -52,7 +52,7 @@ namespace WorldMap.UI
 				base.referenceObject.difficultyIcons[0].gameObject,
 				base.referenceObject.header
 			};
-			Common.Util.GameObjectUtil.ActiveStatus(activeIfShrinking, objectsToToggle2);			
+			Common.Util.GameObjectUtil.SetActive(activeIfShrinking, objectsToToggle2);			
 		}
 
 		private void UpdateStarRatingView(bool previewingStarRatings) {

@@ -115,7 +115,7 @@ namespace WorldMap.UI
 			// Arenas have no difficulty pages, so nothing is loaded for them.
 			if(!dungeonData.isArena)
 			{
-                var dungeonBlueprint = (DungeonBlueprint)OM.uiFactory.staticData.dungeonFactory.GetBlueprint(dungeonData.dungeonId);
+                var dungeonBlueprint = (DungeonBlueprint)ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(dungeonData.dungeonId);
                 if(difficultyLevels == null)
                     difficultyLevels = dungeonBlueprint.difficultyLevels;
 
@@ -123,7 +123,7 @@ namespace WorldMap.UI
                 currentDifficultyLevel = Mathf.Max(0, Mathf.Min(currentDifficultyLevel, difficultyLevels.Length - 1));
                 
                 if(dungeonInstance == null)
-                    dungeonInstance = (DungeonInstance)OM.uiFactory.staticData.dungeonFactory.GetInstance(dungeonBlueprint.id);
+                    dungeonInstance = (DungeonInstance)ObjectManagerHub.Instance.Static.DungeonFactory.GetInstance(dungeonBlueprint.id);
 
                 dungeonInstance.SetDifficulty(currentDifficultyLevel);
                 // Runs after SetDifficulty on every page change so the info shows values for the
@@ -136,7 +136,7 @@ namespace WorldMap.UI
 
         public void TriggerScene()
         {
-            LoadingScreen.LoadScene(dungeonData.triggerSceneName, null, LoadingScreen.Mode.Full);
+            LoadingScreen.Show(dungeonData.triggerSceneName, null, LoadingScreen.Mode.Full);
         }
 
         public void EnterDungeon()

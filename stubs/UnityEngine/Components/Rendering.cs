@@ -252,6 +252,11 @@ namespace UnityEngine
 		public Font()
 		{
 		}
+
+		/// <summary>Nothing is rendered, so there is no glyph texture to fill.</summary>
+		public void RequestCharactersInTexture(string characters)
+		{
+		}
 	}
 
 	public class TextMesh : Component

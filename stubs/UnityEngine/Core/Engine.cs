@@ -86,6 +86,21 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The end of the run: OnApplicationQuit to every script, as Unity does.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in gameObjects.ToArray())
+			{
+				foreach (Component c in go.components.ToArray())
+				{
+					if (c is MonoBehaviour b && !b.destroyed)
+					{
+						Call(b, "OnApplicationQuit", null, false);
+					}
+				}
+			}
+		}
+
 		/// <summary>Runs frames until the given number of seconds of game time have passed.</summary>
 		public static void RunFor(float seconds, float deltaTime = DefaultDeltaTime)
 		{

@@ -1,5 +1,6 @@
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
+    using CodeStage.AntiCheat.Utils;
     using System;
     using System.Text;
     using UnityEngine;

@@ -38,7 +38,7 @@ namespace Common.UI.Dialogs
 				private void ClearAchievements ()
 				{
 						UnregisterAchievmentListeners ();
-						GameObjectUtil.DestroyGameObjectsIn (achievmentGrid.gameObject);
+						GameObjectUtil.DestroyChildren(achievmentGrid.gameObject);
 						achievements.Clear ();
 				}
 		

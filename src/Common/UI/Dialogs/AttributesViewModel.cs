@@ -154,7 +154,7 @@ namespace Common.UI.Dialogs
 
 		void OnSelected(SelectedUIEvent e)
 		{
-			var slot = e.go.GetComponent<GameInventoryItem>();
+			var slot = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 
 			SetupHero(ObjectManagerHub.instance.heroManager.GetActiveHero());
 			UpdateAttributes();

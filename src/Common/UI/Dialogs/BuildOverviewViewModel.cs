@@ -98,7 +98,7 @@ namespace Common.UI.Dialogs {
             foreach (var receiver in skillReceivers) {
 
                 // Check if skill is already set
-                if (receiver.GetSkill() != null && receiver.GetSkill().GetSkillId() == skillDescription.GetSkillId()) {
+                if (receiver.GetSkill() != null && receiver.GetSkill().GetSkillId() == skillDescription.GetId()) {
                     noSkillSet = false;
                     SkillUtil.ShowGenericPopupFirst();
                     break;
@@ -217,8 +217,8 @@ namespace Common.UI.Dialogs {
                 // rather than showing a stale skill.
                 receiever.ResetSkill();
 
-                if (ObjectManagerHub.instance.staticObjectManager.skillInfo.HasSkillById(sortedSkills[order])) {
-                    receiever.SetSkill((SkillDescription)ObjectManagerHub.instance.staticObjectManager.skillInfo.GetSkillById(sortedSkills[order]));
+                if (ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(sortedSkills[order]) != null) {
+                    receiever.SetSkill((SkillDescription)ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(sortedSkills[order]));
                 } else {
                     receiever.UpdateColors();
                 }
@@ -252,8 +252,8 @@ namespace Common.UI.Dialogs {
         /// <param name="e">The selected UI event.</param>
         private void OnSelectedUIEvent(SelectedUIEvent e) {
             // Last Skillreceiver
-            if (e.UiElementType == UI_ELEMENT_TYPE.SKILL_RECEIVER ||
-                e.UiElementType != UI_ELEMENT_TYPE.SKILL) {
+            if (e.EventType == UI_ELEMENT_TYPE.SKILL_RECEIVER ||
+                e.EventType != UI_ELEMENT_TYPE.SKILL) {
 
                 // Any selection other than a skill entry lands here. If the object has no
                 // SkillReceiver, lastSkillReceiver becomes null.

@@ -2,6 +2,7 @@ namespace Common.UI.Dialogs
 {
     using Common.Item;
     using Common.Material;
+    using Item = Common.Material.Item;
     using Common.ObjectManager;
     using Common.UI.Elements;
     using Common.UI.Manager;
@@ -66,7 +67,7 @@ namespace Common.UI.Dialogs
 
         public override void InitViewModel()
         {
-            ObjectManagerHub.instance.uim.qtyView.Hide();
+            ObjectManagerHub.Instance.DialogManager.Quantities.Hide();
 
             currentBundleData = this.GetInterface<IData<BundlePickupData>>().GetData();
 
@@ -116,8 +117,8 @@ namespace Common.UI.Dialogs
             //turn the screen into greyscale
             GameObject bg = gameObject;
             LightUtil.ConvertToGrey(bg);
-            if (ObjectManagerHub.instance.uim.IsDialogOpen(DIALOG_TYPE.WING_CHEST_DIALOG))//close wing chest
-                ObjectManagerHub.instance.uim.CloseDialog(DIALOG_TYPE.WING_CHEST_DIALOG, string.Empty);
+            if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.WING_CHEST_DIALOG))//close wing chest
+                ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.WING_CHEST_DIALOG, string.Empty);
 
             EnableUserInteraction(true);
 
@@ -161,7 +162,7 @@ namespace Common.UI.Dialogs
 
             // The meters were hidden in InitViewModel. They come back here so TriggerMeter can
             // find and light them.
-            ObjectManagerHub.instance.uim.qtyView.Restore();
+            ObjectManagerHub.Instance.DialogManager.Quantities.Restore();
 
             // All three steps start at zero together, so the thresholds in Update alone set the
             // order: countdown at 0.2 s, loot at 0.4 s, close at 1.3 s.
@@ -215,7 +216,7 @@ namespace Common.UI.Dialogs
         void EnableUserInteraction(bool enable)
         {
             infoBox.gameObject.SetActive(enable);
-            UIUtil.SetState(okButton, enable ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
+            UIUtil.SetButtonState(okButton, enable ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
             okButton.GetComponent<UIWidget>().alpha = enable ? 1f : 0f;
             okButton.GetComponent<BoxCollider>().enabled = enable;
             // The blocker is enabled exactly while the button is hidden and disabled.
@@ -314,7 +315,7 @@ namespace Common.UI.Dialogs
 
         void TriggerGlow(UIPositions.Positions position)
         {
-            Transform objToGlow = ObjectManagerHub.instance.uim.GetPosition(position);
+            Transform objToGlow = ObjectManagerHub.Instance.DialogManager.GetPosition(position);
             // Positions without a transform or a GlowFX are skipped without error.
             if (objToGlow != null)
             {
@@ -327,7 +328,7 @@ namespace Common.UI.Dialogs
         }
         void TriggerMeter(CURRENCY_IDs c)
         {
-            QuantityMeter meter = ObjectManagerHub.instance.uim.qtyView.GetMeter(UIUtil.GetCurrencyIndex(c));
+            QuantityMeter meter = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter(UIUtil.GetCurrencyIndex(c));
 
             if (meter != null)
             {

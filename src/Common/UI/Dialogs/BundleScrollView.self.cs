@@ -90,7 +90,7 @@ namespace Common.UI.Dialogs
             for (int i = 0; i < items.Count; i++)
             {
                 string id = items[i];
-                Item.Item item = ObjectManagerHub.Instance.Data.Items.GetItem(id);
+                Item.Item item = (Item.Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(id);
 
                 // check if overflow
                 bool isOverflow = overflow.GetLootNames().Contains(id);
@@ -111,7 +111,7 @@ namespace Common.UI.Dialogs
             var costumes = loot.GetLootIds();
             for (int i = 0; i < costumes.Count; i++)
             {
-                Costume costume = (Costume)ObjectManagerHub.Instance.Data.Costumes.GetById(costumes[i]);
+                Costume costume = (Costume)ObjectManagerHub.Instance.Static.CostumeFactory.GetInstance(costumes[i]);
                 // Costumes share one fixed icon key and never get an overflow note.
                 _CreateNextItemButton(StringTable.GetString2(19451), 1, itemButtonPrefab);
 
@@ -185,7 +185,7 @@ namespace Common.UI.Dialogs
         {
             for (int i = 0; i < loot.Count; i++)
             {
-                Item.Item item = (Item.Item)ObjectManagerHub.Instance.Data.Items.GetById(loot[i].id);
+                Item.Item item = (Item.Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(loot[i].id);
                 var icon = item.GetIcon();
                 // check if overflow
                 bool isOverflow = false;

@@ -44,7 +44,7 @@ namespace Common.UI.Dialogs {
         }
 
         public void SetData(CostumeBlueprint costume) {
-            this.id = costume != null ? costume.GetId() : -1;
+            this.id = costume != null ? costume.id : -1;
             this.costume = costume;
             Refresh();
         }
@@ -145,7 +145,7 @@ namespace Common.UI.Dialogs {
             if (costume != null) {
                 string name = TypeUtil.GetLocalizedTypeName(costume);
                 bool isLocked = state == State.Locked;
-                string description = isLocked ? TypeUtil.GetLocalizedTypeDescription(costume) : LocaUtil.Get(string.Format("COSTUME_LOCKED_X", costume.GetSkillId()));
+                string description = isLocked ? TypeUtil.GetLocalizedTypeDescription(costume) : LocaUtil.Get(string.Format("COSTUME_LOCKED_X", costume.id));
                 return new InfoData(name, description);
             }
 

@@ -63,7 +63,7 @@ namespace Common.UI.Dialogs
 
         protected override void ProcessSelectedUIElement(SelectedUIEvent e)
         {
-            CostumeRef costumeRef = e.gameObject.GetComponent<CostumeRef>();
+            CostumeRef costumeRef = e.SelectedGameObject.GetComponent<CostumeRef>();
             if (costumeRef != null)
             {
                 // The costume id is stored in selectedObjBounds so that ConfigureGameObject can

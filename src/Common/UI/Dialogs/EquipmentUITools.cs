@@ -95,7 +95,7 @@ namespace Common.UI.Dialogs
         public static string GetLocalizedSlotType(ITEM_SLOT slot)
         {
             EQUIPABLE_ITEM_TYPE type = HeroEquipper.GetItemTypeForSlot(slot);
-            return LocaUtil.GetOtherLocalisation(string.Format("emptySlot", type.ToString().ToLower()));
+            return LocaUtil.GetText(string.Format("emptySlot", type.ToString().ToLower()));
         }
     }
 }

@@ -1,6 +1,5 @@
 using Common.Util;
 using UnityEngine;
-using Common.Game;
 using Common.UI.Manager;
 using Common.UI.NGUI;
 using Common.EventManagement;
@@ -26,8 +25,8 @@ namespace Common.UI.Dialogs {
     public void OnClose() {
       // A retry-connection dialog that is still open is hidden with the flag true, where Show uses
       // false.
-      if(ObjectManagerHub.Instance.dialogManager.IsDialogOpen(DIALOG_TYPE.RETRY_CONNECTION)) {
-        ObjectManagerHub.Instance.dialogManager.Hide(DIALOG_TYPE.RETRY_CONNECTION, true);
+      if(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.RETRY_CONNECTION)) {
+        ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.RETRY_CONNECTION, false);
       }
 
       this.OpenDialogForObject(string.Empty);
@@ -35,12 +34,12 @@ namespace Common.UI.Dialogs {
     // function to show the error dialog with a custom message
     public static void Show(string message, GameObject caller) {
       // The dialog returned for ERROR_DIALOG must carry an ErrorDialog component.
-      var errorDlg = ObjectManagerHub.Instance.dialogManager.ShowDialog(DIALOG_TYPE.ERROR_DIALOG, caller, true, 
+      var errorDlg = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.ERROR_DIALOG, caller, true, 
         string.Empty);
       errorDlg.GetComponent<ErrorDialog>().SetMessage(message);
 
-      if(ObjectManagerHub.Instance.dialogManager.IsDialogOpen(DIALOG_TYPE.RETRY_CONNECTION)) {
-        ObjectManagerHub.Instance.dialogManager.Hide(DIALOG_TYPE.RETRY_CONNECTION, false);
+      if(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.RETRY_CONNECTION)) {
+        ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.RETRY_CONNECTION, true);
       }
     }
 	}

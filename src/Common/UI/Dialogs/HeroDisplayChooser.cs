@@ -46,7 +46,7 @@ namespace Common.UI.Dialogs
             // clear is only sent when this object is active.
             if (base.gameObject.activeInHierarchy)
             {
-                SelectedUIEvent.DispatchEvent(EventFlag.Clear);
+                SelectedUIEvent.Trigger(EventFlag.Clear);
             }
         }
 

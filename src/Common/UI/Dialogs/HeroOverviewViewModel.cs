@@ -180,7 +180,7 @@ namespace Common.UI.Dialogs
         {
             if (e.eventFlag != EventFlag.Clear)
             {
-                this.mInfo = e.target.GetInterface<IInfo>();
+                this.mInfo = e.SelectedGameObject.GetInterface<IInfo>();
                 // A target without IInfo clears the text through default(InfoData) rather than
                 // keeping the previous info.
                 InfoData data = (this.mInfo == null) ? default(InfoData) : this.mInfo.GetInfoText();

@@ -48,7 +48,7 @@ namespace Common.UI.Dialogs
         void Awake()
         {
             ObjectManagerHub.Instance.TimedChestManager.Dispatcher.AddListener<TimedChestEvent>(CheckTimedChests);
-            ObjectManagerHub.Instance.UIManager.Dispatcher.AddListener<DialogEvent>(OnDialog);
+            ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialog);
             TriggerInfoBadge();
             CheckTimedChests();
         }
@@ -201,9 +201,9 @@ namespace Common.UI.Dialogs
                 ObjectManagerHub.Instance.TimedChestManager.Dispatcher.RemoveListener<TimedChestEvent>(CheckTimedChests);
             }
 
-            if(ObjectManagerHub.Instance.UIManager != null)
+            if(ObjectManagerHub.Instance.DialogManager != null)
             {
-                ObjectManagerHub.Instance.UIManager.Dispatcher.RemoveListener<DialogEvent>(OnDialog);
+                ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialog);
             }
 
             if (ObjectManagerHub.Instance.BannerManager != null)

@@ -105,7 +105,7 @@ namespace Common.UI.Dialogs
         {
             string diff = DungeonUtil.GetDifficultyName(_difficulty);
             difficulty.spriteName = diff;
-            header.text = LocaUtil.GetString(diff);
+            header.text = LocaUtil.GetText(diff);
         }
 
         /// <summary>

@@ -273,8 +273,8 @@ namespace Common.UI.Dialogs
 		}
 
 		void ShowNoInventoryInCombat(){
-			string text = LocaUtil.GetText (LocaConst.INFO_NOTAVAILABLE_INCOMBAT);
-			ObjectManagerHub.Instance.UIManager.DialogDispatcher.ShowHUDMessage(text, true);
+			string text = LocaUtil.GetText (LocaKeys.INFO_NOTAVAILABLE_INCOMBAT);
+			ObjectManagerHub.Instance.DialogManager.DialogDispatcher.ShowHUDMessage(text, true);
 		}
 
 		public void UpdateBanner()

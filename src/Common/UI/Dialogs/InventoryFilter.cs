@@ -53,7 +53,7 @@ namespace Common.UI.Dialogs {
 
         private void OnSelectedUI (SelectedUIEvent e) {
             if(itemDisplay != null) {
-                GameInventoryItem item = e.uiObject.GetComponent<GameInventoryItem>();
+                GameInventoryItem item = e.SelectedGameObject.GetComponent<GameInventoryItem>();
                 ModelDisplay display = itemDisplay;
                 // Shows nothing when the selected object is not an inventory item or is empty.
                 display.SetItem(item == null || item.IsEmpty() ? null : item.GetItem());
@@ -86,7 +86,7 @@ namespace Common.UI.Dialogs {
             }
 
             if (resetSelection) {
-                SelectedUIEvent.NewCurrentItem (EventFlag.None);
+                SelectedUIEvent.Trigger (EventFlag.None);
                 ResetItemDisplay ();
             }
         }
@@ -105,7 +105,7 @@ namespace Common.UI.Dialogs {
             if (inventoryFilter != null)
                 inventoryFilter.Reset ();
 
-            SelectedUIEvent.NewCurrentItem (EventFlag.None);
+            SelectedUIEvent.Trigger (EventFlag.None);
             ResetItemDisplay ();
         }
 
@@ -214,7 +214,7 @@ namespace Common.UI.Dialogs {
 
             // Index 0 of items and enumItems is always the "all items" entry. IsFilterModeAll
             // checks currentFilter == 0, so enumItems[0] is never cast to a sub-type.
-            items.Add (LocaUtil.GetLocalizedString(LocaConst.UI_DG_ALLITEMS));
+            items.Add (LocaUtil.GetText(LocaKeys.UI_DG_ALLITEMS));
             enumItems.Add (FilterMode.All);
 
             switch(currentFilterMode) {
@@ -266,7 +266,7 @@ namespace Common.UI.Dialogs {
         public string GetFilterLabel () {
             // The lowercased mode name is put into the key format, so every FilterMode needs a
             // matching localization key.
-            return LocaUtil.GetLocalizedString(string.Format( Loca.UI_DG_NOITEMS, currentFilterMode.ToString().ToLower() ));
+            return LocaUtil.GetText(string.Format( LocaKeys.UI_DG_NOITEMS, currentFilterMode.ToString().ToLower() ));
         }
 
         public string GetOptionLabel () {
@@ -276,7 +276,7 @@ namespace Common.UI.Dialogs {
         private void AddCubeletSubFilterItems () {
 
             foreach (CUBELET_IDs id in CubeletsUtil.GetABCubeletIDs () ) {
-                items.Add (LocaUtil.GetLocalizedString( CubeletsUtil.GetCubeletSpritePath (id) ));
+                items.Add (LocaUtil.GetText( CubeletsUtil.GetCubeletSpritePath (id) ));
                 enumItems.Add (id);
             }
         }
@@ -416,7 +416,7 @@ namespace Common.UI.Dialogs {
         void OnSelectedItem (SelectedUIEvent e) {
             // Becomes null when the selected object has no GameInventoryItem, which hides the
             // button.
-            selectedItem = e.uiObject.GetComponent<GameInventoryItem>();
+            selectedItem = e.SelectedGameObject.GetComponent<GameInventoryItem>();
             UpdateUnlockChestButtonState();
         }
 

@@ -253,7 +253,7 @@ namespace Common.UI.Dialogs
             // The selection is stored only if at least one of the two buttons can be used.
             if( HasAvailableDeleteButton() || HasAvailableUnlockButton() )
             {
-                selectedItem = e.uiElement.GetComponent<GameInventoryItem>();
+                selectedItem = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 
                 if( HasAvailableDeleteButton() )
                 {
@@ -278,7 +278,7 @@ namespace Common.UI.Dialogs
 
             // The listed objects are disabled only while the sell/delete object is active and its
             // state is not None.
-            GameObjectUtil.SetBatchActive(sellDelete.GetState() == SellDeleteItem.State.None || !sellDelete.gameObject.activeSelf, disableWhileSellDeleteActive.ToArray());
+            GameObjectUtil.SetActive(sellDelete.GetState() == SellDeleteItem.State.None || !sellDelete.gameObject.activeSelf, disableWhileSellDeleteActive.ToArray());
         }
 
         public void UpdateUnlockChestButtonState()

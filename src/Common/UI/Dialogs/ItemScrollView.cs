@@ -25,7 +25,7 @@ namespace Common.UI.Dialogs
 
         protected override void ProcessSelectedUIElement(SelectedUIEvent e)
         {
-            GameInventoryItem info = e.ElementGameObject.GetComponent<GameInventoryItem>();
+            GameInventoryItem info = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 
             // Ignore selections of objects that carry no GameInventoryItem, so the previous
             // selection stays.

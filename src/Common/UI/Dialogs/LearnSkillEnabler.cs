@@ -18,7 +18,7 @@ namespace Common.UI.Dialogs
             // Skillbooks can be learned only outside a dungeon. Inside one, a popup explains this
             // instead of opening the library dialog.
             if (!InDungeon())
-                ObjectManagerHub.Instance.UI.CreateDialog<LibraryData, SkillbookItem>(DIALOG_TYPE.LIBRARY_DIALOG, selectedItem.GetItem() as SkillbookItem, gameObject, string.Empty, false);
+                ObjectManagerHub.Instance.DialogManager.ShowDialog<LibraryData, SkillbookItem>(DIALOG_TYPE.LIBRARY_DIALOG, selectedItem.GetItem() as SkillbookItem, gameObject, string.Empty, false);
             else
                 PopUpUtil.ShowPopUp("Skillbook", "You cannot learn spells in a dungeon.");
         }

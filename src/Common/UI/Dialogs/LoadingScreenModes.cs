@@ -195,7 +195,7 @@ namespace Common.UI.Dialogs
         {
             if (this.mode == LoadingScreen.Mode.LoginTutorial)
             {
-                ObjectManagerHub.Instance.viewManager.SetVisible(DIALOG_TYPE.SIDE_MENU_DIALOG, active);
+                ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.SIDE_MENU_DIALOG, active);
             }
         }
     }

@@ -117,7 +117,7 @@ namespace Common.UI.Dialogs
 										// back entirely.
 										switch (configRef.GetConfig ().tag) {
 										case DialogNames.LevelUpDialog:
-												Common.ObjectManager.ObjectManagerHub.app.myDaddy.PopLevelChangeSequence ();
+												Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.PopLevelChangeSequence ();
 												return;
 										case DialogNames.BannerInfoDialog:
 												//Do nothing!

@@ -31,7 +31,7 @@ namespace Common.UI.Dialogs
 
         protected void OnSelectedUIElement(SelectedUIEvent e)
         {
-            selectedItem = e.ElementGameObject.GetComponent<GameInventoryItem>();
+            selectedItem = e.SelectedGameObject.GetComponent<GameInventoryItem>();
             Refresh();
         }
 

@@ -101,11 +101,11 @@ namespace Common.UI.Dialogs
 
 			if (ObjectManagerHub.Instance.Loader.LoginType != WELVIVIK.NPLoginType.NPLoginTypeGuest)
 			{
-				switchAccountLabel.text = LocaUtil.LanguageString("switch_account");
+				switchAccountLabel.text = LocaUtil.GetText("switch_account");
 			}
 			else
 			{
-				switchAccountLabel.text = LocaUtil.LanguageString("login_2");
+				switchAccountLabel.text = LocaUtil.GetText("login_2");
 			}
 		}
 		

@@ -231,11 +231,11 @@ namespace Common.UI.Dialogs
 
         void OnSelected(SelectedUIEvent e)
         {
-            var info = e.selectedObj.GetInterfaceInChildren<Info.IInfo>();
+            var info = e.SelectedGameObject.GetInterfaceInChildren<Info.IInfo>();
             // If nothing under the selected object provides info, the search is repeated under its
             // parent.
-            if (info == null && e.selectedObj.transform.parent != null)
-                info = e.selectedObj.transform.parent.gameObject.GetInterfaceInChildren<Info.IInfo>();
+            if (info == null && e.SelectedGameObject.transform.parent != null)
+                info = e.SelectedGameObject.transform.parent.gameObject.GetInterfaceInChildren<Info.IInfo>();
 
             if (info != null)
                 SetInfo(info.GetInfoText());

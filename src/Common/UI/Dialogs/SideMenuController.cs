@@ -77,7 +77,7 @@ namespace Common.UI.Dialogs
 			{
 				this.inDungeon = false;
 
-				ObjectManagerHub om = ObjectManagerHub.instance;
+				ObjectManagerHub om = ObjectManagerHub.Instance;
 
 				TutorialManager manager = om.tutorialManager;
 				// Normal buttons come back only after the intro. Before that the current set is
@@ -100,7 +100,7 @@ namespace Common.UI.Dialogs
 		private bool IsInDungeon()
 		{
 			// Being outside the world counts as a dungeon for the menu.
-			if (ObjectManagerHub.instance.mapUtil.IsInDungeon() || ObjectManagerHub.instance.mapUtil.IsOutsideWorld())
+			if (ObjectManagerHub.Instance.mapUtil.IsInDungeon() || ObjectManagerHub.Instance.mapUtil.IsOutsideWorld())
 			{
 				return true;
 			}
@@ -157,14 +157,14 @@ namespace Common.UI.Dialogs
 			// it.
 			if (GameManagerBase.GetInstance() != null || !isOpen)
 			{
-				ObjectManagerHub.instance.audioManager.SetChannelVolumeLowered(isOpen, SoundChannelType.Music, this);
+				ObjectManagerHub.Instance.audioManager.SetChannelVolumeLowered(isOpen, SoundChannelType.Music, this);
 				// Sound stays muted after closing while decorate mode is active.
-				bool state = ObjectManagerHub.instance.decorationUtil.IsInMyDecorateMode() || isOpen;
-				ObjectManagerHub.instance.audioManager.SetSoundMute(state, state);
+				bool state = ObjectManagerHub.Instance.decorationUtil.IsInMyDecorateMode() || isOpen;
+				ObjectManagerHub.Instance.audioManager.SetSoundMute(state, state);
 			}
 
 			Common.Util.Logger.Log("ToggleOpen from SideMenuController.", LoggerCategory.CHAT);
-			ObjectManagerHub.instance.eventManager.Dispatcher.DispatchEvent(new DialogEvent(isOpen ? DialogEventType.DIALOG_SHOW : DialogEventType.DIALOG_HIDE, DIALOG_TYPE.SIDE_MENU_DIALOG, gameObject, string.Empty));
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.Dispatch(new DialogEvent(isOpen ? DialogEventType.Activated : DialogEventType.Deactivated, DIALOG_TYPE.SIDE_MENU_DIALOG, gameObject, string.Empty));
 
 			animatedEnabler.Toggle();
 			// The pause panel shows only when the menu opens while time is stopped.

@@ -65,9 +65,9 @@ namespace Common.UI.Dialogs
         {
             // Only non-SKILL element types are handled. The selected row is the skill's ID, not a
             // row index, and the column is fixed at 1.
-            if (e.ElementType != UI_ELEMENT_TYPE.SKILL)
+            if (e.EventType != UI_ELEMENT_TYPE.SKILL)
             {
-                currentEquip = e.ElementGameObject.GetComponent<SkillReference>();
+                currentEquip = e.SelectedGameObject.GetComponent<SkillReference>();
                 if (!Equals(currentEquip, default(SkillReference)))
                 {
                     selectedCol = 1;
@@ -81,7 +81,7 @@ namespace Common.UI.Dialogs
             //skillDescriptions indexing starts at 0!
             if (skillDescriptions.Count > index && index >= 0)
             {
-                GetCachedSkillReference(go).SetSkill(skillDescriptions[index], equippedSkillIDs.Contains(skillDescriptions[index].GetID()));
+                GetCachedSkillReference(go).SetSkill(skillDescriptions[index], equippedSkillIDs.Contains(skillDescriptions[index].GetId()));
             }
             else
             {

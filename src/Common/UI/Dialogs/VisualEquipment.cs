@@ -130,10 +130,10 @@ public partial class VisualEquipment : ViewModel {
   }
 
   void OnSelectedUI(SelectedUIEvent e) {
-    var receiver = e.selected.GetComponent<ItemReceiver>();
+    var receiver = e.SelectedGameObject.GetComponent<ItemReceiver>();
     // The item selection is replaced on every event, even with null. The receiver is kept unless a
     // new one is selected, so EquipItem can equip an inventory item into the last chosen slot.
-    selectedItem = e.selected.GetComponent<GameInventoryItem>();
+    selectedItem = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 
     // Check if the selection is a valid thing to change
     if(receiver != null)  {
@@ -150,10 +150,10 @@ public partial class VisualEquipment : ViewModel {
     var msgStr = "";
     if(selectedItem != null) {
       // Msg : Unequip 
-      msgStr = LocaUtil.LocalizeByID(AlchemyConstants.UNEQUIP_STR_LOCID);
+      msgStr = LocaUtil.GetText(AlchemyConstants.UNEQUIP_STR_LOCID);
     } else {
       // Msg : Equip
-      msgStr = LocaUtil.LocalizeByID(AlchemyConstants.EQUIP_STR_LOCID);
+      msgStr = LocaUtil.GetText(AlchemyConstants.EQUIP_STR_LOCID);
     }
 
     // Only buttons active in the hierarchy are updated; hidden ones keep their previous label and

@@ -3,6 +3,7 @@ using UnityEngine;
 
 namespace Common.UI.Elements
 {
+    using EventManagement;
     using UI;
 
     public class ActionButton : InGameButtonWithIcon
@@ -103,7 +104,7 @@ namespace Common.UI.Elements
             this.disabled.SetActive(false);
             this.FillAmount = 0f;
 
-            Common.ObjectManager.ObjectManagerHub.instance.uiManager.Dispatcher.Listen<DialogEvent>(this.DialogSpawned);
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(this.DialogSpawned);
         }
 
         private void DialogSpawned(DialogEvent e)
@@ -119,10 +120,10 @@ namespace Common.UI.Elements
         {
             // The hub or its dispatcher may already be gone during teardown, so both are checked
             // before unlistening.
-            if (ObjectManager.ObjectManagerHub.instance.uiManager != null &&
-                ObjectManager.ObjectManagerHub.instance.uiManager.Dispatcher != null)
+            if (ObjectManager.ObjectManagerHub.Instance.DialogManager != null &&
+                ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher != null)
             {
-                ObjectManager.ObjectManagerHub.instance.uiManager.Dispatcher.Unlisten<DialogEvent>(this.DialogSpawned);
+                ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(this.DialogSpawned);
             }
         }
 
@@ -138,7 +139,7 @@ namespace Common.UI.Elements
             if (this.pressed)
             {
                 // This is emitted every frame while the button is held, not once per press.
-                this.Dispatcher.Emit(new ActionButtonEvent(this, this.index));
+                this.Dispatcher.Dispatch(new ActionButtonEvent(this, this.index));
             }
 
             float newFillValue = this.FillAmount;
@@ -357,7 +358,7 @@ namespace Common.UI.Elements
 
             this.lowManaLabel.enabled = false;
 
-            this.lowManaLabel.text = Common.Util.LocaUtil.GetLocalizedString("id_RESOURCE");
+            this.lowManaLabel.text = Common.Util.LocaUtil.GetText("id_RESOURCE");
         }
 
         protected override void Update()
@@ -405,7 +406,7 @@ namespace Common.UI.Elements
         {
 	        // This is the ratio of the NGUI root scale to a fixed reference, and it is 1 when they
 	        // are equal. The particles are scaled by it.
-	        var pixelScale = Common.ObjectManager.ObjectManagerHub.instance.uiManager.NGUIPixelSize.transform.lossyScale.x/0.002083333f;
+	        var pixelScale = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.DialogRoot.transform.lossyScale.x/0.002083333f;
 
             if (this.particles != null)
             {

@@ -69,16 +69,16 @@ namespace Common.UI.Elements
             }
             else
             {
-                _origLeftDisplays = ObjectManagerHub.instance.uiManager.quantitiesView.LeftDisplays;
-                _origRightDisplays = ObjectManagerHub.instance.uiManager.quantitiesView.RightDisplays;
-                _origCenterDisplay = ObjectManagerHub.instance.uiManager.quantitiesView.CenterDisplay;
+                _origLeftDisplays = ObjectManagerHub.Instance.DialogManager.Quantities.LeftDisplays;
+                _origRightDisplays = ObjectManagerHub.Instance.DialogManager.Quantities.RightDisplays;
+                _origCenterDisplay = ObjectManagerHub.Instance.DialogManager.Quantities.CenterDisplay;
 
                 // Icons fly to the centre display, so any other layout is switched to legacy
                 // points first. The target is read only after that layout animation completes, so
                 // it uses the final icon position.
                 if (_origCenterDisplay != QuantitiesView.QuantityDisplayType.LegacyPoints)
                 {
-                    ObjectManagerHub.instance.uiManager.quantitiesView.SetLayout(
+                    ObjectManagerHub.Instance.DialogManager.Quantities.SetLayout(
                         QuantitiesViewHelper.GetLegacyPointsLayout(),
                         QuantitiesViewHelper.GetLegacyPointsLayout(),
                         QuantitiesView.QuantityDisplayType.LegacyPoints, true, false);
@@ -87,7 +87,7 @@ namespace Common.UI.Elements
                 }
                 else
                 {
-                    _target = ObjectManagerHub.instance.uiManager.quantitiesView.GetCenterDisplayIconPosition();
+                    _target = ObjectManagerHub.Instance.DialogManager.Quantities.GetCenterDisplayIconPosition();
                     _instance = this;
                 }
 
@@ -105,7 +105,7 @@ namespace Common.UI.Elements
             if (e.Type == QuantitiesViewEventType.LayoutAnimationComplete)
             {
                 Events.instance.RemoveListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
-                _target = ObjectManagerHub.instance.uiManager.quantitiesView.GetCenterDisplayIconPosition();
+                _target = ObjectManagerHub.Instance.DialogManager.Quantities.GetCenterDisplayIconPosition();
                 _instance = this;
             }
 	    }
@@ -151,7 +151,7 @@ namespace Common.UI.Elements
             // The layout is restored only if Play switched it.
             if (_origCenterDisplay != QuantitiesView.QuantityDisplayType.LegacyPoints)
             {
-                ObjectManagerHub.instance.uiManager.quantitiesView.SetLayout(_origLeftDisplays, _origRightDisplays,
+                ObjectManagerHub.Instance.DialogManager.Quantities.SetLayout(_origLeftDisplays, _origRightDisplays,
                     _origCenterDisplay, true, false);
             }
 
@@ -190,7 +190,7 @@ namespace Common.UI.Elements
 			for(int i = 0; i < _amount; i++)
 			{
 				_currencyUnits[i] = new GameObject().AddComponent<CurrencyUnit>();
-				_currencyUnits[i].transform.parent = ObjectManagerHub.instance.uiManager.GetHudSecondary().transform;
+				_currencyUnits[i].transform.parent = ObjectManagerHub.Instance.DialogManager.GetHudSecondary().transform;
 				_currencyUnits[i].Init(_currency, _start, _target, explodeDuration, startSpeed, maxSpeed, inertia);
 				// The atlas is set after Init because Init creates the sprite when the unit has
 				// none.

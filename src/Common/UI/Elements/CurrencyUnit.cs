@@ -101,10 +101,10 @@ namespace Common.UI.Elements
 			switch(_currencyId)
 			{
 			case CURRENCY_IDs.XP:
-				meter = ObjectManagerHub.instance.uiManager.quantitiesView.GetMeter(QuantityFacade.Type.Xp);
+				meter = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter(QuantityFacade.Type.Xp);
 				break;
 			case CURRENCY_IDs.SKULLS:
-				meter = ObjectManagerHub.instance.uiManager.quantitiesView.GetMeter(QuantityFacade.Type.Skulls);
+				meter = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter(QuantityFacade.Type.Skulls);
 				break;
 			}
 

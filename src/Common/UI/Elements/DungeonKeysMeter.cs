@@ -43,7 +43,7 @@ namespace Common.UI.Elements
 
             const int plusSize = 161;
 
-			if (alignment == Alignment.AlignedLeft)
+			if (alignment == Alignment.Left)
 			{
 				fill.leftAnchor.relative = fillPrevious.leftAnchor.relative = 0;
 				fill.rightAnchor.relative = fillPrevious.rightAnchor.relative = 0;
@@ -77,7 +77,7 @@ namespace Common.UI.Elements
                 }
             }
 
-            if (alignment == Alignment.AlignedLeft)
+            if (alignment == Alignment.Left)
             {
 				label.pivot = UIWidget.Pivot.Center;
 				_timerLabel.pivot = UIWidget.Pivot.BottomRight;
@@ -142,9 +142,9 @@ namespace Common.UI.Elements
         protected override void FormatLabelText()
         {	        
 			if (showMaxValue && maxValue != int.MaxValue)
-                label.text = TextUtil.FormatNumber(Mathf.RoundToInt(displayedValue), maxValue);
+                label.text = TextUtil.FormatNumber(Mathf.RoundToInt(currentValueInternal), maxValue);
             else
-                label.text = TextUtil.FormatNumber(Mathf.RoundToInt(displayedValue));
+                label.text = TextUtil.FormatNumber(Mathf.RoundToInt(currentValueInternal));
 
 
 			if (Value != maxValue)

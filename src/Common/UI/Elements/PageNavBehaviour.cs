@@ -38,7 +38,7 @@ public class PageNavBehaviour : MonoBehaviourWithDispatcher
 			// No range check. The event is sent even if the value has not changed.
 			currentPageIndex = value;
 			UpdateLayout();
-			Dispatcher.DispatchEvent(new PageNavEvent(this, currentPageIndex));
+			Dispatcher.Dispatch(new PageNavEvent(this, currentPageIndex));
 		}
 	}
 
@@ -62,7 +62,7 @@ public class PageNavBehaviour : MonoBehaviourWithDispatcher
 		// This always wraps, whatever wrapAround says. With 6 pages, index 5 goes to 0.
 		currentPageIndex = ++currentPageIndex % totalPages;
         UpdateLayout();
-        Dispatcher.DispatchEvent(new PageNavEvent(this, currentPageIndex));
+        Dispatcher.Dispatch(new PageNavEvent(this, currentPageIndex));
     }
     
     public void PreviousPage()
@@ -74,7 +74,7 @@ public class PageNavBehaviour : MonoBehaviourWithDispatcher
 			currentPageIndex += totalPages;
 		}
         UpdateLayout();
-        Dispatcher.DispatchEvent(new PageNavEvent(this, currentPageIndex));
+        Dispatcher.Dispatch(new PageNavEvent(this, currentPageIndex));
     }
 }
 }

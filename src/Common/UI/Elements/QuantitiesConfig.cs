@@ -78,21 +78,21 @@ public class QuantitiesConfig
         // other layout removes it.
         if (dialog == DIALOG_TYPE.DARTBOARD_OUTSIDE_DIALOG && Common.Util.DungeonUtil.IsInDungeon())
         {
-            GlobalEventDispatcher.Dispatcher.AddListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
+            Events.Instance.AddListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
         }
         else
         {
-            GlobalEventDispatcher.Dispatcher.RemoveListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
+            Events.Instance.RemoveListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
         }
     }
 
     private void UpdateSoulsDisplayOnNewElementCreated(QuantitiesViewEvent evt)
     {
-        if (evt.Id == QuantitiesViewEventType.NewElementsCreated)
+        if (evt.EventType == QuantitiesViewEventType.NewElementsCreated)
         {
             // Removed on the first NewElementsCreated event, so the upgrade buttons are set once
             // for each such layout.
-            GlobalEventDispatcher.Dispatcher.RemoveListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
+            Events.Instance.RemoveListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
             var soulMeter = m_Widget.GetMeter(QuantityFacade.Type.Souls);
             if (soulMeter != null)
             {

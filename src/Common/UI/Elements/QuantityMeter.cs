@@ -435,7 +435,7 @@ namespace Common.UI.Elements
 			}
 			else
 			{
-				GameObject dialogInstance = ObjectManagerHub.Instance.uim.CreateDialog( DIALOG_TYPE.STORE_DIALOG, gameObject, true, String.Empty, false );
+				GameObject dialogInstance = ObjectManagerHub.Instance.DialogManager.ShowDialog( DIALOG_TYPE.STORE_DIALOG, gameObject, true, String.Empty, false );
 			}
 		}
 		

@@ -84,10 +84,10 @@ namespace Common.UI.NGUI
 
 		private void AddListeners()
 		{
-			ObjectManagerHub.Instance.EventDispatcher.RegisterListener<UIChangeEvent>(OnLayoutStateChanged);
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<UIChangeEvent>(OnLayoutStateChanged);
 			// If the resolution was already set up before enable, the layout is applied now rather
 			// than waiting for the next UIChangeEvent.
-			if (ObjectManagerHub.Instance.ConfigManager.IsUIResolutionInitialized)
+			if (ObjectManagerHub.Instance.DialogManager.LoadedUIRoot)
 			{
 				OnLayoutStateChanged();
 			}
@@ -95,17 +95,17 @@ namespace Common.UI.NGUI
 
 		private void RemoveListeners()
 		{
-			if (ObjectManagerHub.Instance.ConfigManager == null)
+			if (ObjectManagerHub.Instance.DialogManager == null)
 			{
 				return;
 			}
 
-			if (ObjectManagerHub.Instance.EventDispatcher == null)
+			if (ObjectManagerHub.Instance.DialogManager.Dispatcher == null)
 			{
 				return;
 			}
 
-			ObjectManagerHub.Instance.EventDispatcher.UnregisterListener<UIChangeEvent>(OnLayoutStateChanged);
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<UIChangeEvent>(OnLayoutStateChanged);
 		}
 
 		/**
@@ -117,9 +117,9 @@ namespace Common.UI.NGUI
 			if (useDefaultLayout)
 				applyLayoutIfChanged(defaultLayout);
 			else if (e != null)
-				applyLayoutIfChanged(e.layout);
+				applyLayoutIfChanged(e.Layout);
 			else
-				applyLayoutIfChanged(ObjectManagerHub.Instance.ConfigManager.DeviceLayout);
+				applyLayoutIfChanged(ObjectManagerHub.Instance.DialogManager.UILayout);
 		}
 
 		private void applyLayoutIfChanged(UI_LAYOUT l)

@@ -35,7 +35,7 @@ namespace Game.Core.Attacks
 		public override void Initialize ()
 		{
 			base.Initialize ();
-			impactIndicatorPrefab = ResourceUtil.LoadOrThrow<GameObject>(impactIndicatorPrefabPath);
+			impactIndicatorPrefab = ResourceUtil.Load<GameObject>(impactIndicatorPrefabPath);
 		}
 
 		/// <summary>

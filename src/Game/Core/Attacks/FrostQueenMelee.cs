@@ -34,8 +34,8 @@ namespace Game.Core.Attacks
 		public override void Initialize ()
 		{
 			base.Initialize ();
-			projectilePrefab = ResourceUtil.LoadOrThrow<GameObject>(projectilePrefabPath);
-			indicatorPrefab = ResourceUtil.LoadOrThrow<GameObject>(impactIndicatorPrefabPath);
+			projectilePrefab = ResourceUtil.Load<GameObject>(projectilePrefabPath);
+			indicatorPrefab = ResourceUtil.Load<GameObject>(impactIndicatorPrefabPath);
 		}
 
 		protected override void OnAttackStarted ()

@@ -141,7 +141,7 @@ namespace Village.UI.LibraryUI
 					while (enumerator.MoveNext())
 					{
 						UISprite current = enumerator.Current;
-						current.spriteName = this.skillDescription.GetSpriteResource();
+						current.spriteName = this.skillDescription.GetIcon();
 					}
 				}
 				// Level 0 means locked. Exactly one of the two state lists is active.

@@ -139,7 +139,7 @@ namespace Village.UI.TrainingUI
 
         private void UpdateCurrentHero()
         {
-            playerHero.SetHero(ObjectManagerHub.Instance.heroManager.GetActiveHero());
+            playerHero.SetHero(ObjectManagerHub.Instance.HeroManager.GetActiveHero());
         }
 
         private void UpdatePartner()
@@ -163,7 +163,7 @@ namespace Village.UI.TrainingUI
                     int missingTrait = trait < _partnerData.traits.Length ? _partnerData.traits[trait] : 
                         -1;
 
-                    heroTraitRef.SetData(ObjectManagerHub.Instance.heroManager.GetActiveHero().progression.GetLevel() + 
+                    heroTraitRef.SetData(ObjectManagerHub.Instance.HeroManager.GetActiveHero().progression.GetLevel() + 
                         1, missingTrait, (missingTrait != -1 || (isFirstMissing && missingTrait == -1)));
                     if (isFirstMissing && missingTrait == -1)
                         isFirstMissing = false;
@@ -220,13 +220,13 @@ namespace Village.UI.TrainingUI
 
         private void OnSelectedUIElement(SelectedUIEvent e)
         {
-            switch (e.type)
+            switch (e.EventType)
             {
                 case UI_ELEMENT_TYPE.HERO_TRAIT:
-                    UpdateTrait(e.element);
+                    UpdateTrait(e.SelectedGameObject);
                     break;
                 case UI_ELEMENT_TYPE.TRAINING_PARTNER:
-                    UpdatePartnerFromEntry(e.element);
+                    UpdatePartnerFromEntry(e.SelectedGameObject);
                     break;
             }
         }
@@ -283,9 +283,9 @@ namespace Village.UI.TrainingUI
             if (serverResponse[ServerKeys.STATUS].ToString() == ServerKeys.OK)
             {
                 _partnerData = null;
-                HeroData data = serverResponse[ServerKeys.HERO].ToObject<HeroData>(JSONUtil.Serializer);
+                HeroData data = serverResponse[ServerKeys.HERO].ToObject<HeroData>(JSONUtil.Settings);
 
-                ObjectManagerHub.Instance.heroManager.GetActiveHero().AppendHero(data, true);
+                ObjectManagerHub.Instance.HeroManager.GetActiveHero().AppendHero(data, true);
 
                 HeroUtil.ShowAcquiredHeroPopup(new AquiredHeroData(data, "trained"));
 
@@ -308,7 +308,7 @@ namespace Village.UI.TrainingUI
             // check.
             return new JObject 
             {
-                { ServerKeys.ITEMS, ObjectManagerHub.Instance.heroManager.GetActiveHero().GetId() },
+                { ServerKeys.ITEMS, ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetId() },
                 { ServerKeys.TRAIT_ID, selectedTrait },
                 { ServerKeys.PLAYER_ID, _partnerData.playerId },
                 { ServerKeys.HERO_ID, _partnerData.heroData.id }

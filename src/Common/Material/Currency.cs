@@ -1,0 +1,29 @@
+using System;
+using Common.Item;
+
+namespace Common.Material
+{
+	/// <summary>
+	/// An amount of one currency (gold, souls...).
+	/// </summary>
+	[Serializable]
+	public class Currency
+	{
+		public int id;
+		public int amount;
+
+		public Currency()
+		{
+		}
+
+		public Currency(int id, int amount)
+		{
+			this.id = id;
+			this.amount = amount;
+		}
+
+		public Currency(CURRENCY_IDs id, int amount) : this((int)id, amount)
+		{
+		}
+	}
+}

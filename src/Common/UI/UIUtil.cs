@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using Common.ObjectManager;
+using UnityEngine;
+
+namespace Common.UI
+{
+	/// <summary>
+	/// Helpers for the NGUI widgets of the dialogs.
+	/// </summary>
+	public static class UIUtil
+	{
+		/// <summary>
+		/// Sets the text of the first label on the object or below it (a button's caption).
+		/// </summary>
+		public static void SetText(GameObject go, string text)
+		{
+			UILabel label = go.GetComponentInChildren<UILabel>();
+			if (label != null)
+				label.text = text;
+		}
+
+		/// <summary>
+		/// Sets the sprite of the first sprite on the object or below it (a button's icon).
+		/// </summary>
+		public static void SetIcon(GameObject go, string spriteName)
+		{
+			UISprite sprite = go.GetComponentInChildren<UISprite>();
+			if (sprite != null)
+				sprite.spriteName = spriteName;
+		}
+
+		/// <summary>
+		/// Puts the button into the state; Disabled also stops it from taking clicks.
+		/// </summary>
+		public static void SetButtonState(UIButton button, UIButtonColor.State state)
+		{
+			button.isEnabled = state != UIButtonColor.State.Disabled;
+			button.SetState(state, true);
+		}
+
+		public static void SetButtonState(List<UIButton> buttons, UIButtonColor.State state)
+		{
+			foreach (UIButton button in buttons)
+				SetButtonState(button, state);
+		}
+
+		/// <summary>
+		/// Sizes the sprite to the width between min and max at t (clamped to 0-1), keeping its
+		/// aspect to the width it had.
+		/// </summary>
+		public static void LerpClamped(float t, float currentWidth, float min, float max, UIWidget sprite)
+		{
+			float width = Mathf.Lerp(min, max, Mathf.Clamp01(t));
+			float height = currentWidth > 0f ? sprite.height * width / currentWidth : sprite.height;
+			sprite.SetDimensions(Mathf.RoundToInt(width), Mathf.RoundToInt(height));
+		}
+
+		/// <summary>
+		/// Whether the top dialog is one the player is busy with: anything but the in-game HUD and
+		/// the connection dialog.
+		/// </summary>
+		public static bool IsShowingDialogButCommunicationSettings()
+		{
+			switch (ObjectManagerHub.Instance.DialogManager.GetTopDialogType())
+			{
+				case DIALOG_TYPE.NONE:
+				case DIALOG_TYPE.GAME_UI:
+				case DIALOG_TYPE.HERO_HUD:
+				case DIALOG_TYPE.RETRY_CONNECTION:
+					return false;
+				default:
+					return true;
+			}
+		}
+	}
+}
