@@ -33,7 +33,7 @@ public class BattleLeapAction : Move
 	protected override void OnTargetReached()
 	{
         // Fills hitColliders with targets around the landing spot, not around the start point.
-        TargetHelper.GetEnemiesWithinRange(hitColliders, skillParams.impactRange, transform.position, tag, false);
+        TargetHelper.GetTargets(hitColliders, skillParams.impactRange, transform.position, tag, false);
 		// handle cc; apply damage; apply buff
 		foreach(Collider col in hitColliders) 
 		{
@@ -45,7 +45,7 @@ public class BattleLeapAction : Move
 				{
                     // The stun chance is rolled separately for each target. The knockup below is
                     // added regardless of the roll, even to targets without a CharController.
-                    if (RandomUtil.RandomWinWithChance(skillParams.activationChance))
+                    if (RandomUtil.Chance(skillParams.activationChance))
                     {
                         CharController character = col.GetComponent<CharController>();
                         if (character != null)

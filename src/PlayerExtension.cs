@@ -15,9 +15,9 @@ public static class PlayerExtension
     {
         // The mono argument is unused. It only allows the extension-call syntax. Each getter
         // returns null while there is no player.
-        if (ObjectManagerHub.Game.GameController.Player != null)
+        if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
         {
-            return ObjectManagerHub.Game.GameController.Player.mSkillController;
+            return ObjectManagerHub.Instance.CombatStatus.mPlayer.SkillController;
         }
 
         return null;
@@ -30,9 +30,9 @@ public static class PlayerExtension
 	/// <param name="mono">Mono.</param>
     public static PlayerCombatController GetPlayerCombatController(this MonoBehaviour mono)
     {
-        if (ObjectManagerHub.Game.GameController.Player != null)
+        if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
         {
-            return ObjectManagerHub.Game.GameController.Player.TheCombatController;
+            return ObjectManagerHub.Instance.CombatStatus.mPlayer.CombatController;
         }
 
         return null;
@@ -45,9 +45,9 @@ public static class PlayerExtension
 	/// <param name="mono">Mono.</param>
     public static GameObject GetPlayerObject(this MonoBehaviour mono)
     {
-        if (ObjectManagerHub.Game.GameController.Player != null)
+        if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
         {
-            return ObjectManagerHub.Game.GameController.Player.TheGameObject;
+            return ObjectManagerHub.Instance.CombatStatus.mPlayer.mObject;
         }
         return null;
     }
@@ -59,9 +59,9 @@ public static class PlayerExtension
 	/// <param name="mono">Mono.</param>
     public static PlayerController GetPlayerController(this MonoBehaviour mono)
     {
-        if (ObjectManagerHub.Game.GameController.Player != null)
+        if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
         {
-            return ObjectManagerHub.Game.GameController.Player.ThePlayerController;
+            return ObjectManagerHub.Instance.CombatStatus.mPlayer.PlayerController;
         }
 
         return null;
@@ -75,9 +75,9 @@ public static class PlayerExtension
 	/// <param name="mono">Mono.</param>
     public static SpeechBubbleController GetSpeechBubbleController(this MonoBehaviour mono)
     {
-        if (ObjectManagerHub.Game.GameController.Player != null)
+        if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
         {
-            return ObjectManagerHub.Game.GameController.Player.TheSpeechbubbleController;
+            return ObjectManagerHub.Instance.CombatStatus.mPlayer.SpeechBubbleController;
         }
 
         return null;
@@ -88,13 +88,13 @@ public static class PlayerExtension
     /// </summary>
     /// <returns>The camera control.</returns>
     /// <param name="mono">Mono.</param>
-    public static CameraBehaviour.CameraControl GetCameraControl(this MonoBehaviour mono)
+    public static CameraControl GetCameraControl(this MonoBehaviour mono)
     {
         // The camera comes from ObjectManagerHub.Game rather than from the player, but it is
         // returned only while a player exists.
-        if (ObjectManagerHub.Game.GameController.Player != null)
+        if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
         {
-            return ObjectManagerHub.Game.CameraControl;
+            return ObjectManagerHub.Instance.CameraControl;
         }
 
         return null;
@@ -102,6 +102,6 @@ public static class PlayerExtension
 
     public static bool HasPlayer()
     {
-        return (ObjectManagerHub.Game.GameController.Player != null);
+        return (ObjectManagerHub.Instance.CombatStatus.mPlayer != null);
     }
 };

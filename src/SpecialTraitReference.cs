@@ -41,16 +41,16 @@ public class SpecialTraitReference : MonoBehaviour {
             SetupTree(tree);
             if (icon != null) {
                 UISprite i = icon;
-                Color color = trait.PathId.GetIconColor();
+                Color color = TraitUtil.GetIconColor(trait.PathId);
                 index.color = color;
                 i.color = color;
                 icon.spriteName = trait.idString;
             }
             if (bg != null)
-                bg.color = trait.PathId.GetOuterFill();
+                bg.color = TraitUtil.GetOuterFill(trait.PathId);
             InfoData info = trait.GetInfoText();
-            header.text = info.Header;
-            description.text = info.Description;
+            header.text = info.header;
+            description.text = info.text;
             index.text = TextUtil.FormatInteger(trait.Index);
 
             // Restore before saving, so a widget greyed for an earlier trait is not saved in its

@@ -117,9 +117,9 @@ public static class UIExtension
 		switch ( d )
 		{
 			case DIALOG_TYPE.HERO_INVENTORY:
-				return ObjectManagerHub.Instance.ObjectPool.GetVillageInventory();
+				return ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			case DIALOG_TYPE.VILLAGE_INVENTORY:
-				return ObjectManagerHub.Instance.ObjectPool.GetVillageStorage();
+				return ObjectManagerHub.Instance.InventoryManager.GetVillageStorage();
 			default:
 				return null;
 		}
@@ -138,8 +138,8 @@ public static class UIExtension
 	{
 		List<Inventory> inventoryList = new List<Inventory>()
 		{
-			ObjectManagerHub.Instance.ObjectPool.GetVillageStorage(),
-			ObjectManagerHub.Instance.ObjectPool.GetVillageInventory()
+			ObjectManagerHub.Instance.InventoryManager.GetVillageStorage(),
+			ObjectManagerHub.Instance.InventoryManager.GetInventory()
 		};
 		return ( inventoryList );
 	}

@@ -1,4 +1,3 @@
-using Common.Server;
 using Common.Util;
 using Helpers;
 using Newtonsoft.Json;

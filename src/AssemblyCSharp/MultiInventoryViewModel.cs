@@ -57,7 +57,7 @@ namespace AssemblyCSharp
         {
             // Unsubscribes so that pageNav's dispatcher no longer calls into this destroyed
             // object.
-            pageNav.Dispatcher.removeEventListener<PageNavEvent>(OnPageNavEvent);
+            pageNav.Dispatcher.RemoveListener<PageNavEvent>(OnPageNavEvent);
         }
     }
 }

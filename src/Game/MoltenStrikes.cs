@@ -30,7 +30,7 @@ namespace Game
                 damageToAdd = a[2];
                 flamingDamageRatio = a[3];
                 flamingDuration = a[4];
-                symbol = "MoltenStrikes";
+                buffText = "MoltenStrikes";
                 flamingEffect = ResourceUtil.Load<GameObject>("Buffs/Effects/MoltenStrikeFlame");
             }
 
@@ -38,7 +38,7 @@ namespace Game
             {
                 // Retyped on every hit, before the proc roll and whatever its result.
                 d.type=DamageType.FIRE;
-                if(RandomUtil.Test(chance))
+                if(RandomUtil.Chance(chance))
                 {
                     CharController chr = h.GetComponent<CharController>();
                     if(chr != null)
@@ -48,7 +48,7 @@ namespace Game
                         // like physical damage.
                         var tmpDamage = Skill.Skill.CalculateDamage(o, damageToAdd, flamingDamageRatio, DamageType.PHYSICAL).value;
                         // The argument order is damage, then duration.
-                        chr.GetBuffController().PerformBuff("MoltenStrikesFlame",new float[]{tmpDamage,flamingDuration});
+                        chr.GetBuffController().AddBuff("MoltenStrikesFlame",new float[]{tmpDamage,flamingDuration});
                         var gotBleeded = InstantiatePrefab(flamingEffect, h.transform);
                     }
                 }

@@ -1,3 +1,4 @@
+using Common.Util;
 using Game.Audio;
 using Game.Core;
 using Game.Skill;
@@ -62,7 +63,7 @@ namespace Game
                 }
                 // Skill use and speed are changed here and undone in OnExit, so the two must stay
                 // paired.
-                cCtrl.EnableSkillUse(false);
+                cCtrl.DisableSkillUse();
                 SlowMovement(cCtrl);
                 // The first pulse lands at once on entry, not one interval later.
                 DamageArea(cCtrl.transform.position, cCtrl.tag);
@@ -77,7 +78,7 @@ namespace Game
                     soundTriggers = null;
                 }
                 RestoreMovement(cCtrl);
-                cCtrl.EnableSkillUse(true);
+                cCtrl.EnableSkillUse();
             }
 
             public override void OnTick(CharController cCtrl)
@@ -107,8 +108,8 @@ namespace Game
                 // Stamped before any target is hit, so every pulse resets the interval, including
                 // the one from OnEnter.
                 lastPulseTime = Time.fixedTime;
-                TargetHelper.TargetAEHitables(TargetsInAEIndicator, aoeRadius, cCtrl_pos, cCtrl_tag, false);
-                foreach (Collider col in TargetsInAEIndicator)
+                TargetHelper.GetTargets(hitColliders, aoeRadius, cCtrl_pos, cCtrl_tag, false);
+                foreach (Collider col in hitColliders)
                 {
                     // Colliders without a Hitable are skipped. Damage is calculated again for each
                     // target.

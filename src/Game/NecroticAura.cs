@@ -35,7 +35,7 @@ namespace Game
                 {
                     if (d.isMelee)
                     {
-                        if (RandomUtil.Test(chance))
+                        if (RandomUtil.Chance(chance))
                         {
                             CharController chr = h.GetComponent<CharController>();
                             if (chr != null)
@@ -44,7 +44,7 @@ namespace Game
                                 var tmpEffect = InstantiatePrefab(resist, h.transform);
                             	// The armour reduction goes through CalculateDamage as poison, so
                             	// it scales with the attacker's stats the way damage does.
-                            	chr.GetBuffController().PerformBuff("NecroticAuraArmor", new float[]{Skill.Skill.CalculateDamage(o, reducedArmor, armorRatio, DamageType.POISON).value, refreshTime});
+                            	chr.GetBuffController().AddBuff("NecroticAuraArmor", new float[]{Skill.Skill.CalculateDamage(o, reducedArmor, armorRatio, DamageType.POISON).value, refreshTime});
                             }
                         }
                     }

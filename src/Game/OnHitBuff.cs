@@ -40,7 +40,7 @@ namespace Game
             }
             public override Damage OnDealDamage(GameObject o, GameObject h, Damage d)
             {
-                bool tmpApplicable = RandomUtil.Test(chance);
+                bool tmpApplicable = RandomUtil.Chance(chance);
                 if (tmpApplicable)
                 {
                     bool missingEffect = thisObject == null;

@@ -3,8 +3,8 @@ namespace Helpers {
         /// <summary>
         /// Throws InvalidCastException for any other floor event type.
         /// </summary>
-        internal static Common.Dungeon.FloorEvent.MonsterKillEvent Cast(object value) {
-            return (Common.Dungeon.FloorEvent.MonsterKillEvent)value;
+        internal static Common.EventManagement.MonsterKillEvent Cast(object value) {
+            return (Common.EventManagement.MonsterKillEvent)value;
         }
     }
 }

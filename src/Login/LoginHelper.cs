@@ -33,13 +33,12 @@ namespace Login
 
 		private static void StartToy()
 		{
-			if (toyStarted)
+			if (!toyStarted)
 			{
-				return;
+				toyStarted = true;
+				ToyClient.Initialized += () => Events.Instance.Dispatch(new Toy.ToyEvent(TOY_EVENT_TYPE.INITIALIZED));
+				ToyClient.CountryFetched += () => Events.Instance.Dispatch(new Toy.ToyEvent(TOY_EVENT_TYPE.COUNTRY_FETCHED));
 			}
-			toyStarted = true;
-			ToyClient.Initialized += () => Events.Instance.Dispatch(new Toy.ToyEvent(TOY_EVENT_TYPE.INITIALIZED));
-			ToyClient.CountryFetched += () => Events.Instance.Dispatch(new Toy.ToyEvent(TOY_EVENT_TYPE.COUNTRY_FETCHED));
 			ToyClient.Initialize();
 		}
 

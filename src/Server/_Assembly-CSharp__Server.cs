@@ -445,6 +445,10 @@ namespace Server
     /// </summary>
     public class Request
     {
+        public const string openChestCommand = "item/openChest";
+        public const string useItemCommand = "item/useItem";
+        public const string getSlotUpgradePriceCommand = "item/getSlotUpgradePrice";
+
         [JsonProperty]
         protected string command = string.Empty;
 

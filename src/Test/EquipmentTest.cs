@@ -32,7 +32,7 @@ public class EquipmentTest : MonoBehaviour {
         spawnedCharacters = new List<GameObject>();
 
         for (int i = 0; i < numberOfCharacters; i++) {
-            var heroData = DServer.HeroFactory.CreateHero(0);
+            var heroData = Server.DServer.HeroFactory.CreateHero(0);
             var hero = new Hero(heroData);
             var character = Object.Instantiate(prefab) as GameObject;
 

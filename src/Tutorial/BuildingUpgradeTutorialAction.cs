@@ -53,11 +53,11 @@ namespace Tutorial
         /// </summary>
         private void OnPageNavEvent(PageNavEvent e)
         {
-            if (e.Page < targetPage)
+            if (e.Index < targetPage)
             {
                 pointer.SetTarget(pageNav.arrowRight.transform);
             }
-            else if (e.Page > targetPage)
+            else if (e.Index > targetPage)
             {
                 pointer.SetTarget(pageNav.arrowLeft.transform);
             }

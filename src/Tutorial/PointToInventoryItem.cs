@@ -39,7 +39,7 @@ namespace Tutorial {
       // tween target is null.
       _equipTarget     = equipTargetParent.transform.Find(equipTargetName);
 
-      ObjectManagerHub.Instance.uiMgr.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+      ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
     }
 
     private void RemoveListeners() {
@@ -47,9 +47,9 @@ namespace Tutorial {
       _playerInventory.Dispatcher.RemoveListener<ItemEvent>(OnItemEvent);
       // The UI manager and its dispatcher are null-checked before removal, unlike the other two
       // sources.
-      if (ObjectManagerHub.Instance.uiMgr != null) {
-        if (ObjectManagerHub.Instance.uiMgr.Dispatcher != null) {
-          ObjectManagerHub.Instance.uiMgr.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+      if (ObjectManagerHub.Instance.DialogManager != null) {
+        if (ObjectManagerHub.Instance.DialogManager.Dispatcher != null) {
+          ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
         }
       }
     }
@@ -64,7 +64,7 @@ namespace Tutorial {
     }
 
     private bool ItemIsEquipped() {
-      Hero hero = ObjectManagerHub.Instance.heroManager.GetActiveHero();
+      Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
       foreach (EquipableItem eItem in hero.GetEquippedItems()) {
         int eqBlueprintId = GetBluePrintId(eItem);
         if (eqBlueprintId == blueprintId) {

@@ -148,7 +148,7 @@ namespace Tutorial
         private void ShowHero()
         {
             familyNameLabel.enabled = true;
-            Hero hero = ObjectManagerHub.Instance.HeroManager.GetOwnHero();
+            Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
             heroNameLabel.text = hero.GetName().ToUpper();
             heroDisplay.SetHero(hero);
         }
@@ -190,7 +190,7 @@ namespace Tutorial
                     ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.UsernameConfirm);
                 }
 
-                UIUtil.SetEnabled(confirmButton, false);
+                confirmButton.isEnabled = false;
             }
             else
             {
@@ -199,7 +199,7 @@ namespace Tutorial
                     ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ActionKey.UsernameConfirm);
                 }
 
-                UIUtil.SetEnabled(confirmButton, true);
+                confirmButton.isEnabled = true;
             }
         }
 
@@ -241,7 +241,7 @@ namespace Tutorial
                 SetInfoTextKey("texts.setUsernameTooShort");
                 // Refocuses the input so the player can retype right away.
                 UICamera.selectedObject = userNameInput.gameObject;
-                ObjectManagerHub.Instance.AnalyticsManager.SetUsernameResult(SetUsernameResult.TooShort, submitCount);
+                ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackUsernameSet(SetUsernameResult.TooShort, submitCount);
                 return;
             }
 
@@ -249,7 +249,7 @@ namespace Tutorial
             {
                 SetInfoTextKey("texts.setUsernameNotAllowed");
                 UICamera.selectedObject = userNameInput.gameObject;
-                ObjectManagerHub.Instance.AnalyticsManager.SetUsernameResult(SetUsernameResult.Offensive, submitCount);
+                ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackUsernameSet(SetUsernameResult.Offensive, submitCount);
                 return;
             }
             
@@ -292,16 +292,16 @@ namespace Tutorial
                     // shown but not recorded.
                     if (message.Contains("already exists"))
                     {
-                        ObjectManagerHub.Instance.AnalyticsManager.SetUsernameResult(SetUsernameResult.Exists, submitCount);
+                        ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackUsernameSet(SetUsernameResult.Exists, submitCount);
                     }
                     else if (message.Contains("offensive language"))
                     {
-                        ObjectManagerHub.Instance.AnalyticsManager.SetUsernameResult(SetUsernameResult.Offensive, submitCount);
+                        ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackUsernameSet(SetUsernameResult.Offensive, submitCount);
                     }
                 }
                 else
                 {
-                    ObjectManagerHub.Instance.AnalyticsManager.SetUsernameResult(SetUsernameResult.Success, submitCount);
+                    ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackUsernameSet(SetUsernameResult.Success, submitCount);
                     NameSettingSuccess();
                 }   
             }
@@ -317,11 +317,11 @@ namespace Tutorial
         private void NameSettingSuccess()
         {
             ObjectManagerHub.Instance.Player.SetName(playerName);
-            ObjectManagerHub.Instance.DialogManager.HideDialog(DIALOG_TYPE.SET_USERNAME_DIALOG, string.Empty);
+            ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.SET_USERNAME_DIALOG, string.Empty);
             ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 15, true, false);
             FindObjectOfType<TutorialVillageControl>().TriggerAppropriateTutorialActions();
-            ObjectManagerHub.Instance.BannerManager.TriggerBanner(BannerPlacement.UsernameSet);
-            ObjectManagerHub.Instance.AccountButtonManager.HandleAccountButton();
+            ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UsernameSet);
+            Events.Instance.Dispatch(new Toy.ToyEvent(TOY_EVENT_TYPE.USER_INFO_CHANGED));
         }
     }
 }

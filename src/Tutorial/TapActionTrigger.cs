@@ -58,7 +58,7 @@ namespace Tutorial
 
 
                 // Disable the speechBubble collider
-                GameObject speechBubble = ObjectManagerHub.Instance.DialogManager.GetDialogGameObject(DIALOG_TYPE.TUTORIAL_SPEECHBUBBLE);
+                GameObject speechBubble = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.TUTORIAL_SPEECHBUBBLE);
                 // Expects the speech bubble dialog to exist with a BoxCollider child.
                 BoxCollider collider = speechBubble.GetComponentInChildren<BoxCollider>();
                 collider.enabled = false;

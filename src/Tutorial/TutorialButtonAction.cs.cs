@@ -2,7 +2,6 @@ using Common.ObjectManager;
 using Common.UI;
 using Common.UI.NGUI;
 using Common.Util;
-using Common.Helpers;
 using Common.Item;
 using Game.Util;
 using UnityEngine;
@@ -32,9 +31,9 @@ namespace Tutorial
 	{
 		base.SetActive(active);
 		if(active)
-			_onClickDelegate = EventUtil.AddEvent(button.onClick, this, "OnButtonClicked");
+			_onClickDelegate = EventUtil.AddDelegate(button.onClick, this, "OnButtonClicked");
 		else if(_onClickDelegate != null)
-			EventUtil.RemoveEvent(button.onClick, _onClickDelegate);
+			EventUtil.RemoveDelegate(button.onClick, _onClickDelegate);
 	}
 
 	/// <summary>

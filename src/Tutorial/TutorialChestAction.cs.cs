@@ -38,7 +38,7 @@ namespace Tutorial
             base.SetActive(active);
             if(active)
             {
-                ObjectManagerHub.eventSystem.Dispatcher.AddListener<TimedChestEvent>(OnTimedChestEvent);
+                Events.Instance.AddListener<TimedChestEvent>(OnTimedChestEvent);
                 viewModel.onStateChanged += OnStateChanged;
                 unlockingDisplay.onStateChanged += OnPurchaseStateChanged;
 
@@ -53,7 +53,7 @@ namespace Tutorial
             }
             else
             {
-                ObjectManagerHub.eventSystem.Dispatcher.RemoveListener<TimedChestEvent>(OnTimedChestEvent);
+                Events.Instance.RemoveListener<TimedChestEvent>(OnTimedChestEvent);
                 viewModel.onStateChanged -= OnStateChanged;
                 unlockingDisplay.onStateChanged -= OnPurchaseStateChanged;
             }

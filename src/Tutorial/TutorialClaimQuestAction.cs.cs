@@ -24,9 +24,9 @@ public class TutorialClaimQuestAction : TutorialAction
 	{
 		base.SetActive(active);
 		if(active)
-			ObjectManagerHub.questing.Dispatcher.AddListener<MessageEvent>(OnMessageEvent);
+			Events.Instance.AddListener<MessageEvent>(OnMessageEvent);
 		else
-			ObjectManagerHub.questing.Dispatcher.RemoveListener<MessageEvent>(OnMessageEvent);
+			Events.Instance.RemoveListener<MessageEvent>(OnMessageEvent);
 	}
 	private void OnMessageEvent(MessageEvent e)
 	{
@@ -35,7 +35,7 @@ public class TutorialClaimQuestAction : TutorialAction
 		// Other message types, and reward messages not yet Processed, are ignored.
 		if(message.GetMessageType() == MessageUtil.MessageType.StoryQuestReward)
 		{
-			if(e.type == MessageEventType.Processed)
+			if(e.EventType == MessageEventType.Processed)
 			{
 				foreach(TutorialValueSet v in onSuccessSets)
 					ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(v);

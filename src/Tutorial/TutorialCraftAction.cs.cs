@@ -5,7 +5,6 @@ using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
 using Common.EventManagement;
-using Common.Helpers;
 using Common.UI.NGUI;
 
 
@@ -28,9 +27,9 @@ namespace Tutorial
         {
             base.SetActive(active);
             if(active)
-                ObjectManagerHub.eventSystem.Dispatcher.AddListener<ItemCraftedEvent>(OnItemCraftedEvent);
+                Events.Instance.AddListener<ItemCraftedEvent>(OnItemCraftedEvent);
             else
-                ObjectManagerHub.eventSystem.Dispatcher.RemoveListener<ItemCraftedEvent>(OnItemCraftedEvent);
+                Events.Instance.RemoveListener<ItemCraftedEvent>(OnItemCraftedEvent);
         }
 
         private void OnItemCraftedEvent(ItemCraftedEvent e)

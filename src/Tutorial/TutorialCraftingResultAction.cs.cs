@@ -3,7 +3,6 @@ using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
 using Common.EventManagement;
-using Common.Helpers;
 using Common.UI.NGUI;
 using Village.UI;
 

@@ -3,7 +3,6 @@ using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
 using Common.EventManagement;
-using Common.Helpers;
 using Common.UI.NGUI;
 
 
@@ -24,16 +23,16 @@ namespace Tutorial
         {
             base.SetActive(active);
             if(active)
-                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyEvent);
+                Events.Instance.AddListener<CurrencyEvent>(OnCurrencyEvent);
             else
-                ObjectManagerHub.player.currency.OnCurrencyEvent().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyEvent);
+                Events.Instance.RemoveListener<CurrencyEvent>(OnCurrencyEvent);
         }
 
         private void OnCurrencyEvent(CurrencyEvent e)
         {
             // Any event for this currency counts, whatever the amount or direction. While the step
             // stays active, every matching event reapplies the value set and keys.
-            if(e.currencyId == currencyId)
+            if(e.currencyType == currencyId)
             {
                 ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(valueSet);
                 // Removals run before additions, so a key listed in both arrays ends up active.

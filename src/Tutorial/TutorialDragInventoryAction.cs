@@ -55,7 +55,7 @@ namespace Tutorial
                 inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
                 inventory.Dispatcher.AddListener<ItemEvent>(OnItemEvent);
                 equipTarget = equipTargetParent.transform.Find(equipTargetName);
-                ObjectManagerHub.Instance.UI.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+                ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
                 // The item search runs one second after activation. It runs again whenever an item
                 // with this blueprint lands in a new inventory slot.
                 Invoker.Invoke(FindItemUIElement, 1f);
@@ -72,11 +72,11 @@ namespace Tutorial
                 inventory.Dispatcher.RemoveListener<ItemEvent>(OnItemEvent);
                 // The UI or its dispatcher can be null by the time this step is deactivated, so
                 // each is checked before unsubscribing.
-                if (ObjectManagerHub.Instance.UI != null)
+                if (ObjectManagerHub.Instance.DialogManager != null)
                 {
-                    if (ObjectManagerHub.Instance.UI.Dispatcher != null)
+                    if (ObjectManagerHub.Instance.DialogManager.Dispatcher != null)
                     {
-                        ObjectManagerHub.Instance.UI.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+                        ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
                     }
                 }
                 animator.SetTrigger("MoveSpells");

@@ -36,7 +36,7 @@ namespace Tutorial
 
 		public void Cleanup ()
 		{
-			ObjectManagerHub om = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om = ObjectManagerHub.Instance;
 			TutorialManager tm = om.TutorialManager;
 			// The flag makes the cleanup run only once, whether it comes from the trigger or from
 			// the skip-floor functions. It is set only after the hero-death request goes out, not
@@ -53,7 +53,7 @@ namespace Tutorial
 				//reset weapon loot skulls counter
 				lootControl.ResetToStartingLoot ();
 
-				ObjectManagerHub ommm = ObjectManagerHub.GetOM ();
+				ObjectManagerHub ommm = ObjectManagerHub.Instance;
 				HeroManager hm = ommm.HeroManager;
 				// The alive list and the active hero are refreshed first, so KillHero never picks
 				// the hero the player is controlling.
@@ -64,7 +64,7 @@ namespace Tutorial
 				//kill the tutorial support hero
 				KillHero (hm);
 
-				ObjectManagerHub omm = ObjectManagerHub.GetOM ();
+				ObjectManagerHub omm = ObjectManagerHub.Instance;
 				TutorialManager tmm = omm.TutorialManager;
 				tmm.SetFlag (Flag.TutorialCleanupTriggered, true);
 			}
@@ -76,15 +76,15 @@ namespace Tutorial
 			// Only a living hero that is neither the active hero nor a mage can be picked. If
 			// several qualify, the last one in the list wins.
 			foreach (Hero hero in hm.GetAliveHeroes ()) {
-				if (hm.GetActiveHero () != hero && hero.getHeroInfo ().heroClass != Common.Hero.Class.mage) {
+				if (hm.GetActiveHero () != hero && hero.GetClass () != Common.Hero.Class.mage) {
 					deathHero = hero;
 				}
 			}
-			Logger.Log ("KILLING THE FOLLOWING HERO: " + deathHero.getName (), LoggerCategory.NO_CATEGORY);
+			Logger.Log ("KILLING THE FOLLOWING HERO: " + deathHero.GetName (), LoggerCategory.NO_CATEGORY);
 			hm.ReportHeroDeathWithCallback (deathHero, HeroKilled);
 
 			// projection tracking
-			TutorialManager tutorialManager = ObjectManagerHub.GetOM ().TutorialManager;
+			TutorialManager tutorialManager = ObjectManagerHub.Instance.TutorialManager;
 			tutorialManager.pTutorialValues.SetValue (TutorialValue.TutorialDungeon, 1, true, true);
 		}
 
@@ -94,7 +94,7 @@ namespace Tutorial
 		/// </summary>
 		private void HeroKilled (JObject response)
 		{
-			ObjectManagerHub om = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om = ObjectManagerHub.Instance;
 			HeroManager hm = om.HeroManager;
 			HeroDrafting drafting = hm.GetDrafting ();
 
@@ -102,7 +102,7 @@ namespace Tutorial
 			string message = "  TutorialDungeonCleanup.HeroKilled  ";
 			Logger.Log (message, LoggerCategory.NO_CATEGORY);
 
-			ObjectManagerHub om2 = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om2 = ObjectManagerHub.Instance;
 			TutorialManager tutorialManager = om2.TutorialManager;
 			tutorialManager.ClearActiveKeys ();
 
@@ -111,18 +111,18 @@ namespace Tutorial
 			Game.Core.GameManagerBase gm = Game.Core.GameManagerBase.GetInstance ();
 			gm.Resume (false, true);
 
-			ObjectManagerHub om3 = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om3 = ObjectManagerHub.Instance;
 			InventoryManager iam = om3.InventoryManager;
 			Currencies cur = iam.GetCurrencies ();
 			int finishSkullCount = cur.GetSkullCount ();
 			// For example, starting with 3 skulls and finishing with 10 records 7. Zero or a loss
 			// records nothing.
 			int difference = finishSkullCount - lootControl.startSkullsCount;
-			ObjectManagerHub om4 = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om4 = ObjectManagerHub.Instance;
 			StatManager sm = om4.StatManager;
 			sm.UpdateStats ();
 			if (difference > 0) {
-				ObjectManagerHub om5 = ObjectManagerHub.GetOM ();
+				ObjectManagerHub om5 = ObjectManagerHub.Instance;
 				StatManager sm2 = om5.StatManager;
 				string statKey = Statistics.HIGHEST_SKULLCOUNT;
 				sm2.UpdateStat (statKey, difference);
@@ -143,7 +143,7 @@ namespace Tutorial
 				FunnelEvent.book_message_close
 			};
 			foreach (FunnelEvent evt in tutEvents) {
-				ObjectManagerHub omEvt = ObjectManagerHub.GetOM ();
+				ObjectManagerHub omEvt = ObjectManagerHub.Instance;
 				TutorialManager tm = omEvt.TutorialManager;
 				tm.TrackFunnelEvent (Funnel.Tutorial_Dungeon, evt);
 			}
@@ -153,18 +153,18 @@ namespace Tutorial
 			string flagKey = "TutorialDungeon";
 			PlayerPrefsUtil.DeleteKey (flagKey);
 
-			ObjectManagerHub ommmm = ObjectManagerHub.GetOM ();
-			UIManager uim = ommmm.UIManager;
+			ObjectManagerHub ommmm = ObjectManagerHub.Instance;
+			UIManager uim = ommmm.DialogManager;
 			uim.CloseDialog (DIALOG_TYPE.TUTORIAL_INTRO_CURTAIN, string.Empty);
 			string loadingMessage = Localize.kidLoad20;
 			LoadingScreen.Show (loadingMessage, null, LoadingScreen.Mode.LoadingTextOnly);
 
-			ObjectManagerHub om6 = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om6 = ObjectManagerHub.Instance;
 			QuestList questList = om6.QuestList;
 			questList.SetCompletedHidden (false);
 
 			//Start a new funnel to load to the first castle
-			ObjectManagerHub om7 = ObjectManagerHub.GetOM ();
+			ObjectManagerHub om7 = ObjectManagerHub.Instance;
 			TutorialManager tmnew = om7.TutorialManager;
 			tmnew.TrackFunnelEvent (Common.Tracking.Funnel.First_Castle, FunnelEvent.loading_castle_1_started);
 			// Normal speed is restored only after the castle funnel event is tracked.

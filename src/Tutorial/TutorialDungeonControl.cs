@@ -116,7 +116,7 @@ namespace Tutorial
 
 		private void Awake()
 		{
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb72ffb7a6395bffe67c6dbc65175e73f.c7b5a9736bebdd2f20c12e2a11d04b7b3(true);
+			ObjectManagerHub.Instance.cb72ffb7a6395bffe67c6dbc65175e73f.c7b5a9736bebdd2f20c12e2a11d04b7b3(true);
 		}
 
 		public GameObject orkMover;
@@ -127,7 +127,7 @@ namespace Tutorial
 			SkipFloorFunctions.curTutControl = this;
 			SoundTriggers.delayOnReducedTimeScale = true;
 		
-			TutorialManager tutorialManager = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c775222983891fd1d51695e54f349f17d;
+			TutorialManager tutorialManager = ObjectManagerHub.Instance.TutorialManager;
 			this.tutorialManager = tutorialManager;
 			tutorialManager.SetActive(true);
 			// TutorialIntroLock, TutorialSettingsButtonHide and TutorialStickHide are removed
@@ -146,7 +146,7 @@ namespace Tutorial
 			InputManager inputManager = GameManagerBase.GetInstance().InputManager;
 			this.inputManager = inputManager;
 		
-			SfxManager sfxManager = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cc98fb0dc3ba7d59ef9ad1a679ef27d9e;
+			SfxManager sfxManager = ObjectManagerHub.Instance.SFXM;
 			this.sfxManager = sfxManager;
 
 			SetupPlayerModels();
@@ -158,15 +158,15 @@ namespace Tutorial
 			introCutscene.GetComponent<SpriteColorProxy>().sprite = imageDialog.GetComponentInChildren<UISprite>();
 			introCutscene.GetComponent<SpriteColorProxy>().color = curtainInit;
 		
-			UIManager().Dispatcher.c19ba22831a9e1f98eb3bad12eff9ba81<DialogEvent>(
+			UIManager().Dispatcher.AddListener<DialogEvent>(
 					new Events.EventDelegate<DialogEvent>(OnIntroDialogDestroyed));
-			UIManager().Dispatcher.c19ba22831a9e1f98eb3bad12eff9ba81<DialogEvent>(
+			UIManager().Dispatcher.AddListener<DialogEvent>(
 					new Events.EventDelegate<DialogEvent>(OnSideMenuDialogEvent));
 		
 			// Reopened in LoadAdditionalAssets once the cutscene is over.
 			UIManager().CloseDialog(DIALOG_TYPE.GAME_UI, string.Empty);
 			UIManager().CloseDialog(DIALOG_TYPE.HERO_HUD, string.Empty);
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c775222983891fd1d51695e54f349f17d
+			ObjectManagerHub.Instance.TutorialManager
 				.AddActiveKey(ActionKey.TutorialStickHide);
 
 			// The HashSet drops ids shared by several spawners.
@@ -199,15 +199,15 @@ namespace Tutorial
 			QualityManager.ApplyCullingMask(camera);
 			
 			// This event sets preloadingWarmupFinished, which lets LateUpdate start the intro.
-			Events.c9c17e22f2854a4dfecbb484c4668c2a6.c19ba22831a9e1f98eb3bad12eff9ba81<PreloaderEvent>(
+			Events.Instance.AddListener<PreloaderEvent>(
 				new Events.EventDelegate<PreloaderEvent>(OnPreloadingWarmupFinished));
 
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cc98fb0dc3ba7d59ef9ad1a679ef27d9e.LoadMonsterPack(
+			ObjectManagerHub.Instance.SFXM.LoadMonsterPack(
 				MonsterSoundGroup.SwampBoss);
 
 			UIManager m = UIManager();
 			GameObject parentGameObject = gameObject;
-			var dialog = m.c76368efd0a472660d503b08d0c1f7462(DIALOG_TYPE.TUTORIAL_STATEMENT, parentGameObject, true, string.Empty, false);
+			var dialog = m.ShowDialog(DIALOG_TYPE.TUTORIAL_STATEMENT, parentGameObject, true, string.Empty, false);
 		}
 	
 		
@@ -215,12 +215,12 @@ namespace Tutorial
 		{
 			if (e.GetDialogType() == DIALOG_TYPE.SIDE_MENU_DIALOG)
 			{
-				if (e.c50158f01dfe43982aa9a07d10cbc57a4 == DialogEventType.FullSize)
+				if (e.EventType == DialogEventType.FullSize)
 				{
 					SideMenuController.ForceState(SideMenuController.State.SettingsOnly);
 				}
 
-				if (e.c50158f01dfe43982aa9a07d10cbc57a4 == DialogEventType.SmallSize)
+				if (e.EventType == DialogEventType.SmallSize)
 				{
 					SideMenuController.ForceState(SideMenuController.State.None);
 				}
@@ -235,9 +235,9 @@ namespace Tutorial
 		{
 			if (dialogEvent.GetDialogType() == DIALOG_TYPE.INTRO_DIALOG)
 			{
-				if (dialogEvent.c50158f01dfe43982aa9a07d10cbc57a4 == DialogEventType.Destroyed)
+				if (dialogEvent.EventType == DialogEventType.Destroyed)
 				{
-					UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+					UIManager().Dispatcher.RemoveListener<DialogEvent>(
 						new Events.EventDelegate<DialogEvent>(OnIntroDialogDestroyed));
 					
 					tutorialManager.TrackFunnelEvent(Funnel.Tutorial_Intro,
@@ -247,7 +247,7 @@ namespace Tutorial
 					if (GameManagerBase.GetInstance() != null)
 					{
 						GameManagerBase.GetInstance().floorParams.SetupAmbient(
-							ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.gameObject);
+							ObjectManagerHub.Instance.CameraControl.gameObject);
 					}
 					ActivateBgMusic();
 					SetMusicVolume(0.4f);
@@ -255,12 +255,12 @@ namespace Tutorial
 					tutorialManager.TrackFunnelEvent(Funnel.Tutorial_Intro,
 						FunnelEvent.hero_cutscene_start);
 
-					var skipObj = UIManager().c76368efd0a472660d503b08d0c1f7462(
+					var skipObj = UIManager().ShowDialog(
 						DIALOG_TYPE.TUTORIAL_SKIP, gameObject, true, string.Empty, false);
 					UIAdvancedButton skipButton = skipObj.GetComponentInChildren<UIAdvancedButton>();
-					EventDelegate.c12ef414282a0fdb1f130918578137f5c(skipButton.onClick, Skip);
+					EventDelegate.Add(skipButton.onClick, Skip);
 					
-					var cutSceneObj = UIManager().c76368efd0a472660d503b08d0c1f7462(
+					var cutSceneObj = UIManager().ShowDialog(
 						DIALOG_TYPE.TUT_CUTSCENE_UI, gameObject, true, string.Empty, false);
 					// Kept so EnableControls can fade the cutscene UI out and wait for its
 					// destruction before showing the game UI.
@@ -272,7 +272,7 @@ namespace Tutorial
 		void SetMusicVolume(float value)
 		{
 			SoundChannel soundChannel =
-				ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cc98fb0dc3ba7d59ef9ad1a679ef27d9e.GetChannel(
+				ObjectManagerHub.Instance.SFXM.GetChannel(
 					SoundChannelType.Music);
 			foreach (var source in soundChannel.sources)
 			{
@@ -310,14 +310,14 @@ namespace Tutorial
 			
 			GetLabelAnchor().localPosition = tempLabelAnchorPos;
 		
-			List<Hero> heroList = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c8afe059ad86aa97e263da8f3b7f9d6fb.GetAliveHeroes();
+			List<Hero> heroList = ObjectManagerHub.Instance.HeroManager.GetAliveHeroes();
 		
 			// Index 0 is used as the male hero and index 1 as the female, so GetAliveHeroes must
 			// return at least two heroes in that order, or the indexing throws.
 			hero = heroList[0];
 			femaleHero = heroList[1];
 
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cc98fb0dc3ba7d59ef9ad1a679ef27d9e.ApplyHeroCurrentVoice(femaleHero.ceea505546a37886723ee48bb41fc73d4(), femaleHero.c9e1bc389d208c5563ce57cc3a10ae572());
+			ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(femaleHero.GetGender(), femaleHero.GetVoice());
 		
 			maleModel = CreateHeroModel(hero, maleSpot);
 			femaleModel = CreateHeroModel(femaleHero, femaleSpot);
@@ -394,7 +394,7 @@ namespace Tutorial
 				if (preloadingWarmupFinished)
 				{
 					// Disable the gameplay camera, so we dont hear the gameplay ost play
-					CameraControl gameplayCamera = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl;
+					CameraControl gameplayCamera = ObjectManagerHub.Instance.CameraControl;
 					gameplayCamera.camera.enabled = false;
 					SpawnIntroMovie();
 
@@ -438,7 +438,7 @@ namespace Tutorial
 							// music.
 							SetMusicVolume(0f);
 							
-							Hero heroCopy = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c8afe059ad86aa97e263da8f3b7f9d6fb.GetActiveHero();
+							Hero heroCopy = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 							EquipableItem[] wornEquipment = heroCopy.c0ba2c8958c10ebe99663707a6f6399a5();
 							// Runs only when index 9 of the worn equipment holds an item. The
 							// array must have at least ten entries.
@@ -526,16 +526,16 @@ namespace Tutorial
 			orkMover.SetActive(false);
 			AutoDestruct.ClearAll();
 			
-			if (ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.IsDialogOpen(
+			if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(
 					DIALOG_TYPE.TUTORIAL_START))
 			{
-				ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.CloseDialog(DIALOG_TYPE.TUTORIAL_START, string.Empty);
+				ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.TUTORIAL_START, string.Empty);
 			}
 			
-			if (ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.IsDialogOpen(
+			if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(
 					DIALOG_TYPE.TUTORIAL_SELECTHERO))
 			{
-				ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.CloseDialog(DIALOG_TYPE.TUTORIAL_SELECTHERO, string.Empty);
+				ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.TUTORIAL_SELECTHERO, string.Empty);
 			}
 		
 			EnableControls();
@@ -549,14 +549,14 @@ namespace Tutorial
 		{
 			if (dialogEvent.GetDialogType() == DIALOG_TYPE.TUTORIAL_INTRO_SPEECH)
 			{
-				if (dialogEvent.c50158f01dfe43982aa9a07d10cbc57a4 == DialogEventType.Destroyed)
+				if (dialogEvent.EventType == DialogEventType.Destroyed)
 				{
-					UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+					UIManager().Dispatcher.RemoveListener<DialogEvent>(
 						new Events.EventDelegate<DialogEvent>(IntroSpeechDestroyed));
 					
 					if (!introSpeechSkipped)
 					{
-						ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c8afe059ad86aa97e263da8f3b7f9d6fb.UpdateAliveHeroes();
+						ObjectManagerHub.Instance.HeroManager.UpdateAliveHeroes();
 						MaleSelect();
 					}
 				}
@@ -592,7 +592,7 @@ namespace Tutorial
 			// Voice order matters: the chosen hero's voice is applied here, SetupPlayerModel then
 			// applies the unselected hero's, and HeroSaysNo applies the chosen hero's again just
 			// before speaking.
-			sfxManager.ApplyHeroCurrentVoice(currentHero.ceea505546a37886723ee48bb41fc73d4(), currentHero.c9e1bc389d208c5563ce57cc3a10ae572());
+			sfxManager.ApplyHeroCurrentVoice(currentHero.GetGender(), currentHero.GetVoice());
 
 			SetupPlayerModel(model, currentHero.ca2e0d08c65fb74fa12fff87fc841ef75());
 		
@@ -614,7 +614,7 @@ namespace Tutorial
 			Hero unselectedHero = femaleHero.ca2e0d08c65fb74fa12fff87fc841ef75() == newHeroId
 				? hero
 				: femaleHero;
-			sfxManager.ApplyHeroCurrentVoice(unselectedHero.ceea505546a37886723ee48bb41fc73d4(), unselectedHero.c9e1bc389d208c5563ce57cc3a10ae572());
+			sfxManager.ApplyHeroCurrentVoice(unselectedHero.GetGender(), unselectedHero.GetVoice());
 			
 			// The hidden player object is placed on the chosen model's spot and turned to match
 			// it.
@@ -624,15 +624,15 @@ namespace Tutorial
 	
 		void OnSelectButtonClicked()
 		{
-			if (ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.IsDialogOpen(
+			if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(
 					DIALOG_TYPE.TUTORIAL_SELECTHERO))
 			{
-				ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.CloseDialog(DIALOG_TYPE.TUTORIAL_SELECTHERO, string.Empty);
+				ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.TUTORIAL_SELECTHERO, string.Empty);
 			}
 		
 			ClearSpeech();
 		
-			BubbleTarget().gameCamera = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera;
+			BubbleTarget().gameCamera = ObjectManagerHub.Instance.CameraControl.camera;
 		
 			StartIntroCutScene();
 		}
@@ -649,7 +649,7 @@ namespace Tutorial
 			// it stops. The argument passed here is not read.
 			StartCoroutine(WaitForAnimation(base.animation));
 			
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.c14e724b41efdc1a214e8db1371132c10.Hide();
+			ObjectManagerHub.Instance.DialogManager.NotificationList.Hide();
 		}
 	
 		IEnumerator WaitForAnimation(Animation anim)
@@ -668,7 +668,7 @@ namespace Tutorial
 			// The tween runs from the cutscene camera to the gameplay camera. EnableControls runs
 			// when it finishes.
 			tween.from = tweenCamera.transform;
-			tween.to = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera.transform;
+			tween.to = ObjectManagerHub.Instance.CameraControl.camera.transform;
 			tween.AddOnFinished(EnableControls);
 			tween.enabled = true;
 			
@@ -681,7 +681,7 @@ namespace Tutorial
 
 		void HeroSaysNo()
 		{
-			sfxManager.ApplyHeroCurrentVoice(currentHero.ceea505546a37886723ee48bb41fc73d4(), currentHero.c9e1bc389d208c5563ce57cc3a10ae572());
+			sfxManager.ApplyHeroCurrentVoice(currentHero.GetGender(), currentHero.GetVoice());
 			HeroSays(StringKeys.Tutorial_NotForMeStandard, 4f, playerSadClip, true);
 		}
 	
@@ -689,8 +689,8 @@ namespace Tutorial
 		{
 			introMoviePlayed = true;
 			
-			SetBillboardCamera(ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera.gameObject);
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera.enabled = true;
+			SetBillboardCamera(ObjectManagerHub.Instance.CameraControl.camera.gameObject);
+			ObjectManagerHub.Instance.CameraControl.camera.enabled = true;
 		}
 		
 		public void EnableControls()
@@ -699,7 +699,7 @@ namespace Tutorial
 			
 			UIManager().CloseDialog(DIALOG_TYPE.TUTORIAL_SKIP, string.Empty);
 			
-			UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+			UIManager().Dispatcher.RemoveListener<DialogEvent>(
 					new Events.EventDelegate<DialogEvent>(OnSideMenuDialogEvent));
 			SideMenuController.ForceState(SideMenuController.State.SettingsOnly);
 			
@@ -717,14 +717,14 @@ namespace Tutorial
 			// mask is then applied to the gameplay camera, as Start did for the tween camera.
 			EnableMainCamera();
 			
-			QualityManager.ApplyCullingMask(ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera);
+			QualityManager.ApplyCullingMask(ObjectManagerHub.Instance.CameraControl.camera);
 			
 			// Only these lock keys are removed. The skill, dodge, attack, sell and inventory keys
 			// added in Start stay active.
 			tutorialManager.RemoveActiveKey(ActionKey.TutorialIntroLock);
 			tutorialManager.RemoveActiveKey(ActionKey.TutorialSettingsButtonHide);
 		
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.c775222983891fd1d51695e54f349f17d.RemoveActiveKey(ActionKey.TutorialStickHide);
+			ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ActionKey.TutorialStickHide);
 		
 			touchJoystick.SetHintEnabled(true);
 			// Setting this starts the movement check in LateUpdate.
@@ -734,10 +734,10 @@ namespace Tutorial
 			UIWidget joystickWidget = touchJoystick.GetComponent<UIWidget>();
 			// Left and right share joystickPos.x, and bottom and top share joystickPos.y (default
 			// 160, 160).
-			joystickWidget.leftAnchor.cd1da04214fc6eacb105c484b0f240a41(anchor, 0f, joystickPos.x);
-			joystickWidget.rightAnchor.cd1da04214fc6eacb105c484b0f240a41(anchor, 0f, joystickPos.x);
-			joystickWidget.bottomAnchor.cd1da04214fc6eacb105c484b0f240a41(anchor, 0f, joystickPos.y);
-			joystickWidget.topAnchor.cd1da04214fc6eacb105c484b0f240a41(anchor, 0f, joystickPos.y);
+			joystickWidget.leftAnchor.Set(anchor, 0f, joystickPos.x);
+			joystickWidget.rightAnchor.Set(anchor, 0f, joystickPos.x);
+			joystickWidget.bottomAnchor.Set(anchor, 0f, joystickPos.y);
+			joystickWidget.topAnchor.Set(anchor, 0f, joystickPos.y);
 			joystickWidget.enabled = true;
 
 			NavArrow navArrow = playerModel.GetComponentInChildren<NavArrow>();
@@ -747,19 +747,19 @@ namespace Tutorial
 			}
 			navArrow.ManuallyAddLevelExit(levelExit);
 		
-			ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf.c14e724b41efdc1a214e8db1371132c10.Restore();
+			ObjectManagerHub.Instance.DialogManager.NotificationList.Restore();
 		
 			inputManager.Resume();
 		
 			// Subscribed before the game UI is shown, so the side menu's spawn is caught and
 			// forced to SettingsOnly.
-			UIManager().Dispatcher.c19ba22831a9e1f98eb3bad12eff9ba81<DialogEvent>(
+			UIManager().Dispatcher.AddListener<DialogEvent>(
 				new Events.EventDelegate<DialogEvent>(OnChatUISpawned));
 			// With a cutscene UI, the game UI waits for that UI's Destroyed event; without one it
 			// loads at once.
 			if (cutSceneUI != null)
 			{
-				UIManager().Dispatcher.c19ba22831a9e1f98eb3bad12eff9ba81<DialogEvent>(
+				UIManager().Dispatcher.AddListener<DialogEvent>(
 					new Events.EventDelegate<DialogEvent>(OnCutsceneUIDialogEvent));
 				cutSceneUI.FadeOutAndDestroy();
 			}
@@ -773,9 +773,9 @@ namespace Tutorial
 		{
 			if (e.GetDialogType() == DIALOG_TYPE.TUT_CUTSCENE_UI)
 			{
-				if (e.c50158f01dfe43982aa9a07d10cbc57a4 == DialogEventType.Destroyed)
+				if (e.EventType == DialogEventType.Destroyed)
 				{
-					UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+					UIManager().Dispatcher.RemoveListener<DialogEvent>(
 						new Events.EventDelegate<DialogEvent>(OnCutsceneUIDialogEvent));
 					LoadAdditionalAssets();
 				}
@@ -795,7 +795,7 @@ namespace Tutorial
 		{
 			if (dialogEvent.GetDialogType() == DIALOG_TYPE.SIDE_MENU_DIALOG)
 			{
-				UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+				UIManager().Dispatcher.RemoveListener<DialogEvent>(
 					new Events.EventDelegate<DialogEvent>(OnChatUISpawned));
 				SideMenuController.ForceState(SideMenuController.State.SettingsOnly);
 			}
@@ -803,7 +803,7 @@ namespace Tutorial
 	
 		private void ActivateBgMusic()
 		{
-			BackgroundMusic bgMusic = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera.gameObject.GetComponent<BackgroundMusic>();
+			BackgroundMusic bgMusic = ObjectManagerHub.Instance.CameraControl.camera.gameObject.GetComponent<BackgroundMusic>();
 			bgMusic.soundEffectType= SoundEffectType.MusicTutorial;
 			bgMusic.ActivateMusic();
 		}
@@ -812,7 +812,7 @@ namespace Tutorial
 
 		UIManager UIManager()
 		{
-			return ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cb1aae0b3a14a86ab9f42c30c214dfbcf;
+			return ObjectManagerHub.Instance.DialogManager;
 		}
 	
 		// Speech
@@ -872,7 +872,7 @@ namespace Tutorial
 		
 		void OnPreloadingWarmupFinished(PreloaderEvent e)
 		{
-			if (e.c50158f01dfe43982aa9a07d10cbc57a4 == PreloadStatus.Finished)
+			if (e.EventType == PreloaderEventType.WarmUpFinished)
 			{
 				preloadingWarmupFinished = true;
 			}
@@ -887,17 +887,17 @@ namespace Tutorial
 			Invoker.CancelInvoke(SpawnIntroMovie);
 			Invoker.CancelInvoke(HeroSaysNo);
 
-			UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+			UIManager().Dispatcher.RemoveListener<DialogEvent>(
 				new Events.EventDelegate<DialogEvent>(OnSideMenuDialogEvent));
 			
 			UIManager().CloseDialog(DIALOG_TYPE.TUTORIAL_STATEMENT, string.Empty);
 			
 			ResetJoyStick();
 			
-			UIManager().Dispatcher.cfdb8ec594e58de2943d4079211e49c79<DialogEvent>(
+			UIManager().Dispatcher.RemoveListener<DialogEvent>(
 				new Events.EventDelegate<DialogEvent>(OnChatUISpawned));
 			
-			Events.c9c17e22f2854a4dfecbb484c4668c2a6.cfdb8ec594e58de2943d4079211e49c79<PreloaderEvent>(
+			Events.Instance.RemoveListener<PreloaderEvent>(
 				new Events.EventDelegate<PreloaderEvent>(OnPreloadingWarmupFinished));
 		}
 		
@@ -922,7 +922,7 @@ namespace Tutorial
 		{
 			// The vector points from the player toward the camera, so MoveRelative turns the
 			// player to face it.
-			Vector3 cameraToPlayerDir = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera.transform.position -
+			Vector3 cameraToPlayerDir = ObjectManagerHub.Instance.CameraControl.camera.transform.position -
 			                            PlayerExtension.GetPlayerObject(this).transform.position;
 			cameraToPlayerDir.Normalize();
 			PlayerExtension.GetPlayerObject(this).GetComponent<PlayerController>().MoveRelative(cameraToPlayerDir);
@@ -930,8 +930,8 @@ namespace Tutorial
 
 		private void DelayedCheerAnimation()
 		{
-			AudioSource cheerSfx = ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.cc98fb0dc3ba7d59ef9ad1a679ef27d9e.
-				PlayRandomLibrarySound(SoundEffectType.HeroCurrentCheeringSuccess, ObjectManagerHub.c9c17e22f2854a4dfecbb484c4668c2a6.CameraControl.camera.transform.position, SoundChannelType.UI);
+			AudioSource cheerSfx = ObjectManagerHub.Instance.SFXM.
+				PlayRandomLibrarySound(SoundEffectType.HeroCurrentCheeringSuccess, ObjectManagerHub.Instance.CameraControl.camera.transform.position, SoundChannelType.UI);
 			Animator playerModelAnimator =
 				PlayerExtension.GetPlayerObject(this).GetComponent<PlayerController>().model.GetComponent<Animator>();
 			playerModelAnimator.SetTrigger("Dance");

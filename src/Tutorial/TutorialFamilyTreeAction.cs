@@ -34,17 +34,17 @@ namespace Tutorial
             base.SetActive(active);
             if (active)
             {
-                ObjectManagerHub.Instance.FamilyTreeManager.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
+                ObjectManagerHub.Instance.FamilyTree.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
                 pointObject.SetActive(true);
                 pointer = pointObject.GetComponentInChildren<HintPointer>();
-                UIUtil.EnableButton(unlockButton, true); 
+                unlockButton.isEnabled = true; 
                 selectedHero = false;
                 // tree_tapped is tracked on every activation of this step, not only the first.
                 ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.tree_tapped);
             }
             else
             {                
-                ObjectManagerHub.Instance.FamilyTreeManager.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
+                ObjectManagerHub.Instance.FamilyTree.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);     
             }
         }
 
@@ -61,7 +61,7 @@ namespace Tutorial
                     if (selectTab.value)
                     {
                         ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.strength_tab_tapped);
-                        UIUtil.EnableButton(unlockButton, false); 
+                        unlockButton.isEnabled = false; 
                         pointer.SetTarget(unlockButton.transform);
                         selectedHero = true;
                     }
@@ -74,7 +74,7 @@ namespace Tutorial
             // Only a successful hero unlock is handled; every other tree event is ignored.
             switch (e.EventType)
             {
-                case TreeEventType.HERO_UNLOCKED_SUCCESS:
+                case TreeEventType.UpgradeSucceeded:
                     ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.Third_Castle, FunnelEvent.souls_spent);
                     // The keys are removed before followAction is added, so followAction stays
                     // active even if it is listed in deactivateActions.

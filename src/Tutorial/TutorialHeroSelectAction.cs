@@ -42,7 +42,7 @@ namespace Tutorial
                         stage.SetColliderDisabled(true);
                         foreach (Hero h in heroes)
                         {
-                            if (h.IsUnlocked())
+                            if (h.IsUnlocked)
                             {
                                 // A hero matches when its name equals the name of the stage's
                                 // ModelSetup object.
@@ -70,7 +70,7 @@ namespace Tutorial
 
         private void ActivateFoundHero(Hero foundHero)
         {
-            ObjectManagerHub.Instance.HeroManager.SelectHero(foundHero.GetFamileHeroIndex());
+            ObjectManagerHub.Instance.HeroManager.SelectHero(foundHero.GetID());
             heroSelection.UpdateHeroStates(false);
             this.HideDialog(DIALOG_TYPE.TUTORIAL_WORLDPOINTER);
             ObjectManagerHub.Instance.TutorialManager.AddActiveKey(followAction);

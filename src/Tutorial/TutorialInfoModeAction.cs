@@ -30,11 +30,11 @@ namespace Tutorial
 			{
 				InitSpawners();
 				
-				ObjectManagerHub.Instance.EventManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+				ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
 			}
 			else
 			{
-				ObjectManagerHub.Instance.EventManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+				ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
 				
 				foreach(Collider c in disabledColliders)
 				{
@@ -49,6 +49,18 @@ namespace Tutorial
 			}
 			
 			base.SetActive(active);
+		}
+		
+		/// <summary>
+		/// The info spawners under parentNode become the targets; each reports its spawned info once.
+		/// </summary>
+		private void InitSpawners()
+		{
+			targets = new List<VillageInfoSpawner>(parentNode.GetComponentsInChildren<VillageInfoSpawner>());
+			foreach(VillageInfoSpawner spawner in targets)
+			{
+				spawner.targetSpawned += OnTargetSpawned;
+			}
 		}
 		
 		private void PointToTarget()

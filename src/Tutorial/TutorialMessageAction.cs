@@ -123,7 +123,7 @@ namespace Tutorial
 				UIAdvancedButton[] buttons = msgRef.GetComponentsInChildren<UIAdvancedButton>();
 				foreach(UIAdvancedButton b in buttons)
 				{
-					UIUtil.DisableButton(b, disable);
+					b.isEnabled = !disable;
 				}
 			}
 		}
@@ -163,7 +163,7 @@ namespace Tutorial
 		/// </summary>
 		private void OnMessageEvent(MessageEvent e)
 		{
-			if(IsNeededMessage(e.GetMessage()))
+			if(IsNeededMessage(e.message))
 			{
 				if(e.EventType == MessageEventType.Processed)
 				{

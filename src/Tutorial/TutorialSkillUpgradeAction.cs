@@ -37,7 +37,7 @@ namespace Tutorial
             if(active)
             {
 
-                ObjectManagerHub.Instance.EventSystem.Dispatcher.AddListener<SkillEvent>(OnSkillEvent);
+                Events.Instance.AddListener<SkillEvent>(OnSkillEvent);
 
                 // GetComponentInChildren skips inactive objects, so bookPointer is enabled just
                 // long enough to fetch its HintPointer and then hidden.
@@ -52,7 +52,7 @@ namespace Tutorial
             }
             else
             {
-                ObjectManagerHub.Instance.EventSystem.Dispatcher.RemoveListener<SkillEvent>(OnSkillEvent);
+                Events.Instance.RemoveListener<SkillEvent>(OnSkillEvent);
 
                 centerOnChild.onFinished -= OnCenterFinished;
                 scrollView.onDragStarted -= OnDragStarted;

@@ -20,20 +20,20 @@ namespace Tutorial
 
             if (active)
             {
-                ObjectManagerHub.Instance.GameEventSystem.Dispatcher.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);
+                Events.Instance.AddListener<FamilyTreeEvent>(OnFamilyTreeEvent);
             }
             else
             {
-                ObjectManagerHub.Instance.GameEventSystem.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);
+                Events.Instance.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);
             }
         }
 
         void OnFamilyTreeEvent(FamilyTreeEvent e)
         {
-            var type = e.Type;
+            var type = e.EventType;
             switch (type)
             {
-                case TreeEventType.UPGRADE:
+                case TreeEventType.UpgradeSucceeded:
                     {
                         // This step's key and onUpgradeSucceededDeactivate are removed before
                         // onUpgradeSucceeded is added. Other tree event types are ignored.

@@ -19,8 +19,7 @@ namespace Tutorial{
 		/// </summary>
 		public static bool HasStarterItemInInventory(){
 			var bp = (Common.Item.ItemBlueprint)Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(StarterItemBlueprintId);
-			var slot = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetSlotByBlueprintId(bp.id);
-			return slot != null && slot.storedCount > 0;
+			return Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(bp.id) > 0;
 		}
 
 		/// <summary>
@@ -30,7 +29,7 @@ namespace Tutorial{
 		public static Common.Hero.Hero GetActiveHero(){
 			Common.Hero.Hero hero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			if(hero == null){
-				Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.LoadHeroes();
+				Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.EnsureActiveHero();
 				hero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			}
 			return hero;
@@ -38,7 +37,7 @@ namespace Tutorial{
 
 		public static bool IsPrimarySkillUnlocked(){
 			Common.Hero.Hero hero = GetActiveHero();
-			return Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().primarySkillId);
+			return Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.getHeroData().build.active1);
 		}
 
 		/// <summary>
@@ -47,14 +46,14 @@ namespace Tutorial{
 		/// </summary>
 		public static bool IsSecondarySkillUnlocked(){
 			Common.Hero.Hero hero = GetActiveHero();
-			bool hasItem = Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().secondarySkillId);
-			bool isEnergyEnough = hasItem || Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().secondarySkillAltId);
+			bool hasItem = Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.getHeroData().build.passive1);
+			bool isEnergyEnough = hasItem || Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.getHeroData().build.passive2);
 			return isEnergyEnough;
 		}
 
 		public static bool IsTertiarySkillUnlocked(){
 			Common.Hero.Hero hero = GetActiveHero();
-			return Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.GetEquipment().tertiarySkillId);
+			return Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.IsUnlocked(hero.getHeroData().build.ultimate);
 		}
 		#endregion
 
@@ -120,7 +119,7 @@ namespace Tutorial{
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipPassiveDialogs);
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipPassiveKlick);
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipPassiveObserve);
-						if(Common.ObjectManager.ObjectManagerHub.Instance.LocationManager.GetCurrentLocationId() == 0){
+						if(Application.loadedLevelName.Equals(Common.ObjectManager.ObjectManagerHub.VillageScene)){
 							Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipPassiveVillage);
 						}
 						return true;
@@ -141,7 +140,7 @@ namespace Tutorial{
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipUltimateDialogs);
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipUltimateKlick);
 						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipUltimateObserve);
-						if(Common.ObjectManager.ObjectManagerHub.Instance.LocationManager.GetCurrentLocationId() == 0){
+						if(Application.loadedLevelName.Equals(Common.ObjectManager.ObjectManagerHub.VillageScene)){
 							Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.SkillEquipUltimateVillage);
 						}
 						return true;
@@ -157,7 +156,7 @@ namespace Tutorial{
 		/// Any count at or below zero means no enemies are left.
 		/// </summary>
 		public static bool IsEnemyCountZero(){
-			return (Common.ObjectManager.ObjectManagerHub.Instance.BattleManager.GetCurrentBattle().GetEnemyCount() <= 0);
+			return !Game.AI.AIManager.InCombat();
 		}
 
 		public static bool IsFirstDungeonUnlocked(){
@@ -170,7 +169,7 @@ namespace Tutorial{
 
 		private static bool checkDungeonUnlocked(string bpID){
 			var bp = Common.ObjectManager.ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(bpID);
-			var dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.GetDungeonInfo(0, bp.id);
+			var dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.GetOrCreateInfo(0, bp.id);
 			return dungeon.unlocked;
 		}
 
@@ -219,10 +218,10 @@ namespace Tutorial{
 			foreach(Common.Item.InventorySlot slot in Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().slots){
 				var item = slot.GetItem() as Common.Item.EquipableItem;
 				if(item != null){							
-					if(item.GetItemBlueprint() != null){
-						if(item.GetItemBlueprint().weaponAttributes != null){
+					if(item.craftedItemData != null){
+						if(item.craftedItemData.weaponAttributes != null){
 							if(item.GetWeaponType() == RequiredWeaponType){
-								if(item.GetItemBlueprint().creatorUsername == Common.ObjectManager.ObjectManagerHub.Instance.Player.GetUsername()){
+								if(item.craftedItemData.creatorUsername == Common.ObjectManager.ObjectManagerHub.Instance.Player.GetUsername()){
 									return true;
 								}
 							}
@@ -238,7 +237,7 @@ namespace Tutorial{
 		public static bool IsWeaponEquipped(){
 			Common.Hero.Hero hero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			if(hero == null){
-				Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.LoadHeroes();
+				Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.EnsureActiveHero();
 				hero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			}
 			// Only the equipped item at index 9 is checked. An empty slot returns false.

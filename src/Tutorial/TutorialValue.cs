@@ -90,7 +90,7 @@ namespace Tutorial{
 			}
 
 			if(saveOnServer && !customInit){
-				Common.ObjectManager.ObjectManagerHub.Instance.ClientDataManager.SetVariable(ClientData.ClientVariableType.TutorialStates, tutorialStates.ToString(Newtonsoft.Json.Formatting.None));
+				Common.ObjectManager.ObjectManagerHub.Instance.ClientVariables.SetVariable(ClientData.ClientVariableType.TutorialStates, tutorialStates.ToString(Newtonsoft.Json.Formatting.None));
 			}
 		}
 

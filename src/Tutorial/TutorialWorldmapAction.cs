@@ -38,9 +38,9 @@ namespace Tutorial {
 		}
 
 		private void OnDungeonEvent(WorldMapDungeonEvent e) {
-			switch( e.Kind ) {
+			switch( e.EventType ) {
 				case WORLDMAP_DUNGEON_EVENT_TYPE.DUNGEON_SELECTED:
-					OnDungeonSelected(e.Area, e.Dungeon);
+					OnDungeonSelected(e.Area, e.DungeonNode);
 					break;
 			}
 		}

@@ -59,7 +59,7 @@ namespace UIManagement
 						// zoom ends.
 						VillageCamera.GetInstance().AnimationFinishedEvent += OnAnimationFinished;
 
-						AudioSource audioSource = ObjectManager.ObjectManagerHub.Instance.AudioControl.PlayRandomLibrarySound( soundEffectType, transform.position,
+						AudioSource audioSource = ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( soundEffectType, transform.position,
 							SoundChannelType.UI, false, 1, 0, 0, 1 );
 					}
 					else
@@ -76,15 +76,15 @@ namespace UIManagement
 			{
 				if( closeAllDialogs )
 				{
-					ObjectManager.ObjectManagerHub.Instance.DialogControl.CloseAllDialogs( false );
+					ObjectManager.ObjectManagerHub.Instance.DialogManager.CloseAllDialogs( false );
 				}
 				else
 				{
 					foreach( DIALOG_TYPE dialogType in dialogsToClose )
 					{
-						if( ObjectManager.ObjectManagerHub.Instance.DialogControl.HasDialog( dialogType ) )
+						if( ObjectManager.ObjectManagerHub.Instance.DialogManager.HasDialog( dialogType ) )
 						{
-							ObjectManager.ObjectManagerHub.Instance.DialogControl.RemoveDialog( dialogType, string.Empty );
+							ObjectManager.ObjectManagerHub.Instance.DialogManager.RemoveDialog( dialogType, string.Empty );
 						}
 					}
 				}
@@ -136,7 +136,7 @@ namespace UIManagement
 		
 		protected virtual void TriggerDefault()
 		{
-			GameObject dialogObject = ObjectManager.ObjectManagerHub.Instance.DialogControl.GetDialog( dialog );
+			GameObject dialogObject = ObjectManager.ObjectManagerHub.Instance.DialogManager.GetDialog( dialog );
 			
 			if( dialogObject != null )
 			{

@@ -6,7 +6,7 @@ namespace UIManagement
 	{
 		void OnClick()
 		{
-			Common.Dungeon.DungeonInstance dungeon = Common.Dungeon.DungeonInstance.GetLayout( 1000, 0 );
+			Common.Dungeon.DungeonInstance dungeon = Common.Dungeon.DungeonInstance.Create( 1000, 0 );
 			Common.ObjectManager.ObjectManagerHub.Instance.DungeonControl.LoadDungeon( dungeon );
 			// Layout is initialized only after the hub has loaded the dungeon.
 			dungeon.InitializeLayout();

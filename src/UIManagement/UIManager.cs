@@ -358,6 +358,8 @@ namespace UIManagement
 		
 		public GameObject GetHudSlotOne(){return _uiGameRoot;}
 		public GameObject GetHudSecondary(){return _uiGameRootSecondary;}
+		/// <summary>The secondary HUD root's widget, whose right anchor the right-hand HUD lines up with.</summary>
+		public UIWidget RightHUDLayer { get { return _uiGameRootSecondary.GetComponent<UIWidget>(); } }
 		
 		/// <summary>
 		/// A layer with no entry in uiHUDLayers is only logged, and the object is not tracked. The
@@ -1371,7 +1373,7 @@ namespace UIManagement
 			if(GetDialogHistoryCount() == 0)
 				return true;
 
-			return Common.Util.DungeonUtil.IsInDungeonOne() && GetDialogHistoryCount() == 1 && IsDialogOpen(DIALOG_TYPE.WORLD_MAP);
+			return Common.Util.DungeonUtil.IsDungeonLevel() && GetDialogHistoryCount() == 1 && IsDialogOpen(DIALOG_TYPE.WORLD_MAP);
 		}
 	}
 }

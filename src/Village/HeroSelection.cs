@@ -256,7 +256,7 @@ namespace Village
 					// This is a selected stage.
 					HeroManager manager = ObjectManagerHub.Instance.HeroManager;
 					Hero hero = manager.GetActiveHero();
-					ObjectManagerHub.Instance.SoundManager.ApplyHeroCurrentVoice(hero.GetVoiceClass(), hero.GetVoicePack(), false);
+					ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(hero.GetGender(), hero.GetVoice(), false);
 					heroStage.Talk();
 				}
 				heroStage.ActivateCollider(true);

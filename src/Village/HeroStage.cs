@@ -195,7 +195,7 @@ namespace Village
 				speechBubbleController.Clear ();
 					// %hero% becomes the model name, which SetHero set from hero.GetName().
 					speechBubbleController.AddText(LocaUtil.GetText(speechText, new string[]{ "%hero%", heroGO.name }), length, 0.0f);
-				ObjectManagerHub.Instance.SoundManager.PlayHeroHelloSound(heroGO);
+				ObjectManagerHub.Instance.SFXM.PlayHeroHelloSound(heroGO);
 			}
 		}
 		
@@ -242,7 +242,7 @@ namespace Village
 				break;
 			}
             
-            ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(effectType, stage.transform.position, SoundChannelType.UI);			
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(effectType, stage.transform.position, SoundChannelType.UI);			
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace Village
 			// The joystick is switched off only after the intro; it is force-paused below in every
 			// case.
 			if (ObjectManagerHub.Instance.TutorialManager.IsIntroCompleted())
-				ObjectManagerHub.Instance.GameController.TouchJoystickSetEnabled(false);
+				TouchJoystick.PauseByForce();
 
 			ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialog);
 
@@ -49,7 +49,7 @@ namespace Village
 					
 					List<BannerPlacement> placements = new List<BannerPlacement>() {BannerPlacement.EnterVillage1, BannerPlacement.EnterVillage2, BannerPlacement.EnterVillage3};
 					
-					bm.ShowSequence(placements, ObjectManagerHub.Instance.GameController.OnBannersClosed, false);
+					bm.ShowSequence(placements, null, false);
 				}
 			}
 		}

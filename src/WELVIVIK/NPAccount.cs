@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 using SimpleJSON;
+using NpAuth;
 
 namespace WELVIVIK {
 	/// <summary>
@@ -310,11 +311,11 @@ namespace WELVIVIK {
 				// With no SNS login, the listener is answered synchronously with code 91005 and an
 				// empty results object. No key is registered, and listener must not be null here.
 				NPResult result = new NPResult();
-				result.resultCode = 91005;
-				result.requestType = NPRequestTypeTag.NPRequestTypeGetFriends;
-				result.resultJson = new JSONClass();
-				result.resultJson["ret"].AsInt = 91005;
-				result.resultJson["results"] = new JSONClass();
+				result.err = 91005;
+				result.reqTag = NPRequestTypeTag.NPRequestTypeGetFriends;
+				result.resultJSON = new JSONClass();
+				result.resultJSON["ret"].AsInt = 91005;
+				result.resultJSON["results"] = new JSONClass();
 				listener.OnResult(result);
 			}
 		}
@@ -534,10 +535,10 @@ namespace WELVIVIK {
 			string paramString = string.Empty;
 			if (info != null) {
 				JSONClass global = new JSONClass();
-				if (info.categories != null) {
+				if (info.responseList != null) {
 					JSONArray categoryArray = new JSONArray();
-					for (int i = 0; i < info.categories.Length; i++) {
-						categoryArray[i] = info.categories[i];
+					for (int i = 0; i < info.responseList.Length; i++) {
+						categoryArray[i] = info.responseList[i];
 					}
 					global["categories"] = categoryArray;
 				}
@@ -565,10 +566,10 @@ namespace WELVIVIK {
 			string paramString = string.Empty;
 			if (info != null) {
 				JSONClass global = new JSONClass();
-				if (info.categories != null) {
+				if (info.responseList != null) {
 					JSONArray categoryArray = new JSONArray();
-					for (int i = 0; i < info.categories.Length; i++) {
-						categoryArray[i] = info.categories[i];
+					for (int i = 0; i < info.responseList.Length; i++) {
+						categoryArray[i] = info.responseList[i];
 					}
 					global["categories"] = categoryArray;
 				}
@@ -621,10 +622,10 @@ namespace WELVIVIK {
 			array[0].AsInt = plateType;
 			if (info != null) {
 				JSONClass global = new JSONClass();
-				if (info.categories != null) {
+				if (info.responseList != null) {
 					JSONArray categoryArray = new JSONArray();
-					for (int i = 0; i < info.categories.Length; i++) {
-						categoryArray[i] = info.categories[i];
+					for (int i = 0; i < info.responseList.Length; i++) {
+						categoryArray[i] = info.responseList[i];
 					}
 					global["categories"] = categoryArray;
 				}
@@ -786,6 +787,18 @@ namespace WELVIVIK {
 			LogMessage(json);
 			CallNativeApi("APSDepth", json, string.Empty);
 			OnNativeResponse("APSDepth", json, string.Empty);
+		}
+
+		/// <summary>
+		/// Posts a badge with its text and icon to the signed-in SNS.
+		/// </summary>
+		public void AddBadge(string text, string iconPath) {
+			JSONArray array = new JSONArray();
+			array[0] = text;
+			array[1] = iconPath;
+			string json = array.ToString();
+			LogMessage(json);
+			CallNativeApi("addBadge", json, string.Empty);
 		}
 
 		public void ClearNotifications() {

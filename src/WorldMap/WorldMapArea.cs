@@ -79,11 +79,11 @@ namespace WorldMap
 				GameObject.Destroy(icon.gameObject);
 			}
 		
-			if(ObjectManager.ObjectManagerHub.instance.InWorldHUDPool != null)
+			if(ObjectManager.ObjectManagerHub.Instance.InWorldHUDPool != null)
 			{
 				if(icon != null)
 				{
-					ObjectManager.ObjectManagerHub.instance.InWorldHUDPool.Return(icon.gameObject, HUD_LAYERS.DEFAULT);
+					ObjectManager.ObjectManagerHub.Instance.InWorldHUDPool.Return(icon.gameObject, HUD_LAYERS.DEFAULT);
 				}
 			}
 			
@@ -97,9 +97,9 @@ namespace WorldMap
 		{
 			if(icon == null)
 			{
-				if(ObjectManager.ObjectManagerHub.instance != null)
+				if(ObjectManager.ObjectManagerHub.Instance != null)
 				{
-					GameObject obj = ObjectManager.ObjectManagerHub.instance.InWorldHUDPool.GetFromPool(worldMapAreaIconPrefab, HUD_LAYERS.DEFAULT);
+					GameObject obj = ObjectManager.ObjectManagerHub.Instance.InWorldHUDPool.GetFromPool(worldMapAreaIconPrefab, HUD_LAYERS.DEFAULT);
 					icon = obj.GetComponent<WorldMapAreaIcon>();
 					
 					WorldMapCamera cam = WorldMapCamera.GetInstance();
@@ -126,11 +126,11 @@ namespace WorldMap
 			// Only these five keys show a banner. Any other key shows nothing.
 			switch(localizationString)
 			{
-			case "Loc_DUnlockYin_0": ObjectManager.ObjectManagerHub.instance.BannerManager.ShowBanner(BannerPlacement.UnlockVault, null, false); break;
-			case "Loc_DUnlockYang_0": ObjectManager.ObjectManagerHub.instance.BannerManager.ShowBanner(BannerPlacement.UnlockSwamp, null, false); break;
-			case "Loc_DUnlockRonin_0": ObjectManager.ObjectManagerHub.instance.BannerManager.ShowBanner(BannerPlacement.UnlockMagma, null, false); break;
-			case "Loc_DUnlockEdo_0": ObjectManager.ObjectManagerHub.instance.BannerManager.ShowBanner(BannerPlacement.UnlockForest, null, false); break;
-			case "Loc_DUnlockIce_0": ObjectManager.ObjectManagerHub.instance.BannerManager.ShowBanner(BannerPlacement.UnlockIce, null, false); break;
+			case "Loc_DUnlockYin_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockVault, null, false); break;
+			case "Loc_DUnlockYang_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockSwamp, null, false); break;
+			case "Loc_DUnlockRonin_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockMagma, null, false); break;
+			case "Loc_DUnlockEdo_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockForest, null, false); break;
+			case "Loc_DUnlockIce_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockIce, null, false); break;
 			}
 		}
 		
@@ -304,7 +304,7 @@ namespace WorldMap
 		/// </summary>
 		private string GetSelectedDungeonKey()
 		{
-			return name + ObjectManager.ObjectManagerHub.instance.Player.GetUid();
+			return name + ObjectManager.ObjectManagerHub.Instance.Player.GetUid();
 		}
 		
 		/// <summary>

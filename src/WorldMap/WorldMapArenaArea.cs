@@ -39,7 +39,7 @@ namespace WorldMap
 
 		public void Init()
 		{
-			ObjectManagerHub oM = ObjectManagerHub._Instance;
+			ObjectManagerHub oM = ObjectManagerHub.Instance;
 			ArenaManager arenaManager = oM.Arena;
 			ArenaInfo[] arenaInfo = arenaManager.GetArenaInfo();
 			// Entries are paired with nodes by index. Entries beyond the node count are ignored,
@@ -132,9 +132,9 @@ namespace WorldMap
 
 		private void InitWorldMapIcon()
 		{
-			if (this.icon == null && ObjectManagerHub._Instance != null)
+			if (this.icon == null && ObjectManagerHub.Instance != null)
 			{
-				GameObject gameObject = ObjectManagerHub._Instance.ObjectManager.Create(this.iconPrefab, HUD_LAYERS.DEFAULT);
+				GameObject gameObject = ObjectManagerHub.Instance.ObjectManager.Create(this.iconPrefab, HUD_LAYERS.DEFAULT);
 				this.icon = gameObject.GetComponent<WorldMapArenaAreaIcon>();
 				WorldMapCamera instance = WorldMapCamera.GetInstance();
 				UIFollowTargetUntilDistance uIFollowTargetUntilDistance = this.icon.gameObject.GetComponent<UIFollowTargetUntilDistance>();
@@ -166,9 +166,9 @@ namespace WorldMap
 
 		private void OnDestroy()
 		{
-			if (ObjectManagerHub._Instance.ObjectManager != null && this.icon != null)
+			if (ObjectManagerHub.Instance.ObjectManager != null && this.icon != null)
 			{
-				ObjectManagerHub._Instance.ObjectManager.Recycle(this.icon.gameObject, HUD_LAYERS.DEFAULT);
+				ObjectManagerHub.Instance.ObjectManager.Recycle(this.icon.gameObject, HUD_LAYERS.DEFAULT);
 			}
 		}
 	}

@@ -85,15 +85,15 @@ namespace WorldMap
 			{
 				return;
 			}
-			int num = ObjectManagerHub._Instance.Arena.GetRemainingTime(this.arenaId);
+			int num = ObjectManagerHub.Instance.Arena.GetRemainingTime(this.arenaId);
 			// Negative remaining time is shown as 0.
 			this.icon.SetRemainingTime((num <= 0) ? 0 : num);
-			if (ObjectManagerHub._Instance.PlayerProgression.GetPlayerLvl() < this.arenaInfo.unlock_level)
+			if (ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl() < this.arenaInfo.unlock_level)
 			{
 				this.icon.SetLvl(this.arenaInfo.unlock_level);
 				this.icon.ShowLevelLock(true);
 				// Listens for level-ups so the lock can be lifted without reopening the area.
-				ObjectManagerHub._Instance.PlayerProgression.Dispatcher.AddListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.AddListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
 			}
 			else
 			{
@@ -104,11 +104,11 @@ namespace WorldMap
 		public void OnPlayerLvlUp(PlayerProgressionEvent e)
 		{
 			// Lower levels leave the listener in place.
-			if (e.Lvl >= this.arenaInfo.unlock_level)
+			if (e.Level_Current >= this.arenaInfo.unlock_level)
 			{
 				this.icon.ShowLevelLock(false);
 				this.SetTeleporter();
-				ObjectManagerHub._Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
 			}
 		}
 
@@ -119,8 +119,8 @@ namespace WorldMap
 				// All three must hold: inside the time window, time still left, and player level
 				// at or above the unlock level.
 				bool active = this.arenaInfo.CheckTime()
-					&& ObjectManagerHub._Instance.Arena.GetRemainingTime(this.arenaId) > 0
-					&& ObjectManagerHub._Instance.PlayerProgression.GetPlayerLvl() >= this.arenaInfo.unlock_level;
+					&& ObjectManagerHub.Instance.Arena.GetRemainingTime(this.arenaId) > 0
+					&& ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl() >= this.arenaInfo.unlock_level;
 				this.SetTeleporterActive(active);
 			}
 		}
@@ -134,7 +134,7 @@ namespace WorldMap
 		{
 			if (this.arenaInfo == null)
 			{
-				this.arenaInfo = ObjectManagerHub._Instance.Arena.GetArenaInfoById(this.arenaId);
+				this.arenaInfo = ObjectManagerHub.Instance.Arena.GetArenaInfoById(this.arenaId);
 			}
 			return this.arenaInfo;
 		}
@@ -143,7 +143,7 @@ namespace WorldMap
 		{
 			if (this.icon == null)
 			{
-				GameObject gameObject = ObjectManagerHub._Instance.ObjectManager.Create(this.iconPrefab, HUD_LAYERS.DEFAULT);
+				GameObject gameObject = ObjectManagerHub.Instance.ObjectManager.Create(this.iconPrefab, HUD_LAYERS.DEFAULT);
 				this.icon = gameObject.GetComponent<WorldMapArenaIcon>();
 				UIFollowTargetUntilDistance uIFollowTargetUntilDistance = this.icon.GetComponent<UIFollowTargetUntilDistance>();
 				uIFollowTargetUntilDistance.target = this.iconTarget;
@@ -166,7 +166,7 @@ namespace WorldMap
 			{
 				ArenaEnterUIData arenaEnterUIData = new ArenaEnterUIData();
 				arenaEnterUIData.arenaId = this.arenaId;
-				ObjectManagerHub._Instance.ObjectManager.OpenDialog<ArenaEnterUIDataComponent, ArenaEnterUIData>(DIALOG_TYPE.ARENA_ENTER_UI, arenaEnterUIData, base.gameObject, string.Empty, false);
+				ObjectManagerHub.Instance.ObjectManager.OpenDialog<ArenaEnterUIDataComponent, ArenaEnterUIData>(DIALOG_TYPE.ARENA_ENTER_UI, arenaEnterUIData, base.gameObject, string.Empty, false);
 			}
 		}
 
@@ -181,14 +181,14 @@ namespace WorldMap
 
 		private void OnDestroy()
 		{
-			if (ObjectManagerHub._Instance.ObjectManager != null && this.icon != null)
+			if (ObjectManagerHub.Instance.ObjectManager != null && this.icon != null)
 			{
-				ObjectManagerHub._Instance.ObjectManager.Recycle(this.icon.gameObject, HUD_LAYERS.DEFAULT);
+				ObjectManagerHub.Instance.ObjectManager.Recycle(this.icon.gameObject, HUD_LAYERS.DEFAULT);
 			}
-			if (ObjectManagerHub._Instance.PlayerProgression != null)
+			if (ObjectManagerHub.Instance.PlayerProgression != null)
 			{
 				// Removes the level-up listener in case the node is destroyed while still locked.
-				ObjectManagerHub._Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
 			}
 		}
 	}

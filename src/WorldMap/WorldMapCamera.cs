@@ -996,7 +996,7 @@ namespace WorldMap
                             area.Unlock(area.IsUnlocked());
                         }
 
-                        ObjectManagerHub.Instance.SfxManager.PlayRandomLibrarySound(SoundEffectType.WorldMapZoomOut, transform.position, SoundChannelType.UI, false, 1f, 0.0f, 0.0f, 1f);
+                        ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.WorldMapZoomOut, transform.position, SoundChannelType.UI, false, 1f, 0.0f, 0.0f, 1f);
                     }
                     break;
                 case WorldMapState.Overworld:
@@ -1034,7 +1034,7 @@ namespace WorldMap
                         }
                         arenaArea.ShowIcon(false);
 
-                        ObjectManagerHub.Instance.SfxManager.PlayRandomLibrarySound(SoundEffectType.WorldMapZoomIn, transform.position, SoundChannelType.UI, false, 1f, 0.0f, 0.0f, 1f);
+                        ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.WorldMapZoomIn, transform.position, SoundChannelType.UI, false, 1f, 0.0f, 0.0f, 1f);
                     }
                     break;
                 case WorldMapState.Area:

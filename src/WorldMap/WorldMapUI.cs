@@ -162,9 +162,9 @@ namespace WorldMap
                         backBtnIcon.spriteName = "ui.bt_back";
                         // If the preloader dialog is still up, opening the side panel waits until
                         // that dialog is destroyed. It then uses SetToOpen instead of Open.
-                        if (ObjectManagerHub.Instance.Dialog.ContainsDialogOfType(DIALOG_TYPE.PRELOADER))
+                        if (ObjectManagerHub.Instance.DialogManager.ContainsDialogOfType(DIALOG_TYPE.PRELOADER))
                         {
-                            ObjectManagerHub.Instance.Dialog.Dispatcher.AddListener<DialogEvent>(OnPreloaderClosed);
+                            ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnPreloaderClosed);
                         }
                         else
                         {
@@ -196,7 +196,7 @@ namespace WorldMap
             if (e.EventType == DialogEventType.Destroyed && e.GetDialogType() == DIALOG_TYPE.PRELOADER)
             {
                 // Removed on the first preloader destroy event, so the deferred open happens once.
-                ObjectManagerHub.Instance.Dialog.Dispatcher.RemoveListener<DialogEvent>(OnPreloaderClosed);
+                ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnPreloaderClosed);
                 sidePanel.SetToOpen();
             }
         }
@@ -250,7 +250,7 @@ namespace WorldMap
         {
             difficultyViewModel.StopQueuedUnlockAnimations();
 
-            ObjectManagerHub.Instance.Audio.PlayRandomLibrarySound(SoundEffectType.UIButtonExit, Vector3.zero, SoundChannelType.UI, false);
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.UIButtonExit, Vector3.zero, SoundChannelType.UI, false);
 
             openDifficulty.gameObject.SetActive(true);
 

@@ -29,6 +29,8 @@ namespace ToySdk
 			{
 				return;
 			}
+			IsInitialized = false;
+			Country = null;
 			GameObject host = new GameObject("ToySdk");
 			UnityEngine.Object.DontDestroyOnLoad(host);
 			runner = host.AddComponent<ToyRunner>();

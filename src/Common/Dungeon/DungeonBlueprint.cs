@@ -28,5 +28,19 @@ namespace Common.Dungeon
     public class DungeonBlueprint : BlueprintBase
     {
         public DungeonDifficultyLevel[] difficultyLevels = new DungeonDifficultyLevel[0];
+
+        /// <summary>The wings (trials) before the boss wing.</summary>
+        public int trials = 1;
+
+        /// <summary>Elite dungeons have no continue after death.</summary>
+        public bool elite;
+
+        /// <summary>A single level with no floors, wings or score.</summary>
+        public bool levelOnly;
+
+        /// <summary>Prefab paths of the buildings (vendors...) set up on each floor.</summary>
+        public string[] buildings = new string[0];
+
+        public DungeonBlueprintEnemyInfo enemyInfo = new DungeonBlueprintEnemyInfo();
     }
 }

@@ -10,5 +10,9 @@ namespace Common.Dungeon
 	{
 		public int id;
 		public int unlockScore;
+
+		/// <summary>Scale the enemies' blueprint damage and hitpoints at this difficulty.</summary>
+		public float damageMultiplier = 1f;
+		public float hitpointMultiplier = 1f;
 	}
 }

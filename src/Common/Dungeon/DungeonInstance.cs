@@ -1,15 +1,352 @@
+using Common.ObjectManager;
+using Common.Util;
+using Game.Loot;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
 namespace Common.Dungeon
 {
 	/// <summary>
-	/// A run of a dungeon, made from its blueprint.
+	/// A run of a dungeon, made from its blueprint. It plays at one difficulty, floor after floor
+	/// (the layout), through its wings (trials): a wing with stars is merged, the next wing opens
+	/// once the one before is merged, and the boss wing opens when all are merged.
 	/// </summary>
-	public class DungeonInstance
+	public class DungeonInstance : CurrentActivityBase
 	{
+		public const string DifficultyKey = "difficulty";
+		public const string FloorKey = "floor";
+
 		private DungeonBlueprint blueprint;
+
+		private int mapId;
+
+		/// <summary>The index of the difficulty level played, into the blueprint's levels.</summary>
+		public int difficulty;
+
+		private float damageMultiplier = 1f;
+		private float hitpointMultiplier = 1f;
+		private int attempts;
+		private bool started;
+		private bool completed;
+		private int layout = 1;
+		private int[] wingStars;
+		private string dungeonBoss;
+
+		/// <summary>Set once the floor's intro banner has been shown.</summary>
+		public bool LevelIntroShown;
+
+		/// <summary>An instance kept from an earlier visit rather than made for this one.</summary>
+		public bool isCached;
+
+		public bool IsSessionFailed;
+
+		public DungeonHighscore personalBest;
+
+		public DungeonSessionTimer DungeonSessionTimer { get; private set; }
 
 		public DungeonInstance(DungeonBlueprint blueprint)
 		{
 			this.blueprint = blueprint;
+			wingStars = new int[Mathf.Max(0, blueprint.trials)];
 		}
+
+		/// <summary>The dungeon of the blueprint tables on the given map.</summary>
+		public static DungeonInstance Create(int dungeonId, int mapId)
+		{
+			DungeonInstance instance = (DungeonInstance)ObjectManagerHub.Instance.Static.DungeonFactory.GetInstance(dungeonId);
+			instance.mapId = mapId;
+			return instance;
+		}
+
+		public override int GetActivityId()
+		{
+			return blueprint.id;
+		}
+
+		public int GetId()
+		{
+			return blueprint.id;
+		}
+
+		public bool IsEliteDungeon
+		{
+			get { return blueprint.elite; }
+		}
+
+		public bool isLevelOnlyDungeon()
+		{
+			return blueprint.levelOnly;
+		}
+
+		public bool IsDungeon()
+		{
+			return !blueprint.levelOnly;
+		}
+
+		public DungeonBlueprintEnemyInfo GetEnemyInfo()
+		{
+			return blueprint.enemyInfo;
+		}
+
+		public DungeonStats DungeonStats
+		{
+			get { return dungeonStats; }
+		}
+
+		#region Difficulty
+
+		public void SetDifficulty(int level)
+		{
+			difficulty = level;
+		}
+
+		/// <summary>
+		/// Takes the enemy multipliers of the chosen difficulty level; without levels they stay 1.
+		/// </summary>
+		public void SetDynamicDifficulty()
+		{
+			if (difficulty >= 0 && difficulty < blueprint.difficultyLevels.Length)
+			{
+				damageMultiplier = blueprint.difficultyLevels[difficulty].damageMultiplier;
+				hitpointMultiplier = blueprint.difficultyLevels[difficulty].hitpointMultiplier;
+			}
+			else
+			{
+				damageMultiplier = hitpointMultiplier = 1f;
+			}
+		}
+
+		public float GetDifficultyDamageMultiplier()
+		{
+			return damageMultiplier;
+		}
+
+		public float GetDifficultyHitpointMultiplier()
+		{
+			return hitpointMultiplier;
+		}
+
+		#endregion
+
+		#region Session
+
+		public void IncreaseAttemptCounter()
+		{
+			attempts++;
+		}
+
+		/// <summary>Resumes a run the server knows: its difficulty and floor.</summary>
+		public void CreateDungeonFromReply(JObject reply)
+		{
+			difficulty = reply.Value<int?>(DifficultyKey) ?? difficulty;
+			layout = reply.Value<int?>(FloorKey) ?? layout;
+			SetDynamicDifficulty();
+			StartDungeon();
+		}
+
+		/// <summary>
+		/// Makes this run the current activity, with its own loot, stats, floor counts and session
+		/// clock.
+		/// </summary>
+		public void StartDungeon()
+		{
+			if (started)
+			{
+				return;
+			}
+			started = true;
+			SetDynamicDifficulty();
+			lootManager = new LootManager();
+			floorObserver = new DungeonFloorObserver();
+			CheckAndCreateDungeonStats();
+			DungeonSessionTimer = new DungeonSessionTimer();
+			if (ObjectManagerHub.Instance.currentActivity.mActivity != this)
+			{
+				ObjectManagerHub.Instance.currentActivity.SetActivity(this);
+			}
+		}
+
+		public bool Started()
+		{
+			return started;
+		}
+
+		public void CheckAndCreateDungeonStats()
+		{
+			if (dungeonStats == null)
+			{
+				dungeonStats = new DungeonStats();
+			}
+		}
+
+		/// <summary>Sets up the buildings of the blueprint on the floor just loaded.</summary>
+		public void TrySpawnBuildings()
+		{
+			foreach (string path in blueprint.buildings)
+			{
+				GameObject building = ResourceUtil.Load<GameObject>(path, true);
+				if (building == null)
+				{
+					Logger.LogError("Dungeon building not found: " + path, LoggerCategory.NO_CATEGORY);
+				}
+			}
+		}
+
+		public void SetDungeonBoss(string localizationId)
+		{
+			dungeonBoss = localizationId;
+		}
+
+		/// <summary>
+		/// All encounters of the floor are done: the wing played is merged with a star rating from
+		/// its score, and the best score is kept. The last wing completes the dungeon.
+		/// </summary>
+		public void AddHighScore()
+		{
+			CheckAndCreateDungeonStats();
+			int score = dungeonStats.GetPointsEarned();
+			int wing = GetNextArenaWing();
+			int stars = GetStarsForScore(score);
+			if (wing < wingStars.Length)
+			{
+				wingStars[wing] = Mathf.Max(wingStars[wing], stars);
+			}
+			if (personalBest == null || score > personalBest.score)
+			{
+				personalBest = new DungeonHighscore(score, stars);
+			}
+			completed = IsArenaWingUnlocked();
+		}
+
+		/// <summary>1 star for finishing, 2 from the unlock score of the next difficulty, 3 from twice it.</summary>
+		private int GetStarsForScore(int score)
+		{
+			int next = difficulty + 1 < blueprint.difficultyLevels.Length ? blueprint.difficultyLevels[difficulty + 1].unlockScore : 0;
+			if (next <= 0)
+			{
+				return 1;
+			}
+			return score >= 2 * next ? 3 : (score >= next ? 2 : 1);
+		}
+
+		public bool dungeonHasBeenCompleted()
+		{
+			return completed;
+		}
+
+		public bool HasHighScore()
+		{
+			return personalBest != null;
+		}
+
+		public int GetNumberOfStars()
+		{
+			return personalBest != null ? personalBest.stars : 0;
+		}
+
+		#endregion
+
+		#region Floors and wings
+
+		public bool IsStartingFloor()
+		{
+			return layout == 1;
+		}
+
+		/// <summary>The floor number, from 1.</summary>
+		public int GetDungeonLayout()
+		{
+			return layout;
+		}
+
+		/// <summary>Back to the first floor, with its intro still to show.</summary>
+		public void InitializeLayout()
+		{
+			layout = 1;
+			LevelIntroShown = false;
+		}
+
+		public string GetLevelName()
+		{
+			return blueprint.idString;
+		}
+
+		public string GetIntroString()
+		{
+			return LocaUtil.GetText(blueprint.idString);
+		}
+
+		public int CurrentLevel()
+		{
+			return mapId;
+		}
+
+		public int CurrentSubLevel()
+		{
+			return blueprint.id;
+		}
+
+		public int GetTrialCount()
+		{
+			return wingStars.Length;
+		}
+
+		public int GetStars(int wing)
+		{
+			return wingStars[wing];
+		}
+
+		public bool WasWingMerged(int wing)
+		{
+			return wing < wingStars.Length && wingStars[wing] > 0;
+		}
+
+		public int WingMergeCount(int wing)
+		{
+			return wing < wingStars.Length ? wingStars[wing] : 0;
+		}
+
+		public bool IsWingAvailable(int wing)
+		{
+			return wing == 0 || WasWingMerged(wing - 1);
+		}
+
+		/// <summary>The first wing not yet merged; the trial count once all are.</summary>
+		public int GetNextArenaWing()
+		{
+			int wing = 0;
+			while (wing < wingStars.Length && wingStars[wing] > 0)
+			{
+				wing++;
+			}
+			return wing;
+		}
+
+		public bool IsArenaWingUnlocked()
+		{
+			return GetNextArenaWing() >= wingStars.Length;
+		}
+
+		/// <summary>Each merged wing ended with its villain beaten.</summary>
+		public int GetTotalVillainKills()
+		{
+			int kills = 0;
+			for (int i = 0; i < wingStars.Length; i++)
+			{
+				if (wingStars[i] > 0)
+				{
+					kills++;
+				}
+			}
+			return kills;
+		}
+
+		/// <summary>The key of the dungeon's boss in quests: the dungeon id.</summary>
+		public int GetBossKey()
+		{
+			return blueprint.id;
+		}
+
+		#endregion
 	}
 }

@@ -89,7 +89,7 @@ namespace Common.Dungeon {
 		private void EnterDungeon(int dungeonMapId, int dungeonId, JObject reply = null)
 		{
 			var instance = DungeonInstance.Create(dungeonId, dungeonMapId);
-			ObjectManagerHub.Instance.characterMgr.SetDungeonInstance(instance);
+			ObjectManagerHub.Instance.currentActivity.SetActivity(instance);
 			lastPosition = dungeonId;
 
 			// Without a reply a new attempt is counted. With one, the instance is built from the

@@ -12,13 +12,13 @@ namespace Common.EventManagement
 	{
 		public delegate void EventDelegate<T>(T e) where T : GameEvent;
 
-		private delegate void EventDelegate(GameEvent e);
+		protected delegate void EventDelegate(GameEvent e);
 
 		private static readonly Events instance = new Events();
 
 		private readonly Dictionary<System.Type, EventDelegate> delegates = new Dictionary<System.Type, EventDelegate>();
 
-		private readonly Dictionary<Delegate, EventDelegate> delegateLookup = new Dictionary<Delegate, EventDelegate>();
+		protected readonly Dictionary<Delegate, EventDelegate> listeners = new Dictionary<Delegate, EventDelegate>();
 
 		public static Events Instance
 		{
@@ -30,12 +30,12 @@ namespace Common.EventManagement
 		/// </summary>
 		public virtual void AddListener<T>(EventDelegate<T> listener) where T : GameEvent
 		{
-			if (listener == null || delegateLookup.ContainsKey(listener))
+			if (listener == null || listeners.ContainsKey(listener))
 			{
 				return;
 			}
 			EventDelegate internalDelegate = e => listener((T)e);
-			delegateLookup[listener] = internalDelegate;
+			listeners[listener] = internalDelegate;
 			EventDelegate existing;
 			delegates[typeof(T)] = delegates.TryGetValue(typeof(T), out existing) ? existing + internalDelegate : internalDelegate;
 		}
@@ -43,7 +43,7 @@ namespace Common.EventManagement
 		public virtual void RemoveListener<T>(EventDelegate<T> listener) where T : GameEvent
 		{
 			EventDelegate internalDelegate;
-			if (listener == null || !delegateLookup.TryGetValue(listener, out internalDelegate))
+			if (listener == null || !listeners.TryGetValue(listener, out internalDelegate))
 			{
 				return;
 			}
@@ -60,7 +60,7 @@ namespace Common.EventManagement
 					delegates[typeof(T)] = existing;
 				}
 			}
-			delegateLookup.Remove(listener);
+			listeners.Remove(listener);
 		}
 
 		/// <summary>
@@ -68,10 +68,10 @@ namespace Common.EventManagement
 		/// </summary>
 		public void Dispatch(GameEvent e)
 		{
-			EventDelegate listeners;
-			if (e != null && delegates.TryGetValue(e.GetType(), out listeners))
+			EventDelegate handlers;
+			if (e != null && delegates.TryGetValue(e.GetType(), out handlers))
 			{
-				listeners(e);
+				handlers(e);
 			}
 		}
 	}

@@ -1,11 +1,48 @@
+using System.Collections.Generic;
+using Common.EventManagement;
+using Common.Item;
+using Common.Util;
+using Game.Core;
+using Newtonsoft.Json.Linq;
+
 namespace Common.Hero
 {
 	/// <summary>
-	/// A hero of the player's roster, made from its HeroData.
+	/// A hero of the player's roster, made from its HeroData. Besides its own attributes it holds
+	/// what the family tree gives it (bonus attributes, item effects, extra damage); applyStats
+	/// tells the game that these changed.
 	/// </summary>
 	public class Hero
 	{
+		/// <summary>
+		/// The regeneration every hero starts with, from the player settings.
+		/// </summary>
+		public static float HEALTH_REGEN_RATE_DEFAULT;
+
+		public static float MANA_REGEN_RATE_DEFAULT;
+
 		protected HeroData mData;
+
+		private int bonusStrength;
+		private int bonusDexterity;
+		private int bonusIntellect;
+
+		private readonly List<ItemEffect> itemEffects = new List<ItemEffect>();
+
+		private readonly HeroDamage heroDamage = new HeroDamage();
+
+		/// <summary>
+		/// The equipment slots, HEAD to CHEST.
+		/// </summary>
+		public const int EquipmentSlots = 12;
+
+		private EquipableItem[] equippedItems;
+
+		/// <summary>
+		/// What the hero was worth when it last left the roster or came back (sacrifice payout,
+		/// revive cost).
+		/// </summary>
+		private int coins;
 
 		public Hero(HeroData pData)
 		{
@@ -17,9 +54,238 @@ namespace Common.Hero
 			return mData.id;
 		}
 
+		public string GetName()
+		{
+			return mData.name;
+		}
+
 		public Gender GetGender()
 		{
 			return mData.gender;
+		}
+
+		public HeroVoice GetVoice()
+		{
+			return mData.Appearance.Voice;
+		}
+
+		public HeroData getHeroData()
+		{
+			return mData;
+		}
+
+		public Class GetClass()
+		{
+			return mData.heroClass;
+		}
+
+		/// <summary>
+		/// What the hero wears, by ITEM_SLOT (null for an empty slot); read from the crafted
+		/// items named in its data the first time it is asked.
+		/// </summary>
+		public EquipableItem[] GetEquippedItems()
+		{
+			if (equippedItems == null)
+			{
+				equippedItems = new EquipableItem[EquipmentSlots];
+				string[] guids = mData.equippedItems ?? new string[0];
+				for (int i = 0; i < guids.Length && i < EquipmentSlots; i++)
+				{
+					equippedItems[i] = string.IsNullOrEmpty(guids[i]) ? null : (EquipableItem)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(guids[i]);
+				}
+			}
+			return equippedItems;
+		}
+
+		/// <summary>
+		/// Puts the item into the slot (the slot must be empty: Unequip it first); with notify,
+		/// the change is told (applyStats).
+		/// </summary>
+		public void Equip(EquipableItem item, ITEM_SLOT slot, bool notify)
+		{
+			GetEquippedItems()[(int)slot] = item;
+			StoreEquipment();
+			applyStats(notify);
+		}
+
+		/// <summary>
+		/// Empties the slot and returns what it held (null for an empty slot). With notify, the
+		/// change is told; with keepStats, the hero's stats are left for the Equip that follows.
+		/// </summary>
+		public EquipableItem Unequip(ITEM_SLOT slot, bool notify, bool keepStats)
+		{
+			EquipableItem[] items = GetEquippedItems();
+			EquipableItem removed = items[(int)slot];
+			items[(int)slot] = null;
+			StoreEquipment();
+			applyStats(notify && !keepStats);
+			return removed;
+		}
+
+		private void StoreEquipment()
+		{
+			string[] guids = new string[EquipmentSlots];
+			for (int i = 0; i < EquipmentSlots; i++)
+			{
+				guids[i] = equippedItems[i] != null ? equippedItems[i].GetUID() : null;
+			}
+			mData.equippedItems = guids;
+		}
+
+		public bool IsDead()
+		{
+			return !mData.alive;
+		}
+
+		/// <summary>
+		/// A hero plays while it is alive; a fallen hero is locked until it is revived.
+		/// </summary>
+		public bool IsUnlocked
+		{
+			get { return mData.alive; }
+		}
+
+		public void SetUnlocked(bool unlocked)
+		{
+			mData.alive = unlocked;
+		}
+
+		public void SetCoins(int amount)
+		{
+			coins = amount;
+		}
+
+		public int GetCoins()
+		{
+			return coins;
+		}
+
+		public void setBonusStrength(int amount)
+		{
+			bonusStrength += amount;
+		}
+
+		public void setBonusDexterity(int amount)
+		{
+			bonusDexterity += amount;
+		}
+
+		public void setBonusIntellect(int amount)
+		{
+			bonusIntellect += amount;
+		}
+
+		public int TotalStrength
+		{
+			get { return mData.strength + bonusStrength; }
+		}
+
+		public int TotalDexterity
+		{
+			get { return mData.dexterity + bonusDexterity; }
+		}
+
+		public int TotalIntellect
+		{
+			get { return mData.intelligence + bonusIntellect; }
+		}
+
+		public void addItemEffect(ItemEffect effect)
+		{
+			itemEffects.Add(effect);
+		}
+
+		/// <summary>
+		/// The sum of the hero's effects of this type.
+		/// </summary>
+		public float GetTotalEffectValue(ITEM_EFFECT_TYPE type)
+		{
+			float total = 0f;
+			foreach (ItemEffect effect in itemEffects)
+			{
+				if (effect.type == type)
+				{
+					total += effect.value;
+				}
+			}
+			return total;
+		}
+
+		public HeroDamage getHeroDamage()
+		{
+			return heroDamage;
+		}
+
+		/// <summary>
+		/// Tells the game that the hero's stats changed (a HeroChangedEvent), when notify is set.
+		/// </summary>
+		public void applyStats(bool notify)
+		{
+			if (notify)
+			{
+				Events.Instance.Dispatch(new HeroChangedEvent(this));
+			}
+		}
+
+		/// <summary>
+		/// The hero's model in the village, while a hero stage shows it.
+		/// </summary>
+		private UnityEngine.GameObject sceneObject;
+
+		public void SetSceneObject(UnityEngine.GameObject go)
+		{
+			sceneObject = go;
+		}
+
+		/// <summary>
+		/// Forgets the model if it is the one the hero holds.
+		/// </summary>
+		public void RemoveSceneObject(UnityEngine.GameObject go)
+		{
+			if (sceneObject == go)
+			{
+				sceneObject = null;
+			}
+		}
+
+		/// <summary>
+		/// A living hero comes back to full health: the health it lost is not kept.
+		/// </summary>
+		public void HandleFullRevive()
+		{
+			mData.alive = true;
+		}
+
+		/// <summary>
+		/// Health is not stored with the hero, so the state sent to the server starts full.
+		/// </summary>
+		public void ResetCurrentHealth()
+		{
+		}
+
+		public JObject ToJson()
+		{
+			return JObject.FromObject(mData.ToBasicData());
+		}
+	}
+
+	/// <summary>
+	/// The extra damage a hero deals, by damage type.
+	/// </summary>
+	public class HeroDamage
+	{
+		private readonly Dictionary<DamageType, float> damage = new Dictionary<DamageType, float>();
+
+		public void AddDamageOfType(DamageType type, float amount)
+		{
+			float current;
+			damage[type] = damage.TryGetValue(type, out current) ? current + amount : amount;
+		}
+
+		public float GetDamageOfType(DamageType type)
+		{
+			float amount;
+			return damage.TryGetValue(type, out amount) ? amount : 0f;
 		}
 	}
 }

@@ -62,6 +62,11 @@ namespace Common.Hero
 			}
 		}
 
+		public void GainXP(float amount)
+		{
+			xp = xp + amount;
+		}
+
 		public BasicHeroData ToBasicData()
 		{
 			// The arrays and build are shared with this record, not copied.

@@ -68,7 +68,7 @@ namespace Common.Hero
 					recruitedHero = new Hero(draftedHeroJson[StringTable.GetString2(11493)].ToObject<HeroData>(JSONUtil.Settings));
 					// With no hero in the reply, recruitClass keeps its last value, and the next
 					// refund uses that value.
-					recruitClass = recruitedHero.getHeroClass();
+					recruitClass = recruitedHero.GetClass();
 				}
 				else
 					recruitedHero = null;

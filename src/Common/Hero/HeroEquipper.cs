@@ -61,8 +61,8 @@ namespace Common.Hero
         private static bool IsTwoHandedWeapon(Hero hero, EquipableItem newItem, ITEM_SLOT s)
         {
             return s == ITEM_SLOT.RIGHTHAND &&
-                            (WeaponInfo.IsTwoHanded(newItem.WeaponType()) ||
-                                !WeaponInfo.CanWieldTogether(newItem, hero.Equips()[10]));
+                            (WeaponInfo.IsTwoHanded(newItem.GetWeaponType()) ||
+                                !WeaponInfo.CanWieldTogether(newItem, hero.GetEquippedItems()[10]));
         }
 
         /// <summary>
@@ -76,15 +76,15 @@ namespace Common.Hero
         /// </returns>
         public static ITEM_SLOT ResolveEquipSlot(Hero hero, EquipableItem item, ITEM_SLOT s, bool force = false)
         {
-            if (!IsUsableByClass(hero.heroClass(), item))
+            if (!IsUsableByClass(hero.GetClass(), item))
             {
                 return ITEM_SLOT.NONE;
             }
 
             List<EquipableItem> effect = new List<EquipableItem>(); // track items that are being unequipped/freed.
 
-            EQUIPABLE_ITEM_TYPE type = item.ItemType();
-            EquipableItem[] heroEquips = hero.Equips();
+            EQUIPABLE_ITEM_TYPE type = item.ItemEquipType();
+            EquipableItem[] heroEquips = hero.GetEquippedItems();
 
             ITEM_SLOT s1;
 
@@ -98,8 +98,8 @@ namespace Common.Hero
                 if (heroEquips[(int)s1] != null)
                 {
                     // Don't need to do anything if a two handed weapon is already equipped.
-                    bool keepSlot = item.TwoHanded() && s1 == ITEM_SLOT.RIGHTHAND &&
-                                    WeaponInfo.IsTwoHanded(heroEquips[(int)s1].WeaponType());
+                    bool keepSlot = WeaponInfo.IsTwoHanded(item.GetWeaponType()) && s1 == ITEM_SLOT.RIGHTHAND &&
+                                    WeaponInfo.IsTwoHanded(heroEquips[(int)s1].GetWeaponType());
 
                     // keepSlot stops a two-handed item from being sent to the second slot when the
                     // right hand already holds a two-handed weapon; it replaces that weapon
@@ -122,7 +122,7 @@ namespace Common.Hero
                 s1 = s; // translate sendslot
             }
 
-            if (WeaponInfo.IsTwoHanded(item.WeaponType()))
+            if (WeaponInfo.IsTwoHanded(item.GetWeaponType()))
             {
                 if (s1 == ITEM_SLOT.RIGHTHAND)
                 {
@@ -161,7 +161,7 @@ namespace Common.Hero
             // two-handed weapon into a filled right hand with index 10 filled gives Count 2 and
             // needs 1 space. The same weapon into an empty right hand with index 10 empty gives
             // Count 1 and needs 0, so it always passes. force skips both this check and the popup.
-            if ((ObjectManager.ObjectManagerHub.InDungeon.Game.GetInventory().GetOpenSpaces() >= effect.Count - 1 || force))
+            if ((ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetOpenSpaces() >= effect.Count - 1 || force))
             {
                 return s1;
             }
@@ -184,9 +184,9 @@ namespace Common.Hero
         /// </returns>
         public static bool HasSpaceToEquip(Hero hero, EquipableItem item)
         {
-            int openspaces = ObjectManager.ObjectManagerHub.InDungeon.Game.GetInventory().GetOpenSpaces();
+            int openspaces = ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetOpenSpaces();
 
-            EquipableItem[] heroEquips = hero.Equips();
+            EquipableItem[] heroEquips = hero.GetEquippedItems();
 
             // This is a reference comparison, so only the exact instance at index 9 takes this
             // branch. Since && binds tighter than ||, it needs 2 spaces when index 10 is filled
@@ -295,12 +295,12 @@ namespace Common.Hero
         /// </summary>
         public static bool IsDualWieldable(EquipableItem item)
         {
-            switch (item.ItemType())
+            switch (item.ItemEquipType())
             {
                 case EQUIPABLE_ITEM_TYPE.RING:
                     return true;
                 case EQUIPABLE_ITEM_TYPE.WEAPON:
-                    switch (item.WeaponType())
+                    switch (item.GetWeaponType())
                     {
                         case WEAPON_TYPE.WAND:
                         case WEAPON_TYPE.AXE:
@@ -344,7 +344,7 @@ namespace Common.Hero
         /// </summary>
         public static bool IsUsableByClass(Class heroClass, EquipableItem equipableItem)
         {
-            Village.Crafting.RecipeBlueprint blueprint = equipableItem.GetRecipeBlueprint();
+            Village.Crafting.RecipeBlueprint blueprint = equipableItem.ItemRecipeBlueprint();
             switch (heroClass)
             {
                 case Class.warrior:

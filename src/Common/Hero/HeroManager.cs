@@ -27,7 +27,7 @@ namespace Common.Hero
 
 		public void RequestHeroList()
 		{
-			Server.GameServer.Send ("getHeroList", null, GetHeroListServerCallback, Server.RequestType.Normal, false);
+			Server.GameServer.Send ("getHeroList", null, GetHeroListServerCallback, Server.RequestType.Normal, null);
 		}
 
 		/// <summary>
@@ -54,7 +54,7 @@ namespace Common.Hero
 				ApplyActiveHeroVoice();
 
 				PlayerPrefsUtil.SetInt(Helpers.StringTable.GetString2(14217), mainHero.GetID());
-				Events.Instance.PostEvent(new HeroChangedEvent(GetActiveHero()));
+				Events.Instance.Dispatch(new HeroChangedEvent(GetActiveHero()));
 			}
 			else
 			{
@@ -104,10 +104,10 @@ namespace Common.Hero
 
 		public void ApplyActiveHeroVoice()
 		{
-			if (ObjectManagerHub.Instance.AudioManager != null)
+			if (ObjectManagerHub.Instance.SFXM != null)
 			{
 				// Needs mainHero to be set. Both callers assign it just before calling.
-				ObjectManagerHub.Instance.AudioManager.ApplyHeroCurrentVoice(mainHero.GetVoiceName(), mainHero.GetVoiceVariant(), false);
+				ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(mainHero.GetGender(), mainHero.GetVoice(), false);
 			}
 		}
 
@@ -207,7 +207,7 @@ namespace Common.Hero
 				JObject data = new JObject();
 				data.Add ("id", hero.GetID());
 
-				DungeonInstance instance = ObjectManagerHub.Instance.DungeonTracker.CurrentDungeon;
+				DungeonInstance instance = ObjectManagerHub.Instance.currentActivity.mDungeon;
 
 				if(instance != null)
 				{
@@ -217,7 +217,7 @@ namespace Common.Hero
 					}
 				}
 
-				Server.GameServer.Send(new Server.Request("sacrificeHero", data, SacrificeHeroServerCallback, RequestType.Persistent, false));
+				Server.GameServer.Send(new Server.Request("sacrificeHero", data, SacrificeHeroServerCallback, RequestType.Persistent, null));
 			}
 			else
 			{
@@ -232,7 +232,7 @@ namespace Common.Hero
 		{
 			MoveToUnownedList(hero);
 
-			UnityEngine.GameObject popup = ObjectManagerHub.Instance.UIManager.CreateDialog(DIALOG_TYPE.DIE_DIALOG, null, true, string.Empty, false);
+			UnityEngine.GameObject popup = ObjectManagerHub.Instance.DialogManager.CreateDialog(DIALOG_TYPE.DIE_DIALOG, null, true, string.Empty, false);
 		}
 
 		private void SacrificeHeroServerCallback(JObject response)
@@ -277,7 +277,7 @@ namespace Common.Hero
 
 			data.Add("id", hero.GetID());
 
-			Server.GameServer.Send (new Server.Request("withdrawHero", data, cb, Server.RequestType.Persistent, false));
+			Server.GameServer.Send (new Server.Request("withdrawHero", data, cb, Server.RequestType.Persistent, null));
 
 			return;
 		}
@@ -312,7 +312,7 @@ namespace Common.Hero
 
 					AddSelectedHeroesToData(data, new Hero[]{mainHero});
 
-					Server.GameServer.Send ("setCurrentHeroes", data, null, Server.RequestType.Normal, false);
+					Server.GameServer.Send ("setCurrentHeroes", data, null, Server.RequestType.Normal, null);
 				}
 			}
 		}
@@ -354,7 +354,7 @@ namespace Common.Hero
 
 			if(hero != null)
 			{
-				Server.GameServer.Send(new Server.Request("reviveHero", data, RequestHeroReviveCallback, RequestType.Persistent, false));
+				Server.GameServer.Send(new Server.Request("reviveHero", data, RequestHeroReviveCallback, RequestType.Persistent, null));
 			}
 		}
 
@@ -391,23 +391,23 @@ namespace Common.Hero
 					// cost is deducted on the client only after the server confirms.
 					if(reviveType == 1)
 					{		          
-						bool take = om.PlayerInventory.GetCraftedInventory().TakeItemByBaseItemId(32, 1, false);
+						bool take = om.InventoryManager.GetInventory().SubstractByCategoryAndFix(32, 1, false);
 						ObjectManagerHub.Instance.MetricsTracker.TrackResourceSink(32, 1);
 						
 						((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackHeroEvent(HeroTrackingEventType.Revive, 0, 1);
-						Events.Instance.PostEvent(new HeroRevivedEvent(ReviveCostType.SCROLL, 1));
+						Events.Instance.Dispatch(new HeroRevivedEvent(ReviveCostType.SCROLL, 1));
 					}
 					else
 					{
-						int soulsCost = om.Currency.GetCurrencyUsageCost(Helpers.StringTable.GetString2(14563), heroData.reviveCost);
+						int soulsCost = om.Logic.GetRoundedModifiedValue(Helpers.StringTable.GetString2(14563), heroData.reviveCost);
 						
-						bool take = ObjectManagerHub.Instance.PlayerInventory.GetCurrencyInventory().TakeCurrency(soulsCost);	
+						bool take = ObjectManagerHub.Instance.InventoryManager.GetCurrencies().TakeCurrency(new Common.Material.Currency(Common.Item.CURRENCY_IDs.SOULS, soulsCost));	
 						((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackHeroEvent(HeroTrackingEventType.Revive, soulsCost, 0);
-						Events.Instance.PostEvent(new HeroRevivedEvent(ReviveCostType.SOULS, soulsCost));
+						Events.Instance.Dispatch(new HeroRevivedEvent(ReviveCostType.SOULS, soulsCost));
 					}
 
 					//if we are dead, lets respawn
-					if(ObjectManagerHub.Instance.DungeonTracker.CurrentDungeon.IsSessionFailed == false)
+					if(ObjectManagerHub.Instance.currentActivity.mDungeon.IsSessionFailed == false)
 					{
 						Game.Core.GameManager manager = Game.Core.GameManager.GetGameManagerInstance();
 						if(manager != null)
@@ -417,10 +417,10 @@ namespace Common.Hero
 							Game.Core.PlayerController playerController = PlayerExtension.GetPlayerObject(manager).GetComponent<Game.Core.PlayerController>();
 							// The invincibility buff is added before Spawn, so the player comes
 							// back already protected.
-							playerController.GetBuffController().AddBuffInvincibleTime("HeroRevove", new float[] {4.0f});
+							playerController.GetBuffController().AddBuff("HeroRevove", new float[] {4.0f});
 							playerController.Spawn(true);
 							
-							DungeonInstance dungeon = ObjectManagerHub.Instance.DungeonTracker.CurrentDungeon;
+							DungeonInstance dungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;
 							if(dungeon != null)
 							{
 								if(dungeon.DungeonSessionTimer != null)
@@ -431,7 +431,7 @@ namespace Common.Hero
 								}
 							}
 
-							ObjectManagerHub.Instance.UIManager.HeroSwapButton.Restore();
+							ObjectManagerHub.Instance.DialogManager.HeroSwapButton.Restore();
 						}
 						else
 						{

@@ -10,7 +10,7 @@ namespace Common.Info
         public string locaKey;
         public InfoData GetInfoText()
         {
-            return new InfoData(Localization.Localize(locaKey));
+            return new InfoData(Util.LocaUtil.GetText(locaKey));
         }
     }
 }

@@ -27,13 +27,13 @@ namespace Common.Item
             SetPriceSkulls(blueprint.price);
         }
 
-        public override void SendUnlockRequest()
+        public override void SendUpgradeRequest()
         {
             // Asks the server for the current slot price. ApplyResponse handles the reply.
-            Request request = GameServer.Send(Request.getSlotUpgradePriceCommand, null, ResponseHandler, RequestType.Retryable, null);
+            Request request = GameServer.Send(Request.getSlotUpgradePriceCommand, null, ServerMatrixResponseParser, RequestType.Retryable, null);
         }
 
-        public override bool ApplyResponse(JObject data)
+        public override bool TryParseResponse(JObject data)
         {
             string text = data.Value<string>("error");
             // On an error the price and slot count are left unchanged, and false is returned.
@@ -47,20 +47,20 @@ namespace Common.Item
             return true;
         }
 
-        public override void ApplyUnlock()
+        public override void Execute()
         {
             // SetPriceSkulls always leaves exactly one currency, so entry 0 is the skull price.
-            ObjectManagerHub.Instance.Currencies.SubstractAmount(upgradePrice.currencies[0].amount);
-            bool success = ObjectManagerHub.Instance.Inventory.Remove(this);
-            ObjectManagerHub.Instance.Inventory.GetBackpackInventory().IncreaseTotalSlots(additionalSlots);
-            base.ApplyUnlock();
+            ObjectManagerHub.Instance.InventoryManager.GetCurrencies().TakeCurrency(materials.currencies[0]);
+            bool success = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
+            ObjectManagerHub.Instance.InventoryManager.GetInventory().IncreaseTotalSlots(additionalSlots);
+            base.Execute();
         }
 
         private void SetPriceSkulls(int price)
         {
             // Clearing first keeps the price to a single skull entry, even after repeated updates.
-            upgradePrice.currencies.Clear();
-            upgradePrice.currencies.Add(new Material.Currency(CURRENCY_IDs.SKULLS, price));
+            materials.currencies.Clear();
+            materials.currencies.Add(new Material.Currency(CURRENCY_IDs.SKULLS, price));
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Common.Item
                 {
                     num = matingItemId;
                 }
-                if (ObjectManagerHub.Instance.Inventory.GetBackpackInventory().HasItems(matingItemId, 1))
+                if (ObjectManagerHub.Instance.InventoryManager.GetInventory().HasItems(num, 1))
                 {
                     isSendingLockKeyRequest = true;
                     refInventory = inventory;
@@ -114,10 +114,38 @@ namespace Common.Item
             int num = data.Value<int>("keyId");
             bool success2 = refInventory.SubstractByCategoryAndFix(num, 1, false);
             DiscloseInventoryContents(data.Value<JObject>("contents"));
-            EventManagement.Events.Instance.Send(new EventManagement.ChestEvent(EventManagement.ChestEventType.Opened, this, num));
+            EventManagement.Events.Instance.Dispatch(new EventManagement.ChestEvent(EventManagement.ChestEventType.Opened, this, num));
             // Cleared last so that a new open can start only after this result is applied.
             isSendingLockKeyRequest = false;
             refInventory = null;
+        }
+
+        /// <summary>
+        /// Puts what the chest held into the inventory it was opened from: "items" and
+        /// "currencies", each a list of id and amount.
+        /// </summary>
+        private void DiscloseInventoryContents(JObject contents)
+        {
+            if (contents == null)
+            {
+                return;
+            }
+            JArray items = contents.Value<JArray>("items");
+            if (items != null)
+            {
+                foreach (JToken item in items)
+                {
+                    refInventory.AddByCategoryAndUpdateCount(item.Value<int>("id"), item.Value<int>("amount"), false);
+                }
+            }
+            JArray currencies = contents.Value<JArray>("currencies");
+            if (currencies != null)
+            {
+                foreach (JToken currency in currencies)
+                {
+                    ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency(currency.Value<int>("id"), currency.Value<int>("amount"));
+                }
+            }
         }
 
         public GameObject CreateDisplayObject()

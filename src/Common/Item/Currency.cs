@@ -41,7 +41,7 @@ namespace Common.Item
 
 		public static void RefreshGemIcons(UIGrid gemGrid, Common.UI.Elements.GemIcon[] gemIcons, Item item){
 			if(item != null){
-				if(item.itemtype == ITEM_TYPE.EQUIPABLE){
+				if(item.itemType == ITEM_TYPE.EQUIPABLE){
 					EquipableItem e = (EquipableItem)item;
 					int[] gemIDs = e.GetGemIDs();
 					bool isDisplayed = gemIDs.Length > 0;
@@ -142,7 +142,7 @@ namespace Common.Item
 
 		public JObject ToJson(){
 			JObject jo = new JObject();
-			if(item != null && item.itemtype == ITEM_TYPE.EQUIPABLE){
+			if(item != null && item.itemType == ITEM_TYPE.EQUIPABLE){
 				// Equipable items store only their UID, with no amount or id.
 				jo.Add("weaponTypeShort", ((EquipableItem)GetItem()).GetUID());
 				return jo;

@@ -7,6 +7,7 @@ namespace Common.Item
     {
         GENERIC,
         BACKPACK,
-        STASH
+        STASH,
+        EQUIPMENT
     }   
 }

@@ -1,3 +1,6 @@
+using Common.Util;
+using UnityEngine;
+
 namespace Common.Item
 {
 	/// <summary>
@@ -9,13 +12,59 @@ namespace Common.Item
 
 		public int dataId;
 
-		public ITEM_TYPE itemtype;
+		public ITEM_TYPE itemType;
 
 		public Item(ItemBlueprint blueprint)
 		{
 			this.blueprint = blueprint;
 			dataId = blueprint.id;
-			itemtype = blueprint.type;
+			itemType = blueprint.type;
+		}
+
+		/// <summary>
+		/// An item with no item-table row (a crafted item is made from its recipe instead).
+		/// </summary>
+		protected Item(int dataId, ITEM_TYPE itemType)
+		{
+			this.dataId = dataId;
+			this.itemType = itemType;
+		}
+
+		/// <summary>
+		/// The item's name key in the data tables.
+		/// </summary>
+		public virtual string idString
+		{
+			get { return blueprint != null ? blueprint.idString : string.Empty; }
+		}
+
+		public virtual string GetName()
+		{
+			return LocaUtil.GetText(idString);
+		}
+
+		/// <summary>
+		/// The sprite the item's icon is drawn with; its icon path is built from it.
+		/// </summary>
+		public virtual string BaseSpriteName()
+		{
+			return idString;
+		}
+
+		/// <summary>
+		/// Items that do not wear are always whole.
+		/// </summary>
+		public virtual float GetDurabilityRatio()
+		{
+			return 1f;
+		}
+
+		/// <summary>
+		/// Whether the active hero can equip the item into the slot; only equipables can.
+		/// </summary>
+		public virtual bool compatibleWithPlayer(Inventory inventory, Common.Hero.ITEM_SLOT slot = Common.Hero.ITEM_SLOT.NONE)
+		{
+			return false;
 		}
 
 		/// <summary>
@@ -24,6 +73,19 @@ namespace Common.Item
 		public virtual bool TryUse(Inventory inventory)
 		{
 			return false;
+		}
+
+		/// <summary>
+		/// A new instance of the view at the path, named after the item so that hovering shows it.
+		/// </summary>
+		protected GameObject CreateInstantiateInPlaygroundWithHoverName(string path)
+		{
+			GameObject instance = ResourceUtil.Load<GameObject>(path, true);
+			if (instance != null)
+			{
+				instance.name = GetName();
+			}
+			return instance;
 		}
 	}
 }

@@ -11,5 +11,16 @@ namespace Common.Item
 	{
 		public ITEM_TYPE type;
 		public ITEM_QUALITY quality;
+		/// <summary>
+		/// Set on cubelet items only: the cubelet's material and tier.
+		/// </summary>
+		public CubeletItemAttributes cubeletItemAttributes;
+	}
+
+	[Serializable]
+	public class CubeletItemAttributes
+	{
+		public CUBELET_IDs type;
+		public int tier;
 	}
 }

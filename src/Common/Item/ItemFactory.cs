@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Blueprint.Factory;
 using Newtonsoft.Json.Linq;
 
@@ -8,6 +9,28 @@ namespace Common.Item
 	/// </summary>
 	public class ItemFactory : BlueprintFactory
 	{
+		/// <summary>
+		/// The crafted items the player has met, by GUID.
+		/// </summary>
+		private readonly Dictionary<string, CraftedItemData> craftedItems = new Dictionary<string, CraftedItemData>();
+
+		/// <summary>
+		/// A later record of the same GUID replaces the earlier one.
+		/// </summary>
+		public void AddCraftedItemData(CraftedItemData data)
+		{
+			craftedItems[data.GUID] = data;
+		}
+
+		/// <summary>
+		/// A new item made from the crafted item of this GUID; null for an unknown GUID.
+		/// </summary>
+		public Item GetItemByUID(string uid)
+		{
+			CraftedItemData data;
+			return uid != null && craftedItems.TryGetValue(uid, out data) ? new EquipableItem(data) : null;
+		}
+
 		public override string GetBlueprintKey()
 		{
 			return "Data/Items/items";

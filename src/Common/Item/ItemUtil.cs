@@ -424,11 +424,11 @@ namespace Common.Item
 					// backpack, or backpack to equipment.
 					if (inventory.InventoryType() == InventoryType.BACKPACK)
 					{
-						origin = ObjectManagerHub.Instance.Backpack.EquipInventory();
+						origin = ObjectManagerHub.Instance.InventoryManager.EquipInventory();
 					}
 					else
 					{
-						origin = ObjectManagerHub.Instance.Backpack.BackpackInventory();
+						origin = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 					}
 
 					// Exactly one unit moves, and only when the source holds at least one.
@@ -543,7 +543,7 @@ namespace Common.Item
 		public static void CacheInventoryIcons(IconRendering.IconCache iconRenderer)
 		{
 			int itemBufferCount = 0;
-			foreach (InventorySlot slot in ObjectManagerHub.Instance.Backpack.BackpackInventory().Slots)
+			foreach (InventorySlot slot in ObjectManagerHub.Instance.InventoryManager.GetInventory().slots)
 			{
 				if (!slot.IsEmpty())
 				{

@@ -30,6 +30,14 @@ namespace Common.Material
 			createFinished = onFinished;
 		}
 
+		/// <summary>
+		/// The price of the next creation, for the inventory that checks it out.
+		/// </summary>
+		public MaterialCost GetMaterialCost()
+		{
+			return materials;
+		}
+
 		public abstract void SendUpgradeRequest();
 
 		public virtual bool CanUpgrade()

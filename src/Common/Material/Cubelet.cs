@@ -1,4 +1,5 @@
 using System;
+using Common.Item;
 
 namespace Common.Material
 {
@@ -8,7 +9,7 @@ namespace Common.Material
 	[Serializable]
 	public class Cubelet
 	{
-		public int id;
+		public CUBELET_IDs id;
 		public int tier;
 		public int amount;
 
@@ -16,7 +17,7 @@ namespace Common.Material
 		{
 		}
 
-		public Cubelet(int id, int tier, int amount)
+		public Cubelet(CUBELET_IDs id, int tier, int amount)
 		{
 			this.id = id;
 			this.tier = tier;

@@ -9,21 +9,17 @@ namespace Common.Material
 	[Serializable]
 	public class Currency
 	{
-		public int id;
+		public CURRENCY_IDs id;
 		public int amount;
 
 		public Currency()
 		{
 		}
 
-		public Currency(int id, int amount)
+		public Currency(CURRENCY_IDs id, int amount)
 		{
 			this.id = id;
 			this.amount = amount;
-		}
-
-		public Currency(CURRENCY_IDs id, int amount) : this((int)id, amount)
-		{
 		}
 	}
 }

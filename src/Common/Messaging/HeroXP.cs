@@ -19,7 +19,7 @@ namespace Common.Messaging {
 			CheckHero ();
 			// When no hero matches, Apply falls back to CanApply, which here is always true.
 			if (_hero != null) {
-				_hero.HeroData().GainXP(_xp);
+				_hero.getHeroData().GainXP(_xp);
 				return true;
 			}
 			else
@@ -46,7 +46,7 @@ namespace Common.Messaging {
 				tokens[0] = CommonStrings.INTEGER_XP;
 				tokens[1] = TextUtil.FormatInteger(_xp);
 				tokens[2] = CommonStrings.RENAME_ME;
-				tokens[3] = _hero.GetHeroName ();
+				tokens[3] = _hero.GetName ();
 				return LocaUtil.Localize(template,tokens);
 			}
 			else {
@@ -62,7 +62,7 @@ namespace Common.Messaging {
 		{
 			// Only a found hero is cached, so a failed lookup is retried on the next call.
 			if (_hero == null) {
-				_hero = ObjectManagerHub.manager.HeroLister.GetHeroByUniqueHeroId (heroId);
+				_hero = ObjectManagerHub.Instance.HeroManager.FindHeroById (heroId);
 			}
 		}
 	}

@@ -22,15 +22,15 @@ namespace Common.Messaging {
 		}
 
 		public override void Load(JObject data) {
-			itemReference = data.ToDNAObject<Common.Material.Item>();
+			itemReference = data.ToObject<Common.Material.Item>();
 
 			// Assumes the id exists in the item lister. The cast expects a Common.Item.Item.
-			item = (Common.Item.Item)ObjectManagerHub.manager.Item.ItemLister.GetItemById (itemReference.id);
+			item = (Common.Item.Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance (itemReference.id);
 		}
 
 		public override string  GetDescription()
 		{
-			return TextUtil.FormatPair(item.GetCleanName(), TextUtil.FormatInteger(itemReference.amount));
+			return TextUtil.FormatPair(item.GetName(), TextUtil.FormatInteger(itemReference.amount));
 		}
 
 		public override bool TryMerge(IAttachment other)
@@ -52,7 +52,7 @@ namespace Common.Messaging {
 		
 		public void ModifyLoot(ILoot loot)
 		{
-			loot.GetItems().Add(itemReference);
+			loot.GetEquipables().Add(itemReference);
 		}
 	}
 }

@@ -87,7 +87,7 @@ namespace Common.Messaging
 				{
 					messages[msgData.id] = new Message(msgData, this);
 					
-					Dispatcher.DispatchEvent(new MessageEvent(MessageEventType.New, messages[msgData.id]));
+					Dispatcher.Dispatch(new MessageEvent(MessageEventType.New, messages[msgData.id]));
 				}
 				else
 				{
@@ -101,7 +101,7 @@ namespace Common.Messaging
 			// Updated fires only when Initialize reports a change.
 			if (pMsg.Initialize(msg))
 			{
-				Dispatcher.DispatchEvent(new MessageEvent(MessageEventType.Updated, pMsg));
+				Dispatcher.Dispatch(new MessageEvent(MessageEventType.Updated, pMsg));
 			}
 		}
 		
@@ -302,7 +302,7 @@ namespace Common.Messaging
 			// case.
 			bool added = deletedMessageIds.Add(message.GetId());
 			
-			Dispatcher.DispatchEvent(new MessageEvent(MessageEventType.Deleted, message));
+			Dispatcher.Dispatch(new MessageEvent(MessageEventType.Deleted, message));
 		}
 		
 		private void OnMessageRequestProcessed(MessageEvent e)

@@ -23,14 +23,14 @@ namespace Common.Messaging {
 		public override void Load(JObject data) {
 			var plainItem = data["plain_item"].ToObject<Common.Item.CraftedItemData>(Common.Util.JSONUtil.Settings);
 			// Must register the crafted data before the GUID lookup below can find it.
-			ObjectManagerHub.manager.Item.ItemLister.AddCraftedItemData(plainItem);
+			ObjectManagerHub.Instance.Static.ItemFactory.AddCraftedItemData(plainItem);
 			guid = plainItem.GUID;
-			equippableItem = ObjectManagerHub.manager.Item.ItemLister.GetEquippableItemByGUID(plainItem.GUID);
+			equippableItem = (Common.Item.EquipableItem)ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(plainItem.GUID);
 		}
 
 		public override string GetDescription()
 		{
-			return equippableItem.GetCleanName();
+			return equippableItem.GetName();
 		}
 
 		public void ModifyLoot(ILoot loot)

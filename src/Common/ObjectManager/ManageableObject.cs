@@ -27,8 +27,8 @@ namespace Common.ObjectManager
 		{
 			if ( _DispRef != null )
 			{
-				e.id = _DispRef.Id;
-				_DispRef.Dispatcher.Trigger( e );
+				e.id = _DispRef.hashKey;
+				_DispRef.eventType.Dispatch( e );
 			}
 		}
 

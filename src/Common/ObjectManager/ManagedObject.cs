@@ -9,7 +9,7 @@ namespace Common.ObjectManager
 	/// into the start and stop procedure to register/unregister these objects into the dispatch system
 	/// and manager.
 	/// </summary>
-	public class ManagedObject<T> : IManagedObject where T : class
+	public class ManagedObject<T> where T : class
 	{
 
 		protected int id;
@@ -90,7 +90,7 @@ namespace Common.ObjectManager
 			// Without a dispatcher, registration changes are not announced.
 			if ( events != null )
 			{
-				events.Trigger( new RegistrationEvent<A>( id, o, register ) );
+				events.Dispatch( new RegistrationEvent<A>( id, o, register ) );
 			}
 		}
 

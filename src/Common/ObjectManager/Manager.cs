@@ -8,7 +8,7 @@ namespace Common.ObjectManager
 	/// Manager. Holds an event dispatcher and provides access to the managed data by the index given. All the methods are virtual, so that you can overwrite the construction procedure for
 	/// a module.
 	/// </summary>
-	public abstract class Manager<T, U> where T : IManagedObject
+	public abstract class Manager<T, U> where T : ManagedObject<U> where U : class
 	{
 		protected abstract T CreateObject( int ID, U o );
 

@@ -2,6 +2,7 @@ using Common.Banner;
 using Common.GlobalModifier;
 using Common.Hero;
 using Village.Buildings;
+using Village.Familytree;
 
 namespace Common.ObjectManager
 {
@@ -22,6 +23,9 @@ namespace Common.ObjectManager
 
 		public NotificationManager notificationManager { get; private set; }
 
+		/// <summary>The player's family tree: the trait paths and their special traits.</summary>
+		public FamilyTree FamilyTree { get; private set; }
+
 		/// <summary>
 		/// Creates the village's managers; they stay empty until the player's data fills them.
 		/// </summary>
@@ -32,6 +36,7 @@ namespace Common.ObjectManager
 			Logic = new GlobalModifiers();
 			BannerManager = new BannerManager();
 			notificationManager = new NotificationManager();
+			FamilyTree = new FamilyTree();
 		}
 	}
 }

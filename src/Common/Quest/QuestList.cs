@@ -314,7 +314,7 @@ namespace Common.Quest
         private void DailiesSettle()
         {
             ObjectManagerHub.Instance.DialogManager.CreateImmediateDialog( DIALOG_TYPE.DAILY_QUEST_UPDATE_UI, null, true );
-            ObjectManagerHub.Instance.SfxManager.PlayRandomLibrarySound( Game.Audio.SoundEffectType.UIJingleQuestCompleted );
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( Game.Audio.SoundEffectType.UIJingleQuestCompleted );
         }
 
         private void CheckForDailyQuestCompletion()

@@ -63,7 +63,7 @@ namespace Common.Tracking
             };
             eventBuilder.items = items;
             eventBuilder.revenue = itemAmount;
-            eventBuilder.currencyCode = currencyCode;
+            eventBuilder.Currency = currencyCode;
             MATBinding.MeasureEvent(eventBuilder);
         }
 

@@ -116,7 +116,7 @@ namespace Common.Tracking
 
         public void TrackSkillUsed( Game.Skill.SkillType skillType, int skillPoint, int totalSkillPoint, int goldCost )
         {
-            string skillId = Common.ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.SkillRegistry.GetInstance(skillPoint).idString;
+            string skillId = Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(skillPoint).idString;
             trackTapJoyCustomEvent( StringTable.GetString2(31486), StringTable.GetString2(31499), skillType.ToString(), null, string.Format(StringTable.GetString2(9504), skillId, totalSkillPoint.ToString()), 1 );
 			TrackCurrencyEarned( CURRENCY_IDs.GOLD, goldCost, string.Format( StringTable.GetString2(31526), skillType.ToString().ToLower() ) );
         }
@@ -135,7 +135,7 @@ namespace Common.Tracking
             if (quest.questType == QuestType.Daily)
             {
                 int numCompleted = 0;
-                List< QuestInstance> dailyQuests = ObjectManager.ObjectManagerHub.GameInfo.QuestRegistry.GetAllInstancesOfType(QuestType.Daily);
+                List< QuestInstance> dailyQuests = ObjectManager.ObjectManagerHub.Instance.QuestList.GetQuestsByType(QuestType.Daily);
                 foreach (QuestInstance iQuest in dailyQuests)
                 {
                     if( iQuest.IsObjectiveCompleted() )
@@ -148,12 +148,12 @@ namespace Common.Tracking
                 // or not this one was.
                 if( numCompleted == dailyQuests.Count ){ trackTapJoyCustomEvent(StringTable.GetString2(31623), StringTable.GetString2(31634), null, StringTable.GetString2(31663), StringTable.GetString2(31663), 1); }
 
-		        string questEvent = StringTable.GetString2(31686) + quest.GetId();
+		        string questEvent = StringTable.GetString2(31686) + quest.GetTypeId();
 				trackTapJoyCustomEvent(StringTable.GetString2(31623), StringTable.GetString2(31634), null, questEvent, questEvent, 1 );
             }
-			else if (quest.questType == QuestType.Normal)
+			else if (quest.questType == QuestType.Story)
 			{
-				string questEvent = StringTable.GetString2(31711) + quest.GetId();
+				string questEvent = StringTable.GetString2(31711) + quest.GetTypeId();
 				// Normal quests carry their id in label. Daily quests carry it in optLabel, so the
 				// two are told apart by position as well as prefix.
 				trackTapJoyCustomEvent(StringTable.GetString2(31623), StringTable.GetString2(31634), questEvent, null, questEvent, 1 );
@@ -162,13 +162,13 @@ namespace Common.Tracking
         
         public void TrackFriendEvent(FriendEvent friendEvent)
         {     
-            if( ObjectManager.ObjectManagerHub.GameInfo.IsFriendTrackingEnabled() )
+            if( ObjectManager.ObjectManagerHub.Instance.IsFriendTrackingEnabled() )
             {
-                if( friendEvent.Type == FriendEventType.Add ){ trackTapJoyCustomEvent( StringTable.GetString2(31736), StringTable.GetString2(31751), StringTable.GetString2(31786) ); }
-                if( friendEvent.Type == FriendEventType.Remove ){ trackTapJoyCustomEvent( StringTable.GetString2(31736), StringTable.GetString2(31751), StringTable.GetString2(31805) ); }
+                if( friendEvent.EventType == FriendEventType.Add ){ trackTapJoyCustomEvent( StringTable.GetString2(31736), StringTable.GetString2(31751), StringTable.GetString2(31786) ); }
+                if( friendEvent.EventType == FriendEventType.Remove ){ trackTapJoyCustomEvent( StringTable.GetString2(31736), StringTable.GetString2(31751), StringTable.GetString2(31805) ); }
                 // The friend count is refreshed after every friend event, including types that
                 // send no add or remove event.
-                TapjoyUnity.Tapjoy.SetUserFriendCount( ObjectManager.ObjectManagerHub.GameInfo.FriendsInfo.CurrentFriendCount() );
+                TapjoyUnity.Tapjoy.SetUserFriendCount( ObjectManager.ObjectManagerHub.Instance.FriendsInfo.CurrentFriendCount() );
             }
         }
 
@@ -232,8 +232,8 @@ namespace Common.Tracking
 
         public void TrackGameOver()
         {
-            string difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.GameInfo.RealmInfo.CurrentRealm.CurrentDifficulty()).ToString();
-            Common.Hero.Hero currentHero = Common.ObjectManager.ObjectManagerHub.GameInfo.TownInfo.GetActiveHero();
+            string difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.Instance.RealmInfo.CurrentRealm.CurrentDifficulty()).ToString();
+            Common.Hero.Hero currentHero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			string heroLevelS = currentHero.CurrentLevel().ToString();
 			string heroEventPromotedTo = string.Format(StringTable.GetString2(31996), heroLevelS, currentHero.GetJobId().ToString() );
 			trackTapJoyCustomEvent( StringTable.GetString2(32011), StringTable.GetString2(32026), heroLevelS, difficulty, heroEventPromotedTo, 1 );
@@ -249,7 +249,7 @@ namespace Common.Tracking
 		
 		public void TrackRewardGiven( int itemId, int itemSkulls, int cost )
 		{
-			ItemBlueprint item = ItemBlueprintCast.CastTo( ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.ItemRegistry.GetInstance( itemId ) );
+			ItemBlueprint item = ItemBlueprintCast.CastTo( ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint( itemId ) );
 			TrackCurrencyGained( GainedCurrencyFrom.SoldItem, cost, item.idString );
 			// Only items with cubelet attributes add the cubelet event; the gold event is sent for
 			// every item.
@@ -288,7 +288,7 @@ namespace Common.Tracking
 		
 		public void TrackKillCount( int recipeId, int gold)
 		{
-			ItemBlueprint item = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.ItemRegistry.GetInstance( recipeId ) );
+			ItemBlueprint item = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint( recipeId ) );
 			TrackItemCount( item.idString, 1 );
 			TrackCurrencyEarned( CURRENCY_IDs.GOLD, gold, item.type.ToString().ToLower() );
 		}
@@ -309,7 +309,7 @@ namespace Common.Tracking
 		}
 
 		private string getItemType( string type ) {
-			return getItemType( ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.ItemRegistry.GetInstanceByName( type ).ToRecipe() );
+			return getItemType( (RecipeBlueprint)ObjectManager.ObjectManagerHub.Instance.Static.RecipeFactory.GetBlueprint( type ) );
 		}
 
         private string getItemType( RecipeBlueprint item ) {
@@ -336,7 +336,7 @@ namespace Common.Tracking
 		
 		public void TrackProgress( int couponUserCodeID, int unixTime )
 		{
-			string item = ItemNameLookup.CastTo( ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.ReferralCodeRegistry.GetInstance( couponUserCodeID ) ).ActualCode().ToTrackingId();
+			string item = ItemNameLookup.CastTo( ObjectManager.ObjectManagerHub.Instance.ResourceInfo.ReferralCodeRegistry.GetInstance( couponUserCodeID ) ).ActualCode().ToTrackingId();
 			// unixTime fills both numeric slots, and the resolved code appears in three labels.
 			TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32251), StringTable.GetString2(32309), item, null, StringTable.GetString2(32334) + item, 1, StringTable.GetString2(32361), unixTime, StringTable.GetString2(32382) + item, unixTime );
 		}
@@ -355,10 +355,10 @@ namespace Common.Tracking
             string difficulty = ConstantStrings.Empty; 
 			// Outside an active dungeon the difficulty stays empty rather than taking the realm's
 			// last difficulty.
-			if( ObjectManager.ObjectManagerHub.GameInfo.RealmInfo.IsActiveDungeon() ) {
-				difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.GameInfo.RealmInfo.CurrentRealm.CurrentDifficulty()).ToString();
+			if( ObjectManager.ObjectManagerHub.Instance.RealmInfo.IsActiveDungeon() ) {
+				difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.Instance.RealmInfo.CurrentRealm.CurrentDifficulty()).ToString();
 			}
-			Common.Hero.Class heroClass = ObjectManager.ObjectManagerHub.GameInfo.TownInfo.GetActiveHero().CurrentHeroClass();
+			Common.Hero.Class heroClass = ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().CurrentHeroClass();
 
 			switch (ev) {
 			case HeroTrackingEventType.Enter: 	trackHeroDungeonEvent( getEnterEvent(heroClass), difficulty, null, 0);
@@ -433,7 +433,7 @@ namespace Common.Tracking
         }
 		
 		private string getArenaEvent(string eventName) {
-			return string.Format( StringTable.GetString2(32880), eventName, ObjectManager.ObjectManagerHub.GameInfo.TownInfo.GetActiveHero().CurrentHeroClass().ToString()  );
+			return string.Format( StringTable.GetString2(32880), eventName, ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().CurrentHeroClass().ToString()  );
 		}
 		
 		private void trackArenaEvent( string eventName, string arenaId, string subEvent = null, int amount = 0) {
@@ -449,8 +449,8 @@ namespace Common.Tracking
                 // written after the event, a failure while sending leaves the flag unset.
                 if (!PlayerPrefs.HasKey(getFirstTimePlayerConstant()))
 				{
-					TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32481), StringTable.GetString2(33044), heroClass.ToString(), ObjectManager.ObjectManagerHub.GameInfo.PlayerInfo.SkulletteLevel().ToString(), 0 );
-                    Common.Util.Logger.Log(string.Format(StringTable.GetString2(33077), heroClass.ToString(), ObjectManager.ObjectManagerHub.GameInfo.PlayerInfo.SkulletteLevel()), LoggerCategory.TRACKING);
+					TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32481), StringTable.GetString2(33044), heroClass.ToString(), ObjectManager.ObjectManagerHub.Instance.PlayerInfo.SkulletteLevel().ToString(), 0 );
+                    Common.Util.Logger.Log(string.Format(StringTable.GetString2(33077), heroClass.ToString(), ObjectManager.ObjectManagerHub.Instance.PlayerInfo.SkulletteLevel()), LoggerCategory.TRACKING);
                     PlayerPrefs.SetInt(getFirstTimePlayerConstant(), 0);
                 }
             }        
@@ -460,7 +460,7 @@ namespace Common.Tracking
         {
             // The player id is part of the key, so each account on a device keeps its own
             // once-only flag.
-            return StringTable.GetString2(33182) + ObjectManager.ObjectManagerHub.GameInfo.Player.GetId();
+            return StringTable.GetString2(33182) + ObjectManager.ObjectManagerHub.Instance.Player.GetId();
         }
 		
 		public void TrackCubeletCrafted( Common.Item.CUBELET_IDs id, int tier, int amount, int cost )
@@ -506,7 +506,7 @@ namespace Common.Tracking
 		
 		public void TrackAchievement( int itemId, int amount )
 		{
-			ItemBlueprint teck = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.ItemRegistry.GetInstance( itemId ) );
+			ItemBlueprint teck = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint( itemId ) );
 			TrackAchievement( teck.idString, amount );
 			// Cubelet items report an item event and also a cubelet-obtained event with the same
 			// amount and the blueprint's tier.
@@ -530,7 +530,7 @@ namespace Common.Tracking
 		
 		public void TrackItemCount( int itemId, int amount )
 		{
-			ItemBlueprint teck = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.GameInfo.ResourceInfo.ItemRegistry.GetInstance( itemId ) );
+			ItemBlueprint teck = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint( itemId ) );
 			TrackItemCount( teck.idString, amount );
 		}
 		

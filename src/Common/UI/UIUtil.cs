@@ -56,6 +56,26 @@ namespace Common.UI
 		}
 
 		/// <summary>
+		/// Sizes the clipped sprite along a glow: start size at intensity 0, full at 0.5, stop at 1;
+		/// it is opaque at the middle of the glow and fades out towards both ends.
+		/// </summary>
+		public static void FadeClippedSprite(float intensity, float start, float full, float stop, UIClippedSprite sprite)
+		{
+			ScaleClippedSprite(intensity, start, full, stop, sprite);
+			sprite.alpha = 1f - Mathf.Abs(2f * Mathf.Clamp01(intensity) - 1f);
+		}
+
+		/// <summary>
+		/// Sizes the clipped sprite along a glow: start size at intensity 0, full at 0.5, stop at 1.
+		/// </summary>
+		public static void ScaleClippedSprite(float intensity, float start, float full, float stop, UIClippedSprite sprite)
+		{
+			float t = Mathf.Clamp01(intensity);
+			int size = Mathf.RoundToInt(t < 0.5f ? Mathf.Lerp(start, full, t * 2f) : Mathf.Lerp(full, stop, t * 2f - 1f));
+			sprite.SetDimensions(size, size);
+		}
+
+		/// <summary>
 		/// Whether the top dialog is one the player is busy with: anything but the in-game HUD and
 		/// the connection dialog.
 		/// </summary>

@@ -94,6 +94,14 @@ namespace Common.Util
 		}
 
 		/// <summary>
+		/// GetText of the key with that string table id.
+		/// </summary>
+		public static string GetText(int keyId, params string[] nameValuePairs)
+		{
+			return GetText(Helpers.StringTable.GetString2(keyId), nameValuePairs);
+		}
+
+		/// <summary>
 		/// The same lookup as GetText.
 		/// </summary>
 		public static string Get(string key, params string[] nameValuePairs)

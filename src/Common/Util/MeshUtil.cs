@@ -16,6 +16,18 @@ namespace Common.Util
         public static int LoadCounter;
 
         /// <summary>
+        /// Puts the object and all objects below it on the layer.
+        /// </summary>
+        public static void SetLayerRecursively(Transform t, int layer)
+        {
+            t.gameObject.layer = layer;
+            foreach (Transform child in t)
+            {
+                SetLayerRecursively(child, layer);
+            }
+        }
+
+        /// <summary>
         /// 武器、盾などの装備アイテムを、プレイヤーの手や腰のノードに直付けする
         /// attachTag : この装備アイテムは手か腰に付ける装備アイテムか？　(手 -> "Hand", 腰 -> "LeftLeg"）
         /// </summary>

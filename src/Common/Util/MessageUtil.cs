@@ -321,9 +321,9 @@ namespace Common.Util
         /// </summary>
         public static int GetExpirySeconds(MessageType type)
         {
-            if (ObjectManagerHub.om.StaticData.MessageData.MessageTypeResidenceTime.ContainsKey(type))
+            if (ObjectManagerHub.Instance.Static.PlayerSettings.MessageCounts.ContainsKey(type))
             {
-                int days = ObjectManagerHub.om.StaticData.MessageData.MessageTypeResidenceTime[type];
+                int days = ObjectManagerHub.Instance.Static.PlayerSettings.MessageCounts[type];
                 if (days > -1)
                 {
                     return days * LifeTime1Day;

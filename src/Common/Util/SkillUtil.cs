@@ -92,15 +92,15 @@ namespace Common.Util
         {
             // Stored levels start at 1, so level n reads entry n-1. Level 3 reads levels[2]. Level
             // 0 is clamped to levels[0] instead of index -1.
-            SkillLevel desSkill = desc.levels[Mathf.Max(0, ObjectManagerHub.instance.skillManager.Get(desc.GetId()).level - 1)];
+            SkillLevel desSkill = desc.levels[Mathf.Max(0, ObjectManagerHub.Instance.SkillManager.Get(desc.GetId()).level - 1)];
 
             return new InfoData(TypeUtil.GetLocalizedTypeName(desc), GetSkillLevelDescription(desc, desSkill, colorScheme));
         }
 
         public static InfoData GetNextLevelInfo(SkillDescription desc, SkillColorScheme colorScheme = SkillColorScheme.blue)
         {
-            ObjectManagerHub om = ObjectManagerHub.instance;
-            SkillManager skillManager = om.skillManager;
+            ObjectManagerHub om = ObjectManagerHub.Instance;
+            SkillManager skillManager = om.SkillManager;
             int skillId = desc.GetId();
             SkillData data = skillManager.Get(skillId);
             int level = data.level;
@@ -181,9 +181,9 @@ namespace Common.Util
         public static Build GetCurrentBuild()
         {
             // Returns null when there is no equip slot controller.
-            if (ObjectManagerHub.instance.inventoryManager.ExitPlayerEquipSlotSetController() != null)
+            if (ObjectManagerHub.Instance.InventoryManager.ExitPlayerEquipSlotSetController() != null)
             {
-                return ObjectManagerHub.instance.inventoryManager.ExitPlayerEquipSlotSetController().CreateBuild();
+                return ObjectManagerHub.Instance.InventoryManager.ExitPlayerEquipSlotSetController().CreateBuild();
             }
             return null;
         }

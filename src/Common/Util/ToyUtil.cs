@@ -9,16 +9,24 @@ namespace Common.Util
 {
     public static class ToyUtil
     {
+        /// <summary>Opens the title part of a shop dialog's path.</summary>
+        public const string OPEN_QUATE = "(";
+
+        public static bool IsJapaneseRegion()
+        {
+            return ToySdk.ToyClient.Country == "JP";
+        }
+
         public static bool IsDefaultUser()
         {
             // The default account is identified by comparing the server string with a fixed
             // account value.
-            return ObjectManager.ObjectManagerHub.m_Game.GetSingleServer().GetServer() == "gagnamprod@highrise.cyletix.com";
+            return GetCurrentUserName() == "gagnamprod@highrise.cyletix.com";
         }
 
         public static string GetCurrentUserName()
         {
-            return ObjectManager.ObjectManagerHub.m_Game.GetSingleServer().GetServer();
+            return PlayerPrefs.GetString(ToySdk.ToyClient.DeviceAccountKey);
         }
 
         public static bool IsRestrictedUser()
@@ -54,17 +62,17 @@ namespace Common.Util
         {
             // Badge text comes from the string table, and the icon path from the matching
             // shop-badge item data.
-            ObjectManagerHub.m_SNSManager.AddBadge(LocaUtil.Localize(Helpers.StringTable.GetString2(58696)), ObjectManager.ObjectManagerHub.m_GDEDataManager.GetGDE<GDEItemData>((int)Item_Type.SHOP_BADGE_KAKAO).AssetBundlePath);
+            NPAccount.Instance.AddBadge(LocaUtil.Localize(Helpers.StringTable.GetString2(58696)), ObjectManagerHub.Instance.GDEDataManager.GetGDE<GDEItemData>((int)Item_Type.SHOP_BADGE_KAKAO).AssetBundlePath);
         }
 
         public static void SendSecondNotice()
         {
-            ObjectManagerHub.m_SNSManager.AddBadge(LocaUtil.Localize(Helpers.StringTable.GetString2(58739)), ObjectManager.ObjectManagerHub.m_GDEDataManager.GetGDE<GDEItemData>((int)Item_Type.SHOP_BADGE_NPWALKTALK).AssetBundlePath);
+            NPAccount.Instance.AddBadge(LocaUtil.Localize(Helpers.StringTable.GetString2(58739)), ObjectManagerHub.Instance.GDEDataManager.GetGDE<GDEItemData>((int)Item_Type.SHOP_BADGE_NPWALKTALK).AssetBundlePath);
         }
         
         public static void SendThirdNotice()
         {
-            ObjectManagerHub.m_SNSManager.AddBadge(LocaUtil.Localize(Helpers.StringTable.GetString2(58786)), ObjectManager.ObjectManagerHub.m_GDEDataManager.GetGDE<GDEItemData>((int)Item_Type.SHOP_BADGE_TELECAM).AssetBundlePath);
+            NPAccount.Instance.AddBadge(LocaUtil.Localize(Helpers.StringTable.GetString2(58786)), ObjectManagerHub.Instance.GDEDataManager.GetGDE<GDEItemData>((int)Item_Type.SHOP_BADGE_TELECAM).AssetBundlePath);
         }
 
         public static bool IsShopOrStoreDialog(DIALOG_TYPE dialogType)
@@ -75,7 +83,7 @@ namespace Common.Util
                 case DIALOG_TYPE.SHOP_DIALOG:
                 case DIALOG_TYPE.STORE_DIALOG:
                     {
-                        return IsDefaultUser() || LocaUtil.GetLanguageCode() == PrefLocalize.LANGUAGE_EN;
+                        return IsDefaultUser() || LocaUtil.Language == LocaUtil.DefaultLanguage;
                     }
             }
 
@@ -85,7 +93,7 @@ namespace Common.Util
         public static bool IsSocialLogin()
         {
             // Only Facebook and Google Plus count as social logins.
-            switch (ObjectManagerHub.m_ProfileManager.GetLoginType())
+            switch (NPAccount.Instance.GetLoginType())
             {
                 case NPLoginType.NPLoginTypeFaceBook:
                 case NPLoginType.NPLoginTypeGooglePlus:
@@ -105,7 +113,7 @@ namespace Common.Util
                 case DIALOG_TYPE.STORE_DIALOG:
                     {
                         // Returns the language code itself, not title text.
-                        return LocaUtil.GetLanguageCode();
+                        return LocaUtil.Language;
                     }
             }
 

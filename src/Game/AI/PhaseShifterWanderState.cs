@@ -21,7 +21,7 @@ namespace Game.AI
 			// The offset from the player is between half and all of wanderDistance. For example, 7
 			// gives 3.5 to 7 units.
 			Vector3 randomDirection = UnityEngine.Random.insideUnitSphere.normalized * UnityEngine.Random.Range(wanderDistance / 2, wanderDistance);
-			if (NavMesh.SamplePosition(targetPlayer.transform.position + randomDirection, out destinationHit, wanderDistance, NavMeshBarrierManager.AllAreas))
+			if (NavMesh.SamplePosition(targetPlayer.transform.position + randomDirection, out destinationHit, wanderDistance, NavMeshBarrierManager.DefaultMask))
 			{
 				return destinationHit.position;
 			}

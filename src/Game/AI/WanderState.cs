@@ -38,7 +38,7 @@ namespace Game.AI
             NavMeshHit sample;
 
             // try to stay within the character's current navmesh
-            if (NavMesh.SamplePosition(key.transform.position + rand, out sample, distance, NavMeshBarrierManager.NavMeshAreaMask))
+            if (NavMesh.SamplePosition(key.transform.position + rand, out sample, distance, NavMeshBarrierManager.DefaultMask))
             {
                 // SamplePosition snaps the random offset to the nearest navmesh point no farther
                 // than distance from it, limited to the barrier manager's area mask.

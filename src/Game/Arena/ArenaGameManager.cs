@@ -182,7 +182,7 @@ namespace Game.Arena
 
                     ExitDelayed(ArenaExitCode.HeroKO);
 
-                    AudioSource source = ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(SoundEffectType.MiscAudienceBoo, Vector3.zero, SoundChannelType.DungeonMisc, false, 1.0f, 0.0f, 0, 1.0f);
+                    AudioSource source = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.MiscAudienceBoo, Vector3.zero, SoundChannelType.DungeonMisc, false, 1.0f, 0.0f, 0, 1.0f);
                 }
             }
 
@@ -321,7 +321,7 @@ namespace Game.Arena
 
             if (soundEffectType != SoundEffectType.None)
             {
-                AudioSource source = ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(soundEffectType, Vector3.zero, SoundChannelType.UI, false, 1.0f, 0.0f, 0, 0.5f);
+                AudioSource source = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(soundEffectType, Vector3.zero, SoundChannelType.UI, false, 1.0f, 0.0f, 0, 0.5f);
             }
         }
 
@@ -359,7 +359,7 @@ namespace Game.Arena
             // sounding the same.
             float time = UnityEngine.Random.Range(-0.3f, 0.3f);
 
-            AudioSource source = ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(SoundEffectType.MiscAudienceCheer, Vector3.zero, SoundChannelType.UI, false, pitch, time, delay, 1.0f);
+            AudioSource source = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.MiscAudienceCheer, Vector3.zero, SoundChannelType.UI, false, pitch, time, delay, 1.0f);
         }
 
         public void SetTime(int time)

@@ -26,7 +26,7 @@ namespace Game.Audio
             {
                 // Fades out other music right away, so it is already fading during any start delay
                 // or while the preloader shows.
-                ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(soundEffectType, true, 1.5f);
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(soundEffectType, true, 1.5f);
                 if (delay <= 0)
                 {
                     ActivateMusic();
@@ -45,7 +45,7 @@ namespace Game.Audio
                 if ( e.GetDialogType() == DIALOG_TYPE.PRELOADER ) {
                     // Unsubscribe first, so the music starts only once even if more dialog events
                     // follow.
-                    ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
+                    Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
                     ActivateMusic();
                 }
             }
@@ -55,20 +55,20 @@ namespace Game.Audio
         {
             //the game does not show up on splash screens anymore
             //so hacking this in
-            if (ObjectManager.ObjectManagerHub.Instance.DM.isDialogActive(DIALOG_TYPE.PRELOADER))
+            if (Common.ObjectManager.ObjectManagerHub.Instance.DM.isDialogActive(DIALOG_TYPE.PRELOADER))
             {
                 // While the preloader shows, start is deferred until it is destroyed; the same
                 // check runs again then.
-                ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
+                Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
                 return;
             }
 
             // Fades again because activation can happen well after Start.
-            ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(soundEffectType, true, 1.5f);
+            Common.ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(soundEffectType, true, 1.5f);
             if(soundEffectType != SoundEffectType.None)
             {
                 float volume = 1f;
-                ObjectManager.ObjectManagerHub.Instance.SFXM.StartMusicTrack(soundEffectType, fadeInSecs, volume, queueTrack, loopSamplesOffset, excludeLeftoverSecondsAfterEnd);
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.StartMusicTrack(soundEffectType, fadeInSecs, volume, queueTrack, loopSamplesOffset, excludeLeftoverSecondsAfterEnd);
             }
         }
 
@@ -76,11 +76,11 @@ namespace Game.Audio
         {
             // Removes the preloader listener as well, in case this object goes away before the
             // preloader closes.
-            ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
+            Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
             Invoker.CancelInvoke(ActivateMusic);
             if (autoStopOnDestroy)
             {
-                ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(SoundEffectType.MusicWorldMap, true, 1.5f);
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(SoundEffectType.MusicWorldMap, true, 1.5f);
             }
         }
 

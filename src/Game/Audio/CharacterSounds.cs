@@ -52,7 +52,7 @@ namespace Game.Audio
         
         void Awake()
         {
-            m_sfxManager = ObjectManager.ObjectManagerHub.Instance.SFXM;
+            m_sfxManager = Common.ObjectManager.ObjectManagerHub.Instance.SFXM;
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace Game.Audio
         /// </summary>
         public void OnCharacterAnimationEvent(CharacterAnimationEvent e)
         {
-            switch(e.eventType)
+            switch(e.type)
             {
                 case CharacterAnimationEventType.StepTaken:
                     m_sfxManager.PlayRandomLibrarySound(footSteps, transform.position, SoundChannelType.FootSteps);

@@ -21,7 +21,7 @@ namespace Game.Audio
         void Awake() {
             // prebuffer the sound values for this monster
             if (monsterSoundGroup != MonsterSoundGroup.None) {
-                ObjectManager.ObjectManagerHub.Instance.SFXM.LoadMonsterPack(monsterSoundGroup);
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.LoadMonsterPack(monsterSoundGroup);
             }
         }
 
@@ -40,7 +40,7 @@ namespace Game.Audio
         /// </summary>
         void PlayMappingIndex(SoundEffectType type, int index, bool random) {
             if (soundsEnabled) {
-                SoundEffectTypeMapping mapping = ObjectManager.ObjectManagerHub.Instance.SFXM.GetMapping(type);
+                SoundEffectTypeMapping mapping = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetMapping(type);
                 PlayClip(mapping.clips[index], random);
             }
         }
@@ -58,7 +58,7 @@ namespace Game.Audio
             }
             
             if(soundsEnabled) {
-                AudioSource src = ObjectManager.ObjectManagerHub.Instance.SFXM.PlayManagedSound(clip, transform.position, SoundChannelType.NPCVoice, false, 1, 1, 0);
+                AudioSource src = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayManagedSound(clip, transform.position, SoundChannelType.NPCVoice, false, 1, 1, 0);
             }
         }
 

@@ -51,7 +51,7 @@ namespace Game.Audio
             // Otherwise registration waits for that dialog's event (Destroyed by default), and the
             // listener is removed after the first match.
             if ( triggerDialogType != 0) {
-                ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
+                Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
             } else {
                 AddSoundToManager();
             }
@@ -60,22 +60,22 @@ namespace Game.Audio
         void OnDialogEvent( Common.EventManagement.DialogEvent e) {
             if( e.eventType == eventType ) {
                 if (e.GetDialogType() == triggerDialogType) {
-                    ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
+                    Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
                     AddSoundToManager();
                 }
             }
         }
 
         void AddSoundToManager() {
-            SfxManager manager = ObjectManager.ObjectManagerHub.Instance.SFXM;
+            SfxManager manager = Common.ObjectManager.ObjectManagerHub.Instance.SFXM;
             manager.AddPositionedSound( this );
         }
 
         void OnDestroy()
         {
             // Removes the listener too, in case the trigger dialog event never came.
-            ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
-            SfxManager manager = ObjectManager.ObjectManagerHub.Instance.SFXM;
+            Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
+            SfxManager manager = Common.ObjectManager.ObjectManagerHub.Instance.SFXM;
             manager.RemovePositionedSound( this );
             StopLoop();
             source = null;
@@ -129,12 +129,12 @@ namespace Game.Audio
             if(inRange)
             {
                 if (exclusiveSound) {
-                    source = ObjectManager.ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound( type, 
+                    source = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound( type, 
                                                                         monitorPos, 
                                                                         SoundChannelType.DungeonMisc, 
                                                                         0.1f ); 
                 } else {
-                    source = ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( type, 
+                    source = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( type, 
                                                                         monitorPos, 
                                                                         SoundChannelType.DungeonMisc, 
                                                                         loop );
@@ -215,7 +215,7 @@ namespace Game.Audio
             if(loopEffect)
             { 
                 if(source != null) {
-                    ObjectManager.ObjectManagerHub.Instance.SFXM.StopManagedSound(source);
+                    Common.ObjectManager.ObjectManagerHub.Instance.SFXM.StopManagedSound(source);
                 }
             }
         }

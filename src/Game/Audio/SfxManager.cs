@@ -66,7 +66,7 @@ namespace Game.Audio {
 			psm = GetComponent<PositionedSoundManager>();
 
 			LoadInitialPacks();
-			Common.ObjectManager.ObjectManagerHub.instance.mapManager.MakeDummyMapData(); // Manually create a mapData with no monster up/down event. Neccessary for sounds that check for current mapdata/monsters.
+			Common.ObjectManager.ObjectManagerHub.Instance.mapManager.MakeDummyMapData(); // Manually create a mapData with no monster up/down event. Neccessary for sounds that check for current mapdata/monsters.
 		}
 
 		public void AddPositionedSound(PositionedSound p) {
@@ -274,7 +274,7 @@ namespace Game.Audio {
 
 		public AudioSourceControl GetActiveMusicSourceControl(SoundEffectType type)
 		{
-			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetChannel(SoundChannelType.Music);
+			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Music);
 
 			foreach (AudioSource src in sc.sources)
 			{
@@ -333,7 +333,7 @@ namespace Game.Audio {
 		}
 
 		void Start() {
-			Events.instance.AddEventListener<InitEvent>(new Events.EventDelegate<InitEvent>(OnInit));
+			Events.Instance.AddListener<InitEvent>(new Events.EventDelegate<InitEvent>(OnInit));
 
 			if (Application.platform == RuntimePlatform.IPhonePlayer) {
 				// The native side calls back by object name and method name. Renaming
@@ -354,10 +354,10 @@ namespace Game.Audio {
 		}
 		
 		private void OnInit(InitEvent initEvent) {
-			if (initEvent.msg == InitMessage.LOADED_CSVS_AND_ITEMS) {
-				Common.ObjectManager.ObjectManagerHub.instance.root.Create<GameManager>().character.itemManager.currencyManager.dispatcher.AddListener<CurrencyEvent>(OnCurrencyEvent);
-				Common.ObjectManager.ObjectManagerHub.instance.root.Create<GameManager>().character.itemManager.cubeletManager.dispatcher.AddListener<CubeletEvent>(OnCubeletEvent);
-				Common.ObjectManager.ObjectManagerHub.instance.root.Create<GameManager>().character.itemManager.dispatcher.AddListener<ItemEvent>(OnItemEvent);
+			if (initEvent.EventType == InitType.Done) {
+				Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyEvent);
+				Common.ObjectManager.ObjectManagerHub.Instance.root.Create<GameManager>().character.itemManager.cubeletManager.dispatcher.AddListener<CubeletEvent>(OnCubeletEvent);
+				Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent>(OnItemEvent);
 			}
 		}
 
@@ -506,8 +506,41 @@ namespace Game.Audio {
 		{
 					// Random.Range on floats gives about a 30% chance of HeroCheer and 70% of
 					// HeroHello.
-					SoundEffectType track = UnityEngine.Random.Range(0.0f, 1.0f) > 0.7f ? SoundEffectType.HeroCheer : SoundEffectType.HeroHello;
+					SoundEffectType track = UnityEngine.Random.Range(0.0f, 1.0f) > 0.7f ? SoundEffectType.HeroCurrentCheeringSuccess : SoundEffectType.HeroCurrentGreeting;
 					AudioSource ret = PlayRandomLibrarySound(track, heroGO.transform.position, SoundChannelType.HeroVoice);
+		}
+
+		/// <summary>
+		/// Points the HeroCurrent cues (Greeting to Sad) at the clips of the given gender and voice,
+		/// e.g. HeroCurrentGreeting at HeroFemaleAngryGreeting; with playGreeting the new greeting
+		/// plays once. Cues whose voiced clips are not loaded keep their old clips.
+		/// </summary>
+		public void ApplyHeroCurrentVoice(Gender gender, HeroVoice voice, bool playGreeting = false)
+		{
+			_gender = gender;
+			string prefix = "Hero" + (gender == Gender.FEMALE ? "Female" : "Male") + voice;
+			for (int cue = (int)SoundEffectType.HeroCurrentGreeting; cue <= (int)SoundEffectType.HeroCurrentSad; cue++)
+			{
+				SoundEffectType current = (SoundEffectType)cue;
+				SoundEffectType voiced;
+				if (System.Enum.TryParse(prefix + current.ToString().Substring("HeroCurrent".Length), out voiced))
+				{
+					SoundEffectTypeMapping source = GetMapping(voiced);
+					if (source != null)
+					{
+						SoundEffectTypeMapping mapping = new SoundEffectTypeMapping();
+						mapping.type = current;
+						mapping.clips = source.clips;
+						mapping.volume = source.volume;
+						mapping.pitchScale = source.pitchScale;
+						soundEffectTypeLibrary[current] = mapping;
+					}
+				}
+			}
+			if (playGreeting)
+			{
+				PlayRandomLibrarySound(SoundEffectType.HeroCurrentGreeting, Vector3.zero, SoundChannelType.HeroVoice);
+			}
 		}
 
 		public static SfxManager CreateSfxManager()
@@ -526,7 +559,7 @@ namespace Game.Audio {
 			if (_isShutDown) return;
 
 			// check to see if that track is already playing
-			AudioSourceControl control = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetActiveMusicSourceControl(soundEffectType);
+			AudioSourceControl control = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetActiveMusicSourceControl(soundEffectType);
 			// A track that is already playing is left alone. One that is fading out gets a fresh
 			// source instead, so two copies can overlap during the fade.
 			if (control != null && !control.IsFadingOut()) {
@@ -534,7 +567,7 @@ namespace Game.Audio {
 			}
 
 			// get the mapping for that track
-			SoundEffectTypeMapping mapping = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetMapping(soundEffectType);
+			SoundEffectTypeMapping mapping = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetMapping(soundEffectType);
 			// clips[0] is always the intro and clips[1], if present, the loop. Any further clips
 			// are not used for music.
 			AudioClip introClip = mapping.clips[0];
@@ -559,12 +592,12 @@ namespace Game.Audio {
 				// loopSyncOffset is a double, so the division is not truncated.
 				double nextTime = syncOffset + (loopSyncOffset + introClip.samples) / introClip.frequency;
 					
-				retSource = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.PlayManagedSound(loopClip, transform.position, SoundChannelType.Music, true, mapping.volume * volumeScale, 1f, 0f, nextTime);
+				retSource = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayManagedSound(loopClip, transform.position, SoundChannelType.Music, true, mapping.volume * volumeScale, 1f, 0f, nextTime);
 				AudioSourceControl retSource_control = retSource.GetComponent<AudioSourceControl>();
 				retSource_control.bgMusicType = soundEffectType;
 			}
 			
-			retSource = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.PlayManagedSound(introClip, transform.position, SoundChannelType.Music, loopClip == null, mapping.volume * volumeScale, 1f, 0f, syncOffset);
+			retSource = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayManagedSound(introClip, transform.position, SoundChannelType.Music, loopClip == null, mapping.volume * volumeScale, 1f, 0f, syncOffset);
 			
 			if (retSource != null) {
 				control = retSource.GetComponent<AudioSourceControl>();
@@ -579,7 +612,7 @@ namespace Game.Audio {
 		// fade out the current playing music tracks
 		// keepMusicType = special case to keep that track going and not fade it out
 		public void FadeOutMusicTracks(SoundEffectType keepMusicType, bool stopAfter = true, float fadeSecs = 1.5f) {
-			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetChannel(SoundChannelType.Music);
+			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Music);
 			List<AudioSource> sourcesToStop = new List<AudioSource>();
 			foreach (AudioSource src in sc.sources)
 			{
@@ -609,7 +642,7 @@ namespace Game.Audio {
 		}
 
 		public void FadeOutChannel(SoundChannelType channelType) {
-			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetChannel(channelType);
+			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetChannel(channelType);
 			List<AudioSourceControl> sourcesToFade = new List<AudioSourceControl>();
 			foreach (AudioSource src in sc.sources)
 			{
@@ -629,7 +662,7 @@ namespace Game.Audio {
 		}
 		
 		public void FadeInChannel(SoundChannelType channelType, bool loopingOnly = false) {
-			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetChannel(channelType);
+			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetChannel(channelType);
 			foreach (AudioSource src in sc.sources)
 			{
 				if (src == null) continue;
@@ -646,12 +679,12 @@ namespace Game.Audio {
 		}
 
 		public void SetChannelVolumeLowered(bool value, SoundChannelType channelType, MonoBehaviour behaviour) {
-			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetChannel(channelType);
+			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetChannel(channelType);
 			sc.SetChannelVolumeLowered(value,behaviour);
 		}
 
 		public void SetChannelLowPassFilter(bool enable, SoundChannelType channelType, float freq, float resQ) {
-			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.instance.sfxManager.GetChannel(channelType);
+			SoundChannel sc = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.GetChannel(channelType);
 			foreach (AudioSource src in sc.sources)
 			{
 				AudioSourceControl control = src.GetComponent<AudioSourceControl>();

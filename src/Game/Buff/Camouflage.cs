@@ -61,7 +61,7 @@ namespace Game.Buff
 			combatController.DodgeChance = baseCritChance + increasePerStack;
 		}
 
-		public override void OnRemove (CharController cc)
+		public override void OnExit(CharController cc)
 		{
 			combatController.DodgeChance = baseCritChance;
 		}

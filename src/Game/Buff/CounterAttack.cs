@@ -36,7 +36,7 @@ namespace Game.Buff
 			if (b == null || a == null || dmg == null) {
 				return;
 			}
-			if (RandomUtil.RandomChance (chance)) {
+			if (RandomUtil.Chance(chance)) {
 				CombatController bCombatController = b.GetComponent<CombatController> ();
 				if (aCombatController != null) {
 					if (bCombatController != null) {

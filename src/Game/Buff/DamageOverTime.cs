@@ -49,7 +49,7 @@ namespace Game.Buff
 		{
 			lastEffect = Time.fixedTime;
 			if (targetEffectPrefab != null) {
-				GameObject effect = ShowEffect (targetEffectPrefab, cbc.transform);
+				GameObject effect = InstantiatePrefab (targetEffectPrefab, cbc.transform);
 			}
 			// The damage has no attacker and a zero direction.
 			bool success = cbc.TakeDamage (new Damage (dmgPerEffect, 0f, Vector3.zero, false, damageType, false, false), null, forceEffect, false);

@@ -43,9 +43,9 @@ namespace Game.Buff
 		public override void OnTick (CharController cc)
 		{
 			if (Time.time - lastEffect >= effectInterval) {
-				TargetHelper.GetEnemiesInRadiusNoRender (hitColliders, (float)lvl.maxRange, cc.transform.position, cc.tag, false);
+				TargetHelper.GetTargets (hitColliders, (float)lvl.maxRange, cc.transform.position, cc.tag, false);
 				if (hitColliders.Count > 0) {
-					var col = RandomUtil.RandomInList<Collider> (hitColliders);
+					var col = RandomUtil.GetRandom<Collider> (hitColliders);
 					var lightningEffect = UnityEngine.Object.Instantiate (projectile, t.position, Quaternion.LookRotation (col.transform.position, t.position)) as GameObject;
 					Missile m = lightningEffect.GetComponent<Missile> ();
 					m.SetTarget (col.gameObject, cc.gameObject);

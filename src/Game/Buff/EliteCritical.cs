@@ -23,7 +23,7 @@ namespace Game.Buff
 			}
 		}
 
-		public override void OnRemove (CharController cc)
+		public override void OnExit(CharController cc)
 		{
 			CombatController cbc = cc.GetComponent<CombatController> ();
 			if (cbc != null) {

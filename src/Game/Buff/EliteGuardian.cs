@@ -22,7 +22,7 @@ namespace Game.Buff
 			ModifyResistances (resistanceBonus);
 		}
 
-		public override void OnRemove (CharController cc)
+		public override void OnExit(CharController cc)
 		{
 			ModifyResistances (-resistanceBonus);
 		}

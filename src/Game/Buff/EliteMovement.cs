@@ -20,7 +20,7 @@ namespace Game.Buff
 			cc.ModifyMovementSpeed (speedModifier);
 		}
 
-		public override void OnRemove (CharController cc)
+		public override void OnExit(CharController cc)
 		{
 			cc.ModifyMovementSpeed (1f / speedModifier);
 		}

@@ -20,8 +20,8 @@ namespace Game.Buff
 			deflectPercent = values[1];
 			explodePercent = values[2];
 			explodeRadius = values[3];
-			_effectPath = StringTable.GetString2(66889);
-			_particle = ResourceUtil.Load<GameObject>(StringTable.GetString2(66920), false);
+			particlesName = StringTable.GetString2(66889);
+			effectPrefab = ResourceUtil.Load<GameObject>(StringTable.GetString2(66920), false);
 			_explodeParticle = ResourceUtil.Load<GameObject>(StringTable.GetString2(66989), false);
 		}
 		
@@ -45,7 +45,7 @@ namespace Game.Buff
 			return damage;
 		}
 		
-		public override void OnRemove(CharController owner)
+		public override void OnExit(CharController owner)
 		{
 			var targets = new List<Collider>(10);
 			TargetHelper.GetTargets(targets, explodeRadius, owner.transform.position, owner.tag, false);

@@ -15,7 +15,7 @@ namespace Game.Buff
 			chance = values[1];
 			slowIntensity = values[2];
 			radius = values[3];
-			_effectPath = "FrostShield";
+			particlesName = "FrostShield";
 		}
 		
 		private Single slowIntensity;
@@ -28,15 +28,15 @@ namespace Game.Buff
 		/// Each target in radius rolls chance separately; the effect plays at most once per nova,
 		/// on the first success.
 		/// </summary>
-		public override void ApplyFrostNova(GameObject owner, GameObject attacker, Damage damage)
+		public override void OnHit(GameObject owner, GameObject attacker, Damage damage)
 		{
 			var effectPlayed = false;
-			TargetHelper.GetTargets(_targets, radius, owner.transform.position, owner.tag, false);
-			var enumerator = _targets.GetEnumerator();
+			TargetHelper.GetTargets(hitColliders, radius, owner.transform.position, owner.tag, false);
+			var enumerator = hitColliders.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
 				var target = enumerator.Current;
-				if (RandomUtil.EventByChance(chance))
+				if (RandomUtil.Chance(chance))
 				{
 					if (!effectPlayed)
 					{

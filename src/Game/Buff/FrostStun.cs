@@ -9,7 +9,7 @@ namespace Game.Buff
 		/// </summary>
 		public FrostStun(params Single[] values) : base("FrostStun", values)
 		{
-			_effectPath = "MagicLightningBuff";
+			particlesName = "MagicLightningBuff";
 		}
 	}
 }

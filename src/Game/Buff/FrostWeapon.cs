@@ -13,17 +13,17 @@ namespace Game.Buff
 			duration = values[0];
 			chance = values[1];
 			slowIntensity = values[2];
-			_effectPath = "FrostWeapon";
+			particlesName = "FrostWeapon";
 		}
 		
 		private Single slowIntensity;
 		
 		private Single chance;
 		
-		public override Damage ModifyOutgoingDamage(GameObject owner, GameObject target, Damage damage)
+		public override Damage OnDealDamage(GameObject owner, GameObject target, Damage damage)
 		{
 			// Only critical hits roll chance, and the hit's damage is always returned unchanged.
-			if (damage.crit && RandomUtil.EventByChance(chance))
+			if (damage.crit && RandomUtil.Chance(chance))
 			{
 				ActivateEffect(true);
 				var character = target.GetComponent<CharController>();

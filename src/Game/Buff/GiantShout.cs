@@ -12,7 +12,7 @@ namespace Game.Buff
 		{
 			duration = level.baseDuration;
 			_damageOutMultiptlier = level.damageRatio;
-			_particle = ResourceUtil.Load<GameObject>("GiantShout", false);
+			effectPrefab = ResourceUtil.Load<GameObject>("GiantShout", false);
 		}
 		
 		private CombatController _combat;
@@ -32,7 +32,7 @@ namespace Game.Buff
 			combat.DamageOutMultiplier *= _damageOutMultiptlier;
 		}
 		
-		public override void OnRemove(CharController owner)
+		public override void OnExit(CharController owner)
 		{
 			owner.TargetModelScale /= 1.4f;
 			var combat = _combat;

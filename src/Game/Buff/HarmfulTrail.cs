@@ -16,7 +16,7 @@ namespace Game.Buff
 			// Never expires by time; it lasts until removed.
 			duration = Single.PositiveInfinity;
 			prefab = ResourceUtil.Load<GameObject>((string)level.additionalParams["effect"], true);
-			prefab.Preload(20);
+			prefab.CreatePool(20);
 			delay = Convert.ToSingle(level.additionalParams["delay"]);
 			trailDistance = Convert.ToSingle(level.additionalParams["distance"]);
 			offset = Convert.ToSingle(level.additionalParams["offset"]);
@@ -43,9 +43,9 @@ namespace Game.Buff
 		
 		private Vector3 previousPoint = Vector3.zero;
 		
-		public override void Tick(CharController owner)
+		public override void OnTick(CharController owner)
 		{
-			base.Tick(owner);
+			base.OnTick(owner);
 			nextTime -= Time.deltaTime;
 			// A piece drops only once the delay has run out and the owner has moved at least
 			// trailDistance since the last piece. While standing still, the timer is not reset, so
@@ -58,7 +58,7 @@ namespace Game.Buff
 					nextTime = delay;
 					// Placed offset ahead of the owner, scattered within scatterRadius, and turned
 					// randomly about the vertical axis.
-					var element = prefab.Request(position + owner.transform.forward * offset + MathUtil.RandomPointInCircle() * scatterRadius, Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.up));
+					var element = prefab.Spawn(position + owner.transform.forward * offset + MathUtil.RandomPointInCircle() * scatterRadius, Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.up));
 					var trailDamage = Game.Skill.Skill.CalculateDamage(owner.gameObject, damage, _damageOutMultiptlier, DamageType.POISON);
 					if (ObjectManagerHub.Instance.Player != null && ObjectManagerHub.Instance.Player.Character != null)
 					{

@@ -10,7 +10,7 @@ namespace Game.Buff
 		{
 		}
 		
-		public override void Tick(CharController owner)
+		public override void OnTick(CharController owner)
 		{
 			// Scaled by frame time, so perTickAmount is healing per second.
 			combatController.AddHealth(perTickAmount * Time.deltaTime);

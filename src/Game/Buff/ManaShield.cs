@@ -34,13 +34,13 @@ namespace Game.Buff
 				var combat = _combat;
 				combat.Mana = combat.Mana - damage.value;
 				damage.value = 0.0f;
-				CreateSphereParticle(_particle, owner.transform);
+				InstantiatePrefab(_particle, owner.transform);
 			}
 			else if (_combat.Mana > 0.8f)
 			{
 				damage.value -= _combat.Mana;
 				_combat.Mana = 0.0f;
-				CreateSphereParticle(_particle, owner.transform);
+				InstantiatePrefab(_particle, owner.transform);
 			}
 			return damage;
 		}

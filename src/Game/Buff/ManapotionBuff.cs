@@ -12,7 +12,7 @@ namespace Game.Buff
 		{
 		}
 		
-		public override void Tick(CharController owner)
+		public override void OnTick(CharController owner)
 		{
 			// Scaled by frame time, so perTickAmount is mana per second.
 			combatController.AddMana(perTickAmount * Time.deltaTime);
@@ -20,7 +20,7 @@ namespace Game.Buff
 		
 		protected override void LoadPotionEffect()
 		{
-			_particle = ResourceUtil.Load<GameObject>("ManapotionBuff", false);
+			effectPrefab = ResourceUtil.Load<GameObject>("ManapotionBuff", false);
 		}
 		
 		/// <summary>
@@ -31,27 +31,27 @@ namespace Game.Buff
 			combatController = owner.GetComponent<CombatController>();
 			if (ObjectManagerHub.Instance != null)
 			{
-				if (ObjectManagerHub.Instance.Hud.Player != null)
+				if (ObjectManagerHub.Instance.DialogManager.ActionButtons != null)
 				{
-					ObjectManagerHub.Instance.Hud.Player.manaBarParticles.SetActive(true);
+					ObjectManagerHub.Instance.DialogManager.ActionButtons.manaBarParticles.SetActive(true);
 					// Old particles are cleared before emission is re-enabled, so the mana bar
 					// effect starts fresh.
-					ObjectManagerHub.Instance.Hud.Player.manaBarParticles.particleSystem.Clear();
-					ObjectManagerHub.Instance.Hud.Player.manaBarParticles.particleSystem.enableEmission = true;
+					ObjectManagerHub.Instance.DialogManager.ActionButtons.manaBarParticles.particleSystem.Clear();
+					ObjectManagerHub.Instance.DialogManager.ActionButtons.manaBarParticles.particleSystem.enableEmission = true;
 				}
 			}
 		}
 		
-		public override void OnRemove(CharController owner)
+		public override void OnExit(CharController owner)
 		{
-			base.OnRemove(owner);
+			base.OnExit(owner);
 			if (ObjectManagerHub.Instance != null)
 			{
-				if (ObjectManagerHub.Instance.Hud.Player != null)
+				if (ObjectManagerHub.Instance.DialogManager.ActionButtons != null)
 				{
 					// Only emission stops: particles already emitted finish, and the object stays
 					// active.
-					ObjectManagerHub.Instance.Hud.Player.manaBarParticles.particleSystem.enableEmission = false;
+					ObjectManagerHub.Instance.DialogManager.ActionButtons.manaBarParticles.particleSystem.enableEmission = false;
 				}
 			}
 		}

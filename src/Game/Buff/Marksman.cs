@@ -14,7 +14,7 @@ namespace Game.Buff
 			multiplier = values[1];
 			ignoreRadius = values[2];
 			chance = values[3];
-			_effectPath = "MarksmanPerk";
+			particlesName = "MarksmanPerk";
 			_particle = ResourceUtil.Load<GameObject>("RangeBuff", false);
 		}
 		
@@ -26,15 +26,15 @@ namespace Game.Buff
 		
 		private Single chance;
 		
-		public override Damage ModifyOutgoingDamage(GameObject owner, GameObject target, Damage damage)
+		public override Damage OnDealDamage(GameObject owner, GameObject target, Damage damage)
 		{
 			// Only targets at least ignoreRadius away roll chance; on success damage is
 			// multiplied, e.g. 40 at 1.5 gives 60.
-			if (Vector3.Distance(owner.transform.position, target.transform.position) >= ignoreRadius && RandomUtil.EventByChance(chance))
+			if (Vector3.Distance(owner.transform.position, target.transform.position) >= ignoreRadius && RandomUtil.Chance(chance))
 			{
 				ActivateEffect(true);
 				damage.value *= multiplier;
-				CreateSphereParticle(_particle, target.transform);
+				InstantiatePrefab(_particle, target.transform);
 			}
 			return damage;
 		}

@@ -59,7 +59,7 @@ namespace Game.Buff {
             if (soundTriggers != null) {
                 soundTriggers.PlayManualSounds(c.transform.position);
             }
-            c.EnableSkillUse(false);
+            c.DisableSkillUse();
             SlowMovement(c, true);
         }
 

@@ -18,7 +18,7 @@ namespace Game.Buff
         {
             // Example: 100 over 5 seconds gives 20 per tick.
             perTickAmount = parameter[0]/parameter[1];
-            timeLeft = parameter[1];
+            duration = parameter[1];
             LoadPotionEffect();
         }
         
@@ -27,7 +27,7 @@ namespace Game.Buff
         /// </summary>
         protected virtual void LoadPotionEffect()
         {
-            effect = Common.Util.ResourceUtil.Load<GameObject>(ParticleName.characterHealing);
+            effectPrefab = Common.Util.ResourceUtil.Load<GameObject>(ParticleName.characterHealing);
         }
 
         public override void OnApply(CharController c)
@@ -37,12 +37,12 @@ namespace Game.Buff
             if (Common.ObjectManager.ObjectManagerHub.Instance != null)
             {
                 // The particles belong to the player's health bar, whichever character c is.
-                if (Common.ObjectManager.ObjectManagerHub.Instance.PlayerCombatController.ParticleManager != null)
+                if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ActionButtons != null)
                 {
-                    Common.ObjectManager.ObjectManagerHub.Instance.PlayerCombatController.ParticleManager.healthBarParticles.SetActive(true);
+                    Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ActionButtons.healthBarParticles.SetActive(true);
                     // Clears particles left from an earlier potion before emitting again.
-                    Common.ObjectManager.ObjectManagerHub.Instance.PlayerCombatController.ParticleManager.healthBarParticles.particleSystem.Clear();
-                    Common.ObjectManager.ObjectManagerHub.Instance.PlayerCombatController.ParticleManager.healthBarParticles.particleSystem.enableEmission = true;
+                    Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ActionButtons.healthBarParticles.particleSystem.Clear();
+                    Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ActionButtons.healthBarParticles.particleSystem.enableEmission = true;
                 }
             }
         }
@@ -53,10 +53,10 @@ namespace Game.Buff
             
             if (Common.ObjectManager.ObjectManagerHub.Instance != null)
             {
-                if (Common.ObjectManager.ObjectManagerHub.Instance.PlayerCombatController.ParticleManager != null)
+                if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ActionButtons != null)
                 {
                     // Only stops emission, so particles already emitted fade out naturally.
-                    Common.ObjectManager.ObjectManagerHub.Instance.PlayerCombatController.ParticleManager.healthBarParticles.particleSystem.enableEmission = false;
+                    Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ActionButtons.healthBarParticles.particleSystem.enableEmission = false;
                 }
             }
         }

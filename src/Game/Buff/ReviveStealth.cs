@@ -1,4 +1,5 @@
 using UnityEngine;
+using Game.Core;
 namespace Game.Buff {
     /// <summary>
     /// Stealth for p[0] seconds after a revive.
@@ -6,7 +7,7 @@ namespace Game.Buff {
     public class ReviveStealth : BaseBuff {
 
         public ReviveStealth(params float[] p) {
-            timeLeft = p[0];
+            duration = p[0];
         }
         public override void OnApply(Game.Core.CharController c) {
             c.Stealth(false);
@@ -23,7 +24,7 @@ namespace Game.Buff {
                 if(!((PlayerController)c).Spawned) {
 					// Offsets this frame's countdown so the timer holds still until the player
 					// spawns.
-					timeLeft += Time.deltaTime;
+					duration += Time.deltaTime;
                 }
             }
 

@@ -5,7 +5,7 @@ namespace Game.Buff {
         /// </summary>
         private float slowAmount = 0.8f;
         public Slow(params float[] parameters) : base() {
-            this.timeLeft = parameters[0];
+            this.duration = parameters[0];
             particlesName = ParticleName.characterSlow;
         }
         public override void OnApply(Game.Core.CharController c) {

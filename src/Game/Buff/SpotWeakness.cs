@@ -13,7 +13,7 @@ namespace Game.Buff {
         /// p: passive duration, mark duration, base damage, damage ratio, chance.
         /// </summary>
         public SpotWeakness(params float[] p) : base(BuffID.spotWeakness) {
-            this.timeLeft = p[0];
+            base.duration = p[0];
             this.duration = p[1];
             this.dmgValue = p[2];
             this.dmgRatio = p[3];
@@ -22,7 +22,7 @@ namespace Game.Buff {
         }
 
         public override Game.Core.Damage OnDealDamage(GameObject o, GameObject target, Game.Core.Damage d) {
-			if(d.crit && Common.Util.RandomUtil.RollDice(rate)) {
+			if(d.crit && Common.Util.RandomUtil.Chance(rate)) {
 				this.ActivateEffect(true);
 				Game.Core.CharController cc = target.GetComponent<Game.Core.CharController>();
 				BuffController bc = cc.GetBuffController();
@@ -31,7 +31,7 @@ namespace Game.Buff {
 				// The mark's damage is fixed now from the attacker's stats, as physical damage.
 				val[0] = Game.Skill.Skill.CalculateDamage(o,dmgValue,dmgRatio,Game.Core.DamageType.PHYSICAL).value;
 				val[1] = this.duration;
-				bc.TryToAttachBuff(bName, val);
+				bc.AddBuff(bName, val);
 			}
 			// The triggering hit itself passes through unchanged.
 			return d;

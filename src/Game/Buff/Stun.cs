@@ -8,9 +8,9 @@ namespace Game.Buff {
         /// particleName picks the loaded effect prefab. parameters[0] is the duration in seconds.
         /// </summary>
         public Stun(string particleName, params float[] parameters) : base() {
-            this.timeLeft = parameters[0];
+            this.duration = parameters[0];
             this.particlesName = ParticleName.characterStun;
-            this.effect = Common.Util.ResourceUtil.Load<UnityEngine.GameObject>(particleName);
+            this.effectPrefab = Common.Util.ResourceUtil.Load<UnityEngine.GameObject>(particleName);
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace Game.Buff {
             characterPrefab = Common.Util.ResourceUtil.Load<GameObject>(NPCT.GENERIC_SPAWN_PREFAB);
             spawnTime = skillLevel.coolDown;
             // Never runs out on its own.
-            timeLeft = float.PositiveInfinity;
+            duration = float.PositiveInfinity;
             // Starts the timer 80–90% through, so the first spawn comes early. With a cooldown of
             // 10 it starts at 8–9, and the first spawn comes 1–2 s after apply.
             timeElapsed = spawnTime - UnityEngine.Random.Range(spawnTime * 0.1f, spawnTime * 0.2f);
@@ -87,7 +87,7 @@ namespace Game.Buff {
                     for (int i = 0; i < 10; i++) {
                         Vector3 temp = desiredPos + (Common.Util.MathUtil.RandomFlatDirection() * 3f);
                         NavMeshHit hit;
-                        if (NavMesh.SamplePosition(temp, out hit, 2f, Gameplay.NavMeshBarrierManager.NavMeshArea)) {
+                        if (NavMesh.SamplePosition(temp, out hit, 2f, Gameplay.NavMeshBarrierManager.DefaultMask)) {
                             finalPos = hit.position;
                             break;
                         }

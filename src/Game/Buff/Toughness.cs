@@ -9,7 +9,7 @@ namespace Game.Buff {
         private float damageReduction;
         private float rate;
         public Toughness(params float[] p) : base(BuffID.toughness) {
-            this.timeLeft = p[0];
+            this.duration = p[0];
             this.damageReduction = p[1];
             this.rate = p[2];
             particlesName = ParticleName.characterIsTough;
@@ -24,7 +24,7 @@ namespace Game.Buff {
         }
 
         public override Game.Core.Damage ModifyIncomingDamage(GameObject o, GameObject target, Game.Core.Damage d) {
-			if (Common.Util.RandomUtil.RollDice(rate)) {
+			if (Common.Util.RandomUtil.Chance(rate)) {
 				d.value *= damageReduction;
 			}
             return d;

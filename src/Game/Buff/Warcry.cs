@@ -9,7 +9,7 @@ namespace Game.Buff {
         private float healthRegen;
         private GameObject circle;
         public Warcry(params float[] p) {
-            this.timeLeft = 5f;
+            this.duration = 5f;
             this.particlesName = ParticleName.characterIsBattleCrying;
         }
         public override void OnApply(Game.Core.CharController c) {

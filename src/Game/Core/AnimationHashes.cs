@@ -18,6 +18,12 @@ namespace Game.Core
         public int Dash {get;private set;}
         public int AttackType {get;private set;}
         public int Dead {get;private set;}
+        public int DualWielding {get;private set;}
+        public int EndAttack {get;private set;}
+        public int GetHit {get;private set;}
+        public int PercentageOfMaxMoveSpeed {get;private set;}
+        public int StartMovement {get;private set;}
+        public int animSpeedHash {get;private set;}
         
         public AnimationHashes()
         {
@@ -33,6 +39,12 @@ namespace Game.Core
             IsBlocking = Animator.StringToHash("isBlocking");
             Dead = Animator.StringToHash("dead");
             Dash = Animator.StringToHash("dash");            
+            DualWielding = Animator.StringToHash("dualWielding");
+            EndAttack = Animator.StringToHash("endAttack");
+            GetHit = Animator.StringToHash("getHit");
+            PercentageOfMaxMoveSpeed = Animator.StringToHash("percentageOfMaxMoveSpeed");
+            StartMovement = Animator.StringToHash("startMovement");
+            animSpeedHash = Animator.StringToHash("animSpeed");
         }
         
     }

@@ -116,7 +116,7 @@ namespace Game.Core
         private void RaiseFrameEvent(CharacterAnimationEventType type, int param = 0)
         {
             if (CheckTriggerAllowed(type))
-                Dispatcher.Trigger(new CharacterAnimationEvent(type, this.parent, param));
+                Dispatcher.Dispatch(new CharacterAnimationEvent(type, this.parent, param));
         }
 
         /// <summary>
@@ -134,7 +134,7 @@ namespace Game.Core
                 // Requires AnimationOverride.SetAnimations to have installed an override
                 // controller first; otherwise this explicit cast throws.
                 AnimationClip clip = ((AnimatorOverrideController)this.animator.runtimeAnimatorController)[AnimationOverride.GetAttackClipName(attackHand, attacktype)];
-                Dispatcher.Trigger(new AttackAnimationStartedEvent(clip, speedmult, character));
+                Dispatcher.Dispatch(new AttackAnimationStartedEvent(clip, speedmult, character));
             }
         }
 

@@ -100,6 +100,16 @@ namespace Game.Core {
 			GL.SetRevertBackfacing(false);
 		}
 		
+		/// <summary>
+		/// Drops the alternate target, and the fixed transform too when asked.
+		/// </summary>
+		public void ClearAll(bool clearFixedTransform) {
+			alternateTarget = null;
+			if (clearFixedTransform) {
+				alternateFixedTransform = null;
+			}
+		}
+
 		public void StartRotate() {
 			bRotate = true;
 		}
@@ -129,7 +139,7 @@ namespace Game.Core {
 			}
 			
 			Transform target = null;
-			GameObject player = this.GetPlayer();
+			GameObject player = this.GetPlayerObject();
 			// alternateTarget takes precedence over the player. With neither, the camera stays
 			// where it is.
 			if (null != alternateTarget) {

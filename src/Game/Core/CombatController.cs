@@ -237,15 +237,15 @@ namespace Game.Core {
             // the player's HUD text is dimmed to 0.2 and set back to 1.0 in ClearDamageDisplay.
             if(this.damageDisplay == null) {
                 if(this.tag.Equals(Constants.ENEMY_TAG)) {
-                    if(ObjectManagerHub.Instance.ControllerService.PlayerCombatController != null) {
-                        ObjectManagerHub.Instance.ControllerService.PlayerCombatController.HUDText.AnimateAlphaTint(0.2f);
+                    if(ObjectManagerHub.Instance.DialogManager.ActionButtons != null) {
+                        ObjectManagerHub.Instance.DialogManager.ActionButtons.HUDText.AnimateAlphaTint(0.2f);
                     }
                 }
-                GameObject hudCanvas = ObjectManagerHub.Instance.ControllerService.GetHudSlotOne();
+                GameObject hudCanvas = ObjectManagerHub.Instance.DialogManager.GetHudSlotOne();
                 if(hudCanvas == null || this.damageAnchor == null) {
                     return;
                 }
-                GameObject damageDisplayGO = UIManager.Instance.AddChild(hudCanvas.transform, Vector3.zero);
+                GameObject damageDisplayGO = ObjectManagerHub.Instance.DialogManager.CreateHudObject(UIManager.DamageDisplaysPool, HUD_LAYERS.DUNGEON);
                 damageDisplayGO.transform.localScale = Vector3.one;
                 damageDisplayGO.layer = hudCanvas.layer;
                 this.damageDisplayFollowTarget = damageDisplayGO.GetComponent<UIFollowTarget>();
@@ -266,14 +266,14 @@ namespace Game.Core {
         public void ClearDamageDisplay() {
             if(this.damageDisplay != null) {
                 if(this.tag.Equals(Constants.ENEMY_TAG)) {
-                    if(ObjectManagerHub.Instance.ControllerService.PlayerCombatController != null) {
-                        ObjectManagerHub.Instance.ControllerService.PlayerCombatController.HUDText.AnimateAlphaTint(1.0f);
+                    if(ObjectManagerHub.Instance.DialogManager.ActionButtons != null) {
+                        ObjectManagerHub.Instance.DialogManager.ActionButtons.HUDText.AnimateAlphaTint(1.0f);
                     }
                 }
-                ObjectManagerHub.Instance.ControllerService.UnregisterHudObject(this.damageDisplay.gameObject, HUD_LAYERS.DUNGEON);
+                ObjectManagerHub.Instance.DialogManager.UnregisterHudObject(this.damageDisplay.gameObject, HUD_LAYERS.DUNGEON);
                 // The object goes back to the pool and the fields are nulled, so the next call
                 // builds a new display.
-                this.damageDisplay.gameObject.ReturnToPool();
+                this.damageDisplay.gameObject.Recycle();
                 this.damageDisplay = null;
                 this.damageDisplayFollowTarget = null;
             }
@@ -367,7 +367,7 @@ namespace Game.Core {
                 if(attacker == PlayerExtension.GetPlayerObject(this)) {
                     CameraControl cameraControl = PlayerExtension.GetCameraControl(this);
                     if(damage.crit) {
-                        ObjectManagerHub.Instance.SoundService.PlayExclusiveLibrarySound(SoundEffectType.UICriticalHit, gameObject.transform.position, SoundChannelType.UI, 0.1f);
+                        ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(SoundEffectType.UICriticalHit, gameObject.transform.position, SoundChannelType.UI, 0.1f);
                         if(cameraControl != null) {
                             cameraControl.CameraShake(0.5f, 0.3f);
                         }
@@ -378,7 +378,7 @@ namespace Game.Core {
 
                 // Hits on enemy-tagged objects are reported as OUTGOING. Every other target counts
                 // as INCOMING_PLAYER.
-                Events.Instance.BroadcastEvent(new DamageEvent(damage.value, (this.tag.Equals(Constants.ENEMY_TAG)?DamageEventType.OUTGOING:DamageEventType.INCOMING_PLAYER)));
+                Events.Instance.Dispatch(new DamageEvent(damage.value, (this.tag.Equals(Constants.ENEMY_TAG)?DamageEventType.DEALT:DamageEventType.RECEIVED)));
 
                 if(this.onDamageTaken != null) {
                     this.onDamageTaken(this);

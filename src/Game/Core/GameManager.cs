@@ -56,7 +56,7 @@ namespace Game.Core {
 			Hero player = ObjectManagerHub.Instance.CurrentDungeon.GetHero();
 			bool playerLoaded = player.IsSpawned();
 
-			DungeonInstance inst = ObjectManagerHub.Instance.CurrentActivity.CurrentDungeonInstance;
+			DungeonInstance inst = ObjectManagerHub.Instance.currentActivity.mDungeon;
 
 			if (inst != null) {
 				inst.CheckAndCreateDungeonStats();
@@ -86,7 +86,7 @@ namespace Game.Core {
 		
 		//Shows the floor overlay
 		private void ShowFloorInfo() {
-			DungeonInstance dungeon = ObjectManagerHub.Instance.CurrentActivity.CurrentDungeonInstance;
+			DungeonInstance dungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;
 
 			// On the starting floor the intro text replaces the entry banner entirely.
 			if(dungeon != null && dungeon.IsStartingFloor() && !dungeon.LevelIntroShown) {
@@ -133,8 +133,8 @@ namespace Game.Core {
 			PlayerDied = false;
 
 			ObjectManagerHub om = ObjectManagerHub.Instance;
-			CurrentActivity objects = om.CurrentActivity;
-			DungeonInstance instance = objects.CurrentDungeonInstance;
+			CurrentActivity objects = om.currentActivity;
+			DungeonInstance instance = objects.mDungeon;
 			if (instance != null)
 				if (instance.DungeonStats != null)
 					instance.DungeonStats.CountHere();
@@ -145,7 +145,7 @@ namespace Game.Core {
 		
 		protected override void OnUpdate() {
 			// Needs a dungeon before the floor can be shown
-			if (ObjectManagerHub.Instance.CurrentActivity.HasDungeon()) {
+			if (ObjectManagerHub.Instance.currentActivity.HasDungeon()) {
 				if (!showedFloorOverlay) {
 					// Set before the hero check, so the floor info is scheduled at most once per
 					// floor.

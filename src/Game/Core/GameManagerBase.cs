@@ -13,8 +13,6 @@ using Game.AI;
 using Game.NPC;
 using Common.Item;
 using Game.FX;
-using ModelList = Common.Item.ModelList;
-using ProgressControl = Game.Progress.ProgressControl;
 using Logger = Common.Util.Logger;
 
 namespace Game.Core
@@ -144,7 +142,7 @@ namespace Game.Core
 		
 		private void OnLoadingDone(PreloaderEvent e)
 		{
-			if (e.EventType == PreloaderEvent.Type.PRELOADER_DONE)
+			if (e.EventType == PreloaderEventType.WarmUpFinished)
 			{
 				// Unsubscribes on the first PRELOADER_DONE so the hero is spawned once; other
 				// preloader events keep the listener.
@@ -355,7 +353,7 @@ namespace Game.Core
         {
             spawnedPlayer = (GameObject)Instantiate(playerPrefab, spawnpoint.transform.position, spawnpoint.transform.rotation);
 			// Slot 0 of the combat status list holds the hero; Kill removes the same slot.
-			ObjectManagerHub.Instance.CombatStatus.AddCombatStatusList(0, spawnedPlayer);
+			ObjectManagerHub.Instance.CombatStatus.Add(0, spawnedPlayer);
 			
 
 			SkillController cont = spawnedPlayer.GetComponent<SkillController>();
@@ -377,7 +375,7 @@ namespace Game.Core
         	h.CreateArsenal(cc);
 			
 			cc.RefillHealthAndMana();            
-			MeshUtil.ApplyLayerToGameObject(model.transform, 17);
+			MeshUtil.SetLayerRecursively(model.transform, 17);
 			
 			GameObject mip = UIExtension.ShowDialog(this, DIALOG_TYPE.HERO_HUD, gameObject);
 		}
@@ -408,7 +406,7 @@ namespace Game.Core
 		    UnsetFreezeFrame();
 
 			// Refused while a UI dialog is on the stack or the game is not paused, unless forced.
-			if ((ObjectManagerHub.Instance.UI.IsOnStack() == true || gamePaused == false) && force == false) 
+			if ((ObjectManagerHub.Instance.DialogManager.IsGameplayPaused() == true || gamePaused == false) && force == false) 
 			{
 				return;
 			}
@@ -421,9 +419,9 @@ namespace Game.Core
 				lastPauseTime = Time.realtimeSinceStartup;
 			}
 			
-			if (ObjectManagerHub.Instance.Tutorial.ActiveTutorial != null)
+			if (ObjectManagerHub.Instance.TutorialManager.ActiveTutorial != null)
 			{
-				ObjectManagerHub.Instance.Tutorial.ActiveTutorial.Restore();
+				ObjectManagerHub.Instance.TutorialManager.ActiveTutorial.Restore();
 			}
 	    }
 	    
@@ -445,7 +443,7 @@ namespace Game.Core
 			Destroy(gameObject);
 			Destroy(spawnedPlayer);
 			
-			ObjectManagerHub.Instance.CombatStatus.RemoveCombatList(0);
+			ObjectManagerHub.Instance.CombatStatus.Remove(0);
 		}
 
 		public struct PerformanceStats

@@ -53,7 +53,7 @@ namespace Game.Core
         /// from axisInWorldSpace.
         /// </summary>
         private void OnTouchJoystickEvent(TouchJoystickEvent e) {
-            if (e.eventType == TouchJoystickEvent.TouchJoystickEventType.MOVE) {
+            if (e.EventType == TouchJoystickEventType.ShortSwipe) {
                 Vector2 axisXY = e.Position;
                 Vector3 axisXYZ = ScreenToWorldDirection(axisXY);
                 
@@ -157,7 +157,7 @@ namespace Game.Core
 
             // Reuses a TouchJoystick already under the level's joysticks object, or instantiates
             // the prefab there. Either way only one exists per level.
-            Transform joysticks = ObjectManagerHub.Instance.currentLevel.joysticks.transform;
+            Transform joysticks = ObjectManagerHub.Instance.DialogManager.GetHudSlotOne().transform;
             Transform joystickT = joysticks.Find("TouchJoystick");
             GameObject touchJoystickGO;
             if (joystickT == null) {
@@ -225,7 +225,7 @@ namespace Game.Core
         /// </summary>
         public static void IsCheating()
         {
-            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.Session.CurrentDungeonInstance;
+            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.currentActivity.mDungeon;
             if (dungeonInstance != null)
             {
                 if (dungeonInstance.CurrentMapInstance != null)
@@ -333,7 +333,7 @@ namespace Game.Core
 
             if (Input.GetKeyDown(KeyCode.Alpha7))
             {
-                GameObject dialogObject = ObjectManagerHub.Instance.currentLevel.CreateDialogObject(DIALOG_TYPE.INTRO_DIALOG, this.gameObject, true, string.Empty, false);
+                GameObject dialogObject = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.INTRO_DIALOG, this.gameObject, true, string.Empty, false);
             }
             
             if (PlayerExtension.GetPlayerCombatController(this) != null)

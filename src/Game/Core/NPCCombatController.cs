@@ -140,7 +140,7 @@ namespace Game.Core
         {
             base.Die();
 
-            CameraBehaviour.CameraControl cameraController = PlayerExtension.GetCameraControl(this);
+            CameraControl cameraController = PlayerExtension.GetCameraControl(this);
 
             if (cameraController != null)
             {

@@ -187,17 +187,17 @@ namespace Game.Core
 		    }
             isDead = true;
 
-		    if (ObjectManagerHub.GameController != null)
+		    if (ObjectManagerHub.Instance.currentActivity != null)
 		    {
-		        if (ObjectManagerHub.GameController.context.dungeonState != null)
+		        if (ObjectManagerHub.Instance.currentActivity.mDungeon != null)
 		        {
                     if (category == NPCCategory.WingBoss)
 		            {
-                        ObjectManagerHub.GameController.context.dungeonState.OnWingBossDeath();
+                        ObjectManagerHub.Instance.currentActivity.mDungeon.OnWingBossDeath();
 		            }
 		            else if (category == NPCCategory.DungeonBoss)
 		            {
-                        ObjectManagerHub.GameController.context.dungeonState.OnBossDeath();
+                        ObjectManagerHub.Instance.currentActivity.mDungeon.OnBossDeath();
 		            }
 		        }
 		    }
@@ -214,7 +214,7 @@ namespace Game.Core
 			//Instance based Model Loading
 			GameObject deathModelToInstantiate;
 			//Check which deathModel is needed
-			if (QualityManager.CurrentQualityLevel == QualityManager.QualityLevel.LowQuality)
+			if (QualityManager.qualityLevel == QualityManager.QualityLevel.LowQuality)
 			{
 				deathModelToInstantiate = deathModelLowQuality;
 			}
@@ -245,7 +245,7 @@ namespace Game.Core
 
 		    // Destroy is deferred to the end of the frame, so this block still runs after the
 		    // object is destroyed above.
-		    if (ObjectManagerHub.GameController != null)
+		    if (ObjectManagerHub.Instance.currentActivity != null)
 		    {
 		        if (category == NPCCategory.DungeonBoss)
 		        {
@@ -331,7 +331,7 @@ namespace Game.Core
                 }
                 else
 				{
-					CharacterSoundBehaviour.PlayEngagedSound();
+					GetComponent<Game.Audio.CharacterSounds>().PlayEngagedSound();
 				}
 				break;
 			default:

@@ -28,7 +28,7 @@ namespace Game.Core
 			        var cameraControl = this.GetCameraControl();
 			        if (cameraControl != null)
 			        {
-			            if (GameObjectUtil.GameObjectIsVisible(damageAnchor, cameraControl.camera))
+			            if (GameObjectUtil.GameObjectIsVisible(damageAnchor.gameObject, cameraControl.camera))
 			            {
 			                ShowDamageDisplay();
 			            }

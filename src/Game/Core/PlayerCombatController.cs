@@ -349,7 +349,7 @@ namespace Game.Core
                         
                         if(r.projectilePrefab != null)
                         {
-                            r.projectilePrefab.Prealloc(3);
+                            r.projectilePrefab.CreatePool(3);
 
 							// copy arrow range
 							r.damageRange = r.projectilePrefab.GetComponent<Game.Gameplay.Missile>().range;
@@ -370,7 +370,7 @@ namespace Game.Core
                         m.damageRange = m.maxAttackRange = a.rangeIfMelee;
                         if(m.impactEffectPrefab != null)
                         {
-			   				m.impactEffectPrefab.Prealloc(3);
+			   				m.impactEffectPrefab.CreatePool(3);
                         }
                     }
 

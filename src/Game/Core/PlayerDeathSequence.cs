@@ -49,12 +49,12 @@ namespace Game.Core
                 && lastSecondsElapsed < displayOverlayAtSeconds)
             {
                 TextOverlayBase.CreateOverlay(
-                    TextOverlayType.Death, "LOC_DEATH_TITLE".Loca());
+                    TextOverlayType.Death, Common.Util.LocaUtil.GetText("LOC_DEATH_TITLE"));
 
-                Common.ObjectManager.ObjectManagerHub.Instance.AudioManager.FadeOutMusicTracks(
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(
                     SoundEffectType.None, false, 1.5f);
 
-                var audioSource = Common.ObjectManager.ObjectManagerHub.Instance.AudioManager.PlayRandomLibrarySound(
+                var audioSource = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(
                     SoundEffectType.UIJingleDied, Vector3.zero, SoundChannelType.UI);
             }
 
@@ -62,7 +62,7 @@ namespace Game.Core
             if (secondsElapsed >= slowDownUntilSeconds
                 && serverAcknowledged)
             {
-                var dialog = Common.ObjectManager.ObjectManagerHub.Instance.Session.ShowDialog(DIALOG_TYPE.DIE_DIALOG, showOverlay: true);
+                var dialog = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.DIE_DIALOG, null);
 
                 Object.Destroy(this);
             }

@@ -23,7 +23,7 @@ namespace Game.Gameplay
 						var buffController = character.GetBuffController();
 						// The missile's damage value doubles as the buff strength; the array holds
 						// strength, then duration.
-						buffController.ApplyBuff(buffName, new [] { damage.value, buffDuration });
+						buffController.AddBuff(buffName, new [] { damage.value, buffDuration });
 					}	
 				}
 			}

@@ -163,7 +163,7 @@ namespace Game.Gameplay
 			textTriggers.RemoveAt(0);
 			var overlay = TextOverlayBase.CreateOverlay(current.type,LocaUtil.GetText(current.locaKey),true);
 			overlay.transform.localPosition = new Vector3(0,current.yOffset,0);
-			AudioSource src = ObjectManagerHub.OM.AudioControl.PlayRandomLibrarySound(SoundEffectType.UIJingleBossAppears,Vector3.zero, SoundChannelType.UI, false);
+			AudioSource src = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.UIJingleBossAppears,Vector3.zero, SoundChannelType.UI, false);
 		}
 		private void TriggerDelayed()
 		{

@@ -126,7 +126,7 @@ namespace Game.Gameplay
                     // amount is a fraction of MaxMana. For example, 0.05 × 200 MaxMana gives 10
                     // mana over refillDuration.
                     float refillAmount = amount * cc.MaxMana;
-                    cc.CharController.GetBuffController().ActivateBuff("PassiveRefil", new float[] { refillAmount, refillDuration });
+                    cc.CharController.GetBuffController().AddBuff("PassiveRefil", new float[] { refillAmount, refillDuration });
                     gameObject.Deactivate();
                 }
             }

@@ -30,7 +30,7 @@ namespace Game.Gameplay
                 CharController cc = target.GetComponent<CharController>();
                 if (cc != null)
                 {
-                    cc.GetBuffController().ActivateBuff("Burn", new float[] { dmg.value, burnDuration });
+                    cc.GetBuffController().AddBuff("Burn", new float[] { dmg.value, burnDuration });
                 }
             }
         }

@@ -181,7 +181,7 @@ namespace Game.Gameplay
                 SpawnImpactEffect();
                 if (destroySoundEffectType != SoundEffectType.NoSound)
                 {
-                    Common.ObjectManager.ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(destroySoundEffectType, transform.position, soundChannelType);
+                    Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(destroySoundEffectType, transform.position, soundChannelType);
                 }
                 if (gameObject.activeInHierarchy)
                 {
@@ -262,7 +262,7 @@ namespace Game.Gameplay
 
                     if (hitSoundEffectType != SoundEffectType.NoSound)
                     {
-                        Common.ObjectManager.ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(hitSoundEffectType, transform.position, soundChannelType);
+                        Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(hitSoundEffectType, transform.position, soundChannelType);
                     }
                 }
                 else

@@ -90,7 +90,7 @@ namespace Game.Gameplay
                 NavMeshHit nmHit;
                 // Each step snaps to the navmesh within 1.5 units. A point off the mesh ends the
                 // move.
-                bool validPos = NavMesh.SamplePosition(nextTarget, out nmHit, 1.5f, NavMeshBarrierManager.NavMeshArea);
+                bool validPos = NavMesh.SamplePosition(nextTarget, out nmHit, 1.5f, NavMeshBarrierManager.DefaultMask);
                 if (validPos)
                 {
                     nextTarget = nmHit.position;

@@ -12,7 +12,7 @@ namespace Game.Gameplay
         /// </summary>
         protected override void OnExplode()
         {
-            if (RandomUtil.RandomChance(pierceChance))
+            if (RandomUtil.Chance(pierceChance))
             {
                 this.DoBlastDamage();
                 this.done = true;

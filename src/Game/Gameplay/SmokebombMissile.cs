@@ -25,7 +25,7 @@ namespace Game.Gameplay
                     {
                         // The debuff takes its duration as the only element of the parameter
                         // array.
-                        charController.GetBuffController().TryToApply(EffectIDs.TARGET_MISDIRECTION, new float[1] { mSightDebuffDuration });
+                        charController.GetBuffController().AddBuff(EffectIDs.TARGET_MISDIRECTION, new float[1] { mSightDebuffDuration });
                     }
                 }
             }

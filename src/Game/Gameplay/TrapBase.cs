@@ -108,7 +108,7 @@ namespace Game.Gameplay
 
 		protected void GetTargets(List<Collider> target)
 		{
-			TargetHelper.GetTargetsFromCollider(target, triggerRadius, this.transform.position, targetTag, false);
+			TargetHelper.GetTargets(target, triggerRadius, this.transform.position, targetTag, false);
 		}
 
 		protected virtual void OnActivation (Collider col)
@@ -128,7 +128,7 @@ namespace Game.Gameplay
 		protected void AddBuff(Collider col, string buffName, params float[] parameters)
 		{
 			// The chance is rolled once per target, before the component lookup.
-			if (!Common.Util.RandomUtil.RandomPercent(activationChance))
+			if (!Common.Util.RandomUtil.Chance(activationChance))
 				return;
 
 			CharController controller = col.GetComponent<CharController>();

@@ -68,7 +68,7 @@ namespace Game.Gameplay
             Vector3 targetPosition = transform.position + movement;
             NavMeshHit hit;
             // A step whose target is more than 1 unit from the navmesh is dropped for that frame.
-            if (NavMesh.SamplePosition(targetPosition, out hit, 1.0f, NavMeshBarrierManager.AllWalkableAreaFlags))
+            if (NavMesh.SamplePosition(targetPosition, out hit, 1.0f, NavMeshBarrierManager.DefaultMask))
             {
                 transform.position = targetPosition;
             }

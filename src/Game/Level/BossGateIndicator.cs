@@ -15,9 +15,9 @@ namespace Game.Level
         {     
             if (Common.ObjectManager.OM.Instance != null)
             {
-                if (Common.ObjectManager.OM.Instance.currentActivity.dungeonInstance != null)
+                if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null)
                 {
-                    wingIndex = Common.ObjectManager.OM.Instance.currentActivity.dungeonInstance.GetNextArenaWing();
+                    wingIndex = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.GetNextArenaWing();
                 }
             }
             ToggleQuestBanner();
@@ -33,9 +33,9 @@ namespace Game.Level
         bool IsCurrentBossWingUnlocked()
         {
             // Returns false when no dungeon instance exists.
-            if (Common.ObjectManager.OM.Instance.currentActivity.dungeonInstance != null)
+            if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null)
             {
-                return Common.ObjectManager.OM.Instance.currentActivity.dungeonInstance.IsArenaWingUnlocked();
+                return Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.IsArenaWingUnlocked();
             }
             return false;
         }
@@ -51,7 +51,7 @@ namespace Game.Level
         protected override bool IsMetaDataApplicable(Common.Quest.QuestInstance questInstance)
         {
             // Needs a current dungeon instance.
-            return questInstance.IsApplicable(Common.ObjectManager.OM.Instance.currentActivity.dungeonInstance.GetBossKey(), wingIndex);
+            return questInstance.IsApplicable(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.GetBossKey(), wingIndex);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Level
             // Assumes OM.Instance exists. Without a dungeon, locked keeps its inspector value.
             Common.ObjectManager.OM om = Common.ObjectManager.OM.Instance;
             Common.ObjectManager.CurrentActivity currentActivity = om.currentActivity;
-            Common.Dungeon.DungeonInstance dungeon = currentActivity.dungeonInstance;
+            Common.Dungeon.DungeonInstance dungeon = currentActivity.mDungeon;
 
             if (dungeon != null)
             {

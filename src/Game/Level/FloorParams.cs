@@ -69,20 +69,20 @@ namespace Game.Level {
             ApplyFloorParams();
             // Load floor soundbanks
             foreach (string pn in dungeonPackNames)
-                Common.ObjectManager.ObjectManagerHub.Instance.SfxManager.LoadDungeonPacks(pn);
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.LoadDungeonPacks(pn);
 
             // The camera clears to the fog colour, so distant geometry blends into the background.
-            gameCamera.GetComponent<Core.CameraBehaviour.CameraControl>().camera.backgroundColor = fogColor;
+            gameCamera.GetComponent<Core.CameraControl>().camera.backgroundColor = fogColor;
             // setup the music stuff
-            Audio.BackgroundMusic bgm = gameCamera.GetComponent<Core.CameraBehaviour.CameraControl>().camera.gameObject.AddComponent<Audio.BackgroundMusic>();
+            Audio.BackgroundMusic bgm = gameCamera.GetComponent<Core.CameraControl>().camera.gameObject.AddComponent<Audio.BackgroundMusic>();
             bgm.soundEffectType = backgroundMusic;
             bgm.autostart = autostartMusic;
             bgm.loopSamplesOffset = loopMusicOffset;
             // When a dungeon is running and it is not level-only, backgroundMusic is replaced by
             // the start-room track, which begins after a 1.5 second delay.
-            if( Common.ObjectManager.ObjectManagerHub.Instance.CurrentActivity.HasDungeon() )
+            if( Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon() )
             {
-                if( false == Common.ObjectManager.ObjectManagerHub.Instance.CurrentActivity.Dungeon.isLevelOnlyDungeon() )
+                if( false == Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.isLevelOnlyDungeon() )
                 {
                     bgm.soundEffectType = Audio.SoundEffectType.MusicStartroom;
                     bgm.delay = 1.5f;
@@ -91,8 +91,8 @@ namespace Game.Level {
 
             // setup the ambient loop (rain, crickets, etc)
             if(autoStartAmbient)
-                SetupAmbient(gameCamera.GetComponent<Core.CameraBehaviour.CameraControl>().camera.gameObject);
-            SetupCamAttachments(gameCamera.GetComponent<Core.CameraBehaviour.CameraControl>().camera.gameObject);
+                SetupAmbient(gameCamera.GetComponent<Core.CameraControl>().camera.gameObject);
+            SetupCamAttachments(gameCamera.GetComponent<Core.CameraControl>().camera.gameObject);
             if (staticBatching)
                 SetupStaticBatching();
             // The fallback table is stored back into the field, so later calls reuse it instead of
@@ -104,11 +104,11 @@ namespace Game.Level {
             // assigned.
             if( Core.QualityManager.CurrentQuality >= Core.QualityManager.QualityLevel.Medium )
             {
-                gameCamera.GetComponent<Core.CameraBehaviour.CameraControl>().ColorGradingEffect.LutTexture = colorGradingLUT;
+                gameCamera.GetComponent<Core.CameraControl>().ColorGradingEffect.LutTexture = colorGradingLUT;
             }
             else
             {
-                gameCamera.GetComponent<Core.CameraBehaviour.CameraControl>().ColorGradingEffect.LutTexture = null;
+                gameCamera.GetComponent<Core.CameraControl>().ColorGradingEffect.LutTexture = null;
             }
             _mainLight = GameObject.Find(mainLightName);
             // The error is logged only when a name was set. MainLight can still be null, so

@@ -50,6 +50,7 @@ namespace Game.Loot
         /// </summary>
         public List<string> GetLootNames() { return uniqueIds; }
         public List<Common.Material.Item> GetItems() { return items; }
+        public List<Common.Material.Item> GetEquipables() { return items; }
         public List<Currency> GetCurrencies() { return currencies; }
         public List<Cubelet> GetCubelets() { return cubelets; }
         public List<int> GetLootIds() { return costumes; }

@@ -29,5 +29,16 @@ namespace Game.Loot
 		public List<int> costumes;
 		
 		public int mana;
+
+		/// <summary>Empties every list (new lists, so copies keep theirs) and the mana.</summary>
+		public void Clear()
+		{
+			uniqueItems = new JArray();
+			items = new List<Common.Material.Item>();
+			currencies = new List<Currency>();
+			cubelets = new List<Cubelet>();
+			costumes = new List<int>();
+			mana = 0;
+		}
 	}
 }

@@ -11,12 +11,12 @@ namespace Game.NPC {
             if (instance == null) {
                 // The static-data managers refresh their links before the enemy info for the
                 // loaded scene is looked up.
-                Common.ObjectManager.ObjectManagerHub.instance.staticData.enemyManager.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.instance.staticData.harmonyManager.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.instance.staticData.resistanceManager.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.instance.staticData.npcFactory.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.instance.staticData.touchPatternManager.UpdateLinks();
-                Common.Dungeon.DungeonBlueprintEnemyInfo d = Common.ObjectManager.ObjectManagerHub.instance.staticData.enemyManager.GetEnemyInfoFromSceneName(Application.loadedLevelName);
+                Common.ObjectManager.ObjectManagerHub.Instance.staticData.enemyManager.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.Instance.staticData.harmonyManager.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.Instance.staticData.resistanceManager.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.Instance.staticData.npcFactory.UpdateLinks();
+                Common.ObjectManager.ObjectManagerHub.Instance.staticData.touchPatternManager.UpdateLinks();
+                Common.Dungeon.DungeonBlueprintEnemyInfo d = Common.ObjectManager.ObjectManagerHub.Instance.staticData.enemyManager.GetEnemyInfoFromSceneName(Application.loadedLevelName);
                 instance = new DungeonMaster(d);
             }
             return instance;

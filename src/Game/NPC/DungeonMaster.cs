@@ -67,7 +67,7 @@ namespace Game.NPC {
                         toDestroy.Add(live);
                     }
                 }
-                toDestroy.ForEach(a => Common.ObjectManager.ObjectManagerHub.instance.poolCards.DestroyObject(a, true));
+                toDestroy.ForEach(a => Common.ObjectManager.ObjectManagerHub.Instance.poolCards.DestroyObject(a, true));
                 toDestroy.Clear();
             }
 
@@ -79,7 +79,7 @@ namespace Game.NPC {
             // Auto-destruct timers are stripped before each area effect goes back to the pool.
             toDestroy.ForEach(a => {
                 DungeonMaster.DestroyTimer(a);
-                Common.ObjectManager.ObjectManagerHub.instance.poolCards.DestroyObject(a, true);
+                Common.ObjectManager.ObjectManagerHub.Instance.poolCards.DestroyObject(a, true);
             });
             toDestroy.Clear();
 

@@ -54,8 +54,8 @@ namespace Game.NPC {
             // trigger in.
             EnemyWaveBase[] massWaveBase = GetComponentsInChildren<EnemyWaveBase>();
             int difficulty = 0;
-            if(Common.ObjectManager.ObjectManagerHub.instance.mngCurrentActivity.dungeonInstance != null) {
-                difficulty = Common.ObjectManager.ObjectManagerHub.instance.mngCurrentActivity.dungeonInstance.difficulty;
+            if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null) {
+                difficulty = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.difficulty;
             }
             // Waves excluded at the current difficulty don't count toward completion. A flag array
             // too short for the difficulty counts as included, matching TriggerNextWave.
@@ -99,8 +99,8 @@ namespace Game.NPC {
         /// </summary>
         private void TriggerNextWave(bool stopIfNextWaveIsSkipped = false) {
             int difficulty = 0;
-            if(Common.ObjectManager.ObjectManagerHub.instance.mngCurrentActivity.dungeonInstance != null) {
-                difficulty = Common.ObjectManager.ObjectManagerHub.instance.mngCurrentActivity.dungeonInstance.difficulty;
+            if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null) {
+                difficulty = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.difficulty;
             }
             while(waveQueue.Count > 0) {
                 EnemyWaveBase wave = waveQueue.Dequeue();
@@ -156,7 +156,7 @@ namespace Game.NPC {
                 if(onEncounterFinished != null) {
                     onEncounterFinished(this);
                 }
-                AudioSource source = Common.ObjectManager.ObjectManagerHub.instance.mngAudio.PlayRandomLibrarySound(SoundEffectType.UIEnemyEncounterEnds, Vector3.zero, SoundChannelType.UI, false, 1f);
+                AudioSource source = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.UIEnemyEncounterEnds, Vector3.zero, SoundChannelType.UI, false, 1f);
             }
         }
         

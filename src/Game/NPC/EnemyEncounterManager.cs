@@ -83,9 +83,9 @@ namespace Game.NPC {
 
             // Dungeon complete
             if(encounters.Count == 0) {
-                if(Common.ObjectManager.ObjectManagerHub.instance != null) {
-                    if(Common.ObjectManager.ObjectManagerHub.instance.mngCurrentActivity.dungeonInstance != null) {
-                        Common.ObjectManager.ObjectManagerHub.instance.mngCurrentActivity.dungeonInstance.AddHighScore();
+                if(Common.ObjectManager.ObjectManagerHub.Instance != null) {
+                    if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null) {
+                        Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.AddHighScore();
                     }
                 }
             }

@@ -99,9 +99,9 @@ namespace Game.NPC
 
             if(modelInfo.category == NPCController.NPCCategory.WingBoss || modelInfo.category == NPCController.NPCCategory.DungeonBoss)
             {
-                if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.dungeon != null)
+                if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null)
                 {
-                    Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.dungeon.SetDungeonBoss(((NPCController)this.controller.CharController).localizationID);
+                    Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.SetDungeonBoss(((NPCController)this.controller.CharController).localizationID);
                 }
             }
 

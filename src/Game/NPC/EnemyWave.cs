@@ -61,7 +61,7 @@ namespace Game.NPC
 
             if (currentActivity.HasDungeon())
             {
-                var enemyInfo = currentActivity.dungeon.GetEnemyInfo();
+                var enemyInfo = currentActivity.mDungeon.GetEnemyInfo();
                 if (enemyInfo.additionalEnemyChances == null || enemyInfo.additionalEnemyChances.Length == 0)
                 {
                     Logger.Log("AddAddtionalEnemies - " + spawns.Count + " enemies are added to " + this + " in " + transform.parent, LoggerCategory.ADDITIONAL_ENEMIES);

@@ -109,7 +109,7 @@ namespace Game.NPC
 				AttachBehaviour(npcPrefab, npcInfo);
 			}
 			// Outside a dungeon both multipliers are 1, so blueprint values apply unscaled.
-			DungeonInstance ourCurrentDungeonInstance = ObjectManagerHub.Instance.CurrentActivity.OurCurrentDungeonInstance;
+			DungeonInstance ourCurrentDungeonInstance = ObjectManagerHub.Instance.currentActivity.mDungeon;
 			if (ourCurrentDungeonInstance != null)
 			{
 				nPCCombatController.ApplyValues(npcInfo.values, ourCurrentDungeonInstance.GetDifficultyDamageMultiplier(), ourCurrentDungeonInstance.GetDifficultyHitpointMultiplier());
@@ -154,7 +154,7 @@ namespace Game.NPC
 			// The prefab must carry CharacterSounds. Group 0 loads no sound pack.
 			if (component.monsterSoundGroup != 0)
 			{
-				ObjectManagerHub.Instance.SfxManager.LoadMonsterPack(component.monsterSoundGroup);
+				ObjectManagerHub.Instance.SFXM.LoadMonsterPack(component.monsterSoundGroup);
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace Game.NPC
 						}
 						else if (nPCSkillInfo.skillType == Game.Skill.SkillType.PASSIVE)
 						{
-							component.GetBuffController().AddBuffToComponent(nPCSkillInfo.skillEffect, nPCSkillInfo.values);
+							component.GetBuffController().AddBuff(nPCSkillInfo.skillEffect, nPCSkillInfo.values);
 						}
 						else
 						{
@@ -229,7 +229,7 @@ namespace Game.NPC
 			npcPrefab.transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
 			string buff = RandomUtil.GetRandom(hydraBuffs);
 			NPCController component = npcPrefab.GetComponent<NPCController>();
-			component.GetBuffController().AddBuffToComponent(buff, new float[0]);
+			component.GetBuffController().AddBuff(buff, new float[0]);
 			component.category = NPCController.NPCCategory.Elite;
 			CombatController component2 = npcPrefab.GetComponent<CombatController>();
 			// Current HP is set to the new max, so 100 max becomes 250 max and 250 current, which

@@ -10,7 +10,7 @@ namespace Game.Skill
         /// <summary>
         /// Adds an AdrenalineRushAction with no prefab and always reports success.
         /// </summary>
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             AdrenalineRushAction adrenalineRushAction = caster.AddComponent<AdrenalineRushAction>();
             adrenalineRushAction.SetParams( null, level );

@@ -10,7 +10,7 @@ namespace Game.Skill
         /// <summary>
         /// Hands the level to a BattleLeapAction on the caster and always reports success.
         /// </summary>
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             BattleLeapAction battleLeapAction = caster.AddComponent<BattleLeapAction>();
             battleLeapAction.SetParams(level);

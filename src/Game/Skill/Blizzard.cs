@@ -14,7 +14,7 @@ namespace Game.Skill
             blizzardPrefab = ResourceUtil.Load<GameObject>("Effects/skill_effect_blizzard", false);
         }
 
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             BlizzardAction blizzardAction = caster.AddComponent<BlizzardAction>();
             // The action receives the prefab and level; activation always reports success.

@@ -35,7 +35,7 @@ namespace Game.Skill
 			{
                 // The pool is sized with the default of 12, because Start reads the real count
                 // later.
-                ObjectPoolExtensions.AddPool(projectilePrefab, numProjectiles);
+                ObjectPool.CreatePool(projectilePrefab, numProjectiles);
 			}
             this.prefab = prefab;
             this.sl = sl;			
@@ -102,7 +102,7 @@ namespace Game.Skill
         private void SpawnDart()
         {
             var rotation = Quaternion.LookRotation(direction);
-            var spawnPrefab = projectilePrefab.SpawnObject(transform.position + Vector3.up * 1.0f, rotation);
+            var spawnPrefab = projectilePrefab.Spawn(transform.position + Vector3.up * 1.0f, rotation);
 			NGUITools.SetLayer(spawnPrefab, 0);
             var bm = spawnPrefab.GetComponent<BuffMissile>();
 			bm.SetTarget(null, gameObject);

@@ -7,11 +7,11 @@ namespace Game.Skill
 {
     public class Discharge :  SkillEffectBase
     {
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             // Requires a CharController on the caster. The buff is keyed by the shared name
             // constant.
-            caster.GetComponent<CharController>().GetBuffController().AddBuff(Buff.DISCHARGE_BUFF_NAME, level);
+            caster.GetComponent<CharController>().GetBuffController().AddBuff(Buff.BuffName.DISCHARGE_BUFF_NAME, level);
             return true;
         }
     }

@@ -24,7 +24,7 @@ namespace Game.Skill
             groundPrefab = ResourceUtil.Load<GameObject>("Skills/DragonBreath/Effects/ground_dragonBreath", false );
         }
 
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             GameObject.Instantiate( effectPrefab , caster.transform.position , caster.transform.rotation );
 

@@ -7,7 +7,7 @@ namespace Game.Skill
 {
     public class ExplosiveShield :  SkillEffectBase
     {
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             // The buff is looked up by this literal name, which must match the buff's registered
             // name.

@@ -11,7 +11,7 @@ namespace Game.Skill
         /// </summary>
         public FireTrap() : base("FireTrap")
         {
-            trapDamageType = DamageType.FIRE;
+            damageType = DamageType.FIRE;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Game.Skill
             this.prefab = ResourceUtil.Load<GameObject>("Prefabs/Effect/frostBite", false);
         }
 
-        public override bool DoEffect(SkillLevel skill, GameObject monster)
+        public override bool Apply(SkillLevel skill, GameObject monster)
         {
             FrostBiteAction action = monster.AddComponent<FrostBiteAction>();
             action.SetParams(this.prefab, skill);

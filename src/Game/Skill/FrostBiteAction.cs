@@ -32,7 +32,7 @@ namespace Game.Skill
         {
             // Spawned at the caster but keeps the prefab's own rotation.
             GameObject projectilePrefab = Instantiate(EffectPrefab, transform.position, EffectPrefab.transform.rotation) as GameObject;
-            var frostBite = projectilePrefab.GetComponent<FrostBite>(); 
+            var frostBite = projectilePrefab.GetComponent<Gameplay.FrostBite>(); 
             frostBite.SetParameters(gameObject, Level.baseDamage, Level.damageRatio, Level.maxRange, Level.baseDuration);
             // The effect carries the caster's tag.
             frostBite.tag = gameObject.tag;

@@ -22,9 +22,9 @@ namespace Game.Skill
             frostMissilePrefab = ResourceUtil.Load<GameObject>("Skills/IceMissile/Effects/FrostMissile", false);
         }
 
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
-            TargetHelper.GetClosestTargets(TargetsInAoe, level.maxRange, caster.transform.position, caster.tag, false);
+            TargetHelper.GetTargets(TargetsInAoe, level.maxRange, caster.transform.position, caster.tag, false);
             // With no target in range, nothing is spawned and activation fails.
             if(TargetsInAoe.Count > 0)
             {
@@ -54,13 +54,13 @@ namespace Game.Skill
 
                     if (zombies.Count > 0)
                     {
-                        current = zombies.Random();
+                        current = RandomUtil.GetRandom(zombies);
                         zombies.Remove(current);
                         targetGameObjects.Add(current);
                     }
                     else if (others.Count > 0)
                     {
-                        current = others.Random();
+                        current = RandomUtil.GetRandom(others);
                         others.Remove(current);
                         targetGameObjects.Add(current);
                     }

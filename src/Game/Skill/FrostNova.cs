@@ -17,7 +17,7 @@ namespace Game.Skill
         /// Always reports success; every cast adds another FrostNovaAction component to the
         /// monster, carrying this skill level.
         /// </summary>
-        public override bool DoEffect(SkillLevel skill, GameObject monster)
+        public override bool Apply(SkillLevel skill, GameObject monster)
         {
             FrostNovaAction action = monster.AddComponent<FrostNovaAction>();
             action.SetParams(this.prefab, skill);

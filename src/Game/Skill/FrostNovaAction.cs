@@ -34,7 +34,7 @@ namespace Game.Skill
             GameObject projectilePrefab = Instantiate(EffectPrefab, transform.position, transform.rotation) as GameObject;
 
             // Refills HitColliders with enemies within maxRange of the caster.
-            TargetHelper.GetEnemyTargets(HitColliders, Level.maxRange, transform.position, tag, false);
+            TargetHelper.GetTargets(HitColliders, Level.maxRange, transform.position, tag, false);
 
             foreach (var e in HitColliders)
             {
@@ -46,7 +46,7 @@ namespace Game.Skill
 
                 // The buff is rolled per target, apart from the damage. Only characters can
                 // receive it.
-                if (Common.Util.RandomUtil.RandomPercentile(Level.activationChance))
+                if (Common.Util.RandomUtil.Chance(Level.activationChance))
                 {
                     var charController = e.GetComponent<CharController>();
 					if (charController != null)

@@ -7,7 +7,7 @@ namespace Game.Skill
 {
     public class GiantShout :  SkillEffectBase
     {
-        public override bool Activate( SkillLevel level , GameObject caster ) 
+        public override bool Apply( SkillLevel level , GameObject caster ) 
         {
             // Uses BestialRoarAction with no prefab and always reports success.
             BestialRoarAction beastialRoarAction = caster.AddComponent<BestialRoarAction>();

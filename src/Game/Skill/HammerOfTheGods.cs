@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Core;
-using Game.Common.Util;
-using Game.Common;
+using Common.Util;
 namespace Game.Skill
 {
     /// <summary>
@@ -20,7 +19,7 @@ namespace Game.Skill
             _effectPrefab = ResourceUtil.Load<GameObject>("xarrow_c_yj_009", false);
         }
 
-        public override bool OnAdvance(SkillLevel skillLevel, GameObject owner)
+        public override bool Apply(SkillLevel skillLevel, GameObject owner)
         {
             // Each cast adds a new HammerOfTheGodsAction component to the caster; it receives the
             // level and effect before it runs.

@@ -32,7 +32,7 @@ namespace Game.Skill
         protected override void DoAction()
         {
             GameObject projectilePrefab = Instantiate(EffectPrefab, transform.position, EffectPrefab.transform.rotation) as GameObject;
-            var holyAura = projectilePrefab.GetComponent<HolyAura>();
+            var holyAura = projectilePrefab.GetComponent<Gameplay.HolyAura>();
             // activationChance is passed on as well, and the aura carries the caster's tag.
             holyAura.SetParameters(gameObject, Level.baseDamage, Level.damageRatio, Level.maxRange, Level.baseDuration, Level.activationChance);
             holyAura.tag = gameObject.tag;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Core;
-using Game.Common.Util;
-using Game.Common;
+using Common.Util;
 
 namespace Game.Skill
 {
@@ -20,7 +19,7 @@ namespace Game.Skill
             _effectPrefab = ResourceUtil.Load<GameObject>("xarrow_c_yj_007", false);
         }
 
-        public override bool OnAdvance(SkillLevel skillLevel, GameObject owner)
+        public override bool Apply(SkillLevel skillLevel, GameObject owner)
         {
             // Every cast adds a separate MeteorStrikeAction to the caster, so overlapping casts
             // each keep their own level.

@@ -42,7 +42,7 @@ namespace Game.Skill
         protected override void DoAction()
         {
             GameObject meteorStrikeObject = GameObject.Instantiate(EffectPrefab, transform.position, transform.rotation) as GameObject;
-            meteorStrikeObject.GetComponent<MeteorStrike>().
+            meteorStrikeObject.GetComponent<Gameplay.MeteorStrike>().
                 SetParameters(gameObject, Level.baseDamage, Level.damageRatio, Level.maxRange, Level.baseDuration, Level.activationChance);
             // Other skills here skip targets that share the caster's tag.
             meteorStrikeObject.tag = gameObject.tag;

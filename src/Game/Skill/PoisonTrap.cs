@@ -1,6 +1,6 @@
 using UnityEngine;
 using Game.Core;
-using Game.Common.Util;
+using Common.Util;
 
 namespace Game.Skill
 {
@@ -13,7 +13,7 @@ namespace Game.Skill
             : base("xarrow_c_yj_011")
         {
             // Set after the base constructor, so this overrides any damage type TrapSkill assigns.
-            _damageType = DamageType.POISON;
+            damageType = DamageType.POISON;
         }
     }
 }

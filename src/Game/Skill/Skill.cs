@@ -40,7 +40,7 @@ namespace Game.Skill
                // an error and returns false.
                if (this.Definition.type == SkillType.ACTIVE || this.Definition.type == SkillType.ULTIMATE)
                {
-                  this.skillEffect = SkillEffectCache.GetSkillEffect (this.Definition.skillEffect);
+                  this.skillEffect = SkillEffectCache.FromString (this.Definition.skillEffect);
                   if(this.skillEffect == null)
                   {
                      string str = "Could not load skill effect ";
@@ -182,7 +182,7 @@ namespace Game.Skill
          
         
          
-         bool crit = Common.Util.RandomUtil.Roll (combatter.CritChance);
+         bool crit = Common.Util.RandomUtil.Chance(combatter.CritChance);
          float minDam = combatter.CurrentAttack.minAttackDamage;
          float maxDam = combatter.CurrentAttack.maxAttackDamage;
          float strandDam = UnityEngine.Random.Range (minDam, maxDam);

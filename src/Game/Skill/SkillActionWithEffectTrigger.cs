@@ -87,7 +87,7 @@ namespace Game.Skill
             if (this == null)
                 return;
             
-            if (e.charController != Controller)
+            if (e.character != Controller)
                 return;
 
             if (e.type == CharacterAnimationEventType.SkillAttackTriggerEffect)

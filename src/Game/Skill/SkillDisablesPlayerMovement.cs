@@ -50,7 +50,7 @@ namespace Game.Skill
         protected void EnablePlayerMovement()
         {
             Controller.EnableMovement();
-            Controller.EnableSkillUse(true);
+            Controller.EnableSkillUse();
         }
 
         protected virtual void Update()
@@ -66,7 +66,7 @@ namespace Game.Skill
         protected virtual void OnCharacterAnimationEvent(CharacterAnimationEvent e)
         {
             // Events from other characters' controllers are ignored.
-            if (e.charController != Controller)
+            if (e.character != Controller)
                 return;
 
             if (e.type == CharacterAnimationEventType.SkillAttackEnded)

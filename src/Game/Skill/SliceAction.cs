@@ -84,7 +84,7 @@ namespace Game.Skill
             // Trigger again.
             this.triggered = true;
 
-            TargetHelper.CollectLivingUnitsInRadius(HitColliders, Level.maxRange, this.transform.position, this.tag, false);
+            TargetHelper.GetTargets(HitColliders, Level.maxRange, this.transform.position, this.tag, false);
             foreach (Collider target in this.HitColliders)
             {
                 // Damage is computed once per target.
@@ -97,7 +97,7 @@ namespace Game.Skill
                 {
                     BuffController buffController = targetController.GetBuffController();
                     // The buff receives the damage dealt and the level's base duration.
-                    buffController.AddAttributeBuff("AxeBuff", new float[] { damage.value, this.Level.baseDuration });
+                    buffController.AddBuff("AxeBuff", new float[] { damage.value, this.Level.baseDuration });
                 }
             }
             

@@ -93,7 +93,7 @@ namespace Game.Skill
             this._hasStomped = true;
 
             GameObject.Instantiate(impactPrefab, transform.position, transform.rotation);
-            TargetHelper.CollectLivingUnitsInRadius(HitColliders, skillLevel.maxRange, transform.position, tag, false);
+            TargetHelper.GetTargets(HitColliders, skillLevel.maxRange, transform.position, tag, false);
             foreach (Collider target in this.HitColliders)
             {
                 Hitable hitable = target.GetComponent<Hitable>();
@@ -107,7 +107,7 @@ namespace Game.Skill
                     if (targetController != null)
                     {
                         BuffController buffController = targetController.GetBuffController();
-                        buffController.AddAttributeBuff("StompBuff", new float[] { skillLevel.baseDuration });
+                        buffController.AddBuff("StompBuff", new float[] { skillLevel.baseDuration });
                     }
                     // No target point is set, so unlike PowerStrike there is no sideways push.
                     Knockup knockup = target.gameObject.AddComponent<Knockup>();

@@ -57,7 +57,7 @@ namespace Game.Skill
                     NavMeshHit hit;
                     // A point counts if the navmesh lies within 2 units of it. After 20 misses the
                     // caster's own position remains the target.
-                    if(NavMesh.SamplePosition(suggestedPosition, out hit, 2.0f, NavMeshBarrierManager.BarrierAreaMask))
+                    if(NavMesh.SamplePosition(suggestedPosition, out hit, 2.0f, NavMeshBarrierManager.DefaultMask))
                     {
                         startPosition = suggestedPosition;
                         break;

@@ -55,11 +55,11 @@ namespace Game.UI
 		}
 	
 		private void Update(){
-			Common.ObjectManager.CurrentActivity activity = Common.ObjectManager.ObjectManagerHub.instance.currentActivity;
+			Common.ObjectManager.CurrentActivity activity = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity;
 
 			if(activity.HasActivity()){
 				//Progress Bar and Combo Meter
-				float value = Common.ObjectManager.ObjectManagerHub.instance.currentActivity.dungeonStats.GetComboMultiplierPercentage();
+				float value = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mStats.GetComboMultiplierPercentage();
 				if(value > 0){
 					if(dungeonMultiplierLastValue < 0){
 						dungeonMultiplierMax = value;
@@ -72,7 +72,7 @@ namespace Game.UI
 				dungeonMultiplierLastValue = value;
 
 				//Combo count
-				int multiplier = (int)Common.ObjectManager.ObjectManagerHub.instance.currentActivity.dungeonStats.currentComboMultiplier;
+				int multiplier = (int)Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mStats.currentComboMultiplier;
 				
 				// comboMeterLastValue starts at 1, so nothing is shown until the multiplier first
 				// moves off 1.
@@ -157,10 +157,10 @@ namespace Game.UI
 		}
 		
 		private void UpdateLabel(){
-			Common.ObjectManager.CurrentActivity activity = Common.ObjectManager.ObjectManagerHub.instance.currentActivity;
+			Common.ObjectManager.CurrentActivity activity = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity;
 			if(activity.HasActivity()){
 				
-				int tempMult = Common.ObjectManager.ObjectManagerHub.instance.currentActivity.dungeonStats.currentComboMultiplier;
+				int tempMult = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mStats.currentComboMultiplier;
 				float multiplier = tempMult;
 				// Scans from the highest threshold down, so the first match is the highest one not
 				// above the multiplier; this relies on the array being sorted ascending. Example:
@@ -243,9 +243,9 @@ namespace Game.UI
 		
 		void PlayComboMeterSound(Audio.SoundEffectType type){
 			// A sound plays only when the mixer has the combo meter enabled.
-			if (Common.ObjectManager.ObjectManagerHub.instance.epicMixer.comboMeterEnabled)
+			if (Common.ObjectManager.ObjectManagerHub.Instance.epicMixer.comboMeterEnabled)
 			{
-				AudioSource s = Common.ObjectManager.ObjectManagerHub.instance.epicMixer.PlayRandomLibrarySound(type,
+				AudioSource s = Common.ObjectManager.ObjectManagerHub.Instance.epicMixer.PlayRandomLibrarySound(type,
 				                                                                                  transform.position,
 				                                                                                  Audio.SoundChannelType.UI,
 				                                                                                  false);

@@ -64,13 +64,13 @@ namespace Game.UI
             // The sounds component is kept in a field because the delayed callback reads it. The
             // monster pack is loaded here so the engage voice can play one second later.
             characterSounds = boss.GetComponent<CharacterSounds>();
-            ObjectManagerHub.Instance.Audio.LoadMonsterPack(characterSounds.monsterSoundGroup);
+            ObjectManagerHub.Instance.SFXM.LoadMonsterPack(characterSounds.monsterSoundGroup);
             Invoker.Invoke(DelayedEngageSound, 1);
         }
 
         void DelayedEngageSound()
         {
-            ObjectManagerHub.Instance.Audio.PlayRandomLibrarySound(characterSounds.engageVoice, ObjectManagerHub.Instance.CameraControl.audioListener.transform.position,
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(characterSounds.engageVoice, ObjectManagerHub.Instance.CameraControl.audioListener.transform.position,
                 SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
         }
 
@@ -100,7 +100,7 @@ namespace Game.UI
             // elite dungeon case
             if (dungeonInstance.IsEliteDungeon)
             {
-                GameObject popup = ObjectManagerHub.Instance.Windows.ShowDialog(DIALOG_TYPE.RETRY_ELITE_DUNGEON_UI, gameObject, true, string.Empty, false);
+                GameObject popup = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.RETRY_ELITE_DUNGEON_UI, gameObject, true, string.Empty, false);
                 // The handler removes this listener on the first answer, so each dialog is
                 // answered once.
                 Events.Instance.AddListener<EliteDungeonReviveEvent>(OnReviveOptionChosen);
@@ -125,10 +125,10 @@ namespace Game.UI
             ambientLoop.StopPlayingSounds();
             ambientOneShots.enabled = false;
             // fade out the channels
-            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.Ambient, false);
-            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.Effect, false);
-            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.DungeonMisc, false);
-            ObjectManagerHub.Instance.Audio.FadeInChannel(SoundChannelType.Music, false);
+            ObjectManagerHub.Instance.SFXM.FadeInChannel(SoundChannelType.Ambient, false);
+            ObjectManagerHub.Instance.SFXM.FadeInChannel(SoundChannelType.Effect, false);
+            ObjectManagerHub.Instance.SFXM.FadeInChannel(SoundChannelType.DungeonMisc, false);
+            ObjectManagerHub.Instance.SFXM.FadeInChannel(SoundChannelType.Music, false);
 
             // Set here so both revive paths block the revive and exit buttons until Back clears
             // it.
@@ -213,7 +213,7 @@ namespace Game.UI
         }
         public void ResetMainCamera()
         {
-            ObjectManagerHub.Instance.Windows.CopyUIRootValues(HUD_LAYERS.DUNGEON, true);
+            ObjectManagerHub.Instance.DialogManager.CopyUIRootValues(HUD_LAYERS.DUNGEON, true);
         }
 
         /// <summary>

@@ -163,7 +163,7 @@ namespace Game.UI
 		 **/
 		void PlaySound(SoundEffectType soundEffectType, float soundDelay)
 		{
-			AudioSource audioSource = global::Common.ObjectManager.ObjectManagerHub.Instance.AudioManager.PlayRandomLibrarySound(soundEffectType, Vector3.zero, SoundChannelType.UI, false, 1f, 0f, soundDelay, 1f);
+			AudioSource audioSource = global::Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(soundEffectType, Vector3.zero, SoundChannelType.UI, false, 1f, 0f, soundDelay, 1f);
 		}
 		
 		/**

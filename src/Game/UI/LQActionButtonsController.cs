@@ -21,11 +21,11 @@ namespace Game.UI
 
 		public Dictionary<int, ActionButton> behaviours = new Dictionary<int, ActionButton>();
 
-		public BasicMeter healthBar;
+		public FramedMeter healthBar;
 
 		public GameObject healthBarParticles;
 
-		public BasicMeter manaBar;
+		public FramedMeter manaBar;
 
 		public GameObject manaBarParticles;
 
@@ -124,7 +124,7 @@ namespace Game.UI
 		public void OnEnable()
 		{
 			// The positions object is shown only while this HUD is enabled.
-			GameObject gameObject = ObjectManagerHub.Instance.UIManager.GetPositionsObject();
+			GameObject gameObject = ObjectManagerHub.Instance.DialogManager.GetPositionsObject();
 			if (gameObject != null)
 			{
 				gameObject.SetActive(true);
@@ -134,7 +134,7 @@ namespace Game.UI
 
 		public void OnDisable()
 		{
-			GameObject gameObject = ObjectManagerHub.Instance.UIManager.GetPositionsObject();
+			GameObject gameObject = ObjectManagerHub.Instance.DialogManager.GetPositionsObject();
 			if (gameObject != null)
 			{
 				gameObject.SetActive(false);
@@ -240,8 +240,8 @@ namespace Game.UI
 			yield return new WaitForEndOfFrame();
 			float num = useableItemContainer.GetComponent<UIWidget>().bottomAnchor.absolute + 45;
 			Transform actionButtonPointTransform = actionButtonSpawnPoints.transform;
-			Vector3 vector = ObjectManagerHub.Instance.UIManager.RightHUDLayer
-				.rightAnchor.TransformPoint(new Vector3(0f, 0f, 0f));
+			Vector3 vector = ObjectManagerHub.Instance.DialogManager.RightHUDLayer
+				.rightAnchor.target.TransformPoint(new Vector3(0f, 0f, 0f));
 			vector = actionButtonPointTransform.parent.InverseTransformPoint(vector);
 			float num2 = vector.y - 146f;
 			useableItemContainer.GetComponent<UIWidget>().leftAnchor.absolute = -2;
@@ -267,12 +267,12 @@ namespace Game.UI
 		{
 			GameObject gameObject = actionButtonSpawnPoints;
 			useableItemContainer.SetActive(true);
-			if (ObjectManagerHub.Instance.UIManager.DynamicUILayout == UI_LAYOUT.LARGE_TABLET)
+			if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.LARGE_TABLET)
 			{
 				Transform transform = actionButtonSpawnPoints.transform;
 				transform.localPosition += new Vector3(-30f, 20f);
 			}
-			else if (ObjectManagerHub.Instance.UIManager.DynamicUILayout == UI_LAYOUT.LARGE_PHONE)
+			else if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.LARGE_PHONE)
 			{
 				Transform transform2 = actionButtonSpawnPoints.transform;
 				transform2.localPosition += new Vector3(-30f, 0f);
@@ -299,7 +299,7 @@ namespace Game.UI
 				num = GetButton(1).collider.bounds.size.y / 2f;
 			}
 			int num2 = Mathf.RoundToInt(actionButtonSpawnPoints.transform.localPosition.y + GetButton(1).transform.parent.localPosition.y + num);
-			if (ObjectManagerHub.Instance.UIManager.DynamicUILayout == UI_LAYOUT.SMALL || ObjectManagerHub.Instance.UIManager.DynamicUILayout == UI_LAYOUT.LARGE_PHONE)
+			if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.PHONE || ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.LARGE_PHONE)
 			{
 				num2 += 84;
 			}
@@ -311,7 +311,7 @@ namespace Game.UI
 			component.topAnchor.absolute = num2;
 			Events.Instance.AddListener<DungeonChestEvent>(HandleDungeonChestEvent);
 			m_playerTransform = ObjectManagerHub.Instance.PlayerManager.PlayerController.NamesContainer.transform.Find("player_names");
-			m_hudTextContainer = ObjectManagerHub.Instance.UIManager.CreateHudObject(ResourceUtil.Load<GameObject>("GUI/HUD/Game/HUD_DungeonHudText", false), HUD_LAYERS.DUNGEON);
+			m_hudTextContainer = ObjectManagerHub.Instance.DialogManager.CreateHudObject(ResourceUtil.Load<GameObject>("GUI/HUD/Game/HUD_DungeonHudText", false), HUD_LAYERS.DUNGEON);
 			m_hudTextContainer.GetComponent<UIFollowTarget>().target = m_playerTransform;
 			m_hudText = m_hudTextContainer.GetComponentInChildren<HUDText>();
 		}
@@ -339,7 +339,7 @@ namespace Game.UI
 				combatController.ClearDamageDisplay();
 			}
 			Events.Instance.RemoveListener<DungeonChestEvent>(HandleDungeonChestEvent);
-			ObjectManagerHub.Instance.UIManager.DestroyHudObject(m_hudTextContainer, HUD_LAYERS.DUNGEON);
+			ObjectManagerHub.Instance.DialogManager.DestroyHudObject(m_hudTextContainer, HUD_LAYERS.DUNGEON);
 			// Restores music if the HUD is destroyed while health is low.
 			ReturnToNormalAudio();
 			m_hudTextContainer = null;
@@ -450,7 +450,7 @@ namespace Game.UI
 					// stopped and a new sound started before it is read.
 					if (m_lowHealthSound.clip == null)
 					{
-						ObjectManagerHub.Instance.SfxManager.StopManagedSound(m_lowHealthSound);
+						ObjectManagerHub.Instance.SFXM.StopManagedSound(m_lowHealthSound);
 						m_lowHealthSound = PlayLowHealthSound();
 					}
 					num3 = m_lowHealthSound.time / m_lowHealthSound.clip.length;
@@ -496,13 +496,13 @@ namespace Game.UI
 
 		private void TweakChannels(bool lowerVolume)
 		{
-			SfxManager sfxManager = ObjectManagerHub.Instance.SfxManager;
+			SfxManager sfxManager = ObjectManagerHub.Instance.SFXM;
 			sfxManager.SetChannelVolumeLowered(lowerVolume, SoundChannelType.Music, this);
 		}
 
 		private AudioSource PlayLowHealthSound()
 		{
-			return ObjectManagerHub.Instance.SfxManager.PlayRandomLibrarySound(SoundEffectType.UILowHealth, base.transform.position, SoundChannelType.UI, true, 1f, 0f, 0.0, 1f);
+			return ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.UILowHealth, base.transform.position, SoundChannelType.UI, true, 1f, 0f, 0.0, 1f);
 		}
 
 		private void StartLowHealthAudio()
@@ -515,7 +515,7 @@ namespace Game.UI
 		{
 			if (m_lowHealthSound != null)
 			{
-				ObjectManagerHub.Instance.SfxManager.StopManagedSound(m_lowHealthSound);
+				ObjectManagerHub.Instance.SFXM.StopManagedSound(m_lowHealthSound);
 				m_lowHealthSound = null;
 				TweakChannels(false);
 			}

@@ -34,13 +34,13 @@ namespace Game.UI
         #region UnityMethods
         private void Start()
         {
-            Common.EventManagement.EventDispatcher dispatcher = Common.ObjectManager.ObjectManagerHub.DAL.EventManager.Dispatcher;
+            Common.EventManagement.EventDispatcher dispatcher = Common.ObjectManager.ObjectManagerHub.Instance.EventManager.Dispatcher;
             dispatcher.AddListener<DialogEvent>(OnDialogEvent);
         }
 
         private void OnDestroy()
         {
-            Common.EventManagement.EventDispatcher dispatcher = Common.ObjectManager.ObjectManagerHub.DAL.EventManager.Dispatcher;
+            Common.EventManagement.EventDispatcher dispatcher = Common.ObjectManager.ObjectManagerHub.Instance.EventManager.Dispatcher;
             dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
         }
         #endregion
@@ -64,7 +64,7 @@ namespace Game.UI
             if (quantity.Kind == QuantityFacade.Type.Xp)
             {
                 levelInfo.SetActive(true);
-                levelLabel.text = LocaUtil.GetText(Locas.Objective_PlayerLevel__I, string.Empty, Common.ObjectManager.ObjectManagerHub.DAL.PlayerManager.GetLevel().ToString());
+                levelLabel.text = LocaUtil.GetText(Locas.Objective_PlayerLevel__I, string.Empty, Common.ObjectManager.ObjectManagerHub.Instance.PlayerManager.GetLevel().ToString());
             }
             else 
             {
@@ -142,10 +142,10 @@ namespace Game.UI
         /// </summary>
         public static void Trigger(QuantityFacade quantity, GameObject caller)
         {
-            GameObject infoGo = Common.ObjectManager.ObjectManagerHub.DAL.PopupFlowManager.GetPopup(DIALOG_TYPE.QUANTITY_FACADE_INFO);
+            GameObject infoGo = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetPopup(DIALOG_TYPE.QUANTITY_FACADE_INFO);
             if (infoGo == null)
             {
-                infoGo = Common.ObjectManager.ObjectManagerHub.DAL.PopupFlowManager.TriggerOpenDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO, caller, true, string.Empty, false);
+                infoGo = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.TriggerOpenDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO, caller, true, string.Empty, false);
             }
             if (infoGo != null)
             {
@@ -198,7 +198,7 @@ namespace Game.UI
             { 
                 gmBase.Resume(false, false);
             }
-            Common.ObjectManager.ObjectManagerHub.DAL.PopupFlowManager.CloseDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO, string.Empty);
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO, string.Empty);
         }
         #endregion
 

@@ -76,7 +76,7 @@ namespace Game.UI
 
             var multiplierTablet = 1.0f;
 
-            if (ObjectManagerHub.Default.uiManager.currentLayout == UI_LAYOUT.LARGE_PHONE) {
+            if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.LARGE_PHONE) {
                 multiplierTablet = 1.2f;
             }
 
@@ -86,7 +86,7 @@ namespace Game.UI
 
             this.mainParentGo.transform.localScale = Vector3.one * multiplierTablet;
 
-            var uiRootLink = ObjectManagerHub.Default.uiManager.currentUIRoot.GetComponent<UIRootMod>();
+            var uiRootLink = ObjectManagerHub.Instance.DialogManager.currentUIRoot.GetComponent<UIRootMod>();
             var activeH = uiRootLink.activeHeight;
             // Screen width in UI units. For example, a 1920x1080 screen with activeHeight 576
             // gives 1920*576/1080 = 1024.
@@ -99,15 +99,15 @@ namespace Game.UI
             this.maskStartPos.y += this.staticSprite.height * 0.5f / movingCamScaleX;
 
             var offset = new Vector3(65.0f, 65.0f, 0.0f);
-            if (ObjectManagerHub.Default.uiManager.currentLayout == UI_LAYOUT.LARGE_TABLET)
+            if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.LARGE_TABLET)
             {
                 offset = offset + new Vector3(-20, -20);
             }
-            else if (ObjectManagerHub.Default.uiManager.currentLayout == UI_LAYOUT.LARGE_PHONE)
+            else if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.LARGE_PHONE)
             {
                 offset = offset + new Vector3(-10, -10);
             }
-            else if (ObjectManagerHub.Default.uiManager.currentLayout == UI_LAYOUT.PHONE)
+            else if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.PHONE)
             {
                 offset = offset + new Vector3(25, -5);
             }
@@ -132,13 +132,13 @@ namespace Game.UI
         /// </summary>
         private void Start()
         {
-            if (ObjectManagerHub.Default != null)
+            if (ObjectManagerHub.Instance != null)
             {
-                if (ObjectManagerHub.Default.HudSettings != null)
+                if (ObjectManagerHub.Instance.HudSettings != null)
                 {
                     // Start applies the HUD setting, overriding the visibility and position set in
                     // Awake.
-                    IsMoveable = ObjectManagerHub.Default.HudSettings.GetIsLayoutMovable();
+                    IsMoveable = ObjectManagerHub.Instance.HudSettings.GetIsLayoutMovable();
                     Common.Util.Logger.Log("MainROOMovable: " + isMoveable, LoggerCategory.NO_CATEGORY);
                 }
             }
@@ -193,7 +193,7 @@ namespace Game.UI
                     {
                         bool isClickInLeftHalf;
                         
-                        if (ObjectManagerHub.Default.HudSettings.IsRightHand) {
+                        if (ObjectManagerHub.Instance.HudSettings.IsRightHand) {
                             isClickInLeftHalf = Screen.width * 0.5 > UICamera.currentTouch.pos.x;
                         } else {
                             isClickInLeftHalf = Screen.width * 0.5f > UICamera.currentTouch.pos.x;
@@ -415,7 +415,7 @@ namespace Game.UI
         {
             get
             {
-                var uiRootLink = ObjectManagerHub.Default.uiManager.currentUIRoot.GetComponent<UIRootMod>();
+                var uiRootLink = ObjectManagerHub.Instance.DialogManager.currentUIRoot.GetComponent<UIRootMod>();
                 // UI units per screen pixel. For example, activeHeight 576 on a 1080 px screen
                 // gives about 0.533.
                 var relativeCamWidth = (float)uiRootLink.activeHeight / (float)Screen.height;
@@ -464,7 +464,7 @@ namespace Game.UI
         {
             // Pauses the first TouchJoystick under the current UI root. Does nothing if there is
             // none.
-            var touchJoystick = ObjectManagerHub.Default.uiManager.currentUIRoot.GetComponentInChildren<TouchJoystick>();
+            var touchJoystick = ObjectManagerHub.Instance.DialogManager.currentUIRoot.GetComponentInChildren<TouchJoystick>();
             if (touchJoystick != null)
             {
                 touchJoystick.Pause();

@@ -51,7 +51,7 @@ namespace Server.DServer
       HeroData data = new HeroData();
 
       // Basic attributes
-      data.heroClass = RandomUtil.RandomEnumValue<Class>((Class[])Enum.GetValues(typeof(Class)));
+      data.heroClass = EnumUtil.RandomEnum<Class>();
       // Twelve equipment slots, all starting null.
       data.equippedItems = new string[12];
       // Unity's int Range excludes the maximum: stats fall in 8 to 11, life expectancy in 60 to

@@ -159,6 +159,18 @@ namespace Server.DServer
             request.HandleResponse(response);
         }
 
+        /// <summary>
+        /// Replaces an owned hero with the one the client sends ("hero", under its server id).
+        /// </summary>
+        void Other(Request request)
+        {
+            JObject data = request.RawPayload;
+            bool replaced = ReplaceOwnedHero(data.Value<JObject>("hero"), data.Value<int>(k_ServerIDIndex));
+            JObject response = new JObject();
+            response.Add(k_ResultIndex, JToken.FromObject(replaced ? k_OK : k_Fail));
+            request.HandleResponse(response);
+        }
+
         HeroData GetOwnedHero(int id)
         {
             foreach (HeroData hero in m_OwnedHeroes)

@@ -21,12 +21,12 @@ namespace Village.Alchemist
             List<Hero> heroes = heroManager.GetAliveHeroes();
             foreach (Hero hero in heroes)
             {
-                EquipableItem[] items = hero.getEquipedItems();
+                EquipableItem[] items = hero.GetEquippedItems();
                 foreach (EquipableItem item in items)
                 {
                     if (item != null)
                     {
-                        if (item.getUuid().Equals(uuid))
+                        if (item.GetUID().Equals(uuid))
                         {
                             hero.setItemLocked(true);
                         }

@@ -88,6 +88,14 @@ namespace Village.Buildings
             return workingLevel;
         }
 
+        /// <summary>
+        /// The current level's number as the labels show it.
+        /// </summary>
+        public string GetLevelString()
+        {
+            return Common.Util.TextUtil.FormatInteger(workingLevel.level);
+        }
+
         public BuildingLevel GetNextLevel()
         {
             return nextLevel;
@@ -203,7 +211,7 @@ namespace Village.Buildings
                 {
                     bm.RaiseEvent(new BuildingEvent(BUILDING_EVENT.UPGRADE_SUCCEEDED, this));
                     CleanupComponents();
-                    AudioSource audio = ObjectManagerHub.Instance.Audio.PlayRandomLibrarySound(Game.Audio.SoundEffectType.VillageUpgradeSuccess, Vector3.zero, Game.Audio.SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
+                    AudioSource audio = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(Game.Audio.SoundEffectType.VillageUpgradeSuccess, Vector3.zero, Game.Audio.SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
                 }
             }
             else
@@ -236,7 +244,7 @@ namespace Village.Buildings
 
         public override void Execute()
         {
-            bool noOp = ObjectManagerHub.Instance.Inventory.Raffle(this);
+            bool noOp = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
 
             // A paid upgrade always advances exactly one level.
             UpgradeToLevel(workingLevel.level + 1);

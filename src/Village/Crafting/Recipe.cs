@@ -144,7 +144,7 @@ namespace Village.Crafting
 
         public override bool CanUpgrade()
         {
-            Inventory inventory = ObjectManagerHub.gameCube.playerSaveGame.inventoryData().inventory();
+            Inventory inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
             bool hasEnoughSubComponents = true;
 
             // Entries with a zero amount are skipped, and the loop stops at the first component
@@ -154,13 +154,13 @@ namespace Village.Crafting
                 if (subComponent.amount == 0)
                     continue;
 
-                int id = ObjectManagerHub.gameCube.playerSaveGame.tradingData().itemIndexByTypes(subComponent.id, subComponent.tier);
-                hasEnoughSubComponents = inventory.hasItem(id, subComponent.amount);
+                int id = InventoryManager.GetCubeletItemId(subComponent.id, subComponent.tier);
+                hasEnoughSubComponents = inventory.HasItems(id, subComponent.amount);
 
                 if (!hasEnoughSubComponents)
                     break;
 
-                bool removed = inventory.removeItem(id, subComponent.amount, false);
+                bool removed = inventory.SubstractByCategoryAndFix(id, subComponent.amount, false);
             }
 
             // The unlock-level check wins over the missing-components notice, and inventory space
@@ -193,12 +193,12 @@ namespace Village.Crafting
 
             // CraftedItemGUID is only set by TryParseResponse, so this lookup depends on a
             // successful server reply first.
-            equipableItem = ObjectManagerHub.gameCube.iLevelDataManager.equipableItemsData.equipableItemWithGUID(CraftedItemGUID);
+            equipableItem = (EquipableItem)ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(CraftedItemGUID);
             // Analytics reads currencies[0] and the current level's cubelets, so it must run
             // before ResetLevel drops back to tier 0.
             craftedItem();
-            bool usedMaterials = ObjectManagerHub.gameCube.playerSaveGame.removeMaterial(this);
-            bool addedItem = ObjectManagerHub.gameCube.playerSaveGame.inventoryData().addEquipableItem(CraftedItemGUID, true);
+            bool usedMaterials = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
+            bool addedItem = ObjectManagerHub.Instance.InventoryManager.GetInventory().AddItem(equipableItem, 1, false);
 
             Events.Instance.Dispatch(new ItemCraftedEvent(blueprint.idString, blueprint.type, blueprint.equipableItemType));    // DONT MOVE THIS TO OTHER METHOD OR AFTER RESET()
             ResetLevel();    // ONLY after JSON Data created
@@ -208,7 +208,7 @@ namespace Village.Crafting
 
         void craftedItem()
         {
-            ObjectManagerHub.gameCube.analyticsData.itemCrafted(equipableItem.intValue(), equipableItem.itemData().itemTier, materials.currencies[0].amount, (this as  IMaterials).GetCubelets());
+            ((Common.Tracking.IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackCraftingResult(blueprint, equipableItem.craftedItemData.itemTier, materials.currencies[0].amount, (this as  IMaterials).GetCubelets());
         }
 
         public override void ResetState()
@@ -266,7 +266,7 @@ namespace Village.Crafting
 
             if (data.GUID != null)
             {
-                ObjectManagerHub.gameCube.iLevelDataManager.equipableItemsData.addCraftedItem(data);
+                ObjectManagerHub.Instance.Static.ItemFactory.AddCraftedItemData(data);
                 CraftedItemGUID = data.GUID;
                 return true;
             }

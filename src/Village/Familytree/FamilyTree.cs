@@ -40,6 +40,24 @@ namespace Village.Familytree
 			OnRequestData(result);
 		}
 		
+		/// <summary>
+		/// The family answer lists the player's paths ("paths": path_id, upgrades_spent,
+		/// price_of_next_upgrade). A path is made from its blueprint the first time it comes and
+		/// takes the new state each time.
+		/// </summary>
+		private void OnRequestData(Newtonsoft.Json.Linq.JObject result)
+		{
+			foreach (Newtonsoft.Json.Linq.JToken token in result["paths"])
+			{
+				TraitPathData pathData = token.ToObject<TraitPathData>();
+				if (!data.ContainsKey(pathData.path_id))
+				{
+					data[pathData.path_id] = new TraitPath(ObjectManagerHub.Instance.Static.TraitPathFactory.GetBlueprint(pathData.path_id));
+				}
+				data[pathData.path_id].ApplyData(pathData);
+			}
+		}
+
 		public void ApplyTraitsToHero(Hero hero)
 		{
 
@@ -61,9 +79,9 @@ namespace Village.Familytree
 		{
 			// Only one upgrade may run at a time. While the manager is processing, the call
 			// returns false and nothing is recorded.
-			if(!ObjectManagerHub.get_Instance().GetnManager().get_isProcessing())
+			if(!GameServer.IsBusy)
 			{	
-				CreateUtil.create(path, upgradeSucceeded);
+				CreateUtil.Create(path, upgradeSucceeded, null, null);
 				upgradingTraitPath = path;
 				return true;
 			}
@@ -76,10 +94,10 @@ namespace Village.Familytree
 			// Costs are refreshed whether the upgrade succeeded or failed.
 			upgradingTraitPath.RefreshCosts();
 			if(success)
-				get_Dispatcher().DispatchEvent(
+				Dispatcher.Dispatch(
 					new FamilyTreeEvent(TreeEventType.UpgradeSucceeded, upgradingTraitPath.GetPathId()));
 			else
-				get_Dispatcher().DispatchEvent(
+				Dispatcher.Dispatch(
 					new FamilyTreeEvent(TreeEventType.UpgradeFailed, upgradingTraitPath.GetPathId()));
 			
 			upgradingTraitPath = null;
@@ -88,10 +106,10 @@ namespace Village.Familytree
 		private void unlockSpecialTraitSucceeded (bool success)
 		{
 			if(success)
-				get_Dispatcher().DispatchEvent(
+				Dispatcher.Dispatch(
 					new FamilyTreeEvent(TreeEventType.SpecialTraitUnlockSucceeded, unlockingSpecialTrait.PathId));
 			else
-				get_Dispatcher().DispatchEvent(
+				Dispatcher.Dispatch(
 					new FamilyTreeEvent(TreeEventType.SpecialTraitUnlockFailed, unlockingSpecialTrait.PathId));
 			
 			unlockingSpecialTrait = null;

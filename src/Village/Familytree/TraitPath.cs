@@ -215,7 +215,7 @@ namespace Village.Familytree
 			newData = result.ToObject<TraitPathData>();
 			if(newData != null)
 			{
-				ObjectManagerHub.Instance.get_dCurrency().ModifyCurrency(GetPathId(), inUse[0].amount);
+				ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency(GetPathId(), inUse[0].amount);
 				return true;
 			}
 			return false;
@@ -225,7 +225,7 @@ namespace Village.Familytree
 		{
 			// Checkout runs before ApplyData, while inUse still holds the price that was paid.
 			// ApplyData then replaces it with the next price.
-			bool invChanged = ObjectManagerHub.Instance.Inventory.Raffle(this); 
+			bool invChanged = ObjectManagerHub.Instance.InventoryManager.Raffle(this); 
 			ApplyData(newData);
 			newData = null;
 			

@@ -90,9 +90,9 @@ namespace Village.TimedChests
         /// </summary>
         private void Awake()
         {
-            var eventDelegate = EventDelegate.c12ef414282a0fdb1f130918578137f5c(premiumButton.onClick, CheckPurchaseInit);
-            var eventDelegate2 = EventDelegate.c12ef414282a0fdb1f130918578137f5c(freeButton.onClick, CheckPurchaseInit);
-            var eventDelegate3 = EventDelegate.c12ef414282a0fdb1f130918578137f5c(tapToContinue.onClick, ContinueTapped);
+            var eventDelegate = EventDelegate.Add(premiumButton.onClick, CheckPurchaseInit);
+            var eventDelegate2 = EventDelegate.Add(freeButton.onClick, CheckPurchaseInit);
+            var eventDelegate3 = EventDelegate.Add(tapToContinue.onClick, ContinueTapped);
             TimedChestUnlockingHelper.ApplyChestStateModifiers(this, ChestState.Free, freeGameObjects, premiumGameObjects);
             TimedChestUnlockingHelper.ApplyChestStateModifiers(this, ChestState.Premium, premiumGameObjects, freeGameObjects);
             TimedChestUnlockingHelper.BuildStateMachines(this);
@@ -138,7 +138,7 @@ namespace Village.TimedChests
             descLabel.text = chest.c0198c268ebaabf4f239fdf8737508c42();
             UpdateTime(chest.cbe729f3d365490441876847927dc7dc8());
             // The premium price is shown in SKULLS currency.
-            UIUtil.c875c7b33c94e373f76fb94c4a06f94aa(premiumButton.gameObject, new Currency(global::Common.Item.CURRENCY_IDs.SKULLS, chest.cf1992f099b6dbbff4a45f81e3ddf2f3d()));
+            UIUtil.ShowCost(premiumButton.gameObject, new Currency(global::Common.Item.CURRENCY_IDs.SKULLS, chest.cf1992f099b6dbbff4a45f81e3ddf2f3d()));
         }
 
         private void UpdateTime(int timeLeft)
@@ -185,11 +185,11 @@ namespace Village.TimedChests
             // whole purchase flow.
             if (state == PurchaseState.Idle)
             {
-                ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cb1aae0b3a14a86ab9f42c30c214dfbcf().get_c14e724b41efdc1a214e8db1371132c10().Restore();
+                ObjectManagerHub.Instance.DialogManager.NotificationList.Restore();
             }
             else
             {
-                ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cb1aae0b3a14a86ab9f42c30c214dfbcf().get_c14e724b41efdc1a214e8db1371132c10().Hide();
+                ObjectManagerHub.Instance.DialogManager.NotificationList.Hide();
             }
         }
         /// <summary>

@@ -55,7 +55,7 @@ namespace Village.UI
             InitInventoryViewModel(orbsView, inventories[1]);
             InitInventoryViewModel(inventoryView, inventories[0]);
 
-            Building building = ObjectManagerHub.instance.buildingManager.getBuildingByID(BUILDING_IDs.ALCHEMY);
+            Building building = ObjectManagerHub.Instance.BuildingManager.getBuildingByID(BUILDING_IDs.ALCHEMY);
             alchemyLvl = (int)building.GetCurrentLevel().value;
 
             this.levelLabel.text = building.GetUpgradeDescription();
@@ -93,7 +93,7 @@ namespace Village.UI
         {
             this.mode = mode;
             
-            ObjectManagerHub.instance.audioManager.soundPlayer.playButtonPressSound();
+            ObjectManagerHub.Instance.SFXM.soundPlayer.playButtonPressSound();
 
             // Exactly one of the two modes is enabled at a time.
             this.gemMode.enabled = this.mode == AlchemyMode.Gem;
@@ -118,7 +118,7 @@ namespace Village.UI
 
             // Only non-empty GEM, ORB and EQUIPABLE slots are kept; every other item type is
             // dropped.
-            foreach (InventorySlot slot in ObjectManagerHub.instance.inventoryManager.getMergedInventory().itemList)
+            foreach (InventorySlot slot in ObjectManagerHub.Instance.inventoryManager.getMergedInventory().itemList)
             {
                 // skip empty slots
                 if (slot.IsEmpty())

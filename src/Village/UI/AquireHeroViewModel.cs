@@ -25,7 +25,7 @@ namespace Village.UI {
 			this.header.text = LocaUtil.GetText(heroData.GetData().HeaderText);
 
 			// Tapping to continue does the same as going back.
-			EventDelegate.c12ef414282a0fdb1f130918578137f5c(this.tapToContinue.onClick, OnHistoryBack);
+			EventDelegate.Add(this.tapToContinue.onClick, OnHistoryBack);
 		}
 
 		public void OnHistoryBack() {

@@ -463,7 +463,7 @@ namespace Village.UI
         {
             // The notification list is hidden during the forge and restored in ShowResult, so the
             // two calls come as a pair.
-            Common.ObjectManager.ObjectManagerHub.Instance.UIManager.NotificationList.Hide();
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.NotificationList.Hide();
             // Must be set before the craft request finishes, since OnCraftingFinished measures the
             // elapsed time from this value.
             craftingStartTime = Time.unscaledTime;
@@ -479,7 +479,7 @@ namespace Village.UI
         /// </summary>
         public void ShowResult()
         {
-            Common.ObjectManager.ObjectManagerHub.Instance.UIManager.NotificationList.Restore();
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.NotificationList.Restore();
             resultDescription.text = Common.Util.LocaUtil.GetText(recipe.GetBlueprint().idString + Common.Util.LocaUtil.DescSuffix);
             resultDisplay.GetComponent<TweenPosition>().PlayForward();
         }
@@ -653,7 +653,7 @@ namespace Village.UI
                 Invoker.InvokeUnscaled(FadeOutLevelUpOverlay, 3);
 
                 // Play the audio.
-                Common.ObjectManager.ObjectManagerHub.Instance.SoundManager.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIJingleLevelUp, Vector3.zero, Game.Audio.SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
+                Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIJingleLevelUp, Vector3.zero, Game.Audio.SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
             }
         }
 

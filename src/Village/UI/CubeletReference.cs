@@ -61,7 +61,7 @@ namespace Village.UI
 				defaultBgColor = bg.color;
 				initialized = true;
 				centerOnChild = GetComponentInChildren<UICenterOnChild>();
-				tiers = OM.Instance.InventoryManager.GetCubelets()
+				tiers = ObjectManagerHub.Instance.InventoryManager.GetCubelets()
 					.GetTiers(id);
 				for (int i = 0; i < tiers.Length; i++)
 				{

@@ -38,7 +38,7 @@ namespace Village.UI {
         public override void InitViewModel() {
             SetupKeepComponent();
 
-            level.text = ObjectManagerHub.Instance.Buildings.GetBuilding(BUILDING_IDs.KEEP).GetLevelString();
+            level.text = ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.KEEP).GetLevelString();
 
             Events.Instance.AddListener<SelectedUIEvent>(OnHeroSelected);
             // Whatever ends up centred becomes the selection, so dragging the grid selects as well
@@ -109,11 +109,11 @@ namespace Village.UI {
                     // Applies the candidate's voice only for the hello sound, then puts back the
                     // current hero's voice. With no current hero, the candidate's voice stays
                     // applied.
-                    ObjectManagerHub.Instance.HeroSound.ApplyHeroCurrentVoice(selectedHeroData.gender, selectedHeroData.Appearance.voice, false);
-                    ObjectManagerHub.Instance.HeroSound.PlayHeroHelloSound(gameObject);
-                    Hero cH = ObjectManagerHub.Instance.Heroes.GetCurrentHero();
+                    ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(selectedHeroData.gender, selectedHeroData.Appearance.voice, false);
+                    ObjectManagerHub.Instance.SFXM.PlayHeroHelloSound(gameObject);
+                    Hero cH = ObjectManagerHub.Instance.HeroManager.GetCurrentHero();
                     if (cH != null) {
-                        ObjectManagerHub.Instance.HeroSound.ApplyHeroCurrentVoice(cH.GetGender(), cH.GetVoice(), false);
+                        ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(cH.GetGender(), cH.GetVoice(), false);
                     }
                 }
 

@@ -20,7 +20,7 @@ namespace Village.UI
 		protected void SetNameVisible(bool visible)
 		{
 			// Only the name object is toggled; everything else on the entry is left as it is.
-			GameObjectUtil.SetActive(visible, new GameObject[] { ((UnityEngine.Component)Owner.recipeName).gameObject });
+			GameObjectUtil.SetActive(visible, new GameObject[] { ((UnityEngine.Component)key.recipeName).gameObject });
 		}
 	}
 
@@ -31,7 +31,7 @@ namespace Village.UI
 			get { return RecipeState.Selected; }
 		}
 
-		public override void Enter()
+		public override void OnEnter()
 		{
 			base.SetNameVisible(true);
 		}
@@ -44,7 +44,7 @@ namespace Village.UI
 			get { return RecipeState.Unselected; }
 		}
 
-		public override void Enter()
+		public override void OnEnter()
 		{
 			base.SetNameVisible(false);
 		}

@@ -39,11 +39,11 @@ namespace Village.UI {
 		}
 
 		public override void InitViewModel() {
-			EventDelegate.c12ef414282a0fdb1f130918578137f5c(recruit.onClick, DeliverHero);
-			EventDelegate.c12ef414282a0fdb1f130918578137f5c( reroll.onClick, Reroll);
+			EventDelegate.Add(recruit.onClick, DeliverHero);
+			EventDelegate.Add( reroll.onClick, Reroll);
 			UpdateState();
 						
-			TutorialValues trackValues = ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c775222983891fd1d51695e54f349f17d().get_c7be590849d36cffffef537b054b0602b();
+			TutorialValues trackValues = ObjectManagerHub.Instance.TutorialManager.pTutorialValues;
 			int introTutorial = trackValues.GetValue(TutorialValue.IntroTutorial);
 			int recruitTutorial = trackValues.GetValue(TutorialValue.RecruitTutorial);
 			 
@@ -60,7 +60,7 @@ namespace Village.UI {
 
 		private void UpdateState() {
 			UpdatePrice();
-			SetHero( ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().c1e127ffae2af3848bb15378a0be75ad7() );
+			SetHero( ObjectManagerHub.Instance.HeroManager.GetDrafting().GetHero() );
 		}
 
 		private void SetHero(Hero hero) {
@@ -84,7 +84,7 @@ namespace Village.UI {
 		}
 
 		private void DeliverHero() {
-			ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().c5e48ad7cb76cdbe7fecef26e321a1897();
+			ObjectManagerHub.Instance.HeroManager.GetDrafting().ConfirmDraft();
 
 			if(onHeroDelivered != null)
 				onHeroDelivered();
@@ -93,7 +93,7 @@ namespace Village.UI {
 		}
 
 		private void Reroll() {
-			ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().cab556daeac919ef6028204de54674302(new CreateFinished(OnRerolled), gameObject);
+			ObjectManagerHub.Instance.HeroManager.GetDrafting().StartCreate(new CreateFinished(OnRerolled), gameObject);
 		}
 		
 		/// <summary>
@@ -109,7 +109,7 @@ namespace Village.UI {
 		/// must not be empty.
 		/// </summary>
 		private void UpdatePrice() {
-			UIUtil.c875c7b33c94e373f76fb94c4a06f94aa( reroll.gameObject, ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c09184aa908827c2609e9386148efdbfb().c3cbc84379c1bd19310f199a765a17cec.currencies[0]);
+			UIUtil.ShowCost( reroll.gameObject, ObjectManagerHub.Instance.HeroManager.GetDrafting().GetMaterialCost().currencies[0]);
 		}
 	}
 }

@@ -43,9 +43,9 @@ namespace Village.UI {
 				data = this.GetComponent<StashData>();
 			}
 
-			levelLabel.text = ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_ca970cd86be78fa07e4bdc3dd24f49fd5().c5a308311eb27b309f736b527694df40e( BUILDING_IDs.STASH).c5913879545d8b73a3bcf3bf76b80052a();
+			levelLabel.text = ObjectManagerHub.Instance.BuildingManager.GetBuilding( BUILDING_IDs.STASH).GetLevelString();
 			InitInventoryViewModelData();
-			Events.get_c9c17e22f2854a4dfecbb484c4668c2a6().c19ba22831a9e1f98eb3bad12eff9ba81<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(OnSelectedUIElement));
+			Events.Instance.AddListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(OnSelectedUIElement));
 			ShowDefaultInfoText();
 			sellItemContainer.SetActive(false);
 		}
@@ -97,9 +97,9 @@ namespace Village.UI {
 				
 				// One unit is added to the other inventory before it is removed from this one.
 				// Each click moves a single unit.
-				bool success = otherInventory.c21538c026eb85538f5faba031712eb77(selectedItem.GetItem(), 1, false);
+				bool success = otherInventory.AddItem(selectedItem.GetItem(), 1, false);
 
-				bool removed = myInventory.cd074fd326e95b45ab1f088369e5a0ccb(selectedItem.GetItem(), 1, false);
+				bool removed = myInventory.RemoveItem(selectedItem.GetItem(), 1, false);
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace Village.UI {
 		 */
 		public void OnSellButtonClicked() {
 			// Selling and selection are both ignored while this flag on the same manager is set.
-			if( ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cd7b4087e7b973bad4d037a2452f01089().get_c627f438086d3261795a9cc238d8adb08() )
+			if( ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().get_c627f438086d3261795a9cc238d8adb08() )
 				return;
 
 			if(selectedItem.IsEmpty())
@@ -124,7 +124,7 @@ namespace Village.UI {
 			// sending so OnDestroy does not save them again.
 			if(leftInventory.IsDirty || rightInventory.IsDirty) {
 				CompositeRequest request = new CompositeRequest("cmd_save_inventory", null, RequestType.Normal);
-				request.AddDelegate(ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cd7b4087e7b973bad4d037a2452f01089().c3fe3894afdb2c4a5bbbd7c3ae1f8a871);
+				request.AddDelegate(ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().c3fe3894afdb2c4a5bbbd7c3ae1f8a871);
 				request.AddDelegate(seller.c758231e6da786a8de6a7799a18c1567d);
 				request.Run(null);
 				GameServer.Send(request);
@@ -194,7 +194,7 @@ namespace Village.UI {
 		 * Will be invoked whenever someone if selecting a UI element. Display item and infos
 		 */
 		private void OnSelectedUIElement(SelectedUIEvent e) {
-			if(ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cd7b4087e7b973bad4d037a2452f01089().get_c627f438086d3261795a9cc238d8adb08())
+			if(ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().get_c627f438086d3261795a9cc238d8adb08())
 				return;
 
 			//show that we have no item selected
@@ -247,14 +247,14 @@ namespace Village.UI {
 			// Moves not yet saved are flushed through the manager when the view goes away, and
 			// then the flags are cleared.
 			if(leftInventory.IsDirty || rightInventory.IsDirty) {
-				ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cd7b4087e7b973bad4d037a2452f01089().c526595c1a5e4ddef15beee92a986cb16();
+				ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().c526595c1a5e4ddef15beee92a986cb16();
 				leftInventory.IsDirty = rightInventory.IsDirty = false;
 			}		 
 			// Removing with a new delegate instance works because delegate equality compares
 			// target and method.
 			leftInventory.OnItemConfigure -= new InventoryViewModel.ConfigureGameInventoryItem(OnItemConfigure);
 			rightInventory.OnItemConfigure -= new InventoryViewModel.ConfigureGameInventoryItem(OnItemConfigure);
-			Events.get_c9c17e22f2854a4dfecbb484c4668c2a6().cfdb8ec594e58de2943d4079211e49c79<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(OnSelectedUIElement));
+			Events.Instance.RemoveListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(OnSelectedUIElement));
 		}
 		public void OnHistoryBack() {
 			UIExtension.OpenDialogForObject(this, string.Empty);

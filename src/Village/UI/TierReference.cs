@@ -40,7 +40,7 @@ namespace Village.UI
 		{
 			// The listener is added in Awake and removed in OnDestroy, so it lives as long as the
 			// entry.
-			OM.Instance.InventoryManager.GetCubelets().Dispatcher.AddListener(new EventDelegate<CubeletEvent>(OnCubeletsChanged));
+			ObjectManagerHub.Instance.InventoryManager.GetCubelets().Dispatcher.AddListener(new EventDelegate<CubeletEvent>(OnCubeletsChanged));
 			OnCubeletsChanged(null);
 		}
 
@@ -179,7 +179,7 @@ namespace Village.UI
 
 		public int GetFullAmount()
 		{
-			return OM.Instance.InventoryManager.GetCubelets().GetAmount(cubeletId, cubeletTier);
+			return ObjectManagerHub.Instance.InventoryManager.GetCubelets().GetAmount(cubeletId, cubeletTier);
 		}
 
 		public void ReduceAmount(int amount)
@@ -192,9 +192,9 @@ namespace Village.UI
 		private void OnDestroy()
 		{
 			// The inventory may already be gone during teardown, so removal is skipped then.
-			if (OM.Instance.InventoryManager != null && OM.Instance.InventoryManager.GetCubelets() != null)
+			if (ObjectManagerHub.Instance.InventoryManager != null && ObjectManagerHub.Instance.InventoryManager.GetCubelets() != null)
 			{
-				OM.Instance.InventoryManager.GetCubelets().Dispatcher.RemoveListener(new EventDelegate<CubeletEvent>(OnCubeletsChanged));
+				ObjectManagerHub.Instance.InventoryManager.GetCubelets().Dispatcher.RemoveListener(new EventDelegate<CubeletEvent>(OnCubeletsChanged));
 			}
 		}
 

@@ -148,7 +148,7 @@ namespace Village.UI
 
             // Shows the upgrade button again with the price; UpdateButtons then hides it again
             // when the state is Full.
-            UIUtil.ActivateGOandUpdatePrice(upgradeButton.gameObject, new Currency(CURRENCY_IDs.SOULS, cachedTrait.TraitProgress.priceOfNextUpgrade));
+            UIUtil.ShowCost(upgradeButton.gameObject, new Currency(CURRENCY_IDs.SOULS, cachedTrait.TraitProgress.priceOfNextUpgrade));
             UpdateTraitEntries();
             UpdateButtons();
             UpdateGOs();

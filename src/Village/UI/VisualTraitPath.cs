@@ -76,12 +76,12 @@ namespace Village.UI {
             // The cast makes the division fractional. Example: height 100, level 1 of 3 gives a
             // clip of 100 - 33.3 = 66.7, so one third stays visible.
             specialTraitFill.ClipTopLeft = new Vector2(0, specialTraitFill.height - (float)specialTraitFill.height * traitLevel / traitPath.GetBlueprint().upgrades_needed_for_strait);
-            specialTraitFill.color = traitPath.GetPathId().GetOuterFill();
+            specialTraitFill.color = TraitUtil.GetOuterFill(traitPath.GetPathId());
 
             // With no locked trait left, icon, header and index are blanked.
             if (traitPath.HasLockedTrait()) {
-                specialTraitIcon.spriteName = traitPath.GetNextLockedTrait().GetIdString();
-                specialTraitHeaderLabel.text = traitPath.GetNextLockedTrait().GetIdString().Loca();
+                specialTraitIcon.spriteName = traitPath.GetNextLockedTrait().GetTypeName();
+                specialTraitHeaderLabel.text = traitPath.GetNextLockedTrait().GetTypeName().Loca();
                 specialTraitIndex.text = TextUtil.FormatInteger(traitPath.GetNextLockedTrait().Index);
             } else {
                 specialTraitIcon.spriteName = string.Empty;
@@ -98,21 +98,21 @@ namespace Village.UI {
 
         private void UpdateColors() {
             foreach (UISprite background in backgrounds) {
-                background.color = traitPath.GetPathId().GetHeaderBgColor();
+                background.color = TraitUtil.GetHeaderBgColor(traitPath.GetPathId());
             }
             foreach (UISprite light in lightGlow) {
-                light.color = traitPath.GetPathId().GetInnerFill();
+                light.color = TraitUtil.GetInnerFill(traitPath.GetPathId());
             }
             foreach (UISprite dark in darkGlow) {
-                dark.color = traitPath.GetPathId().GetIconColor();
+                dark.color = TraitUtil.GetIconColor(traitPath.GetPathId());
             }
             foreach (UISprite small in smallInnerGlow) {
-                small.color = traitPath.GetPathId().GetSmallInnerColor();
+                small.color = TraitUtil.GetSmallInnerColor(traitPath.GetPathId());
             }
             foreach (UISprite medium in mediumInnerGlow) {
-                medium.color = traitPath.GetPathId().GetMediumInnerColor();
+                medium.color = TraitUtil.GetMediumInnerColor(traitPath.GetPathId());
             }
-            specialTraitIndex.color = specialTraitIcon.color = traitPath.GetPathId().GetIconColor();
+            specialTraitIndex.color = specialTraitIcon.color = TraitUtil.GetIconColor(traitPath.GetPathId());
         }
 
         private void UpdateButtons() {

@@ -43,7 +43,7 @@ namespace Village.Util
         public void Request()
         {
             JObject requestBuilder = new JObject();
-            requestBuilder.Add("hero_id", Common.ObjectManager.ObjectManagerHub.Model.GetPlayer.GetCurrentHero().GetID());
+            requestBuilder.Add("hero_id", Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetID());
             var req = GameServer.Send("get_training_partner_list", requestBuilder, (query) =>
             {
                 // Success means only that a "success" key is present; its value is not read.

@@ -63,7 +63,7 @@ namespace Common.UI.Dialogs
 
 		private List<KeyValuePair<string, FormattedAttributeBase>> GetCurrentHeroAttributesList()
 		{
-			var hero = ObjectManagerHub.instance.heroManager.GetActiveHero();
+			var hero = ObjectManagerHub.Instance.heroManager.GetActiveHero();
 
 			return GetAttributesList(hero);
 		}
@@ -156,7 +156,7 @@ namespace Common.UI.Dialogs
 		{
 			var slot = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 
-			SetupHero(ObjectManagerHub.instance.heroManager.GetActiveHero());
+			SetupHero(ObjectManagerHub.Instance.heroManager.GetActiveHero());
 			UpdateAttributes();
 
 			if (slot != null)

@@ -122,7 +122,7 @@ namespace Common.UI.Dialogs
 
             EnableUserInteraction(true);
 
-            ObjectManagerHub.instance.sfx.PlayExclusiveLibrarySound(SoundEffectType.UI_Congratulations_1210, Vector3.zero, SoundChannelType.UI, 0.2f);
+            ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(SoundEffectType.UI_Congratulations_1210, Vector3.zero, SoundChannelType.UI, 0.2f);
         }
 
         private void SelectedAppropriateModel()
@@ -302,7 +302,7 @@ namespace Common.UI.Dialogs
             }
 
             // Runs once per dismissal, after the glows are chosen from the bundle data.
-            ObjectManagerHub.instance.ilm.IntegrateLoot(currentBundleData.Loot);
+            ObjectManagerHub.Instance.ilm.IntegrateLoot(currentBundleData.Loot);
         }
 
         public void OnHistoryBack()

@@ -71,13 +71,13 @@ namespace Common.UI.Dialogs
             Common.Util.Logger.Log("Showing global chat dialog", LoggerCategory.CHAT);
             
             //If the chat dialog is already open, close it.
-            if (ObjectManagerHub.Instance.DialogStack.IsDialogOpen(DIALOG_TYPE.SIDE_MENU_DIALOG))
+            if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.SIDE_MENU_DIALOG))
             {
-                ObjectManagerHub.Instance.DialogStack.CloseDialog(DIALOG_TYPE.SIDE_MENU_DIALOG, String.Empty);
+                ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.SIDE_MENU_DIALOG, String.Empty);
             }
             
             //Open the chat dialog.
-            GameObject go = ObjectManagerHub.Instance.DialogStack.OpenDialogStatic(DIALOG_TYPE.SIDE_MENU_DIALOG, null, true, String.Empty, false);           
+            GameObject go = ObjectManagerHub.Instance.DialogManager.OpenDialogStatic(DIALOG_TYPE.SIDE_MENU_DIALOG, null, true, String.Empty, false);           
             
             // The socket chat controller must point at the component of the dialog just opened,
             // not any earlier one.
@@ -88,7 +88,7 @@ namespace Common.UI.Dialogs
             if (hideOverlay)
             {
                 // Hidden only after opening, so the controller binding above still happens.
-                ObjectManagerHub.Instance.DialogStack.SetDialogVisibility(DIALOG_TYPE.SIDE_MENU_DIALOG, false);
+                ObjectManagerHub.Instance.DialogManager.SetDialogVisibility(DIALOG_TYPE.SIDE_MENU_DIALOG, false);
             }
         }
     }

@@ -24,7 +24,7 @@ namespace Common.UI.Dialogs {
                 dialogData.ChestItem = (ItemDescription)selectedItem.GetItem();
                 dialogData.IsServerUnlock = true;
 
-                GameObject gameObject = ObjectManagerHub.instance.guiManager.AddDialog<WingChestDataRef, WingChestData>(
+                GameObject gameObject = ObjectManagerHub.Instance.DialogManager.AddDialog<WingChestDataRef, WingChestData>(
                                         DIALOG_TYPE.WING_CHEST_DIALOG, dialogData, base.gameObject, string.Empty, false);
 
                 // Cleared only after the item has been passed to the dialog data.

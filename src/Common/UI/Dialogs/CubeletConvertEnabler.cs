@@ -25,7 +25,7 @@ namespace Common.UI.Dialogs
                 }
                 else
                 {
-                    ObjectManagerHub.Instance.HudManager.ShowDialog<CubeletConvertData, CubeletItem>(DIALOG_TYPE.CUBE_VAULT_DIALOG, selectedItem.GetItem() as CubeletItem, base.gameObject, string.Empty, false);
+                    ObjectManagerHub.Instance.DialogManager.ShowDialog<CubeletConvertData, CubeletItem>(DIALOG_TYPE.CUBE_VAULT_DIALOG, selectedItem.GetItem() as CubeletItem, base.gameObject, string.Empty, false);
                 }
             }
             else if (belowTradeLimit)

@@ -48,11 +48,11 @@ namespace Common.UI.Dialogs
             EventDelegate.Add(closeButton.onClick, OnHistoryBack);
             EventDelegate.Add(convertButton.onClick, ConvertCubelets);
 
-			ObjectManager.ObjectManagerHub.Core.EventDispatcher.AddListener<CubeletEvent>(OnCubelet);
+			ObjectManager.ObjectManagerHub.Instance.EventDispatcher.AddListener<CubeletEvent>(OnCubelet);
 
 			_from = _data.GetData();
             // The target is always the source tier plus one, of the same type.
-            _to = new CubeletItem(ObjectManager.ObjectManagerHub.Core.AssetBundles.cubelets.GetCubelet(_from.type, _from.tier + 1));
+            _to = new CubeletItem(ObjectManager.ObjectManagerHub.Instance.AssetBundles.cubelets.GetCubelet(_from.type, _from.tier + 1));
 
 			// Init the displays.
 			leftDisplay.SetItem(_from);
@@ -74,8 +74,8 @@ namespace Common.UI.Dialogs
 			leftTier.text = CubeletsUtil.FormatTierLabel(_from.tier);
             rightTier.text = CubeletsUtil.FormatTierLabel(_to.tier);
 
-			leftAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Core.Player.cubelets.GetCubeletAmount(_from.id));
-            rightAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Core.Player.cubelets.GetCubeletAmount(_to.id));
+			leftAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Instance.Player.cubelets.GetCubeletAmount(_from.id));
+            rightAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Instance.Player.cubelets.GetCubeletAmount(_to.id));
 
 			// The left side loses conversionCost cubelets and the right side gains exactly one.
 			minusAmount.text = TextUtil.FormatFloat(-Cubelets.conversionCost, 0, 1, true);
@@ -101,13 +101,13 @@ namespace Common.UI.Dialogs
 		public void ConvertCubelets()
 		{
 
-			if(!ObjectManager.ObjectManagerHub.Core.Player.cubelets.CanSell(_to.type, _to.tier, 1))
+			if(!ObjectManager.ObjectManagerHub.Instance.Player.cubelets.CanSell(_to.type, _to.tier, 1))
 			{
 				CubeletsUtil.ShowCubeletErrorPopup();
 			}
-            else if(!ObjectManager.ObjectManagerHub.Core.Player.cubelets.CanConvert(_from.type, _from.tier, _to.tier, Cubelets.conversionCost))
+            else if(!ObjectManager.ObjectManagerHub.Instance.Player.cubelets.CanConvert(_from.type, _from.tier, _to.tier, Cubelets.conversionCost))
             {
-                 CubeletsUtil.ShowCubeletTierPopup(ObjectManager.ObjectManagerHub.Core.Player.cubelets.GetCubeletAmount(_from.id));
+                 CubeletsUtil.ShowCubeletTierPopup(ObjectManager.ObjectManagerHub.Instance.Player.cubelets.GetCubeletAmount(_from.id));
             }
 		}
 
@@ -124,7 +124,7 @@ namespace Common.UI.Dialogs
 			if(particles != null)
 			{
 				// SFX.
-                ObjectManager.ObjectManagerHub.Core.SfxManager.PlayExclusiveLibrarySound(Game.Audio.SoundEffectType.CUBELET_HATCH, Vector3.zero, Game.Audio.SoundChannelType.UI, 0.2f);
+                ObjectManager.ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(Game.Audio.SoundEffectType.CUBELET_HATCH, Vector3.zero, Game.Audio.SoundChannelType.UI, 0.2f);
 
 				// Particles.
 				particles.SetActive(true);
@@ -156,7 +156,7 @@ namespace Common.UI.Dialogs
 		void OnDestroy()
 		{
 			// Unregister so the dispatcher never calls into a destroyed dialog.
-			ObjectManager.ObjectManagerHub.Core.EventDispatcher.RemoveListener<CubeletEvent>(OnCubelet);
+			ObjectManager.ObjectManagerHub.Instance.EventDispatcher.RemoveListener<CubeletEvent>(OnCubelet);
 		}
 	}
 }

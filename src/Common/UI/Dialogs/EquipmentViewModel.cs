@@ -75,7 +75,7 @@ namespace Common.UI.Dialogs
                 UpdateItemReferences();
 
                 // Only equip and unequip events refresh the slots and play a sound.
-                ObjectManager.ObjectManagerHub.Instance.SoundPlayer.PlayRandomLibrarySound((e.Type == HERO_EVENT_TYPE.EQUIP ? Game.Audio.SoundEffectType.EQUIP_ITEM : Game.Audio.SoundEffectType.UNEQUIP_ITEM), this.transform.position, Game.Audio.SoundChannelType.UI);
+                ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound((e.Type == HERO_EVENT_TYPE.EQUIP ? Game.Audio.SoundEffectType.EQUIP_ITEM : Game.Audio.SoundEffectType.UNEQUIP_ITEM), this.transform.position, Game.Audio.SoundChannelType.UI);
             }
            
         }

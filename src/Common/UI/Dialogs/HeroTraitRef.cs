@@ -83,7 +83,7 @@ namespace Common.UI.Dialogs
             {
                 this.mState = State.Active;
             }
-            else if (ObjectManagerHub.instance.heroStore.currentHero.info.level >= this.mAttribute.trait.levelToUnlock)
+            else if (ObjectManagerHub.Instance.heroStore.currentHero.info.level >= this.mAttribute.trait.levelToUnlock)
             {
                 this.mState = State.Ready;
             }

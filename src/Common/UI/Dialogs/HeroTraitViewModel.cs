@@ -28,7 +28,7 @@ namespace Common.UI.Dialogs
             Events.instance.AddListener<AttributeChangedEvent>(new Events.EventDelegate<AttributeChangedEvent>(this.OnAttributesChanged));
             // Without a current hero the refresh is deferred; OnEnable rebuilds once a hero
             // exists.
-            if (ObjectManagerHub.instance.heroStore.currentHero == null)
+            if (ObjectManagerHub.Instance.heroStore.currentHero == null)
             {
                 this.IsDirty = true;
             }
@@ -42,7 +42,7 @@ namespace Common.UI.Dialogs
         {
             // Rebuilds on every enable while a hero exists; the dirty flag is only cleared, never
             // checked for the rebuild.
-            if (ObjectManagerHub.instance.heroStore.currentHero != null)
+            if (ObjectManagerHub.Instance.heroStore.currentHero != null)
             {
                 if (this.IsDirty)
                 {
@@ -64,7 +64,7 @@ namespace Common.UI.Dialogs
         {
             // mAttributes is reloaded only on attribute changes; a hero change reuses the current
             // list.
-            this.mAttributes = AttributeUtil.GetAttributes(ObjectManagerHub.instance.heroStore.currentHero);
+            this.mAttributes = AttributeUtil.GetAttributes(ObjectManagerHub.Instance.heroStore.currentHero);
             this.UpdateState();
             this.chooser.UpdateHeroes();
         }

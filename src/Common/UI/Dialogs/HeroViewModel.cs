@@ -172,7 +172,7 @@ namespace Common.UI.Dialogs
 
         private void ShowMessageUpdateEffect()
         {
-            ObjectManagerHub.Instance.AudioController.PlayExclusiveLibrarySound(SoundEffectType.UIJingleMessageReceived, Vector3.zero, SoundChannelType.UI, 0.5f);
+            ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(SoundEffectType.UIJingleMessageReceived, Vector3.zero, SoundChannelType.UI, 0.5f);
             mailButtonGlow.Glow();
         }
         

@@ -28,7 +28,7 @@ namespace Common.UI.Dialogs {
         {
             // Subscribed after construction, so the constructor's reset does not fire. That is why
             // the scroll view is filled explicitly below.
-            inventoryFilter = new InventoryFilterHelper (ObjectManagerHub.inventory, filterButton, detailButton);
+            inventoryFilter = new InventoryFilterHelper (ObjectManagerHub.Instance.inventory, filterButton, detailButton);
             inventoryFilter.Changed += UpdateItemScrollView;
 
             unlocker.OnDidUnlock += OnDidUnlock;
@@ -43,7 +43,7 @@ namespace Common.UI.Dialogs {
             // event resets it.
             if( e.eventType == ITEM_EVENT_TYPE.REMOVE) {
 
-                InventorySlot item = ObjectManagerHub.inventory.slots[e.indexInInventory];
+                InventorySlot item = ObjectManagerHub.Instance.inventory.slots[e.indexInInventory];
 
                 resetSelection = item == null;
             }
@@ -73,8 +73,8 @@ namespace Common.UI.Dialogs {
 
             if(inventoryFilter != null) { 
                 itemScrollView.Set( inventoryFilter.GetFilteredSlots (), 
-                    ObjectManagerHub.inventory, 
-                    ObjectManagerHub.inventory.NextSlotToUnlock ());
+                    ObjectManagerHub.Instance.inventory, 
+                    ObjectManagerHub.Instance.inventory.NextSlotToUnlock ());
 
                 if(unlocker != null) {
 
@@ -92,12 +92,12 @@ namespace Common.UI.Dialogs {
         }
 
         void OnEnable () {
-            ObjectManagerHub.inventory.Dispatcher.AddListener<ItemEvent> (OnItem);
+            ObjectManagerHub.Instance.inventory.Dispatcher.AddListener<ItemEvent> (OnItem);
             Events.globalEvents.AddListener<SelectedUIEvent> (OnSelectedUI);
         }
     
         void OnDisable () {
-            ObjectManagerHub.inventory.Dispatcher.RemoveListener<ItemEvent> (OnItem);
+            ObjectManagerHub.Instance.inventory.Dispatcher.RemoveListener<ItemEvent> (OnItem);
             Events.globalEvents.RemoveListener<SelectedUIEvent> (OnSelectedUI);
 
             // Reset raises Changed, so the scroll view is rebuilt during disable and the next
@@ -119,7 +119,7 @@ namespace Common.UI.Dialogs {
         void UpdateInventoryUnlocker () {
             if(unlocker != null) {
 
-                InventorySlotUnlock nextInventorySlot = ObjectManagerHub.inventory.NextSlotToUnlock ();
+                InventorySlotUnlock nextInventorySlot = ObjectManagerHub.Instance.inventory.NextSlotToUnlock ();
                 bool canShow = nextInventorySlot != null;
 
                 // The unlock slot only shows when there is a next slot and the mode is All.
@@ -145,7 +145,7 @@ namespace Common.UI.Dialogs {
 
             if(itemDisplay != null) {
                 // Clears the preview when its item has left the inventory.
-                if (itemDisplay.GetItem() != null && !ObjectManagerHub.inventory.HasItem (itemDisplay.GetItem())) {
+                if (itemDisplay.GetItem() != null && !ObjectManagerHub.Instance.inventory.HasItem (itemDisplay.GetItem())) {
                     itemDisplay.SetItem (null);
                 }
             }
@@ -445,7 +445,7 @@ namespace Common.UI.Dialogs {
         }
 
         protected bool InDungeon () {
-            DungeonInstance dungeon = ObjectManagerHub.dungeonHandler.instance;
+            DungeonInstance dungeon = ObjectManagerHub.Instance.dungeonHandler.instance;
             return dungeon != null && dungeon.IsDungeon();
         }
     }

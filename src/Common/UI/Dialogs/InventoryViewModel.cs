@@ -103,7 +103,7 @@ namespace Common.UI.Dialogs
         private bool HasAvailableDeleteButton() { return sellDelete != null; }
         private bool HasAvailableUnlockButton() 
         {
-            DungeonInstance dungeon = ObjectManagerHub.DataMgr.CurrentGameData.getCurrentDungeonInstance();
+            DungeonInstance dungeon = ObjectManagerHub.Instance.DataMgr.CurrentGameData.getCurrentDungeonInstance();
             // Unlocking is offered when there is no current dungeon, or when the current one is
             // not completed.
             return unlockChestButton != null && (dungeon == null || !dungeon.dungeonHasBeenCompleted());
@@ -119,7 +119,7 @@ namespace Common.UI.Dialogs
                 // UpdateSlot sets IsDirty on every add or remove event.
                 chestData.IsServerUnlock = IsDirty;
 
-                UnityEngine.GameObject dialogGO = ObjectManagerHub.DialogMgr.createDialogViaFactory<WingChestDataRef, WingChestData>(DIALOG_TYPE.WING_CHEST_DIALOG, chestData, this.gameObject);
+                UnityEngine.GameObject dialogGO = ObjectManagerHub.Instance.DialogManager.createDialogViaFactory<WingChestDataRef, WingChestData>(DIALOG_TYPE.WING_CHEST_DIALOG, chestData, this.gameObject);
 
                 // Clears the selection, so a second click does nothing until another item is
                 // selected.

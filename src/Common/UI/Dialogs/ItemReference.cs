@@ -87,7 +87,7 @@ namespace Common.UI.Dialogs {
       // Double-click only unequips when the slot is highlighted.
       if (selectedUIElement.IsHighlighted()) {
         if (unequipOnDoubleclick && item != null) {
-          bool unequipped = item.Unequip(ObjectManagerHub.Instance().GetActiveProvider().GetActivePlayerId());
+          bool unequipped = item.Unequip(ObjectManagerHub.Instance.GetActiveProvider().GetActivePlayerId());
         }
       }
     }

@@ -169,7 +169,7 @@ namespace Common.UI.Dialogs
         {
             // If SetMode has not been called yet, mode still holds the enum's default value.
             this.RefreshAutoHideState();
-            ObjectManagerHub.Instance.audioManager.FadeOutMusicTracks(Game.Audio.SoundEffectType.WorldMap, true, 1.5f);
+            ObjectManagerHub.Instance.SFXM.FadeOutMusicTracks(Game.Audio.SoundEffectType.WorldMap, true, 1.5f);
         }
 
         public void RefreshAutoHideState()

@@ -159,12 +159,12 @@ namespace Common.UI.Dialogs
         }
 		public void OnRestorePurchase()
 		{
-			ObjectManagerHub.Store.RestoreProducts();	
+			ObjectManagerHub.Instance.Store.RestoreProducts();	
 		}
 		
 		public void OnCreditsPressed()
 		{
-            ObjectManagerHub.Instance.dialog.CreateDialog(DIALOG_TYPE.CREDITS, gameObject, true, string.Empty, false);
+            ObjectManagerHub.Instance.DialogManager.CreateDialog(DIALOG_TYPE.CREDITS, gameObject, true, string.Empty, false);
 		}
 		
 		private void OnClearDevicePressed()
@@ -195,7 +195,7 @@ namespace Common.UI.Dialogs
 				data.toyText = "switch_account";
 			}
 			
-			ObjectManagerHub.Instance.dialog.CreateDialog<ToyLoginDataRef, ToyLoginData>(DIALOG_TYPE.TOY_LOGIN, data, gameObject, string.Empty, false);	
+			ObjectManagerHub.Instance.DialogManager.CreateDialog<ToyLoginDataRef, ToyLoginData>(DIALOG_TYPE.TOY_LOGIN, data, gameObject, string.Empty, false);	
 		}
 		
 		private void OnToyEvent(Toy.ToyEvent e)
@@ -214,7 +214,7 @@ namespace Common.UI.Dialogs
 		
 		private void SpawnCouponPopup()
 		{
-			ObjectManagerHub.Instance.dialog.CreateDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG, gameObject, true, string.Empty, false);		
+			ObjectManagerHub.Instance.DialogManager.CreateDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG, gameObject, true, string.Empty, false);		
 		}
 		
         private void OnDestroy()

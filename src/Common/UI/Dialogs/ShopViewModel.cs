@@ -75,7 +75,7 @@ namespace Common.UI.Dialogs
 
             Events.instance.AddListener<SelectedUIEvent> (OnSelected);
 
-            ObjectManagerHub.instance.Dispatcher.AddListener<ShopEvent>(OnShop);
+            ObjectManagerHub.Instance.Dispatcher.AddListener<ShopEvent>(OnShop);
 
             // Without ShopData the screen opens as SkullsOnly and currentShop stays null, so
             // OnShop ignores every event.
@@ -250,10 +250,10 @@ namespace Common.UI.Dialogs
             Events.instance.RemoveListener<SelectedUIEvent> (OnSelected);
 
             // The hub or its dispatcher may already be gone when this object is destroyed.
-            if (ObjectManagerHub.instance != null)
+            if (ObjectManagerHub.Instance != null)
             {
-                if (ObjectManagerHub.instance.Dispatcher != null)
-                    ObjectManagerHub.instance.Dispatcher.RemoveListener<ShopEvent>(OnShop);
+                if (ObjectManagerHub.Instance.Dispatcher != null)
+                    ObjectManagerHub.Instance.Dispatcher.RemoveListener<ShopEvent>(OnShop);
             }
         }
 
@@ -355,7 +355,7 @@ namespace Common.UI.Dialogs
                     // the active hero, or by a new silent hero when no hero is active.
                     if (slot.GetSlotData().result.costumes.Count > 0)
                     {
-                        var om = ObjectManagerHub.instance;
+                        var om = ObjectManagerHub.Instance;
                         var hManager = om.heroes;
                         var firstHero = hManager.GetActiveHero();
                         if (firstHero == null)
@@ -438,7 +438,7 @@ namespace Common.UI.Dialogs
                 // The sound and the particles both play only when a particles object is assigned.
                 if (particles != null)
                 {
-                    var om = ObjectManagerHub.instance;
+                    var om = ObjectManagerHub.Instance;
                     var sfx = om.sfx;
 
                     om.sfx.PlayExclusiveLibrarySound(global::SoundEffectRef.SHOP_BUY_SLOT, Vector3.zero, Game.Audio.SoundChannelType.UI);

@@ -79,7 +79,7 @@ namespace Common.UI.Dialogs
 
 				ObjectManagerHub om = ObjectManagerHub.Instance;
 
-				TutorialManager manager = om.tutorialManager;
+				TutorialManager manager = om.TutorialManager;
 				// Normal buttons come back only after the intro. Before that the current set is
 				// kept and only laid out again.
 				if (manager.IsIntroCompleted())
@@ -100,7 +100,7 @@ namespace Common.UI.Dialogs
 		private bool IsInDungeon()
 		{
 			// Being outside the world counts as a dungeon for the menu.
-			if (ObjectManagerHub.Instance.mapUtil.IsInDungeon() || ObjectManagerHub.Instance.mapUtil.IsOutsideWorld())
+			if (DungeonUtil.IsDungeonLevel())
 			{
 				return true;
 			}
@@ -157,10 +157,10 @@ namespace Common.UI.Dialogs
 			// it.
 			if (GameManagerBase.GetInstance() != null || !isOpen)
 			{
-				ObjectManagerHub.Instance.audioManager.SetChannelVolumeLowered(isOpen, SoundChannelType.Music, this);
+				ObjectManagerHub.Instance.SFXM.SetChannelVolumeLowered(isOpen, SoundChannelType.Music, this);
 				// Sound stays muted after closing while decorate mode is active.
 				bool state = ObjectManagerHub.Instance.decorationUtil.IsInMyDecorateMode() || isOpen;
-				ObjectManagerHub.Instance.audioManager.SetSoundMute(state, state);
+				ObjectManagerHub.Instance.SFXM.SetSoundMute(state, state);
 			}
 
 			Common.Util.Logger.Log("ToggleOpen from SideMenuController.", LoggerCategory.CHAT);

@@ -113,7 +113,7 @@ public partial class VisualEquipment : ViewModel {
       if(e.Type != HERO_EVENT_TYPE.EQUIP) {
         sound = SoundEffectType.UI_UN_EQUIP;
       }
-      var source = ObjectManagerHub.Instance.audioManager.PlayRandomLibrarySound(sound, this.transform.position, 
+      var source = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(sound, this.transform.position, 
         SoundChannelType.UI);
     }
   }

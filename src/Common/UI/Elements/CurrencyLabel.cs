@@ -21,7 +21,7 @@ namespace Common.UI.Elements
 			// Subscribes here and unsubscribes in OnDestroy; Start then shows the current value
 			// once.
 			icon.spriteName = CurrencyUtil.GetCurrencyKey(currency);
-		    ObjectManagerHub.instance.Managers.GetCurrencyManager().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
+		    ObjectManagerHub.Instance.Managers.GetCurrencyManager().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
 		}
 
 		void Start()
@@ -62,20 +62,20 @@ namespace Common.UI.Elements
                 return;
             }
 
-			label.text = TextExtension.GetText(this, ObjectManagerHub.instance.Managers.GetCurrencyManager().CurrencyValue(currency));
+			label.text = TextExtension.GetText(this, ObjectManagerHub.Instance.Managers.GetCurrencyManager().CurrencyValue(currency));
 		}
 
 		void OnDestroy()
         {
 		    // Each link is checked so teardown doesn't throw when the managers, the currency
 		    // manager or its dispatcher are already gone.
-		    if (ObjectManagerHub.instance.Managers != null)
+		    if (ObjectManagerHub.Instance.Managers != null)
 		    {
-                if (ObjectManagerHub.instance.Managers.GetCurrencyManager() != null)
+                if (ObjectManagerHub.Instance.Managers.GetCurrencyManager() != null)
                 {
-                    if (ObjectManagerHub.instance.Managers.GetCurrencyManager().Dispatcher != null)
+                    if (ObjectManagerHub.Instance.Managers.GetCurrencyManager().Dispatcher != null)
                     {
-                        ObjectManagerHub.instance.Managers.GetCurrencyManager().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyChanged);
+                        ObjectManagerHub.Instance.Managers.GetCurrencyManager().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyChanged);
                     }
                 }
             }

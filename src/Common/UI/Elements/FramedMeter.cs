@@ -78,6 +78,14 @@ namespace Common.UI.Elements
 			DoLayout();
 		}
 
+		/// <summary>
+		/// The meter shows the value it moves to.
+		/// </summary>
+		public bool IsAnimationComplete()
+		{
+			return currentValueInternal == currentValue;
+		}
+
 		protected virtual void Update()
 		{
 			if (currentValueInternal == currentValue)

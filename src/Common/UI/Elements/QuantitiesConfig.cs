@@ -76,7 +76,7 @@ public class QuantitiesConfig
             );
         // A one-shot listener is kept only for the dartboard outside dialog inside a dungeon. Any
         // other layout removes it.
-        if (dialog == DIALOG_TYPE.DARTBOARD_OUTSIDE_DIALOG && Common.Util.DungeonUtil.IsInDungeon())
+        if (dialog == DIALOG_TYPE.DARTBOARD_OUTSIDE_DIALOG && Common.Util.DungeonUtil.IsDungeonLevel())
         {
             Events.Instance.AddListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
         }

@@ -9,6 +9,12 @@ namespace Common.UI.Elements
 	/// </summary>
 	public class QuantitiesView : MonoBehaviour
 	{
+		public QuantityMeter gold;
+		public QuantityMeter imbuing;
+		public QuantityMeter fates;
+		public QuantityMeter souls;
+		public QuantityMeter equip;
+
 		private QuantitiesConfig config;
 
 		/// <summary>
@@ -26,6 +32,38 @@ namespace Common.UI.Elements
 		{
 			if (config != null)
 				config.RefreshDialogLayout();
+		}
+
+		/// <summary>
+		/// Shows or hides each meter.
+		/// </summary>
+		public void SetLayout(QuantityLayout goldLayout, QuantityLayout imbuingLayout, QuantityLayout fatesLayout, QuantityLayout soulsLayout, QuantityLayout equipLayout)
+		{
+			Show(gold, goldLayout);
+			Show(imbuing, imbuingLayout);
+			Show(fates, fatesLayout);
+			Show(souls, soulsLayout);
+			Show(equip, equipLayout);
+			Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.QuantitiesViewEvent(Common.EventManagement.QuantitiesViewEventType.NewElementsCreated, this));
+		}
+
+		/// <summary>
+		/// The shown meter of the quantity, or null.
+		/// </summary>
+		public QuantityMeter GetMeter(QuantityFacade.Type type)
+		{
+			foreach (QuantityMeter meter in new QuantityMeter[] { gold, imbuing, fates, souls, equip })
+			{
+				if (meter != null && meter.gameObject.activeSelf && meter.quantity != null && meter.quantity.Kind == type)
+					return meter;
+			}
+			return null;
+		}
+
+		private static void Show(QuantityMeter meter, QuantityLayout layout)
+		{
+			if (meter != null)
+				meter.gameObject.SetActive(layout == QuantityLayout.Shown);
 		}
 
 		/// <summary>

@@ -154,6 +154,14 @@ namespace Common.UI.Elements
 			}
 		}
 
+		/// <summary>
+		/// The icon's sprite, named after the quantity.
+		/// </summary>
+		public string Sprite
+		{
+			get { return this.Name + "_icon"; }
+		}
+
 		public string Name
 		{
 			get
@@ -208,7 +216,7 @@ namespace Common.UI.Elements
 		{
 			if (this.Kind == QuantityFacade.Type.Torches)
 			{
-				this.Dispatcher.Send(new QuantityEvent(QuantityEventType.AmountChanged, this));
+				this.Dispatcher.Dispatch(new QuantityEvent(QuantityEventType.AmountChanged, this));
 			}
 		}
 
@@ -220,10 +228,10 @@ namespace Common.UI.Elements
 		{
 			if (this.Kind == QuantityFacade.Type.Xp)
 			{
-				if (currencyEvent.CurrencyId == CURRENCY_IDs.XP)
+				if (currencyEvent.currencyType == CURRENCY_IDs.XP)
 				{
-					this.Dispatcher.Send(new QuantityEvent(QuantityEventType.AmountChanged, this));
-					this.Dispatcher.Send(new QuantityEvent(QuantityEventType.MaxAmountChanged, this));
+					this.Dispatcher.Dispatch(new QuantityEvent(QuantityEventType.AmountChanged, this));
+					this.Dispatcher.Dispatch(new QuantityEvent(QuantityEventType.MaxAmountChanged, this));
 					return;
 				}
 			}
@@ -231,16 +239,16 @@ namespace Common.UI.Elements
 			{
 				return;
 			}
-			if ((int)currencyEvent.CurrencyId == (int)this.Kind)
+			if ((int)currencyEvent.currencyType == (int)this.Kind)
 			{
-				this.Dispatcher.Send(new QuantityEvent(QuantityEventType.AmountChanged, this));
+				this.Dispatcher.Dispatch(new QuantityEvent(QuantityEventType.AmountChanged, this));
 			}
 		}
 
 		private void ResolveManagers()
 		{
-			this.CurrencyInventory = ObjectManagerHub.Instance.Inventory.GetCurrencies();
-			this.KeyStock = ObjectManagerHub.Instance.Inventory.GetDungeonKeys();
+			this.CurrencyInventory = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
+			this.KeyStock = ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys();
 			this.Buildings = ObjectManagerHub.Instance.BuildingManager;
 			this.Progression = ObjectManagerHub.Instance.PlayerProgression;
 			this.Achievements = ObjectManagerHub.Instance.AchievementManager;
@@ -286,7 +294,7 @@ namespace Common.UI.Elements
 		{
 			if (this.Kind == QuantityFacade.Type.Xp)
 			{
-				if (achievementEvent.EventType == Common.EventManagement.Events.EventType.Add)
+				if (achievementEvent.EventType == ACHIEVEMENT_EVENT_TYPE.ACHIEVEMENT_CLAIMED)
 				{
 					this.NotifyAmountAndMaxChanged();
 				}
@@ -299,7 +307,7 @@ namespace Common.UI.Elements
 		/// </summary>
 		private void OnProgressionEvent(PlayerProgressionEvent progressionEvent)
 		{
-			if (progressionEvent.EventType == Common.EventManagement.Events.EventType.Add)
+			if (progressionEvent.EventType == ProgressionEventType.LevelUp)
 			{
 				this.NotifyAmountAndMaxChanged();
 			}
@@ -307,8 +315,8 @@ namespace Common.UI.Elements
 
 		private void NotifyAmountAndMaxChanged()
 		{
-			this.Dispatcher.Send(new QuantityEvent(QuantityEventType.AmountChanged, this));
-			this.Dispatcher.Send(new QuantityEvent(QuantityEventType.MaxAmountChanged, this));
+			this.Dispatcher.Dispatch(new QuantityEvent(QuantityEventType.AmountChanged, this));
+			this.Dispatcher.Dispatch(new QuantityEvent(QuantityEventType.MaxAmountChanged, this));
 		}
 
 		~QuantityFacade()

@@ -103,7 +103,7 @@ namespace Common.UI.Elements
 
 				if( buildingId != BUILDING_IDs.NONE )
 				{
-					UIBuildingTrigger trigger = ObjectManagerHub.Instance.bh.GetBuilding(buildingId).GetComponent<UIBuildingTrigger>();
+					UIBuildingTrigger trigger = ObjectManagerHub.Instance.BuildingManager.GetBuilding(buildingId).GetComponent<UIBuildingTrigger>();
 					trigger.OnClick();
 				}
 			}
@@ -407,11 +407,11 @@ namespace Common.UI.Elements
 		
 		protected virtual void OnQuantityEvent( Common.EventManagement.QuantityEvent e )
 		{
-			if( e.QuantityEventType == QuantityEventType.AmountChanged)
+			if( e.EventType == QuantityEventType.AmountChanged)
 			{
 				AnimateValueTo( quantity.Amount );
 			}
-			else if( e.QuantityEventType == QuantityEventType.MaxAmountChanged )
+			else if( e.EventType == QuantityEventType.MaxAmountChanged )
 			{
 				maxValue = quantity.MaxAmount;
 			}

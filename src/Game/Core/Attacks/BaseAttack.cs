@@ -214,7 +214,7 @@ namespace Game.Core.Attacks
             
             // A crit multiplies the already scaled value, and combatController may still adjust it
             // afterwards.
-            if (RandomUtil.Bool(combatController.CritChance))
+            if (RandomUtil.Chance(combatController.CritChance))
             {
                 resultDamage.value *= combatController.CritDamage;
                 resultDamage.crit = true;

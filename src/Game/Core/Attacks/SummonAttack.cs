@@ -58,7 +58,7 @@ namespace Game.Core.Attacks
 				for (int j = 0; j < 10; j++)
 				{
 					Vector3 vector3 = vector + MathUtil.RandomFlatDirection() * spawnDistance;
-					if (NavMesh.SamplePosition(vector3, out NavMeshHit hit, 2f, NavMeshBarrierManager.navMeshWalkable))
+					if (NavMesh.SamplePosition(vector3, out NavMeshHit hit, 2f, NavMeshBarrierManager.DefaultMask))
 					{
 						vector2 = hit.position;
 						break;

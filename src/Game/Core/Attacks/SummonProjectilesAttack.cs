@@ -47,7 +47,7 @@ namespace Game.Core.Attacks
 					// The square root of the random value pushes offsets outward. With the minimum
 					// of 0, points spread evenly over the disc's area.
 					Vector3 vector2 = vector + MathUtil.RandomFlatDirection() * Mathf.Lerp(randomOffsetMinLength, randomOffsetMaxLength, Mathf.Pow(UnityEngine.Random.value, 0.5f));
-					if (!NavMesh.SamplePosition(vector2, out NavMeshHit hit, 2f, NavMeshBarrierManager.navMeshWalkable))
+					if (!NavMesh.SamplePosition(vector2, out NavMeshHit hit, 2f, NavMeshBarrierManager.DefaultMask))
 					{
 						continue;
 					}

@@ -59,7 +59,7 @@ namespace Game.Core.Attacks
 					Vector3 vector3 = vector + MathUtil.RandomFlatDirection() * Mathf.Lerp(randomOffsetMinLength, randomOffsetMaxLength, Mathf.Pow(UnityEngine.Random.value, 0.5f));
 					// Only walkability within 2 units is checked; the unsnapped point is what gets
 					// used.
-					if (NavMesh.SamplePosition(vector3, out var _, 2f, NavMeshBarrierManager.navMeshWalkable))
+					if (NavMesh.SamplePosition(vector3, out var _, 2f, NavMeshBarrierManager.DefaultMask))
 					{
 						vector2 = vector3;
 						flag = true;

@@ -149,7 +149,7 @@ namespace Game.UI.HUDElements
         AudioSourceControl mTypingAS;
         protected void StartTypingSound()
         {
-            AudioSource audioSource = Common.ObjectManager.ObjectManagerHub.Instance.soundPlayer.PlayRandomLibrarySound(
+            AudioSource audioSource = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(
                 SoundEffectType.UITextScrollLong, Vector3.zero, SoundChannelType.UI, true, 1,
                 0, 0, 1);
             if (audioSource != null)

@@ -58,7 +58,7 @@ namespace Village.UI.LibraryUI
 			if (flag)
 			{
 				// Looked up before UpdateStars and UpdateData, because both read its level.
-				this.skillData = ObjectManagerHub.Instance.skillDataInventory.GetSkillData(skill.id);
+				this.skillData = ObjectManagerHub.Instance.SkillManager.Get(skill.id);
 				this.UpdateStars();
 				this.UpdateData();
 			}

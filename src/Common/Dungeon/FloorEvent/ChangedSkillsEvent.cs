@@ -1,0 +1,9 @@
+namespace Common.Dungeon.FloorEvent
+{
+	/// <summary>
+	/// The floor event of a change of the hero's skills (DungeonFloorEventType.ChangeSkills).
+	/// </summary>
+	public class ChangedSkillsEvent
+	{
+	}
+}

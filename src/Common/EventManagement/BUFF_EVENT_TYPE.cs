@@ -1,0 +1,8 @@
+namespace Common.EventManagement
+{
+	public enum BUFF_EVENT_TYPE
+	{
+		ADD,
+		REMOVE
+	}
+}

@@ -1,0 +1,12 @@
+namespace Common.Item
+{
+	/// <summary>
+	/// The cubelet tier rules: ten cubelets of a tier make one of the next tier.
+	/// </summary>
+	public static class Cubelets
+	{
+		public const int DECIMAL_SHIFTING_FACTOR = 10;
+
+		public const int TIER_SHIFTING_FACTOR = 10;
+	}
+}

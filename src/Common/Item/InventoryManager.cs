@@ -1,0 +1,105 @@
+using Blueprint.Factory;
+using Common.Material;
+using Common.ObjectManager;
+
+namespace Common.Item
+{
+	/// <summary>
+	/// What the player holds: the backpack, the equipment inventory and the wallet. Creations
+	/// (upgrades, crafts...) check out their material items and cubelets here.
+	/// </summary>
+	public class InventoryManager
+	{
+		/// <summary>
+		/// The slots a new player's backpack has, as the game server starts it.
+		/// </summary>
+		public const int DefaultBackpackSlots = 15;
+
+		private readonly Inventory backpack = new Inventory(InventoryType.BACKPACK, DefaultBackpackSlots);
+
+		private readonly Inventory equipment = new Inventory(InventoryType.EQUIPMENT, DefaultBackpackSlots);
+
+		private readonly Inventory stash = new Inventory(InventoryType.STASH, DefaultBackpackSlots);
+
+		private readonly Currencies currencies = new Currencies();
+
+		/// <summary>
+		/// The backpack.
+		/// </summary>
+		public Inventory GetInventory()
+		{
+			return backpack;
+		}
+
+		/// <summary>
+		/// The village's storage (the stash).
+		/// </summary>
+		public Inventory GetVillageStorage()
+		{
+			return stash;
+		}
+
+		public Inventory EquipInventory()
+		{
+			return equipment;
+		}
+
+		public Currencies GetCurrencies()
+		{
+			return currencies;
+		}
+
+		/// <summary>
+		/// Takes the creation's material items and cubelets out of the backpack (its currencies
+		/// are paid to the wallet by the creation itself). Nothing is taken unless all of them
+		/// are there; the result tells whether the backpack changed.
+		/// </summary>
+		public bool Raffle(CreateableFromMaterial createable)
+		{
+			IMaterials listed = createable as IMaterials;
+			MaterialCost cost = createable.GetMaterialCost();
+			System.Collections.Generic.List<Material.Item> items = listed != null ? listed.GetEquipables() : cost.items;
+			System.Collections.Generic.List<Cubelet> cubelets = listed != null ? listed.GetCubelets() : cost.cubelets;
+			foreach (Material.Item item in items)
+			{
+				if (!backpack.HasItems(item.id, item.amount))
+				{
+					return false;
+				}
+			}
+			foreach (Cubelet cubelet in cubelets)
+			{
+				if (cubelet.amount > 0 && !backpack.HasItems(GetCubeletItemId(cubelet.id, cubelet.tier), cubelet.amount))
+				{
+					return false;
+				}
+			}
+			bool changed = false;
+			foreach (Material.Item item in items)
+			{
+				changed |= item.amount > 0 && backpack.SubstractByCategoryAndFix(item.id, item.amount, false);
+			}
+			foreach (Cubelet cubelet in cubelets)
+			{
+				changed |= cubelet.amount > 0 && backpack.SubstractByCategoryAndFix(GetCubeletItemId(cubelet.id, cubelet.tier), cubelet.amount, false);
+			}
+			return changed;
+		}
+
+		/// <summary>
+		/// The item id of the cubelet of this material and tier; -1 when the item table has none.
+		/// </summary>
+		public static int GetCubeletItemId(CUBELET_IDs type, int tier)
+		{
+			foreach (BlueprintBase row in ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprints())
+			{
+				ItemBlueprint blueprint = row as ItemBlueprint;
+				if (blueprint != null && blueprint.cubeletItemAttributes != null && blueprint.cubeletItemAttributes.type == type && blueprint.cubeletItemAttributes.tier == tier)
+				{
+					return blueprint.id;
+				}
+			}
+			return -1;
+		}
+	}
+}

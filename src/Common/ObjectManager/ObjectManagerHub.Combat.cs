@@ -1,0 +1,21 @@
+using Game.Core;
+
+namespace Common.ObjectManager
+{
+	/// <summary>
+	/// The hub's combat: the dungeon camera and the characters in play (the hero in slot 0).
+	/// </summary>
+	public partial class ObjectManagerHub
+	{
+		/// <summary>The camera of the scene in play; its game manager sets it when it wakes.</summary>
+		public CameraControl CameraControl { get; set; }
+
+		/// <summary>The characters in play, the hero under CharacterManager.IDs.PLAYER.</summary>
+		public CharacterManager CombatStatus { get; private set; }
+
+		void StartCombat()
+		{
+			CombatStatus = new CharacterManager();
+		}
+	}
+}

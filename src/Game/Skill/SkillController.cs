@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Common.ObjectManager;
+using Game.Core;
+
+namespace Game.Skill
+{
+	/// <summary>
+	/// The hero's skills in play, by the build's slot order (active1, active2, passive1, passive2,
+	/// ultimate). Initialize makes them at the levels the player has learnt; a passive skill
+	/// becomes a buff on the hero. Slots the HUD disables are kept in disabledIndices.
+	/// </summary>
+	public class SkillController : MonoBehaviour
+	{
+		private Build build;
+		private List<Skill> skills = new List<Skill>();
+		private HashSet<int> disabledIndices = new HashSet<int>();
+
+		public bool IsInitialized { get; private set; }
+
+		public void SetBuild(Build build)
+		{
+			this.build = build;
+			IsInitialized = false;
+		}
+
+		public void Initialize()
+		{
+			skills.Clear();
+			if (build != null)
+			{
+				foreach (int skillId in build.GetSlotIds())
+				{
+					skills.Add(CreateSkill(skillId));
+				}
+			}
+			IsInitialized = true;
+		}
+
+		/// <summary>Null for an empty slot or a skill not learnt.</summary>
+		private Skill CreateSkill(int skillId)
+		{
+			SkillDescription description = ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(skillId) as SkillDescription;
+			int level = ObjectManagerHub.Instance.SkillManager.Get(skillId).level;
+			if (description == null || level <= 0)
+			{
+				return null;
+			}
+			Skill skill = new Skill(description, level);
+			if (description.type == SkillType.PASSIVE)
+			{
+				GetComponent<CharController>().GetBuffController().AddBuff(description.skillEffect, skill.GetLevel());
+			}
+			return skill;
+		}
+
+		public void SetDisabledSkillIndices(HashSet<int> indices)
+		{
+			disabledIndices = new HashSet<int>(indices);
+		}
+	}
+}

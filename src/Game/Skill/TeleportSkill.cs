@@ -1,0 +1,9 @@
+namespace Game.Skill
+{
+	/// <summary>
+	/// The teleport skill.
+	/// </summary>
+	public class TeleportSkill
+	{
+	}
+}

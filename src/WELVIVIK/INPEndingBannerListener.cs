@@ -1,0 +1,8 @@
+using NpAuth;
+
+namespace WELVIVIK
+{
+	public interface INPEndingBannerListener : INPListenerType
+	{
+	}
+}
