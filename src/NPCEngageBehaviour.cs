@@ -35,7 +35,7 @@ public class NPCEngageBehaviour : MonoBehaviour {
 
         if(!hasEngaged) {            
             ai = GetComponent<BaseAI>();
-            ai.OnDied += OnDied;
+            ai.AIBaseEventHandler += OnDied;
             if (taunt) {
                 animator.SetTrigger( animationHash );
                 // The AI stays paused for tauntPauseTimeout seconds while the taunt animation
@@ -57,14 +57,14 @@ public class NPCEngageBehaviour : MonoBehaviour {
         ai.Pause( false );
 
         if( engageVoice != SoundEffectType.None ) {
-            SfxManager sfxMan = ObjectManager.ObjectManagerHub.Instance.SFXM;
+            SfxManager sfxMan = Common.ObjectManager.ObjectManagerHub.Instance.SFXM;
             AudioSource voiceTeaseSource = sfxMan.PlayLibrarySoundByIndex( engageVoice, engageVoiceIndex, ai.transform.position, SoundChannelType.NPCVoiceEngage );
         }
     }
 
     private bool InPlayableDungeon() {
-        if (ObjectManager.ObjectManagerHub.Instance.GM.CurDungeon != null) {
-            return ObjectManager.ObjectManagerHub.Instance.GM.CurDungeon.IsPlayable();
+        if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null) {
+            return Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.Started();
         } else  {
             return GameManagerBase.GetInstance() != null;
         }
@@ -73,13 +73,13 @@ public class NPCEngageBehaviour : MonoBehaviour {
     void OnDestroy() {
         // ai is only set once the NPC has engaged, so nothing was subscribed otherwise.
         if (ai != null) {
-            ai.OnDied -= OnDied;
+            ai.AIBaseEventHandler -= OnDied;
         }
     }
 
     void OnDied( BaseAI aiBase ) {
         // Unsubscribes itself so the handler runs once.
-        aiBase.OnDied -= OnDied;
+        aiBase.AIBaseEventHandler -= OnDied;
         if (instance != null) {
             Destroy( instance );
         }

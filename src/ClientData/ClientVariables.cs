@@ -57,9 +57,9 @@ namespace ClientData
 			variables[(int)variable] = variableValue;
 
 			// Guests send nothing to the server. The profile is told of the change instead.
-			if (ObjectManagerHub.CM.Account.RunningGuestPath())
+			if (WELVIVIK.NPAccount.Instance.GetLoginType() == WELVIVIK.NPLoginType.NPLoginTypeGuest)
 			{
-				ObjectManagerHub.CM.AccountProfile.HandleVariableChanged(variable);
+				Dispatcher.Dispatch(new VariablesFetchedEvent(this));
 				return;
 			}
             var request = GameServer.Send("VariableChangeRequest", obj);
@@ -80,6 +80,23 @@ namespace ClientData
         {
             // The response goes through ParseResult, the same path as ApplyFetchedVariables.
             var request = GameServer.Send("ClientVariablesRequest", null, ParseResult);
+        }
+
+        /// <summary>
+        /// Reads the server's variables (a "variables" list of name/value pairs, the shape
+        /// SetVariable sends) into the cache and tells the listeners.
+        /// </summary>
+        private void ParseResult(JObject result)
+        {
+            JArray list = result != null ? result["variables"] as JArray : null;
+            if (list != null)
+            {
+                foreach (JToken entry in list)
+                {
+                    variables[entry.Value<int>("name")] = entry.Value<string>("value");
+                }
+            }
+            Dispatcher.Dispatch(new VariablesFetchedEvent(this));
         }
 	}
 }

@@ -123,6 +123,7 @@ namespace Login
 		{
 			Logger.Log("[LoginHelper] Logged in as " + userId, LoggerCategory.LOGIN);
 			GameServer.SetUserId(userId);
+			Common.ObjectManager.ObjectManagerHub.Instance.SetPlayer(userId);
 			GameServer.SetSessionToken(sessionToken);
 			requester.LoginSucceeded();
 		}

@@ -448,6 +448,9 @@ namespace Server
         public const string openChestCommand = "item/openChest";
         public const string useItemCommand = "item/useItem";
         public const string getSlotUpgradePriceCommand = "item/getSlotUpgradePrice";
+        public const string DUNGEON_INFO = "dungeon/info";
+        public const string DUNGEON_KEYS = "dungeon/keys";
+        public const string DUNGEON_KEYS_RESTORE = "dungeon/restoreKeys";
 
         [JsonProperty]
         protected string command = string.Empty;

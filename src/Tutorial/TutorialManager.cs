@@ -70,6 +70,13 @@ public class TutorialManager {
 		get { return this.mIsActive; }
 	}
 
+	/// <summary>
+	/// Puts the active actions back in force after the game resumed (their controls lock, pause).
+	/// </summary>
+	public void Restore() {
+		this.UpdateActiveActions();
+	}
+
 	public void RegisterAction( TutorialAction p_action ) {
 
 		List<TutorialAction> actionMap = this.GetActionMap( p_action.key );

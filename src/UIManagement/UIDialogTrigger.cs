@@ -57,9 +57,9 @@ namespace UIManagement
 						VillageCamera.GetInstance().ZoomTo( gameObject.name, GetComponent<LightConfig>(), true );
 						// Subscribed only when animating; the handler unsubscribes itself once the
 						// zoom ends.
-						VillageCamera.GetInstance().AnimationFinishedEvent += OnAnimationFinished;
+						VillageCamera.GetInstance().EventZoomComplete += OnAnimationFinished;
 
-						AudioSource audioSource = ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( soundEffectType, transform.position,
+						AudioSource audioSource = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( soundEffectType, transform.position,
 							SoundChannelType.UI, false, 1, 0, 0, 1 );
 					}
 					else
@@ -76,15 +76,15 @@ namespace UIManagement
 			{
 				if( closeAllDialogs )
 				{
-					ObjectManager.ObjectManagerHub.Instance.DialogManager.CloseAllDialogs( false );
+					Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.CloseAllDialogs( false );
 				}
 				else
 				{
 					foreach( DIALOG_TYPE dialogType in dialogsToClose )
 					{
-						if( ObjectManager.ObjectManagerHub.Instance.DialogManager.HasDialog( dialogType ) )
+						if( Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.IsDialogOpen( dialogType ) )
 						{
-							ObjectManager.ObjectManagerHub.Instance.DialogManager.RemoveDialog( dialogType, string.Empty );
+							Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.CloseDialog( dialogType, string.Empty );
 						}
 					}
 				}
@@ -95,11 +95,11 @@ namespace UIManagement
 			// Unsubscription is guarded by the same flag as the subscription.
 			if( animate )
 			{
-				VillageCamera.GetInstance().AnimationFinishedEvent -= OnAnimationFinished;
+				VillageCamera.GetInstance().EventZoomComplete -= OnAnimationFinished;
 				
 				if( dialog == DIALOG_TYPE.HERO_VILLAGE_DIALOG )
 				{
-					ObjectManager.ObjectManagerHub.Instance.TriggerCtrl.PlaceTrigger( Banner.BannerPlacement.EnterHeroYard, null, false );
+					Common.ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner( Common.Banner.BannerPlacement.EnterHeroYard, null, false );
 				}
 			}
 			
@@ -121,10 +121,10 @@ namespace UIManagement
 				switch( dialog )
 				{
 				    case DIALOG_TYPE.LIBRARY_DIALOG:
-						ObjectManager.ObjectManagerHub.Instance.TriggerCtrl.PlaceTrigger( Banner.BannerPlacement.EnterLibrary, null, false );
+						Common.ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner( Common.Banner.BannerPlacement.EnterLibrary, null, false );
 						break;
 				    case DIALOG_TYPE.FAMILYTREE_DIALOG:
-						ObjectManager.ObjectManagerHub.Instance.TriggerCtrl.PlaceTrigger( Banner.BannerPlacement.EnterTalentTree, null, false );
+						Common.ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner( Common.Banner.BannerPlacement.EnterTalentTree, null, false );
 						break;
 				}
 			}
@@ -136,7 +136,7 @@ namespace UIManagement
 		
 		protected virtual void TriggerDefault()
 		{
-			GameObject dialogObject = ObjectManager.ObjectManagerHub.Instance.DialogManager.GetDialog( dialog );
+			GameObject dialogObject = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetDialog( dialog );
 			
 			if( dialogObject != null )
 			{

@@ -124,6 +124,14 @@ namespace UIManagement
 		}
 
 		/// <summary>
+		/// Gets the UI Root GameObject
+		/// </summary>
+		public GameObject currentUIRoot
+		{
+			get{return _uiRoot;}
+		}
+
+		/// <summary>
 		/// Gets the UI Dialog Root GameObject
 		/// </summary>
 		public GameObject DialogRoot

@@ -1,6 +1,5 @@
 using Common.ObjectManager;
 using Common.Util;
-using DarkTonic.MasterAudio;
 using UnityEngine;
 
 namespace UIManagement

@@ -8,7 +8,6 @@ using Common.UI.Dialogs;
 using Common.UI.Manager;
 using Common.EventManagement;
 using Common.Banner;
-using DarkTonic.MasterAudio;
 using Common.Shop;
 using UnityEngine;
 

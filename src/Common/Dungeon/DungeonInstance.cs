@@ -347,6 +347,24 @@ namespace Common.Dungeon
 			return blueprint.id;
 		}
 
+		/// <summary>A wing's boss fell: told to the game like the dungeon's own boss.</summary>
+		public void OnWingBossDeath()
+		{
+			Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.DungeonEvent(Common.EventManagement.DungeonEventType.BossKilled, this));
+		}
+
+		/// <summary>The dungeon's boss fell.</summary>
+		public void OnBossDeath()
+		{
+			Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.DungeonEvent(Common.EventManagement.DungeonEventType.BossKilled, this));
+		}
+
+		/// <summary>A debug skip moved the run on: the session no longer counts.</summary>
+		public void Cheater()
+		{
+			IsSessionFailed = true;
+		}
+
 		#endregion
 	}
 }

@@ -145,10 +145,10 @@ namespace Common.Dungeon {
 		private void RequestUpdateKeysServerReply(JObject reply)
 		{
 			var task = reply.Value<int>(JsonConstants.TASK_ID);
-			var isSuccess = ObjectManagerHub.Instance.heroMgr.GetOverlayStackView().IsSuccessfulNetworkReply(task);
+			var isSuccess = reply != null;
 
 			DungeonKeysRestoreChangedReply(reply);
-			ObjectManagerHub.Instance.guiMgr.DispatchDungeonInfoEvents(task);
+			ObjectManagerHub.Instance.DungeonManager.ApplyDungeonList(reply);
 		}
 
 		private void DungeonKeysRestoreChangedReply(JObject reply)

@@ -55,12 +55,12 @@ namespace Common.Dungeon {
 
 		public int GetCurrentAmount()
 		{
-			return ObjectManagerHub.Instance.heroMgr.GetDungeonKeys().GetKeyCount();
+			return ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().GetKeyCount();
 		}
 
 		private float GetNextTime()
 		{
-			return ObjectManagerHub.Instance.heroMgr.GetDungeonKeys().GetTimeUntilNextKey();
+			return ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().GetTimeUntilNextKey();
 		}
 
 

@@ -25,6 +25,8 @@ namespace Common.Dungeon {
 	}
 
 	public partial class DungeonManager {
+		public const string DungeonsKey = "dungeons";
+
 		/// <summary>
 		/// Map id to dungeon id to info.
 		/// </summary>
@@ -34,6 +36,9 @@ namespace Common.Dungeon {
 		/// Per map, dungeons that went from locked to unlocked since the last TakePendingUnlocks.
 		/// </summary>
 		Dictionary<int, List<int>> unlockedDungeons = new Dictionary<int, List<int>>();
+
+		/// <summary>Set when the hero fell in the arena run.</summary>
+		public bool arenaHeroDied;
 
 		int lastPosition = -1;
 		long _lastRetryTimeStamp = -1;
@@ -51,6 +56,28 @@ namespace Common.Dungeon {
 			OnRequestDungeonInfoServerReply(reply);
 		}
 
+		/// <summary>
+		/// Takes the server's dungeon list, per map: {"dungeons": {"mapId": [info, ...]}}. A reply
+		/// without it changes nothing.
+		/// </summary>
+		private void OnRequestDungeonInfoServerReply(JObject reply)
+		{
+			JObject maps = reply.Value<JObject>(DungeonsKey);
+			if (maps == null) {
+				return;
+			}
+			foreach (JProperty map in maps.Properties()) {
+				int mapId = int.Parse(map.Name);
+				if (!dungeonInfo.ContainsKey(mapId)) {
+					dungeonInfo[mapId] = new Dictionary<int, DungeonInfo>();
+					unlockedDungeons[mapId] = new List<int>();
+				}
+				foreach (JToken entry in (JArray)map.Value) {
+					SetInfo(mapId, entry.ToObject<DungeonInfo>());
+				}
+			}
+		}
+
 		public long GetTimeSinceUpdate() {
 			return  DateTime.Now.ToUnixTimestamp() - _lastRetryTimeStamp;
 		}
@@ -63,8 +90,8 @@ namespace Common.Dungeon {
 
 				// Too few keys shows the lack-of-keys popup. The lock and march checks below only
 				// log.
-				if (dungeon.torches_needed <= ObjectManagerHub.Instance.heroMgr.GetDungeonKeys().GetKeyCount()) {
-					if (dungeonInfoEntry.unlocked && dungeon.IsUnlocked() && ObjectManagerHub.Instance.characterMgr.IsMarchReady()) {
+				if (dungeon.torches_needed <= ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().GetKeyCount()) {
+					if (dungeonInfoEntry.unlocked && dungeon.IsUnlocked() && ObjectManagerHub.Instance.HeroManager.GetActiveHero() != null) {
 						EnterDungeon(mapId, dungeonId);
 					}
 					else {

@@ -74,6 +74,11 @@ namespace Common.Hero
 			return mData;
 		}
 
+		public int GetLevel()
+		{
+			return mData.level;
+		}
+
 		public Class GetClass()
 		{
 			return mData.heroClass;
@@ -83,6 +88,11 @@ namespace Common.Hero
 		/// What the hero wears, by ITEM_SLOT (null for an empty slot); read from the crafted
 		/// items named in its data the first time it is asked.
 		/// </summary>
+		protected EquipableItem[] mEquippedItems
+		{
+			get { return GetEquippedItems(); }
+		}
+
 		public EquipableItem[] GetEquippedItems()
 		{
 			if (equippedItems == null)
@@ -211,6 +221,46 @@ namespace Common.Hero
 			return total;
 		}
 
+		/// <summary>
+		/// The hero's effects of this type on top of a base value (a regeneration rate...).
+		/// </summary>
+		public float GetTotalEffectValue(ITEM_EFFECT_TYPE type, float baseValue)
+		{
+			return baseValue + GetTotalEffectValue(type);
+		}
+
+		public float TotalHealth
+		{
+			get { return GetTotalEffectValue(ITEM_EFFECT_TYPE.HEALTH); }
+		}
+
+		public float TotalMana
+		{
+			get { return GetTotalEffectValue(ITEM_EFFECT_TYPE.MANA); }
+		}
+
+		public float CriticalStrikeChance
+		{
+			get { return GetTotalEffectValue(ITEM_EFFECT_TYPE.CRIT_CHANCE); }
+		}
+
+		public float CriticalStrikeDamage
+		{
+			get { return GetTotalEffectValue(ITEM_EFFECT_TYPE.CRIT_DAMAGE); }
+		}
+
+		public float BaseDamageResistance
+		{
+			get { return GetTotalEffectValue(ITEM_EFFECT_TYPE.ARMOR); }
+		}
+
+		/// <summary>
+		/// A hero reacts to no game event; a kind of hero that does overrides this.
+		/// </summary>
+		protected virtual void HandleGameEvent(GameEvent e)
+		{
+		}
+
 		public HeroDamage getHeroDamage()
 		{
 			return heroDamage;
@@ -261,6 +311,75 @@ namespace Common.Hero
 		/// </summary>
 		public void ResetCurrentHealth()
 		{
+		}
+
+		/// <summary>
+		/// The hero's model in the dungeon, kept from the floor it last left.
+		/// </summary>
+		private UnityEngine.GameObject model;
+
+		public void SetModel(UnityEngine.GameObject go)
+		{
+			model = go;
+		}
+
+		/// <summary>
+		/// Whether the hero's dungeon model is still in play.
+		/// </summary>
+		public bool IsSpawned()
+		{
+			return model != null;
+		}
+
+		/// <summary>
+		/// The hero falls: it is no longer alive, and its death is reported (with notify, the
+		/// change is told too).
+		/// </summary>
+		public void Kill(bool notify)
+		{
+			mData.alive = false;
+			applyStats(notify);
+			ObjectManager.ObjectManagerHub.Instance.HeroManager.ReportHeroDeath(this);
+		}
+
+		/// <summary>
+		/// The skills the hero plays with, from its data.
+		/// </summary>
+		public Game.Skill.Build GetBuild()
+		{
+			return new Game.Skill.Build(mData.build);
+		}
+
+		/// <summary>
+		/// Puts the models of the worn items on the hero's model, each where its kind is worn.
+		/// </summary>
+		public void ApplyItemModels(UnityEngine.GameObject heroModel)
+		{
+			foreach (EquipableItem item in GetEquippedItems())
+			{
+				if (item != null)
+				{
+					string mesh = ItemUtil.GetCraftedItemVariation(item.ItemRecipeBlueprint(), item.craftedItemData);
+					UnityEngine.GameObject instance = ResourceUtil.Load<UnityEngine.GameObject>(mesh, true);
+					MeshUtil.AttachEquipmentModel(heroModel, instance, string.Empty, MeshUtil.GetEquipableItemSlot(item.ItemEquipType()), false, mData);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Arms the combat controller with the weapons in the hero's hands (bare hands for none;
+		/// an off-hand item that is no weapon gives no attacks); the hero's extra physical damage
+		/// adds to every hit.
+		/// </summary>
+		public void CreateArsenal(PlayerCombatController cc)
+		{
+			EquipableItem[] items = GetEquippedItems();
+			EquipableItem offHand = items[(int)ITEM_SLOT.LEFTHAND];
+			if (offHand != null && offHand.ItemEquipType() != EQUIPABLE_ITEM_TYPE.WEAPON)
+			{
+				offHand = null;
+			}
+			cc.SetWeapons(heroDamage.GetDamageOfType(DamageType.PHYSICAL), items[(int)ITEM_SLOT.RIGHTHAND], offHand);
 		}
 
 		public JObject ToJson()

@@ -27,12 +27,12 @@ namespace Common.Hero
 			draftHero = new DraftHero(draftHero_OnHeroDelivered);
 		}
 
-		public override void RequestReroll()
+		public override void SendUpgradeRequest()
 		{
 			rerollHero.Request(null);
 		}
 
-		public override bool ApplyData(JObject json)
+		public override bool TryParseResponse(JObject json)
 		{
 			// Recruits are applied first, whatever the draft result. The return value reflects
 			// only the drafted hero.
@@ -57,7 +57,7 @@ namespace Common.Hero
 				{
 					returnCurrentCurrency(); // to give back hero draft price currency
 
-					ObjectManagerHub.Instance.Session.PayMaterials(this);
+					ObjectManagerHub.Instance.InventoryManager.PayMaterials(this);
 
 					refreshDraft = false;
 				}
@@ -73,9 +73,9 @@ namespace Common.Hero
 				else
 					recruitedHero = null;
 
-				Materials.currencies.Clear();
+				materials.currencies.Clear();
 				// The price key must be present. A missing key makes this line throw.
-				Materials.currencies.Add(new Currency(CURRENCY_IDs.GOLD, draftedHeroJson[StringTable.GetString2(14085)].ToObject<int>()));
+				materials.currencies.Add(new Currency(CURRENCY_IDs.GOLD, draftedHeroJson[StringTable.GetString2(14085)].ToObject<int>()));
 				return true;
 			}
 			else
@@ -89,7 +89,7 @@ namespace Common.Hero
 		{
 			int currentCurrencyAmount = 0;
 			// Only the first gold entry counts. Zero or negative amounts refund nothing.
-			foreach (Currency currency in Materials.currencies)
+			foreach (Currency currency in materials.currencies)
 			{
 				if (currency.id == CURRENCY_IDs.GOLD)
 				{
@@ -99,7 +99,7 @@ namespace Common.Hero
 			}
 
 			if (currentCurrencyAmount > 0) // only for positive values
-				ObjectManagerHub.Instance.Treasury.RefundDraftPrice(recruitClass, currentCurrencyAmount);
+				ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, currentCurrencyAmount);
 		}
 
 		private void handleRecruitedHeroes(JObject json)
@@ -107,7 +107,7 @@ namespace Common.Hero
 			JArray recruitedHeroesArray = json.Value<JArray>(StringTable.GetString2(14120));
 			if (recruitedHeroesArray != null)
 			{
-				ObjectManagerHub.Instance.VillageData.Recruits.SetRecruitedHeroes(recruitedHeroesArray);
+				ObjectManagerHub.Instance.HeroManager.SetRecruitedHeroes(recruitedHeroesArray);
 			}
 		}
 
@@ -126,16 +126,16 @@ namespace Common.Hero
 		public void ConfirmDraft()
 		{
 			// While the session is busy, nothing changes and the hero stays pending.
-			if (ObjectManagerHub.Instance.Session.IsBusy)
+			if (Server.GameServer.IsBusy)
 				Common.Util.Logger.Log(StringTable.GetString2(14145), LoggerCategory.NO_CATEGORY);
 			else
 			{
 				// recruitedHero must be set here, because it is dereferenced without a check. It
 				// is added before the group refresh so that its kingdom list includes it.
-				ObjectManagerHub.Instance.Heroes.AddHero(this.recruitedHero.getHeroData());
-				ObjectManagerHub.Instance.Groups.SetHeroes(ObjectManagerHub.Instance.Heroes.GetHeroesOfKingdom(this.recruitedHero.getKingdomId()));
+				ObjectManagerHub.Instance.HeroManager.AddHero(this.recruitedHero.getHeroData());
+				ObjectManagerHub.Instance.HeroManager.EnsureActiveHero();
 				Village.HeroSelection.RespawnHeroModels();
-				ObjectManagerHub.Instance.Heroes.SelectHero(this.recruitedHero.getHeroData().id);
+				ObjectManagerHub.Instance.HeroManager.SelectHero(this.recruitedHero.getHeroData().id);
 				draftHero.Request(null);
 				// Cleared after the request, so HasHero returns false afterwards.
 				this.recruitedHero = null;
@@ -145,6 +145,15 @@ namespace Common.Hero
 		/// <summary>
 		/// The result is ignored, including errors.
 		/// </summary>
+		private void rerollHero_OnHeroDelivered(bool wasError)
+		{
+			// The reroll's answer is the creation's answer: a failed reroll fails the creation.
+			if (wasError)
+				OnUpgradeFailed();
+			else
+				ServerMatrixResponseParser(rerollHero.GetReply());
+		}
+
 		private void draftHero_OnHeroDelivered(bool wasError)
 		{
 			// Just do nothing

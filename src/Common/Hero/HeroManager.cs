@@ -121,6 +121,21 @@ namespace Common.Hero
 			ownedHeroList.Add(new Hero(data));
 		}
 
+		/// <summary>
+		/// The heroes the server reports recruited join the roster; those already in it are kept.
+		/// </summary>
+		public void SetRecruitedHeroes(JArray recruitedHeroes)
+		{
+			foreach (JToken heroJson in recruitedHeroes)
+			{
+				HeroData data = heroJson.ToObject<HeroData>(JSONUtil.Settings);
+				if (FindHeroById(data.id) == null)
+				{
+					AddHero(data);
+				}
+			}
+		}
+
 		public void RefillRoster(int count = 3)
 		{
 			// Iterates over a copy because heroes are removed from ownedHeroList inside the loop,
@@ -232,7 +247,7 @@ namespace Common.Hero
 		{
 			MoveToUnownedList(hero);
 
-			UnityEngine.GameObject popup = ObjectManagerHub.Instance.DialogManager.CreateDialog(DIALOG_TYPE.DIE_DIALOG, null, true, string.Empty, false);
+			UnityEngine.GameObject popup = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.DIE_DIALOG, null, true, string.Empty, false);
 		}
 
 		private void SacrificeHeroServerCallback(JObject response)
@@ -392,7 +407,7 @@ namespace Common.Hero
 					if(reviveType == 1)
 					{		          
 						bool take = om.InventoryManager.GetInventory().SubstractByCategoryAndFix(32, 1, false);
-						ObjectManagerHub.Instance.MetricsTracker.TrackResourceSink(32, 1);
+						ObjectManagerHub.Instance.MetricsTracker.TrackItemCount(32, 1);
 						
 						((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackHeroEvent(HeroTrackingEventType.Revive, 0, 1);
 						Events.Instance.Dispatch(new HeroRevivedEvent(ReviveCostType.SCROLL, 1));
@@ -431,7 +446,7 @@ namespace Common.Hero
 								}
 							}
 
-							ObjectManagerHub.Instance.DialogManager.HeroSwapButton.Restore();
+							ObjectManagerHub.Instance.DialogManager.SetHudVisible(true);
 						}
 						else
 						{

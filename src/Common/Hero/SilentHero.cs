@@ -24,14 +24,14 @@ namespace Common.Hero {
 				
 				var item = mEquippedItems[i];
 				if( item != null ) {
-					var type = item.GetItemType();
+					var type = item.ItemEquipType();
 					if( type == EQUIPABLE_ITEM_TYPE.WEAPON || type == EQUIPABLE_ITEM_TYPE.OFFHAND ) {
 						mEquippedItems[i] = null;
 					}
 				}
 			}
 			
-			CalculateTotalAttributesAndCombatStats( false );
+			applyStats( false );
 		}
 		
 		/// <summary>
@@ -45,7 +45,7 @@ namespace Common.Hero {
 			// The JSON round trip gives the clone its own HeroData.
 			SilentHero hero = new SilentHero( pHero.ToJson().ToObject< HeroData >( Util.JSONUtil.Settings ) );
 			if( hero != null ) {
-				ObjectManagerHub.Instance.CACHE_MANAGER.AddCachedObject( hero );
+				ObjectManagerHub.Instance.CacheManager.AddCachedObject( hero );
 			}
 			return hero;
 		}

@@ -1,5 +1,7 @@
 using Common.Hero;
 using Common.ObjectManager;
+using Common.Util;
+using Newtonsoft.Json.Linq;
 using Village.Crafting;
 
 namespace Common.Item
@@ -8,7 +10,7 @@ namespace Common.Item
 	/// A crafted item a hero wears: made from its CraftedItemData, its kind and weapon type come
 	/// from the recipe it was crafted with.
 	/// </summary>
-	public class EquipableItem : Item
+	public class EquipableItem : Item, IRenderableIcon
 	{
 		public CraftedItemData craftedItemData;
 
@@ -21,6 +23,27 @@ namespace Common.Item
 		public string GetUID()
 		{
 			return craftedItemData.GUID;
+		}
+
+		public string GetDisplayName()
+		{
+			return GetName();
+		}
+
+		/// <summary>
+		/// Whether the item is a weapon, the one kind a hand slot is made for.
+		/// </summary>
+		public bool ContainsSlotAffinity()
+		{
+			return ItemEquipType() == EQUIPABLE_ITEM_TYPE.WEAPON;
+		}
+
+		/// <summary>
+		/// The item as the game server names a unique item: its crafted data.
+		/// </summary>
+		public JObject ToJson()
+		{
+			return JObject.FromObject(craftedItemData, JSONUtil.Settings);
 		}
 
 		public RecipeBlueprint ItemRecipeBlueprint()
@@ -49,6 +72,22 @@ namespace Common.Item
 		{
 			RecipeBlueprint recipe = ItemRecipeBlueprint();
 			return recipe.type == RECIPE_TYPE.WEAPON && recipe.weaponAttributes != null ? recipe.weaponAttributes.weaponType : WEAPON_TYPE.NONE;
+		}
+
+		/// <summary>
+		/// The damage type rolled for a crafted weapon.
+		/// </summary>
+		public Game.Core.DamageType GetDamageType()
+		{
+			return craftedItemData.weaponAttributes.damageType;
+		}
+
+		/// <summary>
+		/// The base damage range of the weapon's recipe.
+		/// </summary>
+		public MinMaxRange GetDamageRange()
+		{
+			return ItemRecipeBlueprint().weaponAttributes.baseDamageRange;
 		}
 
 		/// <summary>

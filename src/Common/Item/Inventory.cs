@@ -50,6 +50,23 @@ namespace Common.Item
 			return count;
 		}
 
+		/// <summary>
+		/// The count held of the index-th useable item (a potion) in slot order; 0 when there are
+		/// fewer kinds of useable items.
+		/// </summary>
+		public int UseableItemCount(int index)
+		{
+			List<int> useableIds = new List<int>();
+			foreach (InventorySlot slot in slots)
+			{
+				if (!slot.IsEmpty() && !useableIds.Contains(slot.itemId) && ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(slot.itemId) is UseableItem)
+				{
+					useableIds.Add(slot.itemId);
+				}
+			}
+			return index < useableIds.Count ? GetItemCount(useableIds[index]) : 0;
+		}
+
 		public bool HasItems(int itemId, int count)
 		{
 			return GetItemCount(itemId) >= count;

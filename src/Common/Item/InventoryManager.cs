@@ -1,4 +1,5 @@
 using Blueprint.Factory;
+using Common.Dungeon;
 using Common.Material;
 using Common.ObjectManager;
 
@@ -24,6 +25,11 @@ namespace Common.Item
 		private readonly Currencies currencies = new Currencies();
 
 		/// <summary>
+		/// The player's dungeon keys; none until the game server tells the count (RequestKeyRefresh).
+		/// </summary>
+		private readonly DungeonKeys dungeonKeys = new DungeonKeys(0);
+
+		/// <summary>
 		/// The backpack.
 		/// </summary>
 		public Inventory GetInventory()
@@ -47,6 +53,11 @@ namespace Common.Item
 		public Currencies GetCurrencies()
 		{
 			return currencies;
+		}
+
+		public DungeonKeys GetDungeonKeys()
+		{
+			return dungeonKeys;
 		}
 
 		/// <summary>
@@ -84,6 +95,39 @@ namespace Common.Item
 				changed |= cubelet.amount > 0 && backpack.SubstractByCategoryAndFix(GetCubeletItemId(cubelet.id, cubelet.tier), cubelet.amount, false);
 			}
 			return changed;
+		}
+
+		/// <summary>
+		/// Puts received loot (a claimed bundle) into the wallet and the backpack: its currencies,
+		/// items and cubelets.
+		/// </summary>
+		public void IntegrateLoot(ILoot loot)
+		{
+			foreach (Currency currency in loot.GetCurrencies())
+			{
+				currencies.ModifyCurrency((int)currency.id, currency.amount);
+			}
+			foreach (Material.Item item in loot.GetEquipables())
+			{
+				backpack.AddByCategoryAndUpdateCount(item.id, item.amount, false);
+			}
+			foreach (Cubelet cubelet in loot.GetCubelets())
+			{
+				backpack.AddByCategoryAndUpdateCount(GetCubeletItemId(cubelet.id, cubelet.tier), cubelet.amount, false);
+			}
+		}
+
+		/// <summary>
+		/// Pays the creation's price: its currencies from the wallet, its items and cubelets from
+		/// the backpack (Raffle).
+		/// </summary>
+		public void PayMaterials(CreateableFromMaterial createable)
+		{
+			foreach (Material.Currency currency in createable.GetMaterialCost().currencies)
+			{
+				currencies.TakeCurrency(currency);
+			}
+			Raffle(createable);
 		}
 
 		/// <summary>

@@ -38,9 +38,30 @@ namespace Common.Item
 			get { return blueprint != null ? blueprint.idString : string.Empty; }
 		}
 
+		/// <summary>
+		/// The item's table row; null for an item made without one.
+		/// </summary>
+		public ItemBlueprint ItemData
+		{
+			get { return blueprint; }
+		}
+
+		public ITEM_QUALITY Rarity
+		{
+			get { return blueprint != null ? blueprint.quality : ITEM_QUALITY.COMMON; }
+		}
+
 		public virtual string GetName()
 		{
 			return LocaUtil.GetText(idString);
+		}
+
+		/// <summary>
+		/// The item's info (the dialogs' description): its name.
+		/// </summary>
+		public virtual Common.UI.Dialogs.InfoData GetInfoText()
+		{
+			return new Common.UI.Dialogs.InfoData(GetName());
 		}
 
 		/// <summary>
@@ -73,6 +94,14 @@ namespace Common.Item
 		public virtual bool TryUse(Inventory inventory)
 		{
 			return false;
+		}
+
+		/// <summary>
+		/// A new instance of the item's model (the 3D item views show it), named after the item.
+		/// </summary>
+		public virtual GameObject CreateMesh()
+		{
+			return CreateInstantiateInPlaygroundWithHoverName("Items/Meshes/" + BaseSpriteName());
 		}
 
 		/// <summary>

@@ -50,6 +50,8 @@ namespace Common.Item
 				return new Chest(blueprint);
 			case ITEM_TYPE.COMBINABLE:
 				return new CombinableItem(blueprint);
+			case ITEM_TYPE.USEABLE:
+				return new UseableItem(blueprint);
 			default:
 				return new Item(blueprint);
 			}

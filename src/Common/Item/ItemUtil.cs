@@ -465,7 +465,7 @@ namespace Common.Item
 			{
 				case ITEM_TYPE.EQUIPABLE:
 					equipableItem = (EquipableItem)item;
-					EquipableItem[] equippedItems = ObjectManagerHub.Instance.Hero.HeroEquipmentInfo().EquippedItemsWithMixingReferences();
+					EquipableItem[] equippedItems = ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetEquippedItems();
 					if (equipableItem != null)
 					{
 						if (!equipableItem.compatibleWithPlayer(inventory, slot))
@@ -476,8 +476,8 @@ namespace Common.Item
 							// hand is empty or cannot pair with it.
 							if (type == EQUIPABLE_ITEM_TYPE.OFFHAND)
 							{
-								if (equippedItems[(int)EQUIPPABLE.RIGHTHAND] == null ||
-								    !WeaponInfo.IsRightHandMeshAsLeftHand(equippedItems[(int)EQUIPPABLE.RIGHTHAND], equipableItem))
+								if (equippedItems[(int)Hero.ITEM_SLOT.RIGHTHAND] == null ||
+								    !WeaponInfo.IsRightHandMeshAsLeftHand(equippedItems[(int)Hero.ITEM_SLOT.RIGHTHAND], equipableItem))
 								{
 									switch (recipe.type)
 									{

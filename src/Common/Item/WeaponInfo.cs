@@ -5,6 +5,25 @@ namespace Common.Item
 	/// </summary>
 	public static class WeaponInfo
 	{
+		/// <summary>
+		/// The projectile a ranged weapon of the type shoots, for its damage type (e.g.
+		/// "Projectile_Bow_Fire").
+		/// </summary>
+		public static string GetWeaponModel(WEAPON_TYPE type, Game.Core.DamageType damageType)
+		{
+			string name = type.ToString();
+			return "Projectile_" + name.Substring(0, 1) + name.Substring(1).ToLower() + GetMeleeFunctionNameFromDamageType(damageType);
+		}
+
+		/// <summary>
+		/// The name part of a damage type in the names of hit effects (e.g. "_Fire").
+		/// </summary>
+		public static string GetMeleeFunctionNameFromDamageType(Game.Core.DamageType damageType)
+		{
+			string name = damageType.ToString();
+			return "_" + name.Substring(0, 1) + name.Substring(1).ToLower();
+		}
+
 		public static bool IsTwoHanded(WEAPON_TYPE type)
 		{
 			switch (type)

@@ -12,7 +12,7 @@ namespace Common.Messaging {
 		public DungeonKeyAddAttachment(JObject data) : base(data) { }
 		
 		public override bool Apply() {
-			ObjectManagerHub.manager.Dungeon.Quest().AddDungeonKey(dungeonKeyAmount);
+			ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().AddKeys(dungeonKeyAmount);
 			return true;
 		}
 

@@ -15,7 +15,7 @@ namespace Common.Messaging {
 		public DungeonKeyIncreaseMaxAttachment(JObject data) : base(data) { }
 		
 		public override bool Apply() {
-			ObjectManagerHub.manager.Dungeon.Quest().ModuleIncreaseMaxHealth(dungeonKeyAmount);
+			ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().AddMaxKeys(dungeonKeyAmount);
 			return true;
 		}
 

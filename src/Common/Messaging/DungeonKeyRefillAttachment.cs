@@ -16,7 +16,7 @@ namespace Common.Messaging {
 		public override bool Apply() {
 			// With an amount of 3, CanApply allows exactly three Apply calls.
 			refillHours--;
-			ObjectManagerHub.manager.Dungeon.Quest().ModuleRestoreHealth();
+			ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().SyncKeys();
 			
 			return true;
 		}

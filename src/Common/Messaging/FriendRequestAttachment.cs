@@ -14,7 +14,7 @@ namespace Common.Messaging {
 		public FriendRequestAttachment(JObject data) : base(data) { }
 		
 		public override bool Apply() {
-			ObjectManagerHub.manager.FriendList.SendFriendResponse(ownFriendId, requesterName);
+			ObjectManagerHub.Instance.FriendManager.SendFriendResponse(ownFriendId, requesterName);
 			return true;
 		}
 

@@ -10,7 +10,7 @@ namespace Common.Messaging {
 		public LevelUpAttachment(JObject data) : base(data) { }
 		
 		public override bool Apply() {
-			ObjectManagerHub.manager.LevelManager.ClientLevelUp ();
+			ObjectManagerHub.Instance.PlayerProgression.ClientLevelUp ();
 			return true;
 		}
 

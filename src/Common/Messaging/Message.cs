@@ -148,7 +148,7 @@ namespace Common.Messaging
 					}
 				}
 
-				bool flag = ObjectManagerHub.player.Loot.Increase(lootToPickup);
+				ObjectManagerHub.Instance.InventoryManager.IntegrateLoot(lootToPickup);
 				m_isSilent = false;
 			}
 		}
@@ -186,7 +186,7 @@ namespace Common.Messaging
 				if (attach.IsExpired())
 				{
 					if (ICustomLootModifierTryCaster.TryCastToICustomLootModifier(attach) != null)
-						CustomLootModifierCaster.Cast(attach).ModifyLoot(lootToPickup);
+						CustomLootModifierCaster.Cast(attach).ModifyCustomLoot(lootToPickup);
 				}
 			}
 

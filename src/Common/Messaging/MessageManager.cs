@@ -164,7 +164,7 @@ namespace Common.Messaging
 					
 					for (int counter = 0; counter < notificationMessages.Count; counter++)
 					{
-						if (notificationMessages[counter].GetState() == MessageStatus.New)
+						if (notificationMessages[counter].GetState() == MessageState.Default)
 						{
 							// Each message is put into its processing state before the request is
 							// sent.
@@ -197,6 +197,17 @@ namespace Common.Messaging
 			
 			// Cleared whether or not the server returned an error, so later acks can be sent.
 			isRequestCallbackAvailable = false;
+		}
+
+		/// <summary>
+		/// Logs each error the server returned for the acknowledged messages.
+		/// </summary>
+		private void HandleError(JArray errors)
+		{
+			foreach (JToken error in errors)
+			{
+				Logger.LogWarning("Message processing failed: " + error.ToString(), LoggerCategory.NO_CATEGORY);
+			}
 		}
 		
 		/// <summary>
@@ -311,7 +322,7 @@ namespace Common.Messaging
 			switch (type)
 			{
 			case MessageEventType.Processed:
-				ProcessMessageRequestResponse(e.GetMessage());
+				ProcessMessageRequestResponse(e.message);
 				break;
 			}
 		}

@@ -13,9 +13,13 @@ namespace Common.ObjectManager
 		/// <summary>The characters in play, the hero under CharacterManager.IDs.PLAYER.</summary>
 		public CharacterManager CombatStatus { get; private set; }
 
+		/// <summary>The quest objectives that follow the hero in play.</summary>
+		public Common.Quest.QuestController QuestController { get; private set; }
+
 		void StartCombat()
 		{
 			CombatStatus = new CharacterManager();
+			QuestController = new Common.Quest.QuestController();
 		}
 	}
 }

@@ -59,8 +59,18 @@ namespace Common.ObjectManager
 			environmentManager = new EnvironmentManager(serverType);
 			HockeyApp = new HockeyApp();
 			HockeyApp.Initialize();
+			StartPlatform();
+			StartData();
+			StartEconomy();
+			StartSkills();
+			StartNpc();
+			StartVillage();
+			StartTutorial();
+			StartUI();
 			DialogManager = new UIManager();
 			DialogManager.Initialize();
+			StartAudio();
+			StartCombat();
 		}
 
 		private void StartServer()

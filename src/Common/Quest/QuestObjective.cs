@@ -26,8 +26,8 @@ namespace Common.Quest
 		public override string ToString()
 		{
 			string diff = string.Empty;
-			diff = difficulty != -1 ? string.Format("<color=#{0}>{1}</color>" , LocaUtil.GetText(ColorCode.Hightlight1), LocaUtil.GetText(DungeonUtil.GetDungeonCompCon(difficulty))):string.Empty;
-			return LocaUtil.GetText("Objective: ", new string[]{ "<color=#" + ColorCode.value + ">", LocaUtil.GetText(type.ToString().ToLower()), " ", TextUtil.FormatCapped(currentValue,targetValue), " ", LocaUtil.GetText(string.Format("{0}", tag.ToLower())), "</color>", diff });
+			diff = difficulty != -1 ? string.Format("<color=#{0}>{1}</color>" , LocaUtil.GetText(ColorUtil.ToHexString(ColorUtil.NGUI_YELLOW)), LocaUtil.GetText(DungeonUtil.GetDifficultyName(difficulty))):string.Empty;
+			return LocaUtil.GetText("Objective: ", new string[]{ "<color=#" + ColorUtil.ToHexString(ColorUtil.NGUI_GOLD) + ">", LocaUtil.GetText(type.ToString().ToLower()), " ", TextUtil.FormatCapped(currentValue,targetValue), " ", LocaUtil.GetText(string.Format("{0}", tag.ToLower())), "</color>", diff });
 		}
 
 		public string GetProgressText()
@@ -49,7 +49,7 @@ namespace Common.Quest
 					Events.Instance.AddListener<ItemCraftedEvent>(OnCraftUpdate);
 					break;
 				case QuestObjectiveType.GAIN_CURRENCY:
-					ObjectManagerHub.Instance.User.currencyTable.Dispatcher.AddListener<CurrencyEvent>(OnCurrencyUpdate);
+					ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyUpdate);
 					break;
 				case QuestObjectiveType.KILL_MONSTER:
 				case QuestObjectiveType.KILL_MONSTER_TYPE:
@@ -57,10 +57,10 @@ namespace Common.Quest
 					Events.Instance.AddListener<MonsterKillEvent>(OnKillUpdate);
 					break;
 				case QuestObjectiveType.UPGRADE_BUILDING:
-					ObjectManagerHub.Instance.CityService.Dispatcher.AddListener<BuildingEvent>(OnBuildingUpdate);
+					ObjectManagerHub.Instance.BuildingManager.Dispatcher.AddListener<BuildingEvent>(OnBuildingUpdate);
 					break;
 				case QuestObjectiveType.OPEN_CHESTS:
-					ObjectManagerHub.Instance.ChestService.Dispatcher.AddListener<TimedChestEvent>(OnChestUpdateTimeBased);
+					Events.Instance.AddListener<TimedChestEvent>(OnChestUpdateTimeBased);
 					Events.Instance.AddListener<ChestEvent>(OnChestUpdate);
 					break;
 				default:
@@ -83,9 +83,9 @@ namespace Common.Quest
 					Events.Instance.RemoveListener<ItemCraftedEvent>(OnCraftUpdate);
 					break;
 				case QuestObjectiveType.GAIN_CURRENCY:
-					if(ObjectManagerHub.Instance.User != null && ObjectManagerHub.Instance.User.currencyTable != null)
+					if(ObjectManagerHub.Instance.InventoryManager != null && ObjectManagerHub.Instance.InventoryManager.GetCurrencies() != null)
 					{
-						ObjectManagerHub.Instance.User.currencyTable.Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyUpdate);
+						ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyUpdate);
 					}
 					break;
 				case QuestObjectiveType.KILL_MONSTER:
@@ -94,13 +94,13 @@ namespace Common.Quest
 					Events.Instance.RemoveListener<MonsterKillEvent>(OnKillUpdate);
 					break;
 				case QuestObjectiveType.UPGRADE_BUILDING:
-					if(ObjectManagerHub.Instance.CityService != null)
+					if(ObjectManagerHub.Instance.BuildingManager != null)
 					{
-						ObjectManagerHub.Instance.CityService.Dispatcher.RemoveListener<BuildingEvent>(OnBuildingUpdate);
+						ObjectManagerHub.Instance.BuildingManager.Dispatcher.RemoveListener<BuildingEvent>(OnBuildingUpdate);
 					}
 					break;
 				case QuestObjectiveType.OPEN_CHESTS:
-					ObjectManagerHub.Instance.ChestService.Dispatcher.RemoveListener<TimedChestEvent>(OnChestUpdateTimeBased);
+					Events.Instance.RemoveListener<TimedChestEvent>(OnChestUpdateTimeBased);
 					Events.Instance.RemoveListener<ChestEvent>(OnChestUpdate);
 					break;
 				default:
@@ -111,7 +111,7 @@ namespace Common.Quest
 		
 		void OnCraftUpdate(ItemCraftedEvent e)
 		{
-			if(type == QuestObjectiveType.CRAFT_ITEMS && ValidateTag(e.Item.tag))
+			if(type == QuestObjectiveType.CRAFT_ITEMS && ValidateTag(e.idString))
 			{
 				StepProgress(1);
 			}
@@ -125,9 +125,9 @@ namespace Common.Quest
 		{
 			if(ValidateDifficulty())
 			{
-				if(e.currencyType == CurrencyType.Hard)
+				if(e.amount > 0)
 				{
-					if(ValidateTag(e.currencyTag.ToString()))
+					if(ValidateTag(e.currencyType.ToString()))
 					{
 						StepProgress(e.amount);
 					}
@@ -163,9 +163,9 @@ namespace Common.Quest
 		void OnBuildingUpdate(BuildingEvent e)
 		{	//Buildings have levels, building types do not.
 			//We validate the tag against the building type, and use progress to measure the overall building level.
-			if(ValidateTag(e.Building.Info.type.ToString()))
+			if(ValidateTag(e.Building.GetBuildingId().ToString()))
 			{
-				SetProgress(e.Building.NextLevelInfo.level);
+				SetProgress(e.Building.GetCurrentLevel().level);
 			}
 		}
 		
@@ -187,9 +187,9 @@ namespace Common.Quest
 		
 		bool ValidateDifficulty()
 		{
-			if(difficulty != -1 && ObjectManagerHub.Instance.MapService.DungeonClient.IsDungeonMap)
+			if(difficulty != -1 && ObjectManagerHub.Instance.currentActivity.HasDungeon())
 			{
-				return ObjectManagerHub.Instance.MapService.DungeonClient.CurrentDungeon.Difficulty == difficulty;
+				return ObjectManagerHub.Instance.currentActivity.mDungeon.difficulty == difficulty;
 			}
 			return true;
 		}

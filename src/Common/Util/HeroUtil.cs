@@ -54,10 +54,10 @@ namespace Common.Util {
 					return pHero.TotalMana;
 					
 				case ITEM_EFFECT_TYPE.HEALTH_REGEN:					
-					return pHero.GetTotalEffectValue( pITEM_EFFECT_TYPE, Hero.BASE_HEALTH_REGEN );
+					return pHero.GetTotalEffectValue( pITEM_EFFECT_TYPE, Hero.HEALTH_REGEN_RATE_DEFAULT );
 					
 				case ITEM_EFFECT_TYPE.MANA_REGEN:					
-					return pHero.GetTotalEffectValue( pITEM_EFFECT_TYPE, Hero.BASE_MANA_REGEN );
+					return pHero.GetTotalEffectValue( pITEM_EFFECT_TYPE, Hero.MANA_REGEN_RATE_DEFAULT );
 					
 				case ITEM_EFFECT_TYPE.CRIT_CHANCE:					
 					return pHero.CriticalStrikeChance;
@@ -89,7 +89,7 @@ namespace Common.Util {
 
 			if( pHero != null ) {
 
-				EquipableItem[] equips = pHero.Equipment;
+				EquipableItem[] equips = pHero.GetEquippedItems();
 				// An item counts only when it has slot affinity. If neither hand qualifies, a
 				// localized fallback string is returned.
 				if( equips[ WEAPON_SLOT ] != null && equips[ WEAPON_SLOT ].ContainsSlotAffinity() ) {
@@ -141,8 +141,8 @@ namespace Common.Util {
 			
 			// Only alive heroes count against the keep's capacity. With capacity 10 and 9 alive,
 			// adding 1 fits but adding 2 does not.
-			int maxCount = (int)ObjectManagerHub.Instance.BUILDING_MANAGER.GetBuilding( BUILDING_IDs.KEEP ).GetUnlockCapacity().value;
-			int actualCount = ObjectManagerHub.Instance.HERO_MANAGER.GetAliveHeroes().Count;
+			int maxCount = (int)ObjectManagerHub.Instance.BuildingManager.GetBuilding( BUILDING_IDs.KEEP ).GetCurrentLevel().value;
+			int actualCount = ObjectManagerHub.Instance.HeroManager.GetAliveHeroes().Count;
 			return ( actualCount + pAdditionalCount ) <= maxCount;
 		}
 
@@ -163,13 +163,13 @@ namespace Common.Util {
 		public static void AddAcquiredHero( AquiredHeroData aquiredHeroData ) {
 
 			// The hero joins the roster before the popup opens.
-			ObjectManagerHub.Instance.HERO_MANAGER.AddHero( aquiredHeroData.Hero );
+			ObjectManagerHub.Instance.HeroManager.AddHero( aquiredHeroData.Hero );
 			ShowAcquiredHeroPopup( aquiredHeroData );
 		}
 		
 		public static void ShowAcquiredHeroPopup( AquiredHeroData aquiredHeroData ) {
 			
-			GameObject popup = ObjectManagerHub.Instance.DIALOG_MANAGER.CreateDialog<AquiredHeroDataContainer, AquiredHeroData>( DIALOG_TYPE.AQUIRED_HERO_POPUP, aquiredHeroData, null, string.Empty, false );
+			GameObject popup = ObjectManagerHub.Instance.DialogManager.ShowDialog<AquiredHeroDataContainer, AquiredHeroData>( DIALOG_TYPE.AQUIRED_HERO_POPUP, aquiredHeroData, null, string.Empty, false );
 		}
 
 		public static string GetClassName( Class pClass ) {
@@ -203,16 +203,16 @@ namespace Common.Util {
 		public static void CacheHeroEquipmentIcons( IconCache pIconCache ) {
 			
 			ObjectManager.ObjectManagerHub om =  ObjectManager.ObjectManagerHub.Instance;
-			HeroManager hm = om.HERO_MANAGER;
+			HeroManager hm = om.HeroManager;
 			Hero current = hm.GetActiveHero();
 			
 			ObjectManager.ObjectManagerHub o =  ObjectManager.ObjectManagerHub.Instance;
-			HeroManager m = o.HERO_MANAGER;
+			HeroManager m = o.HeroManager;
 			List< Hero > hh = m.GetAliveHeroes();
 			
 			foreach( Hero h in hh ) {
 				
-				EquipableItem[] equips = h.Equipment;
+				EquipableItem[] equips = h.GetEquippedItems();
 				foreach( EquipableItem equip in equips ){
 					
 					if( equip != null ) {

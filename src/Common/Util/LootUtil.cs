@@ -115,18 +115,18 @@ namespace Common.Util
 			foreach( int loopItemId in ItemIds )
 			{
 				// The explicit cast throws if the lookup returns an object that is not an Item.
-				givenItemList.Add( ( Item.Item )ObjectManager.ObjectManagerHub.Depot.Item.ItemObjectCollection.ItemQuadrupletByItemId( loopItemId ) );
+				givenItemList.Add( ( Item.Item )ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance( loopItemId ) );
 			}
 			foreach( string loopGuid in UniqueItemIds )
 			{
-				givenItemList.Add( ( Item.Item )ObjectManager.ObjectManagerHub.Depot.Item.ItemObjectCollection.UniqueItemByGuid( loopGuid ) );
+				givenItemList.Add( ( Item.Item )ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID( loopGuid ) );
 			}
 
 			foreach ( Item.Item givenItem in givenItemList )
 			{
-				if ( ( givenItem as IconRendering.IRenderableIcon ) != null )
+				if ( ( givenItem as IRenderableIcon ) != null )
 				{
-					deposit.AddIcon( ( IconRendering.IRenderableIcon )givenItem, IconRendering.IconCache.Priority.High );
+					deposit.AddIcon( ( IRenderableIcon )givenItem, IconRendering.IconCache.Priority.High );
 				}
 			}
 		}

@@ -49,7 +49,7 @@ namespace Common.Util
                 {
                     // Parts whose names end in "_Ob" always get the HAND tag and the "_Ob" node
                     // path, whatever attachTag says.
-                    AttachEquipmentPart(player, obj, Texture.EquipColorType.HAND.ToString(), isMaterial, obj.name.Substring(0, obj.name.Length - 5), nodePath + "_Ob");
+                    AttachEquipmentPart(player, obj, GetEquipableItemSlot(EQUIPABLE_ITEM_TYPE.WEAPON), isMaterial, obj.name.Substring(0, obj.name.Length - 5), nodePath + "_Ob");
                 }
                 else
                 {
@@ -58,6 +58,67 @@ namespace Common.Util
             }
             // Unity destroys at the end of the frame, so the loop above still sees valid objects.
             GameObject.Destroy(wepon);
+        }
+
+        /// <summary>
+        /// 階層の下にある全てのオブジェクトを集める（深さ優先、root自身は含まない）
+        /// path : rootの階層パス
+        /// </summary>
+        static private void SearchHierarchy(List<GameObject> objList, GameObject root, string path)
+        {
+            foreach (Transform child in root.transform)
+            {
+                objList.Add(child.gameObject);
+                SearchHierarchy(objList, child.gameObject, path.Length == 0 ? child.name : path + "/" + child.name);
+            }
+        }
+
+        /// <summary>
+        /// 装備の色をヒーローの肌の色相に合わせる
+        /// </summary>
+        static private void ChangeEquipmentColor(Transform part, HeroData heroData)
+        {
+            ChangeNormalSpecularMeshUVColorMeshV(part.gameObject, heroData.Appearance.SkinHue);
+        }
+
+        /// <summary>
+        /// 装備のパーツを、プレイヤーの中の nodePath という名前のノードに付ける（無ければプレイヤー自身）
+        /// isMaterial = true : パーツは付けず、同じ名前のプレイヤーのパーツにそのマテリアルを適用する
+        /// </summary>
+        static private void AttachEquipmentPart(GameObject player, GameObject part, string tagName, bool isMaterial, string partName, string nodePath)
+        {
+            if (isMaterial)
+            {
+                Transform target = FindNode(player.transform, partName);
+                if (target != null && target.GetComponent<Renderer>() != null && part.GetComponent<Renderer>() != null)
+                {
+                    target.GetComponent<Renderer>().sharedMaterial = part.GetComponent<Renderer>().sharedMaterial;
+                }
+                return;
+            }
+            Transform node = FindNode(player.transform, nodePath);
+            part.name = partName;
+            AttachToParent(node != null ? node.gameObject : player, part, tagName, false);
+        }
+
+        /// <summary>
+        /// 名前でノードを探す（自身を含む深さ優先）
+        /// </summary>
+        static private Transform FindNode(Transform t, string name)
+        {
+            if (t.name == name)
+            {
+                return t;
+            }
+            foreach (Transform child in t)
+            {
+                Transform found = FindNode(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -187,7 +248,7 @@ namespace Common.Util
                 obj.transform.localScale = Vector3.one;
             }
 
-            MeshUtil.AttachedOnlyLayerTransforms(obj.transform, player.layer);
+            MeshUtil.SetLayerRecursively(obj.transform, player.layer);
 
             obj.tag = tagName;
         }

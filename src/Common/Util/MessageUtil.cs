@@ -86,7 +86,7 @@ namespace Common.Util
         {
             if (metaData == null)
             {
-                return new Plain(string.Empty);
+                return new Plain(new MetaData());
             }
 
             switch (type)
@@ -145,7 +145,7 @@ namespace Common.Util
         /// </summary>
         public static Message FindFirstMessageOfType(MessageType type)
         {
-            foreach (KeyValuePair<int, Message> mail in ObjectManagerHub.om.Messages.GetMails())
+            foreach (KeyValuePair<int, Message> mail in ObjectManagerHub.Instance.MessageManager.GetMessages())
             {
                 if (mail.Value.GetMessageType() == type)
                 {
@@ -158,7 +158,7 @@ namespace Common.Util
         public static List<Message> GetMessagesOfType(MessageType type)
         {
             List<Message> list = new List<Message>();
-            foreach (KeyValuePair<int, Message> mail in ObjectManagerHub.om.Messages.GetMails())
+            foreach (KeyValuePair<int, Message> mail in ObjectManagerHub.Instance.MessageManager.GetMessages())
             {
                 if (mail.Value.GetMessageType() == type)
                 {
@@ -171,7 +171,7 @@ namespace Common.Util
         public static List<Message> GetUnclaimedMessagesOfType(MessageType type)
         {
             List<Message> list = new List<Message>();
-            foreach (KeyValuePair<int, Message> mail in ObjectManagerHub.om.Messages.GetMails())
+            foreach (KeyValuePair<int, Message> mail in ObjectManagerHub.Instance.MessageManager.GetMessages())
             {
                 if (mail.Value.GetMessageType() == type && !mail.Value.IsRead())
                 {

@@ -89,9 +89,9 @@ namespace Common.Util
         /// </summary>
         private static string ExtendKey(string key)
         {
-            if (ObjectManagerHub.om.Player != null)
+            if (ObjectManagerHub.Instance.Player != null)
             {
-                return string.Format("{0}_{1}", ObjectManagerHub.om.Player.GetId(), key);
+                return string.Format("{0}_{1}", ObjectManagerHub.Instance.Player.GetId(), key);
             }
             return key;
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game;
 using Common;
-using Common.Tutorial;
 
 using LitJson;
 using Common.Item;
@@ -26,7 +25,7 @@ namespace Common.Util{
 			var items = new JArray();
 
 			foreach(string id in uniqueItemIdentifiers){ 
-				var item = ObjectManagerHub.DC.InventoryCatalog.inventoryForEquipableItemId( id );
+				var item = (EquipableItem)ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID( id );
 				items.Add(item.ToJson());
 			}
 

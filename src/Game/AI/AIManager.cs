@@ -368,7 +368,7 @@ namespace Game.AI
                     // not counted as attacking.
                     if (info.EnemyObject.activeSelf)
                     {
-                        if (info.Ai.BaseFSM.GetActiveState() == AISTATES.ATTACK)
+                        if (info.Ai.BaseFSM.GetCurrentState() == AISTATES.ATTACK)
                         {
                             currentAttackingPlayer++;
                         }

@@ -44,7 +44,7 @@ namespace Game.AI {
 					if (applicableAttacks.Count == 0) {
 						return;
 					}
-					BaseAttack flurryAttack = RandomUtil.RandomElementInList<BaseAttack>(applicableAttacks);
+					BaseAttack flurryAttack = RandomUtil.GetRandom<BaseAttack>(applicableAttacks);
 					key.StartAttack(flurryAttack);
 				}
 			}

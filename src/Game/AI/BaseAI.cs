@@ -215,7 +215,7 @@ namespace Game.AI {
             NavMeshAgent agent = cachedNpcController.Agent;
             // With zero desired velocity, facing and agent speed are left unchanged.
             if (agent.desiredVelocity != Vector3.zero) {
-                Transform cachedTransform = cachedNpcController.CachedTransform;
+                Transform cachedTransform = cachedNpcController.transform;
                 // Speed below feeds 1 - dot into angleToSpeed: 0 when facing the desired
                 // direction, 1 at 90 degrees, 2 when opposite. The clamped curve value maps to
                 // 10%-100% of base speed times the scale; a curve value of 0.5 gives 55%.
@@ -322,7 +322,7 @@ namespace Game.AI {
             }
 
             // The event carries the player's position at the moment of death, not the monster's.
-            Common.EventManagement.Events.Instance.RaiseEvent(new Common.EventManagement.MonsterKillEvent(this.gameObject, npcInfo, Common.ObjectManager.ObjectManagerHub.Instance.PlayerManager.GetPlayer().GetPosition()));
+            Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.MonsterKillEvent(this.gameObject, npcInfo, this.GetPlayerObject().transform.position));
     	}
 
         public void AddSkill(NPCSkill skill) {

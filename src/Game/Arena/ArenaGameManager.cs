@@ -41,15 +41,15 @@ namespace Game.Arena
 
         protected override void OnAwake(GameObject camera)
         {
-            SetTime(ObjectManagerHub.Instance.Dungeon.DungeonManager.GetArenaWaveTimer());
+            SetTime(ObjectManagerHub.Instance.currentActivity.mArena.GetTotalArenaTime());
 
             GameObject startPoint = GameObject.FindGameObjectWithTag("ArenaSpawnpoint");
-            SpawnPlayerAt(ObjectManagerHub.Instance.HeroData.GetHeroID(), startPoint);
+            SpawnPlayerAt(ObjectManagerHub.Instance.HeroManager.GetActiveHero(), startPoint);
 
             // On the hud
             GameObject hud = this.ShowDialog(DIALOG_TYPE.ARENA_GAME_UI, gameObject);
 
-            bool success = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.ARENA_GAME_UI, false);
+            bool success = ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.ARENA_GAME_UI, true);
         }
 
         void Start()
@@ -67,7 +67,7 @@ namespace Game.Arena
             if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER))
             {
                 // Wait till it's closed
-                ObjectManagerHub.Instance.DialogManager.Dispatcher.AddEventListener<DialogEvent>(OnDialogEvent);
+                ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
             }
             else
             {
@@ -77,12 +77,12 @@ namespace Game.Arena
 
         void OnDialogEvent(DialogEvent e)
         {
-            if (e.type == DialogEventType.Destroyed
+            if (e.EventType == DialogEventType.Destroyed
                 && e.GetDialogType() == DIALOG_TYPE.PRELOADER)
             {
                 // The listener is removed on the first matching event so the countdown is
                 // scheduled only once.
-                ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveEventListener<DialogEvent>(OnDialogEvent);
+                ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
 
                 Invoker.Invoke(InitialCountDown, 1.0f);
             }
@@ -125,9 +125,9 @@ namespace Game.Arena
         {
             // Health and cooldowns are reset just as the timer starts, after the countdown, so the
             // hero always begins the match fresh.
-            ObjectManagerHub.Instance.Dungeon.DungeonManager.RestoreHeroHealth();
+            this.GetPlayerCombatController().RefillHealthAndMana();
 
-            ObjectManagerHub.Instance.Dungeon.DungeonManager.ResetHeroCooldown();
+            this.GetSkillController().ResetCooldowns();
 
             isCounting = true;
 
@@ -178,7 +178,7 @@ namespace Game.Arena
                         TextOverlayType.ArenaKO
                     );
 
-                    ObjectManagerHub.Instance.Dungeon.DungeonManager.arenaHeroDied = true;
+                    ObjectManagerHub.Instance.DungeonManager.arenaHeroDied = true;
 
                     ExitDelayed(ArenaExitCode.HeroKO);
 
@@ -210,7 +210,7 @@ namespace Game.Arena
             // Pickups are turned off before the run is reported finished.
             pickupsEnabled = false;
 
-            ObjectManagerHub.Instance.Dungeon.DungeonManager.ArenaRunFinished(arenaExitCode);
+            ObjectManagerHub.Instance.currentActivity.mArena.OnArenaComplete(arenaExitCode);
 
             this.gameObject.SetActive(false);
 
@@ -258,10 +258,10 @@ namespace Game.Arena
             if (currentWaveData.unlocks_chest)
             {
                 // The chest event is sent before the dungeon manager is told the wave is cleared.
-                Events.Instance.DispatchEvent(new ArenaChestEvent(ArenaChestEventType.Received, null, currentWaveData.id));
+                Events.Instance.Dispatch(new ArenaChestEvent(ArenaChestEventType.Received, null, currentWaveData.id));
             }
 
-            ObjectManagerHub.Instance.Dungeon.DungeonManager.ArenaWaveCleared(currentWaveData);
+            ObjectManagerHub.Instance.currentActivity.mArena.OnWaveComplete(currentWaveData);
         }
 
         void DisableMonsters()
@@ -275,6 +275,16 @@ namespace Game.Arena
         void SpawnMonsters()
         {
             SpawnMonsters(currentWaveData);
+        }
+
+        /// <summary>
+        /// Puts up the wave's pattern (the prefab of its enemy spawns), which spawns the monsters
+        /// and keeps track of them.
+        /// </summary>
+        void SpawnMonsters(ArenaWaveData wave)
+        {
+            arenaWavePattern = ResourceUtil.Load<GameObject>(wave.pattern, true).GetComponent<ArenaWavePattern>();
+            arenaWavePattern.Spawn();
         }
 
         void DisplayFight()
@@ -305,7 +315,7 @@ namespace Game.Arena
             // Wave ids start at zero, so id 0 is shown as wave 1.
             string[] param = new string[2] { "UI_CONSTANT_WAVE", (currentWaveData.id + 1).ToString() };
             string locaText = LocaUtil.GetText(rawText, param);
-            TextOverlayLevelIntro overlayLevelIntro = TextOverlayBase.CreateOverlay(TextOverlayType.LevelIntro, locaText, true, false) as TextOverlayLevelIntro;
+            TextOverlayPrototype overlayLevelIntro = TextOverlayBase.CreateOverlay(TextOverlayType.LevelIntro, locaText, true, false) as TextOverlayPrototype;
             overlayLevelIntro.stayDuration = 2.5f;
         }
 

@@ -55,16 +55,16 @@ namespace Game.Arena
             //Get the wave data from the server.
             JObject json = new JObject();
             json.Add(KeyNames.ARENA_ID, Util.ToJToken(arena_.id));
-            json.Add(KeyNames.DEVICE, Util.ToJToken(ObjectManagerHub.gmAndPl.setting.GetManager().GetDeviceString()));
+            json.Add(KeyNames.DEVICE, Util.ToJToken(DeviceUtil.GetDeviceTrackingInfo()));
 
-            Request request = GameServer.Send(KeyNames.ARENA_START, json, new ServerCallback(OnReceivedGetArenaDataResponse), RequestType.Normal, Priority.High);
+            Request request = GameServer.Send(KeyNames.ARENA_START, json, new ServerCallback(OnReceivedGetArenaDataResponse), RequestType.Normal);
         }
 
         private void OnReceivedGetArenaDataResponse(JObject response)
         {
             int lives_remaining = response.Value<int>(KeyNames.LIVES_REMAINING);
 
-            int response_lives = ObjectManagerHub.gmAndPl.lives.GetManager().ValidateLives(lives_remaining);
+            int response_lives = ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount();
 
             // Parse the first wave before the floor observer and tracking, so current_wave_ is set
             // by the time the arena is entered.
@@ -72,7 +72,7 @@ namespace Game.Arena
 
             floorObserver = new DungeonFloorObserver();
 
-            ObjectManagerHub.gmAndPl.evenTracker.TrackArenaEvent(ArenaTrackingEventType.Enter, arena_.GetTrackingType());
+            ObjectManagerHub.Instance.MetricsTracker.TrackArenaEvent(ArenaTrackingEventType.Enter, arena_.GetTrackingType());
 
             LoadingScreen.Show(arena_.arena_name, null, LoadingScreen.Mode.Full);
         }
@@ -106,8 +106,8 @@ namespace Game.Arena
             //See if we're wave complete, or arena complete.
             if (wave.id == current_wave_.id)
             {
-                ((IEventTracker)ObjectManagerHub.gmAndPl.evenTracker).TrackSettingChanged(Helpers.StringTable.GetString2(62411) + arena_.id, KeyNames.WAVE + wave.id, false);
-                ((IEventTracker)ObjectManagerHub.gmAndPl.evenTracker).TrackSettingChanged(Helpers.StringTable.GetString2(62411) + arena_.id + KeyNames.DUNGEON_COMPLETE, KeyNames.WAVE + wave.id, true);
+                ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackSettingChanged(Helpers.StringTable.GetString2(62411) + arena_.id, KeyNames.WAVE + wave.id, false);
+                ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackSettingChanged(Helpers.StringTable.GetString2(62411) + arena_.id + KeyNames.DUNGEON_COMPLETE, KeyNames.WAVE + wave.id, true);
 
                 //Get new wave data, and spawn it
                 CompositeRequest request = new CompositeRequest(KeyNames.NEW_ARENA_WAVE, new ServerCallback(OnReceivedNewWaveResponse), RequestType.Retryable);
@@ -196,7 +196,7 @@ namespace Game.Arena
                 arena_.highest_wave = current_wave_.id;
 
             // Hero data rides on the same persistent closing request as the score.
-            closing_request.AddDelegate(ObjectManagerHub.gmAndPl.hero.CreateRequest); //Update the server with Hero data.
+            closing_request.AddDelegate(ObjectManagerHub.Instance.HeroManager.BuildActiveHeroPayload); //Update the server with Hero data.
 
             closing_request.Run(json);
 
@@ -208,12 +208,12 @@ namespace Game.Arena
             dungeonStats.OnArenaComplete();
 
             //Show the arena complete screen
-            ObjectManagerHub.gmAndPl.setting.GetManager().ReReadyPanels();
+            ObjectManagerHub.Instance.DialogManager.RefreshLayout();
 
             // Without the stats dialog, the waiting flag is set here, so GoToMainPage can proceed
             // without a button press.
             if (do_stats_dialog_)
-                stats_dialog_ = ObjectManagerHub.gmAndPl.dialog.CreateDialog(DIALOG_TYPE.ARENA_STATS_DIALOG, null, true, string.Empty, false);
+                stats_dialog_ = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.ARENA_STATS_DIALOG, null, true, string.Empty, false);
             else
                 waiting_for_arena_ = true;
         }
@@ -229,7 +229,7 @@ namespace Game.Arena
                 case ArenaExitCode.HeroKO: ev = ArenaTrackingEventType.HeroKO; break;
             }
 
-            ObjectManagerHub.gmAndPl.evenTracker.TrackArenaEvent(ev, arena_.GetTrackingType());
+            ObjectManagerHub.Instance.MetricsTracker.TrackArenaEvent(ev, arena_.GetTrackingType());
         }
 
         private void OnReceivedClosingDataResponse(JObject response)
@@ -251,8 +251,8 @@ namespace Game.Arena
             // Does nothing until the arena has closed or the player has clicked past the results.
             if (waiting_for_arena_)
             {
-                ObjectManagerHub.gmAndPl.currentPLayerAtlas.Show();
-                ObjectManagerHub.gmAndPl.bottomMenu.EnableMenu();
+                ObjectManagerHub.Instance.DialogManager.SetHudVisible(true);
+                ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.SIDE_MENU_DIALOG, true);
                 LoadingScreen.Show(Helpers.StringTable.GetString2(9684), null, LoadingScreen.Mode.Full);
             }
         }

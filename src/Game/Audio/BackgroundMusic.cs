@@ -41,11 +41,11 @@ namespace Game.Audio
         }
 
         void OnDialogDestroyed( Common.EventManagement.DialogEvent e ) {
-            if (e.eventType == Common.EventManagement.DialogEventType.Destroyed) {
+            if (e.EventType == Common.EventManagement.DialogEventType.Destroyed) {
                 if ( e.GetDialogType() == DIALOG_TYPE.PRELOADER ) {
                     // Unsubscribe first, so the music starts only once even if more dialog events
                     // follow.
-                    Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
+                    Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
                     ActivateMusic();
                 }
             }
@@ -55,11 +55,11 @@ namespace Game.Audio
         {
             //the game does not show up on splash screens anymore
             //so hacking this in
-            if (Common.ObjectManager.ObjectManagerHub.Instance.DM.isDialogActive(DIALOG_TYPE.PRELOADER))
+            if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER))
             {
                 // While the preloader shows, start is deferred until it is destroyed; the same
                 // check runs again then.
-                Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
+                Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
                 return;
             }
 
@@ -76,7 +76,7 @@ namespace Game.Audio
         {
             // Removes the preloader listener as well, in case this object goes away before the
             // preloader closes.
-            Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogDestroyed );
             Invoker.CancelInvoke(ActivateMusic);
             if (autoStopOnDestroy)
             {

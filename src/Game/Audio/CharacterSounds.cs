@@ -96,7 +96,7 @@ namespace Game.Audio
                     PlayChargeCastVoice();
                     break;
                 case CharacterAnimationEventType.PlayAudioClip:
-                    PlayAudioClip(e.value);
+                    PlayAudioClip(e.param);
                     break;
             }
         }
@@ -122,7 +122,7 @@ namespace Game.Audio
             }
 
             // Only play a get hit weapon sound once per frame but not for nuetral damage (until we have a nuetral WAV file)
-            if (!playedGetHitSound && damageType != DamageType.Neutral)
+            if (!playedGetHitSound && damageType != DamageType.PHYSICAL)
             {
                 SoundEffectType swingClang = WeaponTypeSounds.GetSwingClang( damageType );
                 AudioSource src = m_sfxManager.PlayRandomLibrarySound( swingClang, transform.position, SoundChannelType.DamageEffectMagic );

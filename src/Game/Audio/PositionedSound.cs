@@ -51,16 +51,16 @@ namespace Game.Audio
             // Otherwise registration waits for that dialog's event (Destroyed by default), and the
             // listener is removed after the first match.
             if ( triggerDialogType != 0) {
-                Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
+                Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
             } else {
                 AddSoundToManager();
             }
         }
 
         void OnDialogEvent( Common.EventManagement.DialogEvent e) {
-            if( e.eventType == eventType ) {
+            if( e.EventType == eventType ) {
                 if (e.GetDialogType() == triggerDialogType) {
-                    Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
+                    Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
                     AddSoundToManager();
                 }
             }
@@ -74,7 +74,7 @@ namespace Game.Audio
         void OnDestroy()
         {
             // Removes the listener too, in case the trigger dialog event never came.
-            Common.ObjectManager.ObjectManagerHub.Instance.DM.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<Common.EventManagement.DialogEvent>( OnDialogEvent );
             SfxManager manager = Common.ObjectManager.ObjectManagerHub.Instance.SFXM;
             manager.RemovePositionedSound( this );
             StopLoop();

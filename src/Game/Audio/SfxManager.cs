@@ -356,7 +356,7 @@ namespace Game.Audio {
 		private void OnInit(InitEvent initEvent) {
 			if (initEvent.EventType == InitType.Done) {
 				Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyEvent);
-				Common.ObjectManager.ObjectManagerHub.Instance.root.Create<GameManager>().character.itemManager.cubeletManager.dispatcher.AddListener<CubeletEvent>(OnCubeletEvent);
+				Events.Instance.AddListener<CubeletEvent>(OnCubeletEvent);
 				Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent>(OnItemEvent);
 			}
 		}

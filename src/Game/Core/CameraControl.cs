@@ -122,6 +122,13 @@ namespace Game.Core {
 			fZoomFactor += deltaZ;
 			fZoomFactor = Mathf.Clamp (fZoomFactor, 0.5f, 2.0f);
 		}
+
+		/// <summary>
+		/// Sets the zoom factor itself, within the same bounds as Zoom.
+		/// </summary>
+		public void ZoomTo (float zoom) {
+			fZoomFactor = Mathf.Clamp (zoom, 0.5f, 2.0f);
+		}
 		
 		public void Rotate(float deltaR) {
 			curAngle += deltaR;

@@ -20,6 +20,8 @@ namespace Game.Core
 		/// <summary>The distance a hit pushes the character back.</summary>
 		public float hitMovementDistance = 0.3f;
 		public float hitMovementDuration = 0.15f;
+		/// <summary>How long the character counts as spawning after its spawn effect starts.</summary>
+		public float spawnDuration = 1f;
 
 		protected Animator animator;
 		protected NavMeshAgent navMeshAgent;
@@ -33,9 +35,12 @@ namespace Game.Core
 		// Movement and skill use are switched off by counters, so nested disables need as many enables.
 		private int movementDisabled;
 		private int skillUseDisabled;
+		// The floor's rule: skill use off as a whole, apart from the counted disables.
+		private bool skillUseForbidden;
 		private bool stunned;
 		private bool stealthed;
 		private float stunEndTime;
+		private float spawnEndTime;
 
 		private AnimationCurve movementCurve;
 		private Vector3 movementDirection;
@@ -161,7 +166,7 @@ namespace Game.Core
 
 		public bool IsSkillUseEnabled()
 		{
-			return skillUseDisabled == 0 && !stunned;
+			return skillUseDisabled == 0 && !stunned && !skillUseForbidden;
 		}
 
 		public virtual void EnableMovement()
@@ -188,6 +193,14 @@ namespace Game.Core
 		public void DisableSkillUse()
 		{
 			skillUseDisabled++;
+		}
+
+		/// <summary>
+		/// Allows or forbids skill use as a whole (the floor's rule); the counted disables still apply.
+		/// </summary>
+		public void EnableSkillUse(bool enable)
+		{
+			skillUseForbidden = !enable;
 		}
 
 		/// <summary>
@@ -330,11 +343,20 @@ namespace Game.Core
 		/// </summary>
 		public void ShowSpawnEffect()
 		{
+			spawnEndTime = Time.time + spawnDuration;
 			GameObject effect = Common.Util.ResourceUtil.Load<GameObject>("enemy_spawn_effect", false);
 			if (effect != null)
 			{
 				effect.Spawn(transform.position, transform.rotation);
 			}
+		}
+
+		/// <summary>
+		/// True while the spawn effect plays: the character neither thinks nor shields yet.
+		/// </summary>
+		public bool IsSpawning()
+		{
+			return Time.time < spawnEndTime;
 		}
 		#endregion
 

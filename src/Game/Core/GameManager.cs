@@ -40,7 +40,7 @@ namespace Game.Core {
 			pickupsEnabled = false;
 			showedFloorOverlay = false;
 
-			Hero player = ObjectManagerHub.Instance.CurrentDungeon.GetHero();
+			Hero player = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 
 			if(!player.IsSpawned()) {
 				SpawnPlayer(player);
@@ -53,7 +53,7 @@ namespace Game.Core {
 
 		private void Start() {
 			
-			Hero player = ObjectManagerHub.Instance.CurrentDungeon.GetHero();
+			Hero player = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			bool playerLoaded = player.IsSpawned();
 
 			DungeonInstance inst = ObjectManagerHub.Instance.currentActivity.mDungeon;
@@ -63,7 +63,7 @@ namespace Game.Core {
 				inst.TrySpawnBuildings();
 			}
 
-			LoadingScreen.FadeForGame(playerLoaded);
+			LoadingScreen.SetVisible(false);
 			
 			Resume(false);
 			
@@ -71,7 +71,7 @@ namespace Game.Core {
 			// spawned hero is reset; pickups stay off.
 			if(playerLoaded) {
 				PlayerDied = true;
-				ObjectManagerHub.Instance.CurrentDungeon.ResetHero(player);
+				player.ResetCurrentHealth();
 			}
 			else {
 				PickupsAllowed = true;
@@ -103,7 +103,7 @@ namespace Game.Core {
 			}
 
 			if(dungeon != null && !dungeon.LevelIntroShown) {
-				string enterString = LocaUtil.GetText("gameplay.floorinfo.enter", new string[] {"floor", DungeonUtil.IntToRomanString(dungeon.GetDungeonLayout())});
+				string enterString = LocaUtil.GetText("gameplay.floorinfo.enter", new string[] {"floor", TextUtil.ToRoman(dungeon.GetDungeonLayout())});
 				string floorName = LocaUtil.GetText(Helpers.StringTable.GetString2(72079) + dungeon.GetLevelName());
 				string enterOverlayText = LocaUtil.GetText("quest.mi.goal.start.basement.floor", new string[] {"floor", floorName});
 				
@@ -151,7 +151,7 @@ namespace Game.Core {
 					// floor.
 					showedFloorOverlay = true;
 
-					if (!ObjectManagerHub.Instance.CurrentDungeon.GetHero().IsSpawned()) {
+					if (!ObjectManagerHub.Instance.HeroManager.GetActiveHero().IsSpawned()) {
 						Invoker.Invoke(ShowFloorInfo, 1f);	// Wait one second before showing info
 					}
 				}
@@ -168,16 +168,16 @@ namespace Game.Core {
 				gameObject.AddComponent<PlayerDeathSequence>();	
 				
 				//Kill the player
-				ObjectManagerHub.Instance.CurrentDungeon.GetHero().Kill(false);
+				ObjectManagerHub.Instance.HeroManager.GetActiveHero().Kill(false);
 			}			
 		}
 		
 		private void OnDisable() {
 			// Stores the controller's current model on the hero before leaving the floor.
 			if(PlayerExtension.GetPlayerController(this) != null)
-				ObjectManagerHub.Instance.CurrentDungeon.GetHero().SetModel(PlayerExtension.GetPlayerController(this).GetModel());
+				ObjectManagerHub.Instance.HeroManager.GetActiveHero().SetModel(PlayerExtension.GetPlayerController(this).GetModel());
 
-			ObjectManagerHub.Instance.CameraP.ZoomTo(0);
+			ObjectManagerHub.Instance.CameraControl.ZoomTo(0);
 			ObjectManagerHub.Instance.CameraControl = null;
 			UIExtension.HideDialog(this, DIALOG_TYPE.HERO_HUD);
 		}
@@ -189,7 +189,7 @@ namespace Game.Core {
 			eem.UnregisterAll();
 
 			ObjectManagerHub UI = ObjectManagerHub.Instance;
-			UIManager UIMgr = UI.UIManager;
+			UIManager UIMgr = UI.DialogManager;
 			GameObject uicanvas = UIMgr.GetHudSlotOne();
 
 			if(uicanvas!=null) {

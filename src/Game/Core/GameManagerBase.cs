@@ -419,9 +419,9 @@ namespace Game.Core
 				lastPauseTime = Time.realtimeSinceStartup;
 			}
 			
-			if (ObjectManagerHub.Instance.TutorialManager.ActiveTutorial != null)
+			if (ObjectManagerHub.Instance.TutorialManager.cIsActive)
 			{
-				ObjectManagerHub.Instance.TutorialManager.ActiveTutorial.Restore();
+				ObjectManagerHub.Instance.TutorialManager.Restore();
 			}
 	    }
 	    

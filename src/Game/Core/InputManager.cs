@@ -228,9 +228,9 @@ namespace Game.Core
             DungeonInstance dungeonInstance = ObjectManagerHub.Instance.currentActivity.mDungeon;
             if (dungeonInstance != null)
             {
-                if (dungeonInstance.CurrentMapInstance != null)
+                if (dungeonInstance != null)
                 {
-                    dungeonInstance.CurrentMapInstance.Cheater();
+                    dungeonInstance.Cheater();
                 }
             }
         }

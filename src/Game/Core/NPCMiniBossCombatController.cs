@@ -36,11 +36,11 @@ namespace Game.Core
 
 			        if (!shownUltimateCharging)
 			        {
-			            if (ObjectManagerHub.GameController.context.IsBossFightReady())
+			            if (AIManager.GetInstance().IsPlayerInCombat())
 			            {
 			                // The warning waits until the boss fight is ready and the AI is
 			                // attacking.
-			                if (baseAI.BaseFSM.GetCurrentStateName() == AISTATES.ATTACK )
+			                if (baseAI.BaseFSM.GetCurrentState() == AISTATES.ATTACK )
 			                {
 			                    shownUltimateCharging = true;
 

@@ -304,7 +304,7 @@ namespace Game.Core
             
             if (weapon != null)
             {
-				if(weapon.GetEquipableItemType() != Common.Item.EQUIPABLE_ITEM_TYPE.WEAPON)
+				if(weapon.ItemEquipType() != Common.Item.EQUIPABLE_ITEM_TYPE.WEAPON)
                 {
                 	throw new InvalidOperationException(weapon.GetName() + " is not a weapon");
                 }

@@ -85,7 +85,7 @@ namespace Game.Gameplay
 			// id, tier and amount are stored even when no visual entry matched.
 			this.id = id;
 			this.tier = tier;
-			itemId = ObjectManagerHub.Instance.invManager.GetCubelets().GetIndex(this.id, this.tier);
+			itemId = InventoryManager.GetCubeletItemId(this.id, this.tier);
 			this.itemAmount = amount;
 		}
 		

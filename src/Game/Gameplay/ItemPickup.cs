@@ -44,10 +44,10 @@ namespace Game.Gameplay
 
 		protected override bool FitsInventory ()
 		{
-			var playerInv = ObjectManagerHub.OM.PlayerControl.Inventory;
+			var playerInv = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			// No inventory counts as not fitting.
 			if(playerInv!=null)
-			if(playerInv.Fits(itemId,itemAmount))
+			if(playerInv.hasEnoughInventorySpace())
 				return true;
 			return false;
 		}
@@ -57,7 +57,7 @@ namespace Game.Gameplay
 			string hudMessageKey = "hud_message_inventory_cant_fit_item_";
 			string[] hudMessageParameter = new string[2];
 			hudMessageParameter[0] = "hud_message_inventory_cant_fit_item_name_prefix";
-			hudMessageParameter[1] = TypeUtil.GetLocalizedTypeName(ObjectManagerHub.OM.DataLoader.GetItemDataService().GetItemFromId(itemId));
+			hudMessageParameter[1] = ((Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId)).GetName();
 			return LocaUtil.GetText( hudMessageKey, hudMessageParameter);
 		}
 
@@ -70,10 +70,10 @@ namespace Game.Gameplay
 		{
 			// Multiplayer asks the network controller. A positive result means the pickup was
 			// granted.
-			if(ObjectManagerHub.OM.ActiveDungeonManager.IsMultiplayer())
-				return ObjectManagerHub.OM.ActiveDungeonManager.FirstPlayerController.NetworkController.RequestItemPickup(itemId,itemAmount)>0;
+			if(ObjectManagerHub.Instance.currentActivity.HasActivity())
+				return ObjectManagerHub.Instance.currentActivity.mLootManager.GetCollectedLoot().GetItems().Exists(i => i.id == itemId);
 			else if(TutorialManager.ShouldCleanupTutorial())
-				return backpack.Add(itemId, itemAmount, true);
+				return backpack.AddByCategoryAndUpdateCount(itemId, itemAmount, true);
 			else
 				LogAddToInventoryWarning();
 			return false;
@@ -85,26 +85,26 @@ namespace Game.Gameplay
 			
 			// Checked before the add, so the message reflects the inventory before this pickup.
 			bool fitsInventory = FitsInventory();
-			var backpack = ObjectManagerHub.OM.PlayerControl.Inventory;
+			var backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			if(backpack != null)
 			{
 				if(AddItemToInventory(backpack))
 				{
-					EventManager.SharedInstance.AddEvent(new PickupEvent(itemId,itemAmount));
+					Events.Instance.Dispatch(new PickupEvent(itemId,itemAmount));
 				}
 			}
 			if(!fitsInventory)
 			{
-				ObjectManagerHub.OM.DialogManager.HUDDialog.ShowHUDMessage(CantFitInventoryMessage(),true);
+				ObjectManagerHub.Instance.DialogManager.ActionButtons.ShowHUDMessage(CantFitInventoryMessage(),true);
 			}
 		}
 
 		public override void OnCollectedTriggered()
 		{
-			if(ObjectManagerHub.OM == null) return;
-			var invButtonGO = ObjectManagerHub.OM.DialogManager.GetPositionByType(UIPositions.Positions.INVENTORY);
+			if(ObjectManagerHub.Instance == null) return;
+			var invButtonGO = ObjectManagerHub.Instance.DialogManager.GetPosition(UIPositions.Positions.INVENTORY);
 			InventoryButton ib = invButtonGO.GetComponent<InventoryButton>();
-			ib.ShowItem(ItemLoader.LoadItemModel(ObjectManagerHub.OM.DataLoader.GetItemDataService().GetItemFromId(itemId)));
+			ib.ShowItem((Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId));
 		}
 
 		protected override void Update()

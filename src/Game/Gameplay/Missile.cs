@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.Core;
-using Game.Common;
 using System.Collections.Generic;
 using Game.Audio;
 
@@ -56,7 +55,7 @@ namespace Game.Gameplay
             }
 
             if (ImpactEffect != null)
-                ImpactEffect.Preload();
+                ImpactEffect.CreatePool(3);
 
             Init();
         }
@@ -176,16 +175,16 @@ namespace Game.Gameplay
             int colLayer = col.gameObject.layer;
 
             // Hitting another projectile destroys this missile without dealing damage.
-            if (colLayer == (int)Layers.Projectile)
+            if (colLayer == LayerMask.NameToLayer("Projectile"))
             {
                 SpawnImpactEffect();
-                if (destroySoundEffectType != SoundEffectType.NoSound)
+                if (destroySoundEffectType != SoundEffectType.None)
                 {
                     Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(destroySoundEffectType, transform.position, soundChannelType);
                 }
                 if (gameObject.activeInHierarchy)
                 {
-                    gameObject.Deactivate();
+                    gameObject.Recycle();
                 }
             }
             else if (col.tag != targetTag) //Friendly fire
@@ -226,7 +225,7 @@ namespace Game.Gameplay
         {
             if (gameObject.activeInHierarchy)
             {
-                gameObject.Deactivate();
+                gameObject.Recycle();
             }
         }
 
@@ -260,7 +259,7 @@ namespace Game.Gameplay
                     }
 
 
-                    if (hitSoundEffectType != SoundEffectType.NoSound)
+                    if (hitSoundEffectType != SoundEffectType.None)
                     {
                         Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(hitSoundEffectType, transform.position, soundChannelType);
                     }
@@ -281,7 +280,7 @@ namespace Game.Gameplay
             if (ImpactEffect == null)
                 return;
 
-            GameObject effect = ImpactEffect.PoolSpawn(transform.position, transform.rotation);
+            GameObject effect = ImpactEffect.Spawn(transform.position, transform.rotation);
             // Puts the effect on layer 0, the default layer, whatever layer the prefab has.
             NGUITools.SetLayer(effect, 0);
         }

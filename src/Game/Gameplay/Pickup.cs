@@ -201,7 +201,7 @@ namespace Game.Gameplay
 				{
 					// Repeats every frame while the item doesn't fit and the player is within 2
 					// units.
-					ObjectManagerHub.Instance.uiManager.hudManager.ShowHUDMessage(CantFitInventoryMessage(),true);
+					ObjectManagerHub.Instance.DialogManager.ActionButtons.ShowHUDMessage(CantFitInventoryMessage(),true);
 				}
 			}
             else
@@ -240,7 +240,7 @@ namespace Game.Gameplay
 
 		virtual protected IGlowableUIElement GetGlowTarget()
 		{
-			var targetTransform = ObjectManagerHub.Instance.uiManager.GetPositionTransform(UIPositions.Positions.INVENTORY);
+			var targetTransform = ObjectManagerHub.Instance.DialogManager.GetPosition(UIPositions.Positions.INVENTORY);
 			if (targetTransform != null)
 			{
 				return targetTransform.GetComponentInChildren<GlowFX>();
@@ -272,9 +272,9 @@ namespace Game.Gameplay
 
 		protected void SendMessageToPlayer(string message)
 		{
-			if (ObjectManagerHub.Instance.uiManager.hudManager != null)
+			if (ObjectManagerHub.Instance.DialogManager.ActionButtons != null)
 			{
-				ObjectManagerHub.Instance.uiManager.hudManager.ShowHUDMessage(message, false);
+				ObjectManagerHub.Instance.DialogManager.ActionButtons.ShowHUDMessage(message, false);
 			}
 		}
 
@@ -284,13 +284,13 @@ namespace Game.Gameplay
         /// </summary>
         protected void AddCurrencyToInventory(CURRENCY_IDs currency, int amount)
         {
-            if (ObjectManagerHub.Instance.saveLoadManager.DoesSaveFileExist())
+            if (ObjectManagerHub.Instance.InventoryManager != null)
             {
-                ObjectManagerHub.Instance.saveLoadManager.currentSave.GetInventory().AddCurrency(currency, amount);
+                ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)currency, amount);
             }
             else if (TutorialManager.ShouldCleanupTutorial())
             {
-                bool result = ObjectManagerHub.Instance.tutorialMoneyManager.GetMoneyMonitor().AddCurrency(currency, amount, false);
+                ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)currency, amount);
             }
             else
             {

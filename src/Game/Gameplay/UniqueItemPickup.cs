@@ -39,8 +39,8 @@ namespace Game.Gameplay
 			itemGuid = guid;
 			
 			// find the correct material for the items quality
-            EquipableItem item = Common.ObjectManager.ObjectManagerHub.Instance.Database.ItemDB.FindEquipedItem(guid);
-			ITEM_QUALITY quality = item.Quality;
+            EquipableItem item = (EquipableItem)Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(guid);
+			ITEM_QUALITY quality = item.Rarity;
 
 			GameObject selectedPrefab = null;
 			foreach (ModelRef mr in modelRefs)
@@ -77,11 +77,11 @@ namespace Game.Gameplay
         /// <returns><c>true</c> if the item fits in the inventory; otherwise, <c>false</c>.</returns>
         protected override bool FitsInventory()
         {
-            Inventory i = Common.ObjectManager.ObjectManagerHub.Instance.CurrentCharacter.GetInventory();
+            Inventory i = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory();
             // No inventory counts as not fitting.
             if(i != null)
             {
-                if (i.HasFreeSlots())
+                if (i.hasEnoughInventorySpace())
                 {
                     return true;
                 }
@@ -101,15 +101,15 @@ namespace Game.Gameplay
         private bool AddUniqueItemToInventory()
 		{
 			// In a party, success means the party inventory returned a non-empty string.
-			if (Common.ObjectManager.ObjectManagerHub.Instance.PartyDB.IsInParty())
+			if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasActivity())
 			{
-				return !string.IsNullOrEmpty(Common.ObjectManager.ObjectManagerHub.Instance.PartyDB.CurrentParty.LocalMember.GetPartyInventory().RequestUniqueItem(itemGuid));
+				return Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mLootManager.GetCollectedLoot().GetLootNames().Contains(itemGuid);
 			}
 			// Outside a party, the item is only added when ShouldCleanupTutorial is true. Every
 			// other case logs a warning and fails.
 			if (Tutorial.TutorialManager.ShouldCleanupTutorial())
 			{
-				return Common.ObjectManager.ObjectManagerHub.Instance.CurrentCharacter.GetInventory().AddUniqueItem(itemGuid, true);
+				return Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().AddItem(Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(itemGuid), 1, true);
 			}
 			LogAddToInventoryWarning();
 			return false;
@@ -121,8 +121,8 @@ namespace Game.Gameplay
 			{
 				base.AddToUI();
 
-				Events.Instance.PickupItem(new PickupEvent(itemGuid));
-				InventorySlot invSlot = Common.ObjectManager.ObjectManagerHub.Instance.CurrentCharacter.GetInventory().GetItemSlot(itemGuid);
+				Events.Instance.Dispatch(new PickupEvent(itemGuid));
+				InventorySlot invSlot = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.Find(s => s.itemKey == itemGuid);
 				// After a successful add, the message still appears if the current character's
 				// inventory has no slot for the guid.
 				if (invSlot == null)
@@ -141,9 +141,9 @@ namespace Game.Gameplay
             Debug.Log("PICKED UP " + itemGuid);
 
             // show the item
-            Transform activeT = Common.ObjectManager.ObjectManagerHub.Instance.UIDB.GetPositionsTransform(UIPositions.Positions.INVENTORY);
+            Transform activeT = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetPosition(UIPositions.Positions.INVENTORY);
 			InventoryButton invButton = activeT.GetComponent<InventoryButton>();
-			invButton.ShowItem(Common.ObjectManager.ObjectManagerHub.Instance.Database.ItemDB.FindEquipedItem(itemGuid));
+			invButton.ShowItem(Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(itemGuid));
 		}
 		protected override void Update()
 		{

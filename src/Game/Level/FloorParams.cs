@@ -102,7 +102,7 @@ namespace Game.Level {
             
             // Below Medium quality, colour grading gets no table at all, even when one is
             // assigned.
-            if( Core.QualityManager.CurrentQuality >= Core.QualityManager.QualityLevel.Medium )
+            if( Core.QualityManager.qualityLevel >= Core.QualityManager.QualityLevel.MediumQuality )
             {
                 gameCamera.GetComponent<Core.CameraControl>().ColorGradingEffect.LutTexture = colorGradingLUT;
             }
@@ -132,7 +132,7 @@ namespace Game.Level {
             ambientTriggerDef.autoplay = true;
             ambientTriggerDef.fadeOutSecs = 1.0f;
             ambientTriggers.triggers = new Audio.SoundTriggers.SoundTriggerDef[]{ ambientTriggerDef };
-            AmbientOneShots ambientOneShots = gameCamera.AddComponent<AmbientOneShots>();
+            Audio.AmbientOneShots ambientOneShots = gameCamera.AddComponent<Audio.AmbientOneShots>();
             ambientOneShots.soundEffectType = ambientOneShot;
             ambientOneShots.nextMinSecs = this.OneShotMinSecs;
             ambientOneShots.nextMaxSecs = this.OneShotMaxSecs;

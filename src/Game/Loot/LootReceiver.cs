@@ -22,6 +22,14 @@ namespace Game.Loot
 			AddCubelet(cubelet);
 		}
 
+		/// <summary>
+		/// The receiver holding more pieces of loot is served first (LootUtil.SortReceivers).
+		/// </summary>
+		public int GetSortPriority()
+		{
+			return items.Count + currencies.Count + cubelets.Count + uniqueIds.Count + costumes.Count;
+		}
+
 		/// <summary>A unique item (by its GUID) that must not drop again.</summary>
 		public void Remove(string guid)
 		{

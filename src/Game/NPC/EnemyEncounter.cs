@@ -173,7 +173,7 @@ namespace Game.NPC {
                         if(b != null) {
                             NavMeshBarrierManager.GetInstance().SetNavmeshBlocked(b, !opened);
                         }
-                        o.ApplyState(opened ? Gameplay.BehaviourState.Opening : BehaviourState.Closing);
+                        o.ApplyState(opened ? Gameplay.BehaviourState.OPEN : BehaviourState.CLOSED);
                         if(instant) {
                             o.animation[o.animation.clip.name].time = o.animation[o.animation.clip.name].length;
                             if(b != null) {

@@ -83,7 +83,7 @@ namespace Game.NPC
 				nPCController = npcPrefab.AddComponent<NPCController>();
 			}
 			nPCController.SetModels(nPCModelInfo.Model, nPCModelInfo.DeathModel, nPCModelInfo.DeathModelLowQuality);
-			nPCController.SetProjectileSpawnAnchor(nPCModelInfo.ProjectileSpawnAnchor);
+			nPCController.projectileSpawnAnchor = nPCModelInfo.ProjectileSpawnAnchor;
 			nPCController.category = nPCModelInfo.category;
 			GameObject model = nPCController.GetModel();
 			model.AddComponent<CharacterMaterialModifier>();

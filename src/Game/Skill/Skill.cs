@@ -114,6 +114,14 @@ namespace Game.Skill
         return Mathf.Max(0,thisLevel.coolDown-(Time.fixedTime - lastUsedTime));
       }
 
+      /// <summary>
+      /// Makes the skill ready at once, as if never used.
+      /// </summary>
+      public void ResetCooldown()
+      {
+        lastUsedTime = float.NegativeInfinity;
+      }
+
       public float GetCooldownRatio()
       {
         // 1 right after use, falling to 0. Example: 3 seconds left of 12 gives 0.25.

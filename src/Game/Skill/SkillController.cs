@@ -54,6 +54,20 @@ namespace Game.Skill
 			return skill;
 		}
 
+		/// <summary>
+		/// Makes every skill of the build ready at once.
+		/// </summary>
+		public void ResetCooldowns()
+		{
+			foreach (Skill skill in skills)
+			{
+				if (skill != null)
+				{
+					skill.ResetCooldown();
+				}
+			}
+		}
+
 		public void SetDisabledSkillIndices(HashSet<int> indices)
 		{
 			disabledIndices = new HashSet<int>(indices);

@@ -310,7 +310,7 @@ namespace Game.UI
 			component.bottomAnchor.absolute = num2;
 			component.topAnchor.absolute = num2;
 			Events.Instance.AddListener<DungeonChestEvent>(HandleDungeonChestEvent);
-			m_playerTransform = ObjectManagerHub.Instance.PlayerManager.PlayerController.NamesContainer.transform.Find("player_names");
+			m_playerTransform = PlayerExtension.GetPlayerObject(this).transform.Find("player_names");
 			m_hudTextContainer = ObjectManagerHub.Instance.DialogManager.CreateHudObject(ResourceUtil.Load<GameObject>("GUI/HUD/Game/HUD_DungeonHudText", false), HUD_LAYERS.DUNGEON);
 			m_hudTextContainer.GetComponent<UIFollowTarget>().target = m_playerTransform;
 			m_hudText = m_hudTextContainer.GetComponentInChildren<HUDText>();
@@ -476,18 +476,18 @@ namespace Game.UI
 		{
 			// Applies only when progress exists, no reward panel is open, the potion tutorial has
 			// not run, and the intro tutorial is past step 1.
-			return !(ObjectManagerHub.Instance.TutorialManager.TutorialProgress == null) 
-				&& !ObjectManagerHub.Instance.FloorManager.IsAnyRewardPanelOpen() 
-				&& ObjectManagerHub.Instance.TutorialManager.TutorialProgress.GetTutorialValueByKey(TutorialValue.PotionTutorial) <= 0
-				&& ObjectManagerHub.Instance.TutorialManager.TutorialProgress.GetTutorialValueByKey(TutorialValue.IntroTutorial) > 1;
+			return !(ObjectManagerHub.Instance.TutorialManager.pTutorialValues == null) 
+				&& !ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.FLOOR_STATS_DIALOG) 
+				&& ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.PotionTutorial) <= 0
+				&& ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial) > 1;
 		}
 
 		private void ActivatePotionTutorial()
 		{
 			if (ObjectManagerHub.Instance.InventoryManager.GetInventory().UseableItemCount(0) > 0)
 			{
-				ObjectManagerHub.Instance.TutorialManager.SetTutorialProgressVisibility(true);
-				ObjectManagerHub.Instance.TutorialManager.ActivateTutorialByKey(ActionKey.DrinkPotion);
+				ObjectManagerHub.Instance.TutorialManager.SetActive(true);
+				ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.DrinkPotion);
 				// The tutorial fires at most once per controller. With no potion of item 0 it is
 				// retried on every fixed step while health stays low.
 				m_potionTutorialApplicable = false;

@@ -34,13 +34,13 @@ namespace Game.UI
         #region UnityMethods
         private void Start()
         {
-            Common.EventManagement.EventDispatcher dispatcher = Common.ObjectManager.ObjectManagerHub.Instance.EventManager.Dispatcher;
+            Common.EventManagement.Events dispatcher = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher;
             dispatcher.AddListener<DialogEvent>(OnDialogEvent);
         }
 
         private void OnDestroy()
         {
-            Common.EventManagement.EventDispatcher dispatcher = Common.ObjectManager.ObjectManagerHub.Instance.EventManager.Dispatcher;
+            Common.EventManagement.Events dispatcher = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher;
             dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
         }
         #endregion
@@ -55,7 +55,7 @@ namespace Game.UI
             }
             // The lower-cased kind name is the title key and the suffix of the help text key.
             string type = quantity.Kind.ToString().ToLower();
-            icon.spriteName = quantity.IconName;
+            icon.spriteName = quantity.Sprite;
             titleLabel.text = LocaUtil.GetText(type);
             numbersLabel.text = GetNumberLabel(quantity);
             textLabel.text = Common.Util.LocaUtil.GetText(Common.Util.Locas.HLP + LocaUtil.SUFFIX_COCKPIT_GEN_OBJECTIVE + type);
@@ -64,7 +64,7 @@ namespace Game.UI
             if (quantity.Kind == QuantityFacade.Type.Xp)
             {
                 levelInfo.SetActive(true);
-                levelLabel.text = LocaUtil.GetText(Locas.Objective_PlayerLevel__I, string.Empty, Common.ObjectManager.ObjectManagerHub.Instance.PlayerManager.GetLevel().ToString());
+                levelLabel.text = LocaUtil.GetText(Locas.Objective_PlayerLevel__I, string.Empty, Common.ObjectManager.ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl().ToString());
             }
             else 
             {
@@ -74,13 +74,13 @@ namespace Game.UI
         
         private void SetNumberFillWidth(QuantityFacade quantity)
         {
-            clippedMeter.maxValue = quantity.maxQuantity;
+            clippedMeter.maxValue = quantity.MaxAmount;
             // A max of int.MaxValue means unbounded. The fill bars are hidden then, and also when
             // no TypeColor matches the kind.
-            bool show = quantity.maxQuantity < int.MaxValue && SetColors(quantity.Kind);
+            bool show = quantity.MaxAmount < int.MaxValue && SetColors(quantity.Kind);
             clippedMeter.fill.enabled = show;
             clippedMeter.fillPrevious.enabled = show;
-            clippedMeter.AnimateValueTo(quantity.currentQuantity);
+            clippedMeter.AnimateValueTo(quantity.Amount);
             headerLabel.text = Common.Util.LocaUtil.GetText(GetHeaderLocaKey(quantity));
         }
 
@@ -123,15 +123,15 @@ namespace Game.UI
 
         private string GetNumberLabel(QuantityFacade quantity) 
         {   
-            if (quantity.maxQuantity != int.MaxValue)
+            if (quantity.MaxAmount != int.MaxValue)
             {
                 // The current value is rounded to the nearest integer, e.g. 12.6 of 50 shows 13
                 // against 50.
-                return TextUtil.FormatRatio(Mathf.RoundToInt(quantity.currentQuantity), quantity.maxQuantity);
+                return TextUtil.FormatRatio(Mathf.RoundToInt(quantity.Amount), quantity.MaxAmount);
             }
             else
             {
-                return TextUtil.FormatInteger(Mathf.RoundToInt(quantity.currentQuantity));
+                return TextUtil.FormatInteger(Mathf.RoundToInt(quantity.Amount));
             }
         }
 
@@ -142,10 +142,10 @@ namespace Game.UI
         /// </summary>
         public static void Trigger(QuantityFacade quantity, GameObject caller)
         {
-            GameObject infoGo = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetPopup(DIALOG_TYPE.QUANTITY_FACADE_INFO);
+            GameObject infoGo = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO);
             if (infoGo == null)
             {
-                infoGo = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.TriggerOpenDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO, caller, true, string.Empty, false);
+                infoGo = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO, caller, true, string.Empty, false);
             }
             if (infoGo != null)
             {
@@ -165,7 +165,7 @@ namespace Game.UI
             // Only a full-size event from the side menu or quest list closes this dialog.
             if (e.GetDialogType() == DIALOG_TYPE.SIDE_MENU_DIALOG || e.GetDialogType() == DIALOG_TYPE.QUEST_LIST)
             {
-                DialogEventType dialogEventType = e.dialogEventType;
+                DialogEventType dialogEventType = e.EventType;
 
                 if (dialogEventType == DialogEventType.FullSize)
                 {

@@ -76,7 +76,7 @@ namespace Game.UI
 
             var multiplierTablet = 1.0f;
 
-            if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.LARGE_PHONE) {
+            if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.LARGE_PHONE) {
                 multiplierTablet = 1.2f;
             }
 
@@ -99,15 +99,15 @@ namespace Game.UI
             this.maskStartPos.y += this.staticSprite.height * 0.5f / movingCamScaleX;
 
             var offset = new Vector3(65.0f, 65.0f, 0.0f);
-            if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.LARGE_TABLET)
+            if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.LARGE_TABLET)
             {
                 offset = offset + new Vector3(-20, -20);
             }
-            else if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.LARGE_PHONE)
+            else if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.LARGE_PHONE)
             {
                 offset = offset + new Vector3(-10, -10);
             }
-            else if (ObjectManagerHub.Instance.DialogManager.currentLayout == UI_LAYOUT.PHONE)
+            else if (ObjectManagerHub.Instance.DialogManager.UILayout == UI_LAYOUT.PHONE)
             {
                 offset = offset + new Vector3(25, -5);
             }
@@ -264,7 +264,7 @@ namespace Game.UI
                     {
                         if (endPosNorm.magnitude > 96.0f)
                         {
-                            Dispatcher.DispatchEvent(new TouchJoystickEvent(TouchJoystickEventType.ShortSwipe, endPosNorm));
+                            Dispatcher.Dispatch(new TouchJoystickEvent(TouchJoystickEventType.ShortSwipe, endPosNorm));
                         }
                     }
                 }

@@ -69,6 +69,26 @@ namespace Game.Util
 		}
 
 		/// <summary>
+		/// Fills colliders with those on the layer layerName within radius of the path lookAhead
+		/// long along origin's forward direction (the list is reused, not reallocated).
+		/// </summary>
+		public static void GetCollidersAroundPositionRadiusSwept(List<Collider> colliders, float radius, float lookAhead, Transform origin, string layerName)
+		{
+			colliders.Clear();
+			Vector3 start = origin.position;
+			Vector3 path = origin.forward * lookAhead;
+			foreach (Collider c in Physics.OverlapSphere(start + path * 0.5f, lookAhead * 0.5f + radius, LayerMask.GetMask(layerName)))
+			{
+				Vector3 offset = c.transform.position - start;
+				float along = lookAhead > 0 ? Mathf.Clamp(Vector3.Dot(offset, path) / (lookAhead * lookAhead), 0, 1) : 0;
+				if (Vector3.Distance(c.transform.position, start + path * along) <= radius)
+				{
+					colliders.Add(c);
+				}
+			}
+		}
+
+		/// <summary>
 		/// The radius of a sphere or capsule collider in world units; defaultRadius for others.
 		/// </summary>
 		public static float GetColliderRadius(Collider collider, float defaultRadius)

@@ -48,6 +48,7 @@ namespace Common.UI.Dialogs
         [SerializeField]
         public UIButton okButton;
         public UILabel inventoryFull;
+        public UIWidget infoBox;
         public BoxCollider blocker;
         public BundleScrollView bundle;
 
@@ -86,10 +87,10 @@ namespace Common.UI.Dialogs
 
             //look for the existance of leftover loot types to determine the message
             //if nothing is left over, inventory full is not the message for the player
-            if (currentBundleData.Inventory.cubelets().Count <= 0 &&
-                currentBundleData.Inventory.currencies().Count <= 0 &&
+            if (currentBundleData.Inventory.GetCubelets().Count <= 0 &&
+                currentBundleData.Inventory.GetCurrencies().Count <= 0 &&
                 currentBundleData.Inventory.GetLootNames().Count <= 0 &&
-                currentBundleData.Inventory.items().Count <= 0
+                currentBundleData.Inventory.GetEquipables().Count <= 0
                 )
             {
                 // Inventory holds the rewards that could not be stored. When all four lists are
@@ -122,7 +123,7 @@ namespace Common.UI.Dialogs
 
             EnableUserInteraction(true);
 
-            ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(SoundEffectType.UI_Congratulations_1210, Vector3.zero, SoundChannelType.UI, 0.2f);
+            ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(SoundEffectType.UIJingleItemReceived, Vector3.zero, SoundChannelType.UI, 0.2f);
         }
 
         private void SelectedAppropriateModel()
@@ -227,13 +228,13 @@ namespace Common.UI.Dialogs
         void DistributeLoot()
         {
             //loot messages which didn't exist before are new
-            List<Currency> currencies = currentBundleData.Loot.currencies();
+            List<Currency> currencies = currentBundleData.Loot.GetCurrencies();
             for (int i = 0; i < currencies.Count; i++)
             {
                 Currency obtainedCur = currencies[i];
 
                 bool hasInitialLoot = false;
-                foreach (Currency each in currentBundleData.Inventory.currencies())
+                foreach (Currency each in currentBundleData.Inventory.GetCurrencies())
                 {
                     //compare if the currency already existed
                     if (each.id == obtainedCur.id)
@@ -258,13 +259,13 @@ namespace Common.UI.Dialogs
             }
 
             //loot message which didn't exist before are new
-            List<Item> items = currentBundleData.Loot.items();
+            List<Item> items = currentBundleData.Loot.GetEquipables();
             for (int i = 0; i < items.Count; i++)
             {
                 Item obtainedItem = items[i];
 
                 bool hasInitialLoot = false;
-                foreach (Item each in currentBundleData.Inventory.items())
+                foreach (Item each in currentBundleData.Inventory.GetEquipables())
                 {
                     if (each.id == obtainedItem.id)
                     {
@@ -302,7 +303,7 @@ namespace Common.UI.Dialogs
             }
 
             // Runs once per dismissal, after the glows are chosen from the bundle data.
-            ObjectManagerHub.Instance.ilm.IntegrateLoot(currentBundleData.Loot);
+            ObjectManagerHub.Instance.InventoryManager.IntegrateLoot(currentBundleData.Loot);
         }
 
         public void OnHistoryBack()
@@ -328,7 +329,7 @@ namespace Common.UI.Dialogs
         }
         void TriggerMeter(CURRENCY_IDs c)
         {
-            QuantityMeter meter = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter(UIUtil.GetCurrencyIndex(c));
+            QuantityMeter meter = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter((QuantityFacade.Type)c);
 
             if (meter != null)
             {

@@ -51,7 +51,7 @@ namespace Common.UI.Dialogs
             itemInfos = new List<string>();
 
             // create currency item buttons
-            var currencies = loot.Currencies();
+            var currencies = loot.GetCurrencies();
             for (int i = 0; i < currencies.Count; i++)
             {
                 Currency c = currencies[i];
@@ -60,7 +60,7 @@ namespace Common.UI.Dialogs
                 bool isOverflow = false;
                 // A currency counts as overflowing when its id appears in overflow, whatever the
                 // amount.
-                foreach (var other in overflow.Currencies())
+                foreach (var other in overflow.GetCurrencies())
                 {
                     if (other.id == c.id)
                     {
@@ -83,7 +83,7 @@ namespace Common.UI.Dialogs
                 itemInfos.Add(info);
             }
 
-            ProcessItems(loot.Items(), overflow.Items());
+            ProcessItems(loot.GetEquipables(), overflow.GetEquipables());
 
             // create item item buttons
             var items = loot.GetLootNames();
@@ -97,7 +97,7 @@ namespace Common.UI.Dialogs
 
                 CreateNextItemButton(item, 1, itemButtonPrefab);
 
-                string info = item.GetInfoText().summary;
+                string info = item.GetInfoText().text;
                 // append overflow
                 if (isOverflow)
                 {
@@ -122,11 +122,11 @@ namespace Common.UI.Dialogs
 
             // create cubelet item buttons
             var cubelets = new List<Common.Material.Item>();
-            foreach (var c in loot.Cubelets())
+            foreach (var c in loot.GetCubelets())
             {
                 // Cubelets are mapped to item ids by type and tier so they can reuse the item
                 // path.
-                cubelets.Add(new Common.Material.Item(ObjectManagerHub.Instance.Config.Cubelets().GetItemIdByCubeletTypeAndTier(c.id, c.tier), c.amount));
+                cubelets.Add(new Common.Material.Item(InventoryManager.GetCubeletItemId(c.id, c.tier), c.amount));
             }
             if(cubelets.Count > 0)
             {
@@ -186,7 +186,7 @@ namespace Common.UI.Dialogs
             for (int i = 0; i < loot.Count; i++)
             {
                 Item.Item item = (Item.Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(loot[i].id);
-                var icon = item.GetIcon();
+                var icon = item.BaseSpriteName();
                 // check if overflow
                 bool isOverflow = false;
                 foreach (var other in overflow)
@@ -207,7 +207,7 @@ namespace Common.UI.Dialogs
                     _CreateNextItemButton(icon, loot[i].amount, itemButtonPrefab);
                 }
 
-                string info = item.GetInfoText().summary;
+                string info = item.GetInfoText().text;
                 // append overflow
                 if (isOverflow)
                 {

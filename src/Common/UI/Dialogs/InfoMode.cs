@@ -43,7 +43,7 @@ namespace Common.UI.Dialogs
             _instances.Clear();
             // Spawners append their instances to _instances; since it is cleared first, it holds
             // only those reported for the latest event.
-            Events.Dispatcher.Dispatch(new InfoModeEvent(type, ref _instances));
+            Events.Instance.Dispatch(new InfoModeEvent(type, ref _instances));
         }
 
         /// <summary>

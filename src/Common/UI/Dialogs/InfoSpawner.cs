@@ -38,7 +38,7 @@ namespace Common.UI.Dialogs
         {
             // Subscribed in Start, so a spawner whose Start has not run when Spawn is raised
             // misses that event.
-            Events.Dispatcher.AddListener<InfoModeEvent>(OnInfoMode);
+            Events.Instance.AddListener<InfoModeEvent>(OnInfoMode);
             StartActions();
         }
 
@@ -82,7 +82,7 @@ namespace Common.UI.Dialogs
 
         private void OnDestroy()
         {
-            EventManagement.Events.Dispatcher.RemoveListener<InfoModeEvent>(OnInfoMode);
+            EventManagement.Events.Instance.RemoveListener<InfoModeEvent>(OnInfoMode);
             DestroyActions();
         }
     }

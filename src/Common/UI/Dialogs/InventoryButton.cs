@@ -117,7 +117,7 @@ namespace Common.UI.Dialogs
 			}
 			UpdateIconDisplay();
 
-			if (AIManager.InCombat() || ObjectManagerHub.Instance.CombatManager.IsInCombat())
+			if (AIManager.InCombat())
 			{
 				// Player is in combat, disable button
 				wasEnabled = false;
@@ -252,11 +252,11 @@ namespace Common.UI.Dialogs
 		/// </summary>
 		public void OpenHeroOverview()
 		{
-			if (ObjectManagerHub.Instance.CombatManager.IsInCombat ()) {
+			if (AIManager.InCombat ()) {
 				ShowNoInventoryInCombat ();
 				return;
 			}
-			if (ObjectManagerHub.Instance.PlayerInventoryManager.GetInventoryItemObject () == null) {
+			if (ObjectManagerHub.Instance.HeroManager.GetActiveHero () == null) {
 				var popUp = PopUpUtil.ShowLocalizedNotice ();
 			} else {
 				DIALOG_TYPE dialogType = DIALOG_TYPE.HERO_OVERVIEW_DIALOG;
@@ -274,13 +274,13 @@ namespace Common.UI.Dialogs
 
 		void ShowNoInventoryInCombat(){
 			string text = LocaUtil.GetText (LocaKeys.INFO_NOTAVAILABLE_INCOMBAT);
-			ObjectManagerHub.Instance.DialogManager.DialogDispatcher.ShowHUDMessage(text, true);
+			ObjectManagerHub.Instance.DialogManager.ActionButtons.ShowHUDMessage(text, true);
 		}
 
 		public void UpdateBanner()
 		{
 			// An empty name when there is no Player keeps the banner hidden below.
-			playerNameLabel.text = ObjectManagerHub.Instance.Player != null ? ObjectManagerHub.Instance.Player.GetName() : "";
+			playerNameLabel.text = ObjectManagerHub.Instance.Player != null ? ObjectManagerHub.Instance.Player.GetUsername() : "";
 			SetBannerActive(ObjectChecks.IsGated(PlayerExtension.GetPlayerObject(this), NullValues.DefaultKey) && !string.IsNullOrEmpty(playerNameLabel.text));
 		}
 
@@ -304,11 +304,11 @@ namespace Common.UI.Dialogs
 			if (!string.IsNullOrEmpty (nameOverride)) {
 				uiButton.GetComponent<InventoryButton> ().SetHeroName (nameOverride);
 			} else {
-				bool active = !ReferenceEquals (ObjectManagerHub.Instance.PlayerInventoryManager.GetInventoryItemObject (), HeroHolder.Value);
+				bool active = !ReferenceEquals (ObjectManagerHub.Instance.HeroManager.GetActiveHero (), HeroHolder.Value);
 				overviewAnchor.gameObject.SetActive (active);
 				uiButton.GetComponent<InventoryButton> ().HeroNameEnabled = active;
-				if (ObjectManagerHub.Instance.PlayerInventoryManager.GetInventoryItemObject () != null) {
-					uiButton.GetComponent<InventoryButton> ().SetHeroName (ObjectManagerHub.Instance.PlayerInventoryManager.GetInventoryItemObject ().GetName ());
+				if (ObjectManagerHub.Instance.HeroManager.GetActiveHero () != null) {
+					uiButton.GetComponent<InventoryButton> ().SetHeroName (ObjectManagerHub.Instance.HeroManager.GetActiveHero ().GetName ());
 				}
 			}
 			UpdateBanner();

@@ -1,3 +1,4 @@
+using Common.EventManagement;
 using Game.Skill;
 using UnityEngine;
 

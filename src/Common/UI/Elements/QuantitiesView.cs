@@ -60,6 +60,22 @@ namespace Common.UI.Elements
 			return null;
 		}
 
+		/// <summary>
+		/// Hides the whole view (a dialog that covers it); the meters keep their layout.
+		/// </summary>
+		public void Hide()
+		{
+			gameObject.SetActive(false);
+		}
+
+		/// <summary>
+		/// Shows the view again after Hide, with the meters as they were.
+		/// </summary>
+		public void Restore()
+		{
+			gameObject.SetActive(true);
+		}
+
 		private static void Show(QuantityMeter meter, QuantityLayout layout)
 		{
 			if (meter != null)

@@ -103,8 +103,8 @@ namespace Common.UI.Elements
 
 				if( buildingId != BUILDING_IDs.NONE )
 				{
-					UIBuildingTrigger trigger = ObjectManagerHub.Instance.BuildingManager.GetBuilding(buildingId).GetComponent<UIBuildingTrigger>();
-					trigger.OnClick();
+					BuildingComponent trigger = ObjectManagerHub.Instance.BuildingManager.GetBuilding(buildingId).GetComponent(BUILDING_COMPONENT_TYPE.UPGRADE);
+					trigger.OpenDialog(gameObject);
 				}
 			}
 			else
@@ -496,7 +496,7 @@ namespace Common.UI.Elements
 			if( quantity != null && quantity.Kind == QuantityFacade.Type.Xp )
 			{
 				// For Xp the label shows the player level, not the amount.
-				label.text = TextUtil.FormatCountLabel( ObjectManagerHub.Instance.ma.GetCurrentPlayerLevel(), true );
+				label.text = TextUtil.FormatCountLabel( ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl(), true );
 				return;
 			}
 			

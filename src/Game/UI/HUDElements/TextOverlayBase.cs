@@ -93,14 +93,14 @@ namespace Game.UI.HUDElements
         public static TextOverlayBase CreateOverlay(TextOverlayType type, string text, bool skipIfNoPlayer = true, bool ignoreQueue = false) {
             // Returns null when there is no safe-area root, or when there is no player and
             // skipIfNoPlayer is set, so callers must check the result.
-            if (Common.ObjectManager.ObjectManagerHub.Instance.camOverlayManager == null || Common.ObjectManager.ObjectManagerHub.Instance.camOverlayManager.GetSafeAreaRoot() == null || (!PlayerExtension.HasPlayer() && skipIfNoPlayer))
+            if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager == null || Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetHudSlotOne() == null || (!PlayerExtension.HasPlayer() && skipIfNoPlayer))
                 return null;
 
             GameObject textObj = Instantiate(Resources.Load(overlayPrefabs[(int) type])) as GameObject;
             // Reparenting keeps world scale, which alters localScale, so the prefab's own scale is
             // restored afterwards.
             Vector3 isolatedScale = textObj.transform.localScale;
-            textObj.transform.parent = Common.ObjectManager.ObjectManagerHub.Instance.camOverlayManager.GetSafeAreaRoot().transform;
+            textObj.transform.parent = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetHudSlotOne().transform;
             Common.Util.GameObjectUtil.InitializeObject(textObj);
             textObj.transform.localScale = isolatedScale;
             var textOverly = textObj.GetComponent<TextOverlayBase>();
@@ -110,7 +110,7 @@ namespace Game.UI.HUDElements
             label.ProcessText();
 
 			// Ensure label fits within width.
-			float width = label.localSize.x * (label.transform.lossyScale.x / Common.ObjectManager.ObjectManagerHub.Instance.camOverlayManager.GetSafeAreaRoot().transform.lossyScale.x);
+			float width = label.localSize.x * (label.transform.lossyScale.x / Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetHudSlotOne().transform.lossyScale.x);
 			// The limit is in 768-unit-high UI space with 200 px of margin: at 1920x1080 it is
 			// 1720*768/1080, about 1223.
 			float maxWidth = (Screen.width - 200) * 768f / Screen.height;
@@ -133,7 +133,7 @@ namespace Game.UI.HUDElements
         public static TextOverlayBase CreateOverlayWithTopOffset(TextOverlayType type, string text, int topOffset) {
             var textOverlay = CreateOverlay(TextOverlayType.LevelIntro, text);
             if (topOffset != 0 && textOverlay != null) {
-                Transform parentXform = Common.ObjectManager.ObjectManagerHub.Instance.camOverlayManager.overlayRoot.transform;
+                Transform parentXform = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetHudSlotOne().transform;
                 var widget = textOverlay.GetComponent<UIWidget>();
                 widget.updateAnchors = UIRect.AnchorUpdate.OnUpdate;
                 widget.bottomAnchor.Set(parentXform, 1, -topOffset);
@@ -161,7 +161,7 @@ namespace Game.UI.HUDElements
             // Mutes the sound while time is paused instead of stopping it, so it comes back at its
             // default volume.
             if (mTypingAS != null)
-                mTypingAS.audioSource.volume = (Time.timeScale > 0) ? mTypingAS.defaultVolume : 0;
+                mTypingAS.audioSource.volume = (Time.timeScale > 0) ? mTypingAS.fullVolume : 0;
         }
         
         protected void StopTypingSound()

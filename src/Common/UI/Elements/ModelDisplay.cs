@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace Common.UI.Elements
+{
+	/// <summary>
+	/// Shows one 3D model under modelRoot in a dialog; a new model replaces the one shown.
+	/// </summary>
+	public class ModelDisplay : MonoBehaviour
+	{
+		public Transform modelRoot;
+
+		private GameObject current;
+
+		/// <summary>
+		/// Puts the model (an instance the caller made) in place of the shown one; a non-empty
+		/// name renames it.
+		/// </summary>
+		public void SetMesh(GameObject model, string name)
+		{
+			if (current != null)
+			{
+				current.transform.parent = null;
+				Destroy(current);
+			}
+			current = model;
+			if (model == null)
+			{
+				return;
+			}
+			if (!string.IsNullOrEmpty(name))
+			{
+				model.name = name;
+			}
+			model.transform.parent = modelRoot != null ? modelRoot : transform;
+			model.transform.localPosition = Vector3.zero;
+			model.transform.localRotation = Quaternion.identity;
+		}
+	}
+}

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using Game.NPC;
+using UnityEngine;
+
+namespace Game.Arena
+{
+    /// <summary>
+    /// One wave's enemy spawns in the arena: it spawns their monsters and tracks them until they
+    /// are all defeated.
+    /// </summary>
+    public class ArenaWavePattern : MonoBehaviour
+    {
+        private List<GameObject> monsters = new List<GameObject>();
+
+        /// <summary>
+        /// Spawns the monster of each spawn below the pattern; each reports its death back through
+        /// a DeathNotification.
+        /// </summary>
+        public void Spawn()
+        {
+            foreach (EnemySpawn spawn in GetComponentsInChildren<EnemySpawn>())
+            {
+                GameObject monster = spawn.TriggerSpawn().gameObject;
+                monster.AddComponent<DeathNotification>();
+                monsters.Add(monster);
+            }
+        }
+
+        public void MonsterDied(GameObject monster)
+        {
+            monsters.Remove(monster);
+        }
+
+        public bool AllMonstersDefeated()
+        {
+            return monsters.Count == 0;
+        }
+
+        /// <summary>
+        /// Removes the monsters still standing.
+        /// </summary>
+        public void Clear()
+        {
+            foreach (GameObject monster in monsters)
+            {
+                Destroy(monster);
+            }
+            monsters.Clear();
+        }
+    }
+}
