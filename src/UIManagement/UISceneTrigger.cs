@@ -37,11 +37,11 @@ namespace UIManagement
 			
 			// Funnel events are tracked only once the tutorial is completed. Every matching
 			// condition fires, not just the first.
-			if (tm.Completed)
+			if (tm.IsIntroCompleted())
 			{
 				ObjectManagerHub omT = ObjectManagerHub.Instance;
 				TutorialManager tmT = omT.TutorialManager;
-				TutorialValues tv = tmT.Values;
+				TutorialValues tv = tmT.pTutorialValues;
 
 				int introTut = tv.GetValue(TutorialValue.IntroTutorial);
 
@@ -51,7 +51,7 @@ namespace UIManagement
 				{
 					if (stage >= tc.largerEqual && stage < tc.lowerThan)
 					{
-						tc.trackEvents.Track();
+						tc.trackEvents.Trigger();
 					}
 				}
 			}

@@ -26,7 +26,7 @@ namespace UIManagement
 			if (GameServer.IsReady)
 			{
 				UIExtension.ShowDialog<ShopData, ShopAndState>(this, DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.DailyOffer, shop, -1), gameObject);
-				ObjectManagerHub.Instance.BannerManager.QueueAndPauseOrTrigger(new List<BannerPlacement>{BannerPlacement.EnterShop1, BannerPlacement.EnterShop2, BannerPlacement.EnterShop3}, null, false);
+				ObjectManagerHub.Instance.BannerManager.ShowSequence(new List<BannerPlacement>{BannerPlacement.EnterShop1, BannerPlacement.EnterShop2, BannerPlacement.EnterShop3}, null, false);
 			}
 		}
 

@@ -14,6 +14,8 @@ namespace Common.Item
 		public string creatorUsername;
 		public int blueprintID;
 		public float itemTier;
+		/// <summary>The item's power rating, as the server rolled it.</summary>
+		public float power;
 		public int itemVariation;
 		public List<ItemEffect> baseItemEffects = new List<ItemEffect>();
 		public List<ItemEffect> randomItemEffects = new List<ItemEffect>();

@@ -25,6 +25,11 @@ namespace Common.Item
 			return craftedItemData.GUID;
 		}
 
+		public CraftedItemData GetCraftedData()
+		{
+			return craftedItemData;
+		}
+
 		public string GetDisplayName()
 		{
 			return GetName();

@@ -135,6 +135,36 @@ namespace Common.Messaging
 			return result;
 		}
 		
+		/// <summary>
+		/// The listed messages whose loot can still be claimed.
+		/// </summary>
+		public List<Message> GetProcessableMessages()
+		{
+			List<Message> result = new List<Message>();
+			
+			foreach (Message msg in GetMessagesByType())
+			{
+				if (msg.GetState() == MessageState.Default && msg.HasLootAttachments())
+				{
+					result.Add(msg);
+				}
+			}
+			
+			return result;
+		}
+		
+		/// <summary>
+		/// Claims the loot of every processable message at once, into the inventory without a
+		/// pickup screen for each.
+		/// </summary>
+		public void ProcessAll()
+		{
+			foreach (Message msg in GetProcessableMessages())
+			{
+				msg.RequestPickup(true);
+			}
+		}
+		
 		private bool IgnoreMsg(MessageUtil.MessageType[] types, Message msg)
 		{
 			foreach (MessageUtil.MessageType type in types)

@@ -1,9 +1,29 @@
+using System.Collections;
+using System.IO;
 using System;
+using ClientData;
+using Common.Achievements;
+using Common.Banner;
+using Common.Dungeon;
+using Common.GlobalModifier;
+using Common.Hero;
+using Common.Item;
+using Common.Messaging;
+using Common.Social;
+using Common.Tracking;
 using Common.Util;
+using Game.Audio;
+using Game.Core;
+using Game.Skill;
+using GameDataEditor;
+using IconRendering;
 using Login;
 using Server;
+using Tutorial;
 using UIManagement;
 using UnityEngine;
+using Village.Buildings;
+using Village.Familytree;
 
 namespace Common.ObjectManager
 {
@@ -11,7 +31,7 @@ namespace Common.ObjectManager
 	/// The game's hub: the object of the first scene that starts the services and through which
 	/// the rest of the game reaches them. It lives for the whole run.
 	/// </summary>
-	public partial class ObjectManagerHub : MonoBehaviour
+	public class ObjectManagerHub : MonoBehaviour
 	{
 		/// <summary>
 		/// The setting that names a game server URL on this machine; without it the game plays
@@ -123,6 +143,201 @@ namespace Common.ObjectManager
 			{
 				Instance = null;
 			}
+		}
+
+		/// <summary>The game's event tracker (Tapjoy).</summary>
+		public IEventTracker MetricsTracker { get; private set; }
+
+		public RenderingStateFactory RenderingStateFactory { get; private set; }
+
+		void StartPlatform()
+		{
+			RenderingStateFactory = new RenderingStateFactory();
+		}
+
+		/// <summary>The name of the data bundle beside the game's streaming assets.</summary>
+		public const string StaticDataBundle = "staticdata";
+
+		public Static Static { get; private set; }
+
+		/// <summary>
+		/// Creates the static data and loads every table to the end, in this call, before any
+		/// other service reads them. The bundle stays set for the tables read later.
+		/// </summary>
+		void StartData()
+		{
+			Static = new Static();
+			Static.SetBundle(AssetBundle.CreateFromFile(Path.Combine(Application.streamingAssetsPath, StaticDataBundle)));
+			IEnumerator loading = Static.LoadBlueprints();
+			while (loading.MoveNext())
+			{
+			}
+			Logger.Log("[ObjectManagerHub] Static data loaded", LoggerCategory.OM);
+		}
+
+		public InventoryManager InventoryManager { get; private set; }
+
+		public MessageManager MessageManager { get; private set; }
+
+		public ClientVariables ClientVariables { get; private set; }
+
+		/// <summary>The logged-in player; null until a login names one (SetPlayer).</summary>
+		public PlayerInfo Player { get; private set; }
+
+		/// <summary>The objects the screens made for themselves (silent hero clones).</summary>
+		public CacheManager CacheManager { get; private set; }
+
+		/// <summary>The player's friends (friend requests answered from the mailbox).</summary>
+		public FriendManager FriendManager { get; private set; }
+
+		void StartEconomy()
+		{
+			InventoryManager = new InventoryManager();
+			MessageManager = new MessageManager();
+			ClientVariables = new ClientVariables();
+			CacheManager = new CacheManager();
+			FriendManager = new FriendManager();
+		}
+
+		/// <summary>
+		/// The login named the player: from now on the player's values are kept under its id.
+		/// </summary>
+		public void SetPlayer(string userId)
+		{
+			Player = new PlayerInfo(userId);
+		}
+
+		public SkillManager SkillManager { get; private set; }
+
+		void StartSkills()
+		{
+			SkillManager = new SkillManager();
+		}
+
+		public CurrentActivity currentActivity { get; private set; }
+
+		public DungeonManager DungeonManager { get; private set; }
+
+		public TransientInfo TransientInfo { get; private set; }
+
+		/// <summary>
+		/// Creates the idle activity holder, the dungeon list and the transient settings.
+		/// </summary>
+		void StartNpc()
+		{
+			currentActivity = new CurrentActivity();
+			DungeonManager = new DungeonManager();
+			TransientInfo = new TransientInfo();
+		}
+
+		public HeroManager HeroManager { get; private set; }
+
+		public BuildingManager BuildingManager { get; private set; }
+
+		/// <summary>The global cost modifiers (building upgrade costs...).</summary>
+		public GlobalModifiers Logic { get; private set; }
+
+		public BannerManager BannerManager { get; private set; }
+
+		public NotificationManager notificationManager { get; private set; }
+
+		/// <summary>The player's family tree: the trait paths and their special traits.</summary>
+		public FamilyTree FamilyTree { get; private set; }
+
+		/// <summary>
+		/// Creates the village's managers; they stay empty until the player's data fills them.
+		/// </summary>
+		void StartVillage()
+		{
+			HeroManager = new HeroManager();
+			BuildingManager = new BuildingManager();
+			Logic = new GlobalModifiers();
+			BannerManager = new BannerManager();
+			notificationManager = new NotificationManager();
+			FamilyTree = new FamilyTree();
+		}
+
+		public TutorialManager TutorialManager { get; private set; }
+
+		/// <summary>The saved mark that the tutorial dungeon is still to be played.</summary>
+		public TutorialDungeonFlag pContent { get; private set; }
+
+		/// <summary>
+		/// Creates the tutorial manager and loads its values (from PlayerPrefs, kept per player once
+		/// a player is set). The tutorial stays inactive until a scene's tutorial control turns it on.
+		/// </summary>
+		void StartTutorial()
+		{
+			pContent = new TutorialDungeonFlag();
+			TutorialManager = new TutorialManager();
+			TutorialManager.LoadFromJson(null);
+		}
+
+		/// <summary>The game data editor's rows (the shop badges' icons).</summary>
+		public GDEDataManager GDEDataManager { get; private set; }
+
+		public DecorationUtil decorationUtil { get; private set; }
+
+		/// <summary>The player's HUD layout choices (the joystick's hand and mode).</summary>
+		public HudSettings HudSettings { get; private set; }
+
+		private PlayerProgression playerProgression;
+
+		/// <summary>The player's level and experience, read from the wallet (made on first use).</summary>
+		public PlayerProgression PlayerProgression
+		{
+			get
+			{
+				if (playerProgression == null && InventoryManager != null)
+				{
+					playerProgression = new PlayerProgression(InventoryManager.GetCurrencies());
+				}
+				return playerProgression;
+			}
+		}
+
+		/// <summary>The dungeon floor being played (the HUD reads its rules).</summary>
+		public FloorManager FloorManager { get; private set; }
+
+		/// <summary>The achievements' events.</summary>
+		public AchievementManager AchievementManager { get; private set; }
+
+		void StartUI()
+		{
+			GDEDataManager = new GDEDataManager();
+			decorationUtil = new DecorationUtil();
+			HudSettings = new HudSettings();
+			AchievementManager = new AchievementManager();
+			FloorManager = new FloorManager();
+		}
+
+		public SfxManager SFXM { get; private set; }
+
+		public MapManager mapManager { get; private set; }
+
+		/// <summary>
+		/// Creates the map data (the sound manager's Awake asks for it), then the sound manager from
+		/// its prefab; it survives scene loads.
+		/// </summary>
+		void StartAudio()
+		{
+			mapManager = new MapManager();
+			SFXM = SfxManager.CreateSfxManager();
+		}
+
+		/// <summary>The camera of the scene in play; its game manager sets it when it wakes.</summary>
+		public CameraControl CameraControl { get; set; }
+
+		/// <summary>The characters in play, the hero under CharacterManager.IDs.PLAYER.</summary>
+		public CharacterManager CombatStatus { get; private set; }
+
+		/// <summary>The quest objectives that follow the hero in play.</summary>
+		public Common.Quest.QuestController QuestController { get; private set; }
+
+		void StartCombat()
+		{
+			CombatStatus = new CharacterManager();
+			QuestController = new Common.Quest.QuestController();
 		}
 	}
 }

@@ -73,7 +73,7 @@ namespace Common.UI
             this.sRec = receiver;
             this.icon.spriteName = skill.GetIcon();
             this.label.text = LocaUtil.GetText(skill.GetIcon());
-            this.mIsDragging = true;
+            this.isDragging = true;
             this.Start();
             this.OnDragDropStart();
         }

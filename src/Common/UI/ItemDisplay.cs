@@ -36,7 +36,7 @@ namespace Common.UI
             {
                 itemGO.GetComponent<ItemRoot>().SetItem( item );
                 // Uses itemCenter's layer so the model renders with the rest of this display.
-                MeshUtil.SetLayerRecursive(itemGO.transform, itemCenter.layer);
+                MeshUtil.SetLayerRecursively(itemGO.transform, itemCenter.layer);
                 itemGO.transform.parent = itemCenter.transform;
                 itemGO.transform.localScale = Vector3.one * 354f;
                 // Centers the model on x and y and keeps its own z.

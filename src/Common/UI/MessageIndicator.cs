@@ -27,7 +27,7 @@ namespace Common.UI
             this.hudTextObject.GetComponent<UIFollowTarget>().target = base.gameObject.transform;
             this.hudTextRef = this.hudTextObject.GetComponentInChildren<HUDText>();
             this.UpdateMessageCount();
-            ObjectManagerHub.Instance.eventManager.Dispatcher.AddListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
+            ObjectManagerHub.Instance.MessageManager.Dispatcher.AddListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
         }
 
         private void OnMessage(MessageEvent e)
@@ -39,7 +39,7 @@ namespace Common.UI
         {
             // Cleared first so each refresh replaces the text instead of stacking another entry.
             this.hudTextRef.Clear();
-            this.hudTextRef.Add(StringTable.GetString2(20562) + ObjectManagerHub.Instance.messageModel.GetMessages(new MessageUtil.MessageType[0]).Count, Color.white, 1000000f, false);
+            this.hudTextRef.Add(StringTable.GetString2(20562) + ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]).Count, Color.white, 1000000f, false);
         }
 
         private void OnDestroy()
@@ -51,13 +51,13 @@ namespace Common.UI
                 ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, true);
                 ObjectManagerHub.Instance.DialogManager.DestroyHudObject(this.hudTextObject, HUD_LAYERS.VILLAGE);
             }
-            if (ObjectManagerHub.Instance.eventManager != null)
+            if (ObjectManagerHub.Instance.MessageManager != null)
             {
-                if (ObjectManagerHub.Instance.eventManager.Dispatcher != null)
+                if (ObjectManagerHub.Instance.MessageManager.Dispatcher != null)
                 {
                     // A new delegate for the same instance method compares equal to the one added
                     // in Start.
-                    ObjectManagerHub.Instance.eventManager.Dispatcher.RemoveListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
+                    ObjectManagerHub.Instance.MessageManager.Dispatcher.RemoveListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
                 }
             }
         }

@@ -95,7 +95,7 @@ namespace Common.UI
         {
             // Only pending messages are requested, so repeated calls on a processed message do
             // nothing.
-            if (this.message.GetState() == MessageState.Pending)
+            if (this.message.GetState() == MessageState.Default)
             {
                 if (this.message.GetMessageType() == MessageUtil.MessageType.ArenaRankReward)
                 {

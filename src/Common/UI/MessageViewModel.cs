@@ -36,10 +36,10 @@ namespace Common.UI
         public override void InitViewModel()
         {
             ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, false);
-            ObjectManagerHub.Instance.eventManager.Dispatcher.AddListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
+            ObjectManagerHub.Instance.MessageManager.Dispatcher.AddListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
             // The accept-all button calls the model's ProcessAll directly.
-            EventDelegate.Add(this.acceptAllBtn.onClick, new EventDelegate.Callback(ObjectManagerHub.Instance.messageModel.ProcessAll));
-            foreach (Message msg in ObjectManagerHub.Instance.messageModel.GetMessages(new MessageUtil.MessageType[0]))
+            EventDelegate.Add(this.acceptAllBtn.onClick, new EventDelegate.Callback(ObjectManagerHub.Instance.MessageManager.ProcessAll));
+            foreach (Message msg in ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]))
             {
                 this.CreateMessageEntry(msg);
             }
@@ -47,7 +47,7 @@ namespace Common.UI
             this.UpdateCount();
             this.RedrawGridAndScrollview();
             // Runs after the rows are created, with the same full message list.
-            ObjectManagerHub.Instance.messageModel.ShowMailMessages(ObjectManagerHub.Instance.messageModel.GetMessages(new MessageUtil.MessageType[0]), ActionHolder.Value);
+            ObjectManagerHub.Instance.MessageManager.ProcessMessages(ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]), ActionHolder.Value);
         }
 
         private void UpdateCount()
@@ -84,12 +84,12 @@ namespace Common.UI
 
         private void OnMessage(MessageEvent e)
         {
-            Message msg = e.GetMessage();
+            Message msg = e.message;
             if (!MessageUtil.IsMessageHidden(msg))
             {
                 return;
             }
-            switch (e.messageEventType)
+            switch (e.EventType)
             {
                 case MessageEventType.New:
                     // A New event for an id already shown refreshes that row instead of adding a
@@ -167,7 +167,7 @@ namespace Common.UI
         private void UpdateAcceptAllBtn()
         {
             // This only ever disables the button; nothing here enables it again.
-            if (ObjectManagerHub.Instance.messageModel.GetProcessableMessages().Count <= 0)
+            if (ObjectManagerHub.Instance.MessageManager.GetProcessableMessages().Count <= 0)
             {
                 UIUtil.SetButtonState(this.acceptAllBtn, UIButtonColor.State.Disabled);
             }
@@ -180,12 +180,12 @@ namespace Common.UI
                 // Restores the village HUD layer that InitViewModel hid.
                 ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.VILLAGE, true);
             }
-            if (ObjectManagerHub.Instance.eventManager != null)
+            if (ObjectManagerHub.Instance.MessageManager != null)
             {
-                if (ObjectManagerHub.Instance.eventManager.Dispatcher != null)
+                if (ObjectManagerHub.Instance.MessageManager.Dispatcher != null)
                 {
-                    ObjectManagerHub.Instance.eventManager.Dispatcher.RemoveListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
-                    EventDelegate.Add(this.acceptAllBtn.onClick, new EventDelegate.Callback(ObjectManagerHub.Instance.messageModel.ProcessAll));
+                    ObjectManagerHub.Instance.MessageManager.Dispatcher.RemoveListener<MessageEvent>(new MessageEventDelegate(this.OnMessage));
+                    EventDelegate.Add(this.acceptAllBtn.onClick, new EventDelegate.Callback(ObjectManagerHub.Instance.MessageManager.ProcessAll));
                 }
             }
         }

@@ -18,9 +18,9 @@ namespace Common.UI
 		void ShowUI()
 		{
 			// Always opens, unless the flag is set and a dungeon is active.
-			if (!dontShowInDungeon || !ObjectManager.ObjectManagerHub.Instance.DungeonManager.InDungeon())
+			if (!dontShowInDungeon || !ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon())
 			{
-				ObjectManager.ObjectManagerHub.Instance.DialogManager.SpawnDialog(dialogToSpawn, gameObject, delaySpawn: true);
+				ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowDialog(dialogToSpawn, gameObject);
 			}
 		}
 	}

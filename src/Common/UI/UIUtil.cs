@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Common.ObjectManager;
 using UnityEngine;
@@ -91,6 +92,23 @@ namespace Common.UI
 				default:
 					return true;
 			}
+		}
+
+		/// <summary>
+		/// Lays the grid out again at the end of the frame, once rows added this frame have started;
+		/// with resetPosition the scroll view (if any) goes back to its start.
+		/// </summary>
+		public static void ScheduleRepositionWithCoroutine(UIGrid grid, UIScrollView scrollView, bool resetPosition)
+		{
+			grid.StartCoroutine(RepositionAtEndOfFrame(grid, scrollView, resetPosition));
+		}
+
+		private static IEnumerator RepositionAtEndOfFrame(UIGrid grid, UIScrollView scrollView, bool resetPosition)
+		{
+			yield return new WaitForEndOfFrame();
+			grid.Reposition();
+			if (scrollView != null && resetPosition)
+				scrollView.ResetPosition();
 		}
 	}
 }

@@ -71,7 +71,7 @@ namespace Common.UI.Dialogs
                 if (!Equals(currentEquip, default(SkillReference)))
                 {
                     selectedCol = 1;
-                    selectedRow = currentEquip.GetSkill().GetID();
+                    selectedRow = currentEquip.GetSkill().GetId();
                 }
             }
         }

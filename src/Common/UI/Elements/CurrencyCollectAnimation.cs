@@ -83,7 +83,7 @@ namespace Common.UI.Elements
                         QuantitiesViewHelper.GetLegacyPointsLayout(),
                         QuantitiesView.QuantityDisplayType.LegacyPoints, true, false);
 
-                    EventManagement.Events.instance.AddListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
+                    EventManagement.Events.Instance.AddListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
                 }
                 else
                 {
@@ -102,9 +102,9 @@ namespace Common.UI.Elements
 
         private void PlayWhenQuantitiesAnimDone(QuantitiesViewEvent e)
 	    {
-            if (e.Type == QuantitiesViewEventType.LayoutAnimationComplete)
+            if (e.EventType == QuantitiesViewEventType.LayoutAnimationComplete)
             {
-                Events.instance.RemoveListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
+                Events.Instance.RemoveListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
                 _target = ObjectManagerHub.Instance.DialogManager.Quantities.GetCenterDisplayIconPosition();
                 _instance = this;
             }
@@ -166,7 +166,7 @@ namespace Common.UI.Elements
 
         private void Reset()
         {
-            Events e = Events.instance;
+            Events e = Events.Instance;
             e.RemoveListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
 
             _instance = null;

@@ -1,6 +1,7 @@
 namespace Common.UI.Elements
 {
     using System.Collections;
+    using Common.EventManagement;
     using Common.Item;
     using Common.ObjectManager;
     using Common.Util;
@@ -21,7 +22,7 @@ namespace Common.UI.Elements
 			// Subscribes here and unsubscribes in OnDestroy; Start then shows the current value
 			// once.
 			icon.spriteName = CurrencyUtil.GetCurrencyKey(currency);
-		    ObjectManagerHub.Instance.Managers.GetCurrencyManager().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
+		    ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
 		}
 
 		void Start()
@@ -57,25 +58,25 @@ namespace Common.UI.Elements
 		{
             // A null event, the initial refresh from Start, always updates the label; events for
             // other currencies are ignored.
-            if (e != null && e.Currency != currency)
+            if (e != null && e.currencyType != currency)
             {
                 return;
             }
 
-			label.text = TextExtension.GetText(this, ObjectManagerHub.Instance.Managers.GetCurrencyManager().CurrencyValue(currency));
+			label.text = TextExtension.GetText(this, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(currency));
 		}
 
 		void OnDestroy()
         {
 		    // Each link is checked so teardown doesn't throw when the managers, the currency
 		    // manager or its dispatcher are already gone.
-		    if (ObjectManagerHub.Instance.Managers != null)
+		    if (ObjectManagerHub.Instance.InventoryManager != null)
 		    {
-                if (ObjectManagerHub.Instance.Managers.GetCurrencyManager() != null)
+                if (ObjectManagerHub.Instance.InventoryManager.GetCurrencies() != null)
                 {
-                    if (ObjectManagerHub.Instance.Managers.GetCurrencyManager().Dispatcher != null)
+                    if (ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher != null)
                     {
-                        ObjectManagerHub.Instance.Managers.GetCurrencyManager().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyChanged);
+                        ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyChanged);
                     }
                 }
             }

@@ -142,9 +142,9 @@ namespace Common.UI.Elements
         protected override void FormatLabelText()
         {	        
 			if (showMaxValue && maxValue != int.MaxValue)
-                label.text = TextUtil.FormatNumber(Mathf.RoundToInt(currentValueInternal), maxValue);
+                label.text = TextUtil.FormatRatio(Mathf.RoundToInt(currentValueInternal), maxValue);
             else
-                label.text = TextUtil.FormatNumber(Mathf.RoundToInt(currentValueInternal));
+                label.text = TextUtil.FormatInteger(Mathf.RoundToInt(currentValueInternal));
 
 
 			if (Value != maxValue)
@@ -177,11 +177,11 @@ namespace Common.UI.Elements
 			int currentTime = Mathf.FloorToInt(Time.unscaledTime);
             // Without a restore source the next refill is set to int.MaxValue, so the Update check
             // never fires.
-            if ( OM.instance.QuantityUi.DungeonKeyTimeRestore() != null )
+            if ( ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys() != null )
             {
 				// Refill time is taken as relative to now and stored as an absolute unscaled time
 				// in whole seconds.
-				_nextRestoreTime = Mathf.FloorToInt(OM.instance.QuantityUi.DungeonKeyTimeRestore().RefillTime() + currentTime);
+				_nextRestoreTime = Mathf.FloorToInt(ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().GetTimeUntilNextKey() + currentTime);
             }
             else
             {
@@ -191,7 +191,7 @@ namespace Common.UI.Elements
 
         protected override void OnShopRequested(UIMeterEvent e)
         {
-			DungeonKeysUtil.ClickDungeonKeysShop(gameObject);
+			DungeonKeysUtil.ShowConsumablesDialog(gameObject);
         }
     }
 

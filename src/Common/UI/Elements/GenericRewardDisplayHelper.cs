@@ -29,7 +29,7 @@ namespace Common.UI.Elements
 
 		private static void SetupMaterialMode( this GenericRewardDisplay display )
 		{
-			display.stateMachine.AddMode((Enum)GenericRewardDisplay.Mode.Item
+			display.stateMachine.AddStates((Enum)GenericRewardDisplay.Mode.Item
 			                             , new StateModifier[]
 			                             {
 				GameObjectModifier.Create( display.itemIcon.gameObject, true ),
@@ -40,7 +40,7 @@ namespace Common.UI.Elements
 		
 		private static void SetupItemMode( this GenericRewardDisplay display )
 		{
-			display.stateMachine.AddMode((Enum)GenericRewardDisplay.Mode.Item
+			display.stateMachine.AddStates((Enum)GenericRewardDisplay.Mode.Item
 			                             , new StateModifier[]
 			                             {
 				GameObjectModifier.Create( display.itemIcon.gameObject, true ),
@@ -51,7 +51,7 @@ namespace Common.UI.Elements
 
 		private static void SetupGenericMode( this GenericRewardDisplay display )
 		{
-			display.stateMachine.AddMode((Enum)GenericRewardDisplay.Mode.Generic
+			display.stateMachine.AddStates((Enum)GenericRewardDisplay.Mode.Generic
 			                             , new StateModifier[]
 			                             {
 				GameObjectModifier.Create( display.itemIcon.gameObject )
@@ -66,7 +66,7 @@ namespace Common.UI.Elements
 		/// </summary>
 		private static void SetupEmptyMode( this GenericRewardDisplay display )
 		{
-			display.stateMachine.AddMode((Enum)GenericRewardDisplay.Mode.Empty
+			display.stateMachine.AddStates((Enum)GenericRewardDisplay.Mode.Empty
 			                             , GameObjectModifier.CreateFromArray(
 			                             	display.icon.gameObject
 			                             	,display.itemIcon.gameObject
@@ -91,14 +91,14 @@ namespace Common.UI.Elements
 		{
 			display.itemIcon.Set( loot.GetItem() );
 			display.ConfigureBadge( loot.GetBadgeType() );
-			display.genericName.text = loot.GetItem().GetDisplayName();
+			display.genericName.text = loot.GetItem().GetName();
 			display.SetAmount( loot.amount );
 		}
 		public static void SetEquipableReward( this GenericRewardDisplay display, GenericLoot loot )
 		{
 			display.itemIcon.Set( loot.GetItem() );
 			display.ConfigureBadge( loot.GetBadgeType() );
-			display.genericName.text = loot.GetItem().GetDisplayName();
+			display.genericName.text = loot.GetItem().GetName();
 			display.SetEquipPower( loot );
 		}
 		/// <summary>
@@ -108,7 +108,7 @@ namespace Common.UI.Elements
 		public static void SetEquipPower( this GenericRewardDisplay display, GenericLoot loot )
 		{
 			EquipableItem item = (EquipableItem)loot.GetItem();
-			display.genericAmount.text = TextUtil.FormatInteger( Mathf.RoundToInt( item.GetPowerStat().power ) );
+			display.genericAmount.text = TextUtil.FormatInteger( Mathf.RoundToInt( item.GetCraftedData().power ) );
 		}
 
 		/// <summary>
@@ -128,7 +128,7 @@ namespace Common.UI.Elements
 
 			display.icon.spriteName = loot.icon;
 			display.ConfigureBadge( loot.GetBadgeType() );
-			display.genericName.text = loot.id_string.LocalizeByID();
+			display.genericName.text = LocaUtil.GetText(loot.id_string);
 			display.SetAmount( loot.amount );
 		}
 

@@ -19,7 +19,7 @@ namespace Common.UI.NGUI
 			if (HasFlipConfig())
 				return FlipConfig();
 		
-			return (overrideGlobalFlipSetting && localflipSetting) || ObjectManagerHub.Instance.SettingsManager.FlipUiHorizontal;
+			return (overrideGlobalFlipSetting && localflipSetting) || ObjectManagerHub.Instance.environmentManager.flipUI;
 		}
 
 		private bool HasFlipConfig()
