@@ -28,7 +28,7 @@ public class DebugFunctions : MonoBehaviour
 
         if (Application.loadedLevelName == "TutorialDungeon_Path")
         {
-            TutorialManager tm = OM.instance.TutorialManager;
+            TutorialManager tm = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager;
             tm.SetSequenceSkipping(false);
 
             _autoplaySkip=true; 
@@ -38,7 +38,7 @@ public class DebugFunctions : MonoBehaviour
         {
             if (_introDisabled == false)
             {
-                UIManager um = OM.instance.UIManager;
+                UIManager um = Common.ObjectManager.ObjectManagerHub.Instance.UIManager;
        
                 if (um.IsDialogOpen(DIALOG_TYPE.INTRO_DIALOG))
                 {
@@ -47,7 +47,7 @@ public class DebugFunctions : MonoBehaviour
                     // dialog is ended.
                     string[] funnels = { "marty_dialog", "garden", "tuts", "twobreezy_dialog", "profile" }; 
                     foreach(string funnel in funnels)
-                        OM.instance.TutorialManager.TrackFunnel(Funnel.Tutorial_Intro, funnel);
+                        Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TrackFunnel(Funnel.Tutorial_Intro, funnel);
 
                     GameObject m = um.GetDialog(DIALOG_TYPE.INTRO_DIALOG);
                     IntroViewModel box = m.GetComponent<IntroViewModel>();
@@ -71,7 +71,7 @@ public class DebugFunctions : MonoBehaviour
 
                    
                      TutorialDungeonControl.introSpeechSkip=true;
-                     TutorialManager tm = OM.instance.TutorialManager;
+                     TutorialManager tm = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager;
                      tm.TrackFunnel(Funnel.Tutorial_Game, "new_map_debug");
 
                      

@@ -122,7 +122,7 @@ public class DungeonPathProgress : MonoBehaviour
 			if (null != placedOnCV)
 			{
 				WorldMap.WorldMapDungeonNode component = placedOnCV.GetComponent<WorldMap.WorldMapDungeonNode>();
-				string idString = OM.Instance.DungeonManager.Dungeons.GetDungeon(component.dungeonId).idString;
+				string idString = Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.Dungeons.GetDungeon(component.dungeonId).idString;
 				if (idString.Equals(dungeonIdString))
 				{
 					return component;

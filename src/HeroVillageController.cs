@@ -56,10 +56,10 @@ public class HeroVillageController : ViewModel, IHistory {
 	public UIButton closeButton;
 
 	public override void InitViewModel() {
-		EventDelegate.c12ef414282a0fdb1f130918578137f5c(closeButton.onClick, OnHistoryBack);
-		EventDelegate.c12ef414282a0fdb1f130918578137f5c(overviewButton.onClick, OpenHeroOverview);
+		EventDelegate.Add(closeButton.onClick, OnHistoryBack);
+		EventDelegate.Add(overviewButton.onClick, OpenHeroOverview);
 
-		Events.get_c9c17e22f2854a4dfecbb484c4668c2a6().c19ba22831a9e1f98eb3bad12eff9ba81<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>( this.OnHeroChanged ));
+		Events.Instance.AddListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>( this.OnHeroChanged ));
 		// The first refresh runs right away. OnEnable repeats it so the labels match the current
 		// hero each time the panel is shown again.
 		OnHeroChanged(null);
@@ -80,8 +80,8 @@ public class HeroVillageController : ViewModel, IHistory {
 
 	private void UpdateButtonStates() {
 		// The overview button is disabled whenever the hero lookup returns null.
-		UIUtil.SetButtonState(overviewButton, ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c() == null ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal);
-		var village = ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c();
+		UIUtil.SetButtonState(overviewButton, ObjectManagerHub.Instance.get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c() == null ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal);
+		var village = ObjectManagerHub.Instance.get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c();
 		heroName.text = village.cdd88007e168f0fb9f4ea73ad4a26d0e1();
 		heroLevel.text = TextUtil.FormatAmountLabel(village.ca10aa3cf343e8b9c219ca28863665e4a().cf84bddbef6060c54bfec076c31b11f70());
 		heroClass.spriteName = HeroUtil.GetClassName(village.cb345c11169b85c5f4eba54deee96aefd());
@@ -92,12 +92,12 @@ public class HeroVillageController : ViewModel, IHistory {
 	}
 
 	private void OpenHeroOverview() {
-		var dlg = ObjectManagerHub.get_c9c17e22f2854a4dfecbb484c4668c2a6().get_cb1aae0b3a14a86ab9f42c30c214dfbcf().c76368efd0a472660d503b08d0c1f7462(DIALOG_TYPE.HERO_OVERVIEW_DIALOG, gameObject, true, string.Empty, false);
+		var dlg = ObjectManagerHub.Instance.get_cb1aae0b3a14a86ab9f42c30c214dfbcf().c76368efd0a472660d503b08d0c1f7462(DIALOG_TYPE.HERO_OVERVIEW_DIALOG, gameObject, true, string.Empty, false);
 	}
 
 	void OnDestroy() {
 		// Unsubscribing with a new delegate matches the subscription because delegate equality
 		// compares target and method.
-		Events.get_c9c17e22f2854a4dfecbb484c4668c2a6().cfdb8ec594e58de2943d4079211e49c79<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
+		Events.Instance.RemoveListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
 	}
 }

@@ -38,14 +38,14 @@ public class QuantityFacadeInfoUI : MonoBehaviour
 
         // Subscribes so the popup closes when certain other dialogs open full size; removed again
         // in OnDestroy.
-        OM.instance.UIManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
+        Common.ObjectManager.ObjectManagerHub.Instance.UIManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
     }
 
 
     void OnDestroy()
     {
 
-        OM.instance.UIManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+        Common.ObjectManager.ObjectManagerHub.Instance.UIManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
     }
 
     public void UpdateDisplay(QuantityFacade quantity)
@@ -123,11 +123,11 @@ public class QuantityFacadeInfoUI : MonoBehaviour
     public static void Trigger(QuantityFacade quantity, GameObject caller)
     {
         // open a quick view of the more info dialog, if it's not open already
-        var quantityFacadeInfoUI = OM.instance.UIManager.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO);
+        var quantityFacadeInfoUI = Common.ObjectManager.ObjectManagerHub.Instance.UIManager.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO);
         // An open dialog is reused and only its content is refreshed.
         if (quantityFacadeInfoUI == null)
         {
-            quantityFacadeInfoUI = OM.instance.UIManager.ShowWindow(DIALOG_TYPE.QUANTITY_FACADE_INFO, caller, true, string.Empty, false);
+            quantityFacadeInfoUI = Common.ObjectManager.ObjectManagerHub.Instance.UIManager.ShowWindow(DIALOG_TYPE.QUANTITY_FACADE_INFO, caller, true, string.Empty, false);
         }
 
         QuantityFacadeInfoUI qii = quantityFacadeInfoUI.GetComponent<QuantityFacadeInfoUI>();
@@ -170,7 +170,7 @@ public class QuantityFacadeInfoUI : MonoBehaviour
 
 
 
-        OM.instance.UIManager.HideWindow(DIALOG_TYPE.QUANTITY_FACADE_INFO, "");
+        Common.ObjectManager.ObjectManagerHub.Instance.UIManager.HideWindow(DIALOG_TYPE.QUANTITY_FACADE_INFO, "");
 
     }
 }

@@ -16,7 +16,7 @@ namespace Tracking
                 // enters again.
                 if (!HasTriggered)
                 {
-                    ObjectManagerHub.Current.Dungeon.PlayerStat.TrackDungeonFloorCompleted();
+                    ObjectManagerHub.Instance.Dungeon.PlayerStat.TrackDungeonFloorCompleted();
                     HasTriggered = true;
                 }
             }

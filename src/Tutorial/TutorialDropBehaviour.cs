@@ -68,7 +68,7 @@ namespace Tutorial
         void SetAsSavedItemAndRemoveFromBackpack(int dropItemId)
         {
             //scan backpack for item and then remove or reduce its amount
-            foreach (var slot in Common.ObjectManager.ObjectManagerHub.singleton.gameData.hero.inventory.slots)
+            foreach (var slot in Common.ObjectManager.ObjectManagerHub.Instance.gameData.hero.inventory.slots)
             {
                 var condition = false;
                 if (isRecipeItem)
@@ -83,7 +83,7 @@ namespace Tutorial
                 if (condition)
                 {
                     m_refItem = slot.GetItem();
-                    var r = Common.ObjectManager.ObjectManagerHub.singleton.gameData.hero.inventory
+                    var r = Common.ObjectManager.ObjectManagerHub.Instance.gameData.hero.inventory
                         .Remove(slot.GetItem(), 1, true);
                     break;
                 }
@@ -105,11 +105,11 @@ namespace Tutorial
 
             if (m_refItem != null)
             {
-                var inventory = Common.ObjectManager.ObjectManagerHub.singleton.gameData.hero.inventory;
+                var inventory = Common.ObjectManager.ObjectManagerHub.Instance.gameData.hero.inventory;
                 var isRecipe = false;
                 if (isRecipeItem)
                 {
-                    var hero = Common.ObjectManager.ObjectManagerHub.singleton.hero.hero;
+                    var hero = Common.ObjectManager.ObjectManagerHub.Instance.hero.hero;
                     var rcp = (EquipableItem)m_refItem;
                     isRecipe = hero.HasRecipe(rcp.craftedItemData.GUID);
                 }
@@ -276,7 +276,7 @@ namespace Tutorial
                 act.deactivateObjects = new GameObject[] { };
                 act.activateObjects = new GameObject[] { };
                 act.deactivateChildren = new GameObject[] { };
-                ObjectManagerHub.singleton.actionManager.Enqueue(act.key);
+                ObjectManagerHub.Instance.actionManager.Enqueue(act.key);
             }
         }
 

@@ -40,7 +40,7 @@ namespace WorldMap
 			}
 			
 			cam.onWorldMapStateChanged = (WorldMapCamera.OnWorldMapStateChanged)Delegate.Combine(cam.onWorldMapStateChanged, new WorldMapCamera.OnWorldMapStateChanged(OnWorldMapStateChanged));
-			Events.instance.AddListener<WorldMapDungeonEvent>(OnDungeonEvent);
+			Events.Instance.AddListener<WorldMapDungeonEvent>(OnDungeonEvent);
 			
 			InitWorldMapIcon();
 		}
@@ -89,7 +89,7 @@ namespace WorldMap
 			
 			if(Events.instance != null)
 			{
-				Events.instance.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
+				Events.Instance.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
 			}
 		}
 		

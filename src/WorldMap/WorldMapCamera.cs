@@ -779,12 +779,12 @@ namespace WorldMap
         private void SelectArena(WorldMapArenaNode worldMapArenaNode)
         {
             worldMapArenaNode.Select(true);
-            Events.Instance.Raise(new WorldMapDungeonEvent(worldMapArenaNode));
+            Events.Instance.Dispatch(new WorldMapDungeonEvent(worldMapArenaNode));
         }
 
         private void SelectDungeon(WorldMapArea worldMapArea, WorldMapDungeonNode dungeon)
         {
-            Events.Instance.Raise(new WorldMapDungeonEvent(worldMapArea, dungeon));
+            Events.Instance.Dispatch(new WorldMapDungeonEvent(worldMapArea, dungeon));
         }
 
         /// <summary>

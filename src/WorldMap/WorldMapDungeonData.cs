@@ -32,9 +32,9 @@ namespace WorldMap
 		{
 			// A dungeonId of -1 marks an entry with no dungeon; it and inactive IDs count as not
 			// unlockable.
-			if (this.dungeonId != -1 && OM.instance.player.DungeonDatabase.IsDungeonIdActive(this.dungeonId))
+			if (this.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.player.DungeonDatabase.IsDungeonIdActive(this.dungeonId))
 			{
-				DungeonInfo dungeonInfo = OM.instance.dungeonDatabase.GetDungeonInfoForId(this.dungeonId);
+				DungeonInfo dungeonInfo = Common.ObjectManager.ObjectManagerHub.Instance.dungeonDatabase.GetDungeonInfoForId(this.dungeonId);
 				if (null != dungeonInfo)
 				{
 					// An unlockedDifficulty of -1 means no difficulty is unlocked yet.
@@ -46,9 +46,9 @@ namespace WorldMap
 		
 		public bool IsUnlocked() 
 		{
-			if (this.dungeonId != -1 && OM.instance.player.DungeonDatabase.IsDungeonIdActive(this.dungeonId))
+			if (this.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.player.DungeonDatabase.IsDungeonIdActive(this.dungeonId))
 			{
-				DungeonInfo dungeonInfo = OM.instance.dungeonDatabase.GetDungeonInfoForId(this.dungeonId);
+				DungeonInfo dungeonInfo = Common.ObjectManager.ObjectManagerHub.Instance.dungeonDatabase.GetDungeonInfoForId(this.dungeonId);
 				if (null != dungeonInfo)
 				{
 					// Unlocked means at least one difficulty, regardless of canUnlock.
@@ -122,9 +122,9 @@ namespace WorldMap
 		private bool IsActiveQuestDungeon() {
 			// The quest banner shows only for active dungeons that an active quest with metadata
 			// focuses on.
-			if (this.data.dungeonId != -1 && OM.instance.player.DungeonDatabase.IsDungeonIdActive(this.data.dungeonId))
+			if (this.data.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.player.DungeonDatabase.IsDungeonIdActive(this.data.dungeonId))
 			{
-				foreach(QuestInstance quest in OM.instance.questManager.GetActiveQuestList()) {
+				foreach(QuestInstance quest in Common.ObjectManager.ObjectManagerHub.Instance.questManager.GetActiveQuestList()) {
 					if (quest.metaData != null) {
 						if (quest.IsQuestFocusingDungeon(this.data.dungeonId)) {
 							return true;

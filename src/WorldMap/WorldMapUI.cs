@@ -76,7 +76,7 @@ namespace WorldMap
             EventDelegate.Add(openDifficulty.onClick, OpenDifficulty);
             EventDelegate.Add(closeDifficulty.onClick, CloseDifficulty);
 
-            ObjectManagerHub.Instance.Events.Dispatcher.AddListener<PlayerProgressionEvent>(OnPlayerLevelUp);
+            ObjectManagerHub.Instance.Events.Instance.AddListener<PlayerProgressionEvent>(OnPlayerLevelUp);
 
             int difficulty = DifficultyViewModel.GetGlobalDifficulty();
 
@@ -94,7 +94,7 @@ namespace WorldMap
             // Removal runs only while a player exists. Init adds the listener without that check.
             if (ObjectManagerHub.Instance.HasPlayer())
             {
-                ObjectManagerHub.Instance.Events.Dispatcher.RemoveListener<PlayerProgressionEvent>(OnPlayerLevelUp);
+                ObjectManagerHub.Instance.Events.Instance.RemoveListener<PlayerProgressionEvent>(OnPlayerLevelUp);
             }
 
             // This is null when Init never ran, so there is no handler to detach.

@@ -26,7 +26,7 @@ namespace Common.Tracking
 
         public void TrackLabel(string newUserId)
         {
-            MATBinding.SetUserId((ObjectManagerHub.Current.Profile.UserID));
+            MATBinding.SetUserId((ObjectManagerHub.Instance.Profile.UserID));
         }
 
         public void SetTrackingEnabled(bool flag)

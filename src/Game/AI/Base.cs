@@ -156,7 +156,7 @@ namespace Game.AI
 
 			//Killed a monster
 
-			Events.instance.Raise(new MonsterKillEvent(npcInfo, OM.instance.Players.GetLocalPlayer().GetController()));
+			Events.Instance.Dispatch(new MonsterKillEvent(npcInfo, Common.ObjectManager.ObjectManagerHub.Instance.Players.GetLocalPlayer().GetController()));
 		}
 
 		public void AddSkill(NPCSkill skill)

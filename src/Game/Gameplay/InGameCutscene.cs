@@ -74,7 +74,7 @@ namespace Game.Gameplay
 
 		private bool HasBlockerDialogs()
 		{
-			return ObjectManagerHub.OM.DialogManager.HasDialog(DIALOG_TYPE.PRELOADER) || ObjectManagerHub.OM.DialogManager.HasDialog(DIALOG_TYPE.DIE_DIALOG);
+			return ObjectManagerHub.Instance.DialogManager.HasDialog(DIALOG_TYPE.PRELOADER) || ObjectManagerHub.Instance.DialogManager.HasDialog(DIALOG_TYPE.DIE_DIALOG);
 		}
 		
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Game.Gameplay
 		private void OnEnable()
 		{
 			if (HasBlockerDialogs()) {
-				ObjectManagerHub.OM.DialogManager.Dispatcher.Listen<DialogEvent>(OnDialogDestroyed);
+				ObjectManagerHub.Instance.DialogManager.Dispatcher.Listen<DialogEvent>(OnDialogDestroyed);
 			} else {
 				StartCutscene();
 			}
@@ -96,7 +96,7 @@ namespace Game.Gameplay
 				// One dialog closing is not enough; both blocker types must be gone before
 				// starting.
 				if (!HasBlockerDialogs()) {
-					ObjectManagerHub.OM.DialogManager.Dispatcher.UnListen<DialogEvent>(OnDialogDestroyed);
+					ObjectManagerHub.Instance.DialogManager.Dispatcher.UnListen<DialogEvent>(OnDialogDestroyed);
 					StartCutscene();
 				}
 			}
@@ -127,17 +127,17 @@ namespace Game.Gameplay
 			pc = this.GetPlayerObject().GetComponent<PlayerController>();
 			navArrow = pc.GetComponentInChildren<Game.UI.NavArrow>().gameObject;
 			navArrow.SetActive(false);
-			var hadGM = ObjectManagerHub.OM.DialogManager.PopDialogs(DIALOG_TYPE.GAME_UI,false);
+			var hadGM = ObjectManagerHub.Instance.DialogManager.PopDialogs(DIALOG_TYPE.GAME_UI,false);
 			ui = CutsceneUI.Spawn(gameObject,false);
 
-			cam = ObjectManagerHub.OM.CameraControl.cutSceneLayer;
+			cam = ObjectManagerHub.Instance.CameraControl.cutSceneLayer;
 			if(fixedTransform)
 			{
 				// With fixedTransform the camera is held at its current pose through this dummy
 				// instead of following the player.
 				uiObject = new GameObject(StaticStringMap.GetString("factory/ingameCutscene_dummy"));
-				uiObject.transform.position = (ObjectManagerHub.OM.CameraControl.camera).transform.position;
-				uiObject.transform.rotation = (ObjectManagerHub.OM.CameraControl.camera).transform.rotation;
+				uiObject.transform.position = (ObjectManagerHub.Instance.CameraControl.camera).transform.position;
+				uiObject.transform.rotation = (ObjectManagerHub.Instance.CameraControl.camera).transform.rotation;
 			}
 			cam.Target = (fixedTransform) ? uiObject.transform : this.GetPlayerObject().transform;
 			Invoker.Invoke(FadeFromPlayer,delayTime);
@@ -237,7 +237,7 @@ namespace Game.Gameplay
 			{
 				// Aims at the player plus the normal camera offset, so the return ends at the
 				// usual framing.
-				uiObject.transform.position = this.GetPlayerObject().transform.position + ObjectManagerHub.OM.CameraControl.offsetFromTarget;
+				uiObject.transform.position = this.GetPlayerObject().transform.position + ObjectManagerHub.Instance.CameraControl.offsetFromTarget;
 				tween.to = uiObject.transform;
 			}
 			else{

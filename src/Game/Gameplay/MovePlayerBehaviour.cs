@@ -47,9 +47,9 @@ namespace Game.Gameplay
         /// </summary>
         void Start()
         {
-            if (OM.getSceneInstance().uiManager.hasDialog(DIALOG_TYPE.PRELOADER))
+            if (Common.ObjectManager.ObjectManagerHub.Instance.uiManager.hasDialog(DIALOG_TYPE.PRELOADER))
             {
-                OM.getSceneInstance().uiManager.Dispatcher.AddEventListener<DialogEvent>(CheckForPreloaderClose);
+                Common.ObjectManager.ObjectManagerHub.Instance.uiManager.Dispatcher.AddEventListener<DialogEvent>(CheckForPreloaderClose);
             }
             else
             {
@@ -63,7 +63,7 @@ namespace Game.Gameplay
             {
                 // Unsubscribes before starting, so later dialog events cannot start the cutscene a
                 // second time.
-                OM.getSceneInstance().uiManager.Dispatcher.RemoveEventListener<DialogEvent>(CheckForPreloaderClose);
+                Common.ObjectManager.ObjectManagerHub.Instance.uiManager.Dispatcher.RemoveEventListener<DialogEvent>(CheckForPreloaderClose);
                 CheckForCutScene();
             }
         }
@@ -72,7 +72,7 @@ namespace Game.Gameplay
         {
             // With a run, the cutscene is skipped once the stored count reaches the dungeon's
             // iapIntervals. Without a run it plays only when debugTrigger is set.
-            var run = OM.getSceneInstance().dungeonMasterInstance.getCurrentRun();
+            var run = Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun();
             if (run != null)
             {
                 var completed = SettingsUtil.getIAPCountFromDungeon(run.getDungeon());
@@ -83,10 +83,10 @@ namespace Game.Gameplay
             }
 
             pc = this.GetPlayer().GetComponent<PlayerController>();
-            OM.getSceneInstance().twister.stopMoveTutorial(true);
-            OM.getSceneInstance().twister.ForceTrigger(ActionKey.StartRoomLock);
+            Common.ObjectManager.ObjectManagerHub.Instance.twister.stopMoveTutorial(true);
+            Common.ObjectManager.ObjectManagerHub.Instance.twister.ForceTrigger(ActionKey.StartRoomLock);
             cutsceneUI = CutsceneUI.Spawn(gameObject);
-            OM.getSceneInstance().uiManager.getRouter().Hide();
+            Common.ObjectManager.ObjectManagerHub.Instance.uiManager.getRouter().Hide();
             // Gives the scene a delay of waitSecsAfterStart before the first node starts.
             Invoker.Invoke(CheckForNextNode, waitSecsAfterStart);
         }
@@ -109,7 +109,7 @@ namespace Game.Gameplay
                 if (camTweener != null) // Camera Tweener
                 {
                     camTweener.AddOnFinished(StopCameraTweens);
-                    var cc = OM.getSceneInstance().CameraControl;
+                    var cc = Common.ObjectManager.ObjectManagerHub.Instance.CameraControl;
 
                     var t = this.GetPlayer().transform;
                     var obj = new GameObject();
@@ -143,7 +143,7 @@ namespace Game.Gameplay
         {
             if (to != null)
             {
-                var cc = OM.getSceneInstance().CameraControl;
+                var cc = Common.ObjectManager.ObjectManagerHub.Instance.CameraControl;
                 // Each tween starts where the previous one ended. Before the first tween it starts
                 // at the cutscene layer.
                 camTweener.from = camTweener.to;
@@ -166,7 +166,7 @@ namespace Game.Gameplay
 
         void StopCameraTweens()
         {
-            var cc = OM.getSceneInstance().CameraControl;
+            var cc = Common.ObjectManager.ObjectManagerHub.Instance.CameraControl;
             // Releases the camera layer before returning control, so normal camera control can
             // resume.
             cc.cutSceneLayer.FixedTransform = null;
@@ -175,7 +175,7 @@ namespace Game.Gameplay
 
         void ReturnToPlay()
         {
-            var run = OM.getSceneInstance().dungeonMasterInstance.getCurrentRun();
+            var run = Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun();
             if (run != null)
             {
                 // Storing iapIntervals as the count makes the check in CheckForCutScene skip the
@@ -183,9 +183,9 @@ namespace Game.Gameplay
                 SettingsUtil.setIapCountInDungeon(run.getDungeon(), run.getDungeon().iapIntervals);
             }
 
-            OM.getSceneInstance().twister.TryTrigger(ActionKey.StartRoomLock);
+            Common.ObjectManager.ObjectManagerHub.Instance.twister.TryTrigger(ActionKey.StartRoomLock);
             cutsceneUI.FadeOutAndDestroy();
-            OM.getSceneInstance().uiManager.getRouter().Restore();
+            Common.ObjectManager.ObjectManagerHub.Instance.uiManager.getRouter().Restore();
         }
 
         void LateUpdate()

@@ -199,7 +199,7 @@ namespace Game.Level {
 				SetControlsActive(true);
 				OM.CameraControl.alternateTarget = null;
 				Logger.Log("TweenFinished", LoggerCategory.BANNER);
-				Events.instance.AddEvent(new SceneEvent(SCENE_EVENT_TYPE.SCENE_IDLE, true));
+				Events.Instance.Dispatch(new SceneEvent(SCENE_EVENT_TYPE.SCENE_IDLE, true));
 			}
 		}
 

@@ -65,8 +65,8 @@ namespace Game.Level {
 		{
 			// While the preloader is up, the decision waits until that dialog is destroyed.
 			// Otherwise it is made right away.
-			if (OM.Instance.UIManager.IsActive(DIALOG_TYPE.PRELOADER)) {
-				OM.Instance.UIManager.Dispatcher.AddEventListener<DialogEvent>(CheckForPreloaderClose);
+			if (Common.ObjectManager.ObjectManagerHub.Instance.UIManager.IsActive(DIALOG_TYPE.PRELOADER)) {
+				Common.ObjectManager.ObjectManagerHub.Instance.UIManager.Dispatcher.AddEventListener<DialogEvent>(CheckForPreloaderClose);
 			} else {
 				CheckEngage ();
 			}
@@ -74,11 +74,11 @@ namespace Game.Level {
 
 		private void CheckEngage()
 		{
-			if (OM.Instance.DungeonState.IsStarted()) {
+			if (Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
 				List<int> currentLevels = SettingsUtil.GetSeenLevels();
 				// The tour plays only for levels not yet in the seen list. Seen levels go straight
 				// to the tutorial check and the idle event.
-				if(!currentLevels.Contains(OM.Instance.DungeonState.Dungeon.CurrentLevel())) {
+				if(!currentLevels.Contains(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel())) {
 					Engage();
 				} else {
 					CheckForTutorial();
@@ -96,7 +96,7 @@ namespace Game.Level {
 				if(e.EventType == DialogEventType.Destroyed) {
 					// The listener is removed before engaging so later preloader events cannot
 					// start the tour a second time.
-					OM.Instance.UIManager.Dispatcher.RemoveEventListener<DialogEvent>(CheckForPreloaderClose);
+					Common.ObjectManager.ObjectManagerHub.Instance.UIManager.Dispatcher.RemoveEventListener<DialogEvent>(CheckForPreloaderClose);
 					CheckEngage();
 				}
 			}
@@ -120,14 +120,14 @@ namespace Game.Level {
 			AddNode(player.transform, 0);
 			transform.position = player.transform.position;
 			// The camera follows this object instead of the player until the tour ends.
-			OM.Instance.CameraControl.alternateTarget = this.transform;
+			Common.ObjectManager.ObjectManagerHub.Instance.CameraControl.alternateTarget = this.transform;
 
 			SetControlsActive(false);
 			Invoker.Invoke(MoveToNextNode, startDelay);
 
 			if(checkTutorial)
 			{
-				TutorialValues tutorialValues = OM.Instance.TutorialManager.TutorialValues;
+				TutorialValues tutorialValues = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TutorialValues;
 				int introState = (int)tutorialValues.Value(TutorialValue.IntroTutorial);
 				if(introState < 100)
 				{
@@ -143,7 +143,7 @@ namespace Game.Level {
 
 		private void SetControlsActive(bool active)
 		{
-			UIManager ui = OM.Instance.UIManager;
+			UIManager ui = Common.ObjectManager.ObjectManagerHub.Instance.UIManager;
 
 			useAlternateInputHandling = active;
 			// Applies the new flag at once. Disabling hides GAME_UI and HERO_HUD; enabling forces
@@ -153,19 +153,19 @@ namespace Game.Level {
 			// The true branch uses cutsceneUI, which only the false branch creates, so controls
 			// must be disabled first.
 			if(active) {
-				OM.Instance.TutorialManager.UnregisterVisitor(this);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnregisterVisitor(this);
 				ui.Dispatcher.RemoveEventListener<DialogEvent> (OnDialogEvent);
-				OM.Instance.TutorialManager.DeactivateVisitor(false);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.DeactivateVisitor(false);
 				cutsceneUI.FadeOutAndDestroy();
-				OM.Instance.UIManager.GetGUI<UI.GameUI>().OnIntroSequenceFinished();
+				Common.ObjectManager.ObjectManagerHub.Instance.UIManager.GetGUI<UI.GameUI>().OnIntroSequenceFinished();
 			} else {
-				OM.Instance.TutorialManager.LockAction(ActionKey.StartRoomLock);
-				OM.Instance.TutorialManager.DeactivateVisitor(true);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.LockAction(ActionKey.StartRoomLock);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.DeactivateVisitor(true);
 				cutsceneUI = CutsceneUI.Spawn(gameObject);
 
 				ui.Dispatcher.AddEventListener<DialogEvent> (OnDialogEvent);
 
-				OM.Instance.UIManager.GetGUI<UI.GameUI> ().Hide ();
+				Common.ObjectManager.ObjectManagerHub.Instance.UIManager.GetGUI<UI.GameUI> ().Hide ();
 				vendorSpeechBubbleFeeder.controller.Clear();
 			}
 		}
@@ -178,7 +178,7 @@ namespace Game.Level {
 				isHUDClose = (useAlternateInputHandling && e.EventType == DialogEventType.Active) || (!useAlternateInputHandling && e.EventType == DialogEventType.Deactivated);
 			}
 			if (e == null || !isHUDClose) {
-				UIManager UIManager = OM.Instance.UIManager;
+				UIManager UIManager = Common.ObjectManager.ObjectManagerHub.Instance.UIManager;
 				if(!useAlternateInputHandling) {
 					bool success = UIManager.SetActive (DIALOG_TYPE.GAME_UI, useAlternateInputHandling);
 					success = UIManager.SetActive(DIALOG_TYPE.HERO_HUD, useAlternateInputHandling);
@@ -240,14 +240,14 @@ namespace Game.Level {
 				Invoker.Invoke(WaitFinished, n.waitSecs);
 			} else {
 				// handle end state
-				if(OM.Instance.DungeonState.IsStarted()) {
+				if(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
 					// The level is marked seen only here. If the object is destroyed mid-tour, the
 					// tour plays again next time.
-					SettingsUtil.SetSeenLevel(OM.Instance.DungeonState.Dungeon.CurrentLevel());
+					SettingsUtil.SetSeenLevel(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel());
 				}
 
 				SetControlsActive(true);
-				OM.Instance.CameraControl.alternateTarget = null;
+				Common.ObjectManager.ObjectManagerHub.Instance.CameraControl.alternateTarget = null;
 
 				// Start tutorial here
 				CheckForTutorial();
@@ -261,9 +261,9 @@ namespace Game.Level {
 		{
 			int world = -1;
 			int level = -1;
-			if(OM.Instance.DungeonState.IsStarted()) {
-				world = OM.Instance.DungeonState.Dungeon.CurrentLevel();
-				level = OM.Instance.DungeonState.Dungeon.CurrentSubLevel();
+			if(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
+				world = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel();
+				level = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentSubLevel();
 			}
 			string upper = LocaUtil.GetText(LocaKeys.ui.START_ROOM_NP);
 			// With no started dungeon, the key uses -1 for both level and sublevel.
@@ -274,8 +274,8 @@ namespace Game.Level {
 		private void ShowWingText(int wingId)
 		{
 			int world = -1;
-			if(OM.Instance.DungeonState.IsStarted()) {
-				world = OM.Instance.DungeonState.Dungeon.CurrentLevel();
+			if(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
+				world = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel();
 			}
 			// Wing numbers are shown 1-based, so wingIndex 0 reads as 1.
 			string upper = LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, new string[] { "%NUMBER%", (wingId + 1).ToString() });
@@ -321,13 +321,13 @@ namespace Game.Level {
 		{
 			if(checkTutorial)
 			{
-				TutorialValues tutorialValues = OM.Instance.TutorialManager.TutorialValues;
+				TutorialValues tutorialValues = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TutorialValues;
 
 				int introState = (int)tutorialValues.Value(TutorialValue.IntroTutorial);
 				if(introState < 100)
 				{
-					OM.Instance.TutorialManager.ActivateVisitor(true);
-					OM.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampDialogs);
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.ActivateVisitor(true);
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampDialogs);
 					
 					NavArrow navArrow = this.GetPlayer().GetComponentInChildren<NavArrow>();
 
@@ -335,18 +335,18 @@ namespace Game.Level {
 					// message was already received.
 					if(!TutorialMessageReceivedAction.HasReceivedMessage())
 					{
-						OM.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampEnterWing);
+						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampEnterWing);
 						navArrow.levelExit = tutEnter;
 					}
 					else
 					{
-						OM.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampExitDungeon);
+						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampExitDungeon);
 						navArrow.levelExit = tutExit;
 					}
 
 					vendorSpeechBubbleFeeder.controller.Clear();
 
-					OM.Instance.TutorialManager.TrackFunnel(Funnel.Tutorial_Village, "Started Tutorial");
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TrackFunnel(Funnel.Tutorial_Village, "Started Tutorial");
 				}
 			}
 		}

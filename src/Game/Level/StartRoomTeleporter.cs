@@ -45,7 +45,7 @@ namespace Game.Level {
 			bool play = false;
 			bool mergeEffectActive = false;
 			int starsCount = 0;
-			DungeonInstance dungeon = OM.Instance.DungeonState.Dungeon;
+			DungeonInstance dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon;
 			// With no dungeon, triggers and animation stay disabled and the connection effect is
 			// off.
 			if(dungeon != null) {
@@ -66,7 +66,7 @@ namespace Game.Level {
 
 		public void CheckIfAnimWasShown(bool setShown)
 		{
-			DungeonInstance dungeon = OM.Instance.DungeonState.Dungeon;
+			DungeonInstance dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon;
 			if(dungeon != null) {
 				bool merged = dungeon.WasWingMerged(wingIndex);
 				// Merged wings always hide the lock and are never added to the record.

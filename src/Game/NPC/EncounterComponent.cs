@@ -53,11 +53,11 @@ namespace Game.NPC
 
         protected virtual void RegisterOnDungeonMaster()
         {
-			if (OM.getSceneInstance().dungeonMasterInstance.getCurrentRun() == null)
+			if (Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun() == null)
 			{
 				DebugDungeonMaster.Instance().AddEncounter(this);
 			} else {
-				OM.getSceneInstance().dungeonMasterInstance.getCurrentRun().GetDifficultyManager().AddEncounter(this);
+				Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun().GetDifficultyManager().AddEncounter(this);
 			}
         }
 			
@@ -146,7 +146,7 @@ namespace Game.NPC
 				if (ttransform.childCount > 0) {
 					isPromoted = true;
 					int index = UnityEngine.Random.Range(0, ttransform.childCount);
-					var enemy = OM.getSceneInstance().poolManager.npcPool.GetNPC(ttransform.GetChild(index).gameObject);
+					var enemy = Common.ObjectManager.ObjectManagerHub.Instance.poolManager.npcPool.GetNPC(ttransform.GetChild(index).gameObject);
 				}
 			}
 		}
@@ -188,7 +188,7 @@ namespace Game.NPC
 				Logger.LogWarning ("Ignoring spawn request. Calling plate already destroyed.", LoggerCategory.NO_CATEGORY);
 				return;
 			}
-            var child = (GameObject)Instantiate(OM.getSceneInstance().poolManager.npcPool.getMonster(id));
+            var child = (GameObject)Instantiate(Common.ObjectManager.ObjectManagerHub.Instance.poolManager.npcPool.getMonster(id));
             child.transform.parent = transform;
             child.transform.localPosition = Vector3.zero;
 			child.transform.localRotation = Quaternion.Euler (0.0f, UnityEngine.Random.Range (0.0f, 360.0f), 0.0f);

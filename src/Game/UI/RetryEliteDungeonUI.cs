@@ -42,7 +42,7 @@ namespace Game.UI
 
         void Raise(EliteDungeonReviveEventType eliteDungeonReviveEventType)
         {
-            Events.Instance.Raise(new EliteDungeonReviveEvent(eliteDungeonReviveEventType));
+            Events.Instance.Dispatch(new EliteDungeonReviveEvent(eliteDungeonReviveEventType));
         }
 
         void Close()

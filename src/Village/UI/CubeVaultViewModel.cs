@@ -51,10 +51,10 @@ namespace Village.UI {
 		private int converterLeftAmount;
 
 		public override void InitViewModel() {
-			Events.instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
-			OM.instance.GetResourceController().Dispatcher.AddListener<CubeletEvent>(OnCubeletChanged);
-			(OM.instance.GetComponentController() as ComponentController).Dispatcher.AddListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
-			levelLabel.text = OM.instance.GetComponentController().getBuilding(BUILDING_IDs.CUBE_VAULT).GetLevel().ToString();
+			Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
+			Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Dispatcher.AddListener<CubeletEvent>(OnCubeletChanged);
+			(Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController() as ComponentController).Dispatcher.AddListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
+			levelLabel.text = Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController().getBuilding(BUILDING_IDs.CUBE_VAULT).GetLevel().ToString();
 			foreach (CUBELET_IDs c in CubeletsUtil.GetCubeletIDs()) {
 					GameObject g = NGUITools.AddChild(cubeletGrid.gameObject, cubeletPrefab);
 					CubeletTypeRef r = g.GetComponent<CubeletTypeRef>();
@@ -71,7 +71,7 @@ namespace Village.UI {
 
 		private void ResetPositions() {
 			// Level minus one gives the tier to centre on, e.g. vault level 3 selects tier 2.
-			int hqLvl = ((ComponentController)OM.instance.GetComponentController()).getBuilding(BUILDING_IDs.CUBE_VAULT).GetLevel().value - 1;
+			int hqLvl = ((ComponentController)Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController()).getBuilding(BUILDING_IDs.CUBE_VAULT).GetLevel().value - 1;
 			OnLeftTierSelected(ResetPosition(leftTierScroller, hqLvl));
 		}
 
@@ -114,7 +114,7 @@ namespace Village.UI {
 			if (e != null) {
 				SetAvailableTier (e.GetBuilding ().GetLevel ().value);
 			} else {
-				SetAvailableTier (((ComponentController)OM.instance.GetComponentController()).getBuilding (BUILDING_IDs.CUBE_VAULT).GetLevel ().value);
+				SetAvailableTier (((ComponentController)Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController()).getBuilding (BUILDING_IDs.CUBE_VAULT).GetLevel ().value);
 			}
 		}
 
@@ -197,19 +197,19 @@ namespace Village.UI {
 
 		void OnDestroy() {
 			cubeletGrid.GetComponent<UICenterOnChild>().onCenter -= OnCubeletTypeCentered;
-			if (OM.instance.GetResourceController () != null) {
-				if (OM.instance.GetResourceController ().Dispatcher != null) {
-					OM.instance.GetResourceController().Dispatcher.RemoveListener<CubeletEvent>(OnCubeletChanged);
+			if (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController () != null) {
+				if (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().Dispatcher != null) {
+					Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Dispatcher.RemoveListener<CubeletEvent>(OnCubeletChanged);
 				}
 			}
-			if (OM.instance.GetComponentController () != null) {
-				if (OM.instance.GetComponentController ().Dispatcher != null) {
-					(OM.instance.GetComponentController() as ComponentController).Dispatcher.RemoveListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
+			if (Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController () != null) {
+				if (Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController ().Dispatcher != null) {
+					(Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController() as ComponentController).Dispatcher.RemoveListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
 				}
 			}
 			leftTierScroller.onCenter -= OnLeftTierSelected;
 			rightTierScroller.onCenter -= OnRightTierSelected;
-			Events.instance.RemoveListener<SelectedUIEvent>(OnSelectedUIElement);
+			Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedUIElement);
 		}
 
 		public void MoveRight() {
@@ -303,7 +303,7 @@ namespace Village.UI {
 			// Does nothing when no amount is pending, because converterRight and converterLeft may
 			// be stale.
 			if (converterAmount != 0) {
-				OM.instance.GetResourceController().Convert(converterRight.GetCubeletId(), converterRight.GetTier(), converterLeft.GetTier(), converterLeftAmount);
+				Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Convert(converterRight.GetCubeletId(), converterRight.GetTier(), converterLeft.GetTier(), converterLeftAmount);
 				UpdateState();
 			}
 		}

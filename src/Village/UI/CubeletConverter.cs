@@ -31,7 +31,7 @@ namespace Village.UI {
 			this.fromTier = leftTier;
 
 			leftIcon.spriteName = CubeletsUtil.GetIcon (from, fromTier);
-			leftAmount.text = TextUtil.Format (OM.instance.GetResourceController ().GetAmount (from, fromTier));
+			leftAmount.text = TextUtil.Format (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().GetAmount (from, fromTier));
 			rightIcon.enabled = false;
 			rightAmount.enabled = false;
 			// Starts dragging straight away, without waiting for a press on the item.
@@ -70,7 +70,7 @@ namespace Village.UI {
 				} else {
 					rightIcon.enabled = false;
 					rightAmount.enabled = false;
-					leftAmount.text = TextUtil.Format (OM.instance.GetResourceController ().GetAmount (from, fromTier));
+					leftAmount.text = TextUtil.Format (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().GetAmount (from, fromTier));
 				}
 			}
 		}
@@ -79,7 +79,7 @@ namespace Village.UI {
 			base.OnDragDropRelease(surface);
 			// The right icon being visible is the flag that a valid target was last hovered.
 			if (rightIcon.enabled) {
-				OM.instance.GetResourceController().Convert(from, fromTier, toTier, tmpLeftAmount);
+				Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Convert(from, fromTier, toTier, tmpLeftAmount);
 			}
 		}
 

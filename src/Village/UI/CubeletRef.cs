@@ -32,7 +32,7 @@ namespace Village.UI {
 		/// </summary>
 		public void UpdateData() {
 			tierLabel.text = CubeletsUtil.GetTier (tier);
-			amountLabel.text = TextUtil.Format (OM.instance.GetResourceController ().GetAmount (id, tier));
+			amountLabel.text = TextUtil.Format (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().GetAmount (id, tier));
 			icon.spriteName = CubeletsUtil.GetIcon (id, tier);
 		}
 

@@ -121,8 +121,8 @@ namespace WorldMap.UI
 			friends.OnExpand += OnExpand;
 			global.OnExpand += OnExpand;
 
-			Events.instance.AddListener<DungeonEvent>(OnUpdatedDungeonScore);
-			OM.instance.dispatcher.AddListener<StarRatingsEvent>(OnStarRating);		
+			Events.Instance.AddListener<DungeonEvent>(OnUpdatedDungeonScore);
+			Common.ObjectManager.ObjectManagerHub.Instance.dispatcher.AddListener<StarRatingsEvent>(OnStarRating);		
 
 			// Turn off wings
 			for(int i = 0; i < wingsRoot.transform.childCount; ++i) {
@@ -374,7 +374,7 @@ namespace WorldMap.UI
 		/// </summary>
 		private void UpdateState() {
 			
-			if (OM.instance.dungeonDatabase.IsUnlockedDifficulty(dungeonID, difficultyLevel)) {
+			if (Common.ObjectManager.ObjectManagerHub.Instance.dungeonDatabase.IsUnlockedDifficulty(dungeonID, difficultyLevel)) {
 				difficultyInfoFSM.Transition(DungeonState.Unlocked);
 			} else {
 				difficultyInfoFSM.Transition(DungeonState.Locked);
@@ -417,12 +417,12 @@ namespace WorldMap.UI
 			friends.OnExpand -= OnExpand;
 			global.OnExpand -= OnExpand;
 
-			Events.instance.RemoveListener<DungeonEvent>(OnUpdatedDungeonScore);
-			OM.instance.dispatcher.RemoveListener<StarRatingsEvent>(OnStarRating);
+			Events.Instance.RemoveListener<DungeonEvent>(OnUpdatedDungeonScore);
+			Common.ObjectManager.ObjectManagerHub.Instance.dispatcher.RemoveListener<StarRatingsEvent>(OnStarRating);
 		}
 
 		private void PlayClickSound() {
-			AudioSource audio = OM.instance.sceneObjectManager.PlayRandomLibrarySound(clickEffectType);
+			AudioSource audio = Common.ObjectManager.ObjectManagerHub.Instance.sceneObjectManager.PlayRandomLibrarySound(clickEffectType);
 		}
 	}
 }

@@ -51,8 +51,8 @@ namespace Common.UI.Dialogs
 
 			
 			Reposition();
-			Events.instance.AddListener<AttributeChangedEvent>(OnAttributeChanged);
-			Events.instance.AddListener<HeroChangedEvent>(OnHeroChanged);
+			Events.Instance.AddListener<AttributeChangedEvent>(OnAttributeChanged);
+			Events.Instance.AddListener<HeroChangedEvent>(OnHeroChanged);
 		}
 
 		private void SetData(AttributeData data, FormattedAttributeBase attribute)
@@ -92,8 +92,8 @@ namespace Common.UI.Dialogs
 
 		void OnDestroy()
 		{
-			Events.instance.RemoveListener<AttributeChangedEvent>(OnAttributeChanged);
-			Events.instance.RemoveListener<HeroChangedEvent>(OnHeroChanged);
+			Events.Instance.RemoveListener<AttributeChangedEvent>(OnAttributeChanged);
+			Events.Instance.RemoveListener<HeroChangedEvent>(OnHeroChanged);
 		}
 
 		void OnAttributeChanged(AttributeChangedEvent e)
@@ -138,7 +138,7 @@ namespace Common.UI.Dialogs
 
 		void OnEnable()
 		{
-			Events.instance.AddListener<SelectedUIEvent>(OnSelected);
+			Events.Instance.AddListener<SelectedUIEvent>(OnSelected);
 
 			if (IsDirty)
 			{
@@ -149,7 +149,7 @@ namespace Common.UI.Dialogs
 
 		void OnDisable()
 		{
-			Events.instance.RemoveListener<SelectedUIEvent>(OnSelected);
+			Events.Instance.RemoveListener<SelectedUIEvent>(OnSelected);
 		}
 
 		void OnSelected(SelectedUIEvent e)

@@ -30,9 +30,9 @@ namespace Common.UI.Dialogs
 
             if(onTraitUnlockable)
             {
-                EventManagement.Events.Dispatcher.AddListener<HeroLevelChangedEvent>(OnHeroLevelChanged);
-                EventManagement.Events.Dispatcher.AddListener<HeroChangedEvent>(OnHeroChanged);
-                EventManagement.Events.Dispatcher.AddListener<HeroTraitUnlockedEvent>(OnHeroTraitUnlocked);
+                EventManagement.Events.Instance.AddListener<HeroLevelChangedEvent>(OnHeroLevelChanged);
+                EventManagement.Events.Instance.AddListener<HeroChangedEvent>(OnHeroChanged);
+                EventManagement.Events.Instance.AddListener<HeroTraitUnlockedEvent>(OnHeroTraitUnlocked);
             }
 
             // Exactly one of Awake or OnEnable computes the state, depending on this flag.
@@ -161,9 +161,9 @@ namespace Common.UI.Dialogs
 
             if(onTraitUnlockable)
             {
-                EventManagement.Events.Dispatcher.RemoveListener<HeroLevelChangedEvent>(OnHeroLevelChanged);
-                EventManagement.Events.Dispatcher.RemoveListener<HeroChangedEvent>(OnHeroChanged);
-                EventManagement.Events.Dispatcher.RemoveListener<HeroTraitUnlockedEvent>(OnHeroTraitUnlocked);
+                EventManagement.Events.Instance.RemoveListener<HeroLevelChangedEvent>(OnHeroLevelChanged);
+                EventManagement.Events.Instance.RemoveListener<HeroChangedEvent>(OnHeroChanged);
+                EventManagement.Events.Instance.RemoveListener<HeroTraitUnlockedEvent>(OnHeroTraitUnlocked);
             }
         }
     }

@@ -70,8 +70,8 @@ namespace Common.UI.Dialogs {
             UpdateEquipButtonState();
             UpdateBuild();
 
-            Events.instance.AddListener<SelectedUIEvent>(OnSelectedUIEvent);
-            Events.instance.AddListener<HeroChangedEvent>(OnHeroChanged);
+            Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIEvent);
+            Events.Instance.AddListener<HeroChangedEvent>(OnHeroChanged);
         }
 
         /// <summary>
@@ -363,8 +363,8 @@ namespace Common.UI.Dialogs {
         /// </summary>
         private void OnDestroy() {
             // Unregister event
-            Events.instance.RemoveListener<SelectedUIEvent>(OnSelectedUIEvent);
-            Events.instance.RemoveListener<HeroChangedEvent>(OnHeroChanged);
+            Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedUIEvent);
+            Events.Instance.RemoveListener<HeroChangedEvent>(OnHeroChanged);
         }
 
         public SkillReceiver GetLastSkillReceiver() {

@@ -104,7 +104,7 @@ namespace Common.UI.Dialogs
         public override void InitViewModel()
         {
             this.bg.ResizeCollider();
-            Events.instance.AddListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(this.OnSelectedUI));
+            Events.Instance.AddListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(this.OnSelectedUI));
             this.mCurrentHero = ObjectManagerHub.Instance.heroStore.currentHero;
             if (this.inventoryVM != null)
             {
@@ -112,7 +112,7 @@ namespace Common.UI.Dialogs
                 inventoryData.SetData(ObjectManagerHub.Instance.inventoryStore.copy);
             }
             this.UpdateState();
-            Events.instance.AddListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
+            Events.Instance.AddListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
         }
 
         public override void Refresh()
@@ -358,8 +358,8 @@ namespace Common.UI.Dialogs
         private void OnDestroy()
         {
             // Pairs with the listeners added in InitViewModel.
-            Events.instance.RemoveListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(this.OnSelectedUI));
-            Events.instance.RemoveListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
+            Events.Instance.RemoveListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(this.OnSelectedUI));
+            Events.Instance.RemoveListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
         }
     }
 }

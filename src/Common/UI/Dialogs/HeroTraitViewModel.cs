@@ -24,8 +24,8 @@ namespace Common.UI.Dialogs
             // Depends on the hierarchy: the chooser must be a child named "@chooser" two levels
             // above this object.
             this.chooser = base.gameObject.transform.parent.parent.FindChild("@chooser").GetComponent<HeroDisplayChooser>();
-            Events.instance.AddListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
-            Events.instance.AddListener<AttributeChangedEvent>(new Events.EventDelegate<AttributeChangedEvent>(this.OnAttributesChanged));
+            Events.Instance.AddListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
+            Events.Instance.AddListener<AttributeChangedEvent>(new Events.EventDelegate<AttributeChangedEvent>(this.OnAttributesChanged));
             // Without a current hero the refresh is deferred; OnEnable rebuilds once a hero
             // exists.
             if (ObjectManagerHub.Instance.heroStore.currentHero == null)
@@ -71,8 +71,8 @@ namespace Common.UI.Dialogs
 
         private void OnDestroy()
         {
-            Events.instance.RemoveListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
-            Events.instance.RemoveListener<AttributeChangedEvent>(new Events.EventDelegate<AttributeChangedEvent>(this.OnAttributesChanged));
+            Events.Instance.RemoveListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
+            Events.Instance.RemoveListener<AttributeChangedEvent>(new Events.EventDelegate<AttributeChangedEvent>(this.OnAttributesChanged));
         }
     }
 }

@@ -93,12 +93,12 @@ namespace Common.UI.Dialogs {
 
         void OnEnable () {
             ObjectManagerHub.Instance.inventory.Dispatcher.AddListener<ItemEvent> (OnItem);
-            Events.globalEvents.AddListener<SelectedUIEvent> (OnSelectedUI);
+            Events.Instance.AddListener<SelectedUIEvent> (OnSelectedUI);
         }
     
         void OnDisable () {
             ObjectManagerHub.Instance.inventory.Dispatcher.RemoveListener<ItemEvent> (OnItem);
-            Events.globalEvents.RemoveListener<SelectedUIEvent> (OnSelectedUI);
+            Events.Instance.RemoveListener<SelectedUIEvent> (OnSelectedUI);
 
             // Reset raises Changed, so the scroll view is rebuilt during disable and the next
             // enable starts in All mode.
@@ -421,14 +421,14 @@ namespace Common.UI.Dialogs {
         }
 
         void OnEnable () {
-            Events.globalEvents.AddListener<SelectedUIEvent> (OnSelectedItem);
+            Events.Instance.AddListener<SelectedUIEvent> (OnSelectedItem);
             // selectedItem is cleared on disable, so the button stays hidden until the next
             // selection.
             UpdateUnlockChestButtonState();
         }
 
         void OnDisable () {
-            Events.globalEvents.RemoveListener<SelectedUIEvent>(OnSelectedItem);
+            Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedItem);
             selectedItem = null;
         }
 

@@ -58,7 +58,7 @@ namespace Common.UI.Dialogs
                 {
                     // Both listeners are removed together in OnDestroy.
                     inventoryData.GetData().Dispatcher.addEventListener<ItemEvent>(OnInventoryUpdated);
-                    Events.Instance.addEventListener<SelectedUIEvent>(OnSelectedUIElement);
+                    Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
 
                     ItemInit();
                 }
@@ -159,7 +159,7 @@ namespace Common.UI.Dialogs
                     if (inventoryData.GetData().Dispatcher != null)
                     {
                         inventoryData.GetData().Dispatcher.removeEventListener<ItemEvent>(OnInventoryUpdated);
-                        Events.Instance.removeEventListener<SelectedUIEvent>(OnSelectedUIElement);
+                        Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedUIElement);
                     }
                 }
             }

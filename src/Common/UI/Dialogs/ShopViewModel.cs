@@ -73,7 +73,7 @@ namespace Common.UI.Dialogs
                 EventDelegate.Add(button.onClick, ToyUtil.SendThirdNotice, true);
             }
 
-            Events.instance.AddListener<SelectedUIEvent> (OnSelected);
+            Events.Instance.AddListener<SelectedUIEvent> (OnSelected);
 
             ObjectManagerHub.Instance.Dispatcher.AddListener<ShopEvent>(OnShop);
 
@@ -247,7 +247,7 @@ namespace Common.UI.Dialogs
         void OnDestroy()
         {
             slots.Clear();
-            Events.instance.RemoveListener<SelectedUIEvent> (OnSelected);
+            Events.Instance.RemoveListener<SelectedUIEvent> (OnSelected);
 
             // The hub or its dispatcher may already be gone when this object is destroyed.
             if (ObjectManagerHub.Instance != null)
