@@ -31,7 +31,7 @@ public class AutoDestruct : MonoBehaviour
 
         int tempMax;
         // On low quality the 31st live effect evicts the oldest. Otherwise the 101st does.
-        if (QualityManager.QualityManger == QualityManager.QualityLevel.LowQuality)
+        if (QualityManager.qualityLevel == QualityManager.QualityLevel.LowQuality)
         {
             tempMax = 30;
         }

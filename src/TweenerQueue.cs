@@ -9,7 +9,7 @@ public class TweenerQueue : MonoBehaviour {
     private void Awake()
     {
 		for(int i=0; i<elements.Length; i++) {
-            Game.Util.EventUtil.AddEventDelegate(elements[i].onFinished, this, Helpers.StringTable.GetString2(115490));
+            Game.Util.EventUtil.AddDelegate(elements[i].onFinished, this, Helpers.StringTable.GetString2(115490));
         }
     }
     

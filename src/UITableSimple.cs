@@ -96,7 +96,7 @@ protected override void RepositionVariableSize (List<Transform> children)
 
         // Shifts everything so the pivot becomes the origin, e.g. a centre pivot on a 200-wide
         // table moves children left 100.
-        if (pivot != Pivot.TopLeft)
+        if (pivot != UIWidget.Pivot.TopLeft)
         {
             alignment = NGUIMath.GetPivotOffset(pivot);
 

@@ -45,7 +45,7 @@ namespace Tutorial
                 equipTweenTransform.enabled = false;
             }
 
-            viewModel.SkillTypeChange += OnSkillTypeChanged;
+            viewModel.skillTypeSetted += OnSkillTypeChanged;
 
             // The panel is switched on briefly because GetComponentInChildren skips inactive
             // objects by default. The pointer is looked up once and cached.
@@ -144,7 +144,7 @@ namespace Tutorial
 		/// </summary>
 		void OnDisable()
 		{
-            viewModel.SkillTypeChange -= OnSkillTypeChanged;
+            viewModel.skillTypeSetted -= OnSkillTypeChanged;
 
             this.categoryHintPanel.SetActive(false);
             this.equipHintPanel.SetActive(false);

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using Helpers;
+using Common.Util;
 
 namespace Common.Hero {
 

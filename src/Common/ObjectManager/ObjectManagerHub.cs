@@ -153,10 +153,14 @@ namespace Common.ObjectManager
 		void StartPlatform()
 		{
 			RenderingStateFactory = new RenderingStateFactory();
+			MetricsTracker = new TapjoyIntegration();
 		}
 
 		/// <summary>The name of the data bundle beside the game's streaming assets.</summary>
 		public const string StaticDataBundle = "staticdata";
+
+		/// <summary>False: the game's data come from the blueprint tables (Static), not from assets.</summary>
+		public static bool IsAssetBased { get { return false; } }
 
 		public Static Static { get; private set; }
 
@@ -189,6 +193,12 @@ namespace Common.ObjectManager
 
 		/// <summary>The player's friends (friend requests answered from the mailbox).</summary>
 		public FriendManager FriendManager { get; private set; }
+
+		/// <summary>Friend events are tracked for a logged-in player.</summary>
+		public bool IsFriendTrackingEnabled()
+		{
+			return Player != null;
+		}
 
 		void StartEconomy()
 		{
@@ -334,10 +344,14 @@ namespace Common.ObjectManager
 		/// <summary>The quest objectives that follow the hero in play.</summary>
 		public Common.Quest.QuestController QuestController { get; private set; }
 
+		/// <summary>The player's story and daily quests, as the server last sent them.</summary>
+		public Common.Quest.QuestList QuestList { get; private set; }
+
 		void StartCombat()
 		{
 			CombatStatus = new CharacterManager();
 			QuestController = new Common.Quest.QuestController();
+			QuestList = new Common.Quest.QuestList();
 		}
 	}
 }

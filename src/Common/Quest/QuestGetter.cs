@@ -4,10 +4,6 @@ using Newtonsoft.Json.Linq;
 
 namespace Common.Quest
 {
-    /// <summary>
-    /// Receives the full replacement list from each fetch, not a delta.
-    /// </summary>
-    public delegate void GetQuestCallback( List<QuestInstance> questInstances );
     public partial class QuestGetter
     {
         private GetQuestCallback questCallback;
@@ -59,6 +55,30 @@ namespace Common.Quest
 
             // Cleared after the callback so the next RequestQuests has nothing to cancel.
             currentRequest = null;
+        }
+
+        /// <summary>
+        /// The answer lists the quests under their type's name ("story", "daily"); the type is
+        /// not in a quest's own JSON, so it is set here.
+        /// </summary>
+        public List<QuestInstance> DeserializeQuestInstances( JObject result )
+        {
+            List<QuestInstance> quests = new List<QuestInstance>();
+            foreach( QuestType type in Enum.GetValues( typeof( QuestType ) ) )
+            {
+                JArray list = result[type.ToString().ToLower()] as JArray;
+                if( list == null )
+                {
+                    continue;
+                }
+                foreach( JToken token in list )
+                {
+                    QuestInstance quest = token.ToObject<QuestInstance>();
+                    quest.questType = type;
+                    quests.Add( quest );
+                }
+            }
+            return quests;
         }
 
         void OnApplicationFocus()

@@ -183,9 +183,9 @@ namespace Common.Quest
             {
                 if ( m_bInitialized )
                 {
-                    if ( ObjectManagerHub.Instance.DialogManager.HasActiveDialogs() )
+                    if ( ObjectManagerHub.Instance.DialogManager.GetTopDialogType() != DIALOG_TYPE.NONE )
                     {
-                        if ( !ObjectManagerHub.Instance.DialogManager.HasDialogByType( DIALOG_TYPE.PRELOADER ) )
+                        if ( !ObjectManagerHub.Instance.DialogManager.IsDialogOpen( DIALOG_TYPE.PRELOADER ) )
                             _retVal = GameManagerBase.GetInstance() != null;
                     }
                 }
@@ -219,9 +219,9 @@ namespace Common.Quest
 
             foreach(QuestInstance _instance in currentQuests)
             {
-                if ( !currentQuestsDictIdIndex.ContainsKey( _instance.GetId() ) )
+                if ( !currentQuestsDictIdIndex.ContainsKey( _instance.GetTypeId() ) )
                 {
-                    currentQuestsDictIdIndex.Add(_instance.GetId(), _instance);
+                    currentQuestsDictIdIndex.Add(_instance.GetTypeId(), _instance);
                 }
             }
 
@@ -232,9 +232,9 @@ namespace Common.Quest
 
         private void HANDLE_MESSAGE_RESPONSE(MessageEvent inEvent)
         {
-            if ( inEvent.EventType == MessageEventType.Accepted )
+            if ( inEvent.EventType == MessageEventType.Processed )
             {
-                switch ( inEvent.GetMessage().GetMessageType() )
+                switch ( inEvent.message.GetMessageType() )
                 {
                     case MessageUtil.MessageType.NewQuest:
                     case MessageUtil.MessageType.DailyQuestsCompletedReward:
@@ -303,18 +303,18 @@ namespace Common.Quest
 
         private void NewStoryQuestInstancePopup()
         {
-            ObjectManagerHub.Instance.DialogManager.CreateImmediateDialog( DIALOG_TYPE.QUEST_DIALOG, null, true );
+            ObjectManagerHub.Instance.DialogManager.ShowDialog( DIALOG_TYPE.QUEST_DIALOG, null, true );
         }
 
         private void StoryQuestPopup()
         {
-            ObjectManagerHub.Instance.DialogManager.CreateImmediateDialog( DIALOG_TYPE.QUEST_REWARDS_DIALOG, null, true );
+            ObjectManagerHub.Instance.DialogManager.ShowDialog( DIALOG_TYPE.QUEST_REWARDS_DIALOG, null, true );
         }
 
         private void DailiesSettle()
         {
-            ObjectManagerHub.Instance.DialogManager.CreateImmediateDialog( DIALOG_TYPE.DAILY_QUEST_UPDATE_UI, null, true );
-            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( Game.Audio.SoundEffectType.UIJingleQuestCompleted );
+            ObjectManagerHub.Instance.DialogManager.ShowDialog( DIALOG_TYPE.DAILY_QUEST_UPDATE_UI, null, true );
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( Game.Audio.SoundEffectType.UIJingleQuestCompleted, Vector3.zero, Game.Audio.SoundChannelType.UI );
         }
 
         private void CheckForDailyQuestCompletion()

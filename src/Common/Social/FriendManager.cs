@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
 namespace Common.Social
@@ -8,6 +9,24 @@ namespace Common.Social
 	public class FriendManager
 	{
 		public const string RespondCommand = "friend/respond";
+
+		/// <summary>The ids of the players made friends in this session.</summary>
+		private readonly HashSet<string> friendIds = new HashSet<string>();
+
+		public void Add(string playerId)
+		{
+			friendIds.Add(playerId);
+		}
+
+		public bool IsFriend(string playerId)
+		{
+			return friendIds.Contains(playerId);
+		}
+
+		public int CurrentFriendCount()
+		{
+			return friendIds.Count;
+		}
 
 		/// <summary>
 		/// Accepts the friend request of requesterName: the server makes the two players friends

@@ -168,7 +168,7 @@ namespace Common.Tracking
                 if( friendEvent.EventType == FriendEventType.Remove ){ trackTapJoyCustomEvent( StringTable.GetString2(31736), StringTable.GetString2(31751), StringTable.GetString2(31805) ); }
                 // The friend count is refreshed after every friend event, including types that
                 // send no add or remove event.
-                TapjoyUnity.Tapjoy.SetUserFriendCount( ObjectManager.ObjectManagerHub.Instance.FriendsInfo.CurrentFriendCount() );
+                TapjoyUnity.Tapjoy.SetUserFriendCount( ObjectManager.ObjectManagerHub.Instance.FriendManager.CurrentFriendCount() );
             }
         }
 
@@ -232,10 +232,10 @@ namespace Common.Tracking
 
         public void TrackGameOver()
         {
-            string difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.Instance.RealmInfo.CurrentRealm.CurrentDifficulty()).ToString();
+            string difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.difficulty).ToString();
             Common.Hero.Hero currentHero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
-			string heroLevelS = currentHero.CurrentLevel().ToString();
-			string heroEventPromotedTo = string.Format(StringTable.GetString2(31996), heroLevelS, currentHero.GetJobId().ToString() );
+			string heroLevelS = currentHero.GetLevel().ToString();
+			string heroEventPromotedTo = string.Format(StringTable.GetString2(31996), heroLevelS, currentHero.GetClass().ToString() );
 			trackTapJoyCustomEvent( StringTable.GetString2(32011), StringTable.GetString2(32026), heroLevelS, difficulty, heroEventPromotedTo, 1 );
         }
         
@@ -336,7 +336,7 @@ namespace Common.Tracking
 		
 		public void TrackProgress( int couponUserCodeID, int unixTime )
 		{
-			string item = ItemNameLookup.CastTo( ObjectManager.ObjectManagerHub.Instance.ResourceInfo.ReferralCodeRegistry.GetInstance( couponUserCodeID ) ).ActualCode().ToTrackingId();
+			string item = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint( couponUserCodeID ) ).idString;
 			// unixTime fills both numeric slots, and the resolved code appears in three labels.
 			TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32251), StringTable.GetString2(32309), item, null, StringTable.GetString2(32334) + item, 1, StringTable.GetString2(32361), unixTime, StringTable.GetString2(32382) + item, unixTime );
 		}
@@ -355,10 +355,10 @@ namespace Common.Tracking
             string difficulty = ConstantStrings.Empty; 
 			// Outside an active dungeon the difficulty stays empty rather than taking the realm's
 			// last difficulty.
-			if( ObjectManager.ObjectManagerHub.Instance.RealmInfo.IsActiveDungeon() ) {
-				difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.Instance.RealmInfo.CurrentRealm.CurrentDifficulty()).ToString();
+			if( ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon() ) {
+				difficulty = ((DungeonDifficulty)ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.difficulty).ToString();
 			}
-			Common.Hero.Class heroClass = ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().CurrentHeroClass();
+			Common.Hero.Class heroClass = ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetClass();
 
 			switch (ev) {
 			case HeroTrackingEventType.Enter: 	trackHeroDungeonEvent( getEnterEvent(heroClass), difficulty, null, 0);
@@ -433,7 +433,7 @@ namespace Common.Tracking
         }
 		
 		private string getArenaEvent(string eventName) {
-			return string.Format( StringTable.GetString2(32880), eventName, ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().CurrentHeroClass().ToString()  );
+			return string.Format( StringTable.GetString2(32880), eventName, ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetClass().ToString()  );
 		}
 		
 		private void trackArenaEvent( string eventName, string arenaId, string subEvent = null, int amount = 0) {
@@ -444,13 +444,13 @@ namespace Common.Tracking
 
         private void trackFirstTimeItemCreated(Class heroClass) {
 			// Innocent never counts as a first entry and never sets the flag.
-			if( heroClass != Class.Innocent ) {
+			if( System.Enum.IsDefined( typeof( Class ), heroClass ) ) {
                 // Only the presence of the key matters, not its stored value. Because the key is
                 // written after the event, a failure while sending leaves the flag unset.
                 if (!PlayerPrefs.HasKey(getFirstTimePlayerConstant()))
 				{
-					TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32481), StringTable.GetString2(33044), heroClass.ToString(), ObjectManager.ObjectManagerHub.Instance.PlayerInfo.SkulletteLevel().ToString(), 0 );
-                    Common.Util.Logger.Log(string.Format(StringTable.GetString2(33077), heroClass.ToString(), ObjectManager.ObjectManagerHub.Instance.PlayerInfo.SkulletteLevel()), LoggerCategory.TRACKING);
+					TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32481), StringTable.GetString2(33044), heroClass.ToString(), ObjectManager.ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl().ToString(), 0 );
+                    Common.Util.Logger.Log(string.Format(StringTable.GetString2(33077), heroClass.ToString(), ObjectManager.ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl()), LoggerCategory.TRACKING);
                     PlayerPrefs.SetInt(getFirstTimePlayerConstant(), 0);
                 }
             }        

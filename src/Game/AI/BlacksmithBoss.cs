@@ -14,12 +14,12 @@ namespace Game.AI
         public override void SetupAttacks()
         {
             base.SetupAttacks();
-            powerMelee = (BaseAttack)ObjectManagerHub.Instance.GameplayData.AllCombatData.GetItemById(59746);
-            carpetBomb = (CarpetBombAttack)ObjectManagerHub.Instance.GameplayData.AllCombatData.GetItemById(59787);
+            powerMelee = (BaseAttack)ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(59746);
+            carpetBomb = (CarpetBombAttack)ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(59787);
 
             carpetBomb.projectilePrefab = UnityEngine.Resources.Load<UnityEngine.GameObject>("Projectiles/Projectile_Bomb");
 
-            chainsaw = (BlacksmithChainsawAttack)ObjectManagerHub.Instance.GameplayData.AllCombatData.GetItemById(59921);
+            chainsaw = (BlacksmithChainsawAttack)ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(59921);
 
             // Order must match BlacksmithAttackState.Attack (PowerMelee, CarpetBomb, Chainsaw),
             // because that state indexes this array by the enum value.

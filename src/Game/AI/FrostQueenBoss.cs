@@ -19,11 +19,11 @@ namespace Game.AI {
 
         public override void SetupAttacks() {
             base.SetupAttacks();
-            carpetBomb = (CarpetBombAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Projectile/BigRockBomb");
+            carpetBomb = (CarpetBombAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Projectile/BigRockBomb");
             carpetBomb.projectilePrefab = Resources.Load<GameObject>("Projectile/BigRock");
 
-            melee = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Melee/BigRockAttack");
-            whirl = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Melee/WhirlAttack");
+            melee = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Melee/BigRockAttack");
+            whirl = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Melee/WhirlAttack");
 
             // Slot order must match FrostQueenAttackState.Attack (Melee 0, Whirl 1, CarpetBomb 2),
             // because the state indexes this array by that enum.
@@ -35,11 +35,11 @@ namespace Game.AI {
         }
 
         protected override void SetupBaseFSM() {
-            FSMState<BaseAI, AISTATES> idle = stateMachine.UseFSMState(new IdleState());
-            FSMState<BaseAI, AISTATES> attack = stateMachine.UseFSMState(new FrostQueenAttackState());
-            FSMState<BaseAI, AISTATES> wander = stateMachine.UseFSMState(new WanderState());
+            FSMState<BaseAI, AISTATES> idle = stateMachine.AddState(new IdleState());
+            FSMState<BaseAI, AISTATES> attack = stateMachine.AddState(new FrostQueenAttackState());
+            FSMState<BaseAI, AISTATES> wander = stateMachine.AddState(new WanderState());
             
-            stateMachine.InitialState(AISTATES.IDLE);
+            stateMachine.SetInitialState(AISTATES.IDLE);
         }
     }
 
@@ -93,7 +93,7 @@ namespace Game.AI {
             if (key.target == null)
             {
                 // Leave before any target access, so nothing below reads a null target.
-                stateMachine.ReturnToPreviousState();
+                stateMachine.RevertToPrevious();
                 return;
             }
 

@@ -11,7 +11,7 @@ namespace Game.AI {
         /// Always use a ranged attack even if NPCInfo has melee
         /// </summary>
         public override void SetupAttacks() {
-            RangedAttack atk = (RangedAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Ranged/GoblinArrow");
+            RangedAttack atk = (RangedAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Ranged/GoblinArrow");
             // The arrow takes whatever projectilePrefab holds at this point, such as one loaded by
             // SetNPCInfo.
             atk.projectilePrefab = projectilePrefab;

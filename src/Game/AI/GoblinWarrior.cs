@@ -10,7 +10,7 @@ namespace Game.AI {
             // The array built by the base call is replaced by this single melee attack.
             base.SetupAttacks();
             cachedCombatController.Attacks = new BaseAttack[1];
-            cachedCombatController.Attacks[0] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Melee/GoblinAttack");
+            cachedCombatController.Attacks[0] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Melee/GoblinAttack");
         }
     }
 }

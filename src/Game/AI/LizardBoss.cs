@@ -15,9 +15,9 @@ namespace Game.AI {
 
         public override void SetupAttacks() {
             base.SetupAttacks();
-            dashAttack = (LizardBossMultiDash)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("LizardDasher/MultiDash");
-            lightningAttack = (LizardBossLightning)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("LizardMage/LightningNova");
-            leapAttack = (LizardBossLeap)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("LizardWarrior/Crush");
+            dashAttack = (LizardBossMultiDash)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardDasher/MultiDash");
+            lightningAttack = (LizardBossLightning)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardMage/LightningNova");
+            leapAttack = (LizardBossLeap)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardWarrior/Crush");
 
             // Slot order must match LizardAttackState.Attack (Dash 0, Lightning 1, Leap 2),
             // because the state indexes this array by that enum.
@@ -28,12 +28,12 @@ namespace Game.AI {
 
         }
         protected override void SetupBaseFSM() {
-            FSMState<BaseAI, AISTATES> idle = stateMachine.UseFSMState(new IdleState());
+            FSMState<BaseAI, AISTATES> idle = stateMachine.AddState(new IdleState());
             cur_attacking_state = new LizardAttackState();
-            FSMState<BaseAI, AISTATES> attack = stateMachine.UseFSMState(cur_attacking_state);
-            FSMState<BaseAI, AISTATES> wander = stateMachine.UseFSMState(new WanderState());
+            FSMState<BaseAI, AISTATES> attack = stateMachine.AddState(cur_attacking_state);
+            FSMState<BaseAI, AISTATES> wander = stateMachine.AddState(new WanderState());
 
-            stateMachine.InitialState(AISTATES.IDLE);
+            stateMachine.SetInitialState(AISTATES.IDLE);
         }
     }
 
@@ -78,7 +78,7 @@ namespace Game.AI {
         {
             if (key.target == null)
             {
-                stateMachine.ReturnToPreviousState();
+                stateMachine.RevertToPrevious();
                 return;
             }
 

@@ -13,8 +13,8 @@ namespace Game.AI
             // dash.
             base.SetupAttacks();
             cachedCombatController.Attacks = new BaseAttack[2];
-            cachedCombatController.Attacks[0] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("LizardDasher/LightningAttack");
-            cachedCombatController.Attacks[1] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("LizardDasher/DashAttack");
+            cachedCombatController.Attacks[0] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardDasher/LightningAttack");
+            cachedCombatController.Attacks[1] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardDasher/DashAttack");
         }
 	}
 }

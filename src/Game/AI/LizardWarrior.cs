@@ -10,7 +10,7 @@ namespace Game.AI
         public override void SetupAttacks()
         {
             // There is no base call, so the war cry is the only attack whatever NPCInfo holds.
-            BaseAttack atk = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("LizardWarrior/WarCry");
+            BaseAttack atk = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardWarrior/WarCry");
             cachedCombatController.Attacks = new BaseAttack[1];
             cachedCombatController.Attacks[0] = atk;
         }

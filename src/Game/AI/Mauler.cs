@@ -13,8 +13,8 @@ namespace Game.AI
             // maul in slot 1.
             base.SetupAttacks();
             cachedCombatController.Attacks = new BaseAttack[2];
-            cachedCombatController.Attacks[0] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Mauler/CruelSwing");
-            cachedCombatController.Attacks[1] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Mauler/MaulAttack");
+            cachedCombatController.Attacks[0] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Mauler/CruelSwing");
+            cachedCombatController.Attacks[1] = (BaseAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Mauler/MaulAttack");
         }
 	}
 }

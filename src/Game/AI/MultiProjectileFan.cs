@@ -12,7 +12,7 @@ namespace Game.AI
 
         public override void SetupAttacks()
         {
-            RangedAttack atk = (RangedAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Ranged/Fan");
+            RangedAttack atk = (RangedAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Ranged/Fan");
             // The fan fires whatever projectilePrefab holds at this point, such as one loaded by
             // SetNPCInfo.
             atk.projectilePrefab = projectilePrefab;

@@ -9,6 +9,8 @@ namespace Game.AI {
     /// </summary>
     public class Orc : FSMBase<AISTATES> {
 
+        private const string LOG = "[Orc]";
+
         public GameObject projectilePrefab;
 
         /// <summary>
@@ -16,10 +18,10 @@ namespace Game.AI {
         /// </summary>
         protected override void SetupFSM() {
             // States are registered on stateMachine2: Idle, Wander and Attack, starting in Idle.
-            FSMState<BaseAI, AISTATES> idle = stateMachine2.UseFSMState(new DefaultIdleState());
-            FSMState<BaseAI, AISTATES> wander = stateMachine2.UseFSMState(new DefaultWanderState());
-            FSMState<BaseAI, AISTATES> attack = stateMachine2.UseFSMState(new DefaultAttackState());
-            stateMachine2.InitialState(AISTATES.IDLE);
+            FSMState<BaseAI, AISTATES> idle = stateMachine2.AddState(new DefaultIdleState());
+            FSMState<BaseAI, AISTATES> wander = stateMachine2.AddState(new DefaultWanderState());
+            FSMState<BaseAI, AISTATES> attack = stateMachine2.AddState(new DefaultAttackState());
+            stateMachine2.SetInitialState(AISTATES.IDLE);
         }
 
         /// <summary>
@@ -38,7 +40,7 @@ namespace Game.AI {
         }
 
         public override void SetAttackState() {
-            AISTATES curstate = stateMachine2.SetCurrentState(AISTATES.ATTACK);
+            AISTATES curstate = stateMachine2.ChangeState(AISTATES.ATTACK);
         }
 
         /// <summary>
@@ -56,7 +58,7 @@ namespace Game.AI {
             else if (projectilePrefab != null) {
                 // Ranged only when a projectile is present, so SetNPCInfo must run first for the
                 // NPCInfo projectile to count.
-                RangedAttack atk = (RangedAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Ranged/GoblinArrow");
+                RangedAttack atk = (RangedAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Ranged/GoblinArrow");
                 atk.projectilePrefab = projectilePrefab;
 
                 cachedCombatController.Attacks = new BaseAttack[1];
@@ -66,7 +68,7 @@ namespace Game.AI {
             //Projectile wasn't specified, so use melee attack
             else {
                 // Falls back to a single melee swing when no projectile is set.
-                MeleeAttack handAttack = (MeleeAttack)Common.ObjectManager.ObjectManagerHub.Instance.ResourceManager.AttackLibrary.Get("Mauler/CruelSwing");
+                MeleeAttack handAttack = (MeleeAttack)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("Mauler/CruelSwing");
 
                 cachedCombatController.Attacks = new BaseAttack[1];
                 cachedCombatController.Attacks[0] = handAttack;

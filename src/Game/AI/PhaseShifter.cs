@@ -220,7 +220,7 @@ namespace Game.AI
 			var Wander = stateMachine2.AddState(new PhaseShifterWander());
 			var Attack = stateMachine2.AddState(new DefaultAttackState());
 
-			stateMachine2.SetCurrentState(AISTATES.WANDER);
+			stateMachine2.SetInitialState(AISTATES.WANDER);
 		}
 
 		protected override void SetupBaseFSM()
@@ -229,7 +229,7 @@ namespace Game.AI
 			var Attack = stateMachine.AddState(new AttackState());
 			var Wander = stateMachine.AddState(new PhaseShifterWanderState());
 
-			stateMachine.SetCurrentState(AISTATES.WANDER);
+			stateMachine.SetInitialState(AISTATES.WANDER);
 		}
 
 		public override void OnTakeDamage(Damage dmg)
@@ -271,7 +271,7 @@ namespace Game.AI
 
 		public override void SetupAttacks()
 		{
-			MeleeAttack melee = ObjectManagerHub.Instance.Repositories.SpellRepo.Get(3) as MeleeAttack;
+			MeleeAttack melee = ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(3) as MeleeAttack;
 			cachedCombatController.Attacks = new BaseAttack[] { melee };
 		}
 	}

@@ -24,14 +24,14 @@ namespace Game.AI
 			// Base setup runs first. The Attacks array it sets is then replaced below.
 			base.SetupAttacks();
 
-			melee = ObjectManagerHub.Instance.Repositories.SpellRepo.Get(9) as BaseAttack;
+			melee = ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(9) as BaseAttack;
 
-            burstProjectile = ObjectManagerHub.Instance.Repositories.SpellRepo.Get(49) as RangedAttack;
+            burstProjectile = ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(49) as RangedAttack;
             // The projectile prefabs are loaded by Resources path, so renaming or moving those
             // assets breaks these attacks.
             burstProjectile.projectilePrefab = Resources.Load("Game/FX/effect_NPC_001_1") as GameObject;
 
-            teleport = ObjectManagerHub.Instance.Repositories.SpellRepo.Get(25) as ReaperTeleportAttack;
+            teleport = ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(25) as ReaperTeleportAttack;
             teleport.projectilePrefab = Resources.Load<GameObject>("Game/FX/effect_NPC_001_PORTAL");
             
 
@@ -47,7 +47,7 @@ namespace Game.AI
 			var Wander = stateMachine.AddState(new WanderState());
 
             // Unlike PhaseShifter, the boss starts idle rather than wandering.
-            stateMachine.SetCurrentState(AISTATES.IDLE);
+            stateMachine.SetInitialState(AISTATES.IDLE);
 		}
 	}
 }

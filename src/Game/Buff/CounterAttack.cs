@@ -45,7 +45,7 @@ namespace Game.Buff
 						// The effect spawns on b either way, but damage is only dealt when a has a
 						// current attack.
 						if (aCombatController.CurrentAttack != null) {
-							var success = bCombatController.TakeDamage (aCombatController.CurrentAttack.GetDamage (), a, true, false);
+							var success = bCombatController.TakeDamage (aCombatController.CurrentAttack.CreateDamage (), a, true, false);
 						}
 					}
 				}

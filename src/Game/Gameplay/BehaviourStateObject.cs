@@ -10,6 +10,9 @@ namespace Game.Gameplay
     {
         protected BehaviourState state;
 
+        /// <summary>The object of the level this behaviour works on (set on the prefab).</summary>
+        public Object referencedObject;
+
         public void ApplyState(BehaviourState newState)
         {
             state = newState;

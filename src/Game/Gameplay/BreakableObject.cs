@@ -40,7 +40,7 @@ namespace Game.Gameplay
 			
 			if (destroyedSound != SoundEffectType.None)
 			{
-				var manager = ObjectManagerHub.Instance.sfxManager;
+				var manager = ObjectManagerHub.Instance.SFXM;
 				AudioSource s = manager.PlayRandomLibrarySound(destroyedSound, transform.position, SoundChannelType.AttackOrHit);
 			}
 			destroyed = true;

@@ -81,7 +81,7 @@ namespace Game.Gameplay
 		/// </summary>
 		protected Collider GetNextTarget(Vector3 source)
 		{
-			TargetHelper.FindTarget(targetBuffer, r, source, tag);
+			TargetHelper.GetTargets(targetBuffer, r, source, tag, false);
 
 			for (int i = 0; i < targetBuffer.Count; i++)
 			{

@@ -1,5 +1,4 @@
 using Game.Core;
-using Game.Common;
 
 namespace Game.Gameplay
 {
@@ -127,7 +126,7 @@ namespace Game.Gameplay
                     // mana over refillDuration.
                     float refillAmount = amount * cc.MaxMana;
                     cc.CharController.GetBuffController().AddBuff("PassiveRefil", new float[] { refillAmount, refillDuration });
-                    gameObject.Deactivate();
+                    gameObject.SetActive(false);
                 }
             }
         }

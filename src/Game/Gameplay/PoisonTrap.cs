@@ -48,7 +48,7 @@ namespace Game.Gameplay
         {
             TakeDamage(col);
             // The affliction buff receives the damage value and the duration as its parameters.
-            AddBuff(col, BuffManager.BuffNameConverter.toString(BuffManager.BuffNameConverter.BuffName.AFFLICTION),
+            AddBuff(col, Game.Buff.BuffName.poison,
                 new[] { damage.value, duration });
         }
     }

@@ -31,7 +31,7 @@ namespace Game.Gameplay
                 }
                 else
                 {
-					Common.Util.Invoker.Invoke(this.Toggle, this.delay);
+					Invoker.Invoke(this.Toggle, this.delay);
                 }
             }
             else if (this.state == BehaviourState.END)
@@ -43,7 +43,7 @@ namespace Game.Gameplay
                 }
                 else
                 {
-					Common.Util.Invoker.Invoke(this.UnToggle, this.delay);
+					Invoker.Invoke(this.UnToggle, this.delay);
                 }
             }
         }

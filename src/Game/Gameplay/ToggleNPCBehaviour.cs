@@ -60,7 +60,7 @@ namespace Game.Gameplay
                 }
                 else
                 {
-					Common.Util.Invoker.Invoke(this.Hide, this.delayHide);
+					Invoker.Invoke(this.Hide, this.delayHide);
                 }
             }
             else if (this.state == BehaviourState.SHOW)
@@ -71,7 +71,7 @@ namespace Game.Gameplay
                 }
                 else
                 {
-					Common.Util.Invoker.Invoke(this.UnHide, this.delayUnHide);
+					Invoker.Invoke(this.UnHide, this.delayUnHide);
                 }
             }
         }

@@ -243,9 +243,9 @@ namespace Game.UI
 		
 		void PlayComboMeterSound(Audio.SoundEffectType type){
 			// A sound plays only when the mixer has the combo meter enabled.
-			if (Common.ObjectManager.ObjectManagerHub.Instance.epicMixer.comboMeterEnabled)
+			if (Common.ObjectManager.ObjectManagerHub.Instance.SFXM.comboMeterEnabled)
 			{
-				AudioSource s = Common.ObjectManager.ObjectManagerHub.Instance.epicMixer.PlayRandomLibrarySound(type,
+				AudioSource s = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(type,
 				                                                                                  transform.position,
 				                                                                                  Audio.SoundChannelType.UI,
 				                                                                                  false);

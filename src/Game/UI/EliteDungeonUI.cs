@@ -131,11 +131,43 @@ namespace Game.UI
 			// its content.
 			if(obj == null)
 			{
-				obj = global::Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.OpenDialog(DIALOG_TYPE.ELITE_DUNGEON_INFO, caller, true, string.Empty, false);
+				obj = global::Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.ELITE_DUNGEON_INFO, caller, true, string.Empty, false);
 			}
 
 			EliteDungeonUI script = obj.GetComponent<EliteDungeonUI>();
 			script.UpdateDisplay(locaKey);
+		}
+
+		/**
+		 * @info UI
+		 * Shows the key's title and text and its mapped model (else the default icon), pauses the
+		 * game until the pop-up closes, and allows continuing after continueSecs.
+		 **/
+		public void UpdateDisplay(string locaKey)
+		{
+			titleLabel.text = LocaUtil.GetText(locaKey);
+			textLabel.text = LocaUtil.GetText(locaKey + LocaUtil.TextSuffix);
+
+			InfoMapping mapping = GetInfoMapping(locaKey);
+			foreach(InfoMapping i in this.infoMapping)
+			{
+				i.model.SetActive(i == mapping);
+			}
+			defaultIcon.SetActive(mapping == null);
+			Set3dLayer((mapping != null ? mapping.model : defaultIcon).transform);
+
+			foreach(UITweener tween in this.tweens)
+			{
+				tween.ResetToBeginning();
+				tween.PlayForward();
+			}
+			PlaySound(defaultSoundEffectType, defaultSoundDelay);
+
+			GameManagerBase.GetInstance().Pause(false);
+			canContinue = false;
+			tapObject.SetActive(false);
+			Invoker.CancelInvokeUnscaled(ContinueTimeout);
+			Invoker.InvokeUnscaled(ContinueTimeout, continueSecs);
 		}
 
 		/* Private */

@@ -88,7 +88,7 @@ namespace Game.Util
 				// On low quality, systems listed in nonLowQualityNodes are deactivated and dropped
 				// from the list for good. The i-- revisits the index that the removal shifted
 				// into.
-				if(QualityManager.QualityManger == QualityManager.QualityLevel.LowQuality)
+				if(QualityManager.qualityLevel == QualityManager.QualityLevel.LowQuality)
 				{
 					if(nonLowQualityNodes.Contains(ps.gameObject))
 					{

@@ -18,7 +18,7 @@ namespace Common.UI.Dialogs
 		{
 			if(flipUI != null)
 			{
-                flipUI.value = ObjectManager.ObjectManagerHub.Instance.EnvironmentManager.flipUI;
+                flipUI.value = ObjectManager.ObjectManagerHub.Instance.environmentManager.flipUI;
             }
 		}
 
@@ -35,7 +35,7 @@ namespace Common.UI.Dialogs
         {
             if(_initialized)
             {
-                ObjectManager.ObjectManagerHub.Instance.EnvironmentManager.flipUI = flipUI.value;
+                ObjectManager.ObjectManagerHub.Instance.environmentManager.flipUI = flipUI.value;
             }
         }
 

@@ -26,11 +26,11 @@ namespace Common.UI.Dialogs
             // current hero is shown.
             if (GameManagerBase.GetInstance() == null)
             {
-                this.display.SetHeroes(ObjectManagerHub.Instance.HeroManager.GetOwnedHeroes());
+                this.display.SetHeroes(ObjectManagerHub.Instance.HeroManager.GetAliveHeroes());
             }
             else
             {
-                this.display.SetHero(ObjectManagerHub.Instance.HeroManager.GetCurrentHero());
+                this.display.SetHero(ObjectManagerHub.Instance.HeroManager.GetActiveHero());
             }
         }
 

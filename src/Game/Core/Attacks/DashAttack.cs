@@ -61,7 +61,7 @@ namespace Game.Core.Attacks
 			playerHit = false;
 			if (impactIndicator == null) {
 				if(showIndicator){
-					impactIndicator = impactIndicatorPrefab.GetPooled(transform.position, transform.rotation);
+					impactIndicator = impactIndicatorPrefab.Spawn(transform.position, transform.rotation);
 					impactIndicator.transform.parent = transform;
 					impactIndicator.transform.localScale = Vector3.one;
 					// The indicator inherits this transform's scale, so the range is divided by it
@@ -88,7 +88,7 @@ namespace Game.Core.Attacks
 		{
 			base.OnAttackCleanup ();
 			if (impactIndicator != null) {
-				impactIndicator.Pool();
+				impactIndicator.Recycle();
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace Game.Core.Attacks
 					if(active)
 					{
 						if (impactIndicator != null) {
-							impactIndicator.Pool();
+							impactIndicator.Recycle();
 							impactIndicator = null;
 						}
 						EndAttack();
@@ -130,7 +130,7 @@ namespace Game.Core.Attacks
 				{
 					if(directionToTarget.magnitude < hitRange)
 					{
-						Damage damage = GetDamageWithCritical(target.GetComponent<CombatController>());
+						Damage damage = CreateDamage();
 						playerHit = true;
 						Vector3 pushBackDir = transform.right;
 						pushBackDir.y = 0;

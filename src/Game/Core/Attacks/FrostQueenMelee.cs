@@ -43,7 +43,7 @@ namespace Game.Core.Attacks
 			base.OnAttackStarted ();
 			if (indicator == null) 
 			{
-				indicator = indicatorPrefab.GetPooled(transform.position, transform.rotation);
+				indicator = indicatorPrefab.Spawn(transform.position, transform.rotation);
 				indicator.transform.parent = transform;
 				indicator.transform.localScale = Vector3.one;
 				indicator.transform.localPosition = spawnPoint;
@@ -61,7 +61,7 @@ namespace Game.Core.Attacks
 				return;
 			}
 
-			indicator.Pool();
+			indicator.Recycle();
 
 			spawnStarted = true;
 			// Origin and direction are fixed at hit time, so the line stays put if the character

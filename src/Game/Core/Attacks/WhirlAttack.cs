@@ -2,7 +2,6 @@ using Common;
 using Common.Util;
 using Game.Core;
 using Game.Core.Attacks;
-using Game.Core.Combat;
 using Game.FX;
 using Game.Gameplay;
 using Game.UI;
