@@ -37,14 +37,18 @@ namespace Common.UI
 		}
 
 		/// <summary>
-		/// Hides the loading screen, or shows it again without loading anything.
+		/// Hides the loading screen, or shows it again without loading anything. Hiding it ends
+		/// the level's warm-up: the preloader event tells the level it is ready to play.
 		/// </summary>
 		public static void SetVisible(bool visible)
 		{
 			if (visible)
 				Show(null, null, Mode.Full);
 			else
+			{
 				ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.PRELOADER, string.Empty);
+				Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.PreloaderEvent(PreloaderEventType.WarmUpFinished));
+			}
 		}
 	}
 }
