@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Core;
 using Game.AI;
-using Game.Common;
 
 public class BossMusicTrigger : MonoBehaviour
 {
@@ -22,7 +21,7 @@ public class BossMusicTrigger : MonoBehaviour
             if (!registered)
             {
                 baseAI = GetComponent<BaseAI>();
-                baseAI.OnDied += OnDied;
+                baseAI.AIBaseEventHandler += OnDied;
                 bossMusic = (GameObject)Instantiate(bossMusicPrefab);
                 registered = true;
             }
@@ -31,9 +30,9 @@ public class BossMusicTrigger : MonoBehaviour
 
     bool InPlayableDungeon()
     {
-        if (ObjectManager.OM.dungeonRegistry.currentDungeon != null)
+        if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null)
         {
-            return ObjectManager.OM.dungeonRegistry.currentDungeon.dungeonIsPlayable;
+            return Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.Started();
         }
         // With no current dungeon, music plays only when a game manager exists.
         return GameManager.GetInstance() != null;
@@ -43,7 +42,7 @@ public class BossMusicTrigger : MonoBehaviour
 	{
         if (baseAI != null)
         {
-            baseAI.OnDied -= OnDied;
+            baseAI.AIBaseEventHandler -= OnDied;
         }
 	}
 
@@ -51,7 +50,7 @@ public class BossMusicTrigger : MonoBehaviour
 	{
 		// Unsubscribes here and in OnDestroy, so a boss that dies and is later destroyed is not
 		// unsubscribed twice with any effect.
-		aiBase.OnDied -= OnDied;
+		aiBase.AIBaseEventHandler -= OnDied;
         
 		// Stop the music
 		Destroy(bossMusic);
