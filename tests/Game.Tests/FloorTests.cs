@@ -4,6 +4,8 @@ using Common.ObjectManager;
 using Game.AI;
 using Game.Audio;
 using Game.Core;
+using Game.Skill;
+using Game.UI;
 using UnityEngine;
 using Xunit;
 
@@ -81,6 +83,47 @@ namespace Game.Tests
 			boss.Die();
 			Engine.RunFor(2f);
 			Assert.Empty(PlayingMusic());
+		}
+	
+		static void Touch(bool pressed, float x, float y)
+		{
+			UICamera.currentTouchID = 0;
+			UICamera.currentTouch.pos = new Vector2(x, y);
+			if (pressed)
+			{
+				UICamera.onPress(null, true);
+				UICamera.onDrag(null, Vector2.zero);
+			}
+			else
+			{
+				UICamera.onPress(null, false);
+			}
+		}
+
+		[Fact]
+		public void TheJoystickMovesTheHeroAndTheAttackButtonMakesItAttack()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			LQActionButtonsController hud = ObjectManagerHub.Instance.DialogManager.ActionButtons;
+			TouchJoystick joystick = manager.InputManager.GetTouchJoystick();
+
+			Engine.RunFor(2f);
+			Vector3 start = hero.transform.position;
+			// A press right of the stick's centre: the hero walks to the screen's right.
+			Vector3 stick = UICamera.mainCamera.WorldToViewportPoint(joystick.transform.position);
+			Touch(true, stick.x * Screen.width + 100, stick.y * Screen.height);
+			Engine.RunFor(0.5f);
+			Touch(false, 0, 0);
+			Engine.RunFor(0.5f);
+			Vector3 walked = hero.transform.position - start;
+			Assert.InRange(walked.x, 2f, 2.6f);
+			Assert.InRange(walked.z, -0.5f, 0.5f);
+
+			hud.GetButton(SkillController.AttackButtonIndex).SendMessage("OnPress", true);
+			Engine.Run(2);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			Assert.True(combat.CurrentAttack.IsActive());
 		}
 	}
 }

@@ -45,6 +45,9 @@ namespace Game.Core {
 			if(!player.IsSpawned()) {
 				SpawnPlayer(player);
 			}
+
+			// The combat HUD: health, mana and the action buttons.
+			this.ShowDialog(DIALOG_TYPE.GAME_UI, gameObject);
 			
 			//Create globaly drop shadow
 			GameObject dropShadowHelper = new GameObject("dropShadowHelper");

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Game.Core;
 using Common.Util;
+using Game.Core.Attacks;
 
 namespace Game.Skill
 {
@@ -22,13 +23,13 @@ namespace Game.Skill
         public override bool Apply(GameObject caster)
         {
             // A timed move in progress blocks a new attack and reports failure.
-            if (playerCombat.CurrentAttack.IsTimedMove())
+            if (playerCombat.CurrentAttack.IsActive())
             {
                 return false;
             }
 
             PlayerController playerController = caster.GetComponent<PlayerController>();
-            if (playerCombat.CurrentAttack as AOEAttackDescription == null)
+            if (playerCombat.CurrentAttack as RangedAttack == null)
             {
                 // For non-AOE attacks a dash replaces the swing, with zero cooldown so the attack
                 // can follow at once.
@@ -43,11 +44,11 @@ namespace Game.Skill
             // Cooldown follows the length of the attack just started.
             this.Definition.levels[0].coolDown = playerCombat.CurrentAttack.AttackDuration;
             
-            if (playerCombat.CurrentAttack as AOEAttackDescription == null)
+            if (playerCombat.CurrentAttack as RangedAttack == null)
             {
-                // Assumes every non-AOE attack is a MeleeAttackDescription; any other type leaves
+                // Assumes every non-AOE attack is a MeleeAttack; any other type leaves
                 // the cast null.
-                playerController.AutoAim(playerCombat.CurrentAttack.damageRange, (playerCombat.CurrentAttack as MeleeAttackDescription).coneAngle);
+                playerController.AutoAim(playerCombat.CurrentAttack.damageRange, (playerCombat.CurrentAttack as MeleeAttack).coneAngle);
             }
             else
             {

@@ -8,15 +8,43 @@ namespace Game.Skill
 	/// <summary>
 	/// The hero's skills in play, by the build's slot order (active1, active2, passive1, passive2,
 	/// ultimate). Initialize makes them at the levels the player has learnt; a passive skill
-	/// becomes a buff on the hero. Slots the HUD disables are kept in disabledIndices.
+	/// becomes a buff on the hero. Slots the HUD disables are kept in disabledIndices. The basic
+	/// attack is cast while its action button (the HUD's, or its key) is held and its cooldown
+	/// has passed; the skill last cast is updated every frame.
 	/// </summary>
 	public class SkillController : MonoBehaviour
 	{
+		/// <summary>The action button index of the basic attack.</summary>
+		public const int AttackButtonIndex = 0;
+
+		private AutoAttack attack;
+		private Skill current;
 		private Build build;
 		private List<Skill> skills = new List<Skill>();
 		private HashSet<int> disabledIndices = new HashSet<int>();
 
 		public bool IsInitialized { get; private set; }
+
+		private void Start()
+		{
+			attack = new AutoAttack(GetComponent<PlayerCombatController>());
+		}
+
+		private void Update()
+		{
+			GameManagerBase manager = GameManagerBase.GetInstance();
+			if (manager != null && GetComponent<CharController>().IsSkillUseEnabled() && !disabledIndices.Contains(AttackButtonIndex)
+				&& manager.InputManager.GetActionButton(AttackButtonIndex) && attack.GetRemainingCooldown() <= 0 && attack.Apply(gameObject))
+			{
+				attack.MarkUsed();
+				attack.OnEnter(gameObject);
+				current = attack;
+			}
+			if (current != null)
+			{
+				current.OnUpdate();
+			}
+		}
 
 		public void SetBuild(Build build)
 		{

@@ -370,6 +370,7 @@ namespace Game.UI
 			// ButtonCount counts calls, not distinct buttons.
 			behaviours[index] = button;
 			m_buttonCount++;
+			GameManagerBase.GetInstance().InputManager.SetActionButton(button, index);
 		}
 
 		public bool HasButton(int index)
