@@ -125,5 +125,49 @@ namespace Game.Tests
 			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
 			Assert.True(combat.CurrentAttack.IsActive());
 		}
+	
+		[Fact]
+		public void AHeldAttackRunsTheCombosHitsWhatStandsInFrontAndTheHeroDiesFromDamage()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			combat.CritChance = 0f;
+			GameObject model = hero.GetComponent<PlayerController>().GetModel();
+			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = hero.transform.position + hero.transform.forward * 1.5f;
+			crate.AddComponent<SphereCollider>();
+			Destructable target = crate.AddComponent<Destructable>();
+			target.Hitpoints = 1000;
+
+			// Bare hands: the unarmed combo's two swings, the second one harder.
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+			model.SendMessage("AttackApplyDamage");
+			Assert.InRange(1000 - target.Hitpoints, 70, 100);
+			Engine.RunFor(combat.CurrentAttack.AttackDuration + 0.1f);
+			Assert.Same(combat.Attacks[1], combat.CurrentAttack);
+			int before = target.Hitpoints;
+			model.SendMessage("AttackApplyDamage");
+			Assert.InRange(before - target.Hitpoints, 105, 150);
+
+			// A pause breaks the combo: the next press starts it again.
+			attackButton.SendMessage("OnPress", false);
+			Engine.RunFor(1.5f);
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+			attackButton.SendMessage("OnPress", false);
+
+			Assert.False(combat.TakeDamage(new Damage(100f, 0f), crate));
+			Assert.InRange(combat.MaxHitpoints - combat.Hitpoints, 90f, 100f);
+			Assert.True(combat.TakeDamage(new Damage(10000f, 0f), crate));
+			Engine.Run(2);
+			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
+			Assert.NotNull(manager.GetComponent<PlayerDeathSequence>());
+			Assert.True(ObjectManagerHub.Instance.HeroManager.GetActiveHero().IsDead());
+		}
 	}
 }

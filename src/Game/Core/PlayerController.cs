@@ -295,10 +295,15 @@ namespace Game.Core
 			animator.SetTrigger(charAnim.ToString());
 		}
 
+		/// <summary>
+		/// The hero falls and its object leaves the floor; the game manager takes a missing hero
+		/// for its death.
+		/// </summary>
 		public override void Die()
 		{
 			CancelDash();
 			base.Die();
+			Destroy(gameObject);
 		}
 	}
 }
