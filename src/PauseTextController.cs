@@ -26,9 +26,9 @@ public class PauseTextController : MonoBehaviour
 	private void OnEnable()
 	{
 		//update wing text if we use the greenroom
-		if(ObjectManagerHub.Instance.LabManager.IsGreenRoomAllowed() == true)
+		if(ObjectManagerHub.Instance.currentActivity.mDungeon.IsGreenRoomAllowed() == true)
 		{
-			wingInfo.text = ObjectManagerHub.Instance.LabManager.CurrentWing.GetWingNumberAndNameText();
+			wingInfo.text = ObjectManagerHub.Instance.currentActivity.mDungeon.CurrentWing.GetWingNumberAndNameText();
 		}
 	}
 

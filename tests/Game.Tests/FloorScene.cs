@@ -18,7 +18,11 @@ namespace Game.Tests
 	{
 		public static readonly Vector3 SpawnPosition = new Vector3(4f, 0f, 2f);
 
-		public static GameManager Create()
+		/// <summary>
+		/// The floor; buildLevel adds the level's own objects (enemies, exits...) before the game
+		/// manager wakes.
+		/// </summary>
+		public static GameManager Create(System.Action buildLevel = null)
 		{
 			Engine.Reset();
 			PlayerPrefs.DeleteAll();
@@ -30,6 +34,10 @@ namespace Game.Tests
 			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
 
 			new GameObject("PlayerSpawn").transform.position = SpawnPosition;
+			if (buildLevel != null)
+			{
+				buildLevel();
+			}
 			FloorParams floorParams = new GameObject("FloorParams").AddComponent<FloorParams>();
 			floorParams.fogEnabled = true;
 			floorParams.fogColor = Color.grey;

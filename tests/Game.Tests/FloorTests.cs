@@ -6,6 +6,9 @@ using Game.Audio;
 using Game.Core;
 using Game.Skill;
 using Game.UI;
+using Game.UI.HUDElements;
+using Game.Util;
+using Common.Util;
 using UnityEngine;
 using Xunit;
 
@@ -45,8 +48,8 @@ namespace Game.Tests
 			return playing;
 		}
 
-		/// <summary>A boss whose only part here is its AI's death (it stays disabled).</summary>
-		class TestBoss : BaseAI
+		/// <summary>A monster whose only part here is its AI's death (it stays disabled).</summary>
+		class TestMonster : BaseAI
 		{
 			protected override void OnAwake()
 			{
@@ -71,7 +74,7 @@ namespace Game.Tests
 			Assert.True(ambient.isPlaying && ambient.loop);
 
 			GameObject bossObject = new GameObject("Boss");
-			TestBoss boss = bossObject.AddComponent<TestBoss>();
+			TestMonster boss = bossObject.AddComponent<TestMonster>();
 			boss.enabled = false;
 			BossMusicTrigger trigger = bossObject.AddComponent<BossMusicTrigger>();
 			trigger.bossMusicPrefab = Resources.Load<GameObject>("Prefabs/BossMusic");
@@ -168,6 +171,70 @@ namespace Game.Tests
 			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
 			Assert.NotNull(manager.GetComponent<PlayerDeathSequence>());
 			Assert.True(ObjectManagerHub.Instance.HeroManager.GetActiveHero().IsDead());
+		}
+	
+		static TestMonster CreateMonster(string name)
+		{
+			TestMonster monster = new GameObject(name).AddComponent<TestMonster>();
+			monster.enabled = false;
+			return monster;
+		}
+
+		[Fact]
+		public void TheCombatHudShowsTheBossBarComboMeterDamageTextNavArrowAndPauseText()
+		{
+			CombatController boss = null;
+			Transform exit = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// A boss that stands still: its fight is not this test's.
+				GameObject bossObject = new GameObject("Boss");
+				bossObject.SetActive(false);
+				GameObject model = new GameObject("Model");
+				model.AddComponent<Animator>();
+				model.transform.parent = bossObject.transform;
+				bossObject.AddComponent<NavMeshAgent>();
+				NPCController npc = bossObject.AddComponent<NPCController>();
+				npc.category = NPCController.NPCCategory.DungeonBoss;
+				npc.model = model;
+				boss = bossObject.AddComponent<NPCCombatController>();
+				boss.enabled = false;
+				bossObject.SetActive(true);
+				GameObject exits = new GameObject("Exits");
+				exits.tag = Tags.LevelTransitions;
+				exit = new GameObject("Exit").AddComponent<LevelTransition>().transform;
+				exit.parent = exits.transform;
+				exit.position = FloorScene.SpawnPosition + new Vector3(-20f, 0f, 0f);
+			});
+			LQActionButtonsController hud = ObjectManagerHub.Instance.DialogManager.ActionButtons;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Assert.True(hud.BossHealthBarActive && hud.BossHealthBar.activeSelf);
+			boss.Hitpoints = boss.MaxHitpoints / 4;
+			Engine.Frame();
+			Assert.Equal(0.25f, hud.BossHealthBar.GetComponent<BossHealthBar>().fill.fillAmount, 3);
+
+			hero.GetComponent<PlayerCombatController>().TakeUnmodifiedDamage(new Damage(42f, 0f), boss.gameObject);
+			Assert.Contains(Object.FindObjectsOfType<DamageDisplay>(), d => d.damageLabel.text == "42");
+
+			ComboMultiplierDisplay combo = hud.comboDisplay.GetComponent<ComboMultiplierDisplay>();
+			CreateMonster("Goblin1").Die();
+			CreateMonster("Goblin2").Die();
+			Engine.RunFor(1f);
+			Assert.True(combo.elementsContainer.activeSelf);
+			Assert.Equal("2", combo.labelMultiplier.text);
+
+			NavArrow navArrow = hero.GetComponentInChildren<NavArrow>();
+			Engine.RunFor(3f);
+			Assert.True(navArrow.arrowTransform.gameObject.activeSelf);
+			Assert.Equal(270f, navArrow.arrowTransform.eulerAngles.y, 0);
+
+			GameObject pause = new GameObject("PauseText");
+			pause.SetActive(false);
+			PauseTextController pauseText = pause.AddComponent<PauseTextController>();
+			pauseText.wingInfo = pause.AddComponent<UILabel>();
+			pause.SetActive(true);
+			Assert.Equal(LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1"), pauseText.wingInfo.text);
 		}
 	}
 }

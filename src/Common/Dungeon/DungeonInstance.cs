@@ -322,6 +322,18 @@ namespace Common.Dungeon
 			return wing;
 		}
 
+		/// <summary>The run is played in wings (the start room's teleporters lead to them).</summary>
+		public bool IsGreenRoomAllowed()
+		{
+			return wingStars.Length > 0;
+		}
+
+		/// <summary>The wing played now: the first one not yet merged.</summary>
+		public DungeonWing CurrentWing
+		{
+			get { return new DungeonWing(GetNextArenaWing()); }
+		}
+
 		public bool IsArenaWingUnlocked()
 		{
 			return GetNextArenaWing() >= wingStars.Length;

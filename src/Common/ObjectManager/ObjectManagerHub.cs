@@ -347,9 +347,13 @@ namespace Common.ObjectManager
 		/// <summary>The player's story and daily quests, as the server last sent them.</summary>
 		public Common.Quest.QuestList QuestList { get; private set; }
 
+		/// <summary>The exit of the floor in play.</summary>
+		public Game.Util.ExitManager ExitManager { get; private set; }
+
 		void StartCombat()
 		{
 			CombatStatus = new CharacterManager();
+			ExitManager = new Game.Util.ExitManager();
 			QuestController = new Common.Quest.QuestController();
 			QuestList = new Common.Quest.QuestList();
 		}

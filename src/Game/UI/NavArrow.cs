@@ -56,7 +56,7 @@ namespace Game.UI
             m_Player = this.GetPlayerObject().transform;
             m_ArrowAnchor = transform;
             var npcEventHandlerContainer = Game.NPC.EnemyEncounterManager.GetInstance();
-            var encounterPrefabs = npcEventHandlerContainer.EncounterPrefabs;
+            var encounterPrefabs = npcEventHandlerContainer.all;
             m_NpcEventDispatchers = new List<Game.NPC.NPCEventDispatcher>();
             foreach (var encounter in encounterPrefabs)
             {
@@ -270,7 +270,7 @@ namespace Game.UI
             {
                 m_OldTarget = target.position;
             }
-            else if (Game.NPC.EnemyEncounterManager.GetInstance().NMExists)
+            else if (Game.NPC.EnemyEncounterManager.GetInstance().count > 0)
             {
                 Vector3 spawnTarget = Game.NPC.EnemyEncounterManager.GetInstance().GetFirstEncounterPosition();
                 m_OldTarget = spawnTarget;

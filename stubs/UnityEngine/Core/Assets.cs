@@ -92,9 +92,17 @@ namespace UnityEngine
 			return new Shader { name = name };
 		}
 
+		static readonly System.Collections.Generic.Dictionary<int, string> propertyNames = new System.Collections.Generic.Dictionary<int, string>();
+
 		public static int PropertyToID(string name)
 		{
+			propertyNames[name.GetHashCode()] = name;
 			return name.GetHashCode();
+		}
+
+		internal static string PropertyName(int nameID)
+		{
+			return propertyNames[nameID];
 		}
 
 		public static int globalMaximumLOD { get; set; } = int.MaxValue;
@@ -193,6 +201,11 @@ namespace UnityEngine
 		public void SetFloat(string name, float value)
 		{
 			properties[name] = value;
+		}
+
+		public void SetFloat(int nameID, float value)
+		{
+			SetFloat(Shader.PropertyName(nameID), value);
 		}
 
 		public int GetInt(string name)
