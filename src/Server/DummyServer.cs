@@ -19,23 +19,64 @@ namespace Server
     private string[] handlerNames;
     private string gameID;
 
+    /// <summary>
+    /// The game's commands that do not name their handler as "key/method", and the handler
+    /// method that answers each. A command of a new area is one more line here and a case in its
+    /// handler.
+    /// </summary>
+    private static readonly Dictionary<string, string> routes = new Dictionary<string, string>
+    {
+      { "get_skill", "skill/get_skill" },
+      { "getHeroList", "hero/all" },
+      { "sacrificeHero", "hero/revive" },
+      { "reviveHero", "hero/resurrect" },
+      { "withdrawHero", "hero/withdraw" },
+      { "setCurrentHeroes", "hero/other" },
+      { RerollHero.Command, "hero/reroll" },
+      { DraftHero.Command, "hero/draft" },
+      { "GetPaidCurrencyInfo", "inventory/get" },
+      { "upgradeBuilding", "building/upgrade" },
+      { Village.Familytree.ServerMessages.FAMILY, "family/get" },
+      { Village.Familytree.ServerMessages.FAMILY_UPGRADE, "family/upgrade" },
+      { ScriptLocalization.content_quest_path, "quest/get" },
+      { Helpers.StringTable.GetString2(20089), "message/pickup" },
+      { Helpers.StringTable.GetString2(20177), "message/read" },
+      { Helpers.StringTable.GetString2(20224), "message/delete" },
+      { "ClientVariablesRequest", "player/get_variables" },
+      { "VariableChangeRequest", "player/set_variable" },
+      { "setplayername/add", "player/set_nickname" },
+      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" }
+    };
+
+    /// <summary>
+    /// The handlers that hold the current player's data; the others read it when first used.
+    /// </summary>
+    private HashSet<DServer.RequestHandler> loadedHandlers = new HashSet<DServer.RequestHandler>();
+
     public DummyServer()
     {
+      DServer.RequestHandler.Server = this;
       memorizedRequests = new List<Request> ();
       requestHandlers = new Dictionary<string, DServer.RequestHandler> ();
 
       string[] handlers = new string[]
       {
         "AchievementHandler",
-        "AnchorHandler",
+        "ArenaHandler",
+        "BuildingHandler",
         "CraftingHandler",
-        "GetXPHandler",
+        "DungeonHandler",
+        "FamilyTreeHandler",
         "HeroHandler",
         "InventoryHandler",
-        "PartyHandler",
+        "ItemHandler",
+        "LootHandler",
+        "MessageHandler",
         "PlayerHandler",
         "LoginHandler",
-        "TrapperHandler"
+        "QuestHandler",
+        "SkillHandler",
+        "StatHandler"
       };
       handlerNames = handlers;
       gameID = string.Empty;
@@ -115,10 +156,12 @@ namespace Server
 
       // The URL needs exactly one '/': "Crafting/getRecipes" gives tag "Crafting" and method
       // "getRecipes". Both "a" and "a/b/c" are rejected.
-      string[] tags = req.Command.Split('/');
+      string command;
+      string[] tags = (routes.TryGetValue(req.Command, out command) ? command : req.Command).Split('/');
       if (tags.Length != 2)
       {
         Logger.LogError("Invalid url: " + req.Command);
+        req.TryHandleError(DServer.RequestHandler.Error("Invalid url: " + req.Command));
         return null;
       }
       string tag = tags[0];
@@ -127,15 +170,27 @@ namespace Server
       if (requestHandlers.ContainsKey(tag))
       {
         DServer.RequestHandler handler = requestHandlers[tag];
-        // An unknown tag or method is only logged. The request is still returned.
-        if (!handler.Handle(method, req))
+        // An unknown method, or a handler that fails, is logged and answered as an error; the
+        // requests after it are answered as usual.
+        bool handled = false;
+        try
+        {
+          handled = Use(handler).Handle(method, req);
+        }
+        catch (Exception e)
+        {
+          Logger.LogError("Request " + req.Command + " failed: " + e);
+        }
+        if (!handled)
         {
           Logger.LogError("Can't not process request: " + req.Command);
+          req.TryHandleError(DServer.RequestHandler.Error("Can't process request: " + req.Command));
         }
       }
       else
       {
         Logger.LogError("Unable to find a handler for: " + tag);
+        req.TryHandleError(DServer.RequestHandler.Error("Unable to find a handler for: " + tag));
       }
       
       // Return Request to be immediately processed
@@ -149,12 +204,34 @@ namespace Server
 
     public void SetUserId(string GameID)
     {
+      // The data of the user before is kept; each handler reads this user's data when first used.
+      SaveAllHandlers();
       gameID = GameID;
-      // Replaces each handler's in-memory data with what was stored for this user.
+      loadedHandlers.Clear();
+    }
+
+    /// <summary>
+    /// The handler of the type, holding the current user's data.
+    /// </summary>
+    public T GetHandler<T>() where T : DServer.RequestHandler
+    {
       foreach (var item in requestHandlers.Values)
       {
-        item.Load(gameID);
+        if (item is T)
+        {
+          return (T)Use(item);
+        }
       }
+      return null;
+    }
+
+    private DServer.RequestHandler Use(DServer.RequestHandler handler)
+    {
+      if (loadedHandlers.Add(handler))
+      {
+        handler.Load(gameID);
+      }
+      return handler;
     }
 
     public void SetAuthToken(string token)
@@ -165,19 +242,25 @@ namespace Server
     // Executing request immediately here.
     public void ProcessPendingRequests()
     {
-      // Nothing routed here may add to the list while it is being iterated. It is cleared only
-      // after every request has been routed.
-      foreach (Request req in memorizedRequests)
+      // Requests sent from the callbacks of these wait for the next call. The handlers' data is
+      // stored after each batch, so it survives a restart.
+      List<Request> pending = memorizedRequests;
+      memorizedRequests = new List<Request>();
+      foreach (Request req in pending)
       {
         RouteRequest(req);
       }
-      memorizedRequests.Clear();
+      if (pending.Count > 0)
+      {
+        SaveAllHandlers();
+      }
     }
 
     public void SaveAllHandlers()
     {
-      // Uses the current gameID, which stays empty until SetUserId is called.
-      foreach (var item in requestHandlers.Values)
+      // Uses the current gameID, which stays empty until SetUserId is called. Only the handlers
+      // that read their data are written back.
+      foreach (var item in loadedHandlers)
       {
         item.Save(gameID);
       }

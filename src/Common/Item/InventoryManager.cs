@@ -2,6 +2,8 @@ using Blueprint.Factory;
 using Common.Dungeon;
 using Common.Material;
 using Common.ObjectManager;
+using Common.Util;
+using Newtonsoft.Json.Linq;
 
 namespace Common.Item
 {
@@ -58,6 +60,33 @@ namespace Common.Item
 		public DungeonKeys GetDungeonKeys()
 		{
 			return dungeonKeys;
+		}
+
+		/// <summary>
+		/// Takes the player's items as the game server keeps them: the backpack ("inventory") and
+		/// the equipment ("equipment"), each slot an item id, a count and the GUID of a crafted
+		/// item, and the crafted items they name ("crafted").
+		/// </summary>
+		public void SetItems(JObject answer)
+		{
+			foreach (JToken crafted in answer.Value<JArray>("crafted"))
+			{
+				ObjectManagerHub.Instance.Static.ItemFactory.AddCraftedItemData(crafted.ToObject<CraftedItemData>(JSONUtil.Settings));
+			}
+			SetSlots(backpack, answer.Value<JArray>("inventory"));
+			SetSlots(equipment, answer.Value<JArray>("equipment"));
+		}
+
+		private static void SetSlots(Inventory inventory, JArray slots)
+		{
+			inventory.slots.Clear();
+			inventory.IncreaseTotalSlots(slots.Count);
+			for (int i = 0; i < slots.Count; i++)
+			{
+				inventory.slots[i].itemId = slots[i].Value<int>("itemId");
+				inventory.slots[i].storedCount = slots[i].Value<int>("quantity");
+				inventory.slots[i].itemKey = slots[i].Value<string>("itemGuid");
+			}
 		}
 
 		/// <summary>

@@ -18,6 +18,7 @@ using Game.Skill;
 using GameDataEditor;
 using IconRendering;
 using Login;
+using Newtonsoft.Json.Linq;
 using Server;
 using Tutorial;
 using UIManagement;
@@ -215,6 +216,45 @@ namespace Common.ObjectManager
 		public void SetPlayer(string userId)
 		{
 			Player = new PlayerInfo(userId);
+			LoadPlayer();
+		}
+
+		/// <summary>
+		/// Asks the game server for the player's state, and each manager takes its part: heroes,
+		/// skills, client variables, messages, family tree, dungeons, quests, items, buildings and
+		/// wallet. The tutorial's values are kept per player, so they are read again. The last
+		/// answer logs what arrived.
+		/// </summary>
+		void LoadPlayer()
+		{
+			TutorialManager.LoadFromJson(null);
+			HeroManager.RequestHeroList();
+			SkillManager.RequestSkills();
+			ClientVariables.FetchVariables();
+			MessageManager.Uninitialize();
+			MessageManager.Initialize();
+			FamilyTree.RequestTraitPaths();
+			DungeonManager.RequestDungeonList();
+			GameServer.Send(ScriptLocalization.content_quest_path, null, quests =>
+			{
+				QuestList.Unsubscribe();
+				QuestList.Initialize(quests);
+			});
+			GameServer.Send("item/all", null, InventoryManager.SetItems);
+			GameServer.Send("inventory/get", null, wallet =>
+			{
+				Currencies currencies = InventoryManager.GetCurrencies();
+				foreach (JToken currency in wallet["currencies"])
+				{
+					currencies.SetAmount((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"), currency.Value<int>("cap"));
+				}
+				HeroManager.EnsureActiveHero();
+				Logger.Log(string.Format("[ObjectManagerHub] Player state of {0}: {1} heroes (active: {2}), {3} skills, wallet gold {4} souls {5} skulls {6} xp {7}, {8} quests, {9} messages",
+					Player.GetId(), HeroManager.GetAliveHeroCount(), HeroManager.GetActiveHero() == null ? "none" : HeroManager.GetActiveHero().getHeroData().name,
+					SkillManager.GetSkillIds().Count, currencies.GetAmount(CURRENCY_IDs.GOLD), currencies.GetAmount(CURRENCY_IDs.SOULS),
+					currencies.GetAmount(CURRENCY_IDs.SKULLS), currencies.GetAmount(CURRENCY_IDs.XP), QuestList.GetQuests().Count,
+					MessageManager.GetMessages().Count), LoggerCategory.OM);
+			});
 		}
 
 		public SkillManager SkillManager { get; private set; }

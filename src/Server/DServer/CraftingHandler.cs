@@ -6,6 +6,7 @@ using Matrix;
 using Common.Hero;
 using System.Dynamic;
 using Game;
+using Common.ObjectManager;
 
 namespace Server.DServer
 {
@@ -16,7 +17,9 @@ namespace Server.DServer
   {
     private static Dictionary<string, int> routeMapping = new Dictionary<string, int>()
     {
-      { "getRecipes", 0 }
+      { "getRecipes", 0 },
+      { "constructEquipableItem", 1 },
+      { "constructEquipableItemLockedMaterials", 1 }
     };
 
     public CraftingHandler()
@@ -43,6 +46,9 @@ namespace Server.DServer
           case 0:
             GetRecipes(req);
             break;
+          case 1:
+            ConstructEquipableItem(req);
+            break;
           default:
             return false;
         }
@@ -57,10 +63,47 @@ namespace Server.DServer
     private void GetRecipes(Request req)
     {
       var responce = new JObject();
-      // Every call answers with this same fixed value, whatever the request holds.
-      responce["recipes"] = 1337;
+      // The ids of the game's recipes.
+      var recipes = new JArray();
+      foreach (var recipe in ObjectManagerHub.Instance.Static.RecipeFactory.GetBlueprints())
+      {
+        recipes.Add(recipe.id);
+      }
+      responce["recipes"] = recipes;
 
       req.HandleResponse(responce);
+    }
+
+    /// <summary>
+    /// Crafts the recipe's item at the level asked ("recipe_id", "level": the index of its cost
+    /// level): the level's gold is paid and the item goes into the inventory.
+    /// </summary>
+    private void ConstructEquipableItem(Request req)
+    {
+      int recipeId = req.RawPayload.Value<int>("recipe_id");
+      int level = req.RawPayload.Value<int>("level");
+      var cost = ObjectManagerHub.Instance.Static.RecipeCost.GetBlueprint(recipeId) as Village.Crafting.RecipeCost;
+      if (cost == null || level < 0 || level >= cost.getLevels().Count)
+      {
+        req.HandleResponse(Error("no recipe " + recipeId + " at level " + level));
+        return;
+      }
+      var recipeLevel = cost.getLevels()[level];
+      if (!Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost))
+      {
+        req.HandleResponse(Error("not enough gold"));
+        return;
+      }
+      var item = ItemFactory.CreateCraftedItem(recipeId);
+      item.itemTier = recipeLevel.tier;
+      item.itemVariation = recipeLevel.variation_id;
+      if (!Handler<ItemHandler>().AddCrafted(item))
+      {
+        Handler<InventoryHandler>().Add(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost);
+        req.HandleResponse(Error("no room in the inventory"));
+        return;
+      }
+      req.HandleResponse(new JObject { { "crafted_item", JObject.FromObject(item, JSONUtil.AllowIntegerEnumSerializer) } });
     }
   }
 }

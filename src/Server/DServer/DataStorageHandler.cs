@@ -8,8 +8,9 @@ using Matrix;
 namespace Server.DServer
 {
   /// <summary>
-  /// Holds one JSON string per handler. "get" answers with it parsed, and "set" replaces it. It is
-  /// persisted only through Save.
+  /// Holds one JSON document per handler and player. "get" answers with it, and "set" replaces
+  /// it. It is persisted only through Save. A handler of a game area keeps its state in it, and a
+  /// player with nothing stored starts from NewData.
   /// </summary>
   public abstract class DataStorageHandler : RequestHandler
   {
@@ -19,7 +20,7 @@ namespace Server.DServer
       { "set", 1 }
     };
 
-    private string dataString = string.Empty;
+    protected JObject Data;
     
     protected DataStorageHandler()
     {
@@ -37,8 +38,8 @@ namespace Server.DServer
             HandleGetData(req);
             break;
           case 1:
-            // The whole request body becomes the stored text. No response is sent for set.
-            HandleSetData(req.RawPayload.ToString());
+            // The whole request body becomes the stored document. No response is sent for set.
+            HandleSetData(req.RawPayload);
             break;
           default:
             return false;
@@ -53,28 +54,34 @@ namespace Server.DServer
     
     private void HandleGetData(Request req)
     { 
-      JObject responce = null;
-      // An empty store answers null, not an empty object. Stored text that is not a JSON object
-      // makes Parse throw.
-      if (!string.IsNullOrEmpty (this.dataString)) {
-        responce = JObject.Parse (this.dataString);
-      }
-      req.HandleResponse (responce);
+      // An empty store answers null, not an empty object. The answer is a copy, so the caller
+      // cannot change what is stored.
+      req.HandleResponse (Data == null ? null : (JObject)Data.DeepClone());
     }
     
-    private void HandleSetData(string data)
+    private void HandleSetData(JObject data)
     {
-      this.dataString = data;
+      this.Data = data == null ? null : (JObject)data.DeepClone();
+    }
+
+    /// <summary>
+    /// The document of a player with nothing stored; null: none.
+    /// </summary>
+    protected virtual JObject NewData()
+    {
+      return null;
     }
 
     public override void Load(string gameId)
     {
-      this.dataString = ReadPreference(gameId);
+      // Stored text that is not a JSON object makes Parse throw.
+      string dataString = ReadPreference(gameId);
+      this.Data = string.IsNullOrEmpty(dataString) ? NewData() : JObject.Parse(dataString);
     }
 
     public override void Save(string gameId)
     {
-      WritePreference(gameId, dataString);
+      WritePreference(gameId, Data == null ? string.Empty : Data.ToString(Formatting.None));
     }
   }
 }

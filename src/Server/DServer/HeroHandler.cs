@@ -12,6 +12,10 @@ namespace Server.DServer
         int m_HeroIDCounter;
         List<HeroData> m_OwnedHeroes;
         List<HeroData> m_UpgradableHeroes;
+        /// <summary>
+        /// The recruit offered in the keep (rerollHero); null until one is drawn.
+        /// </summary>
+        HeroData m_DraftHero;
 
         public HeroHandler()
         {
@@ -28,6 +32,9 @@ namespace Server.DServer
                 case "revive": Revive(request); break;
                 case "resurrect": Resurrect(request); break;
                 case "other": Other(request); break;
+                case "withdraw": Withdraw(request); break;
+                case "reroll": Reroll(request); break;
+                case "draft": Draft(request); break;
                 default: return false;
             }
             return true;
@@ -47,6 +54,8 @@ namespace Server.DServer
 
                 m_OwnedHeroes = ownedHeroesArray.ToObject<List<HeroData>>(JSONUtil.Settings);
                 m_UpgradableHeroes = upgradableHeroesArray.ToObject<List<HeroData>>(JSONUtil.Settings);
+                JToken draft = unserializedData["draft"];
+                m_DraftHero = draft == null || draft.Type == JTokenType.Null ? null : draft.ToObject<HeroData>(JSONUtil.Settings);
             }
             else
             {
@@ -57,6 +66,7 @@ namespace Server.DServer
                     m_OwnedHeroes.Add(HeroFactory.CreateHero(m_HeroIDCounter++));
                 }
                 m_UpgradableHeroes = new List<HeroData>();
+                m_DraftHero = null;
             }
         }
 
@@ -66,6 +76,7 @@ namespace Server.DServer
             dataJObject.Add(k_OwnedIndex, ToJsonArray(m_OwnedHeroes.ToArray()));
             dataJObject.Add(k_UpgradableIndex, ToJsonArray(m_UpgradableHeroes.ToArray()));
             dataJObject.Add(k_HeroIDCounterIndex, JToken.FromObject(m_HeroIDCounter));
+            dataJObject.Add("draft", m_DraftHero == null ? null : JObject.FromObject(m_DraftHero, JSONUtil.AllowIntegerEnumSerializer));
             WritePreference(data, dataJObject.ToString());
         }
 
@@ -74,6 +85,7 @@ namespace Server.DServer
             JObject responseData = new JObject();
             FillOwnedHeroesData(responseData);
             FillUpgradableHeroesData(responseData);
+            FillDraftData(responseData);
             request.HandleResponse(responseData);
         }
 
@@ -127,6 +139,8 @@ namespace Server.DServer
             {
                 heroData.alive = false;
                 heroData.reviveCost = 1;
+                m_OwnedHeroes.Remove(heroData);
+                m_UpgradableHeroes.Add(heroData);
                 response.Add(k_ReviveCostIndex, JToken.FromObject(heroData.reviveCost));
                 response.Add(k_ServerIDIndex, JToken.FromObject(heroId));
 
@@ -144,31 +158,140 @@ namespace Server.DServer
             JObject data = request.RawPayload;
             int heroId = data.Value<int>(k_ServerIDIndex);
             
-            HeroData heroData = GetOwnedHero(heroId);
+            HeroData heroData = m_UpgradableHeroes.Find(hero => hero.id == heroId);
             JObject response = new JObject();
+            int type = data.Value<int>("type");
 
-            if (heroData != null)
+            // A fallen hero comes back for a revive scroll (type 1, item 32) or for its revive cost
+            // in souls.
+            if (heroData == null)
+            {
+                response.Add("status", "no fallen hero " + heroId);
+            }
+            else if (type == 1 ? !Handler<ItemHandler>().Take(32, 1) : !Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.SOULS, heroData.reviveCost))
+            {
+                response.Add("status", "not enough to revive " + heroId);
+            }
+            else
             {
                 heroData.alive = true;
                 heroData.liveExpectancy--;
+                m_UpgradableHeroes.Remove(heroData);
+                m_OwnedHeroes.Add(heroData);
 
                 response.Add(k_ResultIndex, JToken.FromObject(k_OK));
-                response.Add("hero", JObject.FromObject(heroData));
+                response.Add("status", "success");
+                response.Add("type", type);
+                response.Add("hero", JObject.FromObject(heroData, JSONUtil.AllowIntegerEnumSerializer));
             }
 
             request.HandleResponse(response);
         }
 
         /// <summary>
-        /// Replaces an owned hero with the one the client sends ("hero", under its server id).
+        /// The heroes the client sends ("owned": each hero's id, build, equipped items and
+        /// costume) replace those parts of the owned heroes with their ids (setCurrentHeroes).
         /// </summary>
         void Other(Request request)
         {
-            JObject data = request.RawPayload;
-            bool replaced = ReplaceOwnedHero(data.Value<JObject>("hero"), data.Value<int>(k_ServerIDIndex));
+            bool replaced = UpdateOwnedHeroes(request.RawPayload.Value<JArray>(k_OwnedIndex));
             JObject response = new JObject();
             response.Add(k_ResultIndex, JToken.FromObject(replaced ? k_OK : k_Fail));
             request.HandleResponse(response);
+        }
+
+        public bool UpdateOwnedHeroes(JArray owned)
+        {
+            bool replaced = true;
+            foreach (JObject sent in owned)
+            {
+                int id = sent.Value<int>(k_ServerIDIndex);
+                HeroData heroData = GetOwnedHero(id);
+                if (heroData != null)
+                {
+                    JObject hero = JObject.FromObject(heroData, JSONUtil.AllowIntegerEnumSerializer);
+                    hero.Merge(sent);
+                    replaced &= ReplaceOwnedHero(hero, id);
+                }
+                else
+                {
+                    replaced = false;
+                }
+            }
+            return replaced;
+        }
+
+        /// <summary>
+        /// The hero leaves the owned heroes (withdrawHero); the active hero's state comes with it.
+        /// </summary>
+        void Withdraw(Request request)
+        {
+            int id = request.RawPayload.Value<int>(k_ServerIDIndex);
+            if (request.RawPayload[k_OwnedIndex] != null)
+            {
+                UpdateOwnedHeroes(request.RawPayload.Value<JArray>(k_OwnedIndex));
+            }
+            HeroData heroData = GetOwnedHero(id);
+            JObject response = new JObject();
+            if (heroData != null)
+            {
+                m_OwnedHeroes.Remove(heroData);
+                m_UpgradableHeroes.Add(heroData);
+                response.Add(k_ResultIndex, k_OK);
+                response.Add(k_ServerIDIndex, id);
+            }
+            else
+            {
+                response.Add(k_ErrorIndex, $"{nameof(Withdraw)} by id {id} fail");
+            }
+            request.HandleResponse(response);
+        }
+
+        /// <summary>
+        /// Draws a new recruit (rerollHero). The game's data sets no price, so it costs no gold.
+        /// </summary>
+        void Reroll(Request request)
+        {
+            m_DraftHero = HeroFactory.CreateHero(m_HeroIDCounter++);
+            JObject response = new JObject();
+            FillDraftData(response);
+            request.HandleResponse(response);
+        }
+
+        /// <summary>
+        /// The recruit joins the owned heroes (draftHero); an error without one.
+        /// </summary>
+        void Draft(Request request)
+        {
+            JObject response = new JObject();
+            if (m_DraftHero == null)
+            {
+                response.Add(k_ErrorIndex, "no hero to draft");
+            }
+            else
+            {
+                m_OwnedHeroes.Add(m_DraftHero);
+                m_DraftHero = null;
+                FillOwnedHeroesData(response);
+                FillDraftData(response);
+            }
+            request.HandleResponse(response);
+        }
+
+        void FillDraftData(JObject data)
+        {
+            JObject draft = new JObject();
+            if (m_DraftHero != null)
+            {
+                draft.Add(Helpers.StringTable.GetString2(11493), JObject.FromObject(m_DraftHero, JSONUtil.AllowIntegerEnumSerializer));
+            }
+            draft.Add(Helpers.StringTable.GetString2(14085), 0);
+            data.Add(Helpers.StringTable.GetString2(14058), draft);
+        }
+
+        public int OwnedCount()
+        {
+            return m_OwnedHeroes.Count;
         }
 
         HeroData GetOwnedHero(int id)

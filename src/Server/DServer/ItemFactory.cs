@@ -14,7 +14,7 @@ namespace Server.DServer
             craftedItemData.baseItemEffects       = new List<ItemEffect>();
             craftedItemData.randomItemEffects     = new List<ItemEffect>();
             craftedItemData.legendaryItemEffects  = new List<ItemEffect>();
-            craftedItemData.blueprintID           = 1;
+            craftedItemData.blueprintID           = blueprintID;
             craftedItemData.itemTier              = 0;
             craftedItemData.itemVariation         = 0;
             return craftedItemData;

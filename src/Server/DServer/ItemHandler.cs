@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Common.Item;
+using Common.ObjectManager;
 using Common.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -9,6 +10,8 @@ namespace Server.DServer
 {
     public class ItemHandler : RequestHandler
     {
+        const string k_CraftedIndex = "crafted";
+
         public ItemHandler()
         {
             storageKey = "item";
@@ -16,6 +19,10 @@ namespace Server.DServer
 
         List<InventorySlotData> m_InventorySlots = new List<InventorySlotData>();
         List<InventorySlotData> m_EquippedSlots  = new List<InventorySlotData>();
+        /// <summary>
+        /// The crafted items the player holds, by the GUID their slots name.
+        /// </summary>
+        List<CraftedItemData> m_CraftedItems = new List<CraftedItemData>();
 
         public override bool Handle(string type, Request request)
         {
@@ -27,6 +34,9 @@ namespace Server.DServer
                 case "remove": break;
                 case "update": Update(request); break;
                 case "fakeDrop": FakeDrop(request); break;
+                case "openChest": OpenChest(request); break;
+                case "useItem": UseItem(request); break;
+                case "getSlotUpgradePrice": UnlockSlots(request); break;
                 default: return false;
             }
             return true;
@@ -45,9 +55,13 @@ namespace Server.DServer
 
                 m_InventorySlots = inventorySlotsArray.ToObject<List<InventorySlotData>>();
                 m_EquippedSlots  = equipmentSlotsArray.ToObject<List<InventorySlotData>>();
+                m_CraftedItems = unserializedData.Value<JArray>(k_CraftedIndex).ToObject<List<CraftedItemData>>();
             }
             else
             {
+                m_InventorySlots = new List<InventorySlotData>();
+                m_EquippedSlots  = new List<InventorySlotData>();
+                m_CraftedItems = new List<CraftedItemData>();
                 for (int i = 0; i < 15; i++)
                 {
                     m_InventorySlots.Add(new InventorySlotData());
@@ -68,6 +82,7 @@ namespace Server.DServer
             JObject dataJObject = new JObject();
             dataJObject.Add(k_InventoryIndex, ToJsonArray(m_InventorySlots.ToArray()));
             dataJObject.Add(k_EquipmentIndex, ToJsonArray(m_EquippedSlots.ToArray()));
+            dataJObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
 
             WritePreference(data, dataJObject.ToString());
         }
@@ -77,6 +92,7 @@ namespace Server.DServer
             JObject jObject = new JObject();
             FillInventoryData(jObject);
             FillEquipData(jObject);
+            jObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
             request.HandleResponse(jObject);
         }
 
@@ -107,6 +123,19 @@ namespace Server.DServer
         bool Get(string itemGUID, ref CraftedItemData itemData)
         {
             return false;
+        }
+
+        /// <summary>
+        /// The crafted item takes an empty slot; false without room.
+        /// </summary>
+        public bool AddCrafted(CraftedItemData item)
+        {
+            if (!Add(item.blueprintID, 1, item.GUID))
+            {
+                return false;
+            }
+            m_CraftedItems.Add(item);
+            return true;
         }
 
         void Update(Request request)
@@ -149,6 +178,128 @@ namespace Server.DServer
         {
             CraftedItemData craftedItemData = ItemFactory.CreateCraftedItem(blueprintID);
             return craftedItemData;
+        }
+
+        /// <summary>
+        /// Opens a chest of the inventory with a key of it ("type", "key"): both are used up.
+        /// The chest's contents come from its drop table, which the game's data does not hold
+        /// yet, so they are empty.
+        /// </summary>
+        void OpenChest(Request request)
+        {
+            int chestId = request.RawPayload.Value<int>("type");
+            int keyId = request.RawPayload.Value<int>("key");
+            ChestBlueprint chest = ObjectManagerHub.Instance.Static.ChestInfo.GetBlueprint(chestId) as ChestBlueprint;
+            if (chest == null || System.Array.IndexOf(chest.keys_allowed, keyId) < 0 || Count(chestId) < 1 || Count(keyId) < 1)
+            {
+                request.HandleResponse(new JObject { { k_ErrorIndex, "cannot open chest " + chestId + " with key " + keyId } });
+                return;
+            }
+            Take(chestId, 1);
+            Take(keyId, 1);
+            JObject contents = new JObject { { "items", new JArray() }, { "currencies", new JArray() } };
+            request.HandleResponse(new JObject { { "keyId", keyId }, { "contents", contents } });
+        }
+
+        /// <summary>
+        /// Uses up one combinable item of the inventory ("itemId"). The game's data names no item
+        /// it combines into yet, so the new item is none.
+        /// </summary>
+        void UseItem(Request request)
+        {
+            int itemId = request.RawPayload.Value<int>("itemId");
+            ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
+            if (blueprint == null || blueprint.type != ITEM_TYPE.COMBINABLE || !Take(itemId, 1))
+            {
+                request.HandleResponse(new JObject { { k_ErrorIndex, "no combinable item " + itemId } });
+                return;
+            }
+            request.HandleResponse(new JObject
+            {
+                { "usedItem", new JObject { { "itemId", itemId }, { "count", 1 } } },
+                { "newItem", new JObject { { "itemId", itemId }, { "count", 0 } } }
+            });
+        }
+
+        /// <summary>
+        /// Unlocks the next backpack slots (getSlotUpgradePrice): the player settings price them
+        /// in skulls by the slots held.
+        /// </summary>
+        void UnlockSlots(Request request)
+        {
+            InventorySlotUnlock unlock;
+            if (!ObjectManagerHub.Instance.Static.PlayerSettings.UnlockedSlots.TryGetValue(m_InventorySlots.Count, out unlock))
+            {
+                request.HandleResponse(new JObject { { k_ErrorIndex, "no more slots to unlock" } });
+                return;
+            }
+            if (!Handler<InventoryHandler>().Pay(CURRENCY_IDs.SKULLS, unlock.price))
+            {
+                request.HandleResponse(new JObject { { k_ErrorIndex, "not enough skulls" } });
+                return;
+            }
+            for (int i = 0; i < unlock.additional_slots; i++)
+            {
+                m_InventorySlots.Add(new InventorySlotData());
+            }
+            request.HandleResponse(new JObject { { "slotPrice", unlock.price }, { "additionalSlotCount", unlock.additional_slots } });
+        }
+
+        /// <summary>
+        /// The count of the item id in the inventory.
+        /// </summary>
+        public int Count(int itemId)
+        {
+            int count = 0;
+            foreach (InventorySlotData slot in m_InventorySlots)
+            {
+                count += slot.itemId == itemId ? slot.quantity : 0;
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// Takes the count of the item id out of the inventory; nothing (false) when it holds
+        /// less.
+        /// </summary>
+        public bool Take(int itemId, int count)
+        {
+            if (Count(itemId) < count)
+            {
+                return false;
+            }
+            foreach (InventorySlotData slot in m_InventorySlots)
+            {
+                if (slot.itemId == itemId && count > 0)
+                {
+                    int taken = System.Math.Min(count, slot.quantity);
+                    slot.quantity -= taken;
+                    count -= taken;
+                    if (slot.quantity == 0)
+                    {
+                        slot.Reset();
+                    }
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Puts the item into the slot holding its id, else into the first empty slot (a crafted
+        /// item, named by its GUID, always into an empty one); false without room.
+        /// </summary>
+        public bool Add(int itemId, int count, string itemGuid = "")
+        {
+            InventorySlotData slot = string.IsNullOrEmpty(itemGuid) ? m_InventorySlots.Find(s => s.itemId == itemId) : null;
+            slot = slot ?? m_InventorySlots.Find(s => s.itemId < 0);
+            if (slot == null)
+            {
+                return false;
+            }
+            slot.quantity = slot.itemId == itemId ? slot.quantity + count : count;
+            slot.itemId = itemId;
+            slot.itemGuid = itemGuid;
+            return true;
         }
 
         sealed class InventorySlotData

@@ -1,28 +1,40 @@
 using System.Collections.Generic;
+using Common.Item;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Server.DServer
 {
-	public class PlayerHandler : RequestHandler
+	public class PlayerHandler : DataStorageHandler
 	{
 		private static Dictionary<string, int> enumDic = null;
 
 		/// <summary>
-		/// Holds the nickname; it is only written back to preferences by Save.
+		/// The player the record belongs to; a nickname is kept by one player only.
 		/// </summary>
-		private string keyLocal = string.Empty;
+		private string player = string.Empty;
 
 		public PlayerHandler() { storageKey = "player"; }
 
 		public override void Load(string _XMLData)
 		{
-			keyLocal = ReadPreference(_XMLData);
+			player = _XMLData;
+			base.Load(_XMLData);
 		}
 
-		public override void Save(string _XMLData)
+		/// <summary>
+		/// The player's record: the nickname, the client variables by their number, the coupons
+		/// the player may redeem (each a list of currencies) and the friends.
+		/// </summary>
+		protected override JObject NewData()
 		{
-			WritePreference(_XMLData, keyLocal);
+			return new JObject
+			{
+				{ "nickname", string.Empty },
+				{ "variables", new JObject() },
+				{ "coupons", new JObject() },
+				{ "friends", new JArray() }
+			};
 		}
 
 		public override bool Handle(string key, Request request)
@@ -37,23 +49,63 @@ namespace Server.DServer
 				{
 					{"get_nickname",0},
 					{"set_nickname",1},
+					{"get_variables",2},
+					{"set_variable",3},
+					{"setBirthdate",4},
+					{"redeemCoupon",5},
+					{"respond_friend",6},
 				};
 			}
 			int enumValue;
+			JObject param = request.RawPayload;
 			if (enumDic.TryGetValue(key, out enumValue))
 			{
 				switch (enumValue)
 				{
 					case 0:
 						JObject response = new JObject();
-						response.Add("nickname", JToken.FromObject(keyLocal));
+						response.Add("nickname", Data["nickname"]);
 						request.HandleResponse(response);
 						break;
 
 					case 1:
-						// Stores the whole param as JSON text, not one field of it; set_nickname
-						// sends no response.
-						keyLocal = request.RawPayload.ToString();
+						// The name the game sends ("userName"); it must not be another player's.
+						return SetNickname(param.Value<string>("userName") ?? param.Value<string>("nickname"), request);
+
+					case 3:
+						Data["variables"][param.Value<int>("name").ToString()] = param.Value<string>("value");
+						goto case 2;
+
+					case 2:
+						JArray variables = new JArray();
+						foreach (JProperty variable in ((JObject)Data["variables"]).Properties())
+						{
+							variables.Add(new JObject { { "name", int.Parse(variable.Name) }, { "value", variable.Value } });
+						}
+						request.HandleResponse(new JObject { { "variables", variables } });
+						break;
+
+					case 4:
+						Data["birthday"] = param.Value<string>("birthday");
+						request.HandleResponse(new JObject { { "birthday", Data["birthday"] } });
+						break;
+
+					case 5:
+						RedeemCoupon(param.Value<string>("coupon"), request);
+						break;
+
+					case 6:
+						JArray friends = (JArray)Data["friends"];
+						string friend = param.Value<string>("name");
+						if (friend == null)
+						{
+							return false;
+						}
+						if (!friends.Contains(friend))
+						{
+							friends.Add(friend);
+						}
+						request.HandleResponse(new JObject { { "friends", friends.DeepClone() } });
 						break;
 
 					default:
@@ -62,10 +114,53 @@ namespace Server.DServer
 			}
 			else
 			{
-				return false;
+				return base.Handle(key, request);
 			}
 
 			return true;
+		}
+
+		private bool SetNickname(string name, Request request)
+		{
+			if (string.IsNullOrEmpty(name))
+			{
+				return false;
+			}
+			string owner = ReadPreference("name:" + name.ToLower());
+			if (!string.IsNullOrEmpty(owner) && owner != player)
+			{
+				request.HandleResponse(new JObject { { "message", "Username already exists" } });
+				return true;
+			}
+			string old = Data.Value<string>("nickname");
+			if (!string.IsNullOrEmpty(old))
+			{
+				WritePreference("name:" + old.ToLower(), string.Empty);
+			}
+			WritePreference("name:" + name.ToLower(), player);
+			Data["nickname"] = name;
+			request.HandleResponse(new JObject { { "nickname", name } });
+			return true;
+		}
+
+		/// <summary>
+		/// A coupon of the player's record pays its currencies into the wallet once; any other
+		/// code is an error.
+		/// </summary>
+		private void RedeemCoupon(string code, Request request)
+		{
+			JArray currencies = code == null ? null : Data["coupons"][code] as JArray;
+			if (currencies == null)
+			{
+				request.HandleResponse(Error("Unknown coupon: " + code));
+				return;
+			}
+			((JObject)Data["coupons"]).Remove(code);
+			foreach (JToken currency in currencies)
+			{
+				Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
+			}
+			request.HandleResponse(new JObject { { "currencies", currencies } });
 		}
 	}
 }

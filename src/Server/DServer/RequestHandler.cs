@@ -18,15 +18,36 @@ namespace Server.DServer
 		public const string k_EquipmentIndex = "equipment";
 		public const string k_BlueprintIndex = "blueprint";
 		public const string k_OwnedIndex = "owned";
-		public const string k_UpgradableIndex = "upgradable";
+		public const string k_UpgradableIndex = "unowned";
 		public const string k_HeroIDCounterIndex = "hero_id_counter";
-		public const string k_ServerIDIndex = "server_id";
-		public const string k_ReviveCostIndex = "revive_cost";
+		public const string k_ServerIDIndex = "id";
+		public const string k_ReviveCostIndex = "amount";
 		public const int k_OK = 0;
 		public const int k_Fail = 1;
 		public const int k_Duplicated = 2;
 
 		protected string storageKey = string.Empty;
+
+		/// <summary>
+		/// The running server; a handler reaches the others' data through Handler.
+		/// </summary>
+		public static DummyServer Server;
+
+		/// <summary>
+		/// The handler of the type, holding the current player's data.
+		/// </summary>
+		protected static T Handler<T>() where T : RequestHandler
+		{
+			return Server.GetHandler<T>();
+		}
+
+		/// <summary>
+		/// An answer that carries only the error.
+		/// </summary>
+		public static JObject Error(string message)
+		{
+			return new JObject { { k_ErrorIndex, message } };
+		}
 
 		public abstract void Load(string _XMLData);
 		public abstract void Save(string _XMLData);

@@ -1,0 +1,69 @@
+using System;
+using Common.Item;
+using Newtonsoft.Json.Linq;
+
+namespace Server.DServer
+{
+	/// <summary>
+	/// The player's wallet: the amount held of each currency, by its number. A new player holds
+	/// none. "get" answers every currency with its amount and cap.
+	/// </summary>
+	public class InventoryHandler : DataStorageHandler
+	{
+		public InventoryHandler()
+		{
+			storageKey = "inventory";
+		}
+
+		protected override JObject NewData()
+		{
+			return new JObject();
+		}
+
+		public override bool Handle(string method, Request req)
+		{
+			if (method != "get")
+			{
+				return base.Handle(method, req);
+			}
+			JArray currencies = new JArray();
+			foreach (CURRENCY_IDs id in Enum.GetValues(typeof(CURRENCY_IDs)))
+			{
+				currencies.Add(new JObject { { "id", (int)id }, { "amount", GetAmount(id) }, { "cap", GetCap(id) } });
+			}
+			req.HandleResponse(new JObject { { "currencies", currencies } });
+			return true;
+		}
+
+		public int GetAmount(CURRENCY_IDs id)
+		{
+			return Data.Value<int?>(((int)id).ToString()) ?? 0;
+		}
+
+		/// <summary>
+		/// The currency's cap; -1: none.
+		/// </summary>
+		public int GetCap(CURRENCY_IDs id)
+		{
+			return -1;
+		}
+
+		public void Add(CURRENCY_IDs id, int amount)
+		{
+			Data[((int)id).ToString()] = GetAmount(id) + amount;
+		}
+
+		/// <summary>
+		/// Pays the amount; nothing is paid (false) when the player holds less.
+		/// </summary>
+		public bool Pay(CURRENCY_IDs id, int amount)
+		{
+			if (GetAmount(id) < amount)
+			{
+				return false;
+			}
+			Add(id, -amount);
+			return true;
+		}
+	}
+}

@@ -1,0 +1,80 @@
+using System.Linq;
+using Common.Util;
+using Helpers;
+using Newtonsoft.Json.Linq;
+
+namespace Server.DServer
+{
+	/// <summary>
+	/// The player's mailbox ("messages", each as the game reads a message). The game's data gives
+	/// a new player none. A message is marked read, picked up or deleted by its id.
+	/// </summary>
+	public class MessageHandler : DataStorageHandler
+	{
+		public MessageHandler()
+		{
+			storageKey = "message";
+		}
+
+		protected override JObject NewData()
+		{
+			return new JObject { { RequestHelper.Message.Param.MESSAGE_LIST, new JArray() } };
+		}
+
+		public override bool Handle(string method, Request req)
+		{
+			JArray messages = (JArray)Data[RequestHelper.Message.Param.MESSAGE_LIST];
+			switch (method)
+			{
+				case "getMessageList":
+					req.HandleResponse(new JObject { { RequestHelper.Message.Param.MESSAGE_LIST, messages.DeepClone() } });
+					return true;
+				case "processMessage":
+					// Each message named is marked read; the ids of no message are the errors.
+					JArray errors = new JArray();
+					foreach (JToken id in req.RawPayload.Value<JArray>(RequestHelper.Message.Param.MESSAGE_IDS))
+					{
+						JObject message = Find(messages, id.Value<int>());
+						if (message == null)
+						{
+							errors.Add(id);
+						}
+						else
+						{
+							message["is_read"] = true;
+						}
+					}
+					req.HandleResponse(errors.Count > 0 ? new JObject { { RequestHelper.Message.ERROR, errors } } : new JObject());
+					return true;
+				case "read":
+				case "pickup":
+				case "delete":
+					int messageId = req.RawPayload.Value<int>(StringTable.GetString2(20275));
+					JObject found = Find(messages, messageId);
+					if (found == null)
+					{
+						req.HandleResponse(Error("no message " + messageId));
+					}
+					else if (method == "read")
+					{
+						found["is_read"] = true;
+						req.HandleResponse(new JObject());
+					}
+					else
+					{
+						// A picked up or deleted message leaves the mailbox.
+						found.Remove();
+						req.HandleResponse(new JObject());
+					}
+					return true;
+				default:
+					return base.Handle(method, req);
+			}
+		}
+
+		private static JObject Find(JArray messages, int id)
+		{
+			return messages.OfType<JObject>().FirstOrDefault(message => message.Value<int>("id") == id);
+		}
+	}
+}
