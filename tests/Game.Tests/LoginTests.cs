@@ -104,6 +104,7 @@ namespace Game.Tests
 			Logger.Strategy = new DefaultLoggerStrategy();
 
 			Assert.Contains("[LoginHelper] Logged in as ann", log.Lines);
+			Assert.DoesNotContain(log.Lines, line => line.StartsWith("LoginCreateFail"));
 			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
 		}
 	}

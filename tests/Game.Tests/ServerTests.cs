@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using Blueprint.Factory;
+using ClientData;
+using Common.Item;
+using Common.ObjectManager;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
@@ -40,6 +44,94 @@ namespace Game.Tests
 			server.Connect();
 
 			Assert.Equal("bo", answer.Value<string>("key"));
+		}
+
+		/// <summary>The first scene, run until the device login and the player's state are done.</summary>
+		static ObjectManagerHub StartGame()
+		{
+			Engine.Reset();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			return ObjectManagerHub.Instance;
+		}
+
+		/// <summary>Sends the command as the game does; its answer, or its error answer.</summary>
+		static JObject Ask(string command, string payload)
+		{
+			JObject answer = null;
+			GameServer.Send(command, payload == null ? null : JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
+			Engine.Run(1);
+			return answer;
+		}
+
+		[Fact]
+		public void AfterTheLoginThePlayersStateArrivesThroughTheManagersAndSurvivesARestart()
+		{
+			PlayerPrefs.DeleteAll();
+			ObjectManagerHub hub = StartGame();
+
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
+			string activeHero = hub.HeroManager.GetActiveHero().getHeroData().name;
+			foreach (IBlueprint skill in hub.Static.SkillInfo.SkillBlueprintList())
+			{
+				Assert.Equal(1, hub.SkillManager.Get(((BlueprintBase)skill).id).level);
+			}
+			Assert.Equal(InventoryManager.DefaultBackpackSlots, hub.InventoryManager.GetInventory().slots.Count);
+			Assert.Empty(hub.QuestList.GetQuests());
+
+			Ask("inventory/set", "{ '0': 120 }");
+			hub.ClientVariables.SetVariable(ClientVariableType.CustomSettings, "left hand");
+			Engine.Run(1);
+			hub = StartGame();
+
+			Assert.Equal(120, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal("left hand", hub.ClientVariables.GetVariable(ClientVariableType.CustomSettings));
+			Assert.Equal(activeHero, hub.HeroManager.GetActiveHero().getHeroData().name);
+		}
+
+		[Fact]
+		public void AFailingHandlerOrARequestSentFromACallbackLeavesTheQueueWorking()
+		{
+			PlayerPrefs.DeleteAll();
+			DummyServer server = new DummyServer();
+			List<string> answers = new List<string>();
+			server.SendRequest(new Request("login/login_submit", null, message => answers.Add("answered"), RequestType.Normal, message => answers.Add("error")));
+			server.SendRequest(new Request("login/login_create", new JObject { { "key", "cy" }, { "password", "pw" } }, message =>
+			{
+				answers.Add("created " + message["key"]);
+				server.SendRequest(new Request("login/login_submit", new JObject { { "key", "cy" }, { "password", "pw" } }, answer => answers.Add("logged in " + answer["result"])));
+			}));
+
+			server.Connect();
+			server.Connect();
+			server.Connect();
+
+			Assert.Equal(new[] { "error", "created cy", "logged in 0" }, answers);
+		}
+
+		[Theory]
+		[InlineData("setplayername/add", "{ userName: 'alice' }", "nickname", "player/redeemCoupon", "{ coupon: 'NOPE' }")]
+		[InlineData("ClientVariablesRequest", null, "variables", "VariableChangeRequest", "{ value: 'x' }")]
+		[InlineData("getHeroList", null, "owned", "sacrificeHero", "{ id: 999 }")]
+		[InlineData("rerollHero", null, "s14058", "withdrawHero", "{ id: 999 }")]
+		[InlineData("item/all", null, "inventory", "item/openChest", "{ type: 300, key: 310 }")]
+		[InlineData("inventory/get", null, "currencies", "item/getSlotUpgradePrice", null)]
+		[InlineData("get_skill", "{}", "list", "skill/up_skill", null)]
+		[InlineData("Crafting/getRecipes", null, "recipes", "Crafting/constructEquipableItem", "{ recipe_id: 999, level: 0 }")]
+		[InlineData("dungeon/info", null, "dungeons", "dungeon/keys/all", null)]
+		[InlineData("message/getMessageList", null, "messages", "s20177", "{ s20275: 5 }")]
+		[InlineData("content_quest_path", null, "story", "quest/get_all", null)]
+		[InlineData("getFamilyTree", null, "paths", "upgradeTraitPath", "{ path_id: 1 }")]
+		[InlineData("arena/start", "{ arena_id: 1 }", "wave", "arena/start", "{ device: 'd' }")]
+		public void EachHandlerAnswersFromItsInputAndRefusesAMistake(string command, string payload, string answerKey, string mistake, string mistakePayload)
+		{
+			PlayerPrefs.DeleteAll();
+			StartGame();
+
+			JObject answer = Ask(command, payload);
+			Assert.NotNull(answer[answerKey]);
+			Assert.Null(answer["error"]);
+			Assert.NotNull(Ask(mistake, mistakePayload)["error"]);
 		}
 
 		[Fact]

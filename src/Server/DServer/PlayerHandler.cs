@@ -73,6 +73,10 @@ namespace Server.DServer
 						return SetNickname(param.Value<string>("userName") ?? param.Value<string>("nickname"), request);
 
 					case 3:
+						if (param["name"] == null)
+						{
+							return false;
+						}
 						Data["variables"][param.Value<int>("name").ToString()] = param.Value<string>("value");
 						goto case 2;
 
