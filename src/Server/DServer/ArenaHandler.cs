@@ -28,8 +28,11 @@ namespace Server.DServer
 			{
 				return base.Handle(method, req);
 			}
-			JObject record = Data[arenaId] as JObject ?? new JObject { { "highest_score", 0 }, { "highest_wave", 0 } };
-			Data[arenaId] = record;
+			if (Data[arenaId] == null)
+			{
+				Data[arenaId] = new JObject { { "highest_score", 0 }, { "highest_wave", 0 } };
+			}
+			JObject record = (JObject)Data[arenaId];
 			switch (method)
 			{
 				case "start":
