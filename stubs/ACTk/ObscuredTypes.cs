@@ -1,6 +1,7 @@
 // Stand-in for the Anti-Cheat Toolkit's obscured types (CodeStage.AntiCheat.ObscuredTypes): values
 // that convert to and from their plain type. The value is kept XOR-ed with a key in memory, and
-// Json.NET reads and writes the plain value.
+// Json.NET reads and writes the plain value. An unset value (default) has no key and reads its
+// plain type's default.
 using System;
 using Newtonsoft.Json;
 
@@ -44,10 +45,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		const int Key = 444444;
 
+		int key;
+
 		int hidden;
 
 		ObscuredInt(int value)
 		{
+			key = Key;
 			hidden = value ^ Key;
 		}
 
@@ -58,7 +62,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator int(ObscuredInt value)
 		{
-			return value.hidden ^ Key;
+			return value.hidden ^ value.key;
 		}
 
 		public static ObscuredInt operator ++(ObscuredInt value)
@@ -74,7 +78,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <summary>The value as kept in memory.</summary>
 		public int GetEncrypted()
 		{
-			return hidden;
+			return Encrypt(this);
 		}
 
 		public static int Encrypt(int value)
@@ -89,7 +93,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public bool Equals(ObscuredInt other)
 		{
-			return hidden == other.hidden;
+			return (int)this == (int)other;
 		}
 
 		public override bool Equals(object obj)
@@ -123,10 +127,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		const short Key = 214;
 
+		short key;
+
 		short hidden;
 
 		ObscuredShort(short value)
 		{
+			key = Key;
 			hidden = (short)(value ^ Key);
 		}
 
@@ -137,12 +144,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator short(ObscuredShort value)
 		{
-			return (short)(value.hidden ^ Key);
+			return (short)(value.hidden ^ value.key);
 		}
 
 		public bool Equals(ObscuredShort other)
 		{
-			return hidden == other.hidden;
+			return (short)this == (short)other;
 		}
 
 		public override bool Equals(object obj)
@@ -166,10 +173,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		const int Key = 230887;
 
+		int key;
+
 		int hidden;
 
 		ObscuredFloat(float value)
 		{
+			key = Key;
 			hidden = BitConverter.SingleToInt32Bits(value) ^ Key;
 		}
 
@@ -180,12 +190,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator float(ObscuredFloat value)
 		{
-			return BitConverter.Int32BitsToSingle(value.hidden ^ Key);
+			return BitConverter.Int32BitsToSingle(value.hidden ^ value.key);
 		}
 
 		public bool Equals(ObscuredFloat other)
 		{
-			return hidden == other.hidden;
+			return ((float)this).Equals((float)other);
 		}
 
 		public override bool Equals(object obj)
