@@ -1,12 +1,15 @@
+using Common.EventManagement;
+using Common.Item;
 using Common.ObjectManager;
 using Game.Core;
 using UnityEngine;
+using Village.Buildings;
 using Xunit;
 
 namespace Game.Tests
 {
 	/// <summary>
-	/// Mends of the first round: unset obscured values.
+	/// Mends of the first round: unset obscured values, the restored data tables.
 	/// </summary>
 	public class FixesTests
 	{
@@ -27,6 +30,43 @@ namespace Game.Tests
 			hero.ModifyDamage(hit);
 
 			Assert.Equal(0f, hit.value);
+		}
+
+		[Fact]
+		public void TheVillageBuildingsComeFromTheirTableAndTheKeepGatesTheirUpgrades()
+		{
+			ObjectManagerHub hub = StartHub();
+			Building keep = hub.BuildingManager.GetBuilding(BUILDING_IDs.KEEP);
+			Building weapon = hub.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON);
+
+			Assert.Equal(1, hub.BuildingManager.VillageLevel());
+			Assert.Equal(4, (int)keep.GetCurrentLevel().value);
+			Assert.True(keep.CanUpgrade());
+			Assert.False(weapon.CanUpgrade());
+
+			keep.UpgradeToLevel(2);
+
+			Assert.Equal(2, hub.BuildingManager.VillageLevel());
+			Assert.True(weapon.CanUpgrade());
+		}
+
+		[Fact]
+		public void ThePlayerGainsTheLevelsOfTheLevelTableFromXp()
+		{
+			ObjectManagerHub hub = StartHub();
+			PlayerProgression progression = hub.PlayerProgression;
+			int levelUps = 0;
+			progression.Dispatcher.AddListener<PlayerProgressionEvent>(e => levelUps++);
+			Currencies wallet = hub.InventoryManager.GetCurrencies();
+
+			wallet.ModifyCurrency((int)CURRENCY_IDs.XP, 99);
+			Assert.Equal(1, progression.GetPlayerLvl());
+			Assert.Equal(100, progression.GetMaxXp());
+
+			wallet.ModifyCurrency((int)CURRENCY_IDs.XP, 250);
+			Assert.Equal(3, progression.GetPlayerLvl());
+			Assert.Equal(2, levelUps);
+			Assert.Equal(int.MaxValue, progression.GetMaxXp());
 		}
 	}
 }

@@ -166,10 +166,12 @@ namespace Common.ObjectManager
 
 		/// <summary>
 		/// Creates the static data and loads every table to the end, in this call, before any
-		/// other service reads them. The bundle stays set for the tables read later.
+		/// other service reads them. The bundle stays set for the tables read later. The cost
+		/// modifiers come first: the building table's costs are read through them.
 		/// </summary>
 		void StartData()
 		{
+			Logic = new GlobalModifiers();
 			Static = new Static();
 			Static.SetBundle(AssetBundle.CreateFromFile(Path.Combine(Application.streamingAssetsPath, StaticDataBundle)));
 			IEnumerator loading = Static.LoadBlueprints();
@@ -255,13 +257,17 @@ namespace Common.ObjectManager
 		public FamilyTree FamilyTree { get; private set; }
 
 		/// <summary>
-		/// Creates the village's managers; they stay empty until the player's data fills them.
+		/// Creates the village's managers; they stay empty until the player's data fills them,
+		/// but for the buildings, which stand at their first level of the building table.
 		/// </summary>
 		void StartVillage()
 		{
 			HeroManager = new HeroManager();
 			BuildingManager = new BuildingManager();
-			Logic = new GlobalModifiers();
+			foreach (BuildingBlueprint building in Static.BuildingInfo.GetBlueprints())
+			{
+				BuildingManager.AddBuilding((BUILDING_IDs)building.id, building, building.levels[0].level, 0);
+			}
 			BannerManager = new BannerManager();
 			notificationManager = new NotificationManager();
 			FamilyTree = new FamilyTree();
@@ -300,7 +306,7 @@ namespace Common.ObjectManager
 			{
 				if (playerProgression == null && InventoryManager != null)
 				{
-					playerProgression = new PlayerProgression(InventoryManager.GetCurrencies());
+					playerProgression = new PlayerProgression(InventoryManager.GetCurrencies(), Static.PlayerLevels);
 				}
 				return playerProgression;
 			}

@@ -1,21 +1,26 @@
 using Common.EventManagement;
 using Common.Item;
+using Common.Progression;
 
 namespace Common.ObjectManager
 {
 	/// <summary>
-	/// The player's level and experience. The experience is the wallet's XP currency and its cap
-	/// is what the level needs; reaching the cap raises the level (LevelUp to the listeners).
+	/// The player's level and experience. The experience is the wallet's XP currency; reaching
+	/// the next level's required_xp of the player levels' table raises the level (LevelUp to the
+	/// listeners).
 	/// </summary>
 	public class PlayerProgression : ObjectWithDispatcher
 	{
 		private readonly Currencies wallet;
 
+		private readonly PlayerLevels levels;
+
 		private int level = 1;
 
-		public PlayerProgression(Currencies wallet)
+		public PlayerProgression(Currencies wallet, PlayerLevels levels)
 		{
 			this.wallet = wallet;
+			this.levels = levels;
 			wallet.Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
 		}
 
@@ -39,16 +44,17 @@ namespace Common.ObjectManager
 		}
 
 		/// <summary>
-		/// The experience the level needs; int.MaxValue while the XP has no cap.
+		/// The experience the next level needs; int.MaxValue at the last level.
 		/// </summary>
 		public int GetMaxXp()
 		{
-			return wallet.IsCapped(CURRENCY_IDs.XP) ? wallet.GetCap(CURRENCY_IDs.XP) : int.MaxValue;
+			int required = levels.GetRequiredXp(level + 1);
+			return required < 0 ? int.MaxValue : required;
 		}
 
 		private void OnCurrencyChanged(CurrencyEvent e)
 		{
-			if (e.currencyType == CURRENCY_IDs.XP && e.amount > 0 && GetXp() >= GetMaxXp())
+			while (e.currencyType == CURRENCY_IDs.XP && e.amount > 0 && GetXp() >= GetMaxXp())
 			{
 				level++;
 				RaiseEvent(new PlayerProgressionEvent(ProgressionEventType.LevelUp, level));

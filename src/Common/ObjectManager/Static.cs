@@ -6,14 +6,19 @@ using Common.Dungeon;
 using Common.Item;
 using Common.Util;
 using Common.Hero;
+using Common.Progression;
 using Game.AI;
 using Game.Core;
 using Game.NPC;
 using Game.Skill;
 using UIManagement;
 using UnityEngine;
+using Village.Alchemist;
+using Village.Buildings;
 using Village.Crafting;
+using Village.Crafting.Cost;
 using Village.Familytree;
+using Village.TimedChests;
 
 namespace Common.ObjectManager
 {
@@ -28,6 +33,7 @@ namespace Common.ObjectManager
 
 		protected PlayerSettings PlayerConfig = new PlayerSettings();
 		protected SkillInfo Skills = new SkillInfo();
+		protected CraftingCostInfo CraftingCosts = new CraftingCostInfo();
 		protected ItemFactory Items = new ItemFactory();
 		protected CostumeFactory Costumes = new CostumeFactory();
 		protected TraitPathFactory TraitPaths = new TraitPathFactory();
@@ -41,17 +47,26 @@ namespace Common.ObjectManager
 		protected NPCAttackFactory NpcAttacks = new NPCAttackFactory();
 		protected NPCFactory Npcs = new NPCFactory();
 		protected ItemVariationInfo ItemVariations = new ItemVariationInfo();
+		protected EnemyGroups EnemyGroupTable = new EnemyGroups();
+		protected DungeonEnemyInfo DungeonEnemies = new DungeonEnemyInfo();
+		protected BuildingFactory Buildings = new BuildingFactory();
+		protected OrbDefinitionInfo OrbDefinitions = new OrbDefinitionInfo();
 		protected HeroTraitFactory HeroTraits = new HeroTraitFactory();
 		protected DeviceUIScaleCorrections UiScaleCorrections = new DeviceUIScaleCorrections();
 		protected WeaponComboInfo WeaponCombos = new WeaponComboInfo();
+		protected DailyQuestSettingsInfo DailyQuests = new DailyQuestSettingsInfo();
 		protected CubeletConversions CubeletConversionTable = new CubeletConversions();
 		protected GemInfo Gems = new GemInfo();
+		protected TimedChestInfo TimedChests = new TimedChestInfo();
+		protected EliteDungeonWallTimingInfo EliteWallTimings = new EliteDungeonWallTimingInfo();
 		protected AIManager.AIManagerParams AiParams;
 		protected ChestInfo Chests = new ChestInfo();
 		protected HeroXp HeroExperience = new HeroXp();
+		protected PlayerLevels PlayerLevelTable = new PlayerLevels();
 
 		public PlayerSettings PlayerSettings { get { return PlayerConfig; } }
 		public SkillInfo SkillInfo       { get { return Skills; } }
+		public CraftingCostInfo CostInfo { get { return CraftingCosts; } }
 		public ItemFactory ItemFactory   { get { return Items; } }
 		public CostumeFactory CostumeFactory   { get { return Costumes; } }
 		public TraitPathFactory TraitPathFactory   { get { return TraitPaths; } }
@@ -65,14 +80,22 @@ namespace Common.ObjectManager
 		public NPCAttackFactory NPCAttackFactory { get { return NpcAttacks; }}
 		public NPCFactory NPCFactory   { get { return Npcs; }}
 		public ItemVariationInfo ItemVariationInfo  { get { return ItemVariations; }}
+		public EnemyGroups EnemyGroups  { get { return EnemyGroupTable; }}
+		public DungeonEnemyInfo DungeonEnemyInfo  { get { return DungeonEnemies; }}
+		public BuildingFactory BuildingInfo { get { return Buildings; }}
+		public OrbDefinitionInfo OrbDefinitionInfo { get { return OrbDefinitions; }}
 		public HeroTraitFactory HeroTraitFactory { get { return HeroTraits; }}
 		public DeviceUIScaleCorrections DeviceUIScaleCorrections { get { return UiScaleCorrections; }}
 		public WeaponComboInfo WeaponComboInfo { get { return WeaponCombos; } }
+		public DailyQuestSettingsInfo DailyQuestSettingsInfo { get { return DailyQuests; } }
 		public CubeletConversions CubeletConversions { get { return CubeletConversionTable; } }
 		public GemInfo GemInfo { get { return Gems; } }
+		public TimedChestInfo TimedChestInfo { get { return TimedChests; } }
+		public EliteDungeonWallTimingInfo EliteDungeonWallTimingInfo { get { return EliteWallTimings; } }
 		public AIManager.AIManagerParams AIManagerParams { get { return AiParams; } }
 		public ChestInfo ChestInfo { get { return Chests; } }
 		public HeroXp HeroXp { get { return HeroExperience; } }
+		public PlayerLevels PlayerLevels { get { return PlayerLevelTable; } }
 
 
 
@@ -85,6 +108,7 @@ namespace Common.ObjectManager
             List<BlueprintLoader> bpProviders = new List<BlueprintLoader>()
             {
                 Skills,
+                CraftingCosts,
                 Items,
                 Costumes,
                 TraitPaths,
@@ -98,12 +122,20 @@ namespace Common.ObjectManager
                 NpcAttacks,
                 Npcs,
                 ItemVariations,
+				EnemyGroupTable,
+				DungeonEnemies,
+				Buildings,
+				OrbDefinitions,
 				HeroTraits,
 				WeaponCombos,
+				DailyQuests,
 				CubeletConversionTable,
 				Gems,
+				TimedChests,
+				EliteWallTimings,
                 Chests,
 				HeroExperience,
+				PlayerLevelTable,
             };
 
 			foreach (BlueprintLoader loader in bpProviders)

@@ -54,8 +54,8 @@ namespace Game.NPC
             while (groupRank > 0)
             {
                 int pickedMonsterId = picker.PickMonster();
-                MonsterInfo info = (MonsterInfo)(Common.ObjectManager.ObjectManagerHub.Instance.blueprints.monsters.GetBlueprint(pickedMonsterId));
-                float rank = info.GetRank();
+                NPCInfo info = (NPCInfo)(Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(pickedMonsterId));
+                float rank = info.CalculateDifficulty();
 
                 if (returnValues.ContainsKey(pickedMonsterId))
                 {
