@@ -1,7 +1,9 @@
 using Common.EventManagement;
 using Common.Item;
+using Common.Messaging;
 using Common.ObjectManager;
 using Game.Core;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Village.Buildings;
 using Xunit;
@@ -67,6 +69,25 @@ namespace Game.Tests
 			Assert.Equal(3, progression.GetPlayerLvl());
 			Assert.Equal(2, levelUps);
 			Assert.Equal(int.MaxValue, progression.GetMaxXp());
+		}
+
+		[Fact]
+		public void ACurrencyMessagePaysOnce()
+		{
+			ObjectManagerHub hub = StartHub();
+			MessageData data = new MessageData
+			{
+				id = 7,
+				type = (int)Common.Util.MessageUtil.MessageType.StoryQuestReward,
+				attachments = new[] { JObject.Parse("{\"messageType\": 1, \"id\": 0, \"amount\": 100}") }
+			};
+			Message message = new Message(data, hub.MessageManager);
+
+			// What the pickup's answer does (OnSuccessPickup): the loot, then the attachments.
+			message.GrantLoot();
+			message.ProcessResponse(new JObject());
+
+			Assert.Equal(100, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using Common.Item;
 using Common.Material;
-using Common.ObjectManager;
 using Common.Util;
 using Newtonsoft.Json.Linq;
 
@@ -15,9 +14,11 @@ namespace Common.Messaging
 
 		public CurrencyAttachment(JObject data) : base(data) { }
 
+		/// <summary>
+		/// The currency reaches the wallet as loot (ModifyLoot), so granting adds nothing more.
+		/// </summary>
 		public override bool Apply()
 		{
-			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)currency.id, currency.amount);
 			return true;
 		}
 
