@@ -89,5 +89,24 @@ namespace Game.Tests
 
 			Assert.Equal(100, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 		}
+
+		[Fact]
+		public void ARevivedHeroIsProtectedForItsGraceTime()
+		{
+			ObjectManagerHub hub = StartHub();
+			GameObject hero = new GameObject("Hero");
+			PlayerController player = hero.AddComponent<PlayerController>();
+			PlayerCombatController combat = hero.AddComponent<PlayerCombatController>();
+			hub.CombatStatus.Add(0, hero);
+
+			// What the revive does before the hero spawns again (HeroManager).
+			player.GetBuffController().AddBuffInvincibleTime("HeroRevove", new float[] { 4.0f });
+			combat.TakeDamage(new Damage(50f, 0.5f));
+			Assert.Equal(200f, (float)combat.Hitpoints);
+
+			Engine.Run(150);
+			combat.TakeDamage(new Damage(50f, 0.5f));
+			Assert.True(combat.Hitpoints < 200f);
+		}
 	}
 }

@@ -432,7 +432,7 @@ namespace Common.Hero
 							Game.Core.PlayerController playerController = PlayerExtension.GetPlayerObject(manager).GetComponent<Game.Core.PlayerController>();
 							// The invincibility buff is added before Spawn, so the player comes
 							// back already protected.
-							playerController.GetBuffController().AddBuff("HeroRevove", new float[] {4.0f});
+							playerController.GetBuffController().AddBuffInvincibleTime("HeroRevove", new float[] {4.0f});
 							playerController.Spawn(true);
 							
 							DungeonInstance dungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;

@@ -41,6 +41,15 @@ namespace Game.Buff
 			return Add(buffName, level);
 		}
 
+		/// <summary>
+		/// The character takes no damage for values[0] seconds (a revived hero's grace); the buff
+		/// carries the name given.
+		/// </summary>
+		public BaseBuff AddBuffInvincibleTime(string buffName, float[] values)
+		{
+			return enabled ? Attach(buffName, new InvincibleTime(values[0])) : null;
+		}
+
 		private BaseBuff Add(string buffName, object values)
 		{
 			if (!enabled)
@@ -53,7 +62,11 @@ namespace Game.Buff
 				Logger.LogError("Could not create buff " + buffName, LoggerCategory.NO_CATEGORY);
 				return null;
 			}
-			BaseBuff buff = (BaseBuff)Activator.CreateInstance(type, values);
+			return Attach(buffName, (BaseBuff)Activator.CreateInstance(type, values));
+		}
+
+		private BaseBuff Attach(string buffName, BaseBuff buff)
+		{
 			buffs.Add(buff);
 			buff.Attach(Owner, buffName);
 			RaiseEvent(new BuffEvent(BUFF_EVENT_TYPE.ADD, buff));
@@ -144,6 +157,23 @@ namespace Game.Buff
 		/// </summary>
 		public void HandleBlock(GameObject attacker, Damage dmg)
 		{
+		}
+
+		/// <summary>
+		/// Takes away every hit on its character until its time is up.
+		/// </summary>
+		private class InvincibleTime : BaseBuff
+		{
+			public InvincibleTime(float time)
+			{
+				duration = time;
+			}
+
+			public override Damage ModifyIncomingDamage(GameObject owner, GameObject attacker, Damage damage)
+			{
+				damage.value = 0f;
+				return damage;
+			}
 		}
 	}
 }
