@@ -171,6 +171,15 @@ namespace Common.Dungeon
 			return started;
 		}
 
+		/// <summary>
+		/// A hero already in play comes into the floor just loaded anew: the floor's game manager
+		/// spawns it at the floor's spawn point, with full health and mana.
+		/// </summary>
+		public void ResetHero(Common.Hero.Hero hero)
+		{
+			Game.Core.GameManager.GetGameManagerInstance().SpawnPlayer(hero);
+		}
+
 		public void CheckAndCreateDungeonStats()
 		{
 			if (dungeonStats == null)

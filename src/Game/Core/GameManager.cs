@@ -71,7 +71,7 @@ namespace Game.Core {
 			// spawned hero is reset; pickups stay off.
 			if(playerLoaded) {
 				PlayerDied = true;
-				player.ResetCurrentHealth();
+				ObjectManagerHub.Instance.currentActivity.mDungeon.ResetHero(player);
 			}
 			else {
 				PickupsAllowed = true;
