@@ -125,7 +125,8 @@ namespace Common.Quest
 		{
 			if(ValidateDifficulty())
 			{
-				if(e.amount > 0)
+				// Only gains of the hard currency (skulls) count.
+				if(e.currencyType == Common.Item.CURRENCY_IDs.SKULLS && e.amount > 0)
 				{
 					if(ValidateTag(e.currencyType.ToString()))
 					{

@@ -336,7 +336,8 @@ namespace Common.Tracking
 		
 		public void TrackProgress( int couponUserCodeID, int unixTime )
 		{
-			string item = ItemBlueprintResolver.Resolve( ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint( couponUserCodeID ) ).idString;
+			// No table of coupon codes here: the code's id is its tracking id.
+			string item = couponUserCodeID.ToString();
 			// unixTime fills both numeric slots, and the resolved code appears in three labels.
 			TapjoyUnity.Tapjoy.TrackEvent( StringTable.GetString2(32251), StringTable.GetString2(32309), item, null, StringTable.GetString2(32334) + item, 1, StringTable.GetString2(32361), unixTime, StringTable.GetString2(32382) + item, unixTime );
 		}
@@ -443,7 +444,7 @@ namespace Common.Tracking
 		}
 
         private void trackFirstTimeItemCreated(Class heroClass) {
-			// Innocent never counts as a first entry and never sets the flag.
+			// Every hero class counts (this version has no Innocent class to leave out).
 			if( System.Enum.IsDefined( typeof( Class ), heroClass ) ) {
                 // Only the presence of the key matters, not its stored value. Because the key is
                 // written after the event, a failure while sending leaves the flag unset.
