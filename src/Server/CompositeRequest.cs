@@ -92,7 +92,8 @@ namespace Server
         }
 
         /// <summary>
-        /// A persistent composite needs its request id for the payload that Run builds.
+        /// Whether Run gives the composite a new request id for the payload it builds: only a
+        /// persistent request sends its id (GameServer.DoSend).
         /// </summary>
         private bool CompositeRequired
         {

@@ -505,11 +505,8 @@ namespace Server
         }
 
         /// <summary>
-        /// Whether the request never times out
-        /// </summary>
-        /// <value><c>true</c> if this instance is unlimited persistent; otherwise, <c>false</c>.</value>
-        /// <summary>
-        /// Persistent requests show the busy indicator, and are resent after a lost connection.
+        /// Whether a lost connection keeps the request to send again once the user confirms
+        /// (ErrorHandling marks it persisted): persistent requests only, as MarkPersisted allows.
         /// </summary>
         public bool IsShowIndicator
         {
@@ -519,6 +516,10 @@ namespace Server
             }
         }
 
+        /// <summary>
+        /// Whether the request never times out
+        /// </summary>
+        /// <value><c>true</c> if this instance is unlimited persistent; otherwise, <c>false</c>.</value>
         public bool IsUnlimitedPersistent
         {
             get

@@ -68,8 +68,8 @@ namespace Game.Gameplay
 
 		bool AddItemToInventory(Inventory backpack)
 		{
-			// Multiplayer asks the network controller. A positive result means the pickup was
-			// granted.
+			// In a dungeon or arena the pickup was granted when the item is in the run's collected
+			// loot.
 			if(ObjectManagerHub.Instance.currentActivity.HasActivity())
 				return ObjectManagerHub.Instance.currentActivity.mLootManager.GetCollectedLoot().GetItems().Exists(i => i.id == itemId);
 			else if(TutorialManager.ShouldCleanupTutorial())

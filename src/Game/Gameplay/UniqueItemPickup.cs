@@ -100,12 +100,12 @@ namespace Game.Gameplay
 
         private bool AddUniqueItemToInventory()
 		{
-			// In a party, success means the party inventory returned a non-empty string.
+			// In a dungeon or arena, success means the run's collected loot holds the item.
 			if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasActivity())
 			{
 				return Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mLootManager.GetCollectedLoot().GetLootNames().Contains(itemGuid);
 			}
-			// Outside a party, the item is only added when ShouldCleanupTutorial is true. Every
+			// Outside a run, the item is only added when ShouldCleanupTutorial is true. Every
 			// other case logs a warning and fails.
 			if (Tutorial.TutorialManager.ShouldCleanupTutorial())
 			{

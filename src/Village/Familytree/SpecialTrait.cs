@@ -110,7 +110,7 @@ namespace Village.Familytree
 					ItemEffect effect = new ItemEffect();
 					effect.type = blueprint.itemEffectType;
 					effect.value = blueprint.amount;
-					// The amount is passed as text and added as a percentage.
+					// The amount is added as a percentage.
 					effect.modifier = ITEM_EFFECT_MODIFIER.ADD_PERCENTAGE;
 					hero.addItemEffect(effect);
 					break;
