@@ -79,12 +79,16 @@ namespace Game.Tests
 			Assert.Equal(InventoryManager.DefaultBackpackSlots, hub.InventoryManager.GetInventory().slots.Count);
 			Assert.Empty(hub.QuestList.GetQuests());
 
-			Ask("inventory/set", "{ '0': 120 }");
+			Assert.Equal(1, hub.BuildingManager.VillageLevel());
+
+			Ask("inventory/set", "{ '0': 620 }");
+			Ask("upgradeBuilding", "{ level_id: 1 }");
 			hub.ClientVariables.SetVariable(ClientVariableType.CustomSettings, "left hand");
 			Engine.Run(1);
 			hub = StartGame();
 
 			Assert.Equal(120, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(2, hub.BuildingManager.VillageLevel());
 			Assert.Equal("left hand", hub.ClientVariables.GetVariable(ClientVariableType.CustomSettings));
 			Assert.Equal(activeHero, hub.HeroManager.GetActiveHero().getHeroData().name);
 		}
@@ -123,6 +127,7 @@ namespace Game.Tests
 		[InlineData("content_quest_path", null, "story", "quest/get_all", null)]
 		[InlineData("getFamilyTree", null, "paths", "upgradeTraitPath", "{ path_id: 1 }")]
 		[InlineData("arena/start", "{ arena_id: 1 }", "wave", "arena/start", "{ device: 'd' }")]
+		[InlineData("building/all", null, "buildings", "upgradeBuilding", "{ level_id: 2 }")]
 		public void EachHandlerAnswersFromItsInputAndRefusesAMistake(string command, string payload, string answerKey, string mistake, string mistakePayload)
 		{
 			PlayerPrefs.DeleteAll();

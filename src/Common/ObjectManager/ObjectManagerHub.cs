@@ -243,6 +243,14 @@ namespace Common.ObjectManager
 				QuestList.Initialize(quests);
 			});
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
+			GameServer.Send("building/all", null, village =>
+			{
+				foreach (JToken building in village["buildings"])
+				{
+					int id = building.Value<int>("id");
+					BuildingManager.AddBuilding((BUILDING_IDs)id, (BuildingBlueprint)Static.BuildingInfo.GetBlueprint(id), building.Value<int>("level"), building.Value<int>("xp"));
+				}
+			});
 			GameServer.Send("inventory/get", null, wallet =>
 			{
 				Currencies currencies = InventoryManager.GetCurrencies();
@@ -251,11 +259,11 @@ namespace Common.ObjectManager
 					currencies.SetAmount((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"), currency.Value<int>("cap"));
 				}
 				HeroManager.EnsureActiveHero();
-				Logger.Log(string.Format("[ObjectManagerHub] Player state of {0}: {1} heroes (active: {2}), {3} skills, wallet gold {4} souls {5} skulls {6} xp {7}, {8} quests, {9} messages",
+				Logger.Log(string.Format("[ObjectManagerHub] Player state of {0}: {1} heroes (active: {2}), {3} skills, wallet gold {4} souls {5} skulls {6} xp {7}, {8} quests, {9} messages, village level {10}",
 					Player.GetId(), HeroManager.GetAliveHeroCount(), HeroManager.GetActiveHero() == null ? "none" : HeroManager.GetActiveHero().getHeroData().name,
 					SkillManager.GetSkillIds().Count, currencies.GetAmount(CURRENCY_IDs.GOLD), currencies.GetAmount(CURRENCY_IDs.SOULS),
 					currencies.GetAmount(CURRENCY_IDs.SKULLS), currencies.GetAmount(CURRENCY_IDs.XP), QuestList.GetQuests().Count,
-					MessageManager.GetMessages().Count), LoggerCategory.OM);
+					MessageManager.GetMessages().Count, BuildingManager.VillageLevel()), LoggerCategory.OM);
 			});
 		}
 

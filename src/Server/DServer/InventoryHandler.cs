@@ -29,7 +29,8 @@ namespace Server.DServer
 			JArray currencies = new JArray();
 			foreach (CURRENCY_IDs id in Enum.GetValues(typeof(CURRENCY_IDs)))
 			{
-				currencies.Add(new JObject { { "id", (int)id }, { "amount", GetAmount(id) }, { "cap", GetCap(id) } });
+				// No currency has a cap in the game's data (-1: none).
+				currencies.Add(new JObject { { "id", (int)id }, { "amount", GetAmount(id) }, { "cap", -1 } });
 			}
 			req.HandleResponse(new JObject { { "currencies", currencies } });
 			return true;
@@ -38,14 +39,6 @@ namespace Server.DServer
 		public int GetAmount(CURRENCY_IDs id)
 		{
 			return Data.Value<int?>(((int)id).ToString()) ?? 0;
-		}
-
-		/// <summary>
-		/// The currency's cap; -1: none.
-		/// </summary>
-		public int GetCap(CURRENCY_IDs id)
-		{
-			return -1;
 		}
 
 		public void Add(CURRENCY_IDs id, int amount)
