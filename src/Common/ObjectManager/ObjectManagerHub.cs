@@ -18,6 +18,7 @@ using Game.Skill;
 using GameDataEditor;
 using IconRendering;
 using Login;
+using Newtonsoft.Json.Linq;
 using Server;
 using Tutorial;
 using UIManagement;
@@ -166,10 +167,12 @@ namespace Common.ObjectManager
 
 		/// <summary>
 		/// Creates the static data and loads every table to the end, in this call, before any
-		/// other service reads them. The bundle stays set for the tables read later.
+		/// other service reads them. The bundle stays set for the tables read later. The cost
+		/// modifiers come first: the building table's costs are read through them.
 		/// </summary>
 		void StartData()
 		{
+			Logic = new GlobalModifiers();
 			Static = new Static();
 			Static.SetBundle(AssetBundle.CreateFromFile(Path.Combine(Application.streamingAssetsPath, StaticDataBundle)));
 			IEnumerator loading = Static.LoadBlueprints();
@@ -215,6 +218,53 @@ namespace Common.ObjectManager
 		public void SetPlayer(string userId)
 		{
 			Player = new PlayerInfo(userId);
+			LoadPlayer();
+		}
+
+		/// <summary>
+		/// Asks the game server for the player's state, and each manager takes its part: heroes,
+		/// skills, client variables, messages, family tree, dungeons, quests, items, buildings and
+		/// wallet. The tutorial's values are kept per player, so they are read again. The last
+		/// answer logs what arrived.
+		/// </summary>
+		void LoadPlayer()
+		{
+			TutorialManager.LoadFromJson(null);
+			HeroManager.RequestHeroList();
+			SkillManager.RequestSkills();
+			ClientVariables.FetchVariables();
+			MessageManager.Uninitialize();
+			MessageManager.Initialize();
+			FamilyTree.RequestTraitPaths();
+			DungeonManager.RequestDungeonList();
+			GameServer.Send(ScriptLocalization.content_quest_path, null, quests =>
+			{
+				QuestList.Unsubscribe();
+				QuestList.Initialize(quests);
+			});
+			GameServer.Send("item/all", null, InventoryManager.SetItems);
+			GameServer.Send("building/all", null, village =>
+			{
+				foreach (JToken building in village["buildings"])
+				{
+					int id = building.Value<int>("id");
+					BuildingManager.AddBuilding((BUILDING_IDs)id, (BuildingBlueprint)Static.BuildingInfo.GetBlueprint(id), building.Value<int>("level"), building.Value<int>("xp"));
+				}
+			});
+			GameServer.Send("inventory/get", null, wallet =>
+			{
+				Currencies currencies = InventoryManager.GetCurrencies();
+				foreach (JToken currency in wallet["currencies"])
+				{
+					currencies.SetAmount((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"), currency.Value<int>("cap"));
+				}
+				HeroManager.EnsureActiveHero();
+				Logger.Log(string.Format("[ObjectManagerHub] Player state of {0}: {1} heroes (active: {2}), {3} skills, wallet gold {4} souls {5} skulls {6} xp {7}, {8} quests, {9} messages, village level {10}",
+					Player.GetId(), HeroManager.GetAliveHeroCount(), HeroManager.GetActiveHero() == null ? "none" : HeroManager.GetActiveHero().getHeroData().name,
+					SkillManager.GetSkillIds().Count, currencies.GetAmount(CURRENCY_IDs.GOLD), currencies.GetAmount(CURRENCY_IDs.SOULS),
+					currencies.GetAmount(CURRENCY_IDs.SKULLS), currencies.GetAmount(CURRENCY_IDs.XP), QuestList.GetQuests().Count,
+					MessageManager.GetMessages().Count, BuildingManager.VillageLevel()), LoggerCategory.OM);
+			});
 		}
 
 		public SkillManager SkillManager { get; private set; }
@@ -255,13 +305,17 @@ namespace Common.ObjectManager
 		public FamilyTree FamilyTree { get; private set; }
 
 		/// <summary>
-		/// Creates the village's managers; they stay empty until the player's data fills them.
+		/// Creates the village's managers; they stay empty until the player's data fills them,
+		/// but for the buildings, which stand at their first level of the building table.
 		/// </summary>
 		void StartVillage()
 		{
 			HeroManager = new HeroManager();
 			BuildingManager = new BuildingManager();
-			Logic = new GlobalModifiers();
+			foreach (BuildingBlueprint building in Static.BuildingInfo.GetBlueprints())
+			{
+				BuildingManager.AddBuilding((BUILDING_IDs)building.id, building, building.levels[0].level, 0);
+			}
 			BannerManager = new BannerManager();
 			notificationManager = new NotificationManager();
 			FamilyTree = new FamilyTree();
@@ -300,7 +354,7 @@ namespace Common.ObjectManager
 			{
 				if (playerProgression == null && InventoryManager != null)
 				{
-					playerProgression = new PlayerProgression(InventoryManager.GetCurrencies());
+					playerProgression = new PlayerProgression(InventoryManager.GetCurrencies(), Static.PlayerLevels);
 				}
 				return playerProgression;
 			}
