@@ -74,20 +74,11 @@ public static class NGUIMath
 		return b;
 	}
 
+	/// <summary>The share of the way a spring of this strength covers in deltaTime: it closes the
+	/// gap at a rate of strength per second.</summary>
 	public static float SpringLerp(float strength, float deltaTime)
 	{
-		if (deltaTime > 1f)
-		{
-			deltaTime = 1f;
-		}
-		int ms = Mathf.RoundToInt(deltaTime * 1000f);
-		deltaTime = 0.001f * strength;
-		float cumulative = 0f;
-		for (int i = 0; i < ms; i++)
-		{
-			cumulative = Mathf.Lerp(cumulative, 1f, deltaTime);
-		}
-		return cumulative;
+		return 1f - Mathf.Exp(-strength * deltaTime);
 	}
 
 	public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)

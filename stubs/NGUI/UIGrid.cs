@@ -85,63 +85,31 @@ public class UIGrid : MonoBehaviour
 		}
 	}
 
+	/// <summary>Puts each child in its cell: lines of maxPerLine cells (one line when 0), rows
+	/// when Horizontal and columns when Vertical, the cells laid out rightwards and downwards and
+	/// the whole moved so that its pivot point is at the grid's origin.</summary>
 	protected virtual void ResetPosition(List<Transform> list)
 	{
 		mReposition = false;
-		int x = 0;
-		int y = 0;
-		int maxX = 0;
-		int maxY = 0;
-		foreach (Transform t in list)
+		int perLine = maxPerLine > 0 ? maxPerLine : Mathf.Max(1, list.Count);
+		int lines = (list.Count + perLine - 1) / perLine;
+		int along = Mathf.Min(list.Count, perLine);
+		bool rows = arrangement == Arrangement.Horizontal;
+		float width = ((rows ? along : lines) - 1) * cellWidth;
+		float height = ((rows ? lines : along) - 1) * cellHeight;
+		Vector2 po = NGUIMath.GetPivotOffset(pivot);
+		for (int i = 0; i < list.Count; i++)
 		{
-			float depth = t.localPosition.z;
-			Vector3 pos = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, depth) : new Vector3(cellWidth * y, -cellHeight * x, depth);
-			if (animateSmoothly && Vector3.SqrMagnitude(t.localPosition - pos) >= 0.0001f)
+			int column = rows ? i % perLine : i / perLine;
+			int row = rows ? i / perLine : i % perLine;
+			Transform t = list[i];
+			Vector3 pos = new Vector3(column * cellWidth - po.x * width, (1f - po.y) * height - row * cellHeight, t.localPosition.z);
+			if (animateSmoothly)
 			{
 				SpringPosition.Begin(t.gameObject, pos, 15f);
 			}
 			else
 			{
-				t.localPosition = pos;
-			}
-			maxX = Mathf.Max(maxX, x);
-			maxY = Mathf.Max(maxY, y);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				y++;
-			}
-		}
-		if (pivot == UIWidget.Pivot.TopLeft)
-		{
-			return;
-		}
-		Vector2 po = NGUIMath.GetPivotOffset(pivot);
-		float fx;
-		float fy;
-		if (arrangement == Arrangement.Horizontal)
-		{
-			fx = Mathf.Lerp(0f, maxX * cellWidth, po.x);
-			fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
-		}
-		else
-		{
-			fx = Mathf.Lerp(0f, maxY * cellWidth, po.x);
-			fy = Mathf.Lerp(-maxX * cellHeight, 0f, po.y);
-		}
-		foreach (Transform t in list)
-		{
-			SpringPosition sp = t.GetComponent<SpringPosition>();
-			if (sp != null && sp.enabled)
-			{
-				sp.target.x -= fx;
-				sp.target.y -= fy;
-			}
-			else
-			{
-				Vector3 pos = t.localPosition;
-				pos.x -= fx;
-				pos.y -= fy;
 				t.localPosition = pos;
 			}
 		}

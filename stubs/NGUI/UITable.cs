@@ -87,89 +87,45 @@ public class UITable : MonoBehaviour
 		}
 	}
 
-	/// <summary>Each column is as wide as its widest cell and each row as tall as its tallest.</summary>
+	/// <summary>Lays the children out in rows of columns cells (one row when 0), downwards or
+	/// upwards: each column as wide as its widest cell and each row as tall as its tallest, with
+	/// padding around every cell, and the whole moved so that its pivot point is at the table's
+	/// origin.</summary>
 	protected virtual void RepositionVariableSize(List<Transform> children)
 	{
-		float xOffset = 0f;
-		float yOffset = 0f;
-		int cols = columns > 0 ? children.Count / columns + 1 : 1;
-		int rows = columns > 0 ? columns : children.Count;
-		Bounds[,] bounds = new Bounds[cols, rows];
-		Bounds[] boundsRows = new Bounds[rows];
-		Bounds[] boundsCols = new Bounds[cols];
-		int x = 0;
-		int y = 0;
-		foreach (Transform t in children)
+		int cols = columns > 0 ? columns : children.Count;
+		int rows = (children.Count + cols - 1) / cols;
+		Bounds[] cells = new Bounds[children.Count];
+		float[] widths = new float[cols];
+		float[] heights = new float[rows];
+		for (int i = 0; i < children.Count; i++)
 		{
-			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(t, !hideInactive);
-			Vector3 scale = t.localScale;
-			b.min = Vector3.Scale(b.min, scale);
-			b.max = Vector3.Scale(b.max, scale);
-			bounds[y, x] = b;
-			boundsRows[x].Encapsulate(b);
-			boundsCols[y].Encapsulate(b);
-			if (++x >= columns && columns > 0)
-			{
-				x = 0;
-				y++;
-			}
+			Bounds b = NGUIMath.CalculateRelativeWidgetBounds(children[i], !hideInactive);
+			b.min = Vector3.Scale(b.min, children[i].localScale);
+			b.max = Vector3.Scale(b.max, children[i].localScale);
+			cells[i] = b;
+			widths[i % cols] = Mathf.Max(widths[i % cols], b.size.x + padding.x * 2f);
+			heights[i / cols] = Mathf.Max(heights[i / cols], b.size.y + padding.y * 2f);
 		}
-		x = 0;
-		y = 0;
-		Vector2 po = NGUIMath.GetPivotOffset(cellAlignment);
-		foreach (Transform t in children)
+		float width = 0f;
+		float height = 0f;
+		System.Array.ForEach(widths, w => width += w);
+		System.Array.ForEach(heights, h => height += h);
+		Vector2 po = NGUIMath.GetPivotOffset(pivot);
+		float done = 0f;
+		for (int row = 0; row < rows; row++)
 		{
-			Bounds b = bounds[y, x];
-			Bounds br = boundsRows[x];
-			Bounds bc = boundsCols[y];
-			Vector3 pos = t.localPosition;
-			pos.x = xOffset + b.extents.x - b.center.x;
-			pos.x -= Mathf.Lerp(0f, b.max.x - b.min.x - br.max.x + br.min.x, po.x) - padding.x;
-			if (direction == Direction.Down)
+			float left = -po.x * width;
+			for (int col = 0; col < cols && row * cols + col < children.Count; col++)
 			{
-				pos.y = -yOffset - b.extents.y - b.center.y;
-				pos.y += Mathf.Lerp(b.max.y - b.min.y - bc.max.y + bc.min.y, 0f, po.y) - padding.y;
+				Transform t = children[row * cols + col];
+				Bounds b = cells[row * cols + col];
+				// Down: the cell's top edge below the rows before it; Up: its bottom edge above them.
+				float y = direction == Direction.Down ? (1f - po.y) * height - done - padding.y - b.max.y : done + padding.y - po.y * height - b.min.y;
+				t.localPosition = new Vector3(left + padding.x - b.min.x, y, t.localPosition.z);
+				left += widths[col];
 			}
-			else
-			{
-				pos.y = yOffset + b.extents.y - b.center.y;
-				pos.y -= Mathf.Lerp(0f, b.max.y - b.min.y - bc.max.y + bc.min.y, po.y) - padding.y;
-			}
-			xOffset += br.size.x + padding.x * 2f;
-			t.localPosition = pos;
-			if (++x >= columns && columns > 0)
-			{
-				x = 0;
-				y++;
-				xOffset = 0f;
-				yOffset += bc.size.y + padding.y * 2f;
-			}
-		}
-		if (pivot == UIWidget.Pivot.TopLeft)
-		{
-			return;
-		}
-		po = NGUIMath.GetPivotOffset(pivot);
-		Bounds all = NGUIMath.CalculateRelativeWidgetBounds(transform);
-		float fx = Mathf.Lerp(0f, all.size.x, po.x);
-		float fy = Mathf.Lerp(-all.size.y, 0f, po.y);
-		Transform myTrans = transform;
-		for (int i = 0; i < myTrans.childCount; i++)
-		{
-			Transform t = myTrans.GetChild(i);
-			SpringPosition sp = t.GetComponent<SpringPosition>();
-			if (sp != null && sp.enabled)
-			{
-				sp.target.x -= fx;
-				sp.target.y -= fy;
-			}
-			else
-			{
-				Vector3 pos = t.localPosition;
-				pos.x -= fx;
-				pos.y -= fy;
-				t.localPosition = pos;
-			}
+			done += heights[row];
 		}
 	}
 }

@@ -181,73 +181,38 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 	}
 
-	/// <summary>Applies the tween at the factor, through the easing method and the curve.</summary>
+	/// <summary>Applies the tween at the factor, through the easing method and the curve. The
+	/// eases are powers of the factor (cubes with steeperCurves); a bounce falls to the end and
+	/// bounces off it lower each time.</summary>
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		if (method == Method.EaseIn)
+		float power = steeperCurves ? 3f : 2f;
+		switch (method)
 		{
-			val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-			if (steeperCurves)
-			{
-				val *= val;
-			}
-		}
-		else if (method == Method.EaseOut)
-		{
-			val = Mathf.Sin(0.5f * Mathf.PI * val);
-			if (steeperCurves)
-			{
-				val = 1f - val;
-				val = 1f - val * val;
-			}
-		}
-		else if (method == Method.EaseInOut)
-		{
-			const float pi2 = Mathf.PI * 2f;
-			val = val - Mathf.Sin(val * pi2) / pi2;
-			if (steeperCurves)
-			{
-				val = val * 2f - 1f;
-				float sign = Mathf.Sign(val);
-				val = 1f - Mathf.Abs(val);
-				val = 1f - val * val;
-				val = sign * val * 0.5f + 0.5f;
-			}
-		}
-		else if (method == Method.BounceIn)
-		{
-			val = BounceLogic(val);
-		}
-		else if (method == Method.BounceOut)
-		{
-			val = 1f - BounceLogic(1f - val);
+			case Method.EaseIn:
+				val = Mathf.Pow(val, power);
+				break;
+			case Method.EaseOut:
+				val = 1f - Mathf.Pow(1f - val, power);
+				break;
+			case Method.EaseInOut:
+				val = val < 0.5f ? Mathf.Pow(2f * val, power) / 2f : 1f - Mathf.Pow(2f - 2f * val, power) / 2f;
+				break;
+			case Method.BounceIn:
+				val = Bounce(val);
+				break;
+			case Method.BounceOut:
+				val = 1f - Bounce(1f - val);
+				break;
 		}
 		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
 	}
 
-	static float BounceLogic(float val)
+	/// <summary>From 0 to 1 in three bounces off 1 that shrink with the time left.</summary>
+	static float Bounce(float val)
 	{
-		if (val < 0.363636f)
-		{
-			val = 7.5685f * val * val;
-		}
-		else if (val < 0.727272f)
-		{
-			val -= 0.545454f;
-			val = 7.5625f * val * val + 0.75f;
-		}
-		else if (val < 0.90909f)
-		{
-			val -= 0.818181f;
-			val = 7.5625f * val * val + 0.9375f;
-		}
-		else
-		{
-			val -= 0.9545454f;
-			val = 7.5625f * val * val + 0.984375f;
-		}
-		return val;
+		return 1f - Mathf.Abs(Mathf.Cos(val * 2.5f * Mathf.PI)) * (1f - val);
 	}
 
 	public void Play()

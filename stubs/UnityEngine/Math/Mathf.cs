@@ -216,26 +216,19 @@ namespace UnityEngine
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, CurrentDeltaTime());
 		}
 
+		/// <summary>
+		/// One step of a critically damped spring pulling current to target, at rate 2 / smoothTime
+		/// (x'' + 2wx' + w^2 x = 0, solved exactly over deltaTime). The distance the spring is
+		/// stretched is limited to maxSpeed * smoothTime.
+		/// </summary>
 		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
 		{
-			smoothTime = Max(0.0001f, smoothTime);
-			float omega = 2f / smoothTime;
-			float x = omega * deltaTime;
-			float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float change = current - target;
-			float originalTo = target;
-			float maxChange = maxSpeed * smoothTime;
-			change = Clamp(change, -maxChange, maxChange);
-			target = current - change;
-			float temp = (currentVelocity + omega * change) * deltaTime;
-			currentVelocity = (currentVelocity - omega * temp) * exp;
-			float output = target + (change + temp) * exp;
-			if (originalTo - current > 0f == output > originalTo)
-			{
-				output = originalTo;
-				currentVelocity = (output - originalTo) / deltaTime;
-			}
-			return output;
+			float w = 2f / Max(0.0001f, smoothTime);
+			float x0 = Clamp(current - target, -maxSpeed * smoothTime, maxSpeed * smoothTime);
+			float v0 = currentVelocity;
+			float decay = Exp(-w * deltaTime);
+			currentVelocity = (v0 - w * (v0 + w * x0) * deltaTime) * decay;
+			return target + (x0 + (v0 + w * x0) * deltaTime) * decay;
 		}
 
 		public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
