@@ -15,5 +15,11 @@ namespace Tutorial
 		{
 			PlayerPrefsUtil.SetBool(Key, value);
 		}
+
+		/// <summary>Whether the tutorial dungeon is still to be played, so it is the one in play.</summary>
+		public bool GetValue()
+		{
+			return PlayerPrefsUtil.GetBool(Key, false);
+		}
 	}
 }

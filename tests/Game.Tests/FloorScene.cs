@@ -1,5 +1,4 @@
 using Common.Dungeon;
-using Common.Hero;
 using Common.ObjectManager;
 using Common.UI;
 using Game.Audio;
@@ -26,14 +25,20 @@ namespace Game.Tests
 		{
 			Engine.Reset();
 			PlayerPrefs.DeleteAll();
-			ObjectManagerHub hub = new GameObject("ObjectManagerHub").AddComponent<ObjectManagerHub>();
-			hub.HeroManager.AddHero(Server.DServer.HeroFactory.CreateHero(1));
-			hub.HeroManager.SelectHero(1);
+			// The program's start: the device login brings the player's heroes.
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			// This player is past the tutorial dungeon, as its cleanup leaves it.
+			ObjectManagerHub.Instance.pContent.SetValue(false);
 			DungeonInstance.Create(1, 0).StartDungeon();
 			// The world map enters the dungeon behind the loading screen.
 			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
 
 			new GameObject("PlayerSpawn").transform.position = SpawnPosition;
+			// Where a revived hero comes back.
+			GameObject portal = new GameObject("Portal");
+			portal.tag = Helpers.StringTable.GetString2(62199);
+			portal.transform.position = SpawnPosition;
 			if (buildLevel != null)
 			{
 				buildLevel();
@@ -51,6 +56,8 @@ namespace Game.Tests
 			manager.cameraPrefab = Resources.Load<GameObject>("Prefabs/GameCamera");
 			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
 			manager.floorParams = floorParams;
+			manager.freezeInCurve = manager.freezeOutCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			manager.freezeInTime = manager.freezeOutTime = 0.5f;
 			scene.SetActive(true);
 			Engine.Run(2);
 			return manager;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Common.Hero;
 using Common.ObjectManager;
 using Game.AI;
 using Game.Audio;
@@ -235,6 +236,42 @@ namespace Game.Tests
 			pauseText.wingInfo = pause.AddComponent<UILabel>();
 			pause.SetActive(true);
 			Assert.Equal(LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1"), pauseText.wingInfo.text);
+		}
+	
+		static DieUIController FallAndWaitForTheDeathDialog(GameManager manager)
+		{
+			PlayerExtension.GetPlayerCombatController(manager).TakeDamage(new Damage(100000f, 0f));
+			// Time slows to a halt; the dialog comes once the server has taken the death.
+			Engine.RunFor(6f);
+			GameObject dialog = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.DIE_DIALOG);
+			Assert.NotNull(dialog);
+			return dialog.GetComponent<DieUIController>();
+		}
+
+		[Fact]
+		public void AFallenHerosDeathDialogAsksTheServerForTheReviveOrLeavesForTheWorldMap()
+		{
+			GameManager manager = FloorScene.Create();
+			Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+
+			DieUIController dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Assert.True(hero.IsDead());
+			// A new player holds no souls: the server refuses the revive, and no hero comes back.
+			dieDialog.reviveWithSoulsButton.SendMessage("OnClick");
+			Engine.RunFor(1f);
+			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.DIE_DIALOG));
+			Assert.True(hero.IsDead());
+			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
+
+			manager = FloorScene.Create();
+			dieDialog = FallAndWaitForTheDeathDialog(manager);
+			dieDialog.transform.Find("Exit").SendMessage("OnClick");
+			Engine.Frame();
+			GameObject confirm = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			confirm.transform.Find("Buttons").GetComponentsInChildren<UIButton>()[1].SendMessage("OnClick");
+			Engine.Run(2);
+			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
+			Assert.True(GameManagerBase.GetInstance() == null);
 		}
 	}
 }

@@ -44,6 +44,9 @@ namespace Common.Dungeon
 
 		public DungeonSessionTimer DungeonSessionTimer { get; private set; }
 
+		/// <summary>The requests sent as the run ends (the way out after a lost elite run).</summary>
+		private readonly System.Collections.Generic.List<Server.CompositeRequest> finalRequests = new System.Collections.Generic.List<Server.CompositeRequest>();
+
 		public DungeonInstance(DungeonBlueprint blueprint)
 		{
 			this.blueprint = blueprint;
@@ -169,6 +172,18 @@ namespace Common.Dungeon
 		public bool Started()
 		{
 			return started;
+		}
+
+		public void AddFinalRequest(Server.CompositeRequest request)
+		{
+			finalRequests.Add(request);
+		}
+
+		/// <summary>The run ends here (lost unless success): it is no longer the current activity.</summary>
+		public void EndGameSession(bool success)
+		{
+			IsSessionFailed = !success;
+			ObjectManagerHub.Instance.currentActivity.ClearActivity();
 		}
 
 		/// <summary>

@@ -70,8 +70,13 @@ namespace Game.UI
 
         void DelayedEngageSound()
         {
-            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(characterSounds.engageVoice, ObjectManagerHub.Instance.CameraControl.audioListener.transform.position,
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(characterSounds.engageVoice, ObjectManagerHub.Instance.CameraControl.transform.position,
                 SoundChannelType.UI, false, 1f, 0f, 0d, 1f);
+        }
+
+        void SetLayerForAllChildren(Transform root, string layerName)
+        {
+            MeshUtil.SetLayerRecursively(root, LayerMask.NameToLayer(layerName));
         }
 
         public void ReviveWithScroll()
@@ -96,7 +101,7 @@ namespace Game.UI
 
             this.reviveCostType = reviveCostType;
 
-            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.Level.CurrentInstance;
+            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.currentActivity.mDungeon;
             // elite dungeon case
             if (dungeonInstance.IsEliteDungeon)
             {
@@ -140,7 +145,7 @@ namespace Game.UI
             PrepareRevival();
 
             // actual revive logic
-            ObjectManagerHub.Instance.HeroManager.RevivePlayer(reviveCostType);
+            ObjectManagerHub.Instance.HeroManager.ReviveActiveHero(reviveCostType);
         }
 
         /// <summary>
@@ -149,7 +154,7 @@ namespace Game.UI
         void OnReviveOptionChosen(EliteDungeonReviveEvent e)
         {
             Events.Instance.RemoveListener<EliteDungeonReviveEvent>(OnReviveOptionChosen);
-            switch (e.EliteDungeonType)
+            switch (e.EventType)
             {
                 case EliteDungeonReviveEventType.Retry:
                     Revive();
@@ -161,10 +166,10 @@ namespace Game.UI
                     PrepareRevival();
 
                     CompositeRequest request = new CompositeRequest("request-name", null, RequestType.Persistent);
-                    request.AddDelegate(ObjectManagerHub.Instance.HeroManager.PlayerIntoMysticTowerMapSet(reviveCostType).Execute);
+                    request.AddDelegate(ObjectManagerHub.Instance.HeroManager.CreateReviveBuilder(reviveCostType).BuildReviveCallback);
                     // The request is registered as the instance's final request, run locally, then
                     // sent to the server.
-                    ObjectManagerHub.Instance.Level.CurrentInstance.AddFinalRequest(request);
+                    ObjectManagerHub.Instance.currentActivity.mDungeon.AddFinalRequest(request);
                     request.Run(null);
                     Request r = GameServer.Send(request);
                     this.OpenDialogForObject(string.Empty);
@@ -203,17 +208,17 @@ namespace Game.UI
 
             // A tutorial quit is tracked as a give-up and ends the session instead of loading the
             // world map.
-            if (ObjectManagerHub.Instance.Level.TutorialDungeonActive())
+            if (ObjectManagerHub.Instance.pContent.GetValue())
             {
-                ((Common.Tracking.IEventTracker)ObjectManagerHub.Instance.Tracking).TrackHeroEvent(Common.Tracking.HeroTrackingEventType.GiveUp, 0, 0);
-                ObjectManagerHub.Instance.Level.CurrentInstance.EndGameSession(false);
+                ((Common.Tracking.IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackHeroEvent(Common.Tracking.HeroTrackingEventType.GiveUp, 0, 0);
+                ObjectManagerHub.Instance.currentActivity.mDungeon.EndGameSession(false);
             }
             else
                 LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, LoadingScreen.Mode.Full);
         }
         public void ResetMainCamera()
         {
-            ObjectManagerHub.Instance.DialogManager.CopyUIRootValues(HUD_LAYERS.DUNGEON, true);
+            ObjectManagerHub.Instance.DialogManager.SetHudLayerActive(HUD_LAYERS.DUNGEON, true);
         }
 
         /// <summary>
