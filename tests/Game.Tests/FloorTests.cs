@@ -9,6 +9,8 @@ using Game.Skill;
 using Game.UI;
 using Game.UI.HUDElements;
 using Game.Util;
+using Game.Gameplay;
+using UIManagement;
 using Common.Util;
 using UnityEngine;
 using Xunit;
@@ -272,6 +274,81 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
 			Assert.True(GameManagerBase.GetInstance() == null);
+		}
+	
+		static T LevelObject<T>(string name, Vector3 position) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			return go.AddComponent<T>();
+		}
+
+		static BoxCollider Trigger(Component at)
+		{
+			BoxCollider box = at.gameObject.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 3f, 3f);
+			return box;
+		}
+
+		[Fact]
+		public void AWalkInCutsceneShowsTheBossThenOpensTheGateAndTheExitButtonLeavesTheFloor()
+		{
+			InGameCutscene cutscene = null;
+			GameObject gate = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				GameObject cutsceneObject = new GameObject("BossCutscene");
+				cutsceneObject.SetActive(false);
+				cutscene = cutsceneObject.AddComponent<InGameCutscene>();
+				cutscene.tween = cutsceneObject.AddComponent<TweenTransform>();
+				cutscene.tween.enabled = false;
+				cutscene.cameraTarget = LevelObject<Transform>("BossView", new Vector3(0f, 10f, 40f));
+				cutscene.playerTarget = LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 3f));
+				gate = new GameObject("Gate");
+				ToggleBehaviour openGate = gate.AddComponent<ToggleBehaviour>();
+				openGate.activateObjects = new GameObject[0];
+				openGate.deactivateObjects = new[] { gate };
+				cutscene.onFinished = new[] { new BehaviourMapping { obj = openGate, state = BehaviourState.ACTION } };
+
+				ToggleBehaviour showCutscene = LevelObject<ToggleBehaviour>("ShowCutscene", Vector3.zero);
+				showCutscene.activateObjects = new[] { cutscene.gameObject };
+				showCutscene.deactivateObjects = new GameObject[0];
+				PlayerTrigger walkIn = LevelObject<PlayerTrigger>("CutsceneTrigger", FloorScene.SpawnPosition);
+				Trigger(walkIn);
+				walkIn.triggerMapping = new[] { new BehaviourMapping { obj = showCutscene, state = BehaviourState.ACTION } };
+
+				GameObject exits = new GameObject("Exits");
+				exits.tag = Tags.LevelTransitions;
+				LevelTransition exit = LevelObject<LevelTransition>("Exit", new Vector3(0f, 0f, 60f));
+				exit.transform.parent = exits.transform;
+				exit.scene = "Floor2";
+				Trigger(exit);
+			});
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Engine.RunFor(0.5f);
+			Assert.True(cutscene.gameObject.activeSelf);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.False(hero.GetComponentInChildren<NavArrow>(true).gameObject.activeSelf);
+			Engine.RunFor(2f);
+			// The camera has gone to look at the boss.
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			Assert.True(Vector3.Distance(camera.transform.position, cutscene.cameraTarget.position + camera.vOffset * camera.fZoomFactor) < 1.5f);
+			Assert.True(Vector3.Distance(hero.transform.position, cutscene.playerTarget.position) <= 1f);
+
+			Engine.RunFor(3f);
+			Assert.False(cutscene.gameObject.activeSelf);
+			Assert.False(gate.activeSelf);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.True(hero.GetComponentInChildren<NavArrow>(true).gameObject.activeSelf);
+
+			new GameObject("ExitButton").AddComponent<ExitController>().Exit();
+			Assert.Equal("Floor2", Application.loadedLevelName);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 		}
 	}
 }

@@ -28,6 +28,9 @@ namespace Game.Core {
 		public Transform alternateTarget;
 		public Transform alternateFixedTransform;
 
+		/// <summary>The rig's layer that in-game cutscenes steer.</summary>
+		public CameraBehaviour.CutSceneCameraBehaviour cutSceneLayer;
+
 		// Color grading effect
 		private AmplifyColorEffect colorGradingEffect = null;
 		private float blend = 0.0f;

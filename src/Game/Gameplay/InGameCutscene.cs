@@ -74,7 +74,7 @@ namespace Game.Gameplay
 
 		private bool HasBlockerDialogs()
 		{
-			return ObjectManagerHub.Instance.DialogManager.HasDialog(DIALOG_TYPE.PRELOADER) || ObjectManagerHub.Instance.DialogManager.HasDialog(DIALOG_TYPE.DIE_DIALOG);
+			return ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER) || ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.DIE_DIALOG);
 		}
 		
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Game.Gameplay
 		private void OnEnable()
 		{
 			if (HasBlockerDialogs()) {
-				ObjectManagerHub.Instance.DialogManager.Dispatcher.Listen<DialogEvent>(OnDialogDestroyed);
+				ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialogDestroyed);
 			} else {
 				StartCutscene();
 			}
@@ -96,7 +96,7 @@ namespace Game.Gameplay
 				// One dialog closing is not enough; both blocker types must be gone before
 				// starting.
 				if (!HasBlockerDialogs()) {
-					ObjectManagerHub.Instance.DialogManager.Dispatcher.UnListen<DialogEvent>(OnDialogDestroyed);
+					ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogDestroyed);
 					StartCutscene();
 				}
 			}
@@ -127,7 +127,7 @@ namespace Game.Gameplay
 			pc = this.GetPlayerObject().GetComponent<PlayerController>();
 			navArrow = pc.GetComponentInChildren<Game.UI.NavArrow>().gameObject;
 			navArrow.SetActive(false);
-			var hadGM = ObjectManagerHub.Instance.DialogManager.PopDialogs(DIALOG_TYPE.GAME_UI,false);
+			var hadGM = ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.GAME_UI,false);
 			ui = CutsceneUI.Spawn(gameObject,false);
 
 			cam = ObjectManagerHub.Instance.CameraControl.cutSceneLayer;
@@ -237,7 +237,7 @@ namespace Game.Gameplay
 			{
 				// Aims at the player plus the normal camera offset, so the return ends at the
 				// usual framing.
-				uiObject.transform.position = this.GetPlayerObject().transform.position + ObjectManagerHub.Instance.CameraControl.offsetFromTarget;
+				uiObject.transform.position = this.GetPlayerObject().transform.position + ObjectManagerHub.Instance.CameraControl.vOffset;
 				tween.to = uiObject.transform;
 			}
 			else{
