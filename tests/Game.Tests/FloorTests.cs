@@ -10,6 +10,7 @@ using Game.UI;
 using Game.UI.HUDElements;
 using Game.Util;
 using Game.Gameplay;
+using Game.Level;
 using UIManagement;
 using Common.Util;
 using UnityEngine;
@@ -349,6 +350,31 @@ namespace Game.Tests
 			new GameObject("ExitButton").AddComponent<ExitController>().Exit();
 			Assert.Equal("Floor2", Application.loadedLevelName);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.PRELOADER));
+		}
+	
+		[Fact]
+		public void TheStartRoomsBossGateShowsTheClosedBossWingAndItsExitEndsTheRunForTheWorldMap()
+		{
+			GameObject closedGateEffect = null;
+			StartRoomExit exit = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				exit = LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, 10f));
+				Trigger(exit);
+				GameObject gate = new GameObject("BossGate");
+				gate.SetActive(false);
+				closedGateEffect = new GameObject("Chains");
+				gate.AddComponent<BossGateIndicator>().bossKilledEffects = new[] { closedGateEffect };
+				gate.SetActive(true);
+			});
+			Engine.Frame();
+			Assert.True(closedGateEffect.activeSelf);
+
+			// The hero walks out through the start room's exit.
+			PlayerExtension.GetPlayerObject(manager).transform.position = exit.transform.position;
+			Engine.Run(2);
+			Assert.False(ObjectManagerHub.Instance.currentActivity.HasDungeon());
+			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
 		}
 	}
 }

@@ -179,6 +179,14 @@ namespace Common.Dungeon
 			finalRequests.Add(request);
 		}
 
+		/// <summary>The hero leaves the dungeon by its start room's exit: the run ends won and the
+		/// world map loads.</summary>
+		public void WinLevel()
+		{
+			EndGameSession(true);
+			Common.UI.LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, Common.UI.LoadingScreen.Mode.Full);
+		}
+
 		/// <summary>The run ends here (lost unless success): it is no longer the current activity.</summary>
 		public void EndGameSession(bool success)
 		{

@@ -13,7 +13,7 @@ namespace Game.Level
         /// </summary>
         void Awake()
         {     
-            if (Common.ObjectManager.OM.Instance != null)
+            if (Common.ObjectManager.ObjectManagerHub.Instance != null)
             {
                 if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon != null)
                 {
@@ -51,7 +51,7 @@ namespace Game.Level
         protected override bool IsMetaDataApplicable(Common.Quest.QuestInstance questInstance)
         {
             // Needs a current dungeon instance.
-            return questInstance.IsApplicable(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.GetBossKey(), wingIndex);
+            return questInstance.IsInBossWing(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.GetBossKey(), wingIndex);
         }
     }
 }

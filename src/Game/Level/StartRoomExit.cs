@@ -10,7 +10,7 @@ namespace Game.Level {
 		{
 			// Only a Player-tagged collider completes the level.
 			if(col.tag == "Player") {
-				Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.WinLevel();
+				Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.WinLevel();
 			}
 		}
 	}
