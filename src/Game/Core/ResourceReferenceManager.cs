@@ -223,6 +223,22 @@ Basic idea:
     }
     
     /// <summary>
+    /// The warm-up draw of the shaders found, out of sight: a material of each is made and kept
+    /// by a hard reference, like the shaders themselves. Empty slots are skipped.
+    /// </summary>
+    protected void MatchArrayWithSingleShader(Shader[] shaders)
+    {
+      foreach (Shader shader in shaders)
+      {
+        if (shader != null)
+        {
+          TrackObject(shader);
+          TrackObject(new Material(shader));
+        }
+      }
+    }
+
+    /// <summary>
     /// Skips names already processed. Found shaders are also removed from the pending queue so
     /// WarmupWithinTime will not load them again. Missing names stay pending.
     /// </summary>
