@@ -44,6 +44,9 @@ namespace Common.Dungeon
 
 		public DungeonSessionTimer DungeonSessionTimer { get; private set; }
 
+		/// <summary>The requests sent as the run ends (the way out after a lost elite run).</summary>
+		private readonly System.Collections.Generic.List<Server.CompositeRequest> finalRequests = new System.Collections.Generic.List<Server.CompositeRequest>();
+
 		public DungeonInstance(DungeonBlueprint blueprint)
 		{
 			this.blueprint = blueprint;
@@ -169,6 +172,26 @@ namespace Common.Dungeon
 		public bool Started()
 		{
 			return started;
+		}
+
+		public void AddFinalRequest(Server.CompositeRequest request)
+		{
+			finalRequests.Add(request);
+		}
+
+		/// <summary>The hero leaves the dungeon by its start room's exit: the run ends won and the
+		/// world map loads.</summary>
+		public void WinLevel()
+		{
+			EndGameSession(true);
+			Common.UI.LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, Common.UI.LoadingScreen.Mode.Full);
+		}
+
+		/// <summary>The run ends here (lost unless success): it is no longer the current activity.</summary>
+		public void EndGameSession(bool success)
+		{
+			IsSessionFailed = !success;
+			ObjectManagerHub.Instance.currentActivity.ClearActivity();
 		}
 
 		/// <summary>
@@ -329,6 +352,18 @@ namespace Common.Dungeon
 				wing++;
 			}
 			return wing;
+		}
+
+		/// <summary>The run is played in wings (the start room's teleporters lead to them).</summary>
+		public bool IsGreenRoomAllowed()
+		{
+			return wingStars.Length > 0;
+		}
+
+		/// <summary>The wing played now: the first one not yet merged.</summary>
+		public DungeonWing CurrentWing
+		{
+			get { return new DungeonWing(GetNextArenaWing()); }
 		}
 
 		public bool IsArenaWingUnlocked()
