@@ -15,6 +15,9 @@ public class DungeonPathProgress : MonoBehaviour
 
 	private int segmentStartIndex;
 
+	/// <summary>The dungeon whose unlock plays next; -1: none.</summary>
+	private int dungeonToUnlock = -1;
+
 	public void UnlockToCurrentDungeon(bool reset = false)
 	{
 		if (reset)
@@ -122,7 +125,7 @@ public class DungeonPathProgress : MonoBehaviour
 			if (null != placedOnCV)
 			{
 				WorldMap.WorldMapDungeonNode component = placedOnCV.GetComponent<WorldMap.WorldMapDungeonNode>();
-				string idString = Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.Dungeons.GetDungeon(component.dungeonId).idString;
+				string idString = Common.ObjectManager.ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(component.dungeonId).idString;
 				if (idString.Equals(dungeonIdString))
 				{
 					return component;
@@ -132,9 +135,50 @@ public class DungeonPathProgress : MonoBehaviour
 		return null;
 	}
 
+	/// <summary>The node of the dungeon on this path; null when the path has none.</summary>
+	public WorldMap.WorldMapDungeonNode GetDungeon(int dungeonId)
+	{
+		foreach (GameObject placedOnCV in spline.GetPlacedOnCVs())
+		{
+			if (null != placedOnCV && placedOnCV.GetComponent<WorldMap.WorldMapDungeonNode>().dungeonId == dungeonId)
+			{
+				return placedOnCV.GetComponent<WorldMap.WorldMapDungeonNode>();
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The path (branch) that leads to the dungeon: this one, when the dungeon is on it.</summary>
+	public DungeonPathProgress GetBranch(int dungeonId)
+	{
+		return GetDungeon(dungeonId) != null ? this : null;
+	}
+
+	/// <summary>The ids of the unlocked dungeons along the path, in path order.</summary>
+	public System.Collections.Generic.List<int> GetActiveDungeons()
+	{
+		System.Collections.Generic.List<int> active = new System.Collections.Generic.List<int>();
+		foreach (GameObject placedOnCV in spline.GetPlacedOnCVs())
+		{
+			if (null != placedOnCV && placedOnCV.GetComponent<WorldMap.WorldMapDungeonNode>().IsUnlocked())
+			{
+				active.Add(placedOnCV.GetComponent<WorldMap.WorldMapDungeonNode>().dungeonId);
+			}
+		}
+		return active;
+	}
+
+	/// <summary>The next unlock animation runs the path up to this dungeon.</summary>
+	public void SetDungeonToUnlock(int dungeonId)
+	{
+		dungeonToUnlock = dungeonId;
+	}
+
 	public void AnimateUnlock(Action onFinished)
 	{
-		int lastUnlockedDungeonIndex = GetLastUnlockedDungeonIndex();
+		// The dungeon whose unlock plays ends the animated segment; without one, the last
+		// unlocked dungeon does (GetDungeonIndex counts one less).
+		int lastUnlockedDungeonIndex = dungeonToUnlock < 0 ? GetLastUnlockedDungeonIndex() : GetDungeonIndex(dungeonToUnlock) + 1;
 		int lastActiveSplineSegment = CVIndexToSegmentIndex(lastUnlockedDungeonIndex);
 		AnimateSegmentToDungeon(lastActiveSplineSegment, onFinished);
 	}

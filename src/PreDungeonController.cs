@@ -10,12 +10,12 @@ public class PreDungeonController : MonoBehaviour
   /// </summary>
   private void Start()
   {
-    OM.Instance<UnityLifecycleService>().BlockInput(DIALOG_TYPE.GAME_UI, false);
+    ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.GAME_UI, false);
   }
 
   public void Close()
   {
-    this.PlayAnimForDialogAndRemove(string.Empty);
+    this.OpenDialogForObject(string.Empty);
   }
 
   /// <summary>
@@ -23,6 +23,6 @@ public class PreDungeonController : MonoBehaviour
   /// </summary>
   private void OnDestroy()
   {
-    OM.Instance<UnityLifecycleService>().BlockInput(DIALOG_TYPE.GAME_UI, true);
+    ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.GAME_UI, true);
   }
 }

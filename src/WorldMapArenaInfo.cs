@@ -17,23 +17,23 @@ public class WorldMapArenaInfo : MonoBehaviour
         // Set before the request so that OnDisable can clear the pending highscore load if the
         // panel is hidden before OnHighscoreLoaded runs.
         listenerAdded = true;
-        ObjectManagerHub.Instance.Game.LoadHighscore(arenaId, OnHighscoreLoaded);
+        ObjectManagerHub.Instance.ArenaManager.LoadHighscore(arenaId, OnHighscoreLoaded);
     }
 
     private void OnHighscoreLoaded(ArenaHighscore arenaHighscore)
     {
-        ArenaInfo arenaData = ObjectManagerHub.Instance.Game.GetArenaInfo(arenaHighscore.ArenaId);
+        ArenaInfo arenaData = ObjectManagerHub.Instance.ArenaManager.GetArenaInfo(arenaHighscore.ArenaId);
         time.text = TextUtil.FormatTimeSpanWithUnits(arenaData.timer, new string[] { "ui.lb_time" });
         highscore.text = TextUtil.FormatInteger(arenaData.highest_score);     
         // A rank of -1 means unranked. Waves cleared then shows 0, whatever arena data holds.
-        if(arenaHighscore.Rank == -1)
+        if(arenaHighscore.UserRank == -1)
         {
             currentRank.text = "ui.unranked";
             wavesCleared.text = TextUtil.FormatInteger(0);          
         }
         else
         {
-            currentRank.text = TextUtil.FormatInteger(arenaHighscore.Rank);
+            currentRank.text = TextUtil.FormatInteger(arenaHighscore.UserRank);
             // Shows highest_wave plus one, so a stored 4 displays as 5.
             wavesCleared.text = TextUtil.FormatInteger(arenaData.highest_wave+1);          
         }
@@ -45,7 +45,7 @@ public class WorldMapArenaInfo : MonoBehaviour
     {
         if(listenerAdded)
         {
-            ObjectManagerHub.Instance.Game.ClearLoadingHighscoresStatus();
+            ObjectManagerHub.Instance.ArenaManager.ClearLoadingHighscoresStatus();
         }
     }
 

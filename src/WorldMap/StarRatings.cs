@@ -46,8 +46,8 @@ namespace WorldMap
         }
 
         /// <summary>
-        /// Returns true only when maxStars beats the stored best; equal or lower results change
-        /// nothing. Before initialization the previous best counts as 0.
+        /// Returns true only when maxStars beats the stored best, and tells the listeners; equal or
+        /// lower results change nothing. Before initialization the previous best counts as 0.
         /// </summary>
         public bool AddStar(int dungeonId, int difficultyId, int wingId, int maxStars)
         {
@@ -59,6 +59,7 @@ namespace WorldMap
                 AddStarRating(StarRating.CreateNewStarRating(
                     dungeonId, difficultyId, wingId, maxStars
                 ));
+                Dispatcher.Dispatch(new StarRatingsEvent(StarRatingsEventType.StarRatingsUpdated));
                 return true;
             }
 

@@ -1,10 +1,11 @@
 namespace WorldMap
 {
     /// <summary>
-    /// Initialized is the only event type so far.
+    /// Initialized once the server data is in; StarRatingsUpdated when a better rating is kept.
     /// </summary>
     public enum StarRatingsEventType
     {
-		Initialized
+		Initialized,
+		StarRatingsUpdated
     }
 }

@@ -4,6 +4,7 @@ using Common;
 using Common.EventManagement;
 using Common.Util;
 using Common.Banner;
+using Common.ObjectManager;
 
 namespace WorldMap
 {
@@ -79,15 +80,15 @@ namespace WorldMap
 				GameObject.Destroy(icon.gameObject);
 			}
 		
-			if(ObjectManager.ObjectManagerHub.Instance.InWorldHUDPool != null)
+			if(ObjectManagerHub.Instance.DialogManager != null)
 			{
 				if(icon != null)
 				{
-					ObjectManager.ObjectManagerHub.Instance.InWorldHUDPool.Return(icon.gameObject, HUD_LAYERS.DEFAULT);
+					ObjectManagerHub.Instance.DialogManager.DestroyHudObject(icon.gameObject, HUD_LAYERS.DEFAULT);
 				}
 			}
 			
-			if(Events.instance != null)
+			if(Events.Instance != null)
 			{
 				Events.Instance.RemoveListener<WorldMapDungeonEvent>(OnDungeonEvent);
 			}
@@ -97,9 +98,9 @@ namespace WorldMap
 		{
 			if(icon == null)
 			{
-				if(ObjectManager.ObjectManagerHub.Instance != null)
+				if(ObjectManagerHub.Instance != null)
 				{
-					GameObject obj = ObjectManager.ObjectManagerHub.Instance.InWorldHUDPool.GetFromPool(worldMapAreaIconPrefab, HUD_LAYERS.DEFAULT);
+					GameObject obj = ObjectManagerHub.Instance.DialogManager.CreateHudObject(worldMapAreaIconPrefab, HUD_LAYERS.DEFAULT);
 					icon = obj.GetComponent<WorldMapAreaIcon>();
 					
 					WorldMapCamera cam = WorldMapCamera.GetInstance();
@@ -126,11 +127,11 @@ namespace WorldMap
 			// Only these five keys show a banner. Any other key shows nothing.
 			switch(localizationString)
 			{
-			case "Loc_DUnlockYin_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockVault, null, false); break;
-			case "Loc_DUnlockYang_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockSwamp, null, false); break;
-			case "Loc_DUnlockRonin_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockMagma, null, false); break;
-			case "Loc_DUnlockEdo_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockForest, null, false); break;
-			case "Loc_DUnlockIce_0": ObjectManager.ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockIce, null, false); break;
+			case "Loc_DUnlockYin_0": ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockVault, null, false); break;
+			case "Loc_DUnlockYang_0": ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockSwamp, null, false); break;
+			case "Loc_DUnlockRonin_0": ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockMagma, null, false); break;
+			case "Loc_DUnlockEdo_0": ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockForest, null, false); break;
+			case "Loc_DUnlockIce_0": ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.UnlockIce, null, false); break;
 			}
 		}
 		
@@ -274,9 +275,9 @@ namespace WorldMap
 
 		private void OnDungeonEvent(WorldMapDungeonEvent e)
 		{
-			if(e.eventType == WORLDMAP_DUNGEON_EVENT_TYPE.DUNGEON_SELECTED)
+			if(e.EventType == WORLDMAP_DUNGEON_EVENT_TYPE.DUNGEON_SELECTED)
 			{
-				SelectDungeon(e.area, e.dungeon);
+				SelectDungeon(e.Area, e.DungeonNode);
 			}
 		}
 		
@@ -304,7 +305,7 @@ namespace WorldMap
 		/// </summary>
 		private string GetSelectedDungeonKey()
 		{
-			return name + ObjectManager.ObjectManagerHub.Instance.Player.GetUid();
+			return name + ObjectManagerHub.Instance.Player.GetId();
 		}
 		
 		/// <summary>

@@ -40,7 +40,7 @@ namespace WorldMap
 		public void Init()
 		{
 			ObjectManagerHub oM = ObjectManagerHub.Instance;
-			ArenaManager arenaManager = oM.Arena;
+			ArenaManager arenaManager = oM.ArenaManager;
 			ArenaInfo[] arenaInfo = arenaManager.GetArenaInfo();
 			// Entries are paired with nodes by index. Entries beyond the node count are ignored,
 			// and spare nodes keep their id of -1.
@@ -134,7 +134,7 @@ namespace WorldMap
 		{
 			if (this.icon == null && ObjectManagerHub.Instance != null)
 			{
-				GameObject gameObject = ObjectManagerHub.Instance.ObjectManager.Create(this.iconPrefab, HUD_LAYERS.DEFAULT);
+				GameObject gameObject = ObjectManagerHub.Instance.DialogManager.CreateHudObject(this.iconPrefab, HUD_LAYERS.DEFAULT);
 				this.icon = gameObject.GetComponent<WorldMapArenaAreaIcon>();
 				WorldMapCamera instance = WorldMapCamera.GetInstance();
 				UIFollowTargetUntilDistance uIFollowTargetUntilDistance = this.icon.gameObject.GetComponent<UIFollowTargetUntilDistance>();
@@ -166,9 +166,9 @@ namespace WorldMap
 
 		private void OnDestroy()
 		{
-			if (ObjectManagerHub.Instance.ObjectManager != null && this.icon != null)
+			if (ObjectManagerHub.Instance.DialogManager != null && this.icon != null)
 			{
-				ObjectManagerHub.Instance.ObjectManager.Recycle(this.icon.gameObject, HUD_LAYERS.DEFAULT);
+				ObjectManagerHub.Instance.DialogManager.DestroyHudObject(this.icon.gameObject, HUD_LAYERS.DEFAULT);
 			}
 		}
 	}

@@ -85,7 +85,7 @@ namespace WorldMap
 			{
 				return;
 			}
-			int num = ObjectManagerHub.Instance.Arena.GetRemainingTime(this.arenaId);
+			int num = ObjectManagerHub.Instance.ArenaManager.GetRemainingTime(this.arenaId);
 			// Negative remaining time is shown as 0.
 			this.icon.SetRemainingTime((num <= 0) ? 0 : num);
 			if (ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl() < this.arenaInfo.unlock_level)
@@ -93,7 +93,7 @@ namespace WorldMap
 				this.icon.SetLvl(this.arenaInfo.unlock_level);
 				this.icon.ShowLevelLock(true);
 				// Listens for level-ups so the lock can be lifted without reopening the area.
-				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.AddListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.AddListener<PlayerProgressionEvent>(this.OnPlayerLvlUp);
 			}
 			else
 			{
@@ -108,7 +108,7 @@ namespace WorldMap
 			{
 				this.icon.ShowLevelLock(false);
 				this.SetTeleporter();
-				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(this.OnPlayerLvlUp);
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace WorldMap
 				// All three must hold: inside the time window, time still left, and player level
 				// at or above the unlock level.
 				bool active = this.arenaInfo.CheckTime()
-					&& ObjectManagerHub.Instance.Arena.GetRemainingTime(this.arenaId) > 0
+					&& ObjectManagerHub.Instance.ArenaManager.GetRemainingTime(this.arenaId) > 0
 					&& ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl() >= this.arenaInfo.unlock_level;
 				this.SetTeleporterActive(active);
 			}
@@ -134,7 +134,7 @@ namespace WorldMap
 		{
 			if (this.arenaInfo == null)
 			{
-				this.arenaInfo = ObjectManagerHub.Instance.Arena.GetArenaInfoById(this.arenaId);
+				this.arenaInfo = ObjectManagerHub.Instance.ArenaManager.GetArenaInfo(this.arenaId);
 			}
 			return this.arenaInfo;
 		}
@@ -143,7 +143,7 @@ namespace WorldMap
 		{
 			if (this.icon == null)
 			{
-				GameObject gameObject = ObjectManagerHub.Instance.ObjectManager.Create(this.iconPrefab, HUD_LAYERS.DEFAULT);
+				GameObject gameObject = ObjectManagerHub.Instance.DialogManager.CreateHudObject(this.iconPrefab, HUD_LAYERS.DEFAULT);
 				this.icon = gameObject.GetComponent<WorldMapArenaIcon>();
 				UIFollowTargetUntilDistance uIFollowTargetUntilDistance = this.icon.GetComponent<UIFollowTargetUntilDistance>();
 				uIFollowTargetUntilDistance.target = this.iconTarget;
@@ -166,7 +166,7 @@ namespace WorldMap
 			{
 				ArenaEnterUIData arenaEnterUIData = new ArenaEnterUIData();
 				arenaEnterUIData.arenaId = this.arenaId;
-				ObjectManagerHub.Instance.ObjectManager.OpenDialog<ArenaEnterUIDataComponent, ArenaEnterUIData>(DIALOG_TYPE.ARENA_ENTER_UI, arenaEnterUIData, base.gameObject, string.Empty, false);
+				ObjectManagerHub.Instance.DialogManager.ShowDialog<ArenaEnterUIDataComponent, ArenaEnterUIData>(DIALOG_TYPE.ARENA_ENTER_UI, arenaEnterUIData, base.gameObject, string.Empty, false);
 			}
 		}
 
@@ -181,14 +181,14 @@ namespace WorldMap
 
 		private void OnDestroy()
 		{
-			if (ObjectManagerHub.Instance.ObjectManager != null && this.icon != null)
+			if (ObjectManagerHub.Instance.DialogManager != null && this.icon != null)
 			{
-				ObjectManagerHub.Instance.ObjectManager.Recycle(this.icon.gameObject, HUD_LAYERS.DEFAULT);
+				ObjectManagerHub.Instance.DialogManager.DestroyHudObject(this.icon.gameObject, HUD_LAYERS.DEFAULT);
 			}
 			if (ObjectManagerHub.Instance.PlayerProgression != null)
 			{
 				// Removes the level-up listener in case the node is destroyed while still locked.
-				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(new EventDelegate<PlayerProgressionEvent>(this.OnPlayerLvlUp));
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(this.OnPlayerLvlUp);
 			}
 		}
 	}

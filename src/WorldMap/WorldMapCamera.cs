@@ -87,6 +87,21 @@ namespace WorldMap
         private static WorldMapCamera _instance;
 
         /// <summary>
+        /// The world map's scene starts: its UI (the WORLD_MAP dialog) opens when the scene holds
+        /// none, then the camera, the UI and the map's state are set up in that order.
+        /// </summary>
+        private void Start()
+        {
+            if (worldMapUI == null)
+            {
+                worldMapUI = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.WORLD_MAP, null).GetComponent<WorldMapUI>();
+            }
+            Init();
+            worldMapUI.Init(this);
+            SetupState();
+        }
+
+        /// <summary>
         /// Must run before SetupState. It sets the static instance that GetInstance returns and
         /// OnDestroy clears.
         /// </summary>
@@ -98,10 +113,10 @@ namespace WorldMap
             enableCameraMovement = true;
 
             AmplifyColorEffect ace = GetComponent<AmplifyColorEffect>();
-            QualityManager.QualityLevel quality = QualityManager.Quality;
+            QualityManager.QualityLevel quality = QualityManager.qualityLevel;
 
             // The colour grading effect is enabled only at High quality or above.
-            ace.enabled = quality >= QualityManager.QualityLevel.High;
+            ace.enabled = quality >= QualityManager.QualityLevel.HighQuality;
 
             arenaArea = areas.GetComponentInChildren<WorldMapArenaArea>();
             arenaArea.Init();
@@ -214,11 +229,11 @@ namespace WorldMap
 
         private bool ShouldPlayArenaUnlockAnimation()
         {
-            ArenaInfo arena = ObjectManagerHub.Instance.ArenaManager.GetArenaById(this.arenaArea.GetFirstArena().ArenaId);
+            ArenaInfo arena = ObjectManagerHub.Instance.ArenaManager.GetArenaInfo(this.arenaArea.GetFirstArena().ArenaId);
             if (arena != null)
             {
-                int hobbesLevel = ObjectManagerHub.Instance.Hobbes.GetLevel();
-                if (arena.IsUnlocked() && arena.unlock_level <= hobbesLevel)
+                int hobbesLevel = ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl();
+                if (arena.CheckTime() && arena.unlock_level <= hobbesLevel)
                 {
                     return !Common.Util.PlayerPrefsUtil.GetBool(PLAYER_PREF_UNLOCK_ARENA_ANIM, false);
                 } 
@@ -321,9 +336,9 @@ namespace WorldMap
             {
                 PlayUnlockAnimation();
             }
-            else if (!(ObjectManagerHub.Instance.DialogManager.HasListenerForDialogType(DIALOG_TYPE.PRELOADER) || playingTossUnlockAnimation))
+            else if (!(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER) || playingTossUnlockAnimation))
             {
-                bool canShowQuestCleared = ObjectManagerHub.Instance.DialogManager.HasQuestJustBeenCompleted();
+                bool canShowQuestCleared = ObjectManagerHub.Instance.QuestList.HasQuestJustBeenCompleted();
                 if (canShowQuestCleared)
                 {
                     ObjectManagerHub.Instance.QuestList.SetSuspended(false);
@@ -341,7 +356,7 @@ namespace WorldMap
                     Common.Util.Logger.LogError(string.Format("worldmap : next unlocked dungeon is {0}, branch is not set!", nextUnlockedDungeon.dungeonId), LoggerCategory.NO_CATEGORY);
                 }
             }
-            return (HasAnimationToPlay() && !ObjectManagerHub.Instance.DialogManager.HasListenerForDialogType(DIALOG_TYPE.PRELOADER));
+            return (HasAnimationToPlay() && !ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
         }
 
         private bool HasAnimationToPlay()
@@ -358,7 +373,7 @@ namespace WorldMap
 
         private void OnDialog(DialogEvent e)
         {
-            if (e.DialogEventType == DialogEventType.Destroyed)
+            if (e.EventType == DialogEventType.Destroyed)
             {
                 if (e.GetDialogType() == DIALOG_TYPE.PRELOADER)
                 {
@@ -938,7 +953,7 @@ namespace WorldMap
         {
             if (areaIdUnlockBanner != -1)
             {
-                ObjectManagerHub.Instance.PopupScheduler.ScheduleDungeonMapPopupById(areaIdUnlockBanner, (DungeonDifficulty)DifficultyViewModel.GetGlobalDifficulty());
+                ObjectManagerHub.Instance.BannerManager.ShowDungeonBanner(areaIdUnlockBanner, (DungeonDifficulty)DifficultyViewModel.GetGlobalDifficulty());
             }
             areaIdUnlockBanner = -1;
         }
@@ -996,7 +1011,7 @@ namespace WorldMap
                             area.Unlock(area.IsUnlocked());
                         }
 
-                        ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.WorldMapZoomOut, transform.position, SoundChannelType.UI, false, 1f, 0.0f, 0.0f, 1f);
+                        ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(SoundEffectType.WorldMapZommOut, transform.position, SoundChannelType.UI, false, 1f, 0.0f, 0.0f, 1f);
                     }
                     break;
                 case WorldMapState.Overworld:

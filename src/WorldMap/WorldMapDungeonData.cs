@@ -32,28 +32,20 @@ namespace WorldMap
 		{
 			// A dungeonId of -1 marks an entry with no dungeon; it and inactive IDs count as not
 			// unlockable.
-			if (this.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.player.DungeonDatabase.IsDungeonIdActive(this.dungeonId))
+			if (this.dungeonId != -1)
 			{
-				DungeonInfo dungeonInfo = Common.ObjectManager.ObjectManagerHub.Instance.dungeonDatabase.GetDungeonInfoForId(this.dungeonId);
-				if (null != dungeonInfo)
-				{
-					// An unlockedDifficulty of -1 means no difficulty is unlocked yet.
-					return (dungeonInfo.canUnlock || dungeonInfo.unlockedDifficulty > -1);
-				}
+				// An unlocked difficulty of -1 means no difficulty is unlocked yet.
+				return (Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.IsUnlockable(this.dungeonId) || Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.GetUnlockedDifficulty(this.dungeonId) > -1);
 			}
 			return false;
 		}
 		
 		public bool IsUnlocked() 
 		{
-			if (this.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.player.DungeonDatabase.IsDungeonIdActive(this.dungeonId))
+			if (this.dungeonId != -1)
 			{
-				DungeonInfo dungeonInfo = Common.ObjectManager.ObjectManagerHub.Instance.dungeonDatabase.GetDungeonInfoForId(this.dungeonId);
-				if (null != dungeonInfo)
-				{
-					// Unlocked means at least one difficulty, regardless of canUnlock.
-					return (dungeonInfo.unlockedDifficulty > -1);
-				}
+				// Unlocked means at least one difficulty, regardless of being unlockable.
+				return (Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.GetUnlockedDifficulty(this.dungeonId) > -1);
 			}
 			return false;
 		}
@@ -122,11 +114,11 @@ namespace WorldMap
 		private bool IsActiveQuestDungeon() {
 			// The quest banner shows only for active dungeons that an active quest with metadata
 			// focuses on.
-			if (this.data.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.player.DungeonDatabase.IsDungeonIdActive(this.data.dungeonId))
+			if (this.data.dungeonId != -1 && Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.GetUnlockedDifficulty(this.data.dungeonId) > -1)
 			{
-				foreach(QuestInstance quest in Common.ObjectManager.ObjectManagerHub.Instance.questManager.GetActiveQuestList()) {
+				foreach(QuestInstance quest in Common.ObjectManager.ObjectManagerHub.Instance.QuestList.GetQuests()) {
 					if (quest.metaData != null) {
-						if (quest.IsQuestFocusingDungeon(this.data.dungeonId)) {
+						if (quest.metaData.dungeonId == this.data.dungeonId) {
 							return true;
 						}
 					}

@@ -76,7 +76,7 @@ namespace WorldMap
             EventDelegate.Add(openDifficulty.onClick, OpenDifficulty);
             EventDelegate.Add(closeDifficulty.onClick, CloseDifficulty);
 
-            ObjectManagerHub.Instance.Events.Instance.AddListener<PlayerProgressionEvent>(OnPlayerLevelUp);
+            ObjectManagerHub.Instance.PlayerProgression.Dispatcher.AddListener<PlayerProgressionEvent>(OnPlayerLevelUp);
 
             int difficulty = DifficultyViewModel.GetGlobalDifficulty();
 
@@ -92,9 +92,9 @@ namespace WorldMap
         private void OnDestroy()
         {
             // Removal runs only while a player exists. Init adds the listener without that check.
-            if (ObjectManagerHub.Instance.HasPlayer())
+            if (ObjectManagerHub.Instance.Player != null)
             {
-                ObjectManagerHub.Instance.Events.Instance.RemoveListener<PlayerProgressionEvent>(OnPlayerLevelUp);
+                ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(OnPlayerLevelUp);
             }
 
             // This is null when Init never ran, so there is no handler to detach.
@@ -146,8 +146,7 @@ namespace WorldMap
                 return;
             }
 
-            ObjectManagerHub.Instance.Game.CreateVillage();
-            Common.UI.LoadingScreen.Show("ui.loading_level", null, Common.UI.LoadingScreen.Mode.FullAutoHide);
+            Common.UI.LoadingScreen.Show(ObjectManagerHub.VillageScene, "ui.loading_level", Common.UI.LoadingScreen.Mode.FullAutoHide);
         }
 
         private void OnWorldmapStateChange(WorldMapState state)
@@ -162,7 +161,7 @@ namespace WorldMap
                         backBtnIcon.spriteName = "ui.bt_back";
                         // If the preloader dialog is still up, opening the side panel waits until
                         // that dialog is destroyed. It then uses SetToOpen instead of Open.
-                        if (ObjectManagerHub.Instance.DialogManager.ContainsDialogOfType(DIALOG_TYPE.PRELOADER))
+                        if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER))
                         {
                             ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnPreloaderClosed);
                         }
@@ -267,6 +266,17 @@ namespace WorldMap
             difficultyBGblocker.gameObject.SetActive(false);
             // Detaches itself so that a later forward play will not hide the panel.
             EventDelegate.Remove(tweenPosition.onFinished, OnTweenFinished);
+        }
+
+        /// <summary>
+        /// Marks the difficulty button while a harder difficulty than the chosen one is open.
+        /// Level-ups call it, and so do Init and the closing of the difficulty panel, with no
+        /// event.
+        /// </summary>
+        private void OnPlayerLevelUp(PlayerProgressionEvent e)
+        {
+            bool harderOpen = DifficultyViewModel.IsUnlocked(DifficultyViewModel.GetGlobalDifficulty() + 1);
+            difficultyUnlocked.SetState(harderOpen && !viewdifficulties ? InfoBadge.State.Attention : InfoBadge.State.None);
         }
 
         public void Lock(bool locked)

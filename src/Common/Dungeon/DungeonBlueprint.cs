@@ -41,6 +41,9 @@ namespace Common.Dungeon
         /// <summary>Prefab paths of the buildings (vendors...) set up on each floor.</summary>
         public string[] buildings = new string[0];
 
+        /// <summary>The most a wing rewards, by wing.</summary>
+        public int[] wingRewards = new int[0];
+
         public DungeonBlueprintEnemyInfo enemyInfo = new DungeonBlueprintEnemyInfo();
     }
 }

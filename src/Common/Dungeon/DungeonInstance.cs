@@ -95,9 +95,19 @@ namespace Common.Dungeon
 
 		#region Difficulty
 
+		/// <summary>
+		/// Plays at the difficulty level, with the best results kept there: the wings' stars
+		/// (StarRatings) and the best run the server holds.
+		/// </summary>
 		public void SetDifficulty(int level)
 		{
 			difficulty = level;
+			for (int wing = 0; wing < wingStars.Length; wing++)
+			{
+				wingStars[wing] = ObjectManagerHub.Instance.StarRatings.GetStarRatings(GetId(), difficulty, wing);
+			}
+			DungeonInfo info = ObjectManagerHub.Instance.DungeonManager.GetInfo(difficulty, GetId());
+			personalBest = info != null && info.highscore > 0 ? new DungeonHighscore(info.highscore, info.star_rating) : null;
 		}
 
 		/// <summary>
@@ -208,7 +218,8 @@ namespace Common.Dungeon
 
 		/// <summary>
 		/// All encounters of the floor are done: the wing played is merged with a star rating from
-		/// its score, and the best score is kept. The last wing completes the dungeon.
+		/// its score, and the best score is kept, here, in the star ratings and on the server,
+		/// whose answer tells the dungeons it unlocked. The last wing completes the dungeon.
 		/// </summary>
 		public void AddHighScore()
 		{
@@ -223,7 +234,11 @@ namespace Common.Dungeon
 			if (personalBest == null || score > personalBest.score)
 			{
 				personalBest = new DungeonHighscore(score, stars);
+				Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.DungeonEvent(Common.EventManagement.DungeonEventType.HighscoreUpdated, this));
 			}
+			ObjectManagerHub.Instance.StarRatings.AddStar(GetId(), difficulty, wing, stars);
+			JObject result = new JObject { { DungeonManager.MapIdKey, difficulty }, { DungeonManager.DungeonIdKey, GetId() }, { "wing", wing }, { "score", score }, { "stars", stars } };
+			Server.GameServer.Send(DungeonManager.HighscoreCommand, result, ObjectManagerHub.Instance.DungeonManager.ApplyDungeonList);
 			completed = IsArenaWingUnlocked();
 		}
 

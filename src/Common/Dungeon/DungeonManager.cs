@@ -26,6 +26,10 @@ namespace Common.Dungeon {
 
 	public partial class DungeonManager {
 		public const string DungeonsKey = "dungeons";
+		public const string EnterCommand = "dungeon/enter";
+		public const string HighscoreCommand = "dungeon/highscore";
+		public const string MapIdKey = "map_id";
+		public const string DungeonIdKey = "dungeon_id";
 
 		/// <summary>
 		/// Map id to dungeon id to info.
@@ -76,6 +80,7 @@ namespace Common.Dungeon {
 					SetInfo(mapId, entry.ToObject<DungeonInfo>());
 				}
 			}
+			ObjectManagerHub.Instance.StarRatings.AddData(reply);
 		}
 
 		public long GetTimeSinceUpdate() {
@@ -119,13 +124,63 @@ namespace Common.Dungeon {
 			ObjectManagerHub.Instance.currentActivity.SetActivity(instance);
 			lastPosition = dungeonId;
 
-			// Without a reply a new attempt is counted. With one, the instance is built from the
-			// server data.
+			// Without a reply a new attempt is counted: its keys are spent, here and on the
+			// server, and it starts at the map's difficulty. With one, the instance is built from
+			// the server data.
 			if (reply == null) {
 				instance.IncreaseAttemptCounter();
+				int keys = ObjectManagerHub.Instance.Static.DungeonProgressionLoader.FindDungeonProgression(dungeonId, dungeonMapId).torches_needed;
+				ObjectManagerHub.Instance.InventoryManager.GetDungeonKeys().ConsumeKeys(keys);
+				Server.GameServer.Send(EnterCommand, new JObject { { MapIdKey, dungeonMapId }, { DungeonIdKey, dungeonId } });
+				instance.SetDifficulty(dungeonMapId);
+				instance.StartDungeon();
 			} else {
 				instance.CreateDungeonFromReply(reply);
 			}
+			// The dungeon's level loads behind the pre-dungeon dialog and the loading screen.
+			ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG, null);
+			Common.UI.LoadingScreen.Show(instance.GetLevelName(), null, Common.UI.LoadingScreen.Mode.Full);
+		}
+
+		/// <summary>The dungeon's info on the map; null while the server has told none.</summary>
+		public DungeonInfo GetInfo(int mapId, int dungeonId)
+		{
+			Dictionary<int, DungeonInfo> map;
+			DungeonInfo info;
+			return dungeonInfo.TryGetValue(mapId, out map) && map.TryGetValue(dungeonId, out info) ? info : null;
+		}
+
+		/// <summary>The dungeon is open at the difficulty (on that difficulty's map).</summary>
+		public bool IsUnlockedDifficulty(int dungeonId, DungeonDifficultyLevel difficulty)
+		{
+			DungeonInfo info = GetInfo(difficulty.id, dungeonId);
+			return info != null && info.unlocked;
+		}
+
+		/// <summary>The highest difficulty (map) the dungeon is open at; -1 when none.</summary>
+		public int GetUnlockedDifficulty(int dungeonId)
+		{
+			int unlocked = -1;
+			foreach (int mapId in dungeonInfo.Keys) {
+				DungeonInfo info = GetInfo(mapId, dungeonId);
+				if (info != null && info.unlocked && mapId > unlocked) {
+					unlocked = mapId;
+				}
+			}
+			return unlocked;
+		}
+
+		/// <summary>The dungeon is open, or follows an open dungeon, on some map.</summary>
+		public bool IsUnlockable(int dungeonId)
+		{
+			foreach (Dictionary<int, DungeonInfo> map in dungeonInfo.Values) {
+				foreach (DungeonInfo info in map.Values) {
+					if (info.unlocked && (info.id == dungeonId || info.next_dungeons != null && Array.IndexOf(info.next_dungeons, dungeonId) >= 0)) {
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		public DungeonInfo GetOrCreateInfo(int mapId, int dungeonId)

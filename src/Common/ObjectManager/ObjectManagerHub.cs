@@ -237,6 +237,7 @@ namespace Common.ObjectManager
 			MessageManager.Initialize();
 			FamilyTree.RequestTraitPaths();
 			DungeonManager.RequestDungeonList();
+			InventoryManager.GetDungeonKeys().RequestKeyRefresh();
 			GameServer.Send(ScriptLocalization.content_quest_path, null, quests =>
 			{
 				QuestList.Unsubscribe();
@@ -280,13 +281,22 @@ namespace Common.ObjectManager
 
 		public TransientInfo TransientInfo { get; private set; }
 
+		/// <summary>The arenas and the player's way into them.</summary>
+		public ArenaManager ArenaManager { get; private set; }
+
+		/// <summary>The player's best stars per dungeon, difficulty and wing.</summary>
+		public WorldMap.StarRatings StarRatings { get; private set; }
+
 		/// <summary>
-		/// Creates the idle activity holder, the dungeon list and the transient settings.
+		/// Creates the idle activity holder, the dungeon list, the arenas, the star ratings and the
+		/// transient settings.
 		/// </summary>
 		void StartNpc()
 		{
 			currentActivity = new CurrentActivity();
 			DungeonManager = new DungeonManager();
+			ArenaManager = gameObject.AddComponent<ArenaManager>();
+			StarRatings = new WorldMap.StarRatings();
 			TransientInfo = new TransientInfo();
 		}
 

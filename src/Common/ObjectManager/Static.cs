@@ -64,6 +64,9 @@ namespace Common.ObjectManager
 		protected HeroXp HeroExperience = new HeroXp();
 		protected PlayerLevels PlayerLevelTable = new PlayerLevels();
 
+		/// <summary>The data file of the player settings (the dungeon keys' refill...).</summary>
+		public const string PlayerSettingsFile = "PlayerSettings";
+
 		public PlayerSettings PlayerSettings { get { return PlayerConfig; } }
 		public SkillInfo SkillInfo       { get { return Skills; } }
 		public CraftingCostInfo CostInfo { get { return CraftingCosts; } }
@@ -145,6 +148,7 @@ namespace Common.ObjectManager
 				yield return ThreadUtil.PlayFunc(loader.LoadBlueprint);
 			}
 			yield return ThreadUtil.PlayFunc(UiScaleCorrections.LoadCorrections);
+			PlayerConfig = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerSettings>(ReadText(PlayerSettingsFile));
 			AiParams = AIManager.AIManagerParams.LoadFromJson();
 		}
 

@@ -276,6 +276,14 @@ namespace Common.Quest
             }
         }
 
+        /// <summary>
+        /// A quest's reward waits to be shown.
+        /// </summary>
+        public bool HasQuestJustBeenCompleted()
+        {
+            return ContainsNewStoryQuestRewards() || ContainsNewDailyQuestRewards();
+        }
+
         private bool ContainsNewDailyQuestRewards()
         {
             return ContainsRewardType( MessageUtil.MessageType.DailyQuestReward );

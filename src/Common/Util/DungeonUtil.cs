@@ -34,5 +34,41 @@ namespace Common.Util
 		{
 			return "difficulty_" + difficulty;
 		}
+
+		/// <summary>The name (the icon's sprite) of a difficulty; a key names itself.</summary>
+		public static string GetDifficultyNameForId(int difficulty)
+		{
+			return GetDifficultyName(difficulty);
+		}
+
+		public static string GetDifficultyNameForId(string key)
+		{
+			return key;
+		}
+
+		/// <summary>The loca key of a difficulty's short name, e.g. "difficulty_short_1".</summary>
+		public static string GetDifficultyShortNameKey(int difficulty)
+		{
+			return "difficulty_short_" + difficulty;
+		}
+
+		/// <summary>The loca key of a dungeon's name: its blueprint's idString.</summary>
+		public static string GetTitleKey(int dungeonId)
+		{
+			return ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(dungeonId).idString;
+		}
+
+		/// <summary>The loca key of a dungeon's description, e.g. "crypt_desc".</summary>
+		public static string GetInfoKey(int dungeonId)
+		{
+			return GetTitleKey(dungeonId) + "_desc";
+		}
+
+		/// <summary>The most a wing of the dungeon rewards (its blueprint's wingRewards), as "+n".</summary>
+		public static string GetMaxRewardQuantityString(int dungeonId, int wing)
+		{
+			int[] rewards = ((Common.Dungeon.DungeonBlueprint)ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(dungeonId)).wingRewards;
+			return wing < rewards.Length ? TextUtil.FormatCount(rewards[wing]) : string.Empty;
+		}
 	}
 }

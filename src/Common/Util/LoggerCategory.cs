@@ -30,6 +30,7 @@ public enum LoggerCategory
     DEBUG_KAISER,
     DEBUG_ERIK,
     DEBUG_GERNOT,
-    DEBUG_SELBEDOR
+    DEBUG_SELBEDOR,
+    DEBUG_VELRABEX
 }
 }

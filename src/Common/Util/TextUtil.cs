@@ -159,6 +159,12 @@ namespace Common.Util
             return FormatRatio(Math.Min(value, max), max);
         }
 
+        /// <summary>A dungeon run's score as shown on the world map.</summary>
+        public static string GetDungeonScoreText(int score)
+        {
+            return FormatInteger(score);
+        }
+
         public static string FormatCount(int value)
         {
             return string.Format("+{0}", FormatInteger(value));

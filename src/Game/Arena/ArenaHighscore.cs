@@ -40,6 +40,8 @@ namespace Game.Arena
             best_wave_ = bestWave;
             best_time_ = bestTime;
         }
+        /// <summary>The arena the standing is of.</summary>
+        public int ArenaId { get; set; }
         public int UserRank { get { return user_rank_; } }
         public int UserBestTime { get { return best_time_; } }
         public int UserBestWave { get { return best_wave_; } }

@@ -1,18 +1,29 @@
+using System.Linq;
+using Common.Util;
 using Game.Arena;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 
 namespace Server.DServer
 {
 	/// <summary>
-	/// The arena runs: each arena's best score and wave, by its id. A run starts at wave 1 and
-	/// each completed wave brings the next; the game's data holds no wave table yet, so a wave
-	/// names no enemy pattern and no loot.
+	/// The arena runs: each arena's best score, wave and time, by its id. A run starts at the first
+	/// wave of the arena's wave table (the game's arena table) and each completed wave brings the
+	/// next; after the last there is none, and the run is over.
 	/// </summary>
 	public class ArenaHandler : DataStorageHandler
 	{
+		private string userId;
+
 		public ArenaHandler()
 		{
 			storageKey = "arena";
+		}
+
+		public override void Load(string gameId)
+		{
+			userId = gameId;
+			base.Load(gameId);
 		}
 
 		protected override JObject NewData()
@@ -30,7 +41,7 @@ namespace Server.DServer
 			}
 			if (Data[arenaId] == null)
 			{
-				Data[arenaId] = new JObject { { "highest_score", 0 }, { "highest_wave", 0 } };
+				Data[arenaId] = new JObject { { "highest_score", 0 }, { "highest_wave", 0 }, { "best_time", 0 } };
 			}
 			JObject record = (JObject)Data[arenaId];
 			switch (method)
@@ -39,30 +50,61 @@ namespace Server.DServer
 					req.HandleResponse(new JObject
 					{
 						{ KeyNames.LIVES_REMAINING, Handler<HeroHandler>().OwnedCount() },
-						{ KeyNames.ARENA_WAVE, Wave(1) }
+						{ KeyNames.ARENA_WAVE, Wave(arenaId, 0) }
 					});
 					return true;
 				case "newWave":
 					record["highest_wave"] = System.Math.Max(record.Value<int>("highest_wave"), param.Value<int>(KeyNames.WAVE_ID));
-					req.HandleResponse(new JObject { { KeyNames.ARENA_WAVE, Wave(param.Value<int>(KeyNames.WAVE_ID) + 1) } });
+					req.HandleResponse(new JObject { { KeyNames.ARENA_WAVE, Wave(arenaId, param.Value<int>(KeyNames.WAVE_ID) + 1) } });
 					return true;
 				case "close":
-					// The run's score and the active hero's state (the closing request carries it).
-					record["highest_score"] = System.Math.Max(record.Value<int>("highest_score"), param.Value<int>(KeyNames.ARENA_SCORE));
+					// The run's score and time, and the active hero's state (the closing request
+					// carries it).
+					if (param.Value<int>(KeyNames.ARENA_SCORE) > record.Value<int>("highest_score"))
+					{
+						record["highest_score"] = param.Value<int>(KeyNames.ARENA_SCORE);
+						record["best_time"] = param.Value<int>(KeyNames.TOTAL_TIME);
+					}
 					if (param[RequestHandler.k_OwnedIndex] != null)
 					{
 						Handler<HeroHandler>().UpdateOwnedHeroes(param.Value<JArray>(RequestHandler.k_OwnedIndex));
 					}
 					req.HandleResponse((JObject)record.DeepClone());
 					return true;
+				case "highscore":
+					// The player's standing: the only one this server keeps, ranked once it scored.
+					bool ranked = record.Value<int>("highest_score") > 0;
+					JObject answer = (JObject)record.DeepClone();
+					answer["rank"] = ranked ? 1 : -1;
+					answer["wave_leaderboard"] = Leaderboard(ranked, record.Value<int>("highest_wave") + 1);
+					answer["time_leaderboard"] = Leaderboard(ranked, record.Value<int>("best_time"));
+					req.HandleResponse(answer);
+					return true;
 				default:
 					return false;
 			}
 		}
 
-		private JObject Wave(int id)
+		private JArray Leaderboard(bool ranked, int score)
 		{
-			return new JObject { { "id", id }, { "next_wave_available", true }, { "loot", new JObject() } };
+			return ranked ? new JArray { new JObject { { "rank", 1 }, { "user_id", userId }, { "name", userId }, { "score", score } } } : new JArray();
+		}
+
+		/// <summary>
+		/// The wave of the arena's wave table with its place (from 0); null past the last wave.
+		/// </summary>
+		private JObject Wave(string arenaId, int index)
+		{
+			JToken arena = JArray.Parse(ResourceUtil.Load<TextAsset>(ArenaManager.ArenaTable).text).First(a => a.Value<string>("id") == arenaId);
+			JArray waves = (JArray)arena["waves"];
+			if (index >= waves.Count)
+			{
+				return null;
+			}
+			JObject wave = (JObject)waves[index].DeepClone();
+			wave["next_wave_available"] = index + 1 < waves.Count;
+			wave["loot"] = new JObject();
+			return wave;
 		}
 	}
 }

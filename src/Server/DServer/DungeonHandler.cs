@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using Common;
 using Common.Dungeon;
 using Common.ObjectManager;
 using Common.Util;
@@ -6,15 +9,30 @@ using Newtonsoft.Json.Linq;
 namespace Server.DServer
 {
 	/// <summary>
-	/// The player's dungeons, per map ("dungeons": {"mapId": [info, ...]}), and dungeon keys. A new
-	/// player has every dungeon of the game's progression data, the first of the first difficulty
-	/// open, and no keys (the game's data sets none).
+	/// The player's dungeons, per map ("dungeons": {"mapId": [info, ...]}), the best results of
+	/// their wings, and dungeon keys. A new player has every dungeon of the game's progression
+	/// data, the first of the first difficulty open, and a full stock of keys. A key comes back
+	/// each refill period of the game's key settings, up to the stock's maximum.
 	/// </summary>
 	public class DungeonHandler : DataStorageHandler
 	{
+		/// <summary>The keys a new player holds, and the most the refill brings.</summary>
+		public const int StartingKeys = 5;
+
+		private const string ResultsKey = "results";
+		private const string RefillStartKey = "refill_start";
+
+		private string userId;
+
 		public DungeonHandler()
 		{
 			storageKey = "dungeon";
+		}
+
+		public override void Load(string gameId)
+		{
+			userId = gameId;
+			base.Load(gameId);
 		}
 
 		protected override JObject NewData()
@@ -38,30 +56,159 @@ namespace Server.DServer
 			return new JObject
 			{
 				{ DungeonManager.DungeonsKey, maps },
-				{ JsonConstants.DUNGEON_KEYS, new JObject { { JsonConstants.DUNGEON_KEY_AMOUNT, 0 }, { JsonConstants.DUNGEON_KEY_MAX, 0 } } }
+				{ ResultsKey, new JArray() },
+				{ JsonConstants.DUNGEON_KEYS, new JObject { { JsonConstants.DUNGEON_KEY_AMOUNT, StartingKeys }, { JsonConstants.DUNGEON_KEY_MAX, StartingKeys }, { RefillStartKey, Now() } } }
 			};
 		}
 
 		public override bool Handle(string method, Request req)
 		{
-			JObject keys = (JObject)Data[JsonConstants.DUNGEON_KEYS];
+			JObject param = req.RawPayload;
+			JObject keys = RefillKeys();
 			switch (method)
 			{
 				case "info":
-					req.HandleResponse(new JObject { { DungeonManager.DungeonsKey, Data[DungeonManager.DungeonsKey].DeepClone() } });
+					req.HandleResponse(Dungeons());
 					return true;
 				case "restoreKeys":
 					// The keys are filled up to their maximum.
-					keys[JsonConstants.DUNGEON_KEY_AMOUNT] = System.Math.Max(keys.Value<int>(JsonConstants.DUNGEON_KEY_AMOUNT), keys.Value<int>(JsonConstants.DUNGEON_KEY_MAX));
+					keys[JsonConstants.DUNGEON_KEY_AMOUNT] = Math.Max(keys.Value<int>(JsonConstants.DUNGEON_KEY_AMOUNT), keys.Value<int>(JsonConstants.DUNGEON_KEY_MAX));
 					goto case "keys";
 				case "keys":
-					JObject answer = new JObject { { JsonConstants.DUNGEON_KEYS, keys.DeepClone() }, { DungeonManager.DungeonsKey, Data[DungeonManager.DungeonsKey].DeepClone() } };
-					answer[JsonConstants.DUNGEON_KEYS][JsonConstants.DUNGEON_TIME_OUTSTANDING] = 0;
-					req.HandleResponse(answer);
+					req.HandleResponse(Keys(Dungeons()));
+					return true;
+				case "enter":
+					// Entering spends the dungeon's keys on its map.
+					int needed = ObjectManagerHub.Instance.Static.DungeonProgressionLoader.FindDungeonProgression(param.Value<int>(DungeonManager.DungeonIdKey), param.Value<int>(DungeonManager.MapIdKey)).torches_needed;
+					if (keys.Value<int>(JsonConstants.DUNGEON_KEY_AMOUNT) < needed)
+					{
+						req.TryHandleError(Error("Not enough dungeon keys"));
+						return true;
+					}
+					if (keys.Value<int>(JsonConstants.DUNGEON_KEY_AMOUNT) >= keys.Value<int>(JsonConstants.DUNGEON_KEY_MAX))
+					{
+						keys[RefillStartKey] = Now();
+					}
+					keys[JsonConstants.DUNGEON_KEY_AMOUNT] = keys.Value<int>(JsonConstants.DUNGEON_KEY_AMOUNT) - needed;
+					req.HandleResponse(Keys(new JObject()));
+					return true;
+				case "highscore":
+					req.HandleResponse(AddResult(param));
+					return true;
+				case "highscores":
+					req.HandleResponse(Highscores(param));
 					return true;
 				default:
 					return base.Handle(method, req);
 			}
+		}
+
+		private static long Now()
+		{
+			return DateTime.Now.ToUnixTimestamp();
+		}
+
+		/// <summary>
+		/// The stored keys with the refills due since the refill began; the refill starts anew
+		/// once the stock is full.
+		/// </summary>
+		private JObject RefillKeys()
+		{
+			JObject keys = (JObject)Data[JsonConstants.DUNGEON_KEYS];
+			long period = ObjectManagerHub.Instance.Static.PlayerSettings.DungeonKeys.replenish_time;
+			long start = keys.Value<long>(RefillStartKey);
+			int amount = keys.Value<int>(JsonConstants.DUNGEON_KEY_AMOUNT);
+			while (amount < keys.Value<int>(JsonConstants.DUNGEON_KEY_MAX) && Now() - start >= period)
+			{
+				amount++;
+				start += period;
+			}
+			keys[JsonConstants.DUNGEON_KEY_AMOUNT] = amount;
+			keys[RefillStartKey] = amount < keys.Value<int>(JsonConstants.DUNGEON_KEY_MAX) ? start : Now();
+			return keys;
+		}
+
+		/// <summary>The answer with the keys added, and the time the refill has run.</summary>
+		private JObject Keys(JObject answer)
+		{
+			JObject keys = (JObject)Data[JsonConstants.DUNGEON_KEYS];
+			answer[JsonConstants.DUNGEON_KEYS] = new JObject
+			{
+				{ JsonConstants.DUNGEON_KEY_AMOUNT, keys[JsonConstants.DUNGEON_KEY_AMOUNT] },
+				{ JsonConstants.DUNGEON_KEY_MAX, keys[JsonConstants.DUNGEON_KEY_MAX] },
+				{ JsonConstants.DUNGEON_TIME_OUTSTANDING, Now() - keys.Value<long>(RefillStartKey) }
+			};
+			return answer;
+		}
+
+		/// <summary>The dungeons per map and the best stars of their wings ("towerTotals").</summary>
+		private JObject Dungeons()
+		{
+			JArray stars = new JArray(Data[ResultsKey].Select(r => new JObject
+			{
+				{ "dungeonId", r[DungeonManager.DungeonIdKey] }, { "difficultyId", r[DungeonManager.MapIdKey] }, { "wingId", r["wing"] }, { "stars", r["stars"] }
+			}));
+			return new JObject { { DungeonManager.DungeonsKey, Data[DungeonManager.DungeonsKey].DeepClone() }, { "towerTotals", stars } };
+		}
+
+		private JObject Info(int mapId, int dungeonId)
+		{
+			return (JObject)Data[DungeonManager.DungeonsKey][mapId.ToString()].First(i => i.Value<int>("id") == dungeonId);
+		}
+
+		/// <summary>
+		/// A wing's result: its best stars and score are kept, the dungeon's best score and its
+		/// stars over the wings follow, and once every wing of the dungeon has stars its next
+		/// dungeons open. Answers the dungeons.
+		/// </summary>
+		private JObject AddResult(JObject result)
+		{
+			int mapId = result.Value<int>(DungeonManager.MapIdKey);
+			int dungeonId = result.Value<int>(DungeonManager.DungeonIdKey);
+			JArray results = (JArray)Data[ResultsKey];
+			JToken best = results.FirstOrDefault(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId && r.Value<int>("wing") == result.Value<int>("wing"));
+			if (best == null)
+			{
+				results.Add(result.DeepClone());
+			}
+			else
+			{
+				best["stars"] = Math.Max(best.Value<int>("stars"), result.Value<int>("stars"));
+				best["score"] = Math.Max(best.Value<int>("score"), result.Value<int>("score"));
+			}
+			JToken[] wings = results.Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId).ToArray();
+			JObject info = Info(mapId, dungeonId);
+			info["highscore"] = wings.Max(r => r.Value<int>("score"));
+			info["star_rating"] = wings.Sum(r => r.Value<int>("stars"));
+			DungeonBlueprint blueprint = (DungeonBlueprint)ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(dungeonId);
+			if (wings.Length >= blueprint.trials)
+			{
+				foreach (int next in info["next_dungeons"].Values<int>())
+				{
+					Info(mapId, next)["unlocked"] = true;
+				}
+			}
+			return Dungeons();
+		}
+
+		/// <summary>
+		/// The highscores of a dungeon at a difficulty, or of all dungeons at it (their best scores
+		/// added): the player's as the one entry of the global and the friends' list, as this
+		/// server keeps only its player's results; none when the list asked for starts past it.
+		/// </summary>
+		private JObject Highscores(JObject param)
+		{
+			int mapId = param.Value<int>("difficulty");
+			int? dungeonId = param.Value<int?>(DungeonManager.DungeonIdKey);
+			int score = Data[ResultsKey].Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && (dungeonId == null || r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId))
+				.GroupBy(r => r.Value<int>(DungeonManager.DungeonIdKey)).Sum(g => g.Max(r => r.Value<int>("score")));
+			JArray entries = new JArray();
+			if (score > 0 && param.Value<int?>("from").GetValueOrDefault() < 1)
+			{
+				entries.Add(new JObject { { "rank", 1 }, { "user_id", userId }, { "name", userId }, { "score", score } });
+			}
+			// The results keep no hero, so there are no top heroes to name.
+			return new JObject { { "global", entries }, { "friends", entries.DeepClone() }, { "top_heroes", new JArray() }, { "friends_top_heroes", new JArray() } };
 		}
 	}
 }

@@ -122,7 +122,7 @@ namespace WorldMap.UI
 			global.OnExpand += OnExpand;
 
 			Events.Instance.AddListener<DungeonEvent>(OnUpdatedDungeonScore);
-			Common.ObjectManager.ObjectManagerHub.Instance.dispatcher.AddListener<StarRatingsEvent>(OnStarRating);		
+			Common.ObjectManager.ObjectManagerHub.Instance.StarRatings.Dispatcher.AddListener<StarRatingsEvent>(OnStarRating);		
 
 			// Turn off wings
 			for(int i = 0; i < wingsRoot.transform.childCount; ++i) {
@@ -199,7 +199,7 @@ namespace WorldMap.UI
 			// Events for other dungeons are ignored; only the dungeon ID is compared, not the
 			// difficulty.
 			if (dungeonID == e.GetInstance().GetId()) {
-				if (e.type == DungeonEventType.HighscoreUpdated) {
+				if (e.EventType == DungeonEventType.HighscoreUpdated) {
 					UpdateHighscores(e.GetInstance());
 				}
 			}
@@ -207,7 +207,7 @@ namespace WorldMap.UI
 
 		// Invoked when a new star rating has been detected
 		void OnStarRating(StarRatingsEvent e) {
-			if (e.type == StarRatingsEvent.Type.StarRatingsUpdated) {
+			if (e.EventType == StarRatingsEventType.StarRatingsUpdated) {
 				if (dungeonInstance != null) {
 					UpdateHighscores(dungeonInstance);
 					UpdateWingStars(dungeonInstance);
@@ -250,7 +250,7 @@ namespace WorldMap.UI
 			list.CopyDataToList(expanded);
 			// Expanded is pushed as a new state, so Collapse can revert to whichever state was
 			// active before.
-			difficultyInfoFSM.Transition(DungeonState.Expanded);
+			difficultyInfoFSM.ChangeState(DungeonState.Expanded);
 			PlayClickSound();
 		}
 
@@ -259,7 +259,7 @@ namespace WorldMap.UI
 		/// the entries for a particular dungeon.
 		/// </summary>
 		private void Collapse() {
-			difficultyInfoFSM.RevertState();
+			difficultyInfoFSM.RevertToPrevious();
 			PlayClickSound();
 		}
 
@@ -267,11 +267,11 @@ namespace WorldMap.UI
 		private void ExpandStarRating() {
 			// The same button toggles: entering the star view pushes the state, pressing again
 			// reverts to the previous one.
-			if(difficultyInfoFSM.GetCurrentStateId() != DungeonState.ExpandedStarRating) {
-				difficultyInfoFSM.Transition(DungeonState.ExpandedStarRating);
+			if(difficultyInfoFSM.GetCurrentState() != DungeonState.ExpandedStarRating) {
+				difficultyInfoFSM.ChangeState(DungeonState.ExpandedStarRating);
 			}
 			else {
-				difficultyInfoFSM.RevertState();
+				difficultyInfoFSM.RevertToPrevious();
 			}
 			PlayClickSound();
 		}
@@ -374,10 +374,10 @@ namespace WorldMap.UI
 		/// </summary>
 		private void UpdateState() {
 			
-			if (Common.ObjectManager.ObjectManagerHub.Instance.dungeonDatabase.IsUnlockedDifficulty(dungeonID, difficultyLevel)) {
-				difficultyInfoFSM.Transition(DungeonState.Unlocked);
+			if (Common.ObjectManager.ObjectManagerHub.Instance.DungeonManager.IsUnlockedDifficulty(dungeonID, difficultyLevel)) {
+				difficultyInfoFSM.ChangeState(DungeonState.Unlocked);
 			} else {
-				difficultyInfoFSM.Transition(DungeonState.Locked);
+				difficultyInfoFSM.ChangeState(DungeonState.Locked);
 			}
 		}
 
@@ -418,11 +418,11 @@ namespace WorldMap.UI
 			global.OnExpand -= OnExpand;
 
 			Events.Instance.RemoveListener<DungeonEvent>(OnUpdatedDungeonScore);
-			Common.ObjectManager.ObjectManagerHub.Instance.dispatcher.RemoveListener<StarRatingsEvent>(OnStarRating);
+			Common.ObjectManager.ObjectManagerHub.Instance.StarRatings.Dispatcher.RemoveListener<StarRatingsEvent>(OnStarRating);
 		}
 
 		private void PlayClickSound() {
-			AudioSource audio = Common.ObjectManager.ObjectManagerHub.Instance.sceneObjectManager.PlayRandomLibrarySound(clickEffectType);
+			AudioSource audio = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(clickEffectType, Vector3.zero, SoundChannelType.UI);
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace WorldMap.UI
 		public override void OnEnter() {
 			
 			// show the objects based on the state
-			RefreshGameObjectActiveStatus(this.DungeonState);
+			RefreshGameObjectActiveStatus(this.StateId);
 		}
 		
 		/// <summary>
@@ -27,30 +27,30 @@ namespace WorldMap.UI
 		{
 			// Each binding is shown only when its state matches, so an object bound to several
 			// states needs one binding per state.
-			foreach (StateObjectBinding go in this.referenceObject.gameObjectBindings) {
+			foreach (StateObjectBinding go in this.key.gameObjectBindings) {
 				go.go.SetActive(go.state == CurrentState);
 			}
 			UpdateExpandedView(CurrentState == DungeonState.Expanded);
 
 			// The icon is set here, then UpdateExpandedView and UpdateStarRatingView may override
 			// it, so the order of these calls decides its final visibility.
-			base.referenceObject.difficultyIcons[0].gameObject.SetActive(CurrentState == DungeonState.Unlocked);
+			base.key.difficultyIcons[0].gameObject.SetActive(CurrentState == DungeonState.Unlocked);
 
-			base.referenceObject.expandStarRatingButton.gameObject.SetActive(CurrentState == DungeonState.Unlocked || CurrentState == DungeonState.ExpandedStarRating);
+			base.key.expandStarRatingButton.gameObject.SetActive(CurrentState == DungeonState.Unlocked || CurrentState == DungeonState.ExpandedStarRating);
 			UpdateStarRatingView(CurrentState == DungeonState.ExpandedStarRating);
 		}
 
 		private void UpdateExpandedView(bool expanding) {
 			bool activeIfExpanding = expanding;
-			GameObject[] objectsToToggle = { base.referenceObject.expanded.gameObject };
+			GameObject[] objectsToToggle = { base.key.expanded.gameObject };
 			Common.Util.GameObjectUtil.SetActive(activeIfExpanding, objectsToToggle);
 
 			bool activeIfShrinking = !expanding;
 			GameObject[] objectsToToggle2 = { 
-				base.referenceObject.friends.gameObject,
-				base.referenceObject.global.gameObject,
-				base.referenceObject.difficultyIcons[0].gameObject,
-				base.referenceObject.header
+				base.key.friends.gameObject,
+				base.key.global.gameObject,
+				base.key.difficultyIcons[0].gameObject,
+				base.key.header
 			};
 			Common.Util.GameObjectUtil.SetActive(activeIfShrinking, objectsToToggle2);			
 		}
@@ -59,20 +59,20 @@ namespace WorldMap.UI
 			// The current behavior for showing star ratings is quite different than the rest.
 			// Diff cannot be changed and the "collapse button" is not visible
 			// This may change in future versions of the game.
-			base.referenceObject.body.SetActive(!previewingStarRatings);
+			base.key.body.SetActive(!previewingStarRatings);
 
 			// In the star-rating view the Unlocked bindings and the icon are switched back on,
 			// overriding the per-state pass above.
 			if (previewingStarRatings) {
 				// If previewing all trials in a dungeon, show the objects of the unlocked state.
-				foreach (StateObjectBinding go in this.referenceObject.gameObjectBindings) {
+				foreach (StateObjectBinding go in this.key.gameObjectBindings) {
 					if (go.state == DungeonState.Unlocked) {
 						go.go.SetActive(true);
 					}					
 				}
 
 				// Show the difficulty icon.
-				UISprite currentDungeonDifficultyIcon = this.referenceObject.difficultyIcons[0];
+				UISprite currentDungeonDifficultyIcon = this.key.difficultyIcons[0];
 				GameObject iconContainerObj = currentDungeonDifficultyIcon.gameObject;
 				iconContainerObj.SetActive(true);
 			}
@@ -82,7 +82,7 @@ namespace WorldMap.UI
 		/// Only the first icon in difficultyIcons is ever changed.
 		/// </summary>
 		protected void SetLevelText (string spriteName) {
-			base.referenceObject.difficultyIcons[0].spriteName = spriteName;
+			base.key.difficultyIcons[0].spriteName = spriteName;
 		}
 	}
 }

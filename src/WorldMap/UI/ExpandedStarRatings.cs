@@ -10,7 +10,7 @@ namespace WorldMap.UI
 		/// <summary>
 		/// Adds no behaviour; the base OnEnter hides the body and shows the Unlocked bindings.
 		/// </summary>
-		public override DungeonState DungeonState {
+		public override DungeonState StateId {
 			get {
 				return DungeonState.ExpandedStarRating;
 			}

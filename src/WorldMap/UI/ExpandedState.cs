@@ -11,7 +11,7 @@ namespace WorldMap.UI
 		/// Adds no behaviour; the base OnEnter shows the expanded list and hides the normal lists,
 		/// icon and header.
 		/// </summary>
-		public override DungeonState DungeonState {
+		public override DungeonState StateId {
 			get {
 				return DungeonState.Expanded;
 			}

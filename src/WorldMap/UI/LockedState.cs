@@ -9,7 +9,7 @@ namespace WorldMap.UI
 		public LockedState () {
 		}
 		
-		public override DungeonState DungeonState {
+		public override DungeonState StateId {
 			get {
 				return DungeonState.Locked;
 			}

@@ -8,7 +8,7 @@ namespace WorldMap.UI
 		public UnlockedState () {
 		}
 		
-		public override DungeonState DungeonState {
+		public override DungeonState StateId {
 			get {
 				return DungeonState.Unlocked;
 			}
@@ -18,7 +18,7 @@ namespace WorldMap.UI
 			base.OnEnter ();
 			// The name comes from the difficulty ID, so it depends on SetData having stored a
 			// difficulty.
-			SetLevelText(DungeonUtil.GetDifficultyNameForId(base.referenceObject.GetDifficulty()));
+			SetLevelText(DungeonUtil.GetDifficultyNameForId(base.key.GetDifficulty()));
 		}
 
 	}

@@ -52,14 +52,14 @@ namespace WorldMap.UI
         {
             // The page listener is added before the null-data return, so OnDestroy can always
             // remove it.
-            pageNav.Dispatcher.DropAndListen<PageNavEvent>(OnPageChanged);
+            pageNav.Dispatcher.AddListener<PageNavEvent>(OnPageChanged);
 
             dungeonData = GetComponent<WorldMapDungeonDataRef>().GetData();
 
             if(dungeonData == null)
                 return;
 
-            EventUtil.RegisterPress(backButton.onClick, this, "ZoomOut");
+            EventUtil.AddDelegate(backButton.onClick, this, "GoBack");
             // A negative dungeonId marks an entry without a dungeon blueprint; its title comes
             // from dungeonIdString and its info text is the coming-soon text.
             headerLabel.text = dungeonData.dungeonId > -1 ? DungeonUtil.GetTitleKey(dungeonData.dungeonId) : LocaUtil.GetText(dungeonData.dungeonIdString);
@@ -67,11 +67,11 @@ namespace WorldMap.UI
             // Arena wins over everything; a real dungeon with an empty triggerSceneName enters the
             // dungeon; anything else loads the trigger scene.
             if(dungeonData.isArena)
-                EventUtil.RegisterPress(enterButton.onClick, this, "EnterArena");
+                EventUtil.AddDelegate(enterButton.onClick, this, "EnterArena");
             else if(dungeonData.dungeonId >= 0 && dungeonData.triggerSceneName.Equals(string.Empty))
-                EventUtil.RegisterPress(enterButton.onClick, this, "EnterDungeon");
+                EventUtil.AddDelegate(enterButton.onClick, this, "EnterDungeon");
             else
-                EventUtil.RegisterPress(enterButton.onClick, this, "TriggerScene");
+                EventUtil.AddDelegate(enterButton.onClick, this, "TriggerScene");
 
             GameObjectUtil.SetActive(dungeonData.comingSoon == false, normalState.ToArray());
             GameObjectUtil.SetActive(dungeonData.comingSoon, comingSoonState.ToArray());
@@ -85,8 +85,9 @@ namespace WorldMap.UI
 
 				ProcessDungeonInfo();
 				// Must run after ProcessDungeonInfo, which fills difficultyLevels for non-arena
-				// entries.
-				UpdatePageEntries();
+				// entries; an arena has no difficulty pages.
+				if(!dungeonData.isArena)
+					UpdatePageEntries();
 			}
         }
 
@@ -94,8 +95,7 @@ namespace WorldMap.UI
         {
             // Page index and difficulty index are the same, because the entries are built in
             // difficultyLevels order.
-            currentDifficultyLevel = e.currentPage;
-            OM.uiFactory.dungeonUnlockProgress.WorldMapDifficultyClick(currentDifficultyLevel);
+            currentDifficultyLevel = e.Index;
 
             ProcessDungeonInfo();
         }
@@ -145,43 +145,41 @@ namespace WorldMap.UI
             {
                 enterButton.gameObject.SetActive(false);
 
-                OM.uiFactory.sceneFlow.StartDungeon(dungeonInstance);
-                // Difficulty is set again after StartDungeon on the scene flow, just before the
-                // instance starts.
-                dungeonInstance.SetDifficulty(currentDifficultyLevel);
-                dungeonInstance.StartDungeon();
+                // The dungeon manager enters the dungeon of the chosen difficulty's map and starts
+                // it at that difficulty.
+                ObjectManagerHub.Instance.DungeonManager.TryEnterDungeon(difficultyLevels[currentDifficultyLevel].id, dungeonData.dungeonId);
             }
         }
 
         public void EnterArena()
         {
             enterButton.gameObject.SetActive(false);
-            ArenaInstance pArenaInstance = OM.uiFactory.arenaFactory.GetArenaInstance(dungeonData.dungeonId);
-            pArenaInstance.EnterArena();
+            WorldMapArenaNode pArenaNode = FindObjectOfType<WorldMapArenaArea>().GetArena(dungeonData.dungeonId);
+            pArenaNode.Enter();
         }
 
         private bool IsAllowedToEnterDungeon()
         {
             // Neither unlocked nor unlockable: the popup tells whether the chosen level itself is
             // still sealed or only the boss blocks entry.
-            if(!dungeonData.IsUnlocked() && !dungeonData.IsUnlockable())
+            if(!dungeonData.IsUnlocked() && !dungeonData.IsDungeonUnlockable())
 			{
-                if(!OM.uiFactory.dungeonUnlockProgress.IsDungeonUnlocked(dungeonData.dungeonId, difficultyLevels[currentDifficultyLevel]))
-                    PopUpUtil.ShowPopupDialogWithButtons("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_SEALED_DESC", null);
+                if(!ObjectManagerHub.Instance.DungeonManager.IsUnlockedDifficulty(dungeonData.dungeonId, difficultyLevels[currentDifficultyLevel]))
+                    PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_SEALED_DESC", null);
                 else
-                    PopUpUtil.ShowPopupDialogWithButtons("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_BOSS_LOCKED_DESC", null);
+                    PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_BOSS_LOCKED_DESC", null);
 
                 return false;
             }
             
-            if(!OM.uiFactory.dungeonUnlockProgress.IsDungeonUnlocked(dungeonData.dungeonId, difficultyLevels[currentDifficultyLevel]))
+            if(!ObjectManagerHub.Instance.DungeonManager.IsUnlockedDifficulty(dungeonData.dungeonId, difficultyLevels[currentDifficultyLevel]))
             {
             	// Enough total highest 1-star score for this level means only the boss lock
             	// remains; otherwise the score requirement is not met.
-            	if(OM.uiFactory.dungeonScoreProgress.GetTotalHighest1StarScore() >= difficultyLevels[currentDifficultyLevel].unlockScore)
-                    PopUpUtil.ShowPopupDialogWithButtons("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_BOSS_LOCKED_DESC", null);
+            	if(ObjectManagerHub.Instance.DungeonManager.GetTotalStarRating() >= difficultyLevels[currentDifficultyLevel].unlockScore)
+                    PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_BOSS_LOCKED_DESC", null);
             	else
-            		PopUpUtil.ShowPopupDialogWithButtons("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_DIFFICULTY_LOCKED_DESC", null);
+            		PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_DIFFICULTY_LOCKED_DESC", null);
 
                 return false;
             }
@@ -191,20 +189,18 @@ namespace WorldMap.UI
 
         public void GoBack()
         {
-            if(WorldMapCamera.GetInstance().state != WorldMapCamera.State.Intro)
-                WorldMapCamera.GetInstance().ZoomOut();
+            if(WorldMapCamera.GetInstance().GetState() != WorldMapState.TransitionToArea)
+                WorldMapCamera.GetInstance().GoToOverworld();
         }
 
         private void OnDestroy()
         {
-            pageNav.Dispatcher.Unlisten<PageNavEvent>(OnPageChanged);
+            pageNav.Dispatcher.RemoveListener<PageNavEvent>(OnPageChanged);
         }
 
         public void OnHistoryBack()
         {
             GoBack();
-            // An empty history entry is added after zooming out.
-            this.AddHistory("");
         }
     }
 }

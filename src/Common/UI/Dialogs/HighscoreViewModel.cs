@@ -95,7 +95,7 @@ namespace Common.UI.Dialogs
             _selectedToggle = global;
             // Highest difficulty index, not a count: with four DungeonLevel members this is 3, so
             // difficulties run 0 to 3.
-            _enumCount = System.Enum.GetValues(typeof(DungeonLevel)).Length - 1;
+            _enumCount = System.Enum.GetValues(typeof(Common.Dungeon.DungeonDifficulty)).Length - 1;
             // Falls back to difficulty 0 when no value is stored.
             _difficulty = PlayerPrefsUtil.GetInt(Strings.HIGHSCORE_DIFFICULTY, 0);
             UpdateDifficultyState();

@@ -23,6 +23,7 @@ namespace Common.UI.Elements
 			Skulls,
 			Xp,
 			Torches,
+			Legacy_Points,
 		}
 
 		/// <summary>
@@ -176,6 +177,8 @@ namespace Common.UI.Elements
 					return StringTable.GetString2(40086);
 				case QuantityFacade.Type.Torches:
 					return StringTable.GetString2(19553);
+				case QuantityFacade.Type.Legacy_Points:
+					return "legacy_points";
 				}
 				throw new InvalidOperationException();
 			}
