@@ -19,7 +19,7 @@ namespace Game.Tests
 			return ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponent<WorldMapUI>();
 		}
 
-		static WorldMapDungeonNode Node(int dungeonId)
+		internal static WorldMapDungeonNode Node(int dungeonId)
 		{
 			return System.Array.Find(Object.FindObjectsOfType<WorldMapDungeonNode>(), n => n.dungeonId == dungeonId);
 		}

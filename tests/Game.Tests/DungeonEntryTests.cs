@@ -1,0 +1,90 @@
+using Common.Dungeon;
+using Common.ObjectManager;
+using Common.UI.Dialogs;
+using Newtonsoft.Json.Linq;
+using Server;
+using UnityEngine;
+using WorldMap.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Entering a dungeon from the world map's panel, with the dungeon keys it spends.
+	/// </summary>
+	public class DungeonEntryTests
+	{
+		static int ServerKeys()
+		{
+			int amount = -1;
+			GameServer.Send(Request.DUNGEON_KEYS, null, reply => amount = reply["dungeon_keys"].Value<int>("amount"));
+			Engine.Run(1);
+			return amount;
+		}
+
+		[Fact]
+		public void TheEnterButtonSpendsAKeyAndLoadsTheDungeonBehindThePreDungeonDialog()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			WorldMapScene.Create();
+			DungeonKeys keys = hub.InventoryManager.GetDungeonKeys();
+			Assert.Equal(5, keys.GetKeyCount());
+			Assert.Equal(5, keys.GetMaxKeys());
+
+			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+
+			DungeonInstance dungeon = hub.currentActivity.mDungeon;
+			Assert.Equal(1, dungeon.GetId());
+			Assert.True(dungeon.Started());
+			Assert.Equal(4, keys.GetKeyCount());
+			Assert.Equal(4, ServerKeys());
+			Assert.NotNull(hub.DialogManager.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).GetComponent<PreDungeonController>());
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
+			Assert.Equal("crypt", Application.loadedLevelName);
+			Assert.Equal(1, hub.DungeonManager.TakeLastEnteredDungeon());
+		}
+
+		[Fact]
+		public void ADifficultyWhoseMapIsLockedCannotBeEntered()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			WorldMapScene.Create();
+			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
+			panel.pageNav.NextPage();
+			Engine.Run(2);
+
+			WorldMapTests.Click(panel.enterButton);
+
+			Assert.Null(hub.currentActivity.mDungeon);
+			Assert.Equal(5, hub.InventoryManager.GetDungeonKeys().GetKeyCount());
+			GameObject popup = hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			Assert.Equal("DUNGEONS_UNABLE_TO_ENTER_DIFFICULTY_LOCKED_DESC", popup.GetComponent<PopUpViewModel>().text.text);
+		}
+
+		[Fact]
+		public void WithoutKeysTheRefillDialogOpensUntilTheRefillTimeBringsOneBack()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			WorldMapScene.Create();
+			DungeonKeys keys = hub.InventoryManager.GetDungeonKeys();
+			keys.ConsumeKeys(5);
+			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
+
+			WorldMapTests.Click(panel.enterButton);
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG));
+			Assert.Null(hub.currentActivity.mDungeon);
+
+			Engine.Frame(hub.Static.PlayerSettings.DungeonKeys.replenish_time + 1f);
+			Assert.Equal(1, keys.GetKeyCount());
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG);
+			// The crypt tapped again shows the panel anew, its enter button back.
+			WorldMapScene.Tap(WorldMapTests.Node(1));
+			Engine.RunFor(2f);
+			panel = hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<WorldMapDungeonViewModel>();
+			Assert.True(panel.enterButton.gameObject.activeInHierarchy);
+			WorldMapTests.Click(panel.enterButton);
+			Assert.NotNull(hub.currentActivity.mDungeon);
+			Assert.Equal(0, keys.GetKeyCount());
+		}
+	}
+}

@@ -1,0 +1,85 @@
+using Common.Dungeon;
+using Common.ObjectManager;
+using Common.UI.Dialogs;
+using Common.Util;
+using UnityEngine;
+using WorldMap.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A dungeon's best result: its stars kept (StarRatings) and on the server, shown on the world
+	/// map's panel and in the highscore dialog.
+	/// </summary>
+	public class HighscoreTests
+	{
+		/// <summary>The crypt entered from the map and its wing ended after three quick kills (score 6).</summary>
+		static void PlayCrypt()
+		{
+			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+			DungeonInstance crypt = ObjectManagerHub.Instance.currentActivity.mDungeon;
+			for (int i = 0; i < 3; i++)
+			{
+				crypt.DungeonStats.OnCaptureMonster();
+			}
+			crypt.AddHighScore();
+			Engine.Run(2);
+		}
+
+		static string[] Labels(GameObject row)
+		{
+			return System.Array.ConvertAll(row.GetComponentsInChildren<UILabel>(), l => l.text);
+		}
+
+		[Fact]
+		public void TheBestResultIsKeptAcrossARestartAndShownOnTheMapsPanel()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			WorldMapScene.Create();
+			PlayCrypt();
+			Assert.Equal(3, hub.StarRatings.GetStarRatings(1, 0, 0));
+
+			hub = WorldMapScene.Login(false);
+			Assert.True(hub.StarRatings.IsInitialized());
+			Assert.Equal(3, hub.StarRatings.GetStarRatings(1, 0, 0));
+			WorldMapScene.Create();
+			// The cave's unlock plays first; then the crypt is tapped.
+			Engine.RunFor(5f);
+			WorldMapScene.Tap(WorldMapTests.Node(1));
+			Engine.RunFor(2f);
+			DifficultyInfoRef panel = hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<DifficultyInfoRef>();
+			Assert.Equal(TextUtil.FormatInteger(6), panel.scoreLabel.text);
+			Assert.True(panel.starRating.stars[2].activeSelf);
+			Assert.True(panel.wingsRoot.GetComponentInChildren<Common.UI.Elements.StarRatingDisplay>().stars[2].activeSelf);
+			GameObject first = panel.global.transform.GetChild(2).gameObject;
+			Assert.Equal(new[] { TextUtil.FormatInteger(1), hub.Player.GetId(), TextUtil.FormatInteger(6) }, Labels(first));
+			Assert.Equal(ColorUtil.NGUI_YELLOW, first.GetComponentsInChildren<UILabel>()[1].color);
+		}
+
+		[Fact]
+		public void TheHighscoreDialogListsTheResultsOfEachDifficulty()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			WorldMapScene.Create();
+			PlayCrypt();
+			HighscoreData data = new HighscoreData();
+			data.loader = new HighscoreLoader();
+			GameObject dialog = hub.DialogManager.ShowDialog<HighscoreDataComponent, HighscoreData>(DIALOG_TYPE.HIGHSCORE_DIALOG, data, null);
+			Engine.Run(2);
+			HighscoreViewModel highscores = dialog.GetComponent<HighscoreViewModel>();
+
+			Assert.False(highscores.hourGlass.gameObject.activeSelf);
+			Assert.Equal("difficulty_0", highscores.header.text);
+			Assert.Equal(TextUtil.FormatInteger(6), highscores.highscoreDisplays[0].score.text);
+			Assert.Equal(hub.Player.GetId(), highscores.highscores.GetComponentInChildren<Common.UI.Elements.HighscoreEntryDisplay>().playerName.text);
+
+			WorldMapTests.Click(highscores.difficultyUp);
+			Assert.Equal("difficulty_1", highscores.header.text);
+			Assert.Equal(string.Empty, highscores.highscoreDisplays[0].score.text);
+
+			WorldMapTests.Click(highscores.backButton);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HIGHSCORE_DIALOG));
+		}
+	}
+}
