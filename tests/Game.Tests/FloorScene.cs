@@ -1,0 +1,66 @@
+using Common.Dungeon;
+using Common.ObjectManager;
+using Common.UI;
+using Game.Audio;
+using Game.Core;
+using Game.Level;
+using UnityEngine;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A dungeon floor as its scene holds it: the game manager with its camera and player prefabs
+	/// and the floor's parameters, and the hero's spawn point; the hub runs with an active hero in
+	/// a started dungeon.
+	/// </summary>
+	public static class FloorScene
+	{
+		public static readonly Vector3 SpawnPosition = new Vector3(4f, 0f, 2f);
+
+		/// <summary>
+		/// The floor; buildLevel adds the level's own objects (enemies, exits...) before the game
+		/// manager wakes.
+		/// </summary>
+		public static GameManager Create(System.Action buildLevel = null)
+		{
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			// The program's start: the device login brings the player's heroes.
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			// This player is past the tutorial dungeon, as its cleanup leaves it.
+			ObjectManagerHub.Instance.pContent.SetValue(false);
+			DungeonInstance.Create(1, 0).StartDungeon();
+			// The world map enters the dungeon behind the loading screen.
+			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
+
+			new GameObject("PlayerSpawn").transform.position = SpawnPosition;
+			// Where a revived hero comes back.
+			GameObject portal = new GameObject("Portal");
+			portal.tag = Helpers.StringTable.GetString2(62199);
+			portal.transform.position = SpawnPosition;
+			if (buildLevel != null)
+			{
+				buildLevel();
+			}
+			FloorParams floorParams = new GameObject("FloorParams").AddComponent<FloorParams>();
+			floorParams.fogEnabled = true;
+			floorParams.fogColor = Color.grey;
+			floorParams.dungeonPackNames = new[] { "Crypt" };
+			floorParams.backgroundMusic = SoundEffectType.MusicCrypt;
+			floorParams.ambientLoop = SoundEffectType.AmbientCrypt;
+
+			GameObject scene = new GameObject("GameManager");
+			scene.SetActive(false);
+			GameManager manager = scene.AddComponent<GameManager>();
+			manager.cameraPrefab = Resources.Load<GameObject>("Prefabs/GameCamera");
+			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
+			manager.floorParams = floorParams;
+			manager.freezeInCurve = manager.freezeOutCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			manager.freezeInTime = manager.freezeOutTime = 0.5f;
+			scene.SetActive(true);
+			Engine.Run(2);
+			return manager;
+		}
+	}
+}

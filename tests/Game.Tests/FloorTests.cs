@@ -1,0 +1,380 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common.Hero;
+using Common.ObjectManager;
+using Game.AI;
+using Game.Audio;
+using Game.Core;
+using Game.Skill;
+using Game.UI;
+using Game.UI.HUDElements;
+using Game.Util;
+using Game.Gameplay;
+using Game.Level;
+using UIManagement;
+using Common.Util;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class FloorTests
+	{
+		[Fact]
+		public void TheFloorSpawnsTheHeroAtItsSpawnPointWithTheCameraAndHidesThePreloader()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Assert.Equal(FloorScene.SpawnPosition, hero.transform.position);
+			Assert.Null(GameObject.Find("PlayerSpawn"));
+			Assert.True(hero.GetComponent<PlayerController>().Spawned);
+			Assert.True(PlayerExtension.GetPlayerCombatController(manager).IsAlive());
+			Assert.True(RenderSettings.fog);
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			Assert.Equal(Color.grey, camera.camera.backgroundColor);
+			Engine.RunFor(1f);
+			Assert.True(Vector3.Distance(camera.transform.position, hero.transform.position + camera.vOffset * camera.fZoomFactor) < 0.5f);
+			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
+		}
+	
+		static List<SoundEffectType> PlayingMusic()
+		{
+			List<SoundEffectType> playing = new List<SoundEffectType>();
+			foreach (AudioSource source in ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Music).sources)
+			{
+				AudioSourceControl control = source.GetComponent<AudioSourceControl>();
+				if (source.isPlaying && !control.IsFadingOut())
+				{
+					playing.Add(control.bgMusicType);
+				}
+			}
+			return playing;
+		}
+
+		/// <summary>A monster whose only part here is its AI's death (it stays disabled).</summary>
+		class TestMonster : BaseAI
+		{
+			protected override void OnAwake()
+			{
+			}
+
+			public override void SetAttackState()
+			{
+			}
+
+			protected override void OnUpdate()
+			{
+			}
+		}
+
+		[Fact]
+		public void TheFloorPlaysTheStartRoomMusicAndItsAmbientLoopAndABossBringsItsMusicUntilItDies()
+		{
+			FloorScene.Create();
+			Engine.RunFor(2f);
+			Assert.Equal(new[] { SoundEffectType.MusicStartroom }, PlayingMusic().Distinct());
+			AudioSource ambient = ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Ambient).sources.Single();
+			Assert.True(ambient.isPlaying && ambient.loop);
+
+			GameObject bossObject = new GameObject("Boss");
+			TestMonster boss = bossObject.AddComponent<TestMonster>();
+			boss.enabled = false;
+			BossMusicTrigger trigger = bossObject.AddComponent<BossMusicTrigger>();
+			trigger.bossMusicPrefab = Resources.Load<GameObject>("Prefabs/BossMusic");
+			trigger.Engage();
+			trigger.Engage();
+			Engine.RunFor(2f);
+			Assert.Equal(new[] { SoundEffectType.MusicBoss }, PlayingMusic());
+
+			boss.Die();
+			Engine.RunFor(2f);
+			Assert.Empty(PlayingMusic());
+		}
+	
+		static void Touch(bool pressed, float x, float y)
+		{
+			UICamera.currentTouchID = 0;
+			UICamera.currentTouch.pos = new Vector2(x, y);
+			if (pressed)
+			{
+				UICamera.onPress(null, true);
+				UICamera.onDrag(null, Vector2.zero);
+			}
+			else
+			{
+				UICamera.onPress(null, false);
+			}
+		}
+
+		[Fact]
+		public void TheJoystickMovesTheHeroAndTheAttackButtonMakesItAttack()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			LQActionButtonsController hud = ObjectManagerHub.Instance.DialogManager.ActionButtons;
+			TouchJoystick joystick = manager.InputManager.GetTouchJoystick();
+
+			Engine.RunFor(2f);
+			Vector3 start = hero.transform.position;
+			// A press right of the stick's centre: the hero walks to the screen's right.
+			Vector3 stick = UICamera.mainCamera.WorldToViewportPoint(joystick.transform.position);
+			Touch(true, stick.x * Screen.width + 100, stick.y * Screen.height);
+			Engine.RunFor(0.5f);
+			Touch(false, 0, 0);
+			Engine.RunFor(0.5f);
+			Vector3 walked = hero.transform.position - start;
+			Assert.InRange(walked.x, 2f, 2.6f);
+			Assert.InRange(walked.z, -0.5f, 0.5f);
+
+			hud.GetButton(SkillController.AttackButtonIndex).SendMessage("OnPress", true);
+			Engine.Run(2);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			Assert.True(combat.CurrentAttack.IsActive());
+		}
+	
+		[Fact]
+		public void AHeldAttackRunsTheCombosHitsWhatStandsInFrontAndTheHeroDiesFromDamage()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			combat.CritChance = 0f;
+			GameObject model = hero.GetComponent<PlayerController>().GetModel();
+			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = hero.transform.position + hero.transform.forward * 1.5f;
+			crate.AddComponent<SphereCollider>();
+			Destructable target = crate.AddComponent<Destructable>();
+			target.Hitpoints = 1000;
+
+			// Bare hands: the unarmed combo's two swings, the second one harder.
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+			model.SendMessage("AttackApplyDamage");
+			Assert.InRange(1000 - target.Hitpoints, 70, 100);
+			Engine.RunFor(combat.CurrentAttack.AttackDuration + 0.1f);
+			Assert.Same(combat.Attacks[1], combat.CurrentAttack);
+			int before = target.Hitpoints;
+			model.SendMessage("AttackApplyDamage");
+			Assert.InRange(before - target.Hitpoints, 105, 150);
+
+			// A pause breaks the combo: the next press starts it again.
+			attackButton.SendMessage("OnPress", false);
+			Engine.RunFor(1.5f);
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+			attackButton.SendMessage("OnPress", false);
+
+			Assert.False(combat.TakeDamage(new Damage(100f, 0f), crate));
+			Assert.InRange(combat.MaxHitpoints - combat.Hitpoints, 90f, 100f);
+			Assert.True(combat.TakeDamage(new Damage(10000f, 0f), crate));
+			Engine.Run(2);
+			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
+			Assert.NotNull(manager.GetComponent<PlayerDeathSequence>());
+			Assert.True(ObjectManagerHub.Instance.HeroManager.GetActiveHero().IsDead());
+		}
+	
+		static TestMonster CreateMonster(string name)
+		{
+			TestMonster monster = new GameObject(name).AddComponent<TestMonster>();
+			monster.enabled = false;
+			return monster;
+		}
+
+		[Fact]
+		public void TheCombatHudShowsTheBossBarComboMeterDamageTextNavArrowAndPauseText()
+		{
+			CombatController boss = null;
+			Transform exit = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// A boss that stands still: its fight is not this test's.
+				GameObject bossObject = new GameObject("Boss");
+				bossObject.SetActive(false);
+				GameObject model = new GameObject("Model");
+				model.AddComponent<Animator>();
+				model.transform.parent = bossObject.transform;
+				bossObject.AddComponent<NavMeshAgent>();
+				NPCController npc = bossObject.AddComponent<NPCController>();
+				npc.category = NPCController.NPCCategory.DungeonBoss;
+				npc.model = model;
+				boss = bossObject.AddComponent<NPCCombatController>();
+				boss.enabled = false;
+				bossObject.SetActive(true);
+				GameObject exits = new GameObject("Exits");
+				exits.tag = Tags.LevelTransitions;
+				exit = new GameObject("Exit").AddComponent<LevelTransition>().transform;
+				exit.parent = exits.transform;
+				exit.position = FloorScene.SpawnPosition + new Vector3(-20f, 0f, 0f);
+			});
+			LQActionButtonsController hud = ObjectManagerHub.Instance.DialogManager.ActionButtons;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Assert.True(hud.BossHealthBarActive && hud.BossHealthBar.activeSelf);
+			boss.Hitpoints = boss.MaxHitpoints / 4;
+			Engine.Frame();
+			Assert.Equal(0.25f, hud.BossHealthBar.GetComponent<BossHealthBar>().fill.fillAmount, 3);
+
+			hero.GetComponent<PlayerCombatController>().TakeUnmodifiedDamage(new Damage(42f, 0f), boss.gameObject);
+			Assert.Contains(Object.FindObjectsOfType<DamageDisplay>(), d => d.damageLabel.text == "42");
+
+			ComboMultiplierDisplay combo = hud.comboDisplay.GetComponent<ComboMultiplierDisplay>();
+			CreateMonster("Goblin1").Die();
+			CreateMonster("Goblin2").Die();
+			Engine.RunFor(1f);
+			Assert.True(combo.elementsContainer.activeSelf);
+			Assert.Equal("2", combo.labelMultiplier.text);
+
+			NavArrow navArrow = hero.GetComponentInChildren<NavArrow>();
+			Engine.RunFor(3f);
+			Assert.True(navArrow.arrowTransform.gameObject.activeSelf);
+			Assert.Equal(270f, navArrow.arrowTransform.eulerAngles.y, 0);
+
+			GameObject pause = new GameObject("PauseText");
+			pause.SetActive(false);
+			PauseTextController pauseText = pause.AddComponent<PauseTextController>();
+			pauseText.wingInfo = pause.AddComponent<UILabel>();
+			pause.SetActive(true);
+			Assert.Equal(LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1"), pauseText.wingInfo.text);
+		}
+	
+		static DieUIController FallAndWaitForTheDeathDialog(GameManager manager)
+		{
+			PlayerExtension.GetPlayerCombatController(manager).TakeDamage(new Damage(100000f, 0f));
+			// Time slows to a halt; the dialog comes once the server has taken the death.
+			Engine.RunFor(6f);
+			GameObject dialog = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.DIE_DIALOG);
+			Assert.NotNull(dialog);
+			return dialog.GetComponent<DieUIController>();
+		}
+
+		[Fact]
+		public void AFallenHerosDeathDialogAsksTheServerForTheReviveOrLeavesForTheWorldMap()
+		{
+			GameManager manager = FloorScene.Create();
+			Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+
+			DieUIController dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Assert.True(hero.IsDead());
+			// A new player holds no souls: the server refuses the revive, and no hero comes back.
+			dieDialog.reviveWithSoulsButton.SendMessage("OnClick");
+			Engine.RunFor(1f);
+			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.DIE_DIALOG));
+			Assert.True(hero.IsDead());
+			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
+
+			manager = FloorScene.Create();
+			dieDialog = FallAndWaitForTheDeathDialog(manager);
+			dieDialog.transform.Find("Exit").SendMessage("OnClick");
+			Engine.Frame();
+			GameObject confirm = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			confirm.transform.Find("Buttons").GetComponentsInChildren<UIButton>()[1].SendMessage("OnClick");
+			Engine.Run(2);
+			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
+			Assert.True(GameManagerBase.GetInstance() == null);
+		}
+	
+		static T LevelObject<T>(string name, Vector3 position) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			return go.AddComponent<T>();
+		}
+
+		static BoxCollider Trigger(Component at)
+		{
+			BoxCollider box = at.gameObject.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(3f, 3f, 3f);
+			return box;
+		}
+
+		[Fact]
+		public void AWalkInCutsceneShowsTheBossThenOpensTheGateAndTheExitButtonLeavesTheFloor()
+		{
+			InGameCutscene cutscene = null;
+			GameObject gate = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				GameObject cutsceneObject = new GameObject("BossCutscene");
+				cutsceneObject.SetActive(false);
+				cutscene = cutsceneObject.AddComponent<InGameCutscene>();
+				cutscene.tween = cutsceneObject.AddComponent<TweenTransform>();
+				cutscene.tween.enabled = false;
+				cutscene.cameraTarget = LevelObject<Transform>("BossView", new Vector3(0f, 10f, 40f));
+				cutscene.playerTarget = LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 3f));
+				gate = new GameObject("Gate");
+				ToggleBehaviour openGate = gate.AddComponent<ToggleBehaviour>();
+				openGate.activateObjects = new GameObject[0];
+				openGate.deactivateObjects = new[] { gate };
+				cutscene.onFinished = new[] { new BehaviourMapping { obj = openGate, state = BehaviourState.ACTION } };
+
+				ToggleBehaviour showCutscene = LevelObject<ToggleBehaviour>("ShowCutscene", Vector3.zero);
+				showCutscene.activateObjects = new[] { cutscene.gameObject };
+				showCutscene.deactivateObjects = new GameObject[0];
+				PlayerTrigger walkIn = LevelObject<PlayerTrigger>("CutsceneTrigger", FloorScene.SpawnPosition);
+				Trigger(walkIn);
+				walkIn.triggerMapping = new[] { new BehaviourMapping { obj = showCutscene, state = BehaviourState.ACTION } };
+
+				GameObject exits = new GameObject("Exits");
+				exits.tag = Tags.LevelTransitions;
+				LevelTransition exit = LevelObject<LevelTransition>("Exit", new Vector3(0f, 0f, 60f));
+				exit.transform.parent = exits.transform;
+				exit.scene = "Floor2";
+				Trigger(exit);
+			});
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Engine.RunFor(0.5f);
+			Assert.True(cutscene.gameObject.activeSelf);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.False(hero.GetComponentInChildren<NavArrow>(true).gameObject.activeSelf);
+			Engine.RunFor(2f);
+			// The camera has gone to look at the boss.
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			Assert.True(Vector3.Distance(camera.transform.position, cutscene.cameraTarget.position + camera.vOffset * camera.fZoomFactor) < 1.5f);
+			Assert.True(Vector3.Distance(hero.transform.position, cutscene.playerTarget.position) <= 1f);
+
+			Engine.RunFor(3f);
+			Assert.False(cutscene.gameObject.activeSelf);
+			Assert.False(gate.activeSelf);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.True(hero.GetComponentInChildren<NavArrow>(true).gameObject.activeSelf);
+
+			new GameObject("ExitButton").AddComponent<ExitController>().Exit();
+			Assert.Equal("Floor2", Application.loadedLevelName);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.PRELOADER));
+		}
+	
+		[Fact]
+		public void TheStartRoomsBossGateShowsTheClosedBossWingAndItsExitEndsTheRunForTheWorldMap()
+		{
+			GameObject closedGateEffect = null;
+			StartRoomExit exit = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				exit = LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, 10f));
+				Trigger(exit);
+				GameObject gate = new GameObject("BossGate");
+				gate.SetActive(false);
+				closedGateEffect = new GameObject("Chains");
+				gate.AddComponent<BossGateIndicator>().bossKilledEffects = new[] { closedGateEffect };
+				gate.SetActive(true);
+			});
+			Engine.Frame();
+			Assert.True(closedGateEffect.activeSelf);
+
+			// The hero walks out through the start room's exit.
+			PlayerExtension.GetPlayerObject(manager).transform.position = exit.transform.position;
+			Engine.Run(2);
+			Assert.False(ObjectManagerHub.Instance.currentActivity.HasDungeon());
+			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
+		}
+	}
+}
