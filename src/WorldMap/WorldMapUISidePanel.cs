@@ -38,6 +38,7 @@ namespace WorldMap
 			selected.triggerSceneName = string.Empty;
 			selected.isArena = e.EventType == WORLDMAP_DUNGEON_EVENT_TYPE.ARENA_SELECTED;
 			selected.dungeonId = selected.isArena ? e.ArenaNode.ArenaId : e.DungeonNode.dungeonId;
+			selected.dungeonIdString = selected.isArena ? Common.ObjectManager.ObjectManagerHub.Instance.ArenaManager.GetArenaInfo(e.ArenaNode.ArenaId).arena_name : null;
 			if (IsOpen)
 			{
 				UpdateDungeonView();

@@ -131,6 +131,9 @@ namespace Game.Arena
 
             isCounting = true;
 
+            // The fight begins with the run's first wave.
+            ObjectManagerHub.Instance.currentActivity.mArena.AttackWaveBossStarted();
+
             PlayAudienceCheer(2.0f);
         }
 
@@ -160,7 +163,8 @@ namespace Game.Arena
                 // advanced in the frame the time ran out.
                 if (isRunning)
                 {
-                    if (arenaWavePattern.AllMonstersDefeated())
+                    // No wave is up before the first spawns.
+                    if (arenaWavePattern != null && arenaWavePattern.AllMonstersDefeated())
                     {
                         AdvanceWave();
                     }
@@ -285,6 +289,9 @@ namespace Game.Arena
         {
             arenaWavePattern = ResourceUtil.Load<GameObject>(wave.pattern, true).GetComponent<ArenaWavePattern>();
             arenaWavePattern.Spawn();
+            // The wave is up: its end, the time and the hero are watched again while the clock
+            // runs (not after the run has ended).
+            isRunning = isCounting;
         }
 
         void DisplayFight()

@@ -61,9 +61,10 @@ namespace WorldMap.UI
 
             EventUtil.AddDelegate(backButton.onClick, this, "GoBack");
             // A negative dungeonId marks an entry without a dungeon blueprint; its title comes
-            // from dungeonIdString and its info text is the coming-soon text.
-            headerLabel.text = dungeonData.dungeonId > -1 ? DungeonUtil.GetTitleKey(dungeonData.dungeonId) : LocaUtil.GetText(dungeonData.dungeonIdString);
-            info.text = dungeonData.dungeonId > -1 ? DungeonUtil.GetInfoKey(dungeonData.dungeonId) : LocaUtil.GetText("DUNGEON_COMING_SOON");
+            // from dungeonIdString and its info text is the coming-soon text. An arena's id is no
+            // dungeon's: its title and info come from its name.
+            headerLabel.text = dungeonData.dungeonId > -1 && !dungeonData.isArena ? DungeonUtil.GetTitleKey(dungeonData.dungeonId) : LocaUtil.GetText(dungeonData.dungeonIdString);
+            info.text = dungeonData.dungeonId > -1 && !dungeonData.isArena ? DungeonUtil.GetInfoKey(dungeonData.dungeonId) : LocaUtil.GetText(dungeonData.isArena ? dungeonData.dungeonIdString + "_desc" : "DUNGEON_COMING_SOON");
             // Arena wins over everything; a real dungeon with an empty triggerSceneName enters the
             // dungeon; anything else loads the trigger scene.
             if(dungeonData.isArena)

@@ -1,0 +1,107 @@
+using Common.EventManagement;
+using Common.ObjectManager;
+using Common.Util;
+using Game.Arena;
+using UnityEngine;
+using WorldMap;
+using WorldMap.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The arena: entered from the world map through its entry dialog, its waves fought on its
+	/// level, the run closed with its score.
+	/// </summary>
+	public class ArenaTests
+	{
+		/// <summary>The arena's level as its scene holds it: the arena's game manager and the hero's spawn point.</summary>
+		static ArenaGameManager CreateArena()
+		{
+			new GameObject("ArenaSpawn").tag = "ArenaSpawnpoint";
+			GameObject scene = new GameObject("ArenaGameManager");
+			scene.SetActive(false);
+			ArenaGameManager manager = scene.AddComponent<ArenaGameManager>();
+			manager.cameraPrefab = Resources.Load<GameObject>("Prefabs/GameCamera");
+			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
+			manager.freezeInCurve = manager.freezeOutCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+			manager.freezeInTime = manager.freezeOutTime = 0.5f;
+			scene.SetActive(true);
+			Engine.Run(2);
+			return manager;
+		}
+
+		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog.</summary>
+		static WorldMapArenaInfo EnterArena(ObjectManagerHub hub)
+		{
+			WorldMapScene.Create();
+			hub.PlayerProgression.ClientLevelUp();
+			Engine.Run(1);
+			Assert.True(Object.FindObjectOfType<WorldMapArenaNode>().teleporterActiveGO.activeSelf);
+			WorldMapScene.Tap(Object.FindObjectOfType<WorldMapArenaArea>().areaColliders.transform);
+			Engine.RunFor(3f);
+			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<WorldMapDungeonViewModel>().enterButton);
+			GameObject entry = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI);
+			WorldMapTests.Click(entry.GetComponent<ArenaEnterUIDataComponent>().enterButton);
+			return entry.GetComponent<WorldMapArenaInfo>();
+		}
+
+		[Fact]
+		public void TheArenaIsEnteredFromTheMapItsWavesComeFromTheServerAndTheRunClosesWithItsScore()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			WorldMapArenaInfo standing = EnterArena(hub);
+			Assert.Equal("ui.unranked", standing.currentRank.text);
+			Assert.Equal("Arena", Application.loadedLevelName);
+			ArenaInstance run = hub.currentActivity.mArena;
+			Assert.Equal(0, run.GetCurrentWave());
+
+			int chests = 0;
+			Events.EventDelegate<ArenaChestEvent> onChest = e => chests++;
+			Events.Instance.AddListener(onChest);
+			ArenaGameManager arena = CreateArena();
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_GAME_UI));
+			Engine.RunFor(6f);
+			Assert.True(arena.GetTime() < run.GetTotalArenaTime());
+			Events.Instance.Dispatch(new MonsterKillEvent(null, null, Vector3.zero));
+			Engine.RunFor(10f);
+			Events.Instance.RemoveListener(onChest);
+
+			Assert.Equal(1, run.GetCurrentWave());
+			Assert.Equal(1, chests);
+			GameObject stats = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
+			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
+			Assert.True(next.isEnabled);
+			Assert.Equal(1, run.GetArenaInfo().highest_score);
+			WorldMapTests.Click(next);
+			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
+
+			// Back on the map, its entry dialog shows the player's standing as the server keeps it.
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.ARENA_ENTER_UI);
+			WorldMapScene.Create();
+			Object.FindObjectOfType<WorldMapArenaNode>().Enter();
+			Engine.Run(2);
+			standing = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI).GetComponent<WorldMapArenaInfo>();
+			Assert.Equal(TextUtil.FormatInteger(1), standing.currentRank.text);
+			Assert.Equal(TextUtil.FormatInteger(1), standing.highscore.text);
+			Assert.Equal(TextUtil.FormatInteger(2), standing.wavesCleared.text);
+		}
+
+		[Fact]
+		public void WhenTheArenasTimeRunsOutTheRunEnds()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			EnterArena(hub);
+			ArenaInstance run = hub.currentActivity.mArena;
+			ArenaGameManager arena = CreateArena();
+			arena.SetTime(1);
+
+			Engine.RunFor(12f);
+
+			Assert.True(arena.GetTime() <= 0f);
+			Assert.Equal(0, run.GetCurrentWave());
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_STATS_DIALOG));
+			Assert.False(arena.gameObject.activeSelf);
+		}
+	}
+}
