@@ -48,7 +48,7 @@ namespace Cutscene
 					transform.position = end;
 					transform.rotation = endRotation;
 				}
-				int pending = animation.executeMethod.Run();
+				animation.executeMethod.Run();
 				while (animation.executeMethod.Pending > 0)
 				{
 					yield return null;

@@ -24,15 +24,14 @@ namespace Cutscene
 			listeners.Add(listener);
 		}
 
-		/// <summary>Calls every listener; returns how many are still to call back.</summary>
-		public int Run()
+		/// <summary>Calls every listener, each with the callback that counts it done.</summary>
+		public void Run()
 		{
 			Pending = listeners.Count;
 			foreach (Action<Action> listener in listeners.ToArray())
 			{
 				listener(() => Pending--);
 			}
-			return Pending;
 		}
 	}
 }

@@ -86,6 +86,9 @@ namespace WorldMap
 
         private static WorldMapCamera _instance;
 
+        /// <summary>The WORLD_MAP dialog opened for this scene, closed when the scene goes.</summary>
+        private bool openedWorldMapDialog;
+
         /// <summary>
         /// The world map's scene starts: its UI (the WORLD_MAP dialog) opens when the scene holds
         /// none, then the camera, the UI and the map's state are set up in that order.
@@ -95,6 +98,7 @@ namespace WorldMap
             if (worldMapUI == null)
             {
                 worldMapUI = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.WORLD_MAP, null).GetComponent<WorldMapUI>();
+                openedWorldMapDialog = true;
             }
             Init();
             worldMapUI.Init(this);
@@ -620,6 +624,10 @@ namespace WorldMap
             if (ObjectManagerHub.Instance != null && ObjectManagerHub.Instance.DialogManager != null)
             {
                 ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialog);
+                if (openedWorldMapDialog)
+                {
+                    ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.WORLD_MAP);
+                }
             }
 
             _instance = null;

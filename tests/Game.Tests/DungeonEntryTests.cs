@@ -41,6 +41,7 @@ namespace Game.Tests
 			Assert.NotNull(hub.DialogManager.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).GetComponent<PreDungeonController>());
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 			Assert.Equal("crypt", Application.loadedLevelName);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.WORLD_MAP));
 			Assert.Equal(1, hub.DungeonManager.TakeLastEnteredDungeon());
 		}
 

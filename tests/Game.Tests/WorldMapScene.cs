@@ -148,15 +148,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Back from a dungeon: the map's scene loads anew behind the loading screen, which the
-		/// test takes away.
+		/// Back from a dungeon that is over: the map's scene loads anew, still behind the loading
+		/// screen.
 		/// </summary>
 		public static WorldMapCamera Return()
 		{
 			ObjectManagerHub.Instance.currentActivity.ClearActivity();
-			ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.WORLD_MAP);
-			Object.Destroy(GameObject.Find("GLOBAL_MAP"));
-			Engine.Run(1);
 			return Create();
 		}
 
