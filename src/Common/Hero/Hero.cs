@@ -142,6 +142,15 @@ namespace Common.Hero
 			mData.equippedItems = guids;
 		}
 
+		/// <summary>
+		/// Dresses the hero in the costume (0 for none); with notify, the change is told.
+		/// </summary>
+		public void EquipCostume(int id, bool notify)
+		{
+			mData.equippedCostume = id;
+			applyStats(notify);
+		}
+
 		public bool IsDead()
 		{
 			return !mData.alive;
@@ -187,17 +196,17 @@ namespace Common.Hero
 
 		public int TotalStrength
 		{
-			get { return mData.strength + bonusStrength; }
+			get { return mData.strength + bonusStrength + (int)GetEquippedEffectValue(ITEM_EFFECT_TYPE.STRENGTH); }
 		}
 
 		public int TotalDexterity
 		{
-			get { return mData.dexterity + bonusDexterity; }
+			get { return mData.dexterity + bonusDexterity + (int)GetEquippedEffectValue(ITEM_EFFECT_TYPE.DEXTERITY); }
 		}
 
 		public int TotalIntellect
 		{
-			get { return mData.intelligence + bonusIntellect; }
+			get { return mData.intelligence + bonusIntellect + (int)GetEquippedEffectValue(ITEM_EFFECT_TYPE.INTELLECT); }
 		}
 
 		public void addItemEffect(ItemEffect effect)
@@ -206,7 +215,7 @@ namespace Common.Hero
 		}
 
 		/// <summary>
-		/// The sum of the hero's effects of this type.
+		/// The sum of the hero's effects of this type, those of the items it wears included.
 		/// </summary>
 		public float GetTotalEffectValue(ITEM_EFFECT_TYPE type)
 		{
@@ -218,7 +227,34 @@ namespace Common.Hero
 					total += effect.value;
 				}
 			}
+			return total + GetEquippedEffectValue(type);
+		}
+
+		/// <summary>
+		/// The sum of the effects of this type of the items the hero wears.
+		/// </summary>
+		private float GetEquippedEffectValue(ITEM_EFFECT_TYPE type)
+		{
+			float total = 0f;
+			foreach (EquipableItem item in GetEquippedItems())
+			{
+				if (item != null)
+				{
+					foreach (ItemEffect effect in item.GetEffects())
+					{
+						total += effect.type == type ? effect.value : 0f;
+					}
+				}
+			}
 			return total;
+		}
+
+		/// <summary>
+		/// The extra damage the village's family tree gives the hero's hits.
+		/// </summary>
+		public float GetBaseAttributeValue()
+		{
+			return heroDamage.GetDamageOfType(DamageType.PHYSICAL);
 		}
 
 		/// <summary>

@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+using Common.EventManagement;
 using Common.Hero;
 using Common.ObjectManager;
 using Common.Util;
 using Newtonsoft.Json.Linq;
+using Server;
 using Village.Crafting;
 
 namespace Common.Item
@@ -115,6 +118,84 @@ namespace Common.Item
 				ids[i] = sockets[i] != null ? sockets[i].id : -1;
 			}
 			return ids;
+		}
+
+		/// <summary>
+		/// All the effects the item gives its wearer: its base, random and legendary effects.
+		/// </summary>
+		public ItemEffect[] GetEffects()
+		{
+			List<ItemEffect> effects = new List<ItemEffect>();
+			effects.AddRange(craftedItemData.baseItemEffects ?? new List<ItemEffect>());
+			effects.AddRange(craftedItemData.randomItemEffects ?? new List<ItemEffect>());
+			effects.AddRange(craftedItemData.legendaryItemEffects ?? new List<ItemEffect>());
+			return effects.ToArray();
+		}
+
+		/// <summary>
+		/// Equips the item from the inventory on the active hero, into the slot (the slot its kind
+		/// goes to for NONE): what the slot held, and the left hand's item that a two-handed weapon
+		/// displaces, go into the inventory. A refused item stays where it is (a warning or the
+		/// item-mixing message tells why); the game server is told the hero's new equipment.
+		/// </summary>
+		public bool TryEquip(Inventory inventory, ITEM_SLOT slot = ITEM_SLOT.NONE)
+		{
+			Hero.Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+			if (hero == null || !inventory.Contains(this, 1))
+			{
+				return false;
+			}
+			if ((slot != ITEM_SLOT.NONE && !compatibleWithPlayer(inventory, slot)) || HeroEquipper.ResolveEquipSlot(hero, this, slot) == ITEM_SLOT.NONE)
+			{
+				return false;
+			}
+			inventory.RemoveItem(this, 1, false);
+			foreach (EquipableItem displaced in HeroEquipper.GetDisplacedItems(hero, this, slot))
+			{
+				if (displaced != null)
+				{
+					inventory.AddItem(displaced, 1, false);
+				}
+			}
+			Events.Instance.Dispatch(new HeroEvent(HERO_EVENT_TYPE.EQUIP, this));
+			SendEquipment(hero);
+			return true;
+		}
+
+		/// <summary>
+		/// Takes the item off the active hero into the inventory; false (and nothing changes) when
+		/// the hero does not wear it or the inventory has no room.
+		/// </summary>
+		public bool Unequip(Inventory inventory)
+		{
+			Hero.Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+			int slot = hero == null ? -1 : System.Array.FindIndex(hero.GetEquippedItems(), worn => worn != null && worn.GetUID() == GetUID());
+			if (slot < 0)
+			{
+				return false;
+			}
+			if (!inventory.hasEnoughInventorySpace())
+			{
+				PopUpUtil.ShowLocalizedWarning();
+				return false;
+			}
+			hero.Unequip((ITEM_SLOT)slot, true, false);
+			inventory.AddItem(this, 1, false);
+			Events.Instance.Dispatch(new HeroEvent(HERO_EVENT_TYPE.UNEQUIP, this));
+			SendEquipment(hero);
+			return true;
+		}
+
+		/// <summary>
+		/// Tells the game server what the hero wears now (item/equip: the hero's id and the GUIDs of
+		/// its items by slot); the server moves the items between the backpack and the hero.
+		/// </summary>
+		private static void SendEquipment(Hero.Hero hero)
+		{
+			JObject payload = new JObject();
+			payload.Add("id", hero.GetID());
+			payload.Add("equippedItems", new JArray(hero.getHeroData().equippedItems));
+			GameServer.Send("item/equip", payload, null, RequestType.Normal, null);
 		}
 
 		/// <summary>

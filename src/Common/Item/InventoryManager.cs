@@ -26,6 +26,8 @@ namespace Common.Item
 
 		private readonly Currencies currencies = new Currencies();
 
+		private readonly Costumes costumes = new Costumes();
+
 		/// <summary>
 		/// The player's dungeon keys; none until the game server tells the count (RequestKeyRefresh).
 		/// </summary>
@@ -57,6 +59,14 @@ namespace Common.Item
 			return currencies;
 		}
 
+		/// <summary>
+		/// The costumes the player's heroes may wear.
+		/// </summary>
+		public Costumes GetHeroCostumes()
+		{
+			return costumes;
+		}
+
 		public DungeonKeys GetDungeonKeys()
 		{
 			return dungeonKeys;
@@ -65,7 +75,7 @@ namespace Common.Item
 		/// <summary>
 		/// Takes the player's items as the game server keeps them: the backpack ("inventory") and
 		/// the equipment ("equipment"), each slot an item id, a count and the GUID of a crafted
-		/// item, and the crafted items they name ("crafted").
+		/// item, the crafted items they name ("crafted") and the unlocked costumes ("costumes").
 		/// </summary>
 		public void SetItems(JObject answer)
 		{
@@ -75,6 +85,10 @@ namespace Common.Item
 			}
 			SetSlots(backpack, answer.Value<JArray>("inventory"));
 			SetSlots(equipment, answer.Value<JArray>("equipment"));
+			if (answer["costumes"] != null)
+			{
+				costumes.SetCostumes(answer.Value<JArray>("costumes"));
+			}
 		}
 
 		private static void SetSlots(Inventory inventory, JArray slots)

@@ -52,6 +52,10 @@ namespace Common.Item
 				return new CombinableItem(blueprint);
 			case ITEM_TYPE.USEABLE:
 				return new UseableItem(blueprint);
+			case ITEM_TYPE.CUBELET:
+				return new CubeletItem(blueprint);
+			case ITEM_TYPE.SKILLBOOK:
+				return new SkillbookItem(blueprint);
 			default:
 				return new Item(blueprint);
 			}

@@ -39,6 +39,84 @@ namespace Common.Util
 		}
 
 		/// <summary>
+		/// The hero's traits as attribute lines, in the order the hero holds them.
+		/// </summary>
+		public static List<KeyValuePair<string, HeroTraitAttribute>> GetTraitAttributes(Hero.Hero a)
+		{
+			List<KeyValuePair<string, HeroTraitAttribute>> list = new List<KeyValuePair<string, HeroTraitAttribute>>();
+			int order = 0;
+			foreach (HeroTrait trait in new Traits(a.getHeroData().traits).GetHeroTraits())
+			{
+				list.Add(CreateTraitAttribute(trait.GetTypeName(), trait, order++));
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// The attributes a hero's overview lists when it names none.
+		/// </summary>
+		private static readonly Item.ITEM_EFFECT_TYPE[] StandardAttributes = new Item.ITEM_EFFECT_TYPE[]
+		{
+			Item.ITEM_EFFECT_TYPE.STRENGTH,
+			Item.ITEM_EFFECT_TYPE.DEXTERITY,
+			Item.ITEM_EFFECT_TYPE.INTELLECT,
+			Item.ITEM_EFFECT_TYPE.HEALTH,
+			Item.ITEM_EFFECT_TYPE.MANA,
+			Item.ITEM_EFFECT_TYPE.HEALTH_REGEN,
+			Item.ITEM_EFFECT_TYPE.MANA_REGEN,
+			Item.ITEM_EFFECT_TYPE.CRIT_CHANCE,
+			Item.ITEM_EFFECT_TYPE.CRIT_DAMAGE,
+			Item.ITEM_EFFECT_TYPE.DODGE_CHANCE,
+			Item.ITEM_EFFECT_TYPE.ARMOR
+		};
+
+		/// <summary>
+		/// The hero's attribute lines, keyed by attribute, in display order: the listed effect
+		/// types (the standard ones for null), then its damage per second and its equipped power
+		/// when asked.
+		/// </summary>
+		public static List<KeyValuePair<string, FormattedAttributeBase>> GetDisplayableHeroAttributeList(Hero.Hero a, bool b, bool c, List<Item.ITEM_EFFECT_TYPE> d)
+		{
+			List<KeyValuePair<string, FormattedAttributeBase>> list = new List<KeyValuePair<string, FormattedAttributeBase>>();
+			foreach (Item.ITEM_EFFECT_TYPE type in d ?? new List<Item.ITEM_EFFECT_TYPE>(StandardAttributes))
+			{
+				AddHeroEffectAttribute(ref list, a, type, false);
+			}
+			if (b)
+			{
+				float dps = GetDamagePerSecond(a);
+				KeyValuePair<string, FormattedAttributeBase> entry = CreateAttributeEntry(ref list, "DPS", dps, 1, false, 1, string.Empty, string.Empty, false);
+				entry.Value.Value = dps;
+				entry.Value.SortOrder = GetEffectOrder(Item.ITEM_EFFECT_TYPE.STRENGTH) - 3;
+			}
+			if (c)
+			{
+				AddEquippedPowerAttribute(ref list, a);
+			}
+			SortByOrder(list);
+			return list;
+		}
+
+		/// <summary>
+		/// The damage the weapons in the hero's hands deal in a second (each hit's damage, with the
+		/// hero's extra damage, by its attacks a second); bare hands deal none.
+		/// </summary>
+		public static float GetDamagePerSecond(Hero.Hero a)
+		{
+			float num = 0f;
+			EquipableItem[] items = a.GetEquippedItems();
+			foreach (ITEM_SLOT slot in new ITEM_SLOT[] { ITEM_SLOT.RIGHTHAND, ITEM_SLOT.LEFTHAND })
+			{
+				EquipableItem weapon = items[(int)slot];
+				if (weapon != null && weapon.GetWeaponType() != Item.WEAPON_TYPE.NONE && weapon.GetCraftedData().weaponAttributes != null)
+				{
+					num += (weapon.GetCraftedData().weaponAttributes.baseDamage + a.GetBaseAttributeValue()) * weapon.GetCraftedData().weaponAttributes.attackSpeed;
+				}
+			}
+			return num;
+		}
+
+		/// <summary>
 		/// Shows the part above 1 scaled by 100, so 1.15 becomes 15.
 		/// </summary>
 		private static string FormatTraitMultiplier(float a)
@@ -168,20 +246,20 @@ namespace Common.Util
 		public static List<KeyValuePair<string, FormattedAttributeBase>> BuildEquipableItemAttributes(EquipableItem a, bool b = true, bool c = false)
 		{
 			List<KeyValuePair<string, FormattedAttributeBase>> list = MergeItemEffectAttributes(a.GetEffects(), b, c);
-			if (a.HasDamage())
+			if (a.GetWeaponType() != Item.WEAPON_TYPE.NONE && a.GetCraftedData().weaponAttributes != null)
 			{
 				AddAttribute(ref list, StringTable.GetString2(50716), GetDamageTypeName(a.GetDamageType()), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.POISON_RESISTANCE) + 1);
 				// Damage and attack speed are added only for items that have damage, just before
 				// STRENGTH.
-				AddAttribute(ref list, StringTable.GetString2(40982), TextUtil.FormatFloat(a.GetDamage(true), 2, 1, false), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.STRENGTH) - 2);
-				AddAttribute(ref list, StringTable.GetString2(50739), TextUtil.FormatFloat(a.GetAttackSpeed(), 2, 1, false), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.STRENGTH) - 1);
+				AddAttribute(ref list, StringTable.GetString2(40982), TextUtil.FormatFloat(a.GetCraftedData().weaponAttributes.baseDamage, 2, 1, false), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.STRENGTH) - 2);
+				AddAttribute(ref list, StringTable.GetString2(50739), TextUtil.FormatFloat(a.GetCraftedData().weaponAttributes.attackSpeed, 2, 1, false), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.STRENGTH) - 1);
 			}
-			if (a.GetItemInfo().armorAttributes != null)
+			if (a.ItemRecipeBlueprint().armorAttributes != null)
 			{
-				AddAttribute(ref list, StringTable.GetString2(50764), GetArmorTypeName(a.GetItemInfo().armorAttributes.armorType), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.POISON_RESISTANCE) + 5);
+				AddAttribute(ref list, StringTable.GetString2(50764), GetArmorTypeName(a.ItemRecipeBlueprint().armorAttributes.armorType), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.POISON_RESISTANCE) + 5);
 			}
 			// Item type and handedness (int.MaxValue) are placed at the very end, in that order.
-			AddAttribute(ref list, StringTable.GetString2(50785), LocaUtil.Localize(TypeUtil.GetLocalizedTypeName(a.GetItemInfo())), int.MaxValue - 1);
+			AddAttribute(ref list, StringTable.GetString2(50785), LocaUtil.Localize(a.GetName()), int.MaxValue - 1);
 			// At -20 the power line reaches into the slot of the effect type one below STRENGTH,
 			// so it comes before every line built around STRENGTH.
 			AddAttribute(ref list, StringTable.GetString2(40961), TextUtil.FormatInteger(Mathf.RoundToInt(a.GetCraftedData().power)), GetEffectSortOrder(Item.ITEM_EFFECT_TYPE.STRENGTH) - 20);
@@ -192,7 +270,7 @@ namespace Common.Util
 
 		private static void AddWeaponHandednessAttribute(EquipableItem a, ref List<KeyValuePair<string, FormattedAttributeBase>> b)
 		{
-			Item.EQUIPABLE_ITEM_TYPE itemType = a.GetEquipableItemType();
+			Item.EQUIPABLE_ITEM_TYPE itemType = a.ItemEquipType();
 			string a2 = string.Empty;
 			// Only weapons and offhands get a handedness line. Other item types add nothing.
 			switch (itemType)
@@ -224,7 +302,7 @@ namespace Common.Util
 			{
 				dictionary[GetEffectKey(current.Value.Effect)] = current.Value.Effect;
 			}
-			List<KeyValuePair<string, FormattedAttributeBase>> items = AttributeUtil.MergeItemEffectAttributes(ObjectManagerHub.Instance.Managers.ItemManager.CreateItem(a.GetItemId()).GetEffects(), true, false);
+			List<KeyValuePair<string, FormattedAttributeBase>> items = AttributeUtil.MergeItemEffectAttributes(a.GetCraftedData().baseItemEffects.ToArray(), true, false);
 			foreach (KeyValuePair<string, FormattedAttributeBase> item in items)
 			{
 				dictionary2[GetEffectKey(item.Value.Effect)] = item.Value.Effect;

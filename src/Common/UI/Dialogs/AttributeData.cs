@@ -34,9 +34,9 @@ namespace Common.UI.Dialogs
 			{
 				if (valueLabel != null)
 				{
-					if (att.name == attribute.name)
+					if (att.Name == attribute.Name)
 					{
-						valueLabel.color = att.value > attribute.value ? ColorUtil.ColorGreen : ColorUtil.ColorRed;
+						valueLabel.color = att.Value > attribute.Value ? ColorUtil.ColorGreen : ColorUtil.ColorRed;
 						valueLabel.text = att.GetFormattedValue();
 						return;
 					}
