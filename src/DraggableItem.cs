@@ -42,7 +42,7 @@ public class DraggableItem : UIDragDropItem
     {
         // No drag starts while the hero inventory popup is open. The object keeps its previous
         // state.
-        if (ObjectManagerHub.Instance.GameViewController.heroInventoryPopupOpen)
+        if (ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG))
             return;
 
         _activeDraggable = this;
@@ -55,7 +55,7 @@ public class DraggableItem : UIDragDropItem
         _inventory = inventory;
 
 
-        if (_item.ItemType == ITEM_TYPE.EQUIPABLE)
+        if (_item.itemType == ITEM_TYPE.EQUIPABLE)
         {
             _equippableItem = (EquipableItem)_item;
         }
@@ -70,16 +70,16 @@ public class DraggableItem : UIDragDropItem
         {
             this.uniqueIcon.gameObject.SetActive(true);
             this.icon.gameObject.SetActive(false);
-            UISpriteExtension.SetSprite(this.uniqueIcon, (IRenderableIcon)item, true, true);
+            this.uniqueIcon.spriteName = ((IRenderableIcon)item).GetDisplayName();
         }
         else
         {
             this.icon.gameObject.SetActive(true);
             this.uniqueIcon.gameObject.SetActive(false);
-            this.icon.spriteName = _item.GetItemIconPath();
+            this.icon.spriteName = ItemUtil.GetItemIconPath(_item.idString);
         }
 
-        string itemName = _item.GetItemName();
+        string itemName = _item.GetName();
         this.label.text = itemName;
         // The drag is started by hand because it begins on an existing touch rather than a press
         // on this object.
@@ -134,7 +134,7 @@ public class DraggableItem : UIDragDropItem
                     break;
                 case DropMode.EquippedItemToBackpack:
                     // Unequips into the inventory that owns the item under the cursor.
-                    _equippableItem.TryUnEquip(_gameInventoryItem.GetInventory());
+                    _equippableItem.Unequip(_gameInventoryItem.GetInventory());
                     break;
                 case DropMode.MoveFromOneInventoryToAnother:
                     MoveItemFromOneInventoryToAnother();
@@ -187,9 +187,9 @@ public class DraggableItem : UIDragDropItem
         {
             if (_equippableItem != null)
             {
-                if (ObjectManagerHub.Instance.HeroManager.GetBackpack() != null)
+                if (ObjectManagerHub.Instance.HeroManager.GetActiveHero() != null)
                 {
-                    if (ObjectManagerHub.Instance.HeroManager.GetBackpack().Contains(_equippableItem.GetInstanceID()))
+                    if (Array.Exists(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetEquippedItems(), worn => worn != null && worn.GetUID() == _equippableItem.GetUID()))
                     {
                         return DropMode.EquippedItemToBackpack;
                     }
@@ -235,7 +235,7 @@ public class DraggableItem : UIDragDropItem
 
     private void InventoryItemToEquipmentSlot()
     {
-        List<ITEM_SLOT> validSlots = ItemUtil.GetEquipSlots(_equippableItem.GetSlot(),
+        List<ITEM_SLOT> validSlots = ItemUtil.GetEquipSlots(_equippableItem.ItemEquipType(),
                                                             ItemUtil.IsWeaponItem(_equippableItem));
 
         if (validSlots.Contains(_equipReceiver.slot))
@@ -250,16 +250,16 @@ public class DraggableItem : UIDragDropItem
 
     private void EquippedItemToOtherSlot()
     {
-        List<ITEM_SLOT> validSlots = ItemUtil.GetEquipSlots(_equippableItem.GetSlot(),
+        List<ITEM_SLOT> validSlots = ItemUtil.GetEquipSlots(_equippableItem.ItemEquipType(),
                                                             ItemUtil.IsWeaponItem(_equippableItem));
 
         if (validSlots.Contains(_equipReceiver.slot))
         {
             // The new slot is equipped only if unequipping into the backpack succeeded; otherwise
             // the item stays where it was.
-            if (_equippableItem.TryUnEquip(ObjectManagerHub.Instance.GameViewController.GetHeroBackpack()))
+            if (_equippableItem.Unequip(ObjectManagerHub.Instance.InventoryManager.GetInventory()))
             {
-                _equippableItem.TryEquip(ObjectManagerHub.Instance.GameViewController.GetHeroBackpack(), _equipReceiver.slot);
+                _equippableItem.TryEquip(ObjectManagerHub.Instance.InventoryManager.GetInventory(), _equipReceiver.slot);
             }
         }
         else
@@ -287,7 +287,7 @@ public class DraggableItem : UIDragDropItem
         // Space is checked first so the item stays equipped when the target inventory is full.
         if (_inventoryDropArea.GetInventory().CanAddItem(_item, 1))
         {
-            _equippableItem.TryUnEquip(_inventoryDropArea.GetInventory());
+            _equippableItem.Unequip(_inventoryDropArea.GetInventory());
         }
         else
         {

@@ -53,13 +53,13 @@ namespace Common
 
 					// Every KEY item is listed whether owned or not; keyList needs at least as
 					// many entries as keyButtons.
-					keyList = new List<int>(ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetItemsIDSByType(ITEM_TYPE.KEY));
+					keyList = new List<int>(ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetItemsIDSByType(ITEM_TYPE.KEY));
 					// Ascending quality, so the first button shows the lowest-quality key.
 					keyList.Sort((x, y) =>
 					{
-						return ((ItemBlueprint)ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetBlueprintByID(x)).quality.CompareTo(((ItemBlueprint)ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetBlueprintByID(y)).quality);    
+						return ((ItemBlueprint)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(x)).quality.CompareTo(((ItemBlueprint)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(y)).quality);    
 					});
-					keyGroup.Dispatcher.AddListenerOnce<RadioButtonEvent>(OnKeySelected);
+					keyGroup.Dispatcher.AddListener<RadioButtonEvent>(OnKeySelected);
 					ItemRadioButton defaultButton = null;
 					ItemRadioButton canUseButton = null;
 					bool isCanUseButtonFound = false;
@@ -67,8 +67,8 @@ namespace Common
 					{
 						GameObject button = keyButtons[i];
 						ItemRadioButton itemCheck = button.GetComponent<ItemRadioButton>();
-						int amount = data.PlayerInventory.GetAmountByID(keyList[i]);
-						Item key = (Item)ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetItemByID(keyList[i]);
+						int amount = data.PlayerInventory.GetItemCount(keyList[i]);
+						Item key = (Item)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(keyList[i]);
 
 						itemCheck.Amount = amount;
 						// Active only when the player owns at least one and the chest allows this
@@ -95,13 +95,13 @@ namespace Common
 					defaultButtonChecked.ClickedHandler(defaultButtonChecked.gameObject);
 					UpdateUnlockButton();
 					UpdateDescription();
-					LightUtil.SetLightBounds(gameObject);
+					LightUtil.ConvertToGrey(gameObject);
 				}
 
 				private void OnKeySelected(RadioButtonEvent e)
 				{
-					int keyIndex = keyButtons.IndexOf(e.button.gameObject);
-					Item key = (Item)ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetItemByID(keyList[keyIndex]);
+					int keyIndex = keyButtons.IndexOf(e.RadioButton.gameObject);
+					Item key = (Item)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(keyList[keyIndex]);
 					keyDisplay.SetItem(key);
 
 					UpdateUnlockButton();
@@ -110,7 +110,7 @@ namespace Common
 
 				private bool CanUseKey(int keyID)
 				{
-					return (data.PlayerInventory.GetAmountByID(keyID) > 0 && Array.IndexOf(data.ChestItem.GetKeysAllowed(), keyID) > -1);
+					return (data.PlayerInventory.GetItemCount(keyID) > 0 && Array.IndexOf(data.ChestItem.GetKeysAllowed(), keyID) > -1);
 				}
 
 				private void UpdateUnlockButton()
@@ -141,7 +141,7 @@ namespace Common
 					if (data.IsServerUnlock)
 					{
 						JArray todayCompletedDailyQuests = new JArray();
-						todayCompletedDailyQuests.Add(ObjectManager.ObjectManagerHub.Instance.quSys.GetDailyQuestsManager().GetTodayQuestId());
+						foreach (Common.Quest.QuestInstance daily in ObjectManager.ObjectManagerHub.Instance.QuestList.GetQuestsByType(Common.Quest.QuestType.Daily)) todayCompletedDailyQuests.Add(daily.id);
 						data.ChestItem.OpenWithParameters(data.PlayerInventory, key, new KeyValuePair<string, JToken>[]{new KeyValuePair<string, JToken>("yg9", 
 																														todayCompletedDailyQuests)});
 					}
@@ -160,25 +160,25 @@ namespace Common
 					// shown.
 					if (keyIndex == -1)
 					{
-						description.Append(Localization.Get(LocalizationConstValues.WING_CHEST_KEY_DESCRIPTION) + "\n");
+						description.Append(Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_KEY_DESCRIPTION) + "\n");
 					}
 					else
 					{
-						Item key = (Item)ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetItemByID(keyList[keyIndex]);
-						int amount = data.PlayerInventory.GetAmountByID(keyList[keyIndex]);
+						Item key = (Item)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(keyList[keyIndex]);
+						int amount = data.PlayerInventory.GetItemCount(keyList[keyIndex]);
 						if (!((ItemRadioButton)keyGroup.SelectedButton).IsActive)
-							description.Append(StringKeyFormatter.Format(LocalizationConstValues.WING_CHEST_REQUIRE_LEVEL));
+							description.Append(Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_REQUIRE_LEVEL));
 						// An unowned key gets the text on how to obtain it instead of the owned
 						// count.
 						if (amount==0)
 						{
 							description.Append(string.Concat(new string[6]
 							{
-								Localization.Get(LocalizationConstValues.WING_CHEST_NEED_COMPLETE),
+								Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_NEED_COMPLETE),
 								" ",
-								key.Name(),
+								key.GetName(),
 								" ",
-								Localization.Get(LocalizationConstValues.WING_CHEST_TO_UNLOCK),
+								Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_TO_UNLOCK),
 								"\n"
 							}));
 						}
@@ -186,30 +186,30 @@ namespace Common
 						{
 							description.Append(string.Concat(new string[6]
 							{
-								Localization.Get(LocalizationConstValues.WING_CHEST_CHOSEN),
+								Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_CHOSEN),
 								" ",
-								key.Name(),
+								key.GetName(),
 								"\n",
-								string.Format(Localization.Get(LocalizationConstValues.WING_CHEST_HAVE_UNLOCK_KEY),amount),
+								string.Format(Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_HAVE_UNLOCK_KEY),amount),
 								"\n"
 							}));
 						}
 						if (!((ItemRadioButton)keyGroup.SelectedButton).IsActive)
-							description.Append(StringKeyFormatter.Format(LocalizationConstValues.WING_CHEST_CHECK_TIPS));
+							description.Append(Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_CHECK_TIPS));
 					}
 
 					description.Append(string.Concat(new string[3]
 					{
-						Localization.Get(LocalizationConstValues.WING_CHEST_SUGGEST_KEY),
+						Util.LocaUtil.Get(LocalizationConstValues.WING_CHEST_SUGGEST_KEY),
 						":",
-						data.ChestItem.Name()
+						data.ChestItem.GetName()
 					}));
 					// These are the allowed key IDs, each listed by name on its own line.
 					int[] contents = data.ChestItem.GetKeysAllowed();
 					foreach (int itemID in contents)
 					{
 						description.Append("\n");
-						description.Append(((Item)ObjectManager.ObjectManagerHub.Instance.staticData.itemFactory.GetItemByID(itemID)).Name());
+						description.Append(((Item)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemID)).GetName());
 					}
 					SetInfo(new InfoData(description.ToString()));
 				}

@@ -29,11 +29,22 @@ namespace Common.EventManagement
 		}
 
 		/// <summary>
-		/// Announces a selection change with no selected object on the global dispatcher.
+		/// What a selection of nothing selects: an empty, inactive object that holds none of the
+		/// components the listeners look for.
+		/// </summary>
+		private static GameObject nothing;
+
+		/// <summary>
+		/// Announces a selection change with no selected element on the global dispatcher.
 		/// </summary>
 		public static void Trigger(EventFlag flag)
 		{
-			Events.Instance.Dispatch(new SelectedUIEvent(UI_ELEMENT_TYPE.DEFAULT, null, flag));
+			if (nothing == null)
+			{
+				nothing = new GameObject("Nothing");
+				nothing.SetActive(false);
+			}
+			Events.Instance.Dispatch(new SelectedUIEvent(UI_ELEMENT_TYPE.DEFAULT, nothing, flag));
 		}
 	}
 }

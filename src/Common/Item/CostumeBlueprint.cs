@@ -1,11 +1,12 @@
 using System;
 
 using Blueprint.Factory;
+using Common.Type;
 using Common.Util;
 namespace Common.Item
 {
     [Serializable]
-    public class CostumeBlueprint : BlueprintBase
+    public class CostumeBlueprint : BlueprintBase, IType
     {
         public string description;
 
@@ -23,6 +24,16 @@ namespace Common.Item
         /// Defaults to true when the data does not set it.
         /// </summary>
         public bool show = true;
+
+        public int GetTypeId()
+        {
+            return id;
+        }
+
+        public string GetTypeName()
+        {
+            return idString;
+        }
 
         public string GetLocalizedLocation()
         {

@@ -121,6 +121,19 @@ namespace Common.Item
 		}
 
 		/// <summary>
+		/// A crafted item sells for half the gold its recipe costs.
+		/// </summary>
+		public override int GetSellValue()
+		{
+			int gold = 0;
+			foreach (Common.Material.Currency cost in ItemRecipeBlueprint().currencies)
+			{
+				gold += cost.id == CURRENCY_IDs.GOLD ? cost.amount : 0;
+			}
+			return gold / 2;
+		}
+
+		/// <summary>
 		/// All the effects the item gives its wearer: its base, random and legendary effects.
 		/// </summary>
 		public ItemEffect[] GetEffects()

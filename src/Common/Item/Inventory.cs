@@ -32,6 +32,26 @@ namespace Common.Item
 			{
 				slots.Add(new InventorySlot());
 			}
+			RaiseEvent(new SlotEvent(SlotEventType.Add, count));
+		}
+
+		/// <summary>
+		/// The next backpack slots the player may unlock and their price (the player settings'
+		/// unlock for the slots held); null for another inventory or when none are left.
+		/// </summary>
+		public InventorySlotUnlock NextSlotToUnlock()
+		{
+			InventorySlotUnlock unlock;
+			return type == global::Common.Item.InventoryType.BACKPACK && ObjectManagerHub.Instance.Static.PlayerSettings.UnlockedSlots.TryGetValue(slots.Count, out unlock) ? unlock : null;
+		}
+
+		/// <summary>
+		/// Whether the count of the item fits: onto the slot holding its id, else into an empty
+		/// slot (a crafted item always needs an empty one).
+		/// </summary>
+		public bool CanAddItem(Item item, int count)
+		{
+			return (!(item is EquipableItem) && IndexOfId(item.dataId) >= 0) || IndexOfEmptySlot() >= 0;
 		}
 
 		/// <summary>

@@ -104,6 +104,52 @@ namespace Common.Item
 		}
 
 		/// <summary>
+		/// A CompositeRequestDelegate: writes the backpack's slots into the payload ("inventory",
+		/// as the game server keeps them), so the server takes the client's backpack first.
+		/// </summary>
+		public Server.ServerCallback DataChanged(JObject payload)
+		{
+			JArray slots = new JArray();
+			foreach (InventorySlot slot in backpack.slots)
+			{
+				slots.Add(new JObject { { "itemId", slot.itemId }, { "quantity", (int)slot.storedCount }, { "itemGuid", slot.itemKey } });
+			}
+			payload["inventory"] = slots;
+			return null;
+		}
+
+		/// <summary>
+		/// Converts cubelets of one kind between tiers through the game server
+		/// (item/convertCubelets): the amount of the first tier goes, the cubelets of the other
+		/// tier it makes come (ten of a tier make one of the next, one makes ten of the one
+		/// below), the gold the new cubelets cost is paid, and a CONVERT CubeletEvent is told.
+		/// False (nothing sent) when the backpack holds fewer.
+		/// </summary>
+		public bool ConvertCubelets(CUBELET_IDs type, int fromTier, int toTier, int amount)
+		{
+			int fromId = GetCubeletItemId(type, fromTier);
+			int toId = GetCubeletItemId(type, toTier);
+			if (fromId < 0 || toId < 0 || amount <= 0 || !backpack.HasItems(fromId, amount))
+			{
+				return false;
+			}
+			JObject payload = new JObject { { "type", (int)type }, { "fromTier", fromTier }, { "toTier", toTier }, { "amount", amount } };
+			Server.GameServer.Send("item/convertCubelets", payload, answer =>
+			{
+				if (answer["error"] != null)
+				{
+					Logger.LogError(answer.Value<string>("error"), LoggerCategory.NO_CATEGORY);
+					return;
+				}
+				backpack.SubstractByCategoryAndFix(fromId, amount, false);
+				backpack.AddByCategoryAndUpdateCount(toId, answer.Value<int>("converted"), false);
+				currencies.ModifyCurrency((int)CURRENCY_IDs.GOLD, -answer.Value<int>("gold"));
+				EventManagement.Events.Instance.Dispatch(new EventManagement.CubeletEvent(EventManagement.CUBELET_EVENT_TYPE.CONVERT));
+			}, Server.RequestType.Normal, null);
+			return true;
+		}
+
+		/// <summary>
 		/// Takes the creation's material items and cubelets out of the backpack (its currencies
 		/// are paid to the wallet by the creation itself). Nothing is taken unless all of them
 		/// are there; the result tells whether the backpack changed.

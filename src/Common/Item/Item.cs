@@ -73,6 +73,14 @@ namespace Common.Item
 		}
 
 		/// <summary>
+		/// The gold the game pays for one of the item (its table's sell price).
+		/// </summary>
+		public virtual int GetSellValue()
+		{
+			return blueprint != null ? blueprint.sellPrice : 0;
+		}
+
+		/// <summary>
 		/// Items that do not wear are always whole.
 		/// </summary>
 		public virtual float GetDurabilityRatio()

@@ -12,6 +12,10 @@ namespace Common.Item
 		public ITEM_TYPE type;
 		public ITEM_QUALITY quality;
 		/// <summary>
+		/// The gold the game pays for one of the item.
+		/// </summary>
+		public int sellPrice;
+		/// <summary>
 		/// Set on cubelet items only: the cubelet's material and tier.
 		/// </summary>
 		public CubeletItemAttributes cubeletItemAttributes;

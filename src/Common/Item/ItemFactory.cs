@@ -31,6 +31,22 @@ namespace Common.Item
 			return uid != null && craftedItems.TryGetValue(uid, out data) ? new EquipableItem(data) : null;
 		}
 
+		/// <summary>
+		/// The ids of the items of the type, in table order.
+		/// </summary>
+		public List<int> GetItemsIDSByType(ITEM_TYPE type)
+		{
+			List<int> ids = new List<int>();
+			foreach (BlueprintBase row in GetBlueprints())
+			{
+				if (((ItemBlueprint)row).type == type)
+				{
+					ids.Add(row.id);
+				}
+			}
+			return ids;
+		}
+
 		public override string GetBlueprintKey()
 		{
 			return "Data/Items/items";

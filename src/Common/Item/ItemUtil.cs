@@ -501,6 +501,10 @@ namespace Common.Item
 								}
 							}
 						}
+						else
+						{
+							equipableItem.TryEquip(inventory, slot);
+						}
 					}
 					break;
 				default:

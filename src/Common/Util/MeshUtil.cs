@@ -124,6 +124,18 @@ namespace Common.Util
         /// <summary>
         /// メッシュのUVを編集し、指定した位置にある色を適用させる
         /// </summary>
+        /// <summary>
+        /// Puts the material of the name (Resources' Materials/) on every renderer of the model.
+        /// </summary>
+        public static void ApplyMaterial(GameObject model, string name)
+        {
+            UnityEngine.Material material = ResourceUtil.Load<UnityEngine.Material>("Materials/" + name);
+            foreach (Renderer part in model.GetComponentsInChildren<Renderer>(true))
+            {
+                part.sharedMaterial = material;
+            }
+        }
+
         static public void SetAllMeshUvs(GameObject obj, float u_rate, float v_rate)
         {
             List<GameObject> objList = new List<GameObject>();

@@ -38,7 +38,7 @@ namespace Game.Gameplay
 				GameObjectUtil.InitializeObject(costumeGO);
 					
 				//reset layer
-				MeshUtil.ResetLayer(costumeGO.transform);
+				MeshUtil.SetLayerRecursively(costumeGO.transform, 0);
 				return;
 			}
 
@@ -46,10 +46,10 @@ namespace Game.Gameplay
 			//set hero mesh
 			GameObject heroMesh = GameObject.Instantiate(heroPrefab) as GameObject;
 			
-			h.AttachTo(heroMesh);
-			h.RefreshMaterials(heroMesh);
+			h.SetSceneObject(heroMesh);
+			h.ApplyItemModels(heroMesh);
 			
-			var hd = h.GetData();
+			var hd = h.getHeroData();
 			// Zero means no costume is equipped.
 			if (hd.equippedCostume != 0)
 			{
@@ -58,13 +58,13 @@ namespace Game.Gameplay
 			}
 
 			//set any equiped items on mesh
-			EquipableItem[] equipables = h.GetEquipables();
+			EquipableItem[] equipables = h.GetEquippedItems();
 			foreach (var equipable in equipables)
 			{
 				if (equipable != null)
 				{
-					string recipeID = equipable.GetBlueprint().idString;
-					string resultID = equipable.GetResultId();
+					string recipeID = equipable.ItemRecipeBlueprint().idString;
+					string resultID = equipable.craftedItemData.itemVariation.ToString();
 					// The material name is the blueprint id string followed by the result id.
 					string currentMaterial = recipeID + resultID;
 					
@@ -83,7 +83,7 @@ namespace Game.Gameplay
 			heroMesh.transform.parent = itemMesh;
 			// Layer 0 is set after MeshUtil.AttachEquipmentModel has placed the costume on its own
 			// layer.
-			MeshUtil.MeshSetLayer(heroMesh.transform, 0);
+			MeshUtil.SetLayerRecursively(heroMesh.transform, 0);
 			GameObjectUtil.InitializeObject(heroMesh);
 
 			// The model is shown at 60% size.
@@ -92,6 +92,17 @@ namespace Game.Gameplay
 			this.costumeGO = heroMesh;
 		}
 		
+		/// <summary>
+		/// Hides every part of the model but those that wear the costume's material.
+		/// </summary>
+		private void DeactivateEverythingButCostume(Transform root, string material)
+		{
+			foreach (Renderer part in root.GetComponentsInChildren<Renderer>(true))
+			{
+				part.gameObject.SetActive(part.sharedMaterial != null && part.sharedMaterial.name == material);
+			}
+		}
+
 		public override void CopyMaterialValues(GameObject go)
 		{
 			// The copy rebuilds its own model from the same id.
@@ -119,7 +130,7 @@ namespace Game.Gameplay
 		{
 			base.AddToUI();
 			// Picking up a costume unlocks it on the character equipment.
-			ObjectManagerHub.Instance.invManager.GetCharacterEquip().UnlockCostume(id);
+			ObjectManagerHub.Instance.InventoryManager.GetHeroCostumes().UnlockCostume(id);
 			SendMessageToPlayer("converter_unlocked: " + LocaUtil.GetText(costume.GetIdString()));
 		}
 		

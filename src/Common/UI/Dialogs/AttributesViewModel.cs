@@ -58,12 +58,12 @@ namespace Common.UI.Dialogs
 		private void SetData(AttributeData data, FormattedAttributeBase attribute)
 		{
 			data.SetData(attribute);
-			data.gameObject.SetActive(!(hideZeroValues && attribute.value == 0.0f));
+			data.gameObject.SetActive(!(hideZeroValues && attribute.Value == 0.0f));
 		}
 
 		private List<KeyValuePair<string, FormattedAttributeBase>> GetCurrentHeroAttributesList()
 		{
-			var hero = ObjectManagerHub.Instance.heroManager.GetActiveHero();
+			var hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 
 			return GetAttributesList(hero);
 		}
@@ -156,12 +156,12 @@ namespace Common.UI.Dialogs
 		{
 			var slot = e.SelectedGameObject.GetComponent<GameInventoryItem>();
 
-			SetupHero(ObjectManagerHub.Instance.heroManager.GetActiveHero());
+			SetupHero(ObjectManagerHub.Instance.HeroManager.GetActiveHero());
 			UpdateAttributes();
 
 			if (slot != null)
 			{
-				if (!slot.IsEmpty() && slot.GetItem().baseItemType == ITEM_TYPE.EQUIPABLE)
+				if (!slot.IsEmpty() && slot.GetItem().itemType == ITEM_TYPE.EQUIPABLE)
 				{
 					var item = (slot.GetItem() as EquipableItem);
 
@@ -191,17 +191,17 @@ namespace Common.UI.Dialogs
 
 					leftItem = equippedItems[(int)ITEM_SLOT.LEFTHAND];
 
-					if (leftItem != null && leftItem.GetItemType() == EQUIPABLE_ITEM_TYPE.OFFHAND)
-						localHero.RemoveItem(ITEM_SLOT.LEFTHAND);
+					if (leftItem != null && leftItem.ItemEquipType() == EQUIPABLE_ITEM_TYPE.OFFHAND)
+						localHero.Unequip(ITEM_SLOT.LEFTHAND, false, true);
 					else
 						leftItem = null;
 				}
 
-				localHero.RemoveItem(equippedSlot);
-				localHero.EquipItem(item, equippedSlot);
+				localHero.Unequip(equippedSlot, false, true);
+				localHero.Equip(item, equippedSlot, false);
 
 				if (leftItem != null)
-					localHero.EquipItem(leftItem, ITEM_SLOT.LEFTHAND);
+					localHero.Equip(leftItem, ITEM_SLOT.LEFTHAND, false);
 			}
 		}
 

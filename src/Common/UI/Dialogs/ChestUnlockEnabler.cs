@@ -4,7 +4,6 @@ using Matrix;
 using Common.Item;
 using Common.Util;
 using Common.ObjectManager;
-using Common.Tutorial;
 
 namespace Common.UI.Dialogs {
     public class ChestUnlockEnabler : ItemButtonEnabler {
@@ -21,10 +20,10 @@ namespace Common.UI.Dialogs {
             if (!InDungeon()) {
                 WingChestData dialogData = new WingChestData();
                 dialogData.PlayerInventory = selectedItem.GetInventory();
-                dialogData.ChestItem = (ItemDescription)selectedItem.GetItem();
+                dialogData.ChestItem = (Chest)selectedItem.GetItem();
                 dialogData.IsServerUnlock = true;
 
-                GameObject gameObject = ObjectManagerHub.Instance.DialogManager.AddDialog<WingChestDataRef, WingChestData>(
+                GameObject gameObject = ObjectManagerHub.Instance.DialogManager.ShowDialog<WingChestDataRef, WingChestData>(
                                         DIALOG_TYPE.WING_CHEST_DIALOG, dialogData, base.gameObject, string.Empty, false);
 
                 // Cleared only after the item has been passed to the dialog data.

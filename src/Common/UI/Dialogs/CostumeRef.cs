@@ -64,7 +64,7 @@ namespace Common.UI.Dialogs {
             // Unlocked.
             if (id < 0) {
                 state = State.Empty;
-            } else if (ObjectManagerHub.Instance.PlayerInfo.GetCostumes().HasCostumeById(id)) {
+            } else if (ObjectManagerHub.Instance.InventoryManager.GetHeroCostumes().HasCostumeById(id)) {
                 state = State.Unlocked;
             } else {
                 state = State.Locked;
@@ -81,7 +81,7 @@ namespace Common.UI.Dialogs {
 
         private void UpdateData() {
             // An empty card gets no hero, so the display is reset and given null.
-            silentHero = id < 0 ? null : SilentHero.CloneHero(ObjectManagerHub.Instance.HeroInfo.GetActiveHero());
+            silentHero = id < 0 ? null : SilentHero.CloneHero(ObjectManagerHub.Instance.HeroManager.GetActiveHero());
 
             if (silentHero != null) {
                 silentHero.UnequipNonHandItems();

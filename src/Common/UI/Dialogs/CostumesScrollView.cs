@@ -74,9 +74,10 @@ namespace Common.UI.Dialogs
                 // swapped onto the current hero, and only when there is a current hero.
                 if (costumeRef.GetState() == CostumeRef.State.Unlocked)
                 {
-                    if (ObjectManagerHub.Instance.HeroManager.GetCurrentHero() != null)
+                    if (ObjectManagerHub.Instance.HeroManager.GetActiveHero() != null)
                     {
-                        ObjectManagerHub.Instance.HeroManager.GetCurrentHero().SwapCostumes(costumeRef.GetId(), true);
+                        ObjectManagerHub.Instance.HeroManager.GetActiveHero().EquipCostume(costumeRef.GetId(), true);
+                        ObjectManagerHub.Instance.HeroManager.ReportActiveHeroState();
                     }
                 }
             }

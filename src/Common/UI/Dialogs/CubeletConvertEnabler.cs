@@ -11,9 +11,9 @@ namespace Common.UI.Dialogs
         {
             CubeletItem item = selectedItem.GetItem() as CubeletItem;
             // Amounts under the single-trade limit can't convert. They only show the tier popup.
-            bool belowTradeLimit = selectedItem.GetAmount() < Cubelets.MAX_CUBELETS_SINGLE_TRADE;
+            bool belowTradeLimit = selectedItem.GetAmount() < Cubelets.TIER_SHIFTING_FACTOR;
             // Conversion targets the next star tier of the same group.
-            bool convertable = ObjectManagerHub.Instance.InventoryManager.GetCubeletTradeProgress().IsConvertable(item.GetGroup(), item.GetStar() + 1, 1);
+            bool convertable = ObjectManagerHub.Instance.Static.CubeletConversions.ContainsId(item.GetStar() + 1) && InventoryManager.GetCubeletItemId(item.BaseCubeletID(), item.GetStar() + 1) >= 0;
             if (!belowTradeLimit && convertable)
             {
                 // Converting is blocked inside a dungeon; only an info popup is shown there.
@@ -25,7 +25,7 @@ namespace Common.UI.Dialogs
                 }
                 else
                 {
-                    ObjectManagerHub.Instance.DialogManager.ShowDialog<CubeletConvertData, CubeletItem>(DIALOG_TYPE.CUBE_VAULT_DIALOG, selectedItem.GetItem() as CubeletItem, base.gameObject, string.Empty, false);
+                    ObjectManagerHub.Instance.DialogManager.ShowDialog<CubeletConvertData, CubeletItem>(DIALOG_TYPE.HERO_CUBELET_DIALOG, selectedItem.GetItem() as CubeletItem, base.gameObject, string.Empty, false);
                 }
             }
             else if (belowTradeLimit)

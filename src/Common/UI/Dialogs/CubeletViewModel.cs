@@ -5,7 +5,6 @@ using Common.Util;
 using Common.EventManagement;
 using Common.Item;
 using Common.UI.Manager;
-using NCR = Common.Network.NetworkClientReactions;
 using UIManagement;
 
 
@@ -48,11 +47,11 @@ namespace Common.UI.Dialogs
             EventDelegate.Add(closeButton.onClick, OnHistoryBack);
             EventDelegate.Add(convertButton.onClick, ConvertCubelets);
 
-			ObjectManager.ObjectManagerHub.Instance.EventDispatcher.AddListener<CubeletEvent>(OnCubelet);
+			Events.Instance.AddListener<CubeletEvent>(OnCubelet);
 
 			_from = _data.GetData();
             // The target is always the source tier plus one, of the same type.
-            _to = new CubeletItem(ObjectManager.ObjectManagerHub.Instance.AssetBundles.cubelets.GetCubelet(_from.type, _from.tier + 1));
+            _to = (CubeletItem)ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(InventoryManager.GetCubeletItemId(_from.BaseCubeletID(), _from.GetStar() + 1));
 
 			// Init the displays.
 			leftDisplay.SetItem(_from);
@@ -60,25 +59,25 @@ namespace Common.UI.Dialogs
 
 			UpdateState();
 
-			UIUtil.SetColliderActive(convertButton.gameObject, CubeletsUtil.CreateCubeletGoldPrice(_to.tier));
+			convertButton.isEnabled = ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCurrencies().HasAmount(CURRENCY_IDs.GOLD, CubeletsUtil.CreateCubeletGoldPrice(_to.GetStar()).amount);
 
 			// Set the description text.
-			description.text = LocaUtil.Get(Localize.querycubelet, Localize._num, TextUtil.FormatInteger(Cubelets.conversionCost));
+			description.text = LocaUtil.Get("querycubelet", "_num", TextUtil.FormatInteger(Cubelets.TIER_SHIFTING_FACTOR));
 		}
 
 
 		private void UpdateState()
 		{
-			header.text = LocaUtil.Get(CubeletsUtil.BuildCubeletKeyName(_from.type));
+			header.text = LocaUtil.Get(CubeletsUtil.BuildCubeletKeyName(_from.BaseCubeletID()));
 
-			leftTier.text = CubeletsUtil.FormatTierLabel(_from.tier);
-            rightTier.text = CubeletsUtil.FormatTierLabel(_to.tier);
+			leftTier.text = CubeletsUtil.FormatTierLabel(_from.GetStar());
+            rightTier.text = CubeletsUtil.FormatTierLabel(_to.GetStar());
 
-			leftAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Instance.Player.cubelets.GetCubeletAmount(_from.id));
-            rightAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Instance.Player.cubelets.GetCubeletAmount(_to.id));
+			leftAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(_from.dataId));
+            rightAmount.text = TextUtil.FormatCount(ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(_to.dataId));
 
 			// The left side loses conversionCost cubelets and the right side gains exactly one.
-			minusAmount.text = TextUtil.FormatFloat(-Cubelets.conversionCost, 0, 1, true);
+			minusAmount.text = TextUtil.FormatFloat(-Cubelets.TIER_SHIFTING_FACTOR, 0, 1, true);
 			plusAmount.text = TextUtil.FormatFloat(1f, 0, 1, true);
 		}
 
@@ -89,9 +88,9 @@ namespace Common.UI.Dialogs
 			// any change.
 			UpdateState();
 
-			switch(e.cubeletEventType)
+			switch(e.type)
 			{
-				case CubeletEventType.CONVERT:
+				case CUBELET_EVENT_TYPE.CONVERT:
 					OnConvert();
 					break;
 			}
@@ -101,13 +100,13 @@ namespace Common.UI.Dialogs
 		public void ConvertCubelets()
 		{
 
-			if(!ObjectManager.ObjectManagerHub.Instance.Player.cubelets.CanSell(_to.type, _to.tier, 1))
+			if(!ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCurrencies().HasAmount(CURRENCY_IDs.GOLD, CubeletsUtil.CreateCubeletGoldPrice(_to.GetStar()).amount))
 			{
 				CubeletsUtil.ShowCubeletErrorPopup();
 			}
-            else if(!ObjectManager.ObjectManagerHub.Instance.Player.cubelets.CanConvert(_from.type, _from.tier, _to.tier, Cubelets.conversionCost))
+            else if(!ObjectManager.ObjectManagerHub.Instance.InventoryManager.ConvertCubelets(_from.BaseCubeletID(), _from.GetStar(), _to.GetStar(), Cubelets.TIER_SHIFTING_FACTOR))
             {
-                 CubeletsUtil.ShowCubeletTierPopup(ObjectManager.ObjectManagerHub.Instance.Player.cubelets.GetCubeletAmount(_from.id));
+                 CubeletsUtil.ShowCubeletTierPopup(ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(_from.dataId));
             }
 		}
 
@@ -124,7 +123,7 @@ namespace Common.UI.Dialogs
 			if(particles != null)
 			{
 				// SFX.
-                ObjectManager.ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(Game.Audio.SoundEffectType.CUBELET_HATCH, Vector3.zero, Game.Audio.SoundChannelType.UI, 0.2f);
+                ObjectManager.ObjectManagerHub.Instance.SFXM.PlayExclusiveLibrarySound(Game.Audio.SoundEffectType.UIPickupCubelet, Vector3.zero, Game.Audio.SoundChannelType.UI, 0.2f);
 
 				// Particles.
 				particles.SetActive(true);
@@ -156,7 +155,7 @@ namespace Common.UI.Dialogs
 		void OnDestroy()
 		{
 			// Unregister so the dispatcher never calls into a destroyed dialog.
-			ObjectManager.ObjectManagerHub.Instance.EventDispatcher.RemoveListener<CubeletEvent>(OnCubelet);
+			Events.Instance.RemoveListener<CubeletEvent>(OnCubelet);
 		}
 	}
 }

@@ -25,7 +25,7 @@ namespace Common.UI.Dialogs
             // presses go to the confirmation.
             if (TutorialInfoUI.WasTriggeredBefore(triggerName))
             {
-                DungeonInstance currentDungeon = ObjectManagerHub.Instance.DungeonManager.CurrentDungeon;
+                DungeonInstance currentDungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;
                 // Outside a dungeon, OK on the two-button popup runs StartAction. Inside a dungeon
                 // only an info popup appears.
                 if (currentDungeon == null)
@@ -64,7 +64,7 @@ namespace Common.UI.Dialogs
         {
             if (this.selectedItem != null)
             {
-                ItemSeller seller = new ItemSeller(ObjectManagerHub.Instance.InventoryManager.GetManaCollection());
+                ItemSeller seller = new ItemSeller(ObjectManagerHub.Instance.InventoryManager.GetInventory());
                 seller.AddItem(this.selectedItem.GetItem());
                 // The listener runs after removal, then clears the selection and refreshes the
                 // button.
@@ -75,7 +75,7 @@ namespace Common.UI.Dialogs
                 if (this.IsDirty)
                 {
                     CompositeRequest request = new CompositeRequest("1DGFF1", null, RequestType.Normal);
-                    request.AddDelegate(new CompositeRequestDelegate(ObjectManagerHub.Instance.HeroManager.DataChanged));
+                    request.AddDelegate(new CompositeRequestDelegate(ObjectManagerHub.Instance.HeroManager.BuildActiveHeroPayload));
                     request.AddDelegate(new CompositeRequestDelegate(ObjectManagerHub.Instance.InventoryManager.DataChanged));
                     request.AddDelegate(new CompositeRequestDelegate(seller.SellDataChanged));
                     request.Run(null);
@@ -92,7 +92,7 @@ namespace Common.UI.Dialogs
         protected override bool HasValidItemType()
         {
             // Only equipable items can be dismantled.
-            return (this.selectedItem.GetItem().type == ITEM_TYPE.EQUIPABLE);
+            return (this.selectedItem.GetItem().itemType == ITEM_TYPE.EQUIPABLE);
         }
     }
 }

@@ -70,14 +70,26 @@ namespace Common.UI.Dialogs
 
         private void OnHeroEquipEvent(HeroEvent e)
         {
-            if (e.Type == HERO_EVENT_TYPE.EQUIP || e.Type == HERO_EVENT_TYPE.UNEQUIP)
+            if (e.EventType == HERO_EVENT_TYPE.EQUIP || e.EventType == HERO_EVENT_TYPE.UNEQUIP)
             {
                 UpdateItemReferences();
 
                 // Only equip and unequip events refresh the slots and play a sound.
-                ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound((e.Type == HERO_EVENT_TYPE.EQUIP ? Game.Audio.SoundEffectType.EQUIP_ITEM : Game.Audio.SoundEffectType.UNEQUIP_ITEM), this.transform.position, Game.Audio.SoundChannelType.UI);
+                ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound((e.EventType == HERO_EVENT_TYPE.EQUIP ? Game.Audio.SoundEffectType.UIEquipItem : Game.Audio.SoundEffectType.UIUnequipItem), this.transform.position, Game.Audio.SoundChannelType.UI);
             }
            
+        }
+
+        /// <summary>
+        /// Shows what the active hero wears, each item in the slot object named after its slot.
+        /// </summary>
+        private void UpdateItemReferences()
+        {
+            EquipableItem[] items = ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetEquippedItems();
+            for (int i = 0; i < items.Length; i++)
+            {
+                UpdateItemReference(((ITEM_SLOT)i).ToString(), items[i]);
+            }
         }
 
         private void OnHeroChanged(HeroChangedEvent e)

@@ -41,7 +41,7 @@ namespace Common.UI.Dialogs
                 processedParameters.Count);
 
             // Play jingle
-            ObjectManagerHub.Instance.A.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIJingleLevelUp);
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIJingleLevelUp, Vector3.zero, Game.Audio.SoundChannelType.UI);
         }
     }
 }

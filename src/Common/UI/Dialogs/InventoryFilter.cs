@@ -28,7 +28,7 @@ namespace Common.UI.Dialogs {
         {
             // Subscribed after construction, so the constructor's reset does not fire. That is why
             // the scroll view is filled explicitly below.
-            inventoryFilter = new InventoryFilterHelper (ObjectManagerHub.Instance.inventory, filterButton, detailButton);
+            inventoryFilter = new InventoryFilterHelper (ObjectManagerHub.Instance.InventoryManager.GetInventory(), filterButton, detailButton);
             inventoryFilter.Changed += UpdateItemScrollView;
 
             unlocker.OnDidUnlock += OnDidUnlock;
@@ -41,9 +41,9 @@ namespace Common.UI.Dialogs {
 
             // On REMOVE the selection is kept if the slot at that index still exists. Every other
             // event resets it.
-            if( e.eventType == ITEM_EVENT_TYPE.REMOVE) {
+            if( e.type == ITEM_EVENT_TYPE.REMOVE) {
 
-                InventorySlot item = ObjectManagerHub.Instance.inventory.slots[e.indexInInventory];
+                InventorySlot item = ObjectManagerHub.Instance.InventoryManager.GetInventory().slots[e.index];
 
                 resetSelection = item == null;
             }
@@ -73,8 +73,8 @@ namespace Common.UI.Dialogs {
 
             if(inventoryFilter != null) { 
                 itemScrollView.Set( inventoryFilter.GetFilteredSlots (), 
-                    ObjectManagerHub.Instance.inventory, 
-                    ObjectManagerHub.Instance.inventory.NextSlotToUnlock ());
+                    ObjectManagerHub.Instance.InventoryManager.GetInventory(), 
+                    ObjectManagerHub.Instance.InventoryManager.GetInventory().NextSlotToUnlock ());
 
                 if(unlocker != null) {
 
@@ -92,12 +92,12 @@ namespace Common.UI.Dialogs {
         }
 
         void OnEnable () {
-            ObjectManagerHub.Instance.inventory.Dispatcher.AddListener<ItemEvent> (OnItem);
+            ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent> (OnItem);
             Events.Instance.AddListener<SelectedUIEvent> (OnSelectedUI);
         }
     
         void OnDisable () {
-            ObjectManagerHub.Instance.inventory.Dispatcher.RemoveListener<ItemEvent> (OnItem);
+            ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.RemoveListener<ItemEvent> (OnItem);
             Events.Instance.RemoveListener<SelectedUIEvent> (OnSelectedUI);
 
             // Reset raises Changed, so the scroll view is rebuilt during disable and the next
@@ -119,7 +119,7 @@ namespace Common.UI.Dialogs {
         void UpdateInventoryUnlocker () {
             if(unlocker != null) {
 
-                InventorySlotUnlock nextInventorySlot = ObjectManagerHub.Instance.inventory.NextSlotToUnlock ();
+                InventorySlotUnlock nextInventorySlot = ObjectManagerHub.Instance.InventoryManager.GetInventory().NextSlotToUnlock ();
                 bool canShow = nextInventorySlot != null;
 
                 // The unlock slot only shows when there is a next slot and the mode is All.
@@ -145,7 +145,7 @@ namespace Common.UI.Dialogs {
 
             if(itemDisplay != null) {
                 // Clears the preview when its item has left the inventory.
-                if (itemDisplay.GetItem() != null && !ObjectManagerHub.Instance.inventory.HasItem (itemDisplay.GetItem())) {
+                if (itemDisplay.GetItem() != null && !ObjectManagerHub.Instance.InventoryManager.GetInventory().Contains (itemDisplay.GetItem(), 1)) {
                     itemDisplay.SetItem (null);
                 }
             }
@@ -275,7 +275,7 @@ namespace Common.UI.Dialogs {
 
         private void AddCubeletSubFilterItems () {
 
-            foreach (CUBELET_IDs id in CubeletsUtil.GetABCubeletIDs () ) {
+            foreach (CUBELET_IDs id in (CUBELET_IDs[])System.Enum.GetValues (typeof (CUBELET_IDs)) ) {
                 items.Add (LocaUtil.GetText( CubeletsUtil.GetCubeletSpritePath (id) ));
                 enumItems.Add (id);
             }
@@ -344,7 +344,7 @@ namespace Common.UI.Dialogs {
 
             if (item != null) {
 
-                if (item.IsWeapon ())
+                if (item.ContainsSlotAffinity ())
                     return IsFilterModeAll () || item.GetWeaponType () == (WEAPON_TYPE)enumItems[currentFilter];
             }
 
@@ -356,8 +356,8 @@ namespace Common.UI.Dialogs {
 
             if (item != null) {
 
-                if (item.IsArmor ())
-                    return IsFilterModeAll () || item.GetAttributes ().armorAttributes.armorType == (ARMOR_TYPE)enumItems[currentFilter];
+                if (item.ItemRecipeBlueprint ().armorAttributes != null)
+                    return IsFilterModeAll () || item.ItemRecipeBlueprint ().armorAttributes.armorType == (ARMOR_TYPE)enumItems[currentFilter];
             }
 
             return false;
@@ -368,8 +368,8 @@ namespace Common.UI.Dialogs {
 
             // Jewelry is detected by non-null jewelryAttributes, while weapons and armor use
             // IsWeapon and IsArmor.
-            return item != null && item.GetAttributes ().jewelryAttributes != null && 
-                (IsFilterModeAll () || item.GetAttributes ().jewelryAttributes.jewelryType == (JEWELRY_TYPE)enumItems[currentFilter]);
+            return item != null && item.ItemRecipeBlueprint ().jewelryAttributes != null && 
+                (IsFilterModeAll () || item.ItemRecipeBlueprint ().jewelryAttributes.jewelryType == (JEWLERY_TYPE)enumItems[currentFilter]);
         }
         
         private bool IsFilterModeAll () {
@@ -381,7 +381,7 @@ namespace Common.UI.Dialogs {
         }
 
         private static bool ItemTypeMatchesSlot (InventorySlot slot, Common.Item.ITEM_TYPE type) {
-            return slot.GetItem () != null && slot.GetItem ().type == type;
+            return slot.GetItem () != null && slot.GetItem ().itemType == type;
         }
 
         private static EquipableItem GetEquipableForHeroFilter (InventorySlot slot) {
@@ -445,7 +445,7 @@ namespace Common.UI.Dialogs {
         }
 
         protected bool InDungeon () {
-            DungeonInstance dungeon = ObjectManagerHub.Instance.dungeonHandler.instance;
+            DungeonInstance dungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;
             return dungeon != null && dungeon.IsDungeon();
         }
     }

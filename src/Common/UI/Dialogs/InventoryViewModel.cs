@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Game;
 using Common.Item;
 using Common.UI.Manager;
 using Common.Util;
@@ -57,7 +56,7 @@ namespace Common.UI.Dialogs
                 if(inventoryData != null)
                 {
                     // Both listeners are removed together in OnDestroy.
-                    inventoryData.GetData().Dispatcher.addEventListener<ItemEvent>(OnInventoryUpdated);
+                    inventoryData.GetData().Dispatcher.AddListener<ItemEvent>(OnInventoryUpdated);
                     Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
 
                     ItemInit();
@@ -103,7 +102,7 @@ namespace Common.UI.Dialogs
         private bool HasAvailableDeleteButton() { return sellDelete != null; }
         private bool HasAvailableUnlockButton() 
         {
-            DungeonInstance dungeon = ObjectManagerHub.Instance.DataMgr.CurrentGameData.getCurrentDungeonInstance();
+            DungeonInstance dungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;
             // Unlocking is offered when there is no current dungeon, or when the current one is
             // not completed.
             return unlockChestButton != null && (dungeon == null || !dungeon.dungeonHasBeenCompleted());
@@ -119,7 +118,7 @@ namespace Common.UI.Dialogs
                 // UpdateSlot sets IsDirty on every add or remove event.
                 chestData.IsServerUnlock = IsDirty;
 
-                UnityEngine.GameObject dialogGO = ObjectManagerHub.Instance.DialogManager.createDialogViaFactory<WingChestDataRef, WingChestData>(DIALOG_TYPE.WING_CHEST_DIALOG, chestData, this.gameObject);
+                UnityEngine.GameObject dialogGO = ObjectManagerHub.Instance.DialogManager.ShowDialog<WingChestDataRef, WingChestData>(DIALOG_TYPE.WING_CHEST_DIALOG, chestData, this.gameObject);
 
                 // Clears the selection, so a second click does nothing until another item is
                 // selected.
@@ -132,7 +131,7 @@ namespace Common.UI.Dialogs
             // The index counts every slot, hidden ones included. This keeps slotObjects keys equal
             // to inventory slot indexes, and hidden slots leave empty grid positions.
             int index = 0;
-            foreach (InventorySlot slot in inventoryData.GetData().Slots)
+            foreach (InventorySlot slot in inventoryData.GetData().slots)
             {
                 if (ShowSlot(slot))
                 {
@@ -158,7 +157,7 @@ namespace Common.UI.Dialogs
                 {
                     if (inventoryData.GetData().Dispatcher != null)
                     {
-                        inventoryData.GetData().Dispatcher.removeEventListener<ItemEvent>(OnInventoryUpdated);
+                        inventoryData.GetData().Dispatcher.RemoveListener<ItemEvent>(OnInventoryUpdated);
                         Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedUIElement);
                     }
                 }
@@ -167,15 +166,16 @@ namespace Common.UI.Dialogs
 
         protected virtual void OnInventoryUpdated( ItemEvent e )
         {
-            switch( e.Type )
+            switch( e.type )
             {
                 // Every successful add or remove refreshes only the affected slot. Failed events
                 // change nothing.
                 case ITEM_EVENT_TYPE.ADD:
+                case ITEM_EVENT_TYPE.ADD_TO_EXISTING_SLOT:
                 case ITEM_EVENT_TYPE.ADD_TO_NEW_SLOT:
                 case ITEM_EVENT_TYPE.REMOVE:
                 case ITEM_EVENT_TYPE.REMOVE_SLOT:
-                    UpdateSlot( e.SlotIndex );
+                    UpdateSlot( e.index );
                     break;
                 case ITEM_EVENT_TYPE.ADD_FAILED:
                 case ITEM_EVENT_TYPE.REMOVE_FAILED:
@@ -286,7 +286,7 @@ namespace Common.UI.Dialogs
             UnityEngine.GameObject deleteButtonGo = unlockChestButton.gameObject;
 
             // Shown only for a selected item of type CHEST.
-            deleteButtonGo.SetActive( HasAvailableUnlockButton() && selectedItem != null && selectedItem.GetItem() != null && selectedItem.GetItem().Type == ITEM_TYPE.CHEST );
+            deleteButtonGo.SetActive( HasAvailableUnlockButton() && selectedItem != null && selectedItem.GetItem() != null && selectedItem.GetItem().itemType == ITEM_TYPE.CHEST );
         }
 
         public void SetDeleteButtonVisible(bool value)

@@ -32,7 +32,7 @@ namespace Common.UI.Dialogs {
       selectedUIElement = GetComponent<SelectedUIElement>();
 
       // Removed again in OnDestroy, so the listener does not outlive this object.
-      Events.Instance().AddListener<ItemUpgraded>(OnAlchemyUpgrade);
+      Events.Instance.AddListener<ItemUpgraded>(OnAlchemyUpgrade);
 
       // No item is set yet, so the slot first shows its empty icon. An ItemReceiver on the same
       // object is required for the slot label.
@@ -60,7 +60,7 @@ namespace Common.UI.Dialogs {
       emptyIcon.gameObject.SetActive(item == null);
 
       if (powerLabel != null) {
-        powerLabel.text = item != null ? TextUtil.FormatFloat(item.GetStats().power, 0, 1, false) : string.Empty;
+        powerLabel.text = item != null ? TextUtil.FormatFloat(item.GetCraftedData().power, 0, 1, false) : string.Empty;
       }
 
       if (secondaryItemIcon != null) {
@@ -77,7 +77,7 @@ namespace Common.UI.Dialogs {
     }
 
     private bool IsTwoHanded() {
-      return item != null && item.IsWeapon() && WeaponInfo.IsTwoHanded(item.WeaponType());
+      return item != null && item.ContainsSlotAffinity() && WeaponInfo.IsTwoHanded(item.GetWeaponType());
     }
     
     /**
@@ -87,7 +87,7 @@ namespace Common.UI.Dialogs {
       // Double-click only unequips when the slot is highlighted.
       if (selectedUIElement.IsHighlighted()) {
         if (unequipOnDoubleclick && item != null) {
-          bool unequipped = item.Unequip(ObjectManagerHub.Instance.GetActiveProvider().GetActivePlayerId());
+          bool unequipped = item.Unequip(ObjectManagerHub.Instance.InventoryManager.GetInventory());
         }
       }
     }
@@ -106,7 +106,7 @@ namespace Common.UI.Dialogs {
           // Detached again in OnDragEnd.
           draggableItemObj.GetComponent<UIEventListener>().onDragEnd += OnDragEnd;
           
-          draggableItemObj.Initialize(item, DragUtil.ItemStoredIn.EQUIPMENTSLOT);
+          draggableItemObj.Initialize(item, null);
         }
       }
     }
@@ -139,10 +139,10 @@ namespace Common.UI.Dialogs {
     {
       // Upgrades are matched by comparing the item's org name with the alchemy item's GUID. Items
       // without an org name are ignored.
-      if (item != null && !string.IsNullOrEmpty(item.GetOrgName())) {
-        if (item.GetOrgName().Equals(e.alchemyItem.GUID)) {
+      if (item != null && !string.IsNullOrEmpty(item.GetUID())) {
+        if (item.GetUID().Equals(e.alchemyItem.GUID)) {
           // update stats
-          item.UpgradeFromAlchemyItem(e.alchemyItem);
+          item.craftedItemData = e.alchemyItem;
           UpdateItem();
         }
       }
@@ -150,7 +150,7 @@ namespace Common.UI.Dialogs {
 
     void OnDestroy()
     {
-      Events.Instance().RemoveListener<ItemUpgraded>(OnAlchemyUpgrade);
+      Events.Instance.RemoveListener<ItemUpgraded>(OnAlchemyUpgrade);
     }
   }
 }

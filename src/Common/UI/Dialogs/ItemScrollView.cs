@@ -72,11 +72,11 @@ namespace Common.UI.Dialogs
         public void Set(List<Item.Item> slots, Inventory inventory = null, InventorySlotUnlock unlockData = null)
         {
             var genericInventory = GenerateGenericInventory(slots);
-            List<InventorySlot> list = genericInventory.Slots;
+            List<InventorySlot> list = genericInventory.slots;
 
             // With no inventory given, the generated inventory backs the cells and unlock data is
             // null, so no locked rows appear.
-            Set(list, inventory == null ? genericInventory : inventory, inventory == null ? null : inventory.GetInventorySlotUnlockData());
+            Set(list, inventory == null ? genericInventory : inventory, inventory == null ? null : inventory.NextSlotToUnlock());
         }
 
         private List<InventorySlot> SortSlots(List<InventorySlot> slots)
@@ -98,9 +98,9 @@ namespace Common.UI.Dialogs
         private Inventory GenerateGenericInventory(List<Item.Item> slots)
         {
             // The capacity is exactly the item count, so every given item fits.
-            Inventory generic = new Inventory(slots.Count, InventoryType.GENERIC);
+            Inventory generic = new Inventory(InventoryType.GENERIC, slots.Count);
             foreach (Item.Item item in slots)
-                generic.Add(item);
+                generic.AddItem(item, 1, true);
             return generic;
         }
 

@@ -28,7 +28,7 @@ namespace Common.UI.Dialogs
         /// </summary>
         protected override bool HasValidItemType()
         {
-            return selectedItem.GetItem().ItemType == ITEM_TYPE.SKILLBOOK;
+            return selectedItem.GetItem().itemType == ITEM_TYPE.SKILLBOOK;
         }
     }
 }

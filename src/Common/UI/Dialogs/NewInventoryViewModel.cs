@@ -21,7 +21,7 @@ namespace Common.UI.Dialogs
 
         public GameObject itemGrid;
         public PageNavBehaviour pageNav;
-        public ITEM_TYPE showOnly = ITEM_TYPE.None;
+        public ITEM_TYPE showOnly = ITEM_TYPE.DEFAULT;
 
         public GameObject inventoryUnlockPrefab;
         public InventorySlotUnlockRef inventoryUnlock;
@@ -110,7 +110,7 @@ namespace Common.UI.Dialogs
                 return;
             }
 
-            var unlocker = inventoryData.GetData().GetCurrentInventorySlotUnlock();
+            var unlocker = inventoryData.GetData().NextSlotToUnlock();
 
             if (unlocker != null)
             {
@@ -149,7 +149,7 @@ namespace Common.UI.Dialogs
         {
             switch (e.type)
             {
-                case SlotEventType.ADDED:
+                case SlotEventType.Add:
                     if (gameObject.activeInHierarchy)
                     {
                         UpdateSlots();
@@ -167,7 +167,7 @@ namespace Common.UI.Dialogs
         private void UpdateSlots()
         {
             var slotIndex = 0;
-            foreach (InventorySlot slot in inventoryData.GetData().Slots)
+            foreach (InventorySlot slot in inventoryData.GetData().slots)
             {
                 if (!slotObjects.ContainsKey(slotIndex))
                 {
@@ -213,7 +213,7 @@ namespace Common.UI.Dialogs
             FindGameInventoryItems(InventoryGrid);
 
             var slotIndex = 0;
-            foreach (InventorySlot slot in inventoryData.GetData().Slots)
+            foreach (InventorySlot slot in inventoryData.GetData().slots)
             {
                 if (ShowSlot(slot))
                 {
@@ -312,7 +312,7 @@ namespace Common.UI.Dialogs
 
         public void OnPageNavEvent(PageNavEvent e)
         {
-            currentPage = e.currentPage;
+            currentPage = e.Index;
             UpdateGridPosition();
         }
 
@@ -399,7 +399,7 @@ namespace Common.UI.Dialogs
         protected override bool ShowSlot(InventorySlot slot)
         {
             // With a filter set, empty slots are hidden. With None, every slot is shown.
-            return showOnly == ITEM_TYPE.None ? true : (slot.GetItem() != null ? showOnly == slot.GetItem().powerupType : false);
+            return showOnly == ITEM_TYPE.DEFAULT ? true : (slot.GetItem() != null ? showOnly == slot.GetItem().itemType : false);
         }
 
         protected override void OnDestroy()

@@ -26,7 +26,7 @@ namespace Common.UI.Dialogs
                 sellDelete.SetViewModel(this);
 
             Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
-            ObjectManagerHub.Instance.C.GetCurrent().Dispatcher.AddListener<ItemEvent>(OnItem);
+            ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent>(OnItem);
         }
 
         protected void OnSelectedUIElement(SelectedUIEvent e)
@@ -74,10 +74,10 @@ namespace Common.UI.Dialogs
 
         protected virtual bool HasValidItemType()
         {
-            DungeonInstance cdi = ObjectManagerHub.Instance.E.CurrentInstance;
+            DungeonInstance cdi = ObjectManagerHub.Instance.currentActivity.mDungeon;
             // Equipables count as valid only while a current dungeon instance reports
             // isSydneyMode. Every other item type is always valid.
-            return selectedItem.GetItem().ItemType != ITEM_TYPE.EQUIPABLE || (cdi != null && cdi.isSydneyMode());
+            return selectedItem.GetItem().itemType != ITEM_TYPE.EQUIPABLE || (cdi != null && cdi.IsDungeon());
         }
 
         public void SetDeleteButtonVisible(bool value)
@@ -91,7 +91,7 @@ namespace Common.UI.Dialogs
             Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedUIElement);
             // Removes the listener from whatever dispatcher GetCurrent returns now. It must be the
             // same dispatcher that InitViewModel subscribed to.
-            ObjectManagerHub.Instance.C.GetCurrent().Dispatcher.RemoveListener<ItemEvent>(OnItem);
+            ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.RemoveListener<ItemEvent>(OnItem);
         }
     }
 }

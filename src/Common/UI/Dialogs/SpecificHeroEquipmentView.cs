@@ -15,7 +15,7 @@ namespace Common.UI.Dialogs {
     public GameObject[] equipmentSlots;
 
     void Start() {
-      Events.Instance().AddListener<ItemUpgraded>(OnAlchemyUpgrade);
+      Events.Instance.AddListener<ItemUpgraded>(OnAlchemyUpgrade);
     }
     
     protected Hero.Hero hero;
@@ -27,12 +27,12 @@ namespace Common.UI.Dialogs {
     public void SetHero(Hero.Hero hero) {
       this.hero = hero;
 
-      EquipableItem[] items = hero.GetAllEquippedItems();
+      EquipableItem[] items = hero.GetEquippedItems();
       foreach (EquipableItem item in items) {
         if (item != null) {
           // Slot objects are found by name, which must equal the ITEM_SLOT enum name. Null items
           // are skipped.
-          UpdateItemReference(Enum.GetName(typeof(ITEM_SLOT), (int)item.Slot()), item);
+          UpdateItemReference(Enum.GetName(typeof(ITEM_SLOT), Array.IndexOf(items, item)), item);
         }
       }
     }
@@ -71,7 +71,7 @@ namespace Common.UI.Dialogs {
 
     void OnDestroy()
     {
-      Events.Instance().RemoveListener<ItemUpgraded>(OnAlchemyUpgrade);
+      Events.Instance.RemoveListener<ItemUpgraded>(OnAlchemyUpgrade);
     }
   }
 }

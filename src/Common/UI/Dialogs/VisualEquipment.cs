@@ -36,7 +36,7 @@ public partial class VisualEquipment : ViewModel {
   HashSet<ITEM_SLOT> newEquipmentLookup = new HashSet<ITEM_SLOT>();
 
   public override void InitViewModel() {
-    hero = ObjectManagerHub.Instance.heroManager.GetActiveHero();
+    hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
     foreach(var btn in equipButtons) {
       EventDelegate.Add(btn.onClick, EquipItem);
     }
@@ -78,16 +78,16 @@ public partial class VisualEquipment : ViewModel {
 
   List<ITEM_SLOT> GetPossibleSlots(EquipableItem item) {
     var list = new List<ITEM_SLOT>();
-    list.Add(HeroEquipper.GetSlotForItemType(item.GetItemType(), 0));
+    list.Add(HeroEquipper.GetSlotForItemType(item.ItemEquipType(), 0));
 
     if(HeroEquipper.IsDualWieldable(item)) {
-      list.Add(HeroEquipper.GetSlotForItemType(item.GetItemType(), 1));
+      list.Add(HeroEquipper.GetSlotForItemType(item.ItemEquipType(), 1));
     }
     return list;
   }
 
   void UpdateItemReferences() {
-    var heroManager = ObjectManagerHub.Instance.heroManager;
+    var heroManager = ObjectManagerHub.Instance.HeroManager;
     var hero = heroManager.GetActiveHero();
     var items = hero.GetEquippedItems();
     int i = 0;
@@ -105,13 +105,13 @@ public partial class VisualEquipment : ViewModel {
   }
 
   void OnHeroEquipEvent(HeroEvent e) {
-    if(e.Type == HERO_EVENT_TYPE.EQUIP || e.Type == HERO_EVENT_TYPE.UNEQUIP) {
+    if(e.EventType == HERO_EVENT_TYPE.EQUIP || e.EventType == HERO_EVENT_TYPE.UNEQUIP) {
       UpdateItemReferences();
 
-      var sound = SoundEffectType.UI_EQUIP_SOUND;
+      var sound = SoundEffectType.UIEquipItem;
       // Only EQUIP and UNEQUIP reach here, so anything but EQUIP plays the unequip sound.
-      if(e.Type != HERO_EVENT_TYPE.EQUIP) {
-        sound = SoundEffectType.UI_UN_EQUIP;
+      if(e.EventType != HERO_EVENT_TYPE.EQUIP) {
+        sound = SoundEffectType.UIUnequipItem;
       }
       var source = ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(sound, this.transform.position, 
         SoundChannelType.UI);
@@ -120,8 +120,8 @@ public partial class VisualEquipment : ViewModel {
 
   void OnHeroChanged(HeroChangedEvent e) {
     // Switching to the same hero id rebuilds nothing.
-    if(e.currentHero.GetHeroId() != hero.GetHeroId()) {
-      hero = e.currentHero;
+    if(e.hero.GetID() != hero.GetID()) {
+      hero = e.hero;
 
       UpdateBuckets();
       UpdateItemReferences();
@@ -168,7 +168,7 @@ public partial class VisualEquipment : ViewModel {
           btnState = UIButtonColor.State.Normal;
         }
 
-        btn.UIBtnBehaviour(btnState);
+        UIUtil.SetButtonState(btn, btnState);
 
       }
     }
@@ -191,7 +191,7 @@ public partial class VisualEquipment : ViewModel {
 
       // UpdateBuckets must have made an entry for this slot, or the lookup throws.
       itemScrollView.Set(inventoryBuckets[selectedItemReceiver.slot],
-        ObjectManagerHub.Instance.inventory.GetInventory(), null);
+        ObjectManagerHub.Instance.InventoryManager.GetInventory(), null);
 
       // Counters on the side opposite the open list stay visible. With 6 counters, halfCnt is 3:
       // the left list shows counters 3–5, the right shows 0–2.
@@ -222,7 +222,7 @@ public partial class VisualEquipment : ViewModel {
     // One item of the center grid is selected, so we are trying unequip it : Unequip Message
     if(selectedItemReceiver != null) {
       if(itemSlotLookup[selectedItemReceiver.slot].GetItem() != null) {
-        itemSlotLookup[selectedItemReceiver.slot].GetItem().Unequip(ObjectManagerHub.Instance.inventory.GetInventory());
+        itemSlotLookup[selectedItemReceiver.slot].GetItem().Unequip(ObjectManagerHub.Instance.InventoryManager.GetInventory());
       }
     }
   }
@@ -252,19 +252,59 @@ public partial class VisualEquipment : ViewModel {
     Events.Instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
     Events.Instance.RemoveListener<HeroChangedEvent>(OnHeroChanged);
     Events.Instance.RemoveListener<SelectedUIEvent>(OnSelectedUI);
-    ObjectManagerHub.Instance.inventory.GetInventory().Dispatcher.RemoveListener<ItemEvent>(OnItem);
+    ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.RemoveListener<ItemEvent>(OnItem);
   }
 
   void OnEnable() {
     // The hero is re-read because hero changes are not heard while disabled.
-    hero = ObjectManagerHub.Instance.heroManager.GetActiveHero();
+    hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 
     Events.Instance.AddListener<HeroEvent>(OnHeroEquipEvent);
     Events.Instance.AddListener<HeroChangedEvent>(OnHeroChanged);
-    ObjectManagerHub.Instance.inventory.GetInventory().Dispatcher.AddListener<ItemEvent>(OnItem);
+    ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent>(OnItem);
     Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUI);
 
     ResetView();
+  }
+
+  /// <summary>
+  /// Sorts the backpack's items that the hero can wear into the slots each may go to; a slot
+  /// whose list grew is marked as having new equipment.
+  /// </summary>
+  void UpdateBuckets() {
+    var previous = new Dictionary<ITEM_SLOT, List<InventorySlot>>(inventoryBuckets);
+    inventoryBuckets.Clear();
+    foreach(var slot in itemSlotLookup.Keys) {
+      inventoryBuckets[slot] = new List<InventorySlot>();
+    }
+    foreach(var inventorySlot in ObjectManagerHub.Instance.InventoryManager.GetInventory().slots) {
+      var item = inventorySlot.IsEmpty() ? null : inventorySlot.GetItem() as EquipableItem;
+      if(item == null || !HeroEquipper.IsUsableByClass(hero.GetClass(), item)) {
+        continue;
+      }
+      foreach(var slot in GetPossibleSlots(item)) {
+        if(inventoryBuckets.ContainsKey(slot)) {
+          inventoryBuckets[slot].Add(inventorySlot);
+        }
+      }
+    }
+    foreach(var bucket in inventoryBuckets) {
+      if(previous.ContainsKey(bucket.Key) && bucket.Value.Count > previous[bucket.Key].Count) {
+        newEquipmentLookup.Add(bucket.Key);
+      }
+    }
+  }
+
+  /// <summary>
+  /// A slot's badge tells of new equipment for it until the slot is selected.
+  /// </summary>
+  void UpdateNewEquipmentBadges() {
+    if(selectedItemReceiver != null) {
+      newEquipmentLookup.Remove(selectedItemReceiver.slot);
+    }
+    foreach(var badge in newEquipBadgeLookup) {
+      badge.Value.SetState(newEquipmentLookup.Contains(badge.Key) ? InfoBadge.State.Attention : InfoBadge.State.None);
+    }
   }
 
   void ResetView() {
