@@ -45,7 +45,8 @@ namespace Server
       { "ClientVariablesRequest", "player/get_variables" },
       { "VariableChangeRequest", "player/set_variable" },
       { "setplayername/add", "player/set_nickname" },
-      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" }
+      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" },
+      { "1DGFF1", "item/sell" }
     };
 
     /// <summary>

@@ -37,6 +37,8 @@ namespace UIManagement
             { DIALOG_TYPE.HERO_OVERVIEW_DUNGEON_DIALOG, "Stats/HeroStatsMy" },
             { DIALOG_TYPE.ALCHEMY_DIALOG, "GameUI/AlchemyDialog" },
             { DIALOG_TYPE.CUBE_VAULT_DIALOG, "GameUI/CubeVaultDialog" },
+            { DIALOG_TYPE.VILLAGE_CUBELET_DIALOG, "GameUI/CubeletDialog" },
+            { DIALOG_TYPE.HERO_CUBELET_DIALOG, "GameUI/CubeletDialog" },
             { DIALOG_TYPE.KEEP_DIALOG, "GameUI/KeepDialog" },
             { DIALOG_TYPE.LIBRARY_DIALOG, ComponentPathLoader.GetPath(ComponentPathType.Main, PanelKeyName.LIBRARY_DIALOG)},
             { DIALOG_TYPE.SHOP_DIALOG, ComponentPathLoader.GetPath(ComponentPathType.Main, PanelKeyName.SHOP_DIALOG)},

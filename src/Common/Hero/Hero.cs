@@ -305,7 +305,7 @@ namespace Common.Hero
 		/// <summary>
 		/// Tells the game that the hero's stats changed (a HeroChangedEvent), when notify is set.
 		/// </summary>
-		public void applyStats(bool notify)
+		public virtual void applyStats(bool notify)
 		{
 			if (notify)
 			{

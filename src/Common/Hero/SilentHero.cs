@@ -40,10 +40,17 @@ namespace Common.Hero {
 		protected override void HandleGameEvent (GameEvent e) {
 		}
 
+		/// <summary>
+		/// A silent hero tells no one of its changes.
+		/// </summary>
+		public override void applyStats( bool notify ) {
+			base.applyStats( false );
+		}
+
 		public static SilentHero CloneHero( Hero pHero ) {
 			
-			// The JSON round trip gives the clone its own HeroData.
-			SilentHero hero = new SilentHero( pHero.ToJson().ToObject< HeroData >( Util.JSONUtil.Settings ) );
+			// The JSON round trip of the hero's whole data gives the clone its own HeroData.
+			SilentHero hero = new SilentHero( Newtonsoft.Json.Linq.JObject.FromObject( pHero.getHeroData(), Util.JSONUtil.AllowIntegerEnumSerializer ).ToObject< HeroData >( Util.JSONUtil.Settings ) );
 			if( hero != null ) {
 				ObjectManagerHub.Instance.CacheManager.AddCachedObject( hero );
 			}

@@ -146,6 +146,7 @@ namespace Common.ObjectManager
 			}
 			yield return ThreadUtil.PlayFunc(UiScaleCorrections.LoadCorrections);
 			AiParams = AIManager.AIManagerParams.LoadFromJson();
+			PlayerConfig = Newtonsoft.Json.Linq.JObject.Parse(ReadText("PlayerSettings")).ToObject<PlayerSettings>();
 		}
 
 		/// <summary>

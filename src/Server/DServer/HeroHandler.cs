@@ -294,7 +294,7 @@ namespace Server.DServer
             return m_OwnedHeroes.Count;
         }
 
-        HeroData GetOwnedHero(int id)
+        public HeroData GetOwnedHero(int id)
         {
             foreach (HeroData hero in m_OwnedHeroes)
             {

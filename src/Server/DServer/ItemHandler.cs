@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common.Hero;
 using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
@@ -23,6 +24,10 @@ namespace Server.DServer
         /// The crafted items the player holds, by the GUID their slots name.
         /// </summary>
         List<CraftedItemData> m_CraftedItems = new List<CraftedItemData>();
+        /// <summary>
+        /// The ids of the costumes the player has unlocked.
+        /// </summary>
+        List<int> m_Costumes = new List<int>();
 
         public override bool Handle(string type, Request request)
         {
@@ -37,6 +42,9 @@ namespace Server.DServer
                 case "openChest": OpenChest(request); break;
                 case "useItem": UseItem(request); break;
                 case "getSlotUpgradePrice": UnlockSlots(request); break;
+                case "sell": Sell(request); break;
+                case "convertCubelets": ConvertCubelets(request); break;
+                case "unlockCostume": UnlockCostume(request); break;
                 default: return false;
             }
             return true;
@@ -56,12 +64,14 @@ namespace Server.DServer
                 m_InventorySlots = inventorySlotsArray.ToObject<List<InventorySlotData>>();
                 m_EquippedSlots  = equipmentSlotsArray.ToObject<List<InventorySlotData>>();
                 m_CraftedItems = unserializedData.Value<JArray>(k_CraftedIndex).ToObject<List<CraftedItemData>>();
+                m_Costumes = unserializedData["costumes"] == null ? new List<int>() : unserializedData["costumes"].ToObject<List<int>>();
             }
             else
             {
                 m_InventorySlots = new List<InventorySlotData>();
                 m_EquippedSlots  = new List<InventorySlotData>();
                 m_CraftedItems = new List<CraftedItemData>();
+                m_Costumes = new List<int>();
                 for (int i = 0; i < 15; i++)
                 {
                     m_InventorySlots.Add(new InventorySlotData());
@@ -83,6 +93,7 @@ namespace Server.DServer
             dataJObject.Add(k_InventoryIndex, ToJsonArray(m_InventorySlots.ToArray()));
             dataJObject.Add(k_EquipmentIndex, ToJsonArray(m_EquippedSlots.ToArray()));
             dataJObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
+            dataJObject.Add("costumes", new JArray(m_Costumes));
 
             WritePreference(data, dataJObject.ToString());
         }
@@ -93,6 +104,7 @@ namespace Server.DServer
             FillInventoryData(jObject);
             FillEquipData(jObject);
             jObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
+            jObject.Add("costumes", new JArray(m_Costumes));
             request.HandleResponse(jObject);
         }
 
@@ -103,11 +115,160 @@ namespace Server.DServer
             request.HandleResponse(jObject);
         }
 
+        /// <summary>
+        /// Dresses the owned hero ("id") in the crafted items named by slot ("equippedItems", their
+        /// GUIDs): each item it newly wears leaves the inventory, each it no longer wears comes
+        /// back into it. Refused, with nothing changed, for an item the player holds nowhere or
+        /// when the inventory has no room for what comes back.
+        /// </summary>
         void Equip(Request request)
         {
+            int heroId = request.RawPayload.Value<int>(k_ServerIDIndex);
+            string[] wanted = request.RawPayload["equippedItems"].ToObject<string[]>();
+            HeroData hero = Handler<HeroHandler>().GetOwnedHero(heroId);
+            if (hero == null)
+            {
+                request.HandleResponse(Error("no hero " + heroId));
+                return;
+            }
+            List<string> worn = new List<string>(hero.equippedItems ?? new string[0]);
+            List<InventorySlotData> taken = new List<InventorySlotData>();
+            foreach (string guid in wanted)
+            {
+                if (!string.IsNullOrEmpty(guid) && !worn.Contains(guid))
+                {
+                    InventorySlotData slot = m_InventorySlots.Find(s => s.itemGuid == guid);
+                    if (slot == null)
+                    {
+                        request.HandleResponse(Error("no item " + guid + " to equip"));
+                        return;
+                    }
+                    taken.Add(slot);
+                }
+            }
+            List<string> returned = worn.FindAll(guid => !string.IsNullOrEmpty(guid) && System.Array.IndexOf(wanted, guid) < 0);
+            if (returned.Count > m_InventorySlots.FindAll(s => s.itemId < 0).Count + taken.Count)
+            {
+                request.HandleResponse(Error("no room for the items taken off"));
+                return;
+            }
+            foreach (InventorySlotData slot in taken)
+            {
+                slot.Reset();
+            }
+            foreach (string guid in returned)
+            {
+                CraftedItemData crafted = m_CraftedItems.Find(c => c.GUID == guid);
+                Add(crafted.blueprintID, 1, guid);
+            }
+            hero.equippedItems = wanted;
             JObject jObject = new JObject();
-            FillEquipData(jObject);
+            FillInventoryData(jObject);
+            jObject.Add("equippedItems", new JArray(wanted));
             request.HandleResponse(jObject);
+        }
+
+        /// <summary>
+        /// Buys items of the inventory ("sell": each one's id, a crafted item's GUID, the count)
+        /// for their sell value in gold ("gold" in the answer). The client's heroes ("owned") and
+        /// inventory ("inventory"), when sent with the sale, are taken first. Refused, with nothing
+        /// sold, when an item is not held.
+        /// </summary>
+        void Sell(Request request)
+        {
+            JObject payload = request.RawPayload;
+            if (payload[k_OwnedIndex] != null)
+            {
+                Handler<HeroHandler>().UpdateOwnedHeroes(payload.Value<JArray>(k_OwnedIndex));
+            }
+            if (payload[k_InventoryIndex] != null)
+            {
+                m_InventorySlots = payload.Value<JArray>(k_InventoryIndex).ToObject<List<InventorySlotData>>();
+            }
+            int gold = 0;
+            JArray sold = payload.Value<JArray>("sell");
+            foreach (JObject item in sold)
+            {
+                string guid = item.Value<string>("itemGuid");
+                int itemId = item.Value<int>("itemId");
+                int count = item.Value<int>("count");
+                if (!string.IsNullOrEmpty(guid) ? m_InventorySlots.Find(s => s.itemGuid == guid) == null : Count(itemId) < count)
+                {
+                    request.HandleResponse(Error("no item " + itemId + " to sell"));
+                    return;
+                }
+                gold += !string.IsNullOrEmpty(guid) ? new EquipableItem(m_CraftedItems.Find(c => c.GUID == guid)).GetSellValue() : ((Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId)).GetSellValue() * count;
+            }
+            foreach (JObject item in sold)
+            {
+                string guid = item.Value<string>("itemGuid");
+                if (!string.IsNullOrEmpty(guid))
+                {
+                    m_InventorySlots.Find(s => s.itemGuid == guid).Reset();
+                    m_CraftedItems.RemoveAll(c => c.GUID == guid);
+                }
+                else
+                {
+                    Take(item.Value<int>("itemId"), item.Value<int>("count"));
+                }
+            }
+            Handler<InventoryHandler>().Add(CURRENCY_IDs.GOLD, gold);
+            request.HandleResponse(new JObject { { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Converts cubelets of a kind ("type") from one tier to another ("fromTier", "toTier"):
+        /// the amount of the first tier goes; ten of a tier make one of the next, one makes ten of
+        /// the one below ("converted" in the answer). The new cubelets cost their tier's price in
+        /// gold ("gold"). Refused for too few cubelets, too little gold or no room.
+        /// </summary>
+        void ConvertCubelets(Request request)
+        {
+            JObject payload = request.RawPayload;
+            CUBELET_IDs type = (CUBELET_IDs)payload.Value<int>("type");
+            int fromTier = payload.Value<int>("fromTier");
+            int toTier = payload.Value<int>("toTier");
+            int amount = payload.Value<int>("amount");
+            int fromId = InventoryManager.GetCubeletItemId(type, fromTier);
+            int toId = InventoryManager.GetCubeletItemId(type, toTier);
+            int converted = toTier > fromTier ? CubeletsUtil.ApplyTierDecay(fromTier, toTier, amount) : CubeletsUtil.ApplyTierGrowth(fromTier, toTier, amount);
+            int gold = converted * CubeletsUtil.CreateCubeletGoldPrice(toTier).amount;
+            if (fromId < 0 || toId < 0 || amount <= 0 || converted <= 0 || Count(fromId) < amount)
+            {
+                request.HandleResponse(Error("not enough cubelets to convert"));
+                return;
+            }
+            if (Count(toId) == 0 && Count(fromId) > amount && m_InventorySlots.Find(s => s.itemId < 0) == null)
+            {
+                request.HandleResponse(Error("no room for the cubelets"));
+                return;
+            }
+            if (!Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, gold))
+            {
+                request.HandleResponse(Error("not enough gold to convert"));
+                return;
+            }
+            Take(fromId, amount);
+            Add(toId, converted);
+            request.HandleResponse(new JObject { { "converted", converted }, { "gold", gold } });
+        }
+
+        /// <summary>
+        /// The costume ("id") is unlocked for the player's heroes.
+        /// </summary>
+        void UnlockCostume(Request request)
+        {
+            int id = request.RawPayload.Value<int>(k_ServerIDIndex);
+            if (ObjectManagerHub.Instance.Static.CostumeFactory.GetBlueprint(id) == null)
+            {
+                request.HandleResponse(Error("no costume " + id));
+                return;
+            }
+            if (!m_Costumes.Contains(id))
+            {
+                m_Costumes.Add(id);
+            }
+            request.HandleResponse(new JObject { { "costumes", new JArray(m_Costumes) } });
         }
 
         void FillInventoryData(JObject data)
@@ -181,9 +342,9 @@ namespace Server.DServer
         }
 
         /// <summary>
-        /// Opens a chest of the inventory with a key of it ("type", "key"): both are used up.
-        /// The chest's contents come from its drop table, which the game's data does not hold
-        /// yet, so they are empty.
+        /// Opens a chest of the inventory with a key of it ("type", "key"): both are used up, and
+        /// the contents of the chest's drop spec (Data/Items/dropspecs: items and currencies, each
+        /// an id and an amount) go to the inventory and the wallet.
         /// </summary>
         void OpenChest(Request request)
         {
@@ -198,6 +359,21 @@ namespace Server.DServer
             Take(chestId, 1);
             Take(keyId, 1);
             JObject contents = new JObject { { "items", new JArray() }, { "currencies", new JArray() } };
+            foreach (JObject spec in JArray.Parse(Resources.Load<TextAsset>("Data/Items/dropspecs").text))
+            {
+                if (spec.Value<int>(k_ServerIDIndex) == chest.dropspec_id)
+                {
+                    contents = new JObject { { "items", spec["items"] }, { "currencies", spec["currencies"] } };
+                }
+            }
+            foreach (JToken item in contents.Value<JArray>("items"))
+            {
+                Add(item.Value<int>("id"), item.Value<int>("amount"));
+            }
+            foreach (JToken currency in contents.Value<JArray>("currencies"))
+            {
+                Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
+            }
             request.HandleResponse(new JObject { { "keyId", keyId }, { "contents", contents } });
         }
 

@@ -129,6 +129,22 @@ namespace Common.UI.Dialogs
 			}
 		}
 
+		/// <summary>
+		/// Drags the slot's item (when the grid lets its items be dragged) onto an equipment slot,
+		/// the hero or another inventory.
+		/// </summary>
+		private void OnDragStart()
+		{
+			if (allItemsDraggable && GetItem() != null)
+			{
+				DraggableItem draggable = DragUtil.CreateDraggableItem(this);
+				if (draggable != null)
+				{
+					draggable.Initialize(GetItem(), inventory);
+				}
+			}
+		}
+
 		public InfoData GetInfoText()
 		{
 			Item.Item item = GetItem();

@@ -3,8 +3,7 @@ using UnityEngine;
 namespace Common.UI.Elements
 {
 	/// <summary>
-	/// Shows one 3D model (an item's) under modelRoot in a dialog; a new model replaces the one
-	/// shown.
+	/// Shows one 3D model under modelRoot in a dialog; a new model replaces the one shown.
 	/// </summary>
 	public class ModelDisplay : MonoBehaviour
 	{
@@ -12,39 +11,39 @@ namespace Common.UI.Elements
 
 		private GameObject current;
 
-		private Common.Item.Item item;
-
 		/// <summary>
-		/// Shows the item's model; null shows nothing.
+		/// Shows the item's model, named after the item.
 		/// </summary>
 		public void SetItem(Common.Item.Item item)
 		{
 			this.item = item;
-			SetMesh(item != null ? item.CreateMesh() : null, string.Empty);
+			SetMesh(item == null ? null : item.CreateMesh(), item == null ? null : item.GetName());
 		}
 
+		/// <summary>
+		/// Shows no model.
+		/// </summary>
+		public void Reset()
+		{
+			SetItem(null);
+		}
+
+		private Common.Item.Item item;
+
+		/// <summary>
+		/// The item shown; null when none is.
+		/// </summary>
 		public Common.Item.Item GetItem()
 		{
 			return item;
 		}
 
 		/// <summary>
-		/// Turns the model back to how it was first shown.
-		/// </summary>
-		public void Reset()
-		{
-			if (current != null)
-			{
-				current.transform.localRotation = Quaternion.identity;
-			}
-		}
-
-		/// <summary>
-		/// Shows nothing.
+		/// Shows no model (as Reset).
 		/// </summary>
 		public void ClearDisplay()
 		{
-			SetItem(null);
+			Reset();
 		}
 
 		/// <summary>
