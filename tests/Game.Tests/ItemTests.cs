@@ -28,7 +28,7 @@ namespace Game.Tests
 			Host.Program.CreateFirstScene();
 			Engine.Run(10);
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
-			hub.HeroManager.SelectHero(hub.HeroManager.GetAliveHeroes().First(h => h.GetClass() == Class.warrior).GetID());
+			hub.HeroManager.SelectHero(hub.HeroManager.GetAliveHeroes().Where(h => h.GetClass() == Class.warrior).Min(h => h.GetID()));
 			return hub;
 		}
 
@@ -165,6 +165,163 @@ namespace Game.Tests
 			Assert.Equal(WEAPON_TYPE.GREATSWORD, hero.GetEquippedItems()[(int)ITEM_SLOT.RIGHTHAND].GetWeaponType());
 			Assert.Null(hero.GetEquippedItems()[(int)ITEM_SLOT.LEFTHAND]);
 			Assert.Equal(2, backpack.slots.Count(s => !s.IsEmpty() && s.GetItem() is EquipableItem e && e.GetWeaponType() == WEAPON_TYPE.SWORD));
+		}
+
+		static void Press(GameObject dialog, string action)
+		{
+			Click(dialog.transform.Find("Actions/" + action + "/Button"));
+		}
+
+		static int Count(int itemId)
+		{
+			return ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(itemId);
+		}
+
+		static int Gold()
+		{
+			return ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD);
+		}
+
+		[Fact]
+		public void TheBackpackUnlocksSlotsForSkullsAndItsGridsPageAndFilter()
+		{
+			ObjectManagerHub hub = NewPlayer(Slot(300, 1) + Slot(330, 3), 1);
+			GameObject overview = OpenOverview();
+			GameObject pages = overview.transform.Find("Inventory").gameObject;
+			pages.AddComponent<InventoryData>().SetData(hub.InventoryManager.GetInventory());
+			pages.SetActive(true);
+			Engine.Run(1);
+			PageNavBehaviour pageNav = pages.GetComponentInChildren<PageNavBehaviour>();
+			Assert.Equal(2, pageNav.PageCount);
+
+			Click(overview.transform.Find("Filter/Unlock/Button"));
+			Assert.Equal(20, hub.InventoryManager.GetInventory().slots.Count);
+			Assert.Equal(90, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
+			Assert.Equal(3, pageNav.PageCount);
+			Assert.Equal(TextUtil.FormatInteger(5), overview.transform.Find("Filter/Unlock/Slots").GetComponent<UILabel>().text);
+
+			for (int i = 0; i < 4; i++)
+			{
+				Click(overview.transform.Find("Filter/FilterButton"));
+			}
+			GameInventoryItem[] shown = overview.transform.Find("Filter/Items").GetComponentsInChildren<GameInventoryItem>().Where(c => !c.IsEmpty()).ToArray();
+			Assert.Equal(WEAPON_TYPE.SWORD, ((EquipableItem)shown.Single().GetItem()).GetWeaponType());
+			Assert.False(overview.transform.Find("Filter/Unlock").gameObject.activeSelf);
+
+			hub = StartGame();
+			Assert.Equal(20, hub.InventoryManager.GetInventory().slots.Count);
+		}
+
+		[Fact]
+		public void TheSelectedItemsActionsOpenAChestWithItsKeyLearnFromABookSellAndUse()
+		{
+			ObjectManagerHub hub = NewPlayer(Slot(300, 1) + Slot(310, 1) + Slot(340, 1) + Slot(350, 2));
+			GameObject overview = OpenOverview();
+			int gold = Gold();
+
+			Click(Cell(overview, i => i.itemType == ITEM_TYPE.CHEST));
+			Assert.False(overview.transform.Find("Actions/Learn/Button").gameObject.activeSelf);
+			Press(overview, "ChestUnlock");
+			GameObject chest = hub.DialogManager.GetDialog(DIALOG_TYPE.WING_CHEST_DIALOG);
+			Click(chest.transform.Find("Unlock"));
+			Assert.Equal(0, Count(300));
+			Assert.Equal(0, Count(310));
+			Assert.Equal(2, Count(330));
+			Assert.Equal(5, Count(400));
+			Assert.Equal(gold + 50, Gold());
+
+			Click(Cell(overview, i => i.itemType == ITEM_TYPE.SKILLBOOK));
+			Press(overview, "Learn");
+			Assert.Equal(340, hub.DialogManager.GetDialog(DIALOG_TYPE.LIBRARY_DIALOG).GetComponent<Village.UI.LibraryUI.LibraryData>().GetData().dataId);
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.LIBRARY_DIALOG, string.Empty);
+
+			Click(Cell(overview, i => i.itemType == ITEM_TYPE.SKILLBOOK));
+			Press(overview, "Sell");
+			Assert.Equal(1, Count(340));
+			Press(overview, "Sell");
+			Assert.Equal(0, Count(340));
+			Assert.Equal(gold + 70, Gold());
+
+			Click(Cell(overview, i => i.itemType == ITEM_TYPE.COMBINABLE), "OnDoubleClick");
+			Assert.Equal(1, Count(350));
+			hub = StartGame();
+			Assert.Equal(1, Count(350));
+			Assert.Equal(gold + 70, Gold());
+		}
+
+		[Fact]
+		public void CubeletsConvertInTheirDialogAndACraftedItemIsDismantledAfterItsTutorialAndConfirmation()
+		{
+			ObjectManagerHub hub = NewPlayer(Slot(400, 12), 1);
+			GameObject overview = OpenOverview();
+			int gold = Gold();
+
+			Click(Cell(overview, i => i.itemType == ITEM_TYPE.CUBELET));
+			Press(overview, "Convert");
+			GameObject dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_CUBELET_DIALOG);
+			Click(dialog.transform.Find("Convert"));
+			Assert.Equal(2, Count(400));
+			Assert.Equal(1, Count(401));
+			Assert.Equal(gold - 25, Gold());
+			Assert.Equal(TextUtil.FormatCount(2), dialog.transform.Find("LeftAmount").GetComponent<UILabel>().text);
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.HERO_CUBELET_DIALOG, string.Empty);
+
+			Click(Cell(overview, i => i is EquipableItem));
+			Press(overview, "Dismantle");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
+			Press(overview, "Dismantle");
+			GameObject popup = hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			Click(popup.transform.Find("Buttons").GetComponentsInChildren<UIButton>()[1]);
+			Assert.Empty(hub.InventoryManager.GetInventory().slots.Where(s => !s.IsEmpty() && s.GetItem() is EquipableItem));
+			Assert.Equal(gold - 25 + 25, Gold());
+
+			hub = StartGame();
+			Assert.Equal(1, Count(401));
+			Assert.Equal(gold, Gold());
+		}
+
+		[Fact]
+		public void APickedUpCostumeUnlocksAndTheCostumeListDressesTheHero()
+		{
+			ObjectManagerHub hub = NewPlayer("");
+			GameObject go = new GameObject("CostumePickup");
+			go.SetActive(false);
+			Game.Gameplay.CostumePickup pickup = go.AddComponent<Game.Gameplay.CostumePickup>();
+			pickup.itemMesh = new GameObject("Mesh").transform;
+			pickup.heroPrefab = new GameObject("HeroModel");
+			go.SetActive(true);
+			pickup.SetCostume(1);
+			pickup.PlayerPickup(new GameObject("Player"));
+			Engine.Run(1);
+			Assert.True(hub.InventoryManager.GetHeroCostumes().HasCostumeById(1));
+
+			GameObject overview = OpenOverview();
+			CostumeRef[] costumes = overview.transform.Find("Costumes").GetComponentsInChildren<CostumeRef>();
+			Assert.Equal(CostumeRef.State.Unlocked, costumes.Single(c => c.GetId() == 1).GetState());
+			Assert.Equal(CostumeRef.State.Locked, costumes.Single(c => c.GetId() == 2).GetState());
+			Click(costumes.Single(c => c.GetId() == 1));
+			Assert.Equal(1, hub.HeroManager.GetActiveHero().getHeroData().equippedCostume);
+
+			hub = StartGame();
+			Assert.True(hub.InventoryManager.GetHeroCostumes().HasCostumeById(1));
+			Assert.Equal(1, hub.HeroManager.GetActiveHero().getHeroData().equippedCostume);
+		}
+
+		[Fact]
+		public void TheBundlePickupListsTheLootAndClosesAfterOk()
+		{
+			ObjectManagerHub hub = NewPlayer("");
+			Common.Material.Loot loot = new Common.Material.Loot();
+			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 50));
+			loot.GetEquipables().Add(new Common.Material.Item(330, 2));
+			GameObject dialog = BundleUtil.ShowBundlePickupForLoot(loot, "header", "category", false, null, null);
+			Engine.Run(1);
+			Assert.Equal(2, dialog.transform.Find("Bundle/Items").GetComponent<RadioButtonGroup>().radioButtons.Count);
+			Assert.Equal("header", dialog.transform.Find("Header").GetComponent<UILabel>().text);
+
+			Click(dialog.transform.Find("Ok"));
+			Engine.RunFor(2f);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.BUNDLE_PICKUP_DIALOG));
 		}
 	}
 }

@@ -198,7 +198,13 @@ namespace UnityEngine
 			{
 				t.rotation = rotation.Value;
 			}
-			clone.activatePending = false;
+			foreach (Object copy in map.Values)
+			{
+				if (copy is GameObject go)
+				{
+					go.activatePending = false;
+				}
+			}
 			Engine.Activate(clone);
 			return map[original];
 		}
