@@ -48,7 +48,7 @@ namespace UIManagement
 					// Animating is false here, so no dialog spawns; only the cleanup below runs.
 					OnAnimationFinished();
 				}
-				else if( VillageCamera.GetLastAnimationState() == "!!ZOOMED_OUT" )
+				else if( VillageCamera.GetLastAnimationState() == Common.Util.LocaUtil.Get( Global.LOCALIZE_ANIMATIONSTATEMAIN ) )
 				{
 					animating = true;
 					

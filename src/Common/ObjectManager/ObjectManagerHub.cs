@@ -294,6 +294,8 @@ namespace Common.ObjectManager
 
 		public BuildingManager BuildingManager { get; private set; }
 
+		public ZoneController ZoneController { get; private set; }
+
 		/// <summary>The global cost modifiers (building upgrade costs...).</summary>
 		public GlobalModifiers Logic { get; private set; }
 
@@ -312,6 +314,7 @@ namespace Common.ObjectManager
 		{
 			HeroManager = new HeroManager();
 			BuildingManager = new BuildingManager();
+			ZoneController = new ZoneController();
 			foreach (BuildingBlueprint building in Static.BuildingInfo.GetBlueprints())
 			{
 				BuildingManager.AddBuilding((BUILDING_IDs)building.id, building, building.levels[0].level, 0);

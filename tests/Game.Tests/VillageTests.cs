@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Common.ObjectManager;
+using UIManagement;
+using UnityEngine;
+using Village;
+using Village.Buildings;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The village scene: its scripts are created as the scene would create them, after the login
+	/// has brought the player's state in; the jobs run through the game's classes and buttons.
+	/// </summary>
+	public class VillageTests
+	{
+		static VillageCamera camera;
+
+		/// <summary>Logs in, then creates the village scene's objects.</summary>
+		static void EnterVillage()
+		{
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			Application.LoadLevel(ObjectManagerHub.VillageScene);
+
+			GameObject heroes = new GameObject("HeroSelection");
+			HeroSelection selection = heroes.AddComponent<HeroSelection>();
+			selection.stageMapping = new List<HeroSelection.StageMapping>();
+			selection.stages = new HeroStage[0];
+
+			GameObject positions = new GameObject("CameraPositions");
+			new GameObject("townhall").transform.parent = positions.transform;
+			GameObject triggers = new GameObject("VillageTriggers");
+
+			GameObject cameraObject = new GameObject("VillageCamera");
+			cameraObject.AddComponent<AmplifyColorEffect>();
+			new GameObject("Light").AddComponent<Light>().transform.parent = cameraObject.transform;
+			camera = cameraObject.AddComponent<VillageCamera>();
+			camera.heroSelection = selection;
+			camera.cameraPositions = positions;
+			camera.villageTriggers = triggers;
+			camera.boxColliderToDisableOnZoom = new List<Collider>();
+			camera.animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
+
+			new GameObject("VillageController").AddComponent<VillageController>();
+			Engine.Run(3);
+		}
+
+		/// <summary>A building of the scene: its camera position and its trigger.</summary>
+		static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog)
+		{
+			GameObject position = new GameObject(name);
+			position.transform.parent = camera.cameraPositions.transform;
+			position.transform.position = new Vector3(3, 0, 4);
+			GameObject triggerObject = new GameObject(name);
+			triggerObject.transform.parent = camera.villageTriggers.transform;
+			triggerObject.AddComponent<Village.UI.BuildingOverviewDataRef>();
+			triggerObject.AddComponent<VisualBuilding>().buildingId = id;
+			UIDialogTrigger trigger = triggerObject.AddComponent<UIDialogTrigger>();
+			trigger.dialog = dialog;
+			trigger.animate = true;
+			trigger.dialogsToClose = new List<DIALOG_TYPE>();
+			return trigger;
+		}
+
+		[Fact]
+		public void EnteringTheVillageOpensItsHudAndTheVillageLevelIsTheKeeps()
+		{
+			EnterVillage();
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.INFOMODE));
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.HERO_HUD));
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.DEBUG_DIALOG));
+			Assert.Equal(1, ObjectManagerHub.Instance.BuildingManager.VillageLevel());
+		}
+
+		[Fact]
+		public void ATapOnABuildingZoomsToItAndOpensItsOverviewAndClosingItZoomsBack()
+		{
+			EnterVillage();
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			Assert.Equal(new Vector3(3, 0, 4), camera.transform.position);
+			Assert.Equal("weapon", VillageCamera.GetLastAnimationState());
+			GameObject overview = ui.GetDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Village.UI.BuildingOverviewController controller = overview.GetComponent<Village.UI.BuildingOverviewController>();
+			Assert.Equal("weapon", controller.header.text);
+			Assert.True(controller.buttons[1].gameObject.activeSelf);
+			Assert.False(controller.buttons[2].gameObject.activeSelf);
+
+			controller.OnClose();
+			Engine.RunFor(10f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG));
+			Assert.Equal(Vector3.zero, camera.transform.position);
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG));
+		}
+	}
+}
