@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using Common.Item;
 using Common.ObjectManager;
+using Newtonsoft.Json.Linq;
+using Server;
 using UIManagement;
 using UnityEngine;
 using Village;
@@ -45,6 +48,22 @@ namespace Game.Tests
 			camera.animationCurve = AnimationCurve.Linear(0, 0, 1, 1);
 
 			new GameObject("VillageController").AddComponent<VillageController>();
+			Engine.Run(3);
+		}
+
+		/// <summary>Sends the command as the game does and returns its answer.</summary>
+		static JObject Ask(string command, string payload)
+		{
+			JObject answer = null;
+			GameServer.Send(command, JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
+			Engine.Run(1);
+			return answer;
+		}
+
+		/// <summary>Taps the button and lets the frames run.</summary>
+		static void Click(Component button)
+		{
+			button.SendMessage("OnClick");
 			Engine.Run(3);
 		}
 
@@ -100,6 +119,47 @@ namespace Game.Tests
 			trigger.SendMessage("OnClick");
 			Engine.RunFor(10f);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG));
+		}
+	
+		[Fact]
+		public void AnUpgradeWaitsForTheKeepLevelThenTheServerRaisesTheBuilding()
+		{
+			EnterVillage();
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			BuildingManager buildings = ObjectManagerHub.Instance.BuildingManager;
+			Ask("inventory/set", "{ '0': 1000 }");
+			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			Click(ui.GetDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG).GetComponent<Village.UI.BuildingOverviewController>().buttons[1]);
+
+			Village.UI.UpgradeViewModelNew upgrade = ui.GetDialog(DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>();
+			Assert.Equal(1, upgrade.upgradeHeader.CurrentPage);
+			Assert.True(upgrade.buttonBuy.gameObject.activeSelf);
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(200), upgrade.labelButtonBuy.text);
+			Click(upgrade.buttonBuy);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
+			Assert.Equal(1, (int)buildings.GetBuilding(BUILDING_IDs.WEAPON).GetCurrentLevel().level);
+			ui.CloseDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			ui.CloseDialog(DIALOG_TYPE.UPGRADE_DIALOG);
+
+			buildings.GetBuilding(BUILDING_IDs.KEEP).GetComponent(BUILDING_COMPONENT_TYPE.UPGRADE).OpenDialog(null);
+			Engine.Run(3);
+			Click(ui.GetDialog(DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy);
+			Assert.Equal(2, buildings.VillageLevel());
+			ui.CloseDialog(DIALOG_TYPE.UPGRADE_DIALOG);
+
+			buildings.GetBuilding(BUILDING_IDs.WEAPON).GetComponent(BUILDING_COMPONENT_TYPE.UPGRADE).OpenDialog(null);
+			Engine.Run(3);
+			upgrade = ui.GetDialog(DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>();
+			Click(upgrade.buttonBuy);
+			Assert.Equal(2, (int)buildings.GetBuilding(BUILDING_IDs.WEAPON).GetCurrentLevel().level);
+			Assert.True(upgrade.labelNoMoreUpgrades.gameObject.activeSelf);
+			Assert.False(upgrade.buttonBuy.gameObject.activeSelf);
+			JObject village = Ask("building/all", "{}");
+			Assert.Equal(2, village["buildings"][1].Value<int>("level"));
+			Assert.Equal(300, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
 		}
 	}
 }

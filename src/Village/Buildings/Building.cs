@@ -323,11 +323,32 @@ namespace Village.Buildings
     }
 
     [Serializable]
-    public class BuildingBlueprint : Blueprint.Factory.BlueprintBase
+    public class BuildingBlueprint : Blueprint.Factory.BlueprintBase, Common.Type.IType
     {
         public CURRENCY_IDs currency;
 
         public List<BuildingLevel> levels;
+
+        /// <summary>
+        /// The name of the building's model, which places it on the upgrade screen
+        /// (BuildingUtil.GetBuildingsValues); null for the default place.
+        /// </summary>
+        public string model;
+
+        public string modelInstanceId()
+        {
+            return model;
+        }
+
+        public int GetTypeId()
+        {
+            return id;
+        }
+
+        public string GetTypeName()
+        {
+            return idString;
+        }
     }
 
     [Serializable]

@@ -1,5 +1,4 @@
 using Common.Material;
-using Common.Math;
 using Common.UI;
 using Common.UI.Elements;
 using Common.UI.Manager;
@@ -14,7 +13,6 @@ using Village.Buildings;
 using Village.Util;
 using Common.Util;
 using Common.Config;
-using Common.Tutorial;
 using Common.EventManagement;
 using UIManagement;
 
@@ -108,6 +106,40 @@ namespace Village.UI
             }
         }
         
+        /// <summary>
+        /// Shows the chosen page's level: its model, what it brings and what it costs to build.
+        /// Only the next level's page can be bought; the page past the last level tells that there
+        /// are no more upgrades.
+        /// </summary>
+        private void UpdatePreviewAndInfo(PageNavEvent e)
+        {
+            int pageLevel = data.GetLevelNumberAt(e.Index);
+            BuildingLevel next = data.GetNextLevel();
+            bool isNext = next != null && pageLevel == next.level;
+
+            foreach (Transform model in modelContainer)
+            {
+                Destroy(model.gameObject);
+            }
+            GameObject levelModel = BuildingUtil.GetModelForBuildingLevel(data, pageLevel);
+            if (levelModel != null)
+            {
+                NGUITools.AddChild(modelContainer.gameObject, levelModel);
+            }
+
+            labelNoMoreUpgrades.gameObject.SetActive(pageLevel == -1);
+            labelUpgradeInfoHeader.text = pageLevel == -1 ? string.Empty : BuildingUtil.GetBuildingUpgradeCostsForDisplay(data, pageLevel);
+            labelUpgradeInfoText.text = pageLevel == -1 ? string.Empty : BuildingUtil.GetBuildingStatsForDisplay(data, pageLevel);
+
+            buttonBuy.gameObject.SetActive(isNext);
+            if (isNext)
+            {
+                labelButtonBuy.text = TextUtil.FormatInteger(next.cost);
+                currencyIcon.spriteName = CurrencyUtil.GetCurrencyKey(data.GetBlueprint().currency);
+            }
+            enterButton.gameObject.SetActive(data.HasDialogComponent());
+        }
+
         //LOGIC
         
         public void UpgradeBuilding()

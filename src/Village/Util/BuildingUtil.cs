@@ -94,6 +94,28 @@ namespace Village.Util
             return data;
         }
 
+        /// <summary>
+        /// Places the upgrade screen's model parent for the building's model.
+        /// </summary>
+        public static void SetupModel(Transform modelParent, string modelInstanceId)
+        {
+            GetBuildingsValues(modelParent, modelInstanceId);
+        }
+
+        /// <summary>
+        /// The name of a level's page on the upgrade screen: the level and the keep level it
+        /// needs. Level -1 (past the last level) has no requirements.
+        /// </summary>
+        public static string GetUpgradeRequirements(Building building, int level)
+        {
+            BuildingLevel buildingLevel = building.FindLevel(level);
+            if (buildingLevel == null)
+            {
+                return string.Empty;
+            }
+            return Common.Util.LocaUtil.Get("BUILDING_UPGRADE_REQUIREMENTS", "%LEVEL%", Common.Util.TextUtil.FormatInteger(level), "%KEEP_LEVEL%", Common.Util.TextUtil.FormatInteger(buildingLevel.requiredKeepLevel));
+        }
+
         public static GameObject GetModelForBuilding(Building building, int offset = 0)
         {
             if(building == null)
