@@ -60,6 +60,26 @@ namespace Game.Tests
 			return answer;
 		}
 
+		/// <summary>Gives the player the items on the game server and brings them to the backpack.</summary>
+		static void GiveItems(params int[] itemIdsAndCounts)
+		{
+			for (int i = 0; i < itemIdsAndCounts.Length; i += 2)
+			{
+				Server.DServer.RequestHandler.Server.GetHandler<Server.DServer.ItemHandler>().Add(itemIdsAndCounts[i], itemIdsAndCounts[i + 1]);
+			}
+			GameServer.Send("item/all", null, ObjectManagerHub.Instance.InventoryManager.SetItems);
+			Engine.Run(1);
+		}
+
+		/// <summary>Taps the building, waits for the camera, and taps the overview's button.</summary>
+		static GameObject OpenFromOverview(UIDialogTrigger trigger, int button, DIALOG_TYPE dialog)
+		{
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			Click(ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG).GetComponent<Village.UI.BuildingOverviewController>().buttons[button]);
+			return ObjectManagerHub.Instance.DialogManager.GetDialog(dialog);
+		}
+
 		/// <summary>Taps the button and lets the frames run.</summary>
 		static void Click(Component button)
 		{
@@ -160,6 +180,42 @@ namespace Game.Tests
 			JObject village = Ask("building/all", "{}");
 			Assert.Equal(2, village["buildings"][1].Value<int>("level"));
 			Assert.Equal(300, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+		}
+	
+		[Fact]
+		public void CraftingAWeaponPaysTheTiersCostsAndPutsTheItemInTheBackpack()
+		{
+			EnterVillage();
+			Ask("inventory/set", "{ '0': 250 }");
+			GiveItems(400, 3);
+			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Village.UI.CraftingViewModel crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
+			Engine.Run(2);
+
+			Transform rows = crafting.recipeScrollView.transform;
+			Assert.True(rows.GetChild(0).gameObject.activeSelf);
+			Assert.False(rows.GetChild(1).gameObject.activeSelf);
+			Click(rows.GetChild(0));
+			Assert.Equal(Village.UI.CraftingState.GearSelection, crafting.stateMachine.GetCurrentState());
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(100), crafting.priceLabel.text);
+			Assert.Equal(Common.Util.TextUtil.FormatCapped(3, 2), crafting.ingredients[0].amountLabel.text);
+
+			Click(crafting.craftingButton);
+			Engine.RunFor(7f);
+			Assert.Equal(Village.UI.CraftingState.Result, crafting.stateMachine.GetCurrentState());
+			Assert.True(crafting.resultOverlay.activeSelf);
+			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			Assert.Equal(1, backpack.GetItemCount(400));
+			EquipableItem crafted = null;
+			foreach (InventorySlot slot in backpack.slots)
+			{
+				crafted = crafted ?? ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(slot.itemKey) as EquipableItem;
+			}
+			Assert.Equal("recipe_sword", crafted.ItemRecipeBlueprint().idString);
+			Assert.Equal(crafted.GetDisplayName(), crafting.attributesDisplay.itemName.text);
+			Assert.Equal(150, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(10, ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON).GetExperience());
 		}
 	}
 }

@@ -76,7 +76,7 @@ namespace Server.DServer
 
     /// <summary>
     /// Crafts the recipe's item at the level asked ("recipe_id", "level": the index of its cost
-    /// level): the level's gold is paid and the item goes into the inventory.
+    /// level): the level's cubelets and gold are paid and the item goes into the inventory.
     /// </summary>
     private void ConstructEquipableItem(Request req)
     {
@@ -89,17 +89,25 @@ namespace Server.DServer
         return;
       }
       var recipeLevel = cost.getLevels()[level];
+      var items = Handler<ItemHandler>();
+      if (recipeLevel.cubelets.Exists(c => c.amount > items.Count(Common.Item.InventoryManager.GetCubeletItemId(c.id, c.tier))))
+      {
+        req.HandleResponse(Error("missing cubelets"));
+        return;
+      }
       if (!Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost))
       {
         req.HandleResponse(Error("not enough gold"));
         return;
       }
+      recipeLevel.cubelets.ForEach(c => items.Take(Common.Item.InventoryManager.GetCubeletItemId(c.id, c.tier), c.amount));
       var item = ItemFactory.CreateCraftedItem(recipeId);
       item.itemTier = recipeLevel.tier;
       item.itemVariation = recipeLevel.variation_id;
       if (!Handler<ItemHandler>().AddCrafted(item))
       {
         Handler<InventoryHandler>().Add(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost);
+        recipeLevel.cubelets.ForEach(c => items.Add(Common.Item.InventoryManager.GetCubeletItemId(c.id, c.tier), c.amount));
         req.HandleResponse(Error("no room in the inventory"));
         return;
       }

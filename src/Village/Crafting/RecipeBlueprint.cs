@@ -60,7 +60,7 @@ namespace Village.Crafting
     }
 
     [Serializable]
-    public class RecipeBlueprint : BlueprintBase
+    public class RecipeBlueprint : BlueprintBase, Common.Type.IType
     {
         public RECIPE_TYPE type;
         public EQUIPABLE_ITEM_TYPE equipableItemType;
@@ -83,6 +83,16 @@ namespace Village.Crafting
         public RecipeJewelryAttributes jewelryAttributes;
 
         public int position;
+
+        public int GetTypeId()
+        {
+            return id;
+        }
+
+        public string GetTypeName()
+        {
+            return idString;
+        }
     }
 
     [Serializable]

@@ -164,6 +164,70 @@ namespace Village.UI
         /// </summary>
         private static float MIN_CRAFTING_TIME = 3.5f;
 
+        /// <summary>
+        /// Each state shows its own part of the screen and hides the others' parts; the forge
+        /// starts with InProgress and the result shows with Result. The recipes come from the game
+        /// server (Crafting/getRecipes), in the order of their blueprints' positions.
+        /// </summary>
+        public override void InitViewModel()
+        {
+            foreach (Ingredient ingredient in ingredients)
+            {
+                ingredientDictionary[ingredient.cubeletId] = ingredient;
+            }
+            GameObject[][] parts = {
+                new GameObject[] { recipeScrollView.gameObject, homeButton },
+                new GameObject[] { recipeLevelContainer, itemDisplayHeader },
+                new GameObject[] { inProgressOverlay },
+                new GameObject[] { resultOverlay, itemQualityLabel } };
+            stateMachine = new Common.UI.FSM.StateMachine();
+            for (int state = 0; state < parts.Length; state++)
+            {
+                List<Common.UI.FSM.StateModifier> modifiers = new List<Common.UI.FSM.StateModifier>();
+                for (int part = 0; part < parts.Length; part++)
+                {
+                    foreach (GameObject go in parts[part])
+                    {
+                        modifiers.Add(Common.UI.FSM.GameObjectModifier.Create(go, part == state));
+                    }
+                }
+                stateMachine.AddStates((CraftingState)state, modifiers.ToArray());
+            }
+            onStateChanged += OnStateEntered;
+            Common.EventManagement.Events.Instance.AddListener<SelectedUIEvent>(OnSelectedRecipe);
+            Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.Dispatcher.AddListener<BuildingComponentEvent<Village.Buildings.Workshop>>(OnWorkshopUpgrade);
+            progressBar.OnFormatNumber += FormatProgress;
+            SetState(CraftingState.RecipeSelection);
+            Server.GameServer.Send("Crafting/getRecipes", null, OnRecipes);
+        }
+
+        private void OnRecipes(Newtonsoft.Json.Linq.JObject answer)
+        {
+            recipes.Clear();
+            foreach (Newtonsoft.Json.Linq.JToken id in answer["recipes"])
+            {
+                recipes.Add((Recipe)Common.ObjectManager.ObjectManagerHub.Instance.Static.RecipeFactory.GetInstance((int)id));
+            }
+            recipes.Sort(CompareRecipesByPosition);
+            Refresh();
+        }
+
+        private void OnStateEntered(CraftingState state)
+        {
+            switch (state)
+            {
+                case CraftingState.GearSelection:
+                    ResetResultDisplay();
+                    break;
+                case CraftingState.InProgress:
+                    StartCraftingProgress();
+                    break;
+                case CraftingState.Result:
+                    ShowResult();
+                    break;
+            }
+        }
+
         // Updaters
 
         /// <summary>
@@ -178,7 +242,7 @@ namespace Village.UI
             recipeType = (Village.Crafting.RECIPE_TYPE)((IData<System.Enum>)GetComponent<RecipeTypeData>()).GetData();
             // The building is looked up from the recipe type, and every later level, xp and header
             // value is read from it.
-            building = Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.GetBuilding(Village.Util.BuildingUtil.TranslateRecipeTypeToBuildingType(recipeType));
+            building = Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.GetBuilding(Village.Util.BuildingUtil.ConvertRecipeTypeToBuildingID(recipeType));
 
             // Set the header label as well.
             headerLabel.text = Common.Util.TypeUtil.GetLocalizedTypeName(building);
@@ -319,7 +383,7 @@ namespace Village.UI
 
             // Set the cubelets.
             HashSet<Common.Item.CUBELET_IDs> picked = new HashSet<CUBELET_IDs>();
-            foreach (Cubelet cubelet in ((IMaterials)recipe).GetMaterials())
+            foreach (Cubelet cubelet in ((IMaterials)recipe).GetCubelets())
             {
                 // Records which ingredient slots were filled in this pass, so the loop below
                 // leaves them untouched.
@@ -373,20 +437,20 @@ namespace Village.UI
             if(!Tutorial.TutorialInfoUI.WasTriggeredBefore(info_title))
             {
                 // You can only tutorial if you don't own any of the items.
-                Inventory inventory = Common.ObjectManager.ObjectManagerHub.Instance.StorageManager.GetVillageInventory();
+                Inventory inventory = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory();
                 bool owned_all_ingredients = true;
 
                 // Check to see if we ever owned that stuff.
-                foreach (Cubelet cubelet in ((IMaterials)recipe).GetMaterials())
+                foreach (Cubelet cubelet in ((IMaterials)recipe).GetCubelets())
                 {
                     // Materials with an amount of zero are not required and are skipped.
                     if (cubelet.amount != 0)
                     {
                         // Check to see if the villager owns enough of this stuff now.
-                        int cubelet_count = Common.ObjectManager.ObjectManagerHub.Instance.StorageManager.GetMaterials().GetItemCount(cubelet.id, cubelet.tier);
+                        int cubelet_count = inventory.GetItemCount(InventoryManager.GetCubeletItemId(cubelet.id, cubelet.tier));
                         // Overwritten for each material, so it only reflects the material checked
                         // last.
-                        owned_all_ingredients = inventory.HasEnoughCubelet(cubelet_count, cubelet.amount);
+                        owned_all_ingredients = cubelet_count >= cubelet.amount;
 
                         // Stops at the first missing material, so the info is triggered at most
                         // once per call.
@@ -432,7 +496,7 @@ namespace Village.UI
         {
             // The state switches before listeners are told, so handlers of onStateChanged already
             // see the new state as current.
-            stateMachine.SwitchState(state);
+            stateMachine.ChangeState(state);
 
             // Trigger the event.
             if(onStateChanged != null)
@@ -463,7 +527,7 @@ namespace Village.UI
         {
             // The notification list is hidden during the forge and restored in ShowResult, so the
             // two calls come as a pair.
-            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.NotificationList.Hide();
+            Common.ObjectManager.ObjectManagerHub.Instance.notificationManager.BlockNotifications(true);
             // Must be set before the craft request finishes, since OnCraftingFinished measures the
             // elapsed time from this value.
             craftingStartTime = Time.unscaledTime;
@@ -479,7 +543,7 @@ namespace Village.UI
         /// </summary>
         public void ShowResult()
         {
-            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.NotificationList.Restore();
+            Common.ObjectManager.ObjectManagerHub.Instance.notificationManager.BlockNotifications(false);
             resultDescription.text = Common.Util.LocaUtil.GetText(recipe.GetBlueprint().idString + Common.Util.LocaUtil.DescSuffix);
             resultDisplay.GetComponent<TweenPosition>().PlayForward();
         }
@@ -513,7 +577,7 @@ namespace Village.UI
                 // value never carries over.
                 recipe.IsUpgrade = useTutorialRecipeRequest;
                 // Create the items inside of the inventory.
-                CreateUtil.CreateItem(
+                CreateUtil.Create(
                     recipe,
                     new CreateFinished(OnCraftingFinished),
                     new CreateUtil.CreationStarted(OnCraftingStarted),

@@ -12,6 +12,22 @@ namespace Common.UI.Elements
 		private GameObject current;
 
 		/// <summary>
+		/// Shows the item's model, named after the item.
+		/// </summary>
+		public void SetItem(Common.Item.Item item)
+		{
+			SetMesh(item == null ? null : item.CreateMesh(), item == null ? null : item.GetName());
+		}
+
+		/// <summary>
+		/// Shows no model.
+		/// </summary>
+		public void Reset()
+		{
+			SetMesh(null, null);
+		}
+
+		/// <summary>
 		/// Puts the model (an instance the caller made) in place of the shown one; a non-empty
 		/// name renames it.
 		/// </summary>

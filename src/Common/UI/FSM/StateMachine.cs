@@ -19,6 +19,12 @@ namespace Common.UI.FSM
 			states[state] = modifiers;
 		}
 
+		/// <summary>The state last changed to; null before the first change.</summary>
+		public Enum GetCurrentState()
+		{
+			return current;
+		}
+
 		public void ChangeState(Enum state)
 		{
 			StateModifier[] modifiers;
