@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Common.UI.Elements
 {
 	/// <summary>
-	/// Shows one 3D model under modelRoot in a dialog; a new model replaces the one shown.
+	/// Shows one 3D model (an item's) under modelRoot in a dialog; a new model replaces the one
+	/// shown.
 	/// </summary>
 	public class ModelDisplay : MonoBehaviour
 	{
@@ -11,20 +12,39 @@ namespace Common.UI.Elements
 
 		private GameObject current;
 
+		private Common.Item.Item item;
+
 		/// <summary>
-		/// Shows the item's model, named after the item.
+		/// Shows the item's model; null shows nothing.
 		/// </summary>
 		public void SetItem(Common.Item.Item item)
 		{
-			SetMesh(item == null ? null : item.CreateMesh(), item == null ? null : item.GetName());
+			this.item = item;
+			SetMesh(item != null ? item.CreateMesh() : null, string.Empty);
+		}
+
+		public Common.Item.Item GetItem()
+		{
+			return item;
 		}
 
 		/// <summary>
-		/// Shows no model.
+		/// Turns the model back to how it was first shown.
 		/// </summary>
 		public void Reset()
 		{
-			SetMesh(null, null);
+			if (current != null)
+			{
+				current.transform.localRotation = Quaternion.identity;
+			}
+		}
+
+		/// <summary>
+		/// Shows nothing.
+		/// </summary>
+		public void ClearDisplay()
+		{
+			SetItem(null);
 		}
 
 		/// <summary>
