@@ -80,7 +80,8 @@ namespace Server
         "MessageHandler",
         "QuestHandler",
         "SkillHandler",
-        "StatHandler"
+        "StatHandler",
+        "TimedChestHandler"
       };
       handlerNames = handlers;
       gameID = string.Empty;

@@ -87,7 +87,7 @@ namespace Game.Tests
 			Engine.Run(3);
 		}
 
-		/// <summary>A building of the scene: its camera position and its trigger.</summary>
+		/// <summary>A building of the scene (or, for NONE, another tap target): its camera position and its trigger.</summary>
 		static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog)
 		{
 			GameObject position = new GameObject(name);
@@ -95,8 +95,11 @@ namespace Game.Tests
 			position.transform.position = new Vector3(3, 0, 4);
 			GameObject triggerObject = new GameObject(name);
 			triggerObject.transform.parent = camera.villageTriggers.transform;
-			triggerObject.AddComponent<Village.UI.BuildingOverviewDataRef>();
-			triggerObject.AddComponent<VisualBuilding>().buildingId = id;
+			if (id != BUILDING_IDs.NONE)
+			{
+				triggerObject.AddComponent<Village.UI.BuildingOverviewDataRef>();
+				triggerObject.AddComponent<VisualBuilding>().buildingId = id;
+			}
 			UIDialogTrigger trigger = triggerObject.AddComponent<UIDialogTrigger>();
 			trigger.dialog = dialog;
 			trigger.animate = true;
@@ -216,6 +219,47 @@ namespace Game.Tests
 			Assert.Equal(crafted.GetDisplayName(), crafting.attributesDisplay.itemName.text);
 			Assert.Equal(150, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
 			Assert.Equal(10, ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON).GetExperience());
+		}
+	
+		[Fact]
+		public void TheFreeTimedChestOpensWhenItsTimeIsUpGivesItsRewardsAndStartsItsTimeAgain()
+		{
+			EnterVillage();
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			UIDialogTrigger trigger = AddBuilding("chests", BUILDING_IDs.NONE, DIALOG_TYPE.TIMED_CHEST_DIALOG);
+			Engine.Frame();
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			Village.TimedChests.TimedChestViewModel chests = ui.GetDialog(DIALOG_TYPE.TIMED_CHEST_DIALOG).GetComponent<Village.TimedChests.TimedChestViewModel>();
+			Assert.True(chests.freeChestDisplay.gameObject.activeSelf);
+			Assert.False(chests.rewards.gameObject.activeSelf);
+			Assert.Equal(Common.Util.LocaUtil.GetText("TIMED_CHEST_READY"), chests.freeChestDisplay.timeLabel.text);
+
+			Click(chests.freeChestDisplay.rewardButton);
+			Village.TimedChests.TimedChestUnlockingDisplay unlock = chests.unlockDisplay;
+			Assert.True(chests.rewards.gameObject.activeSelf);
+			Assert.True(unlock.freeButton.gameObject.activeSelf);
+			Assert.False(unlock.premiumButton.gameObject.activeSelf);
+			Click(unlock.freeButton);
+			Engine.RunFor(1f);
+			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Purchase, unlock.purchaseState.GetCurrentState());
+			Assert.True(unlock.rewards.transform.GetChild(0).GetComponent<Common.UI.Elements.GenericRewardDisplay>().genericAmount.text.Length > 0);
+
+			Click(unlock.tapToContinue);
+			Engine.RunFor(2f);
+			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Rewards, unlock.purchaseState.GetCurrentState());
+			Click(unlock.tapToContinue);
+			Engine.RunFor(2f);
+			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Idle, unlock.purchaseState.GetCurrentState());
+			Assert.True(chests.freeChestDisplay.gameObject.activeSelf);
+			Assert.Equal(100, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(100, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.False(ObjectManagerHub.Instance.TimedChestManager.GetChest(false).CanUpgrade());
+
+			Click(chests.freeChestDisplay.rewardButton);
+			Click(unlock.freeButton);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
+			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Idle, unlock.purchaseState.GetCurrentState());
 		}
 	}
 }

@@ -243,6 +243,7 @@ namespace Common.ObjectManager
 				QuestList.Initialize(quests);
 			});
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
+			GameServer.Send("timedchest/all", null, TimedChestManager.SetChests);
 			GameServer.Send("building/all", null, village =>
 			{
 				foreach (JToken building in village["buildings"])
@@ -296,6 +297,8 @@ namespace Common.ObjectManager
 
 		public ZoneController ZoneController { get; private set; }
 
+		public Village.TimedChests.TimedChestManager TimedChestManager { get; private set; }
+
 		/// <summary>The global cost modifiers (building upgrade costs...).</summary>
 		public GlobalModifiers Logic { get; private set; }
 
@@ -315,6 +318,7 @@ namespace Common.ObjectManager
 			HeroManager = new HeroManager();
 			BuildingManager = new BuildingManager();
 			ZoneController = new ZoneController();
+			TimedChestManager = new Village.TimedChests.TimedChestManager();
 			foreach (BuildingBlueprint building in Static.BuildingInfo.GetBlueprints())
 			{
 				BuildingManager.AddBuilding((BUILDING_IDs)building.id, building, building.levels[0].level, 0);

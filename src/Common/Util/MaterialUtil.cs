@@ -11,6 +11,14 @@ namespace Common.Util
 		static public float FloatValueThree;
 		static public float FloatValueFour;
 
+		/// <summary>
+		/// A copy of each reward, so a screen can change its copies (their chances) freely.
+		/// </summary>
+		static public List<Common.Material.GenericLoot> CloneMaterial( List<Common.Material.GenericLoot> loot )
+		{
+			return loot.ConvertAll( l => new Common.Material.GenericLoot( l.GetItem(), l.amount ) { id_string = l.id_string, icon = l.icon, chance = l.chance, badge = l.badge } );
+		}
+
 		static public Material CloneWithShader( Material original, Dictionary<string, string> givenDict, string defaultShader = null, string[] exceptionShaderNames = null )
 		{
 			// Copies the material first so the original's shader is left untouched.

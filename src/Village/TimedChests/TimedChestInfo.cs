@@ -15,7 +15,7 @@ namespace Village.TimedChests
 
 		protected override BlueprintBase ParseBlueprint(JObject json)
 		{
-			return json.ToObject<BlueprintBase>();
+			return json.ToObject<TimedChestBlueprint>();
 		}
 	}
 }

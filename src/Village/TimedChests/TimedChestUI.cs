@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Common.Material;
+using Common.ObjectManager;
 using Common.UI;
 using Common.UI.Elements;
 using Common.UI.FSM;
@@ -38,8 +39,8 @@ namespace Village.TimedChests
         public delegate void StateChanged(PurchaseState newState);
         public event StateChanged OnPurchaseStateChanged;
 
-        public StateMachine chestState = StateMachine.c83e7fe3edf87307c4ec844d6f5d1c8a5<ChestState>();
-        public StateMachine purchaseState = StateMachine.c83e7fe3edf87307c4ec844d6f5d1c8a5<PurchaseState>();
+        public StateMachine chestState = new StateMachine();
+        public StateMachine purchaseState = new StateMachine();
 
         public UILabel nameLabel;
         public UILabel descLabel;
@@ -134,16 +135,16 @@ namespace Village.TimedChests
 
         private void UpdateData()
         {
-            nameLabel.text = chest.cdd88007e168f0fb9f4ea73ad4a26d0e1();
-            descLabel.text = chest.c0198c268ebaabf4f239fdf8737508c42();
-            UpdateTime(chest.cbe729f3d365490441876847927dc7dc8());
+            nameLabel.text = chest.GetName();
+            descLabel.text = chest.GetDescription();
+            UpdateTime(chest.GetTimeLeft());
             // The premium price is shown in SKULLS currency.
-            UIUtil.ShowCost(premiumButton.gameObject, new Currency(global::Common.Item.CURRENCY_IDs.SKULLS, chest.cf1992f099b6dbbff4a45f81e3ddf2f3d()));
+            UIUtil.ShowCost(premiumButton.gameObject, new Currency(global::Common.Item.CURRENCY_IDs.SKULLS, chest.GetPrice()));
         }
 
         private void UpdateTime(int timeLeft)
         {
-            TimedChestHelper.cf12219682b288803d9c476e2da6e19ed(timeLabel, timeLeft);
+            TimedChestHelper.SetTime(timeLabel, timeLeft);
 
         }
         /// <summary>
@@ -162,11 +163,11 @@ namespace Village.TimedChests
         {
             if (observer != null)
             {
-                chestState.c320c546fe81acd8a4fc3461028268adc((Enum)(observer.premium ? ChestState.Premium : ChestState.Free));
+                chestState.ChangeState((Enum)(observer.premium ? ChestState.Premium : ChestState.Free));
             }
             else
             {
-                chestState.c320c546fe81acd8a4fc3461028268adc(ChestState.Free);
+                chestState.ChangeState(ChestState.Free);
             }
         }
 
@@ -176,7 +177,7 @@ namespace Village.TimedChests
         /// </summary>
         public void UpdatePurchaseState(PurchaseState state)
         {
-            this.purchaseState.c320c546fe81acd8a4fc3461028268adc(state);
+            this.purchaseState.ChangeState(state);
 
             if (OnPurchaseStateChanged != null)
                 OnPurchaseStateChanged(state);
@@ -185,11 +186,11 @@ namespace Village.TimedChests
             // whole purchase flow.
             if (state == PurchaseState.Idle)
             {
-                ObjectManagerHub.Instance.DialogManager.NotificationList.Restore();
+                ObjectManagerHub.Instance.notificationManager.BlockNotifications(false);
             }
             else
             {
-                ObjectManagerHub.Instance.DialogManager.NotificationList.Hide();
+                ObjectManagerHub.Instance.notificationManager.BlockNotifications(true);
             }
         }
         /// <summary>
@@ -198,13 +199,13 @@ namespace Village.TimedChests
         /// </summary>
         private void CheckPurchaseInit()
         {
-            if (chest.cbe729f3d365490441876847927dc7dc8() > 0)
+            if (chest.GetTimeLeft() > 0)
             {
                 TimedChestUtil.ShowGenericPopup();
             }
             else
             {
-                chest.c2bc451df82680169b1e11032de305e17(OnFinishedPurchase, OnStartedPurchase, gameObject);
+                chest.Unlock(OnFinishedPurchase, OnStartedPurchase, gameObject);
             }
         }
 
@@ -268,7 +269,7 @@ namespace Village.TimedChests
         private void SwitchToPurchaseState()
         {
             UpdatePurchaseState(PurchaseState.Purchase);
-            rewards.Set(chest.c5b5ca76264bebbfc0854c299403ef9bb());
+            rewards.Set(chest.GetReceivedRewards());
         }
 
         /// <summary>
@@ -277,7 +278,7 @@ namespace Village.TimedChests
         /// </summary>
         private void ContinueTapped()
         {
-            var purchase = (PurchaseState) purchaseState.c36a54ed3dfe56a290ecda1cac0af04ea();
+            var purchase = (PurchaseState) purchaseState.GetCurrentState();
             switch (purchase)
             {
                 case PurchaseState.Purchase:
@@ -298,7 +299,7 @@ namespace Village.TimedChests
         /// </summary>
         private void SwitchToRewardsCollectedState()
         {
-            chest.c1dc8d597f0a38ee35a5a3eb76ff4a9e3();
+            chest.CollectRewards();
             foreach (var countDown in countDowns)
             {
                 countDown.StartCount();
@@ -346,10 +347,10 @@ namespace Village.TimedChests
         /// </summary>
         public static void ApplyChestStateModifiers(TimedChestUnlockingDisplay display, TimedChestUnlockingDisplay.ChestState state, List<GameObject> shownObjects, List<GameObject> hiddenObjects)
         {
-            display.chestState.c32bba749f02c7740700b072f95ea1e37(state, GameObjectModifier.c31c67bafb7756defdea2004f49598d7d(shownObjects.ToArray()));
-            display.chestState.c32bba749f02c7740700b072f95ea1e37(state, GameObjectModifier.cacf2fd61460a18213409b93108af4a02(hiddenObjects.ToArray()));
-            display.chestState.c0eea9765dcd8741a32427650b0d9113e(state, new AnimationSetToStartModifier(display.freeAnimation,  "Chest_Free_Idle"));
-            display.chestState.c0eea9765dcd8741a32427650b0d9113e(state, new AnimationSetToStartModifier(display.premiumAnimation,  "Chest_Premium_Idle"));
+            display.chestState.AddStates(state, GameObjectModifier.Activate(shownObjects.ToArray()));
+            display.chestState.AddStates(state, GameObjectModifier.CreateFromArray(hiddenObjects.ToArray()));
+            display.chestState.AddStates(state, new AnimationSetToStartModifier(display.freeAnimation,  "Chest_Free_Idle"));
+            display.chestState.AddStates(state, new AnimationSetToStartModifier(display.premiumAnimation,  "Chest_Premium_Idle"));
         }
 
         public static void BuildStateMachines(TimedChestUnlockingDisplay display)
@@ -365,9 +366,9 @@ namespace Village.TimedChests
         private static void SetupIdleState(TimedChestUnlockingDisplay display)
         {
             AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.Idle, true);
-            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.Idle, new StateModifier[]
+            display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.Idle, new StateModifier[]
             {
-                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                GameObjectModifier.Deactivate(display.rewardContainer, true),
                 new TweenSetToStartModifier(display.chestPosition, true),
                 new TweenSetToStartModifier(display.chestScale, true)
             });
@@ -376,9 +377,9 @@ namespace Village.TimedChests
         private static void SetupTransitionToPurchaseState(TimedChestUnlockingDisplay display)
         {
             AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.TransitionToPurchase, false);
-            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.TransitionToPurchase, new StateModifier[]
+            display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.TransitionToPurchase, new StateModifier[]
             {
-                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                GameObjectModifier.Deactivate(display.rewardContainer, true),
                 new TweenForwardModifier(display.chestPosition, false, false),
                 new TweenForwardModifier(display.chestScale, false, false)
             });
@@ -391,12 +392,12 @@ namespace Village.TimedChests
         private static void SetupPurchaseState(TimedChestUnlockingDisplay display)
         {
             AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.Purchase, false);
-            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.Purchase, new StateModifier[]
+            display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.Purchase, new StateModifier[]
             {
-                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                GameObjectModifier.Deactivate(display.rewardContainer, true),
                 new TweenSetToEndModifier(display.chestPosition, false),
                 new TweenSetToEndModifier(display.chestScale, false),
-                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.tapToContinue.gameObject, true),
+                GameObjectModifier.Activate(display.tapToContinue.gameObject, true),
                 new LabelLocaModifier("TIMED_CHEST_REWARDS_COLLECT_BUTTON", display.tapToContinueLabel, false)
             });
         }
@@ -408,9 +409,9 @@ namespace Village.TimedChests
         private static void SetupPurchaseFinishedState(TimedChestUnlockingDisplay display)
         {
             AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, false);
-            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, new StateModifier[]
+            display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, new StateModifier[]
             {
-                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.rewardContainer, true),
+                GameObjectModifier.Deactivate(display.rewardContainer, true),
                 new TweenSetToEndModifier(display.chestPosition, false),
                 new TweenSetToEndModifier(display.chestScale, false),
                 new AnimationPlayModifier(display.premiumAnimation, "Chest_Premium_Idle"),
@@ -421,7 +422,7 @@ namespace Village.TimedChests
 
             foreach (var glow in display.chestGlows)
             {
-                display.purchaseState.c0eea9765dcd8741a32427650b0d9113e(TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, new DelayedGameObjectModifier(glow, true, 0.85f));
+                display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.PurchaseFinished, new DelayedGameObjectModifier(glow, true, 0.85f));
             }
         }
 
@@ -432,18 +433,18 @@ namespace Village.TimedChests
         private static void SetupRewardsState(TimedChestUnlockingDisplay display)
         {
             AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.Rewards, false);
-            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.Rewards, new StateModifier[]
+            display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.Rewards, new StateModifier[]
             {
-                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.tapToContinue.gameObject, true),
+                GameObjectModifier.Activate(display.tapToContinue.gameObject, true),
                 new LabelLocaModifier("TIMED_CHEST_REWARDS_COMPLETE_CONTINUE", display.tapToContinueLabel, false),
                 new WidgetColliderResize(display.tapCollider),
-                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rewardContainer, true),
+                GameObjectModifier.Activate(display.rewardContainer, true),
                 new TweenForwardModifier(display.rewardChestPosition, true, false),
                 new TweenForwardModifier(display.rewardChestScale, true, false),
                 new TweenForwardModifier(display.rewardScrollScale, true, false),
                 new AnimationSetToEndModifier(display.premiumAnimation,  "Chest_Premium_Idle"),
                 new AnimationSetToEndModifier(display.freeAnimation,  "Chest_Free_Idle"),
-                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rays, true)
+                GameObjectModifier.Activate(display.rays, true)
             });
             AddChestGlows(TimedChestUnlockingDisplay.PurchaseState.Rewards, display);
         }
@@ -455,17 +456,17 @@ namespace Village.TimedChests
         private static void SetupRewardsCollectedState(TimedChestUnlockingDisplay display)
         {
             AddDisabledWhilePurchasing(display, TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, false);
-            display.purchaseState.c32bba749f02c7740700b072f95ea1e37(TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, new StateModifier[]
+            display.purchaseState.AddStates(TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, new StateModifier[]
             {
-                GameObjectModifier.ca7a3ff2e67d6c51826b0b5612e3f3334(display.tapToContinue.gameObject, true),
-                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rewardContainer, true),
+                GameObjectModifier.Deactivate(display.tapToContinue.gameObject, true),
+                GameObjectModifier.Activate(display.rewardContainer, true),
                 new TweenSetToEndModifier(display.rewardChestPosition, false),
                 new TweenSetToEndModifier(display.rewardChestScale, false),
                 new TweenSetToEndModifier(display.rewardScrollScale, true),
                 new AnimationSetToEndModifier(display.premiumAnimation,  "Chest_Premium_Idle"),
                 new AnimationSetToEndModifier(display.freeAnimation,  "Chest_Free_Idle"),
                 new InvokeUnscaled(display.SwitchToIdleState, 1f),
-                GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(display.rays, true)
+                GameObjectModifier.Activate(display.rays, true)
             });
             AddChestGlows(TimedChestUnlockingDisplay.PurchaseState.RewardsCollected, display);
         }
@@ -474,7 +475,7 @@ namespace Village.TimedChests
         {
             foreach (var current in display.chestGlows)
             {
-                display.purchaseState.c0eea9765dcd8741a32427650b0d9113e(state, GameObjectModifier.c71414f57396dbd47eccfca2ceccaf4b8(current, true));
+                display.purchaseState.AddStates(state, GameObjectModifier.Activate(current, true));
             }
         }
 
@@ -489,13 +490,13 @@ namespace Village.TimedChests
             GameObjectModifier[] modifiers;
             if (enabled)
             {
-                modifiers = GameObjectModifier.c31c67bafb7756defdea2004f49598d7d(display.disabledWhilePurchasing.ToArray());
+                modifiers = GameObjectModifier.Activate(display.disabledWhilePurchasing.ToArray());
             }
             else
             {
-                modifiers = GameObjectModifier.cacf2fd61460a18213409b93108af4a02(display.disabledWhilePurchasing.ToArray());
+                modifiers = GameObjectModifier.CreateFromArray(display.disabledWhilePurchasing.ToArray());
             }
-            stateMachine.c32bba749f02c7740700b072f95ea1e37(state, modifiers);
+            stateMachine.AddStates(state, modifiers);
         }
     }
 

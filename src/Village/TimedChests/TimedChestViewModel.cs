@@ -7,6 +7,7 @@ using Common.UI.Manager;
 using Common.UI.FSM;
 using Common.Item;
 using Common.Hero;
+using Common.Util;
 
 namespace Village.TimedChests
 {
@@ -33,7 +34,7 @@ namespace Village.TimedChests
 
         public event StateChanged StateChangedEvent;
 
-        private StateMachine fsm = StateMachine.Create<State>();
+        private StateMachine fsm = new StateMachine();
 
         public override void InitViewModel()
         {
@@ -63,7 +64,7 @@ namespace Village.TimedChests
         
         private void AddOverviewState()
         {
-            fsm.AddState(
+            fsm.AddStates(
                 State.Overview,
                 GameObjectModifier.Activate(freeChestDisplay.gameObject, true),
                 GameObjectModifier.Activate(premiumChestDisplay.gameObject, true),
@@ -73,7 +74,7 @@ namespace Village.TimedChests
 
         private void AddRewardsState()
         {
-            fsm.AddState(
+            fsm.AddStates(
                 State.Rewards,
                 GameObjectModifier.Deactivate(freeChestDisplay.gameObject, true),
                 GameObjectModifier.Deactivate(premiumChestDisplay.gameObject, true),
@@ -115,7 +116,7 @@ namespace Village.TimedChests
 
         public void OnHistoryBack()
         {
-            State curState = (State)fsm.getCurrentState();
+            State curState = (State)fsm.GetCurrentState();
 
             // In Rewards, the unlock display gets the back action first. The view returns to
             // Overview only if the unlock display did not handle it and no purchase is in progress
@@ -125,7 +126,7 @@ namespace Village.TimedChests
                 if (!unlockDisplay.HandleHistoryBack())
                 {
                     // purchase state idle
-                    if((TimedChestUnlockingDisplay.PurchaseState)unlockDisplay.purchaseState.getCurrentState() == TimedChestUnlockingDisplay.PurchaseState.Idle)
+                    if((TimedChestUnlockingDisplay.PurchaseState)unlockDisplay.purchaseState.GetCurrentState() == TimedChestUnlockingDisplay.PurchaseState.Idle)
                     {
                         SetState(State.Overview);
                     }

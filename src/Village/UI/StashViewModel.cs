@@ -108,7 +108,7 @@ namespace Village.UI {
 		 */
 		public void OnSellButtonClicked() {
 			// Selling and selection are both ignored while this flag on the same manager is set.
-			if( ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().get_c627f438086d3261795a9cc238d8adb08() )
+			if( GameServer.IsBusy )
 				return;
 
 			if(selectedItem.IsEmpty())
@@ -116,22 +116,22 @@ namespace Village.UI {
 
 			DraggableItem.CancelDrag();
 			ItemSeller seller = new ItemSeller(selectedItem.GetInventory());
-			seller.cb519bbe7b23ae8efb82e19a4905213de(selectedItem.GetItem());
-			seller.c608b3c4c97a53ce311d7abe7b26d1c40(SellDone);
+			seller.AddItem(selectedItem.GetItem());
+			seller.SetItemRemovedListener(SellDone);
 			
 			// Unsaved moves in either panel go into the same composite request as the sale, with
 			// the save delegate ahead of the sell delegate. The dirty flags are cleared after
 			// sending so OnDestroy does not save them again.
 			if(leftInventory.IsDirty || rightInventory.IsDirty) {
 				CompositeRequest request = new CompositeRequest("cmd_save_inventory", null, RequestType.Normal);
-				request.AddDelegate(ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().c3fe3894afdb2c4a5bbbd7c3ae1f8a871);
-				request.AddDelegate(seller.c758231e6da786a8de6a7799a18c1567d);
+				request.AddDelegate(ObjectManagerHub.Instance.InventoryManager.DataChanged);
+				request.AddDelegate(seller.SellDataChanged);
 				request.Run(null);
 				GameServer.Send(request);
 				leftInventory.IsDirty = rightInventory.IsDirty = false;
 			} else {
 				// With nothing unsaved, the seller runs without a preceding save.
-				seller.c8fb446924315a19846bd49294c2bbf55();
+				seller.SellItems();
 			}
 		}
 
@@ -194,7 +194,7 @@ namespace Village.UI {
 		 * Will be invoked whenever someone if selecting a UI element. Display item and infos
 		 */
 		private void OnSelectedUIElement(SelectedUIEvent e) {
-			if(ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().get_c627f438086d3261795a9cc238d8adb08())
+			if(GameServer.IsBusy)
 				return;
 
 			//show that we have no item selected
@@ -211,7 +211,7 @@ namespace Village.UI {
 				SetModelDisplayItem(selectedItem);
 
 			if(selectedItem != null) {
-				int sellValue = selectedItem.c405d722bf6196bf04876ba5e954f85d8();
+				int sellValue = selectedItem.GetSellValue();
 				// Items with a sell value of zero or less get no sell panel.
 				if(sellValue > 0) {
 					sellItemContainer.SetActive(true);
@@ -247,7 +247,7 @@ namespace Village.UI {
 			// Moves not yet saved are flushed through the manager when the view goes away, and
 			// then the flags are cleared.
 			if(leftInventory.IsDirty || rightInventory.IsDirty) {
-				ObjectManagerHub.Instance.get_cd7b4087e7b973bad4d037a2452f01089().c526595c1a5e4ddef15beee92a986cb16();
+				CompositeRequest.SendComposite("item/update", null, ObjectManagerHub.Instance.InventoryManager.DataChanged);
 				leftInventory.IsDirty = rightInventory.IsDirty = false;
 			}		 
 			// Removing with a new delegate instance works because delegate equality compares

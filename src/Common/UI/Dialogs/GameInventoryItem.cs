@@ -24,6 +24,9 @@ namespace Common.UI.Dialogs
 
 		public bool canUse = true;
 
+		/// <summary>A double click moves the item to the other inventory of its screen instead.</summary>
+		public bool moveOnDoubleClick;
+
 		private InventorySlot slot;
 
 		private Inventory inventory;
@@ -123,7 +126,9 @@ namespace Common.UI.Dialogs
 
 		private void OnDoubleClick()
 		{
-			if (canUse)
+			if (moveOnDoubleClick)
+				SendMessageUpwards("OnMoveButtonClicked", SendMessageOptions.DontRequireReceiver);
+			else if (canUse)
 			{
 				UseItem();
 			}

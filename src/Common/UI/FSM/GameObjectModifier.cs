@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 namespace Common.UI.FSM
@@ -11,10 +12,32 @@ namespace Common.UI.FSM
 
 		private readonly bool active;
 
-		public GameObjectModifier(GameObject target, bool active)
+		/// <summary>Changing to the state it holds already sets the object again.</summary>
+		private readonly bool refresh;
+
+		public GameObjectModifier(GameObject target, bool active, bool refresh = true)
 		{
 			this.target = target;
 			this.active = active;
+			this.refresh = refresh;
+		}
+
+		/// <summary>Shows the object while the state holds.</summary>
+		public static GameObjectModifier Activate(GameObject target, bool refresh)
+		{
+			return new GameObjectModifier(target, true, refresh);
+		}
+
+		/// <summary>Hides the object while the state holds.</summary>
+		public static GameObjectModifier Deactivate(GameObject target, bool refresh)
+		{
+			return new GameObjectModifier(target, false, refresh);
+		}
+
+		/// <summary>Shows each of the objects.</summary>
+		public static GameObjectModifier[] Activate(params GameObject[] targets)
+		{
+			return targets.Select(target => Activate(target, false)).ToArray();
 		}
 
 		/// <summary>Shows the object (active) or hides it.</summary>
@@ -46,7 +69,8 @@ namespace Common.UI.FSM
 
 		public void RefreshModifier()
 		{
-			ApplyModifier();
+			if (refresh)
+				ApplyModifier();
 		}
 	}
 }

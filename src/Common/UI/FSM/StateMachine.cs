@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Common.UI.FSM
 {
@@ -13,10 +14,11 @@ namespace Common.UI.FSM
 
 		private Enum current;
 
-		/// <summary>Sets the state's modifiers; a state added again takes the new ones.</summary>
-		public void AddStates(Enum state, StateModifier[] modifiers)
+		/// <summary>Adds modifiers to the state's; a state added again keeps the ones it had.</summary>
+		public void AddStates(Enum state, params StateModifier[] modifiers)
 		{
-			states[state] = modifiers;
+			StateModifier[] existing;
+			states[state] = states.TryGetValue(state, out existing) ? existing.Concat(modifiers).ToArray() : modifiers;
 		}
 
 		/// <summary>The state last changed to; null before the first change.</summary>
