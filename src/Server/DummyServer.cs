@@ -36,6 +36,7 @@ namespace Server
       { DraftHero.Command, "hero/draft" },
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
+      { "cmd_save_inventory", "item/sell" },
       { Village.Familytree.ServerMessages.FAMILY, "family/get" },
       { Village.Familytree.ServerMessages.FAMILY_UPGRADE, "family/upgrade" },
       { ScriptLocalization.content_quest_path, "quest/get" },

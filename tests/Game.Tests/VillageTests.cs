@@ -29,9 +29,11 @@ namespace Game.Tests
 			Application.LoadLevel(ObjectManagerHub.VillageScene);
 
 			GameObject heroes = new GameObject("HeroSelection");
+			heroes.SetActive(false);
 			HeroSelection selection = heroes.AddComponent<HeroSelection>();
 			selection.stageMapping = new List<HeroSelection.StageMapping>();
 			selection.stages = new HeroStage[0];
+			heroes.SetActive(true);
 
 			GameObject positions = new GameObject("CameraPositions");
 			new GameObject("townhall").transform.parent = positions.transform;
@@ -260,6 +262,39 @@ namespace Game.Tests
 			Click(unlock.freeButton);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
 			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Idle, unlock.purchaseState.GetCurrentState());
+		}
+	
+		[Fact]
+		public void TheStashMovesAnItemFromTheBackpackAndSellsOneAndTheServerKeepsBoth()
+		{
+			EnterVillage();
+			GiveItems(400, 3);
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			UIDialogTrigger trigger = AddBuilding("stash", BUILDING_IDs.NONE, DIALOG_TYPE.STASH_DIALOG);
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			GameObject dialog = ui.GetDialog(DIALOG_TYPE.STASH_DIALOG);
+			Village.UI.StashViewModel stash = dialog.GetComponent<Village.UI.StashViewModel>();
+			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			Inventory storage = ObjectManagerHub.Instance.InventoryManager.GetVillageStorage();
+
+			Click(stash.rightInventory.InventoryGrid.transform.GetChild(0));
+			Assert.True(stash.sellItemContainer.activeSelf);
+			Assert.Equal("5", stash.sellItemButtonLabel.text);
+			Click(dialog.transform.Find("MoveButton"));
+			Assert.Equal(2, backpack.GetItemCount(400));
+			Assert.Equal(1, storage.GetItemCount(400));
+
+			Click(stash.sellItemButtonLabel.transform.parent);
+			Assert.Equal(1, backpack.GetItemCount(400));
+			Assert.Equal(5, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+
+			Click(dialog.transform.Find("BackButton"));
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.STASH_DIALOG));
+			JObject items = Ask("item/all", "{}");
+			Assert.Equal(1, items["inventory"][0].Value<int>("quantity"));
+			Assert.Equal(1, items["stash"][0].Value<int>("quantity"));
+			Assert.Equal(5, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
 		}
 	}
 }

@@ -85,6 +85,10 @@ namespace Common.Item
 			}
 			SetSlots(backpack, answer.Value<JArray>("inventory"));
 			SetSlots(equipment, answer.Value<JArray>("equipment"));
+			if (answer["stash"] != null)
+			{
+				SetSlots(stash, answer.Value<JArray>("stash"));
+			}
 			if (answer["costumes"] != null)
 			{
 				costumes.SetCostumes(answer.Value<JArray>("costumes"));
@@ -104,18 +108,25 @@ namespace Common.Item
 		}
 
 		/// <summary>
-		/// A CompositeRequestDelegate: writes the backpack's slots into the payload ("inventory",
-		/// as the game server keeps them), so the server takes the client's backpack first.
+		/// A CompositeRequestDelegate: writes the backpack's and the stash's slots into the payload
+		/// ("inventory", "stash", as the game server keeps them), so the server takes the client's
+		/// first.
 		/// </summary>
 		public Server.ServerCallback DataChanged(JObject payload)
 		{
+			payload["inventory"] = Slots(backpack);
+			payload["stash"] = Slots(stash);
+			return null;
+		}
+
+		private static JArray Slots(Inventory inventory)
+		{
 			JArray slots = new JArray();
-			foreach (InventorySlot slot in backpack.slots)
+			foreach (InventorySlot slot in inventory.slots)
 			{
 				slots.Add(new JObject { { "itemId", slot.itemId }, { "quantity", (int)slot.storedCount }, { "itemGuid", slot.itemKey } });
 			}
-			payload["inventory"] = slots;
-			return null;
+			return slots;
 		}
 
 		/// <summary>

@@ -11,6 +11,7 @@ namespace Server.DServer
     public class ItemHandler : RequestHandler
     {
         const string k_CraftedIndex = "crafted";
+        const string k_StashIndex = "stash";
 
         public ItemHandler()
         {
@@ -19,6 +20,10 @@ namespace Server.DServer
 
         List<InventorySlotData> m_InventorySlots = new List<InventorySlotData>();
         List<InventorySlotData> m_EquippedSlots  = new List<InventorySlotData>();
+        /// <summary>
+        /// The village's stash, slots like the inventory's.
+        /// </summary>
+        List<InventorySlotData> m_StashSlots = NewSlots();
         /// <summary>
         /// The crafted items the player holds, by the GUID their slots name.
         /// </summary>
@@ -37,6 +42,7 @@ namespace Server.DServer
                 case "openChest": OpenChest(request); break;
                 case "useItem": UseItem(request); break;
                 case "getSlotUpgradePrice": UnlockSlots(request); break;
+                case "sell": Sell(request); break;
                 default: return false;
             }
             return true;
@@ -56,12 +62,14 @@ namespace Server.DServer
                 m_InventorySlots = inventorySlotsArray.ToObject<List<InventorySlotData>>();
                 m_EquippedSlots  = equipmentSlotsArray.ToObject<List<InventorySlotData>>();
                 m_CraftedItems = unserializedData.Value<JArray>(k_CraftedIndex).ToObject<List<CraftedItemData>>();
+                m_StashSlots = unserializedData[k_StashIndex] != null ? unserializedData.Value<JArray>(k_StashIndex).ToObject<List<InventorySlotData>>() : NewSlots();
             }
             else
             {
                 m_InventorySlots = new List<InventorySlotData>();
                 m_EquippedSlots  = new List<InventorySlotData>();
                 m_CraftedItems = new List<CraftedItemData>();
+                m_StashSlots = NewSlots();
                 for (int i = 0; i < 15; i++)
                 {
                     m_InventorySlots.Add(new InventorySlotData());
@@ -83,6 +91,7 @@ namespace Server.DServer
             dataJObject.Add(k_InventoryIndex, ToJsonArray(m_InventorySlots.ToArray()));
             dataJObject.Add(k_EquipmentIndex, ToJsonArray(m_EquippedSlots.ToArray()));
             dataJObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
+            dataJObject.Add(k_StashIndex, ToJsonArray(m_StashSlots.ToArray()));
 
             WritePreference(data, dataJObject.ToString());
         }
@@ -93,7 +102,78 @@ namespace Server.DServer
             FillInventoryData(jObject);
             FillEquipData(jObject);
             jObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
+            jObject.Add(k_StashIndex, ToJsonArray(m_StashSlots.ToArray()));
             request.HandleResponse(jObject);
+        }
+
+        static List<InventorySlotData> NewSlots()
+        {
+            List<InventorySlotData> slots = new List<InventorySlotData>();
+            for (int i = 0; i < InventoryManager.DefaultBackpackSlots; i++)
+            {
+                slots.Add(new InventorySlotData());
+            }
+            return slots;
+        }
+
+        /// <summary>
+        /// Sells items ("sell": each one's id, GUID for a crafted item, and count) out of the
+        /// inventory or the stash for their sell price in gold, after taking the slots the client
+        /// sends with it ("inventory", "stash"). Nothing is sold when one of them is missing.
+        /// </summary>
+        void Sell(Request request)
+        {
+            JObject payload = request.RawPayload;
+            ApplySlots(payload);
+            JArray sold = payload.Value<JArray>("sell") ?? new JArray();
+            List<InventorySlotData> slots = new List<InventorySlotData>(m_InventorySlots);
+            slots.AddRange(m_StashSlots);
+            int gold = 0;
+            List<KeyValuePair<InventorySlotData, int>> taken = new List<KeyValuePair<InventorySlotData, int>>();
+            foreach (JToken item in sold)
+            {
+                int itemId = item.Value<int>("itemId");
+                string guid = item.Value<string>("itemGuid") ?? string.Empty;
+                int count = item.Value<int>("count");
+                InventorySlotData slot = slots.Find(s => s.itemId == itemId && (s.itemGuid ?? string.Empty) == guid && s.quantity >= count);
+                if (slot == null)
+                {
+                    request.HandleResponse(Error("no item " + itemId + " to sell"));
+                    return;
+                }
+                taken.Add(new KeyValuePair<InventorySlotData, int>(slot, count));
+                ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
+                gold += (blueprint == null ? 0 : blueprint.sellPrice) * count;
+            }
+            foreach (KeyValuePair<InventorySlotData, int> take in taken)
+            {
+                take.Key.quantity -= take.Value;
+                if (take.Key.quantity <= 0)
+                {
+                    take.Key.Reset();
+                }
+            }
+            Handler<InventoryHandler>().Add(CURRENCY_IDs.GOLD, gold);
+            request.HandleResponse(new JObject { { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Takes the inventory's and the stash's slots as the client sends them, when it does.
+        /// </summary>
+        void ApplySlots(JObject payload)
+        {
+            if (payload == null)
+            {
+                return;
+            }
+            if (payload[k_InventoryIndex] != null)
+            {
+                m_InventorySlots = payload.Value<JArray>(k_InventoryIndex).ToObject<List<InventorySlotData>>();
+            }
+            if (payload[k_StashIndex] != null)
+            {
+                m_StashSlots = payload.Value<JArray>(k_StashIndex).ToObject<List<InventorySlotData>>();
+            }
         }
 
         void Upload(Request request)
@@ -152,6 +232,7 @@ namespace Server.DServer
             {
                 m_EquippedSlots = equipmentArray.ToObject<List<InventorySlotData>>();
             }
+            ApplySlots(requestData);
 
             All(request);
         }
