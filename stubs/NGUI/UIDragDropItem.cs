@@ -20,6 +20,9 @@ public class UIDragDropItem : MonoBehaviour
 
 	public bool interactable = true;
 
+	/// <summary>The item is dragged from the start, without waiting for a drag of the touch.</summary>
+	public bool dragAutomatically;
+
 	protected Transform mTrans;
 
 	protected Transform mParent;
@@ -119,6 +122,7 @@ public class UIDragDropItem : MonoBehaviour
 
 	protected virtual void OnDrag(Vector2 delta)
 	{
+		isDragging |= dragAutomatically;
 		if (!interactable || !isDragging || !enabled)
 		{
 			return;

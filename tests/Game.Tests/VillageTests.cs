@@ -296,5 +296,30 @@ namespace Game.Tests
 			Assert.Equal(1, items["stash"][0].Value<int>("quantity"));
 			Assert.Equal(5, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
 		}
+	
+		[Fact]
+		public void TheCubeVaultConvertsTenCubeletsOfATierIntoOneOfTheNextForGold()
+		{
+			EnterVillage();
+			Ask("inventory/set", "{ '0': 100 }");
+			GiveItems(400, 25);
+			UIDialogTrigger trigger = AddBuilding("cube_vault", BUILDING_IDs.CUBE_VAULT, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Village.UI.CubeVaultViewModel vault = OpenFromOverview(trigger, 0, DIALOG_TYPE.CUBE_VAULT_DIALOG).GetComponent<Village.UI.CubeVaultViewModel>();
+			Engine.RunFor(0.5f);
+			Assert.Equal(Village.UI.CubeletReference.State.available, vault.left.GetState());
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(25), vault.left.GetComponentInChildren<Village.UI.TierReference>().amount.text);
+
+			Click(vault.buttons[1]);
+			Click(vault.buttons[1]);
+			Click(vault.buttons[1]);
+			Assert.True(vault.rightAmount.activeSelf);
+			Assert.Equal("+" + Common.Util.TextUtil.FormatInteger(2), vault.rightAmountLabel.text);
+			Click(vault.buttons[2]);
+			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			Assert.Equal(5, backpack.GetItemCount(400));
+			Assert.Equal(2, backpack.GetItemCount(401));
+			Assert.Equal(50, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+		}
 	}
 }

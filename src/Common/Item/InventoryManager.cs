@@ -231,6 +231,14 @@ namespace Common.Item
 		}
 
 		/// <summary>
+		/// How many cubelets of the material and tier the backpack holds.
+		/// </summary>
+		public int GetCubeletAmount(CUBELET_IDs type, int tier)
+		{
+			return backpack.GetItemCount(GetCubeletItemId(type, tier));
+		}
+
+		/// <summary>
 		/// The item id of the cubelet of this material and tier; -1 when the item table has none.
 		/// </summary>
 		public static int GetCubeletItemId(CUBELET_IDs type, int tier)

@@ -43,6 +43,7 @@ namespace Server.DServer
                 case "useItem": UseItem(request); break;
                 case "getSlotUpgradePrice": UnlockSlots(request); break;
                 case "sell": Sell(request); break;
+                case "convertCubelets": ConvertCubelets(request); break;
                 default: return false;
             }
             return true;
@@ -155,6 +156,33 @@ namespace Server.DServer
             }
             Handler<InventoryHandler>().Add(CURRENCY_IDs.GOLD, gold);
             request.HandleResponse(new JObject { { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Converts cubelets of one kind ("type") between tiers: the "amount" of "fromTier" goes,
+        /// and the cubelets of "toTier" it makes come (ten of a tier make one of the next, one
+        /// makes ten of the one below), for the gold the new cubelets cost at their tier.
+        /// </summary>
+        void ConvertCubelets(Request request)
+        {
+            JObject payload = request.RawPayload;
+            CUBELET_IDs type = (CUBELET_IDs)payload.Value<int>("type");
+            int fromTier = payload.Value<int>("fromTier");
+            int toTier = payload.Value<int>("toTier");
+            int amount = payload.Value<int>("amount");
+            int fromId = InventoryManager.GetCubeletItemId(type, fromTier);
+            int toId = InventoryManager.GetCubeletItemId(type, toTier);
+            int converted = toTier > fromTier ? CubeletsUtil.ApplyTierDecay(fromTier, toTier, amount) : CubeletsUtil.ApplyTierGrowth(fromTier, toTier, amount);
+            CubeletConversion price = ObjectManagerHub.Instance.Static.CubeletConversions.GetBlueprint(toTier) as CubeletConversion;
+            int gold = converted * (price == null ? 0 : price.price_per_cubelet);
+            if (fromId < 0 || toId < 0 || converted <= 0 || Count(fromId) < amount || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, gold))
+            {
+                request.HandleResponse(Error("cannot convert " + amount + " cubelets of tier " + fromTier));
+                return;
+            }
+            Take(fromId, amount);
+            Add(toId, converted);
+            request.HandleResponse(new JObject { { "converted", converted }, { "gold", gold } });
         }
 
         /// <summary>

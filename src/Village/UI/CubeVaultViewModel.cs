@@ -4,7 +4,6 @@ using Common.Util;
 using Common.ObjectManager;
 using Common.Item;
 using Village.Buildings;
-using Common.Debug;
 using Village;
 using Common;
 using Common.UI.Manager;
@@ -52,10 +51,10 @@ namespace Village.UI {
 
 		public override void InitViewModel() {
 			Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
-			Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Dispatcher.AddListener<CubeletEvent>(OnCubeletChanged);
-			(Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController() as ComponentController).Dispatcher.AddListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
-			levelLabel.text = Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController().getBuilding(BUILDING_IDs.CUBE_VAULT).GetLevel().ToString();
-			foreach (CUBELET_IDs c in CubeletsUtil.GetCubeletIDs()) {
+			Events.Instance.AddListener<CubeletEvent>(OnCubeletChanged);
+			Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.Dispatcher.AddListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
+			levelLabel.text = Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.CUBE_VAULT).GetLevelString();
+			foreach (CUBELET_IDs c in System.Enum.GetValues(typeof(CUBELET_IDs))) {
 					GameObject g = NGUITools.AddChild(cubeletGrid.gameObject, cubeletPrefab);
 					CubeletTypeRef r = g.GetComponent<CubeletTypeRef>();
 					r.SetData(c);
@@ -71,7 +70,7 @@ namespace Village.UI {
 
 		private void ResetPositions() {
 			// Level minus one gives the tier to centre on, e.g. vault level 3 selects tier 2.
-			int hqLvl = ((ComponentController)Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController()).getBuilding(BUILDING_IDs.CUBE_VAULT).GetLevel().value - 1;
+			int hqLvl = Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.CUBE_VAULT).GetCurrentLevel().value - 1;
 			OnLeftTierSelected(ResetPosition(leftTierScroller, hqLvl));
 		}
 
@@ -112,9 +111,9 @@ namespace Village.UI {
 
 		private void OnCubeVaultUpgraded(BuildingComponentEvent<CubeVault> e = null) {
 			if (e != null) {
-				SetAvailableTier (e.GetBuilding ().GetLevel ().value);
+				SetAvailableTier (e.GetComponent ().GetBuilding ().GetCurrentLevel ().value);
 			} else {
-				SetAvailableTier (((ComponentController)Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController()).getBuilding (BUILDING_IDs.CUBE_VAULT).GetLevel ().value);
+				SetAvailableTier (Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.GetBuilding (BUILDING_IDs.CUBE_VAULT).GetCurrentLevel ().value);
 			}
 		}
 
@@ -122,7 +121,7 @@ namespace Village.UI {
 			OnUpdateSelectedTier (centeredObject, ref leftTier, left, right);
 			// The right side snaps to one tier above the left, clamped to Cubelets.MAX_LEVEL. At
 			// the top tier both sides land on the same tier.
-			OnUpdateSelectedTier (ResetPosition (rightTierScroller, Mathf.Min (centeredObject.GetComponent<TierReference>().GetTier() + 1, Cubelets.MAX_LEVEL)), ref rightTier, right, left);
+			OnUpdateSelectedTier (ResetPosition (rightTierScroller, Mathf.Min (centeredObject.GetComponent<TierReference>().GetTier() + 1, ObjectManagerHub.Instance.Static.CubeletConversions.GetBlueprints().Length)), ref rightTier, right, left);
 		}
 
 		private void OnRightTierSelected(GameObject centeredObject) {
@@ -137,7 +136,7 @@ namespace Village.UI {
 			}
 			// Marks the chosen tier as invalid on the other side, so both sides cannot pick it.
 			tierRef = UpdateInvalidTier (other, centeredObject);
-			current.UpdateState (true);
+			current.UpdateState ();
 			UpdateState ();
 		}
 
@@ -178,7 +177,7 @@ namespace Village.UI {
 					UIUtil.SetButtonState (buttons [0], UIButtonColor.State.Disabled);
 				}
 				if (leftTier != null ) {
-					if (leftTier.GetReducedAmount() < Cubelets.COST) {
+					if (leftTier.GetReducedAmount() < Cubelets.TIER_SHIFTING_FACTOR) {
 						UIUtil.SetButtonState (buttons [1], UIButtonColor.State.Disabled);
 					}
 				}
@@ -197,14 +196,12 @@ namespace Village.UI {
 
 		void OnDestroy() {
 			cubeletGrid.GetComponent<UICenterOnChild>().onCenter -= OnCubeletTypeCentered;
-			if (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController () != null) {
-				if (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().Dispatcher != null) {
-					Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Dispatcher.RemoveListener<CubeletEvent>(OnCubeletChanged);
-				}
+			if (Events.Instance != null) {
+				Events.Instance.RemoveListener<CubeletEvent>(OnCubeletChanged);
 			}
-			if (Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController () != null) {
-				if (Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController ().Dispatcher != null) {
-					(Common.ObjectManager.ObjectManagerHub.Instance.GetComponentController() as ComponentController).Dispatcher.RemoveListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
+			if (Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager != null) {
+				if (Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.Dispatcher != null) {
+					Common.ObjectManager.ObjectManagerHub.Instance.BuildingManager.Dispatcher.RemoveListener<BuildingComponentEvent<CubeVault>>(OnCubeVaultUpgraded);
 				}
 			}
 			leftTierScroller.onCenter -= OnLeftTierSelected;
@@ -272,11 +269,11 @@ namespace Village.UI {
 			// high-tier cubelets spent. Going up, it is the number of high-tier cubelets gained,
 			// and the cost in lower ones is calculated.
 			if (converterRight.GetTier() > converterLeft.GetTier()) {
-				converterFrom = CubeletsUtil.CalcConvertAmount(converterRight.GetTier(), converterLeft.GetTier(), Mathf.Abs(converterAmount));
+				converterFrom = CubeletsUtil.ApplyTierGrowth(converterRight.GetTier(), converterLeft.GetTier(), Mathf.Abs(converterAmount));
 				converterLeftAmount = Mathf.Abs(converterAmount);
 			} else {
 				converterFrom = Mathf.Abs(converterAmount);
-				converterLeftAmount = CubeletsUtil.CalcConvertAmount(converterRight.GetTier(), converterLeft.GetTier(), Mathf.Abs(converterAmount));
+				converterLeftAmount = CubeletsUtil.ApplyTierGrowth(converterRight.GetTier(), converterLeft.GetTier(), Mathf.Abs(converterAmount));
 			}
 
 			// Only shows the result and reserves the spend when the source holds enough.
@@ -291,7 +288,7 @@ namespace Village.UI {
 		}
 
 		private void SetAmountValue(UILabel label, int amount) {
-			label.text = "+" + TextUtil.Format(amount);
+			label.text = "+" + TextUtil.FormatInteger(amount);
 		}
 
 		private void SetAmountsActive(bool leftActive, bool rightActive) {
@@ -303,7 +300,7 @@ namespace Village.UI {
 			// Does nothing when no amount is pending, because converterRight and converterLeft may
 			// be stale.
 			if (converterAmount != 0) {
-				Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Convert(converterRight.GetCubeletId(), converterRight.GetTier(), converterLeft.GetTier(), converterLeftAmount);
+				Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.ConvertCubelets(converterRight.GetCubeletId(), converterRight.GetTier(), converterLeft.GetTier(), converterLeftAmount);
 				UpdateState();
 			}
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using Common.EventManagement;
 using Common.ObjectManager;
 using Common.Item;
-using Common.Debug;
 using Common.Util;
 using Common.UI;
 
@@ -30,8 +29,8 @@ namespace Village.UI {
 			this.from = leftCubelet;
 			this.fromTier = leftTier;
 
-			leftIcon.spriteName = CubeletsUtil.GetIcon (from, fromTier);
-			leftAmount.text = TextUtil.Format (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().GetAmount (from, fromTier));
+			leftIcon.spriteName = CubeletsUtil.BuildCubeletKey (from, fromTier);
+			leftAmount.text = TextUtil.FormatInteger (Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCubeletAmount (from, fromTier));
 			rightIcon.enabled = false;
 			rightAmount.enabled = false;
 			// Starts dragging straight away, without waiting for a press on the item.
@@ -54,7 +53,7 @@ namespace Village.UI {
 					toTier = cr.tier;
 					// The single unit belongs to the higher tier. The calculated amount a belongs
 					// to the lower tier, on whichever side that tier sits.
-					int a = CubeletsUtil.CalcConvertAmount (fromTier, toTier, 1);
+					int a = CubeletsUtil.ApplyTierGrowth (fromTier, toTier, 1);
 					if (toTier > fromTier) {
 						tmpLeftAmount = a;
 						tmpRightAmount = 1;
@@ -62,15 +61,15 @@ namespace Village.UI {
 						tmpLeftAmount = 1;
 						tmpRightAmount = a;
 					}
-					leftAmount.text = TextUtil.Format (tmpLeftAmount);
-					rightAmount.text = TextUtil.Format (tmpRightAmount);
-					rightIcon.spriteName = CubeletsUtil.GetIcon (to, toTier);
+					leftAmount.text = TextUtil.FormatInteger (tmpLeftAmount);
+					rightAmount.text = TextUtil.FormatInteger (tmpRightAmount);
+					rightIcon.spriteName = CubeletsUtil.BuildCubeletKey (to, toTier);
 					rightIcon.enabled = true;
 					rightAmount.enabled = true;
 				} else {
 					rightIcon.enabled = false;
 					rightAmount.enabled = false;
-					leftAmount.text = TextUtil.Format (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().GetAmount (from, fromTier));
+					leftAmount.text = TextUtil.FormatInteger (Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCubeletAmount (from, fromTier));
 				}
 			}
 		}
@@ -79,7 +78,7 @@ namespace Village.UI {
 			base.OnDragDropRelease(surface);
 			// The right icon being visible is the flag that a valid target was last hovered.
 			if (rightIcon.enabled) {
-				Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController().Convert(from, fromTier, toTier, tmpLeftAmount);
+				Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.ConvertCubelets(from, fromTier, toTier, tmpLeftAmount);
 			}
 		}
 

@@ -53,10 +53,10 @@ namespace Village.UI
             // bg is optional and may be left unassigned. icon and amount are not checked.
             if (bg != null)
             {
-                bg.color = CubeletsUtil.getCubeColor (cubeletCount.id);
+                bg.color = CubeletsUtil.GetPrimaryColor (cubeletCount.id);
             }
-            icon.spriteName = CubeletsUtil.getCubeUIIcon(cubeletCount.id);
-            amount.text = TextUtil.getFormatedNumbers (cubeletCount.amount);
+            icon.spriteName = CubeletsUtil.GetCubeletSpritePath(cubeletCount.id);
+            amount.text = TextUtil.FormatInteger (cubeletCount.amount);
         }
 
         void SetUnavailableState()
@@ -73,8 +73,8 @@ namespace Village.UI
             var textID = LocaKeys.INFO_DUNGEON_CUBELET;
             // The localization text depends on the order of these parameters: padding, amount,
             // padding, then the localized cube name.
-            var parameter = new string[] { "     ", TextUtil.getFormatedNumbers(cubeletCount.amount), "   ",
-                LocaUtil.Localize(CubeletsUtil.getCubeName(cubeletCount.id)) };
+            var parameter = new string[] { "     ", TextUtil.FormatInteger(cubeletCount.amount), "   ",
+                LocaUtil.Localize(CubeletsUtil.BuildCubeletKeyName(cubeletCount.id)) };
 
 			return new InfoData (LocaUtil.Localize(textID, parameter));
 		}

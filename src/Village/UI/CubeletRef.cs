@@ -31,9 +31,9 @@ namespace Village.UI {
 		/// Call again after amounts change, because the label holds a snapshot of the amount.
 		/// </summary>
 		public void UpdateData() {
-			tierLabel.text = CubeletsUtil.GetTier (tier);
-			amountLabel.text = TextUtil.Format (Common.ObjectManager.ObjectManagerHub.Instance.GetResourceController ().GetAmount (id, tier));
-			icon.spriteName = CubeletsUtil.GetIcon (id, tier);
+			tierLabel.text = CubeletsUtil.FormatTierLabel (tier);
+			amountLabel.text = TextUtil.FormatInteger (Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCubeletAmount (id, tier));
+			icon.spriteName = CubeletsUtil.BuildCubeletKey (id, tier);
 		}
 
 		private void OnDragStart() {

@@ -61,8 +61,7 @@ namespace Village.UI
 				defaultBgColor = bg.color;
 				initialized = true;
 				centerOnChild = GetComponentInChildren<UICenterOnChild>();
-				tiers = ObjectManagerHub.Instance.InventoryManager.GetCubelets()
-					.GetTiers(id);
+				tiers = System.Array.ConvertAll(ObjectManagerHub.Instance.Static.CubeletConversions.GetBlueprints(), tier => tier.id);
 				for (int i = 0; i < tiers.Length; i++)
 				{
 					GameObject gameObject = NGUITools.AddChild(tierRefGrid, tierRefPrefab);

@@ -23,9 +23,9 @@ namespace Village.UI {
 		}
 
 		public void UpdateData() {
-			tier.text = LocaUtil.GetText(CubeletsUtil.GetType (id));
-			icon.spriteName = CubeletsUtil.GetIcon (id);
-			bg.color = CubeletsUtil.GetColor (id);
+			tier.text = LocaUtil.GetText(CubeletsUtil.BuildCubeletKeyName (id));
+			icon.spriteName = CubeletsUtil.GetCubeletSpritePath (id);
+			bg.color = CubeletsUtil.GetPrimaryColor (id);
 			// Set after the colour, so the half transparency applies to the type colour.
 			bg.alpha = 0.5f;
 		}

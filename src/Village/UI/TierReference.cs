@@ -40,7 +40,7 @@ namespace Village.UI
 		{
 			// The listener is added in Awake and removed in OnDestroy, so it lives as long as the
 			// entry.
-			ObjectManagerHub.Instance.InventoryManager.GetCubelets().Dispatcher.AddListener(new EventDelegate<CubeletEvent>(OnCubeletsChanged));
+			Events.Instance.AddListener<CubeletEvent>(OnCubeletsChanged);
 			OnCubeletsChanged(null);
 		}
 
@@ -122,7 +122,7 @@ namespace Village.UI
 		private void SetAvailableState()
 		{
 			cubeletBg.color = availableColor;
-			icon.spriteName = CubeletsUtil.GetSpriteName(cubeletId, cubeletTier);
+			icon.spriteName = CubeletsUtil.BuildCubeletKey(cubeletId, cubeletTier);
 			icon.alpha = 1f;
 			amount.alpha = 1f;
 		}
@@ -130,7 +130,7 @@ namespace Village.UI
 		private void SetUnavailableState()
 		{
 			cubeletBg.color = greyColor;
-			icon.spriteName = CubeletsUtil.GetSpriteName(cubeletId, cubeletTier);
+			icon.spriteName = CubeletsUtil.BuildCubeletKey(cubeletId, cubeletTier);
 			icon.alpha = 1f;
 			amount.alpha = 1f;
 		}
@@ -138,7 +138,7 @@ namespace Village.UI
 		private void SetNotEnoughState()
 		{
 			cubeletBg.color = notEnoughColor;
-			icon.spriteName = CubeletsUtil.GetSpriteName(cubeletId, cubeletTier);
+			icon.spriteName = CubeletsUtil.BuildCubeletKey(cubeletId, cubeletTier);
 			icon.alpha = 1f;
 			amount.alpha = 1f;
 		}
@@ -146,7 +146,7 @@ namespace Village.UI
 		private void SetDisabledState()
 		{
 			cubeletBg.color = greyColor;
-			icon.spriteName = CubeletsUtil.GetSpriteName(cubeletId, cubeletTier);
+			icon.spriteName = CubeletsUtil.BuildCubeletKey(cubeletId, cubeletTier);
 			icon.alpha = 0.3f;
 			// Disabled is the only state that fades the icon and the amount.
 			amount.alpha = 0.2f;
@@ -156,9 +156,9 @@ namespace Village.UI
 		{
 			// A null event forces a refresh; otherwise only events for this exact id and tier
 			// update the label.
-			if (null == e || (e.CubeletId == cubeletId && e.Tier == cubeletTier))
+			if (null == e || e.type == CUBELET_EVENT_TYPE.CONVERT)
 			{
-				amount.text = TextUtil.FormatNumber(GetReducedAmount());
+				amount.text = TextUtil.FormatInteger(GetReducedAmount());
 			}
 		}
 
@@ -179,7 +179,7 @@ namespace Village.UI
 
 		public int GetFullAmount()
 		{
-			return ObjectManagerHub.Instance.InventoryManager.GetCubelets().GetAmount(cubeletId, cubeletTier);
+			return ObjectManagerHub.Instance.InventoryManager.GetCubeletAmount(cubeletId, cubeletTier);
 		}
 
 		public void ReduceAmount(int amount)
@@ -192,9 +192,9 @@ namespace Village.UI
 		private void OnDestroy()
 		{
 			// The inventory may already be gone during teardown, so removal is skipped then.
-			if (ObjectManagerHub.Instance.InventoryManager != null && ObjectManagerHub.Instance.InventoryManager.GetCubelets() != null)
+			if (Events.Instance != null)
 			{
-				ObjectManagerHub.Instance.InventoryManager.GetCubelets().Dispatcher.RemoveListener(new EventDelegate<CubeletEvent>(OnCubeletsChanged));
+				Events.Instance.RemoveListener<CubeletEvent>(OnCubeletsChanged);
 			}
 		}
 
@@ -205,13 +205,13 @@ namespace Village.UI
 				string key = LocaKeys.CubeletTierInfo;
 				string[] args = new string[8];
 				args[0] = StringDecryptor.Get(110881);
-				args[1] = LocaUtil.Localize(string.Format(StringDecryptor.Get(110896), CubeletsUtil.GetNameKey(cubeletId)));
+				args[1] = LocaUtil.Localize(string.Format(StringDecryptor.Get(110896), CubeletsUtil.BuildCubeletKeyName(cubeletId)));
 				args[2] = StringDecryptor.Get(8820);
-				args[3] = TextUtil.FormatNumber(GetReducedAmount());
+				args[3] = TextUtil.FormatInteger(GetReducedAmount());
 				args[4] = StringDecryptor.Get(16414);
-				args[5] = LocaUtil.Localize(CubeletsUtil.GetNameKey(cubeletId));
+				args[5] = LocaUtil.Localize(CubeletsUtil.BuildCubeletKeyName(cubeletId));
 				args[6] = StringDecryptor.Get(4636);
-				args[7] = TextUtil.FormatNumber(cubeletTier);
+				args[7] = TextUtil.FormatInteger(cubeletTier);
 				return new InfoData(LocaUtil.Localize(key, args));
 			}
 			// Tiers above the available one get a generic text instead of the stock details.
