@@ -33,12 +33,13 @@ namespace Game.Tests
 		}
 
 		/// <summary>A new player whose backpack holds the slots given and the crafted items of
-		/// the recipes, with gold and skulls.</summary>
+		/// the recipes (each crafted from two cloth cubelets of tier 1), with gold and skulls.</summary>
 		static ObjectManagerHub NewPlayer(string slots, params int[] recipes)
 		{
 			PlayerPrefs.DeleteAll();
 			Random.InitState(3);
 			StartGame();
+			slots += recipes.Length > 0 ? Slot(400, 2 * recipes.Length) : string.Empty;
 			Ask("item/update", "{ inventory: [" + slots + string.Concat(Enumerable.Repeat(Slot(-1, -1), 15 - slots.Split('{').Length + 1)) + "] }");
 			Ask("inventory/set", "{ '0': 2000, '2': 100 }");
 			foreach (int recipe in recipes)
