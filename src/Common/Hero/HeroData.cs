@@ -62,9 +62,19 @@ namespace Common.Hero
 			}
 		}
 
+		/// <summary>
+		/// The experience turns into levels through the hero levels' table: each next level whose
+		/// required_xp the hero's experience reaches is gained.
+		/// </summary>
 		public void GainXP(float amount)
 		{
 			xp = xp + amount;
+			Common.Hero.HeroXp levels = Common.ObjectManager.ObjectManagerHub.Instance.Static.HeroXp;
+			int required;
+			while ((required = levels.GetRequiredXp(level + 1)) >= 0 && xp >= required)
+			{
+				level = level + 1;
+			}
 		}
 
 		public BasicHeroData ToBasicData()

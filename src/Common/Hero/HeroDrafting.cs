@@ -128,10 +128,10 @@ namespace Common.Hero
 			// While the session is busy, nothing changes and the hero stays pending.
 			if (Server.GameServer.IsBusy)
 				Common.Util.Logger.Log(StringTable.GetString2(14145), LoggerCategory.NO_CATEGORY);
-			else
+			else if (this.recruitedHero != null)
 			{
-				// recruitedHero must be set here, because it is dereferenced without a check. It
-				// is added before the group refresh so that its kingdom list includes it.
+				// Without a drafted hero there is nothing to confirm. The hero is added before the
+				// group refresh so that its kingdom list includes it.
 				ObjectManagerHub.Instance.HeroManager.AddHero(this.recruitedHero.getHeroData());
 				ObjectManagerHub.Instance.HeroManager.EnsureActiveHero();
 				Village.HeroSelection.RespawnHeroModels();
