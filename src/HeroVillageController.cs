@@ -6,47 +6,6 @@ using Common.UI.Manager;
 using Common.UI;
 using UnityEngine;
 
-/// <summary>
-/// Shows one trait as either active or inactive, with its description for the given hero level.
-/// </summary>
-public class HeroTraitRef : MonoBehaviour {
-	public GameObject activeGO;
-	public GameObject inactiveGO;
-	public UILabel skillDescription;
-
-	private int traitId;
-	private int heroLevel;
-	private bool activeTrait;
-
-	public void SetData(int heroLevel, int traitId, bool activeTrait) {
-		this.traitId = traitId;
-		this.heroLevel = heroLevel;
-		this.activeTrait = activeTrait;
-		UpdateData();
-	}
-
-	public int GetTraitId() {
-		return traitId;
-	}
-	private void UpdateData() {
-		// Unity overloads == so that this is true once the object is destroyed. This guards
-		// SetData calls that arrive after destruction.
-		if(this == null)
-			return;
-
-		// Exactly one of the two objects is visible at a time.
-		activeGO.SetActive(activeTrait);
-		inactiveGO.SetActive(!activeTrait);
-
-		skillDescription.text = TraitUtil.DescriptionForHeroTrait(heroLevel, traitId);
-	}
-	
-	public bool HasActiveTrait() {
-		return activeTrait;
-	}
-}
-
-
 public class HeroVillageController : ViewModel, IHistory {
 	
 	public UILabel heroName;
@@ -80,11 +39,11 @@ public class HeroVillageController : ViewModel, IHistory {
 
 	private void UpdateButtonStates() {
 		// The overview button is disabled whenever the hero lookup returns null.
-		UIUtil.SetButtonState(overviewButton, ObjectManagerHub.Instance.get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c() == null ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal);
-		var village = ObjectManagerHub.Instance.get_c8afe059ad86aa97e263da8f3b7f9d6fb().c130b0ff08fa779856ff65ab8b79ee94c();
-		heroName.text = village.cdd88007e168f0fb9f4ea73ad4a26d0e1();
-		heroLevel.text = TextUtil.FormatAmountLabel(village.ca10aa3cf343e8b9c219ca28863665e4a().cf84bddbef6060c54bfec076c31b11f70());
-		heroClass.spriteName = HeroUtil.GetClassName(village.cb345c11169b85c5f4eba54deee96aefd());
+		UIUtil.SetButtonState(overviewButton, ObjectManagerHub.Instance.HeroManager.GetActiveHero() == null ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal);
+		var village = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+		heroName.text = village.GetName();
+		heroLevel.text = TextUtil.FormatAmountLabel(village.GetLevel());
+		heroClass.spriteName = HeroUtil.GetClassName(village.GetClass());
 	}
 
 	public void OnHistoryBack() {
@@ -92,7 +51,7 @@ public class HeroVillageController : ViewModel, IHistory {
 	}
 
 	private void OpenHeroOverview() {
-		var dlg = ObjectManagerHub.Instance.get_cb1aae0b3a14a86ab9f42c30c214dfbcf().c76368efd0a472660d503b08d0c1f7462(DIALOG_TYPE.HERO_OVERVIEW_DIALOG, gameObject, true, string.Empty, false);
+		var dlg = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.HERO_OVERVIEW_DIALOG, gameObject, true, string.Empty, false);
 	}
 
 	void OnDestroy() {

@@ -42,6 +42,45 @@ namespace Common.UI.Dialogs
 
         private State mState;
 
+        public GameObject activeGO;
+        public GameObject inactiveGO;
+        public UILabel skillDescription;
+
+        private int traitId;
+        private int heroLevel;
+        private bool activeTrait;
+
+        /// <summary>
+        /// Shows one trait as either active or inactive, with its description for the given hero
+        /// level.
+        /// </summary>
+        public void SetData(int heroLevel, int traitId, bool activeTrait) {
+            this.traitId = traitId;
+            this.heroLevel = heroLevel;
+            this.activeTrait = activeTrait;
+            UpdateData();
+        }
+
+        public int GetTraitId() {
+            return traitId;
+        }
+        private void UpdateData() {
+            // Unity overloads == so that this is true once the object is destroyed. This guards
+            // SetData calls that arrive after destruction.
+            if(this == null)
+                return;
+
+            // Exactly one of the two objects is visible at a time.
+            activeGO.SetActive(activeTrait);
+            inactiveGO.SetActive(!activeTrait);
+
+            skillDescription.text = TraitUtil.DescriptionForHeroTrait(heroLevel, traitId);
+        }
+
+        public bool HasActiveTrait() {
+            return activeTrait;
+        }
+
         private void Awake()
         {
             if (this.trainingButton != null)

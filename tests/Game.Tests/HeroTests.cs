@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using Common.Dungeon;
+using Common.Hero;
+using Common.Item;
+using Common.Messaging;
+using Common.ObjectManager;
+using Common.Util;
+using Newtonsoft.Json.Linq;
+using Server;
+using UnityEngine;
+using Village;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The heroes after the login, as the game's screens and HeroManager drive them against the
+	/// DummyServer.
+	/// </summary>
+	public class HeroTests
+	{
+		static ObjectManagerHub StartGame()
+		{
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			return ObjectManagerHub.Instance;
+		}
+
+		static JObject Ask(string command, string payload)
+		{
+			JObject answer = null;
+			GameServer.Send(command, payload == null ? null : JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
+			Engine.Run(1);
+			return answer;
+		}
+
+		static int OwnedOnServer()
+		{
+			return Ask("getHeroList", null).Value<JArray>("owned").Count;
+		}
+
+		/// <summary>A hero stage as the village scene holds it: platform, glow and spawn point.</summary>
+		static HeroStage Stage(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			HeroStage stage = go.AddComponent<HeroStage>();
+			stage.spawnPoint = new GameObject("Spawn");
+			stage.spawnPoint.transform.parent = go.transform;
+			stage.glow = new GameObject("Glow");
+			stage.stage = go;
+			stage.canTrainGOs = new List<GameObject>();
+			go.SetActive(true);
+			return stage;
+		}
+
+		[Fact]
+		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHero()
+		{
+			ObjectManagerHub hub = StartGame();
+			GameObject model = new GameObject("HeroModel");
+			model.AddComponent<Animator>();
+			model.AddComponent<CapsuleCollider>();
+			model.AddComponent<SpeechBubbleController>();
+			GameObject room = new GameObject("HeroRoom");
+			room.SetActive(false);
+			HeroSelection selection = room.AddComponent<HeroSelection>();
+			selection.heromodel = model;
+			selection.stageMapping = new List<HeroSelection.StageMapping>();
+			List<HeroStage> stages = new List<HeroStage>();
+			foreach (Class heroClass in new[] { Class.warrior, Class.rogue, Class.mage })
+			{
+				HeroStage stage = Stage(heroClass.ToString());
+				selection.stageMapping.Add(new HeroSelection.StageMapping { heroClass = heroClass, stage = stage });
+				stages.Add(stage);
+			}
+			selection.stages = stages.ToArray();
+			room.SetActive(true);
+			Engine.Frame();
+
+			HeroStage other = stages.Find(s => s.hero != null && s.hero != hub.HeroManager.GetActiveHero());
+			Assert.NotNull(other);
+			Assert.Equal(other.hero.GetName(), other.heroGO.name);
+			Assert.False(other.glow.activeSelf);
+
+			UICamera.onClick(other.heroGO);
+			Engine.RunFor(1.5f);
+
+			Assert.Same(other.hero, hub.HeroManager.GetActiveHero());
+			Assert.True(other.glow.activeSelf);
+			Assert.Equal(0.75f, other.transform.localPosition.y, 3);
+			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
+		}
+
+		[Fact]
+		public void HeroXpTurnsIntoTheLevelsOfTheHeroLevelTable()
+		{
+			ObjectManagerHub hub = StartGame();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			HeroXP attachment = new HeroXP(new JObject { { "hero_id", hero.GetID() }, { "xp", 150 } });
+
+			Assert.True(attachment.Apply());
+
+			Assert.Equal(2, hero.GetLevel());
+			hero.getHeroData().GainXP(149);
+			Assert.Equal(2, hero.GetLevel());
+			hero.getHeroData().GainXP(1);
+			Assert.Equal(3, hero.GetLevel());
+			hero.getHeroData().GainXP(10000);
+			Assert.Equal(3, hero.GetLevel());
+		}
+
+		[Fact]
+		public void AFallenHeroIsReportedAndComesBackForSoulsButNotForAMissingScroll()
+		{
+			ObjectManagerHub hub = StartGame();
+			HeroManager heroes = hub.HeroManager;
+			Hero fallen = heroes.GetActiveHero();
+
+			fallen.Kill(false);
+			Engine.Run(1);
+
+			Assert.Equal(6, heroes.GetAliveHeroCount());
+			Assert.Equal(6, OwnedOnServer());
+			Assert.Equal(1, fallen.GetCoins());
+			Assert.Same(fallen, heroes.FindHeroById(fallen.GetID()));
+
+			hub.currentActivity.SetActivity(DungeonInstance.Create(1, 0));
+			heroes.ReviveActiveHero(ReviveCostType.SCROLL);
+			Engine.Run(1);
+			Assert.True(fallen.IsDead());
+			Assert.Equal(6, OwnedOnServer());
+
+			Ask("inventory/set", "{ '1': 5 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 5);
+			heroes.ReviveActiveHero(ReviveCostType.SOULS);
+			Engine.Run(1);
+
+			Assert.False(fallen.IsDead());
+			Assert.Equal(7, heroes.GetAliveHeroCount());
+			Assert.Equal(7, OwnedOnServer());
+			Assert.Equal(4, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(4, Ask("inventory/get", null)["currencies"][1].Value<int>("amount"));
+		}
+
+		[Fact]
+		public void ARerolledRecruitIsDeliveredIntoTheRosterAndAConfirmWithoutOneDoesNothing()
+		{
+			ObjectManagerHub hub = StartGame();
+			HeroDrafting drafting = hub.HeroManager.GetDrafting();
+			Assert.False(drafting.HasHero());
+			drafting.ConfirmDraft();
+			Engine.Run(1);
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
+
+			bool rerolled = false;
+			drafting.StartCreate(success => rerolled = success, null);
+			Engine.Run(1);
+			Assert.True(rerolled);
+			Hero recruit = drafting.GetHero();
+			Assert.NotNull(recruit);
+			Assert.Null(hub.HeroManager.FindHeroById(recruit.GetID()));
+
+			drafting.ConfirmDraft();
+			Engine.Run(1);
+
+			Assert.False(drafting.HasHero());
+			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
+			Assert.Same(hub.HeroManager.FindHeroById(recruit.GetID()), hub.HeroManager.GetActiveHero());
+			Assert.Equal(8, OwnedOnServer());
+		}
+
+		[Fact]
+		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
+		{
+			ObjectManagerHub hub = StartGame();
+			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG, null);
+			Engine.Run(2);
+			HeroVillageController village = dialog.GetComponent<HeroVillageController>();
+			Hero hero = hub.HeroManager.GetAliveHeroes().Find(h => h != hub.HeroManager.GetActiveHero());
+
+			hub.HeroManager.SelectHero(hero.GetID());
+			Engine.Run(2);
+
+			Assert.Equal(hero.GetName(), village.heroName.text);
+			Assert.Equal(TextUtil.FormatAmountLabel(hero.GetLevel()), village.heroLevel.text);
+			Assert.Equal(HeroUtil.GetClassName(hero.GetClass()), village.heroClass.spriteName);
+
+			village.overviewButton.gameObject.SendMessage("OnClick");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_OVERVIEW_DIALOG));
+			village.closeButton.gameObject.SendMessage("OnClick");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_VILLAGE_DIALOG));
+		}
+	}
+}
