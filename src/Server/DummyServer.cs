@@ -34,6 +34,7 @@ namespace Server
       { "setCurrentHeroes", "hero/other" },
       { RerollHero.Command, "hero/reroll" },
       { DraftHero.Command, "hero/draft" },
+      { Common.Material.HeroTraitUnlocker.Command, "hero/unlock_trait" },
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
       { Village.Familytree.ServerMessages.FAMILY, "family/get" },

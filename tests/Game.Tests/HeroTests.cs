@@ -60,25 +60,7 @@ namespace Game.Tests
 		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHero()
 		{
 			ObjectManagerHub hub = StartGame();
-			GameObject model = new GameObject("HeroModel");
-			model.AddComponent<Animator>();
-			model.AddComponent<CapsuleCollider>();
-			model.AddComponent<SpeechBubbleController>();
-			GameObject room = new GameObject("HeroRoom");
-			room.SetActive(false);
-			HeroSelection selection = room.AddComponent<HeroSelection>();
-			selection.heromodel = model;
-			selection.stageMapping = new List<HeroSelection.StageMapping>();
-			List<HeroStage> stages = new List<HeroStage>();
-			foreach (Class heroClass in new[] { Class.warrior, Class.rogue, Class.mage })
-			{
-				HeroStage stage = Stage(heroClass.ToString());
-				selection.stageMapping.Add(new HeroSelection.StageMapping { heroClass = heroClass, stage = stage });
-				stages.Add(stage);
-			}
-			selection.stages = stages.ToArray();
-			room.SetActive(true);
-			Engine.Frame();
+			List<HeroStage> stages = EnterHeroRoom();
 
 			HeroStage other = stages.Find(s => s.hero != null && s.hero != hub.HeroManager.GetActiveHero());
 			Assert.NotNull(other);
@@ -92,6 +74,7 @@ namespace Game.Tests
 			Assert.True(other.glow.activeSelf);
 			Assert.Equal(0.75f, other.transform.localPosition.y, 3);
 			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
+			LeaveHeroRoom();
 		}
 
 		[Fact]
@@ -192,6 +175,93 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_OVERVIEW_DIALOG));
 			village.closeButton.gameObject.SendMessage("OnClick");
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_VILLAGE_DIALOG));
+		}
+
+		/// <summary>The text of the hero's attribute, as the attribute lines give it.</summary>
+		static string Shown(Hero hero, ITEM_EFFECT_TYPE type)
+		{
+			return AttributeUtil.GetDisplayableHeroAttributeList(hero, false, false, new List<ITEM_EFFECT_TYPE> { type })[0].Value.GetFormattedValue();
+		}
+
+		/// <summary>The village's hero room, as its scene holds it: one stage for each class.</summary>
+		static List<HeroStage> EnterHeroRoom()
+		{
+			GameObject model = new GameObject("HeroModel");
+			model.AddComponent<Animator>();
+			model.AddComponent<CapsuleCollider>();
+			model.AddComponent<SpeechBubbleController>();
+			GameObject room = new GameObject("HeroRoom");
+			room.SetActive(false);
+			HeroSelection selection = room.AddComponent<HeroSelection>();
+			selection.heromodel = model;
+			selection.stageMapping = new List<HeroSelection.StageMapping>();
+			List<HeroStage> stages = new List<HeroStage>();
+			foreach (Class heroClass in new[] { Class.warrior, Class.rogue, Class.mage })
+			{
+				HeroStage stage = Stage(heroClass.ToString());
+				selection.stageMapping.Add(new HeroSelection.StageMapping { heroClass = heroClass, stage = stage });
+				stages.Add(stage);
+			}
+			selection.stages = stages.ToArray();
+			room.SetActive(true);
+			Engine.Frame();
+			return stages;
+		}
+
+		/// <summary>The room goes with the village scene, while the hub stays.</summary>
+		static void LeaveHeroRoom()
+		{
+			Object.DestroyImmediate(GameObject.Find("HeroRoom"));
+		}
+
+		[Fact]
+		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruited()
+		{
+			ObjectManagerHub hub = StartGame();
+			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
+			hub.HeroManager.GetDrafting().StartCreate(null, null);
+			Engine.Run(1);
+			Hero first = hub.HeroManager.GetDrafting().GetHero();
+
+			EnterHeroRoom();
+			Engine.Run(2);
+			GameObject dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.RECRUIT_UI);
+			Village.UI.RecruitViewModel recruit = dialog.GetComponent<Village.UI.RecruitViewModel>();
+			Assert.Equal(Shown(first, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
+			Assert.Equal(first.getHeroData().traits.Length, recruit.traitRefs.FindAll(t => t.traitType.text != "").Count);
+
+			recruit.reroll.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Hero second = hub.HeroManager.GetDrafting().GetHero();
+			Assert.NotEqual(first.GetID(), second.GetID());
+			Assert.Equal(Shown(second, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
+
+			recruit.recruit.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.RECRUIT_UI));
+			Assert.Same(hub.HeroManager.FindHeroById(second.GetID()), hub.HeroManager.GetActiveHero());
+			Assert.Equal(8, OwnedOnServer());
+			LeaveHeroRoom();
+		}
+
+		[Fact]
+		public void TheKeepShowsTheRosterAndTheSelectedHerosAttributesAndQuality()
+		{
+			ObjectManagerHub hub = StartGame();
+			Village.Buildings.Keep keep = new Village.Buildings.Keep(hub.BuildingManager.GetBuilding(Village.Buildings.BUILDING_IDs.KEEP));
+			keep.OpenDialog(null);
+			Engine.Run(2);
+			Village.UI.KeepUIViewModel view = hub.DialogManager.GetDialog(DIALOG_TYPE.KEEP_DIALOG).GetComponent<Village.UI.KeepUIViewModel>();
+			Village.UI.HeroPoolReference[] entries = view.heroGrid.GetComponentsInChildren<Village.UI.HeroPoolReference>();
+			Assert.Equal(7, entries.Length);
+			Assert.Equal(hub.HeroManager.GetAliveHeroes().ConvertAll(h => h.GetName()), new List<Village.UI.HeroPoolReference>(entries).ConvertAll(e => e.heroName.text));
+
+			entries[5].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			Engine.Run(1);
+
+			Hero shown = entries[5].GetHero();
+			Assert.Equal(Shown(shown, ITEM_EFFECT_TYPE.DEXTERITY), view.attributeMaps[1].data.valueLabel.text);
+			Assert.InRange(shown.getHeroData().Appearance.HeadScale, 1.15f, 1.3f);
 		}
 	}
 }

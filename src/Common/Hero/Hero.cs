@@ -418,6 +418,56 @@ namespace Common.Hero
 			cc.SetWeapons(heroDamage.GetDamageOfType(DamageType.PHYSICAL), items[(int)ITEM_SLOT.RIGHTHAND], offHand);
 		}
 
+		/// <summary>
+		/// The hero's quality: the number of traits it has unlocked.
+		/// </summary>
+		public ITEM_QUALITY GetQuality()
+		{
+			return new Traits(mData.traits).GetQuality();
+		}
+
+		/// <summary>
+		/// Gives the hero its own look, drawn from its appearance seed.
+		/// </summary>
+		public void UpdateDefaultBp()
+		{
+			mData.Appearance.Randomize(mData);
+		}
+
+		/// <summary>
+		/// Dresses the model as this hero: its body parts in its skin tone (ModelSetup), then the
+		/// items it wears.
+		/// </summary>
+		public void UpdateModel(UnityEngine.GameObject heroModel)
+		{
+			ModelSetup setup = heroModel.GetComponent<ModelSetup>();
+			if (setup != null)
+			{
+				setup.Init(mData);
+			}
+			ApplyItemModels(heroModel);
+		}
+
+		/// <summary>
+		/// The skills the hero plays with from now on.
+		/// </summary>
+		public void SetBuild(Game.Skill.Build build)
+		{
+			mData.build = build.ToData();
+		}
+
+		/// <summary>
+		/// The hero takes the state the server gives it (a trained hero: its level and traits);
+		/// with notify, the change is told.
+		/// </summary>
+		public void AppendHero(HeroData data, bool notify)
+		{
+			mData.level = data.level;
+			mData.xp = data.xp;
+			mData.traits = data.traits;
+			applyStats(notify);
+		}
+
 		public JObject ToJson()
 		{
 			return JObject.FromObject(mData.ToBasicData());

@@ -39,6 +39,23 @@ namespace Common.Hero
 		{
 			return blueprint.multiplier;
 		}
+
+		/// <summary>
+		/// The hero level that opens the trait: the level of the hero levels' table that unlocks
+		/// the trait pool of its position.
+		/// </summary>
+		public int GetLevelToUnlock()
+		{
+			return Common.ObjectManager.ObjectManagerHub.Instance.Static.HeroXp.GetLevelIdForTraitPool(position);
+		}
+
+		/// <summary>
+		/// The gold the unlock costs.
+		/// </summary>
+		public int GetUnlockCost()
+		{
+			return blueprint.unlockCost;
+		}
 	}
 
 	public class ItemTrait : HeroTrait

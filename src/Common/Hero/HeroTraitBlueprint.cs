@@ -18,5 +18,9 @@ namespace Common.Hero
 		public ARMOR_TYPE armorType;
 		public DamageType damageType;
 		public float multiplier = 1f;
+		/// <summary>
+		/// The gold a hero pays to unlock the trait.
+		/// </summary>
+		public int unlockCost;
 	}
 }

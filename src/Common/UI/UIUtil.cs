@@ -39,6 +39,16 @@ namespace Common.UI
 			button.SetState(state, true);
 		}
 
+		/// <summary>
+		/// Shows the price on the button: its currency display (CurrencyRef) takes the cost.
+		/// </summary>
+		public static void ShowCost(GameObject go, Common.Material.Currency cost)
+		{
+			CurrencyRef price = go.GetComponentInChildren<CurrencyRef>();
+			if (price != null)
+				price.SetData(cost);
+		}
+
 		public static void SetButtonState(List<UIButton> buttons, UIButtonColor.State state)
 		{
 			foreach (UIButton button in buttons)

@@ -12,5 +12,13 @@ namespace Common.Util
 			Array values = Enum.GetValues(typeof(T));
 			return (T)values.GetValue(UnityEngine.Random.Range(0, values.Length));
 		}
+
+		/// <summary>
+		/// The enum's member of this number.
+		/// </summary>
+		public static T EnumFor<T>(this int value) where T : struct
+		{
+			return (T)Enum.ToObject(typeof(T), value);
+		}
 	}
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using Blueprint.Factory;
+using Common.ObjectManager;
 using Common.Hero;
 using Game.Skill;
 using Common.Util;
@@ -79,6 +82,21 @@ namespace Server.DServer
 
       // Build and skills.
       data.build = Build.CreateDefault().ToData();
+
+      // A new hero stands at the first level of the hero levels' table, looks as its seed draws
+      // it, and has one locked trait of the trait table for each trait pool that table opens.
+      Static tables = ObjectManagerHub.Instance.Static;
+      data.level = 1;
+      data.appearanceSeed = UnityEngine.Random.Range(0, int.MaxValue);
+      List<BlueprintBase> traits = new List<BlueprintBase>(tables.HeroTraitFactory.GetBlueprints());
+      List<HeroTraitData> drawn = new List<HeroTraitData>();
+      for (int pool = 1; tables.HeroXp.GetLevelIdForTraitPool(pool) != -1 && traits.Count > 0; pool++)
+      {
+        BlueprintBase trait = traits[UnityEngine.Random.Range(0, traits.Count)];
+        traits.Remove(trait);
+        drawn.Add(new HeroTraitData { id = trait.id });
+      }
+      data.traits = drawn.ToArray();
 
       return data;
     }

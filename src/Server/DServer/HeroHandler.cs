@@ -35,6 +35,7 @@ namespace Server.DServer
                 case "withdraw": Withdraw(request); break;
                 case "reroll": Reroll(request); break;
                 case "draft": Draft(request); break;
+                case "unlock_trait": UnlockTrait(request); break;
                 default: return false;
             }
             return true;
@@ -276,6 +277,27 @@ namespace Server.DServer
                 FillDraftData(response);
             }
             request.HandleResponse(response);
+        }
+
+        /// <summary>
+        /// The owned hero unlocks its trait (unlockHeroTrait) once it has reached the level that
+        /// opens the trait's pool, for the trait's price in gold; its answer is the hero.
+        /// </summary>
+        void UnlockTrait(Request request)
+        {
+            int id = request.RawPayload.Value<int>(k_ServerIDIndex);
+            int traitId = request.RawPayload.Value<int>("trait_id");
+            HeroData heroData = GetOwnedHero(id);
+            int position = heroData == null || heroData.traits == null ? -1 : System.Array.FindIndex(heroData.traits, trait => trait != null && trait.id == traitId);
+            Common.ObjectManager.Static tables = Common.ObjectManager.ObjectManagerHub.Instance.Static;
+            if (position < 0 || heroData.traits[position].unlocked || heroData.level < tables.HeroXp.GetLevelIdForTraitPool(position + 1)
+                || !Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.GOLD, ((HeroTraitBlueprint)tables.HeroTraitFactory.GetBlueprint(traitId)).unlockCost))
+            {
+                request.HandleResponse(Error("cannot unlock trait " + traitId + " of hero " + id));
+                return;
+            }
+            heroData.traits[position].unlocked = true;
+            request.HandleResponse(new JObject { { "hero", JObject.FromObject(heroData, JSONUtil.AllowIntegerEnumSerializer) } });
         }
 
         void FillDraftData(JObject data)

@@ -46,7 +46,11 @@ namespace Village.UI {
             center.onFinished += OnCenterHeroFinished;
         }
 
+        /// <summary>
+        /// The keep houses the roster: the grid shows the living heroes.
+        /// </summary>
         private void SetupKeepComponent() {
+            HeroesLoaded(ObjectManagerHub.Instance.HeroManager.GetAliveHeroes().ConvertAll(hero => hero.getHeroData()));
         }
 
         /// <summary>
@@ -65,7 +69,7 @@ namespace Village.UI {
 
             centeredGO = heroGrid.transform.childCount > 0 ? heroGrid.transform.GetChild(i).gameObject : null;
 
-            UIUtil.RepositionGrid(heroGrid, centeredGO, true);
+            heroGrid.Reposition();
             // Uses recenter=true, so the initial pick plays no greeting.
             UpdateSelectedHero(centeredGO, true);
         }
@@ -109,15 +113,15 @@ namespace Village.UI {
                     // Applies the candidate's voice only for the hello sound, then puts back the
                     // current hero's voice. With no current hero, the candidate's voice stays
                     // applied.
-                    ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(selectedHeroData.gender, selectedHeroData.Appearance.voice, false);
+                    ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(selectedHeroData.gender, selectedHeroData.Appearance.Voice, false);
                     ObjectManagerHub.Instance.SFXM.PlayHeroHelloSound(gameObject);
-                    Hero cH = ObjectManagerHub.Instance.HeroManager.GetCurrentHero();
+                    Hero cH = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
                     if (cH != null) {
                         ObjectManagerHub.Instance.SFXM.ApplyHeroCurrentVoice(cH.GetGender(), cH.GetVoice(), false);
                     }
                 }
 
-                levelLabel.text = LocaUtil.GetText(LocaKeys.LevelLabelFormat, new string[] { Helpers.StringTable.GetString2(117869), HeroUtil.GetQualityLabel(selectedHero.GetQuality().GetValue()) });
+                levelLabel.text = LocaUtil.GetText(LocaKeys.LevelLabelFormat, new string[] { Helpers.StringTable.GetString2(117869), HeroUtil.GetQualityLabel((int)selectedHero.GetQuality()) });
                 traitLabel.text = LocaUtil.GetText(LocaKeys.TraitLabelFormat, new string[] { Helpers.StringTable.GetString2(51108), AttributeUtil.DescribeHeroTraits(selectedHero) });
                 
                 if (recenter) {

@@ -69,7 +69,7 @@ namespace Village.UI {
 		
 			// Slots are filled in the order the lookup returns them. A slot left over keeps its
 			// old data, and more entries than slots would index past the list.
-			foreach( KeyValuePair<string,FormattedAttributeBase> pair in AttributeUtil.c5aa4b43df9f6f8dfb40d2c7d5fffdb37(hero, false, false, displayAttributes) ) {
+			foreach( KeyValuePair<string,FormattedAttributeBase> pair in AttributeUtil.GetDisplayableHeroAttributeList(hero, false, false, displayAttributes) ) {
 				attributes[counter].SetData( pair.Value );
 				counter++;
 			}
@@ -77,7 +77,7 @@ namespace Village.UI {
 			counter = 0;
 			// Trait slots follow the same rule as the attribute slots: one per returned trait, in
 			// order.
-			foreach(KeyValuePair<string, HeroTraitAttribute> pair in AttributeUtil.c5a74a2ebf5079b3281dcfcfd5ab1f80e( hero ) ) {
+			foreach(KeyValuePair<string, HeroTraitAttribute> pair in AttributeUtil.GetTraitAttributes( hero ) ) {
 				traitRefs[counter].SetData( pair.Value );
 				counter++;
 			}

@@ -101,7 +101,7 @@ namespace Common.UI.Dialogs
         public void SetData(HeroTraitAttribute attribute)
         {
             this.mAttribute = attribute;
-            this.mUnlocker = new HeroTraitUnlocker(this.mAttribute.trait.id);
+            this.mUnlocker = new HeroTraitUnlocker(this.mAttribute.Trait.id);
             this.UpdateState();
         }
 
@@ -118,11 +118,11 @@ namespace Common.UI.Dialogs
         {
             // Unlocked takes precedence over level. A hero level equal to levelToUnlock already
             // counts as Ready.
-            if (this.mAttribute.trait.unlocked)
+            if (this.mAttribute.Trait.IsUnlocked())
             {
                 this.mState = State.Active;
             }
-            else if (ObjectManagerHub.Instance.heroStore.currentHero.info.level >= this.mAttribute.trait.levelToUnlock)
+            else if (ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetLevel() >= this.mAttribute.Trait.GetLevelToUnlock())
             {
                 this.mState = State.Ready;
             }
@@ -136,20 +136,20 @@ namespace Common.UI.Dialogs
         {
             foreach (UISprite current in this.icons)
             {
-                current.spriteName = this.mAttribute.trait.icon;
+                current.spriteName = this.mAttribute.Trait.GetTypeName();
             }
         }
 
         private void UpdateLabels()
         {
-            this.traitType.text = this.mAttribute.traitName;
-            this.traitValue.text = this.mAttribute.traitValue;
+            this.traitType.text = this.mAttribute.Name;
+            this.traitValue.text = this.mAttribute.GetFormattedValue();
             if (this.traitValueUnlock != null)
             {
                 this.traitValueUnlock.text = this.traitValue.text;
             }
-            this.level.text = TextUtil.FormatAmountLabel(this.mAttribute.trait.levelToUnlock);
-            this.levelNumber.text = TextUtil.FormatInteger(this.mAttribute.trait.levelToUnlock);
+            this.level.text = TextUtil.FormatAmountLabel(this.mAttribute.Trait.GetLevelToUnlock());
+            this.levelNumber.text = TextUtil.FormatInteger(this.mAttribute.Trait.GetLevelToUnlock());
         }
 
         private void UpdateGOStates()
@@ -170,13 +170,13 @@ namespace Common.UI.Dialogs
             if (this.trainingButton != null)
             {
                 // The button is set up with the trait's unlock cost in gold.
-                UIUtil.SetActiveButton(this.trainingButton.gameObject, new Currency(CURRENCY_IDs.GOLD, this.mAttribute.trait.unlockCost));
+                UIUtil.ShowCost(this.trainingButton.gameObject, new Currency(CURRENCY_IDs.GOLD, this.mAttribute.Trait.GetUnlockCost()));
             }
         }
 
         public InfoData GetInfoText()
         {
-            return new InfoData(this.mAttribute.traitName, this.mAttribute.traitDescription);
+            return new InfoData(this.mAttribute.Name, this.mAttribute.Trait.GetLocalizedTypeDescription());
         }
 
         private void OnClickUnlockTraitButton()
@@ -185,7 +185,7 @@ namespace Common.UI.Dialogs
             // popup is shown instead.
             if (VillageCamera.GetInstance() != null)
             {
-                CreateUtil.GetCreateDialogEvent(this.mUnlocker, new CreateFinished(this.OnUnlockCompleted), null, base.gameObject);
+                CreateUtil.Create(this.mUnlocker, new CreateFinished(this.OnUnlockCompleted), null, base.gameObject);
             }
             else
             {

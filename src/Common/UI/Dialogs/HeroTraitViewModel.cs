@@ -28,7 +28,7 @@ namespace Common.UI.Dialogs
             Events.Instance.AddListener<AttributeChangedEvent>(new Events.EventDelegate<AttributeChangedEvent>(this.OnAttributesChanged));
             // Without a current hero the refresh is deferred; OnEnable rebuilds once a hero
             // exists.
-            if (ObjectManagerHub.Instance.heroStore.currentHero == null)
+            if (ObjectManagerHub.Instance.HeroManager.GetActiveHero() == null)
             {
                 this.IsDirty = true;
             }
@@ -42,7 +42,7 @@ namespace Common.UI.Dialogs
         {
             // Rebuilds on every enable while a hero exists; the dirty flag is only cleared, never
             // checked for the rebuild.
-            if (ObjectManagerHub.Instance.heroStore.currentHero != null)
+            if (ObjectManagerHub.Instance.HeroManager.GetActiveHero() != null)
             {
                 if (this.IsDirty)
                 {
@@ -62,11 +62,32 @@ namespace Common.UI.Dialogs
 
         private void OnAttributesChanged(AttributeChangedEvent e)
         {
-            // mAttributes is reloaded only on attribute changes; a hero change reuses the current
-            // list.
-            this.mAttributes = AttributeUtil.GetAttributes(ObjectManagerHub.Instance.heroStore.currentHero);
+            // UpdateState reloads the traits of the hero shown.
             this.UpdateState();
             this.chooser.UpdateHeroes();
+        }
+
+        /// <summary>
+        /// One row of traitRefs for each of the active hero's traits, made from traitPrefab under
+        /// the grid when there are more traits than rows; rows left over are hidden.
+        /// </summary>
+        private void UpdateState()
+        {
+            this.mAttributes = AttributeUtil.GetTraitAttributes(ObjectManagerHub.Instance.HeroManager.GetActiveHero());
+            for (int i = 0; i < this.mAttributes.Count; i++)
+            {
+                if (i == this.traitRefs.Count)
+                {
+                    this.traitRefs.Add(NGUITools.AddChild(this.traitGrid.gameObject, this.traitPrefab).GetComponent<HeroTraitRef>());
+                }
+                this.traitRefs[i].gameObject.SetActive(true);
+                this.traitRefs[i].SetData(this.mAttributes[i].Value);
+            }
+            for (int i = this.mAttributes.Count; i < this.traitRefs.Count; i++)
+            {
+                this.traitRefs[i].gameObject.SetActive(false);
+            }
+            this.traitGrid.Reposition();
         }
 
         private void OnDestroy()
