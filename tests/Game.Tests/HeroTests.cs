@@ -1,9 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using Common.Dungeon;
 using Common.Hero;
 using Common.Item;
 using Common.Messaging;
 using Common.ObjectManager;
+using Common.UI.Dialogs;
 using Common.Util;
 using Newtonsoft.Json.Linq;
 using Server;
@@ -262,6 +264,59 @@ namespace Game.Tests
 			Hero shown = entries[5].GetHero();
 			Assert.Equal(Shown(shown, ITEM_EFFECT_TYPE.DEXTERITY), view.attributeMaps[1].data.valueLabel.text);
 			Assert.InRange(shown.getHeroData().Appearance.HeadScale, 1.15f, 1.3f);
+		}
+
+		/// <summary>The traits tab as the hero overview makes it: under its content, beside the chooser.</summary>
+		static HeroTraitViewModel OpenTraitsTab()
+		{
+			GameObject content = new GameObject("Content");
+			GameObject chooser = new GameObject("@chooser");
+			chooser.transform.parent = content.transform;
+			chooser.AddComponent<HeroDisplayChooser>().display = chooser.AddComponent<Common.UI.Elements.HeroDisplay>();
+			GameObject badges = new GameObject("Badges");
+			badges.transform.parent = content.transform;
+			GameObject tab = NGUITools.AddChild(badges, Resources.Load<GameObject>("NGUI/UI/Panels/HeroTraits"));
+			Engine.Frame();
+			return tab.GetComponent<HeroTraitViewModel>();
+		}
+
+		static bool Shows(HeroTraitRef row, string state)
+		{
+			return row.transform.Find(state).gameObject.activeSelf;
+		}
+
+		[Fact]
+		public void AHeroUnlocksATraitForGoldOnceItReachesTheLevelOfItsPool()
+		{
+			ObjectManagerHub hub = StartGame();
+			GameObject camera = new GameObject("VillageCamera");
+			camera.AddComponent<AmplifyColorEffect>();
+			camera.AddComponent<VillageCamera>();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			HeroTraitViewModel traits = OpenTraitsTab();
+			HeroTraitRef first = traits.traitRefs[0];
+			HeroTraitRef second = traits.traitRefs[1];
+			Assert.Equal(2, traits.traitRefs.FindAll(r => r.gameObject.activeSelf).Count);
+			Assert.True(Shows(first, "Locked"));
+
+			hero.getHeroData().GainXP(100);
+			hub.HeroManager.SelectHero(hero.GetID());
+			Assert.True(Shows(first, "Ready"));
+			Assert.True(Shows(second, "Locked"));
+			Ask("inventory/set", "{ '0': 150 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 150);
+
+			second.trainingButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.True(Shows(second, "Locked"));
+			first.trainingButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.True(Shows(traits.traitRefs[0], "Active"));
+			Assert.Equal(1, (int)hero.GetQuality());
+			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.True(Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["traits"][0].Value<bool>("unlocked"));
 		}
 	}
 }

@@ -7,8 +7,9 @@ using Newtonsoft.Json.Linq;
 namespace Common.Material
 {
 	/// <summary>
-	/// Unlocks one of the active hero's traits for the trait's price in gold ("unlockHeroTrait");
-	/// the server's answer is the hero with the trait unlocked.
+	/// Unlocks one of the active hero's traits for the trait's price in gold ("unlockHeroTrait")
+	/// once the hero has the level for it; the server's answer is the hero with the trait
+	/// unlocked.
 	/// </summary>
 	public class HeroTraitUnlocker : CreateableFromMaterial
 	{
@@ -23,6 +24,21 @@ namespace Common.Material
 			this.traitId = traitId;
 			HeroTraitBlueprint blueprint = (HeroTraitBlueprint)ObjectManagerHub.Instance.Static.HeroTraitFactory.GetBlueprint(traitId);
 			materials.currencies.Add(new Currency(CURRENCY_IDs.GOLD, blueprint.unlockCost));
+		}
+
+		/// <summary>
+		/// The active hero must have reached the level that opens the trait's pool.
+		/// </summary>
+		public override bool CanUpgrade()
+		{
+			foreach (HeroTrait trait in new Traits(ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData().traits).GetHeroTraits())
+			{
+				if (trait.id == traitId)
+				{
+					return ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetLevel() >= trait.GetLevelToUnlock();
+				}
+			}
+			return false;
 		}
 
 		public override void SendUpgradeRequest()

@@ -280,8 +280,9 @@ namespace Server.DServer
         }
 
         /// <summary>
-        /// The owned hero unlocks its trait (unlockHeroTrait) once it has reached the level that
-        /// opens the trait's pool, for the trait's price in gold; its answer is the hero.
+        /// The owned hero unlocks one of its locked traits (unlockHeroTrait) for the trait's price
+        /// in gold; its answer is the hero. The hero's level is the game's to check: its
+        /// experience is kept by the game.
         /// </summary>
         void UnlockTrait(Request request)
         {
@@ -290,7 +291,7 @@ namespace Server.DServer
             HeroData heroData = GetOwnedHero(id);
             int position = heroData == null || heroData.traits == null ? -1 : System.Array.FindIndex(heroData.traits, trait => trait != null && trait.id == traitId);
             Common.ObjectManager.Static tables = Common.ObjectManager.ObjectManagerHub.Instance.Static;
-            if (position < 0 || heroData.traits[position].unlocked || heroData.level < tables.HeroXp.GetLevelIdForTraitPool(position + 1)
+            if (position < 0 || heroData.traits[position].unlocked
                 || !Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.GOLD, ((HeroTraitBlueprint)tables.HeroTraitFactory.GetBlueprint(traitId)).unlockCost))
             {
                 request.HandleResponse(Error("cannot unlock trait " + traitId + " of hero " + id));

@@ -271,11 +271,24 @@ namespace UnityEngine
 			}
 		}
 
+		static bool IsStructWithReferences(Type type)
+		{
+			return !type.IsPrimitive && !type.IsEnum && type.IsSerializable && SerializedFields(type).Any(f => !f.FieldType.IsValueType);
+		}
+
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
-			if (value == null || value is string || value.GetType().IsValueType || value is Delegate)
+			if (value == null || value is string || value.GetType().IsValueType && !IsStructWithReferences(value.GetType()) || value is Delegate)
 			{
 				return value;
+			}
+			if (value.GetType().IsValueType)
+			{
+				// A serialized struct holding lists or references is copied field by field, as
+				// Unity copies it, so the copy's references point into the copied tree.
+				object copy = Activator.CreateInstance(value.GetType());
+				CopySerializedFields(value, copy, map);
+				return copy;
 			}
 			Object obj = value as Object;
 			if (!ReferenceEquals(obj, null))
