@@ -318,5 +318,37 @@ namespace Game.Tests
 			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 			Assert.True(Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["traits"][0].Value<bool>("unlocked"));
 		}
+
+		[Fact]
+		public void AFamilyTreePathIsUpgradedForSoulsUntilTheyRunShort()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("inventory/set", "{ '1': 300 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 300);
+			UIManagement.UIDialogTrigger trigger = new GameObject("FamilyTree").AddComponent<UIManagement.UIDialogTrigger>();
+			GameObject dialog = trigger.ShowDialog(DIALOG_TYPE.FAMILYTREE_DIALOG, trigger.gameObject);
+			Engine.Run(1);
+			Village.UI.VisualTraitPath path = dialog.GetComponent<Village.UI.FamilyTreeViewModel>().visualTraitPath;
+			UILabel price = path.upgradeButton.GetComponentInChildren<CurrencyRef>().amount;
+			SpecialTraitReference special = dialog.GetComponentInChildren<SpecialTraitReference>();
+			Assert.Equal(TextUtil.FormatInteger(100), price.text);
+			Assert.False(special.IsUnlocked());
+
+			path.upgradeButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.Equal(1, hub.FamilyTree.FindFirstPathById(1).GetUpgradesSpent());
+			Assert.Equal(200, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(200, Ask("inventory/get", null)["currencies"][1].Value<int>("amount"));
+			Assert.Equal(TextUtil.FormatInteger(150), price.text);
+			Assert.True(path.entryParent.transform.Find("Entry1/Fill").gameObject.activeSelf);
+			Assert.False(path.entryParent.transform.Find("Entry2/Fill").gameObject.activeSelf);
+
+			path.upgradeButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.Equal(TextUtil.FormatInteger(225), price.text);
+			Assert.False(path.upgradeButton.isEnabled);
+			Assert.Equal(2, Ask("getFamilyTree", null)["paths"][0].Value<int>("upgrades_spent"));
+		}
 	}
 }

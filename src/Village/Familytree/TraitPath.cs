@@ -215,7 +215,7 @@ namespace Village.Familytree
 			newData = result.ToObject<TraitPathData>();
 			if(newData != null)
 			{
-				ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency(GetPathId(), inUse[0].amount);
+				ObjectManagerHub.Instance.InventoryManager.GetCurrencies().TakeCurrency(inUse[0]);
 				return true;
 			}
 			return false;

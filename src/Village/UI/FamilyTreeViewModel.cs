@@ -11,10 +11,31 @@ namespace Village.UI
 	{
 		public VisualTraitPath visualTraitPath;
 
+		/// <summary>
+		/// The special traits of the path shown.
+		/// </summary>
+		public SpecialTraitsScrollView specialTraits;
+
+		/// <summary>
+		/// The tab shown first, once the dialog holds its family tree.
+		/// </summary>
+		public TraitPathReference firstPath;
+
+		public override void InitViewModel()
+		{
+			firstPath.gameObject.SetActive(true);
+		}
+
+		/// <summary>
+		/// The path's view starts with the tree it listens to.
+		/// </summary>
 		public void SetPath(int pathId)
 		{
 			FamilyTree tree = UIExtension.GetRootUIObject(this).GetComponent<FamilyTreeData>().GetData();
+			visualTraitPath.tree = tree;
+			visualTraitPath.gameObject.SetActive(true);
 			visualTraitPath.SetTrait(tree.FindFirstPathById(pathId));
+			specialTraits.Set(tree.GetSpecialTraits(pathId), tree);
 		}
 	}
 }

@@ -64,7 +64,7 @@ namespace Village.UI {
             // needed gives 1. A needed count of 0 throws DivideByZeroException.
             traitLevel = traitPath.GetData().upgrades_spent % traitPath.GetBlueprint().upgrades_needed_for_strait;
             FormattedAttributeBase currentSum = AttributeUtil.GetTraitAttribute(traitPath, 0);
-            currentSumLabel.text = currentSum.GetString(false);
+            currentSumLabel.text = currentSum.GetFormattedValue();
 
             FormattedAttributeBase nextValue = AttributeUtil.GetTraitAttribute(traitPath, traitPath.GetAttributeIncrease());
             upgradeValueLabel.text = nextValue.GetStringWithSignChar();
@@ -81,7 +81,7 @@ namespace Village.UI {
             // With no locked trait left, icon, header and index are blanked.
             if (traitPath.HasLockedTrait()) {
                 specialTraitIcon.spriteName = traitPath.GetNextLockedTrait().GetTypeName();
-                specialTraitHeaderLabel.text = traitPath.GetNextLockedTrait().GetTypeName().Loca();
+                specialTraitHeaderLabel.text = LocaUtil.GetText(traitPath.GetNextLockedTrait().GetTypeName());
                 specialTraitIndex.text = TextUtil.FormatInteger(traitPath.GetNextLockedTrait().Index);
             } else {
                 specialTraitIcon.spriteName = string.Empty;
@@ -118,7 +118,7 @@ namespace Village.UI {
         private void UpdateButtons() {
             UIButton upgradeButton = this.upgradeButton;
             // An unaffordable upgrade disables the button rather than hiding it.
-            UIUtil.SetButtonState(upgradeButton, ObjectManagerHub.Instance.Materials.CanAfford(traitPath, true) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
+            UIUtil.SetButtonState(upgradeButton, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().HasAmount(traitPath.GetCost().id, traitPath.GetCost().amount) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
         }
 
         private int traitLevel;

@@ -198,7 +198,10 @@ namespace UnityEngine
 			{
 				t.rotation = rotation.Value;
 			}
-			clone.activatePending = false;
+			foreach (Transform copied in clone.transform.GetComponentsInChildren<Transform>(true))
+			{
+				copied.gameObject.activatePending = false;
+			}
 			Engine.Activate(clone);
 			return map[original];
 		}
