@@ -35,6 +35,7 @@ namespace Server
       { RerollHero.Command, "hero/reroll" },
       { DraftHero.Command, "hero/draft" },
       { Common.Material.HeroTraitUnlocker.Command, "hero/unlock_trait" },
+      { "get_training_partner_list", "hero/partners" },
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
       { Village.Familytree.ServerMessages.FAMILY, "family/get" },

@@ -350,5 +350,41 @@ namespace Game.Tests
 			Assert.False(path.upgradeButton.isEnabled);
 			Assert.Equal(2, Ask("getFamilyTree", null)["paths"][0].Value<int>("upgrades_spent"));
 		}
+
+		[Fact]
+		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
+		{
+			ObjectManagerHub hub = StartGame();
+			UnityEngine.Random.seed = 11;
+			DummyServer partnerServer = new DummyServer();
+			partnerServer.SetUserId("partner");
+			partnerServer.SendRequest("setplayername/add", new JObject { { "userName", "Bea" } }, null);
+			partnerServer.SendRequest("getHeroList", null, null);
+			partnerServer.SaveAllHandlers();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			JToken teacher = Ask("get_training_partner_list", "{ hero_id: " + hero.GetID() + " }")["inn_bootlegs"].First(p => p["traits"].Any());
+			int trait = teacher["traits"][0].Value<int>();
+
+			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.TRAINING_DIALOG, null);
+			Engine.Run(1);
+			Village.UI.TrainingUI.TrainingViewModel training = dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
+			Common.UI.NGUI.List.ListEntry[] rows = training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>();
+			Assert.Equal(7, rows.Length);
+			Assert.Equal("Bea", rows[0].GetComponentInChildren<UILabel>().text);
+			rows.First(r => r.GetMetaData("id") == teacher["hero_data"].Value<int>("id") + "|partner").GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			Assert.True(training.traitRefs[0].HasActiveTrait());
+			Assert.Equal(TraitUtil.DescriptionForHeroTrait(2, trait), training.traitRefs[0].skillDescription.text);
+
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			training.traitRefs[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.Equal(2, hero.GetLevel());
+			Assert.Contains(hero.getHeroData().traits, t => t.unlocked);
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
+			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+		}
 	}
 }

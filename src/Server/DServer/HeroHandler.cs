@@ -36,6 +36,8 @@ namespace Server.DServer
                 case "reroll": Reroll(request); break;
                 case "draft": Draft(request); break;
                 case "unlock_trait": UnlockTrait(request); break;
+                case "partners": Partners(request); break;
+                case "train": Train(request); break;
                 default: return false;
             }
             return true;
@@ -43,6 +45,7 @@ namespace Server.DServer
 
         public override void Load(string data)
         {
+            m_Player = data;
             string dataString = ReadPreference(data);
             if (!string.IsNullOrEmpty(dataString))
             {
@@ -79,6 +82,7 @@ namespace Server.DServer
             dataJObject.Add(k_HeroIDCounterIndex, JToken.FromObject(m_HeroIDCounter));
             dataJObject.Add("draft", m_DraftHero == null ? null : JObject.FromObject(m_DraftHero, JSONUtil.AllowIntegerEnumSerializer));
             WritePreference(data, dataJObject.ToString());
+            JoinInn(data);
         }
 
         void All(Request request)

@@ -124,6 +124,16 @@ namespace Server.DServer
 			return true;
 		}
 
+		/// <summary>
+		/// The nickname another player of this server chose; the player's id while it has none.
+		/// </summary>
+		public string NicknameOf(string other)
+		{
+			string stored = ReadPreference(other);
+			string nickname = string.IsNullOrEmpty(stored) ? null : JObject.Parse(stored).Value<string>("nickname");
+			return string.IsNullOrEmpty(nickname) ? other : nickname;
+		}
+
 		private bool SetNickname(string name, Request request)
 		{
 			if (string.IsNullOrEmpty(name))

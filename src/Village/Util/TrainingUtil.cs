@@ -78,8 +78,9 @@ namespace Village.Util
                 ListEntryData data = new ListEntryData(new string[0]);
                 data.labels.Add(item.playerName);
                 data.labels.Add(HeroUtil.GetQualityLabel(item.heroData.level));
-                // Stored as "heroId,playerId", e.g. hero 42 of player p7 gives "42,p7".
-                data.metaData[ListEntry.PARTNER_ID_KEY] = item.heroData.id.ToString() + "," + item.playerId.ToString();
+                // Stored as "heroId|playerId", e.g. hero 42 of player p7 gives "42|p7", the key
+                // the training screen finds its partners by.
+                data.metaData[ListEntry.PARTNER_ID_KEY] = item.heroData.id.ToString() + "|" + item.playerId.ToString();
                 list.Add(data);
             }
             return list;

@@ -70,7 +70,7 @@ namespace Village.UI.TrainingUI
 
             UpdateCurrentHero();
             UpdatePartner();
-            partnerList.SetHeaderData(TrainingUtil.GetTrainingHeroList());
+            partnerList.SetHeaderData(TrainingUtil.GetDefaultListEntry());
             FindTrainingPartners();
             Events.Instance.AddListener<SelectedUIEvent>(OnSelectedUIElement);
         }
@@ -116,7 +116,7 @@ namespace Village.UI.TrainingUI
             }
 
 
-            UIUtil.SetListActiveState(allowed, true);
+            GameObjectUtil.SetActive(true, allowed.ToArray());
         }
 
         private void OnButtonClick()
@@ -163,7 +163,7 @@ namespace Village.UI.TrainingUI
                     int missingTrait = trait < _partnerData.traits.Length ? _partnerData.traits[trait] : 
                         -1;
 
-                    heroTraitRef.SetData(ObjectManagerHub.Instance.HeroManager.GetActiveHero().progression.GetLevel() + 
+                    heroTraitRef.SetData(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetLevel() + 
                         1, missingTrait, (missingTrait != -1 || (isFirstMissing && missingTrait == -1)));
                     if (isFirstMissing && missingTrait == -1)
                         isFirstMissing = false;
@@ -177,7 +177,7 @@ namespace Village.UI.TrainingUI
             }
 
             addFriendContainer.SetActive(_partnerData != null && 
-                !ObjectManagerHub.Instance.friendList.IsFriend(_partnerData.playerId));
+                !ObjectManagerHub.Instance.FriendManager.IsFriend(_partnerData.playerId));
 
             // The container is only active when _partnerData is non-null, so reading playerName
             // here cannot hit a null partner.
@@ -195,12 +195,12 @@ namespace Village.UI.TrainingUI
 
             selectedTrait = -1;
 
-            _loadTrainingPartners.Load();
+            _loadTrainingPartners.Request();
         }
 
         private void OnLoad(List<PartnerData> list)
         {
-            partnerList.SetData(TrainingUtil.GetTrainingPartnerList(list));
+            partnerList.SetData(TrainingUtil.ConvertPartnerDataToListEntry(list));
 
             _partners.Clear();
             foreach (PartnerData partnerData in list)
@@ -265,7 +265,7 @@ namespace Village.UI.TrainingUI
         {
             if (_partnerData != null)
             {
-                ObjectManagerHub.Instance.friendList.Add(_partnerData.playerId);
+                ObjectManagerHub.Instance.FriendManager.Add(_partnerData.playerId);
             }
         }
 
@@ -308,7 +308,7 @@ namespace Village.UI.TrainingUI
             // check.
             return new JObject 
             {
-                { ServerKeys.ITEMS, ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetId() },
+                { ServerKeys.ITEMS, ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetID() },
                 { ServerKeys.TRAIT_ID, selectedTrait },
                 { ServerKeys.PLAYER_ID, _partnerData.playerId },
                 { ServerKeys.HERO_ID, _partnerData.heroData.id }

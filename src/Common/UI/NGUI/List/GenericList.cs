@@ -7,7 +7,7 @@ namespace Common.UI.NGUI.List
 	/// <summary>
 	/// A list of rows built from a row prefab under a grid, with an optional header row. Each row's
 	/// labels take the entry's labels in order; the owner may format each label and each row
-	/// (OnFormatLabel, OnFormatCustom). At most maxEntries rows are shown; Expand hands the list to
+	/// (OnFormatLabel, OnFormatCustom); a row's ListEntry keeps its entry's values. At most maxEntries rows are shown; Expand hands the list to
 	/// whoever shows it in full.
 	/// </summary>
 	public class GenericList : MonoBehaviour
@@ -83,8 +83,15 @@ namespace Common.UI.NGUI.List
 			other.SetData(new List<ListEntryData>(data));
 		}
 
+		/// <summary>
+		/// Selects the row: its selectable element announces it, and OnSelect is told.
+		/// </summary>
 		public void SelectIndex(int index)
 		{
+			if (index >= 0 && index < rows.Count)
+			{
+				rows[index].TriggerSelected();
+			}
 			if (index >= 0 && index < data.Count && OnSelect != null)
 			{
 				OnSelect(index);
@@ -101,6 +108,11 @@ namespace Common.UI.NGUI.List
 
 		private void FillRow(GameObject row, int index, ListEntryData entry)
 		{
+			ListEntry listEntry = row.GetComponent<ListEntry>();
+			if (listEntry != null)
+			{
+				listEntry.SetData(entry);
+			}
 			UILabel[] labels = row.GetComponentsInChildren<UILabel>(true);
 			for (int i = 0; i < labels.Length && i < entry.labels.Count; i++)
 			{
