@@ -12,6 +12,41 @@ namespace Common.UI.Elements
 		private GameObject current;
 
 		/// <summary>
+		/// Shows the item's model, named after the item.
+		/// </summary>
+		public void SetItem(Common.Item.Item item)
+		{
+			this.item = item;
+			SetMesh(item == null ? null : item.CreateMesh(), item == null ? null : item.GetName());
+		}
+
+		/// <summary>
+		/// Shows no model.
+		/// </summary>
+		public void Reset()
+		{
+			SetItem(null);
+		}
+
+		private Common.Item.Item item;
+
+		/// <summary>
+		/// The item shown; null when none is.
+		/// </summary>
+		public Common.Item.Item GetItem()
+		{
+			return item;
+		}
+
+		/// <summary>
+		/// Shows no model (as Reset).
+		/// </summary>
+		public void ClearDisplay()
+		{
+			Reset();
+		}
+
+		/// <summary>
 		/// Puts the model (an instance the caller made) in place of the shown one; a non-empty
 		/// name renames it.
 		/// </summary>
