@@ -34,6 +34,8 @@ namespace Server
       { "setCurrentHeroes", "hero/other" },
       { RerollHero.Command, "hero/reroll" },
       { DraftHero.Command, "hero/draft" },
+      { Common.Material.HeroTraitUnlocker.Command, "hero/unlock_trait" },
+      { "get_training_partner_list", "hero/partners" },
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
       { "cmd_save_inventory", "item/sell" },

@@ -198,12 +198,9 @@ namespace UnityEngine
 			{
 				t.rotation = rotation.Value;
 			}
-			foreach (Object copy in map.Values)
+			foreach (Transform copied in clone.transform.GetComponentsInChildren<Transform>(true))
 			{
-				if (copy is GameObject go)
-				{
-					go.activatePending = false;
-				}
+				copied.gameObject.activatePending = false;
 			}
 			Engine.Activate(clone);
 			return map[original];
@@ -277,11 +274,24 @@ namespace UnityEngine
 			}
 		}
 
+		static bool IsStructWithReferences(Type type)
+		{
+			return !type.IsPrimitive && !type.IsEnum && type.IsSerializable && SerializedFields(type).Any(f => !f.FieldType.IsValueType);
+		}
+
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
-			if (value == null || value is string || value.GetType().IsValueType || value is Delegate)
+			if (value == null || value is string || value.GetType().IsValueType && !IsStructWithReferences(value.GetType()) || value is Delegate)
 			{
 				return value;
+			}
+			if (value.GetType().IsValueType)
+			{
+				// A serialized struct holding lists or references is copied field by field, as
+				// Unity copies it, so the copy's references point into the copied tree.
+				object copy = Activator.CreateInstance(value.GetType());
+				CopySerializedFields(value, copy, map);
+				return copy;
 			}
 			Object obj = value as Object;
 			if (!ReferenceEquals(obj, null))

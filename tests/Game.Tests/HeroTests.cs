@@ -1,0 +1,390 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common.Dungeon;
+using Common.Hero;
+using Common.Item;
+using Common.Messaging;
+using Common.ObjectManager;
+using Common.UI.Dialogs;
+using Common.Util;
+using Newtonsoft.Json.Linq;
+using Server;
+using UnityEngine;
+using Village;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The heroes after the login, as the game's screens and HeroManager drive them against the
+	/// DummyServer.
+	/// </summary>
+	public class HeroTests
+	{
+		static ObjectManagerHub StartGame()
+		{
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			return ObjectManagerHub.Instance;
+		}
+
+		static JObject Ask(string command, string payload)
+		{
+			JObject answer = null;
+			GameServer.Send(command, payload == null ? null : JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
+			Engine.Run(1);
+			return answer;
+		}
+
+		static int OwnedOnServer()
+		{
+			return Ask("getHeroList", null).Value<JArray>("owned").Count;
+		}
+
+		/// <summary>A hero stage as the village scene holds it: platform, glow and spawn point.</summary>
+		static HeroStage Stage(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			HeroStage stage = go.AddComponent<HeroStage>();
+			stage.spawnPoint = new GameObject("Spawn");
+			stage.spawnPoint.transform.parent = go.transform;
+			stage.glow = new GameObject("Glow");
+			stage.stage = go;
+			stage.canTrainGOs = new List<GameObject>();
+			go.SetActive(true);
+			return stage;
+		}
+
+		[Fact]
+		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHero()
+		{
+			ObjectManagerHub hub = StartGame();
+			List<HeroStage> stages = EnterHeroRoom();
+
+			HeroStage other = stages.Find(s => s.hero != null && s.hero != hub.HeroManager.GetActiveHero());
+			Assert.NotNull(other);
+			Assert.Equal(other.hero.GetName(), other.heroGO.name);
+			Assert.False(other.glow.activeSelf);
+
+			UICamera.onClick(other.heroGO);
+			Engine.RunFor(1.5f);
+
+			Assert.Same(other.hero, hub.HeroManager.GetActiveHero());
+			Assert.True(other.glow.activeSelf);
+			Assert.Equal(0.75f, other.transform.localPosition.y, 3);
+			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
+			LeaveHeroRoom();
+		}
+
+		[Fact]
+		public void HeroXpTurnsIntoTheLevelsOfTheHeroLevelTable()
+		{
+			ObjectManagerHub hub = StartGame();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			HeroXP attachment = new HeroXP(new JObject { { "hero_id", hero.GetID() }, { "xp", 150 } });
+
+			Assert.True(attachment.Apply());
+
+			Assert.Equal(2, hero.GetLevel());
+			hero.getHeroData().GainXP(149);
+			Assert.Equal(2, hero.GetLevel());
+			hero.getHeroData().GainXP(1);
+			Assert.Equal(3, hero.GetLevel());
+			hero.getHeroData().GainXP(10000);
+			Assert.Equal(3, hero.GetLevel());
+		}
+
+		[Fact]
+		public void AFallenHeroIsReportedAndComesBackForSoulsButNotForAMissingScroll()
+		{
+			ObjectManagerHub hub = StartGame();
+			HeroManager heroes = hub.HeroManager;
+			Hero fallen = heroes.GetActiveHero();
+
+			fallen.Kill(false);
+			Engine.Run(1);
+
+			Assert.Equal(6, heroes.GetAliveHeroCount());
+			Assert.Equal(6, OwnedOnServer());
+			Assert.Equal(1, fallen.GetCoins());
+			Assert.Same(fallen, heroes.FindHeroById(fallen.GetID()));
+
+			hub.currentActivity.SetActivity(DungeonInstance.Create(1, 0));
+			heroes.ReviveActiveHero(ReviveCostType.SCROLL);
+			Engine.Run(1);
+			Assert.True(fallen.IsDead());
+			Assert.Equal(6, OwnedOnServer());
+
+			Ask("inventory/set", "{ '1': 5 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 5);
+			heroes.ReviveActiveHero(ReviveCostType.SOULS);
+			Engine.Run(1);
+
+			Assert.False(fallen.IsDead());
+			Assert.Equal(7, heroes.GetAliveHeroCount());
+			Assert.Equal(7, OwnedOnServer());
+			Assert.Equal(4, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(4, Ask("inventory/get", null)["currencies"][1].Value<int>("amount"));
+		}
+
+		[Fact]
+		public void ARerolledRecruitIsDeliveredIntoTheRosterAndAConfirmWithoutOneDoesNothing()
+		{
+			ObjectManagerHub hub = StartGame();
+			HeroDrafting drafting = hub.HeroManager.GetDrafting();
+			Assert.False(drafting.HasHero());
+			drafting.ConfirmDraft();
+			Engine.Run(1);
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
+
+			bool rerolled = false;
+			drafting.StartCreate(success => rerolled = success, null);
+			Engine.Run(1);
+			Assert.True(rerolled);
+			Hero recruit = drafting.GetHero();
+			Assert.NotNull(recruit);
+			Assert.Null(hub.HeroManager.FindHeroById(recruit.GetID()));
+
+			drafting.ConfirmDraft();
+			Engine.Run(1);
+
+			Assert.False(drafting.HasHero());
+			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
+			Assert.Same(hub.HeroManager.FindHeroById(recruit.GetID()), hub.HeroManager.GetActiveHero());
+			Assert.Equal(8, OwnedOnServer());
+		}
+
+		[Fact]
+		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
+		{
+			ObjectManagerHub hub = StartGame();
+			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG, null);
+			Engine.Run(2);
+			HeroVillageController village = dialog.GetComponent<HeroVillageController>();
+			Hero hero = hub.HeroManager.GetAliveHeroes().Find(h => h != hub.HeroManager.GetActiveHero());
+
+			hub.HeroManager.SelectHero(hero.GetID());
+			Engine.Run(2);
+
+			Assert.Equal(hero.GetName(), village.heroName.text);
+			Assert.Equal(TextUtil.FormatAmountLabel(hero.GetLevel()), village.heroLevel.text);
+			Assert.Equal(HeroUtil.GetClassName(hero.GetClass()), village.heroClass.spriteName);
+
+			village.overviewButton.gameObject.SendMessage("OnClick");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_OVERVIEW_DIALOG));
+			village.closeButton.gameObject.SendMessage("OnClick");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_VILLAGE_DIALOG));
+		}
+
+		/// <summary>The text of the hero's attribute, as the attribute lines give it.</summary>
+		static string Shown(Hero hero, ITEM_EFFECT_TYPE type)
+		{
+			return AttributeUtil.GetDisplayableHeroAttributeList(hero, false, false, new List<ITEM_EFFECT_TYPE> { type })[0].Value.GetFormattedValue();
+		}
+
+		/// <summary>The village's hero room, as its scene holds it: one stage for each class.</summary>
+		static List<HeroStage> EnterHeroRoom()
+		{
+			GameObject model = new GameObject("HeroModel");
+			model.AddComponent<Animator>();
+			model.AddComponent<CapsuleCollider>();
+			model.AddComponent<SpeechBubbleController>();
+			GameObject room = new GameObject("HeroRoom");
+			room.SetActive(false);
+			HeroSelection selection = room.AddComponent<HeroSelection>();
+			selection.heromodel = model;
+			selection.stageMapping = new List<HeroSelection.StageMapping>();
+			List<HeroStage> stages = new List<HeroStage>();
+			foreach (Class heroClass in new[] { Class.warrior, Class.rogue, Class.mage })
+			{
+				HeroStage stage = Stage(heroClass.ToString());
+				selection.stageMapping.Add(new HeroSelection.StageMapping { heroClass = heroClass, stage = stage });
+				stages.Add(stage);
+			}
+			selection.stages = stages.ToArray();
+			room.SetActive(true);
+			Engine.Frame();
+			return stages;
+		}
+
+		/// <summary>The room goes with the village scene, while the hub stays.</summary>
+		static void LeaveHeroRoom()
+		{
+			Object.DestroyImmediate(GameObject.Find("HeroRoom"));
+		}
+
+		[Fact]
+		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruited()
+		{
+			ObjectManagerHub hub = StartGame();
+			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
+			hub.HeroManager.GetDrafting().StartCreate(null, null);
+			Engine.Run(1);
+			Hero first = hub.HeroManager.GetDrafting().GetHero();
+
+			EnterHeroRoom();
+			Engine.Run(2);
+			GameObject dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.RECRUIT_UI);
+			Village.UI.RecruitViewModel recruit = dialog.GetComponent<Village.UI.RecruitViewModel>();
+			Assert.Equal(Shown(first, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
+			Assert.Equal(first.getHeroData().traits.Length, recruit.traitRefs.FindAll(t => t.traitType.text != "").Count);
+
+			recruit.reroll.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Hero second = hub.HeroManager.GetDrafting().GetHero();
+			Assert.NotEqual(first.GetID(), second.GetID());
+			Assert.Equal(Shown(second, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
+
+			recruit.recruit.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.RECRUIT_UI));
+			Assert.Same(hub.HeroManager.FindHeroById(second.GetID()), hub.HeroManager.GetActiveHero());
+			Assert.Equal(8, OwnedOnServer());
+			LeaveHeroRoom();
+		}
+
+		[Fact]
+		public void TheKeepShowsTheRosterAndTheSelectedHerosAttributesAndQuality()
+		{
+			ObjectManagerHub hub = StartGame();
+			Village.Buildings.Keep keep = new Village.Buildings.Keep(hub.BuildingManager.GetBuilding(Village.Buildings.BUILDING_IDs.KEEP));
+			keep.OpenDialog(null);
+			Engine.Run(2);
+			Village.UI.KeepUIViewModel view = hub.DialogManager.GetDialog(DIALOG_TYPE.KEEP_DIALOG).GetComponent<Village.UI.KeepUIViewModel>();
+			Village.UI.HeroPoolReference[] entries = view.heroGrid.GetComponentsInChildren<Village.UI.HeroPoolReference>();
+			Assert.Equal(7, entries.Length);
+			Assert.Equal(hub.HeroManager.GetAliveHeroes().ConvertAll(h => h.GetName()), new List<Village.UI.HeroPoolReference>(entries).ConvertAll(e => e.heroName.text));
+
+			entries[5].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			Engine.Run(1);
+
+			Hero shown = entries[5].GetHero();
+			Assert.Equal(Shown(shown, ITEM_EFFECT_TYPE.DEXTERITY), view.attributeMaps[1].data.valueLabel.text);
+			Assert.InRange(shown.getHeroData().Appearance.HeadScale, 1.15f, 1.3f);
+		}
+
+		/// <summary>The traits tab as the hero overview makes it: under its content, beside the chooser.</summary>
+		static HeroTraitViewModel OpenTraitsTab()
+		{
+			GameObject content = new GameObject("Content");
+			GameObject chooser = new GameObject("@chooser");
+			chooser.transform.parent = content.transform;
+			chooser.AddComponent<HeroDisplayChooser>().display = chooser.AddComponent<Common.UI.Elements.HeroDisplay>();
+			GameObject badges = new GameObject("Badges");
+			badges.transform.parent = content.transform;
+			GameObject tab = NGUITools.AddChild(badges, Resources.Load<GameObject>("NGUI/UI/Panels/HeroTraits"));
+			Engine.Frame();
+			return tab.GetComponent<HeroTraitViewModel>();
+		}
+
+		static bool Shows(HeroTraitRef row, string state)
+		{
+			return row.transform.Find(state).gameObject.activeSelf;
+		}
+
+		[Fact]
+		public void AHeroUnlocksATraitForGoldOnceItReachesTheLevelOfItsPool()
+		{
+			ObjectManagerHub hub = StartGame();
+			GameObject camera = new GameObject("VillageCamera");
+			camera.AddComponent<AmplifyColorEffect>();
+			camera.AddComponent<VillageCamera>();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			HeroTraitViewModel traits = OpenTraitsTab();
+			HeroTraitRef first = traits.traitRefs[0];
+			HeroTraitRef second = traits.traitRefs[1];
+			Assert.Equal(2, traits.traitRefs.FindAll(r => r.gameObject.activeSelf).Count);
+			Assert.True(Shows(first, "Locked"));
+
+			hero.getHeroData().GainXP(100);
+			hub.HeroManager.SelectHero(hero.GetID());
+			Assert.True(Shows(first, "Ready"));
+			Assert.True(Shows(second, "Locked"));
+			Ask("inventory/set", "{ '0': 150 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 150);
+
+			second.trainingButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.True(Shows(second, "Locked"));
+			first.trainingButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.True(Shows(traits.traitRefs[0], "Active"));
+			Assert.Equal(1, (int)hero.GetQuality());
+			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.True(Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["traits"][0].Value<bool>("unlocked"));
+		}
+
+		[Fact]
+		public void AFamilyTreePathIsUpgradedForSoulsUntilTheyRunShort()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("inventory/set", "{ '1': 300 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 300);
+			UIManagement.UIDialogTrigger trigger = new GameObject("FamilyTree").AddComponent<UIManagement.UIDialogTrigger>();
+			GameObject dialog = trigger.ShowDialog(DIALOG_TYPE.FAMILYTREE_DIALOG, trigger.gameObject);
+			Engine.Run(1);
+			Village.UI.VisualTraitPath path = dialog.GetComponent<Village.UI.FamilyTreeViewModel>().visualTraitPath;
+			UILabel price = path.upgradeButton.GetComponentInChildren<CurrencyRef>().amount;
+			SpecialTraitReference special = dialog.GetComponentInChildren<SpecialTraitReference>();
+			Assert.Equal(TextUtil.FormatInteger(100), price.text);
+			Assert.False(special.IsUnlocked());
+
+			path.upgradeButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.Equal(1, hub.FamilyTree.FindFirstPathById(1).GetUpgradesSpent());
+			Assert.Equal(200, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(200, Ask("inventory/get", null)["currencies"][1].Value<int>("amount"));
+			Assert.Equal(TextUtil.FormatInteger(150), price.text);
+			Assert.True(path.entryParent.transform.Find("Entry1/Fill").gameObject.activeSelf);
+			Assert.False(path.entryParent.transform.Find("Entry2/Fill").gameObject.activeSelf);
+
+			path.upgradeButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.Equal(TextUtil.FormatInteger(225), price.text);
+			Assert.False(path.upgradeButton.isEnabled);
+			Assert.Equal(2, Ask("getFamilyTree", null)["paths"][0].Value<int>("upgrades_spent"));
+		}
+
+		[Fact]
+		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
+		{
+			ObjectManagerHub hub = StartGame();
+			UnityEngine.Random.seed = 11;
+			DummyServer partnerServer = new DummyServer();
+			partnerServer.SetUserId("partner");
+			partnerServer.SendRequest("setplayername/add", new JObject { { "userName", "Bea" } }, null);
+			partnerServer.SendRequest("getHeroList", null, null);
+			partnerServer.SaveAllHandlers();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			JToken teacher = Ask("get_training_partner_list", "{ hero_id: " + hero.GetID() + " }")["inn_bootlegs"].First(p => p["traits"].Any());
+			int trait = teacher["traits"][0].Value<int>();
+
+			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.TRAINING_DIALOG, null);
+			Engine.Run(1);
+			Village.UI.TrainingUI.TrainingViewModel training = dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
+			Common.UI.NGUI.List.ListEntry[] rows = training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>();
+			Assert.Equal(7, rows.Length);
+			Assert.Equal("Bea", rows[0].GetComponentInChildren<UILabel>().text);
+			rows.First(r => r.GetMetaData("id") == teacher["hero_data"].Value<int>("id") + "|partner").GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			Assert.True(training.traitRefs[0].HasActiveTrait());
+			Assert.Equal(TraitUtil.DescriptionForHeroTrait(2, trait), training.traitRefs[0].skillDescription.text);
+
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			training.traitRefs[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.Equal(2, hero.GetLevel());
+			Assert.Contains(hero.getHeroData().traits, t => t.unlocked);
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
+			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+		}
+	}
+}
