@@ -324,5 +324,31 @@ namespace Game.Tests
 			Engine.RunFor(2f);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.BUNDLE_PICKUP_DIALOG));
 		}
+
+		[Fact]
+		public void TheGenericPickupWaitsForATapOpensAndCollectsTheLootOnTheNext()
+		{
+			ObjectManagerHub hub = NewPlayer("");
+			int gold = Gold();
+			Common.Material.Loot loot = new Common.Material.Loot();
+			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 50));
+			loot.GetEquipables().Add(new Common.Material.Item(330, 2));
+			GameObject dialog = BundleUtil.ShowGenericPickup("primary", "secondary", new GameObject("Emblem"), loot, false);
+			Engine.RunFor(1f);
+			Assert.Equal("primary", dialog.transform.Find("Primary").GetComponent<UILabel>().text);
+			Assert.True(dialog.transform.Find("Tap").gameObject.activeSelf);
+			Assert.Equal(GenericPickupViewModel.State.TapToContinue, dialog.GetComponent<GenericPickupViewModel>().stateMachine.GetCurrentState());
+
+			Click(dialog.transform.Find("Tap"));
+			Engine.RunFor(4.5f);
+			Assert.Equal(GenericPickupViewModel.State.TapToRewards, dialog.GetComponent<GenericPickupViewModel>().stateMachine.GetCurrentState());
+			Assert.Equal(gold, Gold());
+
+			Click(dialog.transform.Find("Tap"));
+			Assert.Equal(gold + 50, Gold());
+			Assert.Equal(2, Count(330));
+			Engine.RunFor(2f);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_PICKUP_UI));
+		}
 	}
 }

@@ -1,0 +1,117 @@
+using Common.ObjectManager;
+using Common.UI.FSM;
+using Common.UI.Manager;
+using UIManagement;
+using UnityEngine;
+
+namespace Common.UI.Dialogs
+{
+	/// <summary>
+	/// The generic pickup screen (GENERIC_PICKUP_UI): the reward's emblem moves in and waits for
+	/// a tap, opens to show the rewards, and a second tap collects them into the inventory and
+	/// closes the screen (the states GenericPickupHelper configures).
+	/// </summary>
+	public class GenericPickupViewModel : ViewModel, IHistory
+	{
+		public enum State
+		{
+			Idle,
+			MoveIn,
+			TapToContinue,
+			Open,
+			MoveOut,
+			TapToRewards,
+			CollectRewards
+		}
+
+		public StateMachine stateMachine = new StateMachine();
+
+		public UILabel primaryLabel;
+
+		public UILabel secondaryLabel;
+
+		public Transform emblemParent;
+
+		public GameObject rewardContainer;
+
+		public GameObject banner;
+
+		public UITweener zoomChest;
+
+		public UITweener moveChest;
+
+		public UITweener bannerScale;
+
+		public UITweener rewardScale;
+
+		public Animation animateChest;
+
+		public string animationName;
+
+		public UIButton tapToContinue;
+
+		public UILabel tapToContinueLabel;
+
+		public UIWidget tapToContinueWidget;
+
+		public GameObject inventoryFull;
+
+		private GenericPickupData data;
+
+		private bool collected;
+
+		public override void InitViewModel()
+		{
+			data = GetComponent<GenericPickupComponent>().GetData();
+			primaryLabel.text = data.primaryText;
+			secondaryLabel.text = data.secondaryText;
+			if (data.rewardObject != null)
+			{
+				data.rewardObject.transform.parent = emblemParent;
+			}
+			EventDelegate.Add(tapToContinue.onClick, OnTap);
+			GenericPickupHelper.ConfigureStates(this);
+			stateMachine.ChangeState(State.Idle);
+		}
+
+		/// <summary>
+		/// A tap opens the emblem while it waits, and collects the rewards once they show.
+		/// </summary>
+		private void OnTap()
+		{
+			if (State.TapToContinue.Equals(stateMachine.GetCurrentState()))
+			{
+				stateMachine.ChangeState(State.Open);
+			}
+			else if (State.TapToRewards.Equals(stateMachine.GetCurrentState()))
+			{
+				stateMachine.ChangeState(State.CollectRewards);
+			}
+		}
+
+		/// <summary>
+		/// Whether the backpack is full, so the inventory-full note shows with the rewards.
+		/// </summary>
+		public bool ShowInventoryFull()
+		{
+			return !ObjectManagerHub.Instance.InventoryManager.GetInventory().hasEnoughInventorySpace();
+		}
+
+		/// <summary>
+		/// The rewards go into the wallet and the backpack, once.
+		/// </summary>
+		public void AddToInventory()
+		{
+			if (!collected && data.loot != null)
+			{
+				collected = true;
+				ObjectManagerHub.Instance.InventoryManager.IntegrateLoot(data.loot);
+			}
+		}
+
+		public void OnHistoryBack()
+		{
+			this.OpenDialogForObject(string.Empty);
+		}
+	}
+}
