@@ -34,8 +34,11 @@ namespace Server
       { "setCurrentHeroes", "hero/other" },
       { RerollHero.Command, "hero/reroll" },
       { DraftHero.Command, "hero/draft" },
+      { Common.Material.HeroTraitUnlocker.Command, "hero/unlock_trait" },
+      { "get_training_partner_list", "hero/partners" },
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
+      { "cmd_save_inventory", "item/sell" },
       { Village.Familytree.ServerMessages.FAMILY, "family/get" },
       { Village.Familytree.ServerMessages.FAMILY_UPGRADE, "family/upgrade" },
       { ScriptLocalization.content_quest_path, "quest/get" },
@@ -45,7 +48,8 @@ namespace Server
       { "ClientVariablesRequest", "player/get_variables" },
       { "VariableChangeRequest", "player/set_variable" },
       { "setplayername/add", "player/set_nickname" },
-      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" }
+      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" },
+      { "1DGFF1", "item/sell" }
     };
 
     /// <summary>
@@ -80,7 +84,8 @@ namespace Server
         "MessageHandler",
         "QuestHandler",
         "SkillHandler",
-        "StatHandler"
+        "StatHandler",
+        "TimedChestHandler"
       };
       handlerNames = handlers;
       gameID = string.Empty;

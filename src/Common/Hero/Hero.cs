@@ -142,6 +142,15 @@ namespace Common.Hero
 			mData.equippedItems = guids;
 		}
 
+		/// <summary>
+		/// Dresses the hero in the costume (0 for none); with notify, the change is told.
+		/// </summary>
+		public void EquipCostume(int id, bool notify)
+		{
+			mData.equippedCostume = id;
+			applyStats(notify);
+		}
+
 		public bool IsDead()
 		{
 			return !mData.alive;
@@ -187,17 +196,17 @@ namespace Common.Hero
 
 		public int TotalStrength
 		{
-			get { return mData.strength + bonusStrength; }
+			get { return mData.strength + bonusStrength + (int)GetEquippedEffectValue(ITEM_EFFECT_TYPE.STRENGTH); }
 		}
 
 		public int TotalDexterity
 		{
-			get { return mData.dexterity + bonusDexterity; }
+			get { return mData.dexterity + bonusDexterity + (int)GetEquippedEffectValue(ITEM_EFFECT_TYPE.DEXTERITY); }
 		}
 
 		public int TotalIntellect
 		{
-			get { return mData.intelligence + bonusIntellect; }
+			get { return mData.intelligence + bonusIntellect + (int)GetEquippedEffectValue(ITEM_EFFECT_TYPE.INTELLECT); }
 		}
 
 		public void addItemEffect(ItemEffect effect)
@@ -206,7 +215,7 @@ namespace Common.Hero
 		}
 
 		/// <summary>
-		/// The sum of the hero's effects of this type.
+		/// The sum of the hero's effects of this type, those of the items it wears included.
 		/// </summary>
 		public float GetTotalEffectValue(ITEM_EFFECT_TYPE type)
 		{
@@ -218,7 +227,34 @@ namespace Common.Hero
 					total += effect.value;
 				}
 			}
+			return total + GetEquippedEffectValue(type);
+		}
+
+		/// <summary>
+		/// The sum of the effects of this type of the items the hero wears.
+		/// </summary>
+		private float GetEquippedEffectValue(ITEM_EFFECT_TYPE type)
+		{
+			float total = 0f;
+			foreach (EquipableItem item in GetEquippedItems())
+			{
+				if (item != null)
+				{
+					foreach (ItemEffect effect in item.GetEffects())
+					{
+						total += effect.type == type ? effect.value : 0f;
+					}
+				}
+			}
 			return total;
+		}
+
+		/// <summary>
+		/// The extra damage the village's family tree gives the hero's hits.
+		/// </summary>
+		public float GetBaseAttributeValue()
+		{
+			return heroDamage.GetDamageOfType(DamageType.PHYSICAL);
 		}
 
 		/// <summary>
@@ -269,7 +305,7 @@ namespace Common.Hero
 		/// <summary>
 		/// Tells the game that the hero's stats changed (a HeroChangedEvent), when notify is set.
 		/// </summary>
-		public void applyStats(bool notify)
+		public virtual void applyStats(bool notify)
 		{
 			if (notify)
 			{
@@ -380,6 +416,56 @@ namespace Common.Hero
 				offHand = null;
 			}
 			cc.SetWeapons(heroDamage.GetDamageOfType(DamageType.PHYSICAL), items[(int)ITEM_SLOT.RIGHTHAND], offHand);
+		}
+
+		/// <summary>
+		/// The hero's quality: the number of traits it has unlocked.
+		/// </summary>
+		public ITEM_QUALITY GetQuality()
+		{
+			return new Traits(mData.traits).GetQuality();
+		}
+
+		/// <summary>
+		/// Gives the hero its own look, drawn from its appearance seed.
+		/// </summary>
+		public void UpdateDefaultBp()
+		{
+			mData.Appearance.Randomize(mData);
+		}
+
+		/// <summary>
+		/// Dresses the model as this hero: its body parts in its skin tone (ModelSetup), then the
+		/// items it wears.
+		/// </summary>
+		public void UpdateModel(UnityEngine.GameObject heroModel)
+		{
+			ModelSetup setup = heroModel.GetComponent<ModelSetup>();
+			if (setup != null)
+			{
+				setup.Init(mData);
+			}
+			ApplyItemModels(heroModel);
+		}
+
+		/// <summary>
+		/// The skills the hero plays with from now on.
+		/// </summary>
+		public void SetBuild(Game.Skill.Build build)
+		{
+			mData.build = build.ToData();
+		}
+
+		/// <summary>
+		/// The hero takes the state the server gives it (a trained hero: its level and traits);
+		/// with notify, the change is told.
+		/// </summary>
+		public void AppendHero(HeroData data, bool notify)
+		{
+			mData.level = data.level;
+			mData.xp = data.xp;
+			mData.traits = data.traits;
+			applyStats(notify);
 		}
 
 		public JObject ToJson()

@@ -26,6 +26,8 @@ namespace Common.Item
 
 		private readonly Currencies currencies = new Currencies();
 
+		private readonly Costumes costumes = new Costumes();
+
 		/// <summary>
 		/// The player's dungeon keys; none until the game server tells the count (RequestKeyRefresh).
 		/// </summary>
@@ -57,6 +59,14 @@ namespace Common.Item
 			return currencies;
 		}
 
+		/// <summary>
+		/// The costumes the player's heroes may wear.
+		/// </summary>
+		public Costumes GetHeroCostumes()
+		{
+			return costumes;
+		}
+
 		public DungeonKeys GetDungeonKeys()
 		{
 			return dungeonKeys;
@@ -65,7 +75,7 @@ namespace Common.Item
 		/// <summary>
 		/// Takes the player's items as the game server keeps them: the backpack ("inventory") and
 		/// the equipment ("equipment"), each slot an item id, a count and the GUID of a crafted
-		/// item, and the crafted items they name ("crafted").
+		/// item, the crafted items they name ("crafted") and the unlocked costumes ("costumes").
 		/// </summary>
 		public void SetItems(JObject answer)
 		{
@@ -75,6 +85,14 @@ namespace Common.Item
 			}
 			SetSlots(backpack, answer.Value<JArray>("inventory"));
 			SetSlots(equipment, answer.Value<JArray>("equipment"));
+			if (answer["stash"] != null)
+			{
+				SetSlots(stash, answer.Value<JArray>("stash"));
+			}
+			if (answer["costumes"] != null)
+			{
+				costumes.SetCostumes(answer.Value<JArray>("costumes"));
+			}
 		}
 
 		private static void SetSlots(Inventory inventory, JArray slots)
@@ -87,6 +105,59 @@ namespace Common.Item
 				inventory.slots[i].storedCount = slots[i].Value<int>("quantity");
 				inventory.slots[i].itemKey = slots[i].Value<string>("itemGuid");
 			}
+		}
+
+		/// <summary>
+		/// A CompositeRequestDelegate: writes the backpack's and the stash's slots into the payload
+		/// ("inventory", "stash", as the game server keeps them), so the server takes the client's
+		/// first.
+		/// </summary>
+		public Server.ServerCallback DataChanged(JObject payload)
+		{
+			payload["inventory"] = Slots(backpack);
+			payload["stash"] = Slots(stash);
+			return null;
+		}
+
+		private static JArray Slots(Inventory inventory)
+		{
+			JArray slots = new JArray();
+			foreach (InventorySlot slot in inventory.slots)
+			{
+				slots.Add(new JObject { { "itemId", slot.itemId }, { "quantity", (int)slot.storedCount }, { "itemGuid", slot.itemKey } });
+			}
+			return slots;
+		}
+
+		/// <summary>
+		/// Converts cubelets of one kind between tiers through the game server
+		/// (item/convertCubelets): the amount of the first tier goes, the cubelets of the other
+		/// tier it makes come (ten of a tier make one of the next, one makes ten of the one
+		/// below), the gold the new cubelets cost is paid, and a CONVERT CubeletEvent is told.
+		/// False (nothing sent) when the backpack holds fewer.
+		/// </summary>
+		public bool ConvertCubelets(CUBELET_IDs type, int fromTier, int toTier, int amount)
+		{
+			int fromId = GetCubeletItemId(type, fromTier);
+			int toId = GetCubeletItemId(type, toTier);
+			if (fromId < 0 || toId < 0 || amount <= 0 || !backpack.HasItems(fromId, amount))
+			{
+				return false;
+			}
+			JObject payload = new JObject { { "type", (int)type }, { "fromTier", fromTier }, { "toTier", toTier }, { "amount", amount } };
+			Server.GameServer.Send("item/convertCubelets", payload, answer =>
+			{
+				if (answer["error"] != null)
+				{
+					Logger.LogError(answer.Value<string>("error"), LoggerCategory.NO_CATEGORY);
+					return;
+				}
+				backpack.SubstractByCategoryAndFix(fromId, amount, false);
+				backpack.AddByCategoryAndUpdateCount(toId, answer.Value<int>("converted"), false);
+				currencies.ModifyCurrency((int)CURRENCY_IDs.GOLD, -answer.Value<int>("gold"));
+				EventManagement.Events.Instance.Dispatch(new EventManagement.CubeletEvent(EventManagement.CUBELET_EVENT_TYPE.CONVERT));
+			}, Server.RequestType.Normal, null);
+			return true;
 		}
 
 		/// <summary>
@@ -157,6 +228,14 @@ namespace Common.Item
 				currencies.TakeCurrency(currency);
 			}
 			Raffle(createable);
+		}
+
+		/// <summary>
+		/// How many cubelets of the material and tier the backpack holds.
+		/// </summary>
+		public int GetCubeletAmount(CUBELET_IDs type, int tier)
+		{
+			return backpack.GetItemCount(GetCubeletItemId(type, tier));
 		}
 
 		/// <summary>

@@ -35,6 +35,9 @@ namespace Server.DServer
                 case "withdraw": Withdraw(request); break;
                 case "reroll": Reroll(request); break;
                 case "draft": Draft(request); break;
+                case "unlock_trait": UnlockTrait(request); break;
+                case "partners": Partners(request); break;
+                case "train": Train(request); break;
                 default: return false;
             }
             return true;
@@ -42,6 +45,7 @@ namespace Server.DServer
 
         public override void Load(string data)
         {
+            m_Player = data;
             string dataString = ReadPreference(data);
             if (!string.IsNullOrEmpty(dataString))
             {
@@ -78,6 +82,7 @@ namespace Server.DServer
             dataJObject.Add(k_HeroIDCounterIndex, JToken.FromObject(m_HeroIDCounter));
             dataJObject.Add("draft", m_DraftHero == null ? null : JObject.FromObject(m_DraftHero, JSONUtil.AllowIntegerEnumSerializer));
             WritePreference(data, dataJObject.ToString());
+            JoinInn(data);
         }
 
         void All(Request request)
@@ -278,6 +283,28 @@ namespace Server.DServer
             request.HandleResponse(response);
         }
 
+        /// <summary>
+        /// The owned hero unlocks one of its locked traits (unlockHeroTrait) for the trait's price
+        /// in gold; its answer is the hero. The hero's level is the game's to check: its
+        /// experience is kept by the game.
+        /// </summary>
+        void UnlockTrait(Request request)
+        {
+            int id = request.RawPayload.Value<int>(k_ServerIDIndex);
+            int traitId = request.RawPayload.Value<int>("trait_id");
+            HeroData heroData = GetOwnedHero(id);
+            int position = heroData == null || heroData.traits == null ? -1 : System.Array.FindIndex(heroData.traits, trait => trait != null && trait.id == traitId);
+            Common.ObjectManager.Static tables = Common.ObjectManager.ObjectManagerHub.Instance.Static;
+            if (position < 0 || heroData.traits[position].unlocked
+                || !Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.GOLD, ((HeroTraitBlueprint)tables.HeroTraitFactory.GetBlueprint(traitId)).unlockCost))
+            {
+                request.HandleResponse(Error("cannot unlock trait " + traitId + " of hero " + id));
+                return;
+            }
+            heroData.traits[position].unlocked = true;
+            request.HandleResponse(new JObject { { "hero", JObject.FromObject(heroData, JSONUtil.AllowIntegerEnumSerializer) } });
+        }
+
         void FillDraftData(JObject data)
         {
             JObject draft = new JObject();
@@ -294,7 +321,7 @@ namespace Server.DServer
             return m_OwnedHeroes.Count;
         }
 
-        HeroData GetOwnedHero(int id)
+        public HeroData GetOwnedHero(int id)
         {
             foreach (HeroData hero in m_OwnedHeroes)
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Common.Hero;
 using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
@@ -11,6 +12,7 @@ namespace Server.DServer
     public class ItemHandler : RequestHandler
     {
         const string k_CraftedIndex = "crafted";
+        const string k_StashIndex = "stash";
 
         public ItemHandler()
         {
@@ -20,9 +22,17 @@ namespace Server.DServer
         List<InventorySlotData> m_InventorySlots = new List<InventorySlotData>();
         List<InventorySlotData> m_EquippedSlots  = new List<InventorySlotData>();
         /// <summary>
+        /// The village's stash, slots like the inventory's.
+        /// </summary>
+        List<InventorySlotData> m_StashSlots = NewSlots();
+        /// <summary>
         /// The crafted items the player holds, by the GUID their slots name.
         /// </summary>
         List<CraftedItemData> m_CraftedItems = new List<CraftedItemData>();
+        /// <summary>
+        /// The ids of the costumes the player has unlocked.
+        /// </summary>
+        List<int> m_Costumes = new List<int>();
 
         public override bool Handle(string type, Request request)
         {
@@ -37,6 +47,9 @@ namespace Server.DServer
                 case "openChest": OpenChest(request); break;
                 case "useItem": UseItem(request); break;
                 case "getSlotUpgradePrice": UnlockSlots(request); break;
+                case "sell": Sell(request); break;
+                case "convertCubelets": ConvertCubelets(request); break;
+                case "unlockCostume": UnlockCostume(request); break;
                 default: return false;
             }
             return true;
@@ -56,12 +69,16 @@ namespace Server.DServer
                 m_InventorySlots = inventorySlotsArray.ToObject<List<InventorySlotData>>();
                 m_EquippedSlots  = equipmentSlotsArray.ToObject<List<InventorySlotData>>();
                 m_CraftedItems = unserializedData.Value<JArray>(k_CraftedIndex).ToObject<List<CraftedItemData>>();
+                m_Costumes = unserializedData["costumes"] == null ? new List<int>() : unserializedData["costumes"].ToObject<List<int>>();
+                m_StashSlots = unserializedData[k_StashIndex] != null ? unserializedData.Value<JArray>(k_StashIndex).ToObject<List<InventorySlotData>>() : NewSlots();
             }
             else
             {
                 m_InventorySlots = new List<InventorySlotData>();
                 m_EquippedSlots  = new List<InventorySlotData>();
                 m_CraftedItems = new List<CraftedItemData>();
+                m_Costumes = new List<int>();
+                m_StashSlots = NewSlots();
                 for (int i = 0; i < 15; i++)
                 {
                     m_InventorySlots.Add(new InventorySlotData());
@@ -83,6 +100,8 @@ namespace Server.DServer
             dataJObject.Add(k_InventoryIndex, ToJsonArray(m_InventorySlots.ToArray()));
             dataJObject.Add(k_EquipmentIndex, ToJsonArray(m_EquippedSlots.ToArray()));
             dataJObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
+            dataJObject.Add("costumes", new JArray(m_Costumes));
+            dataJObject.Add(k_StashIndex, ToJsonArray(m_StashSlots.ToArray()));
 
             WritePreference(data, dataJObject.ToString());
         }
@@ -93,7 +112,113 @@ namespace Server.DServer
             FillInventoryData(jObject);
             FillEquipData(jObject);
             jObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
+            jObject.Add("costumes", new JArray(m_Costumes));
+            jObject.Add(k_StashIndex, ToJsonArray(m_StashSlots.ToArray()));
             request.HandleResponse(jObject);
+        }
+
+        static List<InventorySlotData> NewSlots()
+        {
+            List<InventorySlotData> slots = new List<InventorySlotData>();
+            for (int i = 0; i < InventoryManager.DefaultBackpackSlots; i++)
+            {
+                slots.Add(new InventorySlotData());
+            }
+            return slots;
+        }
+
+        /// <summary>
+        /// Sells items ("sell": each one's id, GUID for a crafted item, and count) out of the
+        /// inventory or the stash for their sell price in gold (a crafted item's from its
+        /// recipe), after taking the heroes and slots the client sends with it ("owned",
+        /// "inventory", "stash"). Nothing is sold when one of them is missing.
+        /// </summary>
+        void Sell(Request request)
+        {
+            JObject payload = request.RawPayload;
+            if (payload[k_OwnedIndex] != null)
+            {
+                Handler<HeroHandler>().UpdateOwnedHeroes(payload.Value<JArray>(k_OwnedIndex));
+            }
+            ApplySlots(payload);
+            JArray sold = payload.Value<JArray>("sell") ?? new JArray();
+            List<InventorySlotData> slots = new List<InventorySlotData>(m_InventorySlots);
+            slots.AddRange(m_StashSlots);
+            int gold = 0;
+            List<KeyValuePair<InventorySlotData, int>> taken = new List<KeyValuePair<InventorySlotData, int>>();
+            foreach (JToken item in sold)
+            {
+                int itemId = item.Value<int>("itemId");
+                string guid = item.Value<string>("itemGuid") ?? string.Empty;
+                int count = item.Value<int>("count");
+                InventorySlotData slot = slots.Find(s => s.itemId == itemId && (s.itemGuid ?? string.Empty) == guid && s.quantity >= count);
+                if (slot == null)
+                {
+                    request.HandleResponse(Error("no item " + itemId + " to sell"));
+                    return;
+                }
+                taken.Add(new KeyValuePair<InventorySlotData, int>(slot, count));
+                CraftedItemData crafted = m_CraftedItems.Find(c => c.GUID == guid);
+                ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
+                gold += (crafted != null ? new EquipableItem(crafted).GetSellValue() : blueprint == null ? 0 : blueprint.sellPrice) * count;
+            }
+            foreach (KeyValuePair<InventorySlotData, int> take in taken)
+            {
+                take.Key.quantity -= take.Value;
+                if (take.Key.quantity <= 0)
+                {
+                    m_CraftedItems.RemoveAll(c => !string.IsNullOrEmpty(take.Key.itemGuid) && c.GUID == take.Key.itemGuid);
+                    take.Key.Reset();
+                }
+            }
+            Handler<InventoryHandler>().Add(CURRENCY_IDs.GOLD, gold);
+            request.HandleResponse(new JObject { { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Converts cubelets of one kind ("type") between tiers: the "amount" of "fromTier" goes,
+        /// and the cubelets of "toTier" it makes come (ten of a tier make one of the next, one
+        /// makes ten of the one below), for the gold the new cubelets cost at their tier.
+        /// </summary>
+        void ConvertCubelets(Request request)
+        {
+            JObject payload = request.RawPayload;
+            CUBELET_IDs type = (CUBELET_IDs)payload.Value<int>("type");
+            int fromTier = payload.Value<int>("fromTier");
+            int toTier = payload.Value<int>("toTier");
+            int amount = payload.Value<int>("amount");
+            int fromId = InventoryManager.GetCubeletItemId(type, fromTier);
+            int toId = InventoryManager.GetCubeletItemId(type, toTier);
+            int converted = toTier > fromTier ? CubeletsUtil.ApplyTierDecay(fromTier, toTier, amount) : CubeletsUtil.ApplyTierGrowth(fromTier, toTier, amount);
+            CubeletConversion price = ObjectManagerHub.Instance.Static.CubeletConversions.GetBlueprint(toTier) as CubeletConversion;
+            int gold = converted * (price == null ? 0 : price.price_per_cubelet);
+            if (fromId < 0 || toId < 0 || converted <= 0 || Count(fromId) < amount || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, gold))
+            {
+                request.HandleResponse(Error("cannot convert " + amount + " cubelets of tier " + fromTier));
+                return;
+            }
+            Take(fromId, amount);
+            Add(toId, converted);
+            request.HandleResponse(new JObject { { "converted", converted }, { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Takes the inventory's and the stash's slots as the client sends them, when it does.
+        /// </summary>
+        void ApplySlots(JObject payload)
+        {
+            if (payload == null)
+            {
+                return;
+            }
+            if (payload[k_InventoryIndex] != null)
+            {
+                m_InventorySlots = payload.Value<JArray>(k_InventoryIndex).ToObject<List<InventorySlotData>>();
+            }
+            if (payload[k_StashIndex] != null)
+            {
+                m_StashSlots = payload.Value<JArray>(k_StashIndex).ToObject<List<InventorySlotData>>();
+            }
         }
 
         void Upload(Request request)
@@ -103,11 +228,75 @@ namespace Server.DServer
             request.HandleResponse(jObject);
         }
 
+        /// <summary>
+        /// Dresses the owned hero ("id") in the crafted items named by slot ("equippedItems", their
+        /// GUIDs): each item it newly wears leaves the inventory, each it no longer wears comes
+        /// back into it. Refused, with nothing changed, for an item the player holds nowhere or
+        /// when the inventory has no room for what comes back.
+        /// </summary>
         void Equip(Request request)
         {
+            int heroId = request.RawPayload.Value<int>(k_ServerIDIndex);
+            string[] wanted = request.RawPayload["equippedItems"].ToObject<string[]>();
+            HeroData hero = Handler<HeroHandler>().GetOwnedHero(heroId);
+            if (hero == null)
+            {
+                request.HandleResponse(Error("no hero " + heroId));
+                return;
+            }
+            List<string> worn = new List<string>(hero.equippedItems ?? new string[0]);
+            List<InventorySlotData> taken = new List<InventorySlotData>();
+            foreach (string guid in wanted)
+            {
+                if (!string.IsNullOrEmpty(guid) && !worn.Contains(guid))
+                {
+                    InventorySlotData slot = m_InventorySlots.Find(s => s.itemGuid == guid);
+                    if (slot == null)
+                    {
+                        request.HandleResponse(Error("no item " + guid + " to equip"));
+                        return;
+                    }
+                    taken.Add(slot);
+                }
+            }
+            List<string> returned = worn.FindAll(guid => !string.IsNullOrEmpty(guid) && System.Array.IndexOf(wanted, guid) < 0);
+            if (returned.Count > m_InventorySlots.FindAll(s => s.itemId < 0).Count + taken.Count)
+            {
+                request.HandleResponse(Error("no room for the items taken off"));
+                return;
+            }
+            foreach (InventorySlotData slot in taken)
+            {
+                slot.Reset();
+            }
+            foreach (string guid in returned)
+            {
+                CraftedItemData crafted = m_CraftedItems.Find(c => c.GUID == guid);
+                Add(crafted.blueprintID, 1, guid);
+            }
+            hero.equippedItems = wanted;
             JObject jObject = new JObject();
-            FillEquipData(jObject);
+            FillInventoryData(jObject);
+            jObject.Add("equippedItems", new JArray(wanted));
             request.HandleResponse(jObject);
+        }
+
+        /// <summary>
+        /// The costume ("id") is unlocked for the player's heroes.
+        /// </summary>
+        void UnlockCostume(Request request)
+        {
+            int id = request.RawPayload.Value<int>(k_ServerIDIndex);
+            if (ObjectManagerHub.Instance.Static.CostumeFactory.GetBlueprint(id) == null)
+            {
+                request.HandleResponse(Error("no costume " + id));
+                return;
+            }
+            if (!m_Costumes.Contains(id))
+            {
+                m_Costumes.Add(id);
+            }
+            request.HandleResponse(new JObject { { "costumes", new JArray(m_Costumes) } });
         }
 
         void FillInventoryData(JObject data)
@@ -152,6 +341,7 @@ namespace Server.DServer
             {
                 m_EquippedSlots = equipmentArray.ToObject<List<InventorySlotData>>();
             }
+            ApplySlots(requestData);
 
             All(request);
         }
@@ -181,9 +371,9 @@ namespace Server.DServer
         }
 
         /// <summary>
-        /// Opens a chest of the inventory with a key of it ("type", "key"): both are used up.
-        /// The chest's contents come from its drop table, which the game's data does not hold
-        /// yet, so they are empty.
+        /// Opens a chest of the inventory with a key of it ("type", "key"): both are used up, and
+        /// the contents of the chest's drop spec (Data/Items/dropspecs: items and currencies, each
+        /// an id and an amount) go to the inventory and the wallet.
         /// </summary>
         void OpenChest(Request request)
         {
@@ -198,6 +388,21 @@ namespace Server.DServer
             Take(chestId, 1);
             Take(keyId, 1);
             JObject contents = new JObject { { "items", new JArray() }, { "currencies", new JArray() } };
+            foreach (JObject spec in JArray.Parse(Resources.Load<TextAsset>("Data/Items/dropspecs").text))
+            {
+                if (spec.Value<int>(k_ServerIDIndex) == chest.dropspec_id)
+                {
+                    contents = new JObject { { "items", spec["items"] }, { "currencies", spec["currencies"] } };
+                }
+            }
+            foreach (JToken item in contents.Value<JArray>("items"))
+            {
+                Add(item.Value<int>("id"), item.Value<int>("amount"));
+            }
+            foreach (JToken currency in contents.Value<JArray>("currencies"))
+            {
+                Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
+            }
             request.HandleResponse(new JObject { { "keyId", keyId }, { "contents", contents } });
         }
 
