@@ -57,7 +57,8 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears all timers; Time starts again at zero.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in gameObjects.ToArray())
+			// Newest first, so the scene's objects go before the services they were made by.
+			foreach (GameObject go in Enumerable.Reverse(gameObjects.ToArray()))
 			{
 				if (!go.destroyed)
 				{
