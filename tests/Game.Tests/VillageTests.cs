@@ -199,8 +199,11 @@ namespace Game.Tests
 			Engine.Run(2);
 
 			Transform rows = crafting.recipeScrollView.transform;
-			Assert.True(rows.GetChild(0).gameObject.activeSelf);
-			Assert.False(rows.GetChild(1).gameObject.activeSelf);
+			Assert.Equal("recipe_sword", rows.GetChild(0).GetComponent<Village.UI.RecipeReference>().GetRecipe().GetBlueprint().idString);
+			foreach (Village.UI.RecipeReference row in rows.GetComponentsInChildren<Village.UI.RecipeReference>())
+			{
+				Assert.Equal(Village.Crafting.RECIPE_TYPE.WEAPON, row.GetRecipe().GetBlueprint().type);
+			}
 			Click(rows.GetChild(0));
 			Assert.Equal(Village.UI.CraftingState.GearSelection, crafting.stateMachine.GetCurrentState());
 			Assert.Equal(Common.Util.TextUtil.FormatInteger(100), crafting.priceLabel.text);
