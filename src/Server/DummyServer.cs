@@ -37,6 +37,7 @@ namespace Server
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
       { "cmd_save_inventory", "item/sell" },
+      { "craftWeapon", "item/upgradeWithOrb" },
       { Village.Familytree.ServerMessages.FAMILY, "family/get" },
       { Village.Familytree.ServerMessages.FAMILY_UPGRADE, "family/upgrade" },
       { ScriptLocalization.content_quest_path, "quest/get" },

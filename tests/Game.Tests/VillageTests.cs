@@ -73,6 +73,20 @@ namespace Game.Tests
 			Engine.Run(1);
 		}
 
+		/// <summary>Taps the slot of the grid that shows an item of the id.</summary>
+		static void ClickItem(Component grid, int itemId)
+		{
+			foreach (Common.UI.Dialogs.GameInventoryItem slot in grid.GetComponentsInChildren<Common.UI.Dialogs.GameInventoryItem>())
+			{
+				if (slot.GetItem() != null && slot.GetItem().dataId == itemId)
+				{
+					Click(slot);
+					return;
+				}
+			}
+			Assert.Fail("no item " + itemId);
+		}
+
 		/// <summary>Taps the building, waits for the camera, and taps the overview's button.</summary>
 		static GameObject OpenFromOverview(UIDialogTrigger trigger, int button, DIALOG_TYPE dialog)
 		{
@@ -323,6 +337,41 @@ namespace Game.Tests
 			Assert.Equal(5, backpack.GetItemCount(400));
 			Assert.Equal(2, backpack.GetItemCount(401));
 			Assert.Equal(50, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+		}
+	
+		[Fact]
+		public void TheAlchemistUpgradesACraftedItemWithAnOrbThenSetsAGemIntoItsSocket()
+		{
+			EnterVillage();
+			Ask("inventory/set", "{ '0': 1000 }");
+			GiveItems(400, 2);
+			Ask("Crafting/constructEquipableItem", "{ recipe_id: 1, level: 0 }");
+			GiveItems(500, 1, 320, 1);
+			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 900);
+			UIDialogTrigger trigger = AddBuilding("alchemy", BUILDING_IDs.ALCHEMY, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Village.UI.AlchemyViewModel alchemy = OpenFromOverview(trigger, 0, DIALOG_TYPE.ALCHEMY_DIALOG).GetComponent<Village.UI.AlchemyViewModel>();
+			Engine.Run(2);
+			Assert.True(alchemy.orbMode.enabled);
+			Assert.False(alchemy.gemMode.enabled);
+
+			ClickItem(alchemy.inventoryView, 1);
+			EquipableItem sword = alchemy.equipableItem;
+			ClickItem(alchemy.orbsView, 500);
+			int cost = ((Village.Alchemist.OrbDefinition)ObjectManagerHub.Instance.Static.OrbDefinitionInfo.GetBlueprint(500)).GetGoldCost(sword.GetCraftedData());
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(cost), alchemy.orbMode.costLabel.text);
+			Click(alchemy.orbMode.upgradeButton);
+			EquipableItem upgraded = (EquipableItem)ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(sword.GetUID());
+			Assert.Contains(upgraded.GetCraftedData().randomItemEffects, effect => effect.type == ITEM_EFFECT_TYPE.STRENGTH && effect.value == 1);
+			Assert.Equal(sword.GetCraftedData().power + 1, upgraded.GetCraftedData().power);
+			Assert.Equal(0, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(500));
+			Assert.Equal(900 - cost, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+
+			Click(alchemy.modeSwitch.arrowRight.GetComponent<UIButton>());
+			Assert.True(alchemy.gemMode.enabled);
+			ClickItem(alchemy.orbsView, 320);
+			Click(alchemy.gemMode.upgradeButton);
+			Assert.Equal(new[] { 320 }, ((EquipableItem)ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(sword.GetUID())).GetGemIDs());
 		}
 	}
 }

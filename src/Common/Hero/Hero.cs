@@ -108,6 +108,16 @@ namespace Common.Hero
 		}
 
 		/// <summary>
+		/// Marks that one of the hero's worn items was upgraded at the alchemist's.
+		/// </summary>
+		public void setItemLocked(bool locked)
+		{
+			itemLocked = locked;
+		}
+
+		private bool itemLocked;
+
+		/// <summary>
 		/// Puts the item into the slot (the slot must be empty: Unequip it first); with notify,
 		/// the change is told (applyStats).
 		/// </summary>

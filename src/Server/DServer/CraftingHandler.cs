@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Common.Util;
@@ -76,7 +77,8 @@ namespace Server.DServer
 
     /// <summary>
     /// Crafts the recipe's item at the level asked ("recipe_id", "level": the index of its cost
-    /// level): the level's cubelets and gold are paid and the item goes into the inventory.
+    /// level): the level's cubelets and gold are paid and the item, with the recipe's empty gem
+    /// sockets, goes into the inventory.
     /// </summary>
     private void ConstructEquipableItem(Request req)
     {
@@ -104,6 +106,8 @@ namespace Server.DServer
       var item = ItemFactory.CreateCraftedItem(recipeId);
       item.itemTier = recipeLevel.tier;
       item.itemVariation = recipeLevel.variation_id;
+      var recipe = (Village.Crafting.RecipeBlueprint)ObjectManagerHub.Instance.Static.RecipeFactory.GetBlueprint(recipeId);
+      item.gemSlots = System.Linq.Enumerable.Range(0, recipe.maxGemSlots).Select(i => new Common.Item.SlotGem()).ToArray();
       if (!Handler<ItemHandler>().AddCrafted(item))
       {
         Handler<InventoryHandler>().Add(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost);

@@ -50,6 +50,7 @@ namespace Server.DServer
                 case "getSlotUpgradePrice": UnlockSlots(request); break;
                 case "sell": Sell(request); break;
                 case "convertCubelets": ConvertCubelets(request); break;
+                case "upgradeWithOrb": UpgradeWithOrb(request); break;
                 case "unlockCostume": UnlockCostume(request); break;
                 default: return false;
             }
@@ -126,6 +127,42 @@ namespace Server.DServer
                 slots.Add(new InventorySlotData());
             }
             return slots;
+        }
+
+        /// <summary>
+        /// Upgrades a crafted item ("recipe_id": its GUID) with an orb or a gem of the inventory
+        /// ("item_id"), which is used up: an orb adds its effects (its quality each) and its
+        /// quality to the item's power, for its gold cost; a gem goes into the item's first empty
+        /// socket. The answer is the item's new data.
+        /// </summary>
+        void UpgradeWithOrb(Request request)
+        {
+            string guid = request.RawPayload.Value<string>("recipe_id");
+            int itemId = request.RawPayload.Value<int>("item_id");
+            CraftedItemData item = m_CraftedItems.Find(c => c.GUID == guid);
+            ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
+            Village.Alchemist.OrbDefinition orb = ObjectManagerHub.Instance.Static.OrbDefinitionInfo.GetBlueprint(itemId) as Village.Alchemist.OrbDefinition;
+            SlotGem socket = item == null ? null : (item.gemSlots ?? new SlotGem[0]).FirstOrDefault(gem => gem.id == -1);
+            bool gem = blueprint != null && blueprint.type == ITEM_TYPE.GEM;
+            if (item == null || Count(itemId) < 1 || (gem ? socket == null : orb == null || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, orb.GetGoldCost(item))))
+            {
+                request.HandleResponse(Error("cannot upgrade " + guid + " with " + itemId));
+                return;
+            }
+            if (gem)
+            {
+                socket.id = itemId;
+            }
+            else
+            {
+                foreach (string effect in orb.orbEffect)
+                {
+                    item.randomItemEffects.Add(new ItemEffect { type = (ITEM_EFFECT_TYPE)System.Enum.Parse(typeof(ITEM_EFFECT_TYPE), effect), modifier = ITEM_EFFECT_MODIFIER.ADD, value = orb.quality });
+                }
+                item.power += orb.quality;
+            }
+            Take(itemId, 1);
+            request.HandleResponse(JObject.FromObject(item, JSONUtil.AllowIntegerEnumSerializer));
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Village.Alchemist
             // AddExperience reads currencies[0], so it must run before Cleanup clears the
             // currencies.
             bool noOp = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
-            ObjectManagerHub.Instance.Blacksmith.Equipables.QueueData(newData);
+            ObjectManagerHub.Instance.Static.ItemFactory.AddCraftedItemData(newData);
             AlchemyHelper.LockItemsNamed(newData.GUID);
             Events.Instance.Dispatch(new ItemUpgraded(newData, targetItemId, ItemUpgradedEventType.ORB));
             AddExperience();
@@ -77,7 +77,7 @@ namespace Village.Alchemist
         {
             // XP equals the first currency amount, e.g. a gold cost of 250 grants 250 XP. This
             // needs SetGoldCost; on an empty list the indexer throws ArgumentOutOfRangeException.
-            ObjectManagerHub.Instance.BlacksmithLevels.AddWeaponXP(targetItemId, materials.currencies[0].amount);
+            ObjectManagerHub.Instance.BuildingManager.GetBuilding(Village.Buildings.BUILDING_IDs.ALCHEMY).AddExperience(materials.currencies[0].amount);
         }
 
         public override void OnUpgradeFailed()

@@ -11,6 +11,15 @@ namespace Village.Alchemist
         public float cost_multiplier;
 
         public string[] orbEffect;
+
+        /// <summary>
+        /// The gold an upgrade of the item with this orb costs: the cost multiplier times the
+        /// item's power (at least 1).
+        /// </summary>
+        public int GetGoldCost(Common.Item.CraftedItemData item)
+        {
+            return UnityEngine.Mathf.RoundToInt(cost_multiplier * UnityEngine.Mathf.Max(1f, item.power));
+        }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using Common.Util;
 using Common.UI.Elements;
@@ -12,7 +13,6 @@ using Village.Buildings;
 
 using Common.Item;
 using Common.Hero;
-using Common.UI.Util;
 using Common.UI.Manager;
 
 namespace Village.UI
@@ -55,17 +55,17 @@ namespace Village.UI
             InitInventoryViewModel(orbsView, inventories[1]);
             InitInventoryViewModel(inventoryView, inventories[0]);
 
-            Building building = ObjectManagerHub.Instance.BuildingManager.getBuildingByID(BUILDING_IDs.ALCHEMY);
+            Building building = ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.ALCHEMY);
             alchemyLvl = (int)building.GetCurrentLevel().value;
 
             this.levelLabel.text = building.GetUpgradeDescription();
 
             modeSwitch.PageCount = Enum.GetValues(typeof(AlchemyMode)).Length;
-            modeSwitch.Dispatcher.AddEventListener<PageNavEvent>(this.SwitchMode);
+            modeSwitch.Dispatcher.AddListener<PageNavEvent>(this.SwitchMode);
 
             // Starts in orb mode (page 0) when the orb inventory's size is below its item count or
             // the gem inventory's size equals its count; otherwise starts in gem mode.
-            if (inventories[1].getSize() < inventories[1].itemList.Count || inventories[2].getSize() == inventories[2].itemList.Count)
+            if (inventories[1].slots.Count - inventories[1].GetOpenSpaces() < inventories[1].slots.Count || inventories[2].slots.Count - inventories[2].GetOpenSpaces() == inventories[2].slots.Count)
             {
                 modeSwitch.CurrentPage = 0;
             }
@@ -78,7 +78,7 @@ namespace Village.UI
         private void SwitchMode(PageNavEvent e)
         {
             // Page 0 is orb mode; any other page is gem mode.
-            switch (e.Page)
+            switch (e.Index)
             {
                 case 0:
                     SetMode(AlchemyMode.Orb);
@@ -93,7 +93,7 @@ namespace Village.UI
         {
             this.mode = mode;
             
-            ObjectManagerHub.Instance.SFXM.soundPlayer.playButtonPressSound();
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIButtonClick, Vector3.zero, Game.Audio.SoundChannelType.UI);
 
             // Exactly one of the two modes is enabled at a time.
             this.gemMode.enabled = this.mode == AlchemyMode.Gem;
@@ -118,13 +118,13 @@ namespace Village.UI
 
             // Only non-empty GEM, ORB and EQUIPABLE slots are kept; every other item type is
             // dropped.
-            foreach (InventorySlot slot in ObjectManagerHub.Instance.inventoryManager.getMergedInventory().itemList)
+            foreach (InventorySlot slot in UIExtension.GetAllInventories().SelectMany(inventory => inventory.slots))
             {
                 // skip empty slots
                 if (slot.IsEmpty())
                     continue;
 
-                switch (slot.GetItem().type)
+                switch (slot.GetItem().itemType)
                 {
                     case ITEM_TYPE.GEM:
                         gems.Add(slot);
@@ -138,9 +138,9 @@ namespace Village.UI
                 }
             }
             // hard set size of 12 plus for every 12 overflow add 12 slots (rounded up)
-            Inventory eqInv = new Inventory(this.GetInventorySize(eqs.Count), InventoryType.GENERIC);
-            Inventory orbInv = new Inventory(this.GetInventorySize(orbs.Count), InventoryType.GENERIC);
-            Inventory gemInv = new Inventory(this.GetInventorySize(gems.Count), InventoryType.GENERIC);
+            Inventory eqInv = new Inventory(InventoryType.GENERIC, this.GetInventorySize(eqs.Count));
+            Inventory orbInv = new Inventory(InventoryType.GENERIC, this.GetInventorySize(orbs.Count));
+            Inventory gemInv = new Inventory(InventoryType.GENERIC, this.GetInventorySize(gems.Count));
 
             this.FillInventory(eqInv, eqs);
             this.FillInventory(orbInv, orbs);
@@ -164,11 +164,11 @@ namespace Village.UI
                 // added through its key mapping.
                 if(String.IsNullOrEmpty(slot.itemKey))
                 {
-                    inv.FinishLastAddingWithoutEvent(slot.itemId, (int)slot.storedCount, false);
+                    inv.AddByCategoryAndUpdateCount(slot.itemId, (int)slot.storedCount, false);
                 }
                 else
                 {
-                    inv.AddItemMapping(slot.itemKey, false);
+                    inv.AddItem(slot.GetItem(), 1, false);
                 }
             }
         }
@@ -195,7 +195,7 @@ namespace Village.UI
         {
             // This removes the listener added in InitViewModel, so the switch stops calling into a
             // destroyed view.
-            this.modeSwitch.Dispatcher.RemoveEventListener<PageNavEvent>(this.SwitchMode);
+            this.modeSwitch.Dispatcher.RemoveListener<PageNavEvent>(this.SwitchMode);
         }
 
         public void OnSelectedUIElement(SelectedUIEvent e)
