@@ -128,6 +128,9 @@ namespace Game.Tests
 		[InlineData("getFamilyTree", null, "paths", "upgradeTraitPath", "{ path_id: 1 }")]
 		[InlineData("arena/start", "{ arena_id: 1 }", "wave", "arena/start", "{ device: 'd' }")]
 		[InlineData("building/all", null, "buildings", "upgradeBuilding", "{ level_id: 2 }")]
+		[InlineData("Crafting/getRecipes", null, "recipes", "Crafting/constructEquipableItem", "{ recipe_id: 1, level: 0 }")]
+		[InlineData("timedchest/all", null, "chests", "timedchest/open", "{ id: 2 }")]
+		[InlineData("item/all", null, "stash", "craftWeapon", "{ recipe_id: 'none', item_id: 500 }")]
 		public void EachHandlerAnswersFromItsInputAndRefusesAMistake(string command, string payload, string answerKey, string mistake, string mistakePayload)
 		{
 			PlayerPrefs.DeleteAll();

@@ -128,7 +128,7 @@ namespace Game.Tests
 		{
 			EnterVillage();
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
-			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.INFOMODE));
+			Assert.NotNull(ui.GetDialog(DIALOG_TYPE.INFOMODE).GetComponent<Common.UI.Dialogs.InfoMode>());
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.HERO_HUD));
 			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.DEBUG_DIALOG));
 			Assert.Equal(1, ObjectManagerHub.Instance.BuildingManager.VillageLevel());
