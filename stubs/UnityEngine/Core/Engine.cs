@@ -311,14 +311,15 @@ namespace UnityEngine
 		{
 			if (obj is GameObject go)
 			{
-				foreach (Transform child in go.transform.children.ToArray())
-				{
-					DestroyNow(child.gameObject);
-				}
+				// The object's own scripts first, while its children still stand (as Unity does).
 				bool active = go.activeInHierarchy;
 				foreach (Component c in go.components.ToArray())
 				{
 					DestroyComponent(c, active);
+				}
+				foreach (Transform child in go.transform.children.ToArray())
+				{
+					DestroyNow(child.gameObject);
 				}
 				go.destroyed = true;
 				go.transform.SetParentRaw(null);
