@@ -19,20 +19,33 @@ namespace Game.Tests
 
 		/// <summary>
 		/// The floor; buildLevel adds the level's own objects (enemies, exits...) before the game
-		/// manager wakes.
+		/// manager wakes. A new player unless newPlayer is false: then the program starts again
+		/// with the player's stored state.
 		/// </summary>
-		public static GameManager Create(System.Action buildLevel = null)
+		public static GameManager Create(System.Action buildLevel = null, bool newPlayer = true)
 		{
 			Engine.Reset();
-			PlayerPrefs.DeleteAll();
+			if (newPlayer)
+			{
+				PlayerPrefs.DeleteAll();
+			}
 			// The program's start: the device login brings the player's heroes.
 			Host.Program.CreateFirstScene();
 			Engine.Run(10);
 			// This player is past the tutorial dungeon, as its cleanup leaves it.
 			ObjectManagerHub.Instance.pContent.SetValue(false);
 			DungeonInstance.Create(1, 0).StartDungeon();
+			return EnterFloor(buildLevel);
+		}
+
+		/// <summary>
+		/// A floor of the dungeon in play, created as its scene would be; with no level, its
+		/// objects come beside those in play (no level is loaded).
+		/// </summary>
+		public static GameManager EnterFloor(System.Action buildLevel = null, string level = "Dungeon")
+		{
 			// The world map enters the dungeon behind the loading screen.
-			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
+			LoadingScreen.Show(level, null, LoadingScreen.Mode.Full);
 
 			new GameObject("PlayerSpawn").transform.position = SpawnPosition;
 			// Where a revived hero comes back.

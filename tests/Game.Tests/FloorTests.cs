@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common.Hero;
+using Common.Item;
+using Newtonsoft.Json.Linq;
 using Common.ObjectManager;
 using Game.AI;
 using Game.Audio;
@@ -241,6 +243,61 @@ namespace Game.Tests
 			Assert.Equal(LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1"), pauseText.wingInfo.text);
 		}
 	
+		/// <summary>The crate's loss from the first swing of a fresh combo, drawn from the seed.</summary>
+		static int FirstSwing(PlayerCombatController combat, Destructable crate)
+		{
+			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			int before = crate.Hitpoints;
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Random.InitState(5);
+			combat.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+			attackButton.SendMessage("OnPress", false);
+			Engine.RunFor(1.5f);
+			return before - crate.Hitpoints;
+		}
+
+		[Fact]
+		public void TheHerosDamageTraitRaisesItsHitsOfThatDamageType()
+		{
+			Destructable crate = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// The hero has unlocked its fire trait (+15% fire damage).
+				ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData().traits = new[] { new HeroTraitData { id = 4, unlocked = true } };
+				crate = LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f));
+				crate.gameObject.AddComponent<SphereCollider>();
+				crate.Hitpoints = 1000;
+			});
+			PlayerCombatController combat = PlayerExtension.GetPlayerCombatController(manager);
+			combat.CritChance = 0f;
+
+			int physical = FirstSwing(combat, crate);
+			combat.DamageType = DamageType.FIRE;
+			int fire = FirstSwing(combat, crate);
+			Assert.InRange(physical, 70, 100);
+			Assert.InRange(fire, physical * 1.15f - 1f, physical * 1.15f + 1f);
+		}
+
+		[Fact]
+		public void ReEnteringAFloorWithTheHeroInPlayResetsItAtTheSpawnPoint()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject before = PlayerExtension.GetPlayerObject(manager);
+			before.transform.position = new Vector3(30f, 0f, 30f);
+			// The floor's manager goes with the hero still in play, and the floor comes again.
+			Object.Destroy(manager.gameObject);
+			Engine.Frame();
+			Assert.True(ObjectManagerHub.Instance.HeroManager.GetActiveHero().IsSpawned());
+			manager = FloorScene.EnterFloor(null, null);
+
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			Assert.True(hero != null && hero != before);
+			Assert.Equal(FloorScene.SpawnPosition, hero.transform.position);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			Assert.Equal((float)combat.MaxHitpoints, (float)combat.Hitpoints);
+		}
+
 		static DieUIController FallAndWaitForTheDeathDialog(GameManager manager)
 		{
 			PlayerExtension.GetPlayerCombatController(manager).TakeDamage(new Damage(100000f, 0f));
@@ -268,6 +325,7 @@ namespace Game.Tests
 
 			manager = FloorScene.Create();
 			dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Assert.Equal(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetName(), dieDialog.heroName.text);
 			dieDialog.transform.Find("Exit").SendMessage("OnClick");
 			Engine.Frame();
 			GameObject confirm = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
@@ -277,6 +335,29 @@ namespace Game.Tests
 			Assert.True(GameManagerBase.GetInstance() == null);
 		}
 	
+		[Fact]
+		public void APlayerWithEnoughSoulsRevivesTheFallenHeroWhoComesBackToTheFloor()
+		{
+			FloorScene.Create();
+			// The player's wallet on the server holds three souls when the game starts again.
+			Server.GameServer.Send("inventory/set", JObject.Parse("{ '1': 3 }"), null, Server.RequestType.Normal, null);
+			Engine.Run(1);
+			GameManager manager = FloorScene.Create(null, false);
+			Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+			int alive = ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount();
+
+			DieUIController dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Assert.Equal(alive - 1, ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount());
+			Assert.Equal("1", dieDialog.soulCostLabel.text);
+			dieDialog.reviveWithSoulsButton.SendMessage("OnClick");
+			Engine.RunFor(1f);
+
+			Assert.False(hero.IsDead());
+			Assert.Equal(alive, ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount());
+			Assert.True(PlayerExtension.GetPlayerCombatController(manager).IsAlive());
+			Assert.Equal(2, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+		}
+
 		static T LevelObject<T>(string name, Vector3 position) where T : Component
 		{
 			GameObject go = new GameObject(name);

@@ -369,10 +369,19 @@ namespace Common.Hero
 		/// <summary>
 		/// Arms the combat controller with the weapons in the hero's hands (bare hands for none;
 		/// an off-hand item that is no weapon gives no attacks); the hero's extra physical damage
-		/// adds to every hit.
+		/// adds to every hit, and its traits give the bonuses by weapon and by damage type.
 		/// </summary>
 		public void CreateArsenal(PlayerCombatController cc)
 		{
+			Traits traits = new Traits(mData.traits);
+			for (int i = 0; i < cc.damageBonus.Length; i++)
+			{
+				cc.damageBonus[i] = traits.GetDamageMultiplier((DamageType)i);
+			}
+			for (int i = 0; i < cc.weaponBonus.Length; i++)
+			{
+				cc.weaponBonus[i] = traits.GetWeaponMultiplier((WEAPON_TYPE)i);
+			}
 			EquipableItem[] items = GetEquippedItems();
 			EquipableItem offHand = items[(int)ITEM_SLOT.LEFTHAND];
 			if (offHand != null && offHand.ItemEquipType() != EQUIPABLE_ITEM_TYPE.WEAPON)

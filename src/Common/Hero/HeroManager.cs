@@ -204,9 +204,15 @@ namespace Common.Hero
 			draftData.ApplyHeroFromJson(response);
 		}
 
+		/// <summary>
+		/// A hero already among the fallen stays there once (the death is reported, then handled).
+		/// </summary>
 		private void MoveToUnownedList(Hero _hero)
 		{
-			unownedHeroList.Add(_hero);
+			if (!unownedHeroList.Contains(_hero))
+			{
+				unownedHeroList.Add(_hero);
+			}
 			ownedHeroList.Remove(_hero);
 		}
 

@@ -62,7 +62,8 @@ namespace Game.Core
             if (secondsElapsed >= slowDownUntilSeconds
                 && serverAcknowledged)
             {
-                var dialog = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.DIE_DIALOG, null);
+                Common.Hero.HeroManager heroManager = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager;
+                heroManager.HandleHeroDeath(heroManager.GetActiveHero());
 
                 Object.Destroy(this);
             }

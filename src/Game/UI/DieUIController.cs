@@ -41,6 +41,17 @@ namespace Game.UI
 
         ReviveCostType reviveCostType;
         
+        /// <summary>
+        /// Shows the fallen hero: its name, its revive cost in souls (as the revive takes it) and
+        /// the revive scrolls the player holds.
+        /// </summary>
+        void Start()
+        {
+            Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+            heroName.text = hero.GetName();
+            soulCostLabel.text = ObjectManagerHub.Instance.Logic.GetRoundedModifiedValue(Helpers.StringTable.GetString2(14563), hero.GetCoins()).ToString();
+            scrollsLabel.text = ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(32).ToString();
+        }
 
         /// <summary>
         /// Loads the boss prefab from "Bosses/" plus the given name and parents it under
