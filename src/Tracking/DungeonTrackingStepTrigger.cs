@@ -16,7 +16,7 @@ namespace Tracking
                 // enters again.
                 if (!HasTriggered)
                 {
-                    ObjectManagerHub.Instance.Dungeon.PlayerStat.TrackDungeonFloorCompleted();
+                    ObjectManagerHub.Instance.currentActivity.mDungeon.DungeonStats.TrackDungeonFloorCompleted();
                     HasTriggered = true;
                 }
             }

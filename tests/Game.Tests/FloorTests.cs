@@ -298,6 +298,26 @@ namespace Game.Tests
 			Assert.Equal((float)combat.MaxHitpoints, (float)combat.Hitpoints);
 		}
 
+		[Fact]
+		public void ASoulsPickupOnTheFloorPaysItsSoulsIntoTheWallet()
+		{
+			FloorScene.Create();
+			GameObject soulsObject = new GameObject("Souls");
+			soulsObject.SetActive(false);
+			soulsObject.transform.position = FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f);
+			SoulsPickup souls = soulsObject.AddComponent<SoulsPickup>();
+			souls.itemMesh = new GameObject("Mesh").transform;
+			souls.itemMesh.parent = soulsObject.transform;
+			souls.modelRefs = new[] { new CurrencyPickup.ModelRef { amount = 10, prefab = new GameObject("SoulModel") } };
+			souls.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 2f);
+			soulsObject.SetActive(true);
+			souls.SetAmount(5);
+
+			Engine.RunFor(1.5f);
+			Assert.True(soulsObject == null);
+			Assert.Equal(5, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+		}
+
 		static DieUIController FallAndWaitForTheDeathDialog(GameManager manager)
 		{
 			PlayerExtension.GetPlayerCombatController(manager).TakeDamage(new Damage(100000f, 0f));
@@ -434,10 +454,123 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void OnTheFirstEntryTheHeroIsWalkedThroughTheCutscenesNodesOnce()
+		{
+			MovePlayerBehaviour walk = null;
+			GameObject gate = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				GameObject walkObject = new GameObject("WalkIn");
+				walkObject.SetActive(false);
+				walk = walkObject.AddComponent<MovePlayerBehaviour>();
+				walk.camTweener = walkObject.AddComponent<TweenTransform>();
+				walk.camTweener.enabled = false;
+				walk.waitSecsAfterStart = 0.5f;
+				gate = new GameObject("Gate");
+				ToggleBehaviour openGate = gate.AddComponent<ToggleBehaviour>();
+				openGate.activateObjects = new GameObject[0];
+				openGate.deactivateObjects = new[] { gate };
+				walk.nodes = new List<MovePlayerBehaviour.AnimationNode>
+				{
+					new MovePlayerBehaviour.AnimationNode
+					{
+						target = LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 4f)),
+						camTarget = LevelObject<Transform>("GateView", new Vector3(0f, 10f, 30f)),
+						triggers = new[] { new BehaviourMapping { obj = openGate, state = BehaviourState.ACTION } }
+					}
+				};
+				walkObject.SetActive(true);
+			});
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Engine.RunFor(4f);
+			Assert.False(gate.activeSelf);
+			Assert.Empty(walk.nodes);
+			Assert.True(Vector3.Distance(hero.transform.position, FloorScene.SpawnPosition + new Vector3(0f, 0f, 4f)) <= 1f);
+			Engine.RunFor(3f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.Null(ObjectManagerHub.Instance.CameraControl.cutSceneLayer.FixedTransform);
+			Assert.Equal(1, Common.Settings.SettingsUtil.getIAPCountFromDungeon(ObjectManagerHub.Instance.currentActivity.mDungeon));
+		}
+
+		[Fact]
+		public void TheStartRoomsTourShowsItsSightsThenHandsTheControlsBackAndATeleporterLeadsIntoItsWing()
+		{
+			StartRoomAnimation tour = null;
+			StartRoomTeleporter teleporter = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// The first wing's machine, as its prefab holds it.
+				GameObject machine = new GameObject("WingMachine");
+				new GameObject("TARGET").AddComponent<MeshRenderer>().transform.parent = machine.transform;
+				GameObject teleporters = new GameObject("Teleporters");
+				GameObject teleporterObject = new GameObject("Teleporter");
+				teleporterObject.SetActive(false);
+				teleporterObject.transform.parent = teleporters.transform;
+				teleporterObject.transform.position = FloorScene.SpawnPosition + new Vector3(-8f, 0f, 8f);
+				teleporter = teleporterObject.AddComponent<StartRoomTeleporter>();
+				teleporter.teleporterTops = new[] { machine };
+				teleporter.locator = teleporter.teleporter = teleporter.transform;
+				teleporter.connectionEffect = new GameObject("Connection");
+				teleporter.entryTrigger = Trigger(teleporter);
+				teleporter.lockTrigger = teleporter.entryTrigger;
+				teleporter.teleporterEffectAnimation = teleporterObject.AddComponent<PlaySimpleAnimations>();
+				teleporter.lockControl = new GameObject("Lock");
+				teleporterObject.SetActive(true);
+
+				GameObject tourObject = new GameObject("StartRoomAnimation");
+				tourObject.SetActive(false);
+				tour = tourObject.AddComponent<StartRoomAnimation>();
+				tour.camTweener = tourObject.AddComponent<TweenTransform>();
+				tour.camTweener.enabled = false;
+				tour.startRoomTeleporter = teleporters.transform;
+				tour.bossGateTarget = LevelObject<Transform>("BossGateView", FloorScene.SpawnPosition + new Vector3(0f, 0f, 15f));
+				tour.dungeonVendor = LevelObject<Transform>("VendorView", FloorScene.SpawnPosition + new Vector3(8f, 0f, 8f));
+				tour.exitTarget = LevelObject<Transform>("ExitView", FloorScene.SpawnPosition + new Vector3(0f, 0f, -8f));
+				tour.vendorSpeechBubbleFeeder = LevelObject<SpeechBubbleFeeder>("Vendor", Vector3.zero);
+				tour.vendorSpeechBubbleFeeder.controller = tour.vendorSpeechBubbleFeeder.gameObject.AddComponent<SpeechBubbleController>();
+				tour.startDelay = tour.waitTeleporterSecs = tour.waitBossGateSecs = 0.5f;
+				tourObject.SetActive(true);
+			});
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			// The first wing is open: its teleporter works.
+			Assert.True(teleporter.entryTrigger.enabled && teleporter.teleporterEffectAnimation.enabled);
+			Assert.NotNull(teleporter.locator.Find("Machine"));
+			// The tour begins once the loading screen is gone: the camera follows it, the HUD is away.
+			Assert.Same(tour.transform, camera.alternateTarget);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Engine.RunFor(1.2f);
+			// At the teleporter, the wing's name shows.
+			Assert.True(Vector3.Distance(tour.transform.position, teleporter.transform.position) < 0.1f);
+			string wingName = LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1");
+			Assert.Contains(Object.FindObjectsOfType<TextOverlayBase>(), o => o.text.StartsWith(wingName));
+
+			Engine.RunFor(6f);
+			Assert.Null(camera.alternateTarget);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.Contains(0, Common.Settings.SettingsUtil.GetSeenLevels());
+			// The hero walks again, and into the teleporter.
+			hero.transform.position = teleporter.transform.position;
+			Engine.Run(2);
+			Assert.Equal("crypt_wing1", Application.loadedLevelName);
+		}
+
+		[Fact]
 		public void TheStartRoomsBossGateShowsTheClosedBossWingAndItsExitEndsTheRunForTheWorldMap()
 		{
 			GameObject closedGateEffect = null;
+			GameObject wingWall = null;
 			StartRoomExit exit = null;
+			BossWingTransition wingDoorway = null;
 			GameManager manager = FloorScene.Create(() =>
 			{
 				exit = LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, 10f));
@@ -447,9 +580,31 @@ namespace Game.Tests
 				closedGateEffect = new GameObject("Chains");
 				gate.AddComponent<BossGateIndicator>().bossKilledEffects = new[] { closedGateEffect };
 				gate.SetActive(true);
+				// Before the boss wing opens, the way to its gate is clear.
+				wingWall = new GameObject("WingWall");
+				ToggleBehaviour removeWall = LevelObject<ToggleBehaviour>("RemoveWall", Vector3.zero);
+				removeWall.activateObjects = new GameObject[0];
+				removeWall.deactivateObjects = new[] { wingWall };
+				BossWingUnlockedTrigger wingTrigger = LevelObject<BossWingUnlockedTrigger>("BossWingTrigger", Vector3.zero);
+				wingTrigger.openedMappings = new[] { new BehaviourMapping { obj = removeWall, state = BehaviourState.ACTION } };
+				wingDoorway = LevelObject<BossWingTransition>("BossWingDoorway", new Vector3(0f, 0f, 40f));
+				Trigger(wingDoorway);
 			});
 			Engine.Frame();
 			Assert.True(closedGateEffect.activeSelf);
+			Assert.False(wingWall.activeSelf);
+
+			// The boss wing's door swings into its doorway: the camera circles the hero once.
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			camera.fRotationSpeed = 180f;
+			GameObject door = LevelObject<Rigidbody>("WingDoor", wingDoorway.transform.position + new Vector3(5f, 0f, 0f)).gameObject;
+			door.tag = "WINGDOOR";
+			door.AddComponent<BoxCollider>();
+			door.transform.position = wingDoorway.transform.position;
+			Engine.Run(2);
+			Assert.True(camera.bRotate);
+			Engine.RunFor(2.1f);
+			Assert.False(camera.bRotate);
 
 			// The hero walks out through the start room's exit.
 			PlayerExtension.GetPlayerObject(manager).transform.position = exit.transform.position;

@@ -35,6 +35,9 @@ namespace Common.Dungeon
 		/// <summary>Set once the floor's intro banner has been shown.</summary>
 		public bool LevelIntroShown;
 
+		/// <summary>How many times the dungeon's walk-in cutscene plays.</summary>
+		public int iapIntervals = 1;
+
 		/// <summary>An instance kept from an earlier visit rather than made for this one.</summary>
 		public bool isCached;
 

@@ -21,6 +21,7 @@ namespace Common.Dungeon
 		private int pointsEarned;
 		private int monstersKilled;
 		private int floorsEntered;
+		private int floorsCompleted;
 
 		public DungeonStats()
 		{
@@ -99,6 +100,18 @@ namespace Common.Dungeon
 		public void CountHere()
 		{
 			floorsEntered++;
+		}
+
+		/// <summary>Tells the floor in play from the run's other floors (each entry counts anew).</summary>
+		public int FloorHash()
+		{
+			return floorsEntered;
+		}
+
+		/// <summary>The hero has reached the end of a floor of this run.</summary>
+		public void TrackDungeonFloorCompleted()
+		{
+			floorsCompleted++;
 		}
 	}
 }

@@ -51,7 +51,7 @@ namespace Common.Tracking
             get
             {
                 // Outside solo play no cache is handed out, so callers must expect null here.
-                if (!ObjectManagerHub.Instance.Dungeon.SoloPlaying())
+                if (!ObjectManagerHub.Instance.currentActivity.HasDungeon())
                 {
                     return null;
                 }
@@ -79,7 +79,7 @@ namespace Common.Tracking
         {
             // Pickups count only while the player's floor hash matches this stored value. Changing
             // floors stops recording until BeginTracking runs again.
-            _dungeonCDataStoredHash = ObjectManagerHub.Instance.Dungeon.PlayerStat.FloorHash();
+            _dungeonCDataStoredHash = ObjectManagerHub.Instance.currentActivity.mDungeon.DungeonStats.FloorHash();
             Logger.Log(String.Format(Helpers.StringTable.GetString2(29856), _dungeonCDataStoredHash), LoggerCategory.TRACKING);
             _goldPickedUp = 0;
             _experiencePickedUp = 0;
@@ -140,7 +140,7 @@ namespace Common.Tracking
         {
             if (IsTrackingActive())
             {
-                Logger.Log(String.Format(Helpers.StringTable.GetString2(30105), ObjectManagerHub.Instance.MasterData.Elements.Find(instanceId).idString), LoggerCategory.TRACKING);
+                Logger.Log(String.Format(Helpers.StringTable.GetString2(30105), ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(instanceId).idString), LoggerCategory.TRACKING);
                 // Kept apart from picked-up stamina so magnet drops can be reported separately.
                 _elementStaminaDropped[instanceId] = (_elementStaminaDropped.ContainsKey(instanceId) ? _elementStaminaDropped[instanceId] : 0) + num;
             }
@@ -153,19 +153,19 @@ namespace Common.Tracking
         {
             // True only when playing solo on the floor stored by BeginTracking. Otherwise a
             // warning is logged and nothing is recorded.
-            if (ObjectManagerHub.Instance.Dungeon.SoloPlaying())
+            if (ObjectManagerHub.Instance.currentActivity.HasDungeon())
             {
-                if (ObjectManagerHub.Instance.Dungeon.PlayerStat.FloorHash() == _dungeonCDataStoredHash)
+                if (ObjectManagerHub.Instance.currentActivity.mDungeon.DungeonStats.FloorHash() == _dungeonCDataStoredHash)
                 {
                     return true;
                 }
             }
-            if (!ObjectManagerHub.Instance.Dungeon.SoloPlaying())
+            if (!ObjectManagerHub.Instance.currentActivity.HasDungeon())
             {
                 Logger.LogWarning(Helpers.StringTable.GetString2(30190), LoggerCategory.NO_CATEGORY);
                 return false;
             }
-            Logger.LogWarning(String.Format(Helpers.StringTable.GetString2(30257), _dungeonCDataStoredHash, ObjectManagerHub.Instance.Dungeon.PlayerStat.FloorHash()), LoggerCategory.NO_CATEGORY);
+            Logger.LogWarning(String.Format(Helpers.StringTable.GetString2(30257), _dungeonCDataStoredHash, ObjectManagerHub.Instance.currentActivity.mDungeon.DungeonStats.FloorHash()), LoggerCategory.NO_CATEGORY);
             return false;
         }
     }

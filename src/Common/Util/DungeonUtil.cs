@@ -28,6 +28,27 @@ namespace Common.Util
 		}
 
 		/// <summary>
+		/// The hero takes a start room's teleporter into a wing of the dungeon in play: the wing's
+		/// scene (the dungeon's level name with the wing's number from 1, e.g. "crypt_wing1") loads
+		/// behind the loading screen.
+		/// </summary>
+		public static void GotoWing(int wingIndex)
+		{
+			Common.Dungeon.DungeonInstance dungeon = ObjectManagerHub.Instance.currentActivity.mDungeon;
+			Common.UI.LoadingScreen.Show(dungeon.GetLevelName() + "_wing" + (wingIndex + 1), null, Common.UI.LoadingScreen.Mode.Full);
+		}
+
+		/// <summary>
+		/// The way to the boss wing opens: the camera circles the hero once, then follows it again.
+		/// </summary>
+		public static void OpenDungeon360Animation()
+		{
+			Game.Core.CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			camera.StartRotate();
+			Invoker.Invoke(camera.StopRotate, 360f / camera.fRotationSpeed);
+		}
+
+		/// <summary>
 		/// The loca key of a difficulty's name, e.g. "difficulty_2".
 		/// </summary>
 		public static string GetDifficultyName(int difficulty)

@@ -1,6 +1,8 @@
 using Common.EventManagement;
 using Common.ObjectManager;
 using Common.Util;
+using Common.Settings;
+using Game.UI.HUDElements;
 using Game.Core;
 using Game.UI;
 using System;
@@ -47,9 +49,9 @@ namespace Game.Gameplay
         /// </summary>
         void Start()
         {
-            if (Common.ObjectManager.ObjectManagerHub.Instance.uiManager.hasDialog(DIALOG_TYPE.PRELOADER))
+            if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER))
             {
-                Common.ObjectManager.ObjectManagerHub.Instance.uiManager.Dispatcher.AddEventListener<DialogEvent>(CheckForPreloaderClose);
+                Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(CheckForPreloaderClose);
             }
             else
             {
@@ -59,11 +61,11 @@ namespace Game.Gameplay
 
         void CheckForPreloaderClose(DialogEvent e)
         {
-            if (e.displayType == DIALOG_TYPE.PRELOADER && e.type == DialogEventType.Destroyed)
+            if (e.GetDialogType() == DIALOG_TYPE.PRELOADER && e.EventType == DialogEventType.Destroyed)
             {
                 // Unsubscribes before starting, so later dialog events cannot start the cutscene a
                 // second time.
-                Common.ObjectManager.ObjectManagerHub.Instance.uiManager.Dispatcher.RemoveEventListener<DialogEvent>(CheckForPreloaderClose);
+                Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(CheckForPreloaderClose);
                 CheckForCutScene();
             }
         }
@@ -72,21 +74,21 @@ namespace Game.Gameplay
         {
             // With a run, the cutscene is skipped once the stored count reaches the dungeon's
             // iapIntervals. Without a run it plays only when debugTrigger is set.
-            var run = Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun();
+            var run = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon;
             if (run != null)
             {
-                var completed = SettingsUtil.getIAPCountFromDungeon(run.getDungeon());
-                if (completed >= run.getDungeon().iapIntervals)
+                var completed = SettingsUtil.getIAPCountFromDungeon(run);
+                if (completed >= run.iapIntervals)
                     return;
             } else if (!debugTrigger) {
                 return;
             }
 
-            pc = this.GetPlayer().GetComponent<PlayerController>();
-            Common.ObjectManager.ObjectManagerHub.Instance.twister.stopMoveTutorial(true);
-            Common.ObjectManager.ObjectManagerHub.Instance.twister.ForceTrigger(ActionKey.StartRoomLock);
+            pc = this.GetPlayerObject().GetComponent<PlayerController>();
+            GameManagerBase.GetInstance().InputManager.SetTutorialPause(true);
+            Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.StartRoomLock);
             cutsceneUI = CutsceneUI.Spawn(gameObject);
-            Common.ObjectManager.ObjectManagerHub.Instance.uiManager.getRouter().Hide();
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.GAME_UI, false);
             // Gives the scene a delay of waitSecsAfterStart before the first node starts.
             Invoker.Invoke(CheckForNextNode, waitSecsAfterStart);
         }
@@ -111,11 +113,11 @@ namespace Game.Gameplay
                     camTweener.AddOnFinished(StopCameraTweens);
                     var cc = Common.ObjectManager.ObjectManagerHub.Instance.CameraControl;
 
-                    var t = this.GetPlayer().transform;
+                    var t = this.GetPlayerObject().transform;
                     var obj = new GameObject();
                     // The final camera spot is the player position plus the camera offset scaled
                     // by the default zoom, looking at a point one unit above the player.
-                    obj.transform.position = t.position + cc.offsetFromTarget * cc.DefaultZoom;
+                    obj.transform.position = t.position + cc.vOffset * cc.fZoomFactor;
                     obj.transform.rotation = Quaternion.LookRotation(t.position - obj.transform.position + Vector3.up);
                     TweenCameraTo(obj.transform);
 
@@ -175,17 +177,19 @@ namespace Game.Gameplay
 
         void ReturnToPlay()
         {
-            var run = Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun();
+            var run = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon;
             if (run != null)
             {
                 // Storing iapIntervals as the count makes the check in CheckForCutScene skip the
                 // cutscene on later entries.
-                SettingsUtil.setIapCountInDungeon(run.getDungeon(), run.getDungeon().iapIntervals);
+                SettingsUtil.setIapCountInDungeon(run, run.iapIntervals);
             }
 
-            Common.ObjectManager.ObjectManagerHub.Instance.twister.TryTrigger(ActionKey.StartRoomLock);
+            Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ActionKey.StartRoomLock);
+            // The controls come back unless a tutorial action still holds them.
+            Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Restore();
             cutsceneUI.FadeOutAndDestroy();
-            Common.ObjectManager.ObjectManagerHub.Instance.uiManager.getRouter().Restore();
+            Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.GAME_UI, true);
         }
 
         void LateUpdate()

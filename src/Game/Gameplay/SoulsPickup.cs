@@ -68,7 +68,7 @@ namespace Game.Gameplay
             if (movePos == null)
             {
                 // The lookup repeats on every call until a container transform is found.
-                movePos = ObjectManagerHub.Instance.Scene.GetSoulsContainerPosition(moveToPosition);
+                movePos = ObjectManagerHub.Instance.DialogManager.GetPosition(moveToPosition);
             }
 
             if (glowControl == null
@@ -96,7 +96,7 @@ namespace Game.Gameplay
                 if(glowControl == null)
                 {
                     // The meter lookup is retried every frame while it is missing.
-                    glowControl = ObjectManagerHub.Instance.Scene.CHUDArcTrephine.GetMeter(QuantityFacade.Type.Souls);
+                    glowControl = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter(QuantityFacade.Type.Souls);
                 }
 
                 if(glowControl == null)

@@ -11,7 +11,7 @@ namespace Game.Level
         void Start()
         {
             // Assumes OM.Instance exists. Without a dungeon, locked keeps its inspector value.
-            Common.ObjectManager.OM om = Common.ObjectManager.OM.Instance;
+            Common.ObjectManager.ObjectManagerHub om = Common.ObjectManager.ObjectManagerHub.Instance;
             Common.ObjectManager.CurrentActivity currentActivity = om.currentActivity;
             Common.Dungeon.DungeonInstance dungeon = currentActivity.mDungeon;
 
@@ -22,7 +22,7 @@ namespace Game.Level
                 
                 int kills = dungeon.GetTotalVillainKills();
                 int bossKey = dungeon.GetBossKey();
-                int wingIndex = Common.Settings.SettingsUtil.GetArenaIndex(bossKey);
+                int wingIndex = dungeon.GetNextArenaWing();
 
                 bool killsUnlocked = kills <= wingIndex;
                 

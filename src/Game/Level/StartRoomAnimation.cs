@@ -6,6 +6,7 @@ using Common.ObjectManager;
 using Game.Core;
 using Common.Tracking;
 using Common.Util;
+using Common.Settings;
 using Common;
 using Common.EventManagement;
 using Game.UI;
@@ -65,8 +66,8 @@ namespace Game.Level {
 		{
 			// While the preloader is up, the decision waits until that dialog is destroyed.
 			// Otherwise it is made right away.
-			if (Common.ObjectManager.ObjectManagerHub.Instance.UIManager.IsActive(DIALOG_TYPE.PRELOADER)) {
-				Common.ObjectManager.ObjectManagerHub.Instance.UIManager.Dispatcher.AddEventListener<DialogEvent>(CheckForPreloaderClose);
+			if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER)) {
+				Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(CheckForPreloaderClose);
 			} else {
 				CheckEngage ();
 			}
@@ -74,11 +75,11 @@ namespace Game.Level {
 
 		private void CheckEngage()
 		{
-			if (Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
+			if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon()) {
 				List<int> currentLevels = SettingsUtil.GetSeenLevels();
 				// The tour plays only for levels not yet in the seen list. Seen levels go straight
 				// to the tutorial check and the idle event.
-				if(!currentLevels.Contains(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel())) {
+				if(!currentLevels.Contains(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.CurrentLevel())) {
 					Engage();
 				} else {
 					CheckForTutorial();
@@ -92,11 +93,11 @@ namespace Game.Level {
 
 		private void CheckForPreloaderClose(DialogEvent e)
 		{
-			if(e.GetType() == DIALOG_TYPE.PRELOADER) {
+			if(e.GetDialogType() == DIALOG_TYPE.PRELOADER) {
 				if(e.EventType == DialogEventType.Destroyed) {
 					// The listener is removed before engaging so later preloader events cannot
 					// start the tour a second time.
-					Common.ObjectManager.ObjectManagerHub.Instance.UIManager.Dispatcher.RemoveEventListener<DialogEvent>(CheckForPreloaderClose);
+					Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(CheckForPreloaderClose);
 					CheckEngage();
 				}
 			}
@@ -114,7 +115,7 @@ namespace Game.Level {
 			AddNode(dungeonVendor, waitTeleporterSecs);
 			AddNode(exitTarget, waitTeleporterSecs);
 
-			var player = this.gameObject.GetChildGameObject(Constants.Player.GAMEOBJECT_NAME);
+			var player = this.GetPlayerObject();
 			// The player node comes last. Its wait is never used, because the list is empty once
 			// it is reached.
 			AddNode(player.transform, 0);
@@ -127,8 +128,8 @@ namespace Game.Level {
 
 			if(checkTutorial)
 			{
-				TutorialValues tutorialValues = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TutorialValues;
-				int introState = (int)tutorialValues.Value(TutorialValue.IntroTutorial);
+				TutorialValues tutorialValues = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues;
+				int introState = (int)tutorialValues.GetValue(TutorialValue.IntroTutorial);
 				if(introState < 100)
 				{
 					Invoker.Invoke(ScaleTutorialCollider, tutorialScaleColliderDelay);
@@ -143,7 +144,7 @@ namespace Game.Level {
 
 		private void SetControlsActive(bool active)
 		{
-			UIManager ui = Common.ObjectManager.ObjectManagerHub.Instance.UIManager;
+			UIManager ui = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager;
 
 			useAlternateInputHandling = active;
 			// Applies the new flag at once. Disabling hides GAME_UI and HERO_HUD; enabling forces
@@ -153,19 +154,19 @@ namespace Game.Level {
 			// The true branch uses cutsceneUI, which only the false branch creates, so controls
 			// must be disabled first.
 			if(active) {
-				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnregisterVisitor(this);
-				ui.Dispatcher.RemoveEventListener<DialogEvent> (OnDialogEvent);
-				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.DeactivateVisitor(false);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ActionKey.StartRoomLock);
+				ui.Dispatcher.RemoveListener<DialogEvent> (OnDialogEvent);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.Restore();
 				cutsceneUI.FadeOutAndDestroy();
-				Common.ObjectManager.ObjectManagerHub.Instance.UIManager.GetGUI<UI.GameUI>().OnIntroSequenceFinished();
+				Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.GAME_UI, true);
 			} else {
-				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.LockAction(ActionKey.StartRoomLock);
-				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.DeactivateVisitor(true);
+				Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.StartRoomLock);
+				GameManagerBase.GetInstance().InputManager.SetTutorialPause(true);
 				cutsceneUI = CutsceneUI.Spawn(gameObject);
 
-				ui.Dispatcher.AddEventListener<DialogEvent> (OnDialogEvent);
+				ui.Dispatcher.AddListener<DialogEvent> (OnDialogEvent);
 
-				Common.ObjectManager.ObjectManagerHub.Instance.UIManager.GetGUI<UI.GameUI> ().Hide ();
+				Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.SetDialogActive (DIALOG_TYPE.GAME_UI, false);
 				vendorSpeechBubbleFeeder.controller.Clear();
 			}
 		}
@@ -175,13 +176,13 @@ namespace Game.Level {
 			if (e != null) {
 				// While the tour runs, any dialog event except Deactivated hides the HUD dialogs
 				// again.
-				isHUDClose = (useAlternateInputHandling && e.EventType == DialogEventType.Active) || (!useAlternateInputHandling && e.EventType == DialogEventType.Deactivated);
+				isHUDClose = (useAlternateInputHandling && e.EventType == DialogEventType.Activated) || (!useAlternateInputHandling && e.EventType == DialogEventType.Deactivated);
 			}
 			if (e == null || !isHUDClose) {
-				UIManager UIManager = Common.ObjectManager.ObjectManagerHub.Instance.UIManager;
+				UIManager UIManager = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager;
 				if(!useAlternateInputHandling) {
-					bool success = UIManager.SetActive (DIALOG_TYPE.GAME_UI, useAlternateInputHandling);
-					success = UIManager.SetActive(DIALOG_TYPE.HERO_HUD, useAlternateInputHandling);
+					bool success = UIManager.SetDialogActive (DIALOG_TYPE.GAME_UI, useAlternateInputHandling);
+					success = UIManager.SetDialogActive(DIALOG_TYPE.HERO_HUD, useAlternateInputHandling);
 				}
 			}
 		}
@@ -201,7 +202,7 @@ namespace Game.Level {
 			// the previous target.
 			if(camTweener.from == null) {
 				// if we're passing through the first element
-				camTweener.from = this.GetPlayer().transform;
+				camTweener.from = this.GetPlayerObject().transform;
 			} else {
 				camTweener.from = camTweener.to;
 			}
@@ -240,10 +241,10 @@ namespace Game.Level {
 				Invoker.Invoke(WaitFinished, n.waitSecs);
 			} else {
 				// handle end state
-				if(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
+				if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon()) {
 					// The level is marked seen only here. If the object is destroyed mid-tour, the
 					// tour plays again next time.
-					SettingsUtil.SetSeenLevel(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel());
+					SettingsUtil.SetSeenLevel(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.CurrentLevel());
 				}
 
 				SetControlsActive(true);
@@ -261,9 +262,9 @@ namespace Game.Level {
 		{
 			int world = -1;
 			int level = -1;
-			if(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
-				world = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel();
-				level = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentSubLevel();
+			if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon()) {
+				world = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.CurrentLevel();
+				level = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.CurrentSubLevel();
 			}
 			string upper = LocaUtil.GetText(LocaKeys.ui.START_ROOM_NP);
 			// With no started dungeon, the key uses -1 for both level and sublevel.
@@ -274,8 +275,8 @@ namespace Game.Level {
 		private void ShowWingText(int wingId)
 		{
 			int world = -1;
-			if(Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.IsStarted()) {
-				world = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon.CurrentLevel();
+			if(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.HasDungeon()) {
+				world = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.CurrentLevel();
 			}
 			// Wing numbers are shown 1-based, so wingIndex 0 reads as 1.
 			string upper = LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, new string[] { "%NUMBER%", (wingId + 1).ToString() });
@@ -309,7 +310,7 @@ namespace Game.Level {
 
 		private void ShowText(string text, int offset) {
 			TextOverlayBase t = TextOverlayBase.CreateOverlayWithTopOffset(TextOverlayType.LevelIntro, text, offset);
-			t.GetComponent<TextOverlayLevelIntro>().stayDuration = textShowTime;
+			t.GetComponent<TextOverlayPrototype>().stayDuration = textShowTime;
 		}
 
 		private void WaitFinished()
@@ -321,32 +322,32 @@ namespace Game.Level {
 		{
 			if(checkTutorial)
 			{
-				TutorialValues tutorialValues = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TutorialValues;
+				TutorialValues tutorialValues = Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues;
 
-				int introState = (int)tutorialValues.Value(TutorialValue.IntroTutorial);
+				int introState = (int)tutorialValues.GetValue(TutorialValue.IntroTutorial);
 				if(introState < 100)
 				{
-					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.ActivateVisitor(true);
-					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampDialogs);
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.SetActive(true);
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.WorldmapDungeon1Dialogs);
 					
-					NavArrow navArrow = this.GetPlayer().GetComponentInChildren<NavArrow>();
+					NavArrow navArrow = this.GetPlayerObject().GetComponentInChildren<NavArrow>();
 
 					// The unlocked action and nav arrow target depend on whether the tutorial
 					// message was already received.
-					if(!TutorialMessageReceivedAction.HasReceivedMessage())
+					if(!TutorialUtil.HasDungeonFirstTimeReward())
 					{
-						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampEnterWing);
+						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.WorldmapDungeon1EnterWing);
 						navArrow.levelExit = tutEnter;
 					}
 					else
 					{
-						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.UnlockAction(ActionKey.WorldmapSwampExitDungeon);
+						Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.WorldmapDungeon1ExitDungeon);
 						navArrow.levelExit = tutExit;
 					}
 
 					vendorSpeechBubbleFeeder.controller.Clear();
 
-					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TrackFunnel(Funnel.Tutorial_Village, "Started Tutorial");
+					Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.TrackFunnelEvent(Funnel.First_Dungeon, FunnelEvent.load_dungeon_1_completed);
 				}
 			}
 		}

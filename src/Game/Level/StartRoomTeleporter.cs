@@ -40,12 +40,12 @@ namespace Game.Level {
 			mict = t.gameObject.AddComponent<MaterialInstanceColor>();
 			mict.material = t.renderer.sharedMaterial;
 
-			MeshUtil.AddLayerRecursive(locator, locator.gameObject.layer);
+			MeshUtil.SetLayerRecursively(locator, locator.gameObject.layer);
 
 			bool play = false;
 			bool mergeEffectActive = false;
 			int starsCount = 0;
-			DungeonInstance dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon;
+			DungeonInstance dungeon = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon;
 			// With no dungeon, triggers and animation stay disabled and the connection effect is
 			// off.
 			if(dungeon != null) {
@@ -66,7 +66,7 @@ namespace Game.Level {
 
 		public void CheckIfAnimWasShown(bool setShown)
 		{
-			DungeonInstance dungeon = Common.ObjectManager.ObjectManagerHub.Instance.DungeonState.Dungeon;
+			DungeonInstance dungeon = Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon;
 			if(dungeon != null) {
 				bool merged = dungeon.WasWingMerged(wingIndex);
 				// Merged wings always hide the lock and are never added to the record.

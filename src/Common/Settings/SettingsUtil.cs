@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using Common.Dungeon;
+using Common.Util;
+
+namespace Common.Settings
+{
+	/// <summary>
+	/// What the player has seen, kept on the device for each player: the levels whose start room
+	/// tour has played, and how often a dungeon's walk-in cutscene has.
+	/// </summary>
+	public static class SettingsUtil
+	{
+		private const string SeenLevelsKey = "seen_levels";
+
+		private const string CutsceneCountKey = "dungeon_cutscenes_";
+
+		public static List<int> GetSeenLevels()
+		{
+			return PlayerPrefsUtil.LoadList<int>(SeenLevelsKey);
+		}
+
+		public static void SetSeenLevel(int level)
+		{
+			List<int> seen = GetSeenLevels();
+			if (!seen.Contains(level))
+			{
+				seen.Add(level);
+				PlayerPrefsUtil.SaveObject(SeenLevelsKey, seen);
+			}
+		}
+
+		public static int getIAPCountFromDungeon(DungeonInstance dungeon)
+		{
+			return PlayerPrefsUtil.GetInt(CutsceneCountKey + dungeon.GetId());
+		}
+
+		public static void setIapCountInDungeon(DungeonInstance dungeon, int count)
+		{
+			PlayerPrefsUtil.SetInt(CutsceneCountKey + dungeon.GetId(), count);
+		}
+	}
+}
