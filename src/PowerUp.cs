@@ -70,17 +70,17 @@ public class PowerUp : MonoBehaviour
             {
                 case 0:
                     // Strength
-                    ObjectManagerHub.Instance.gameManager.GetUpgradeManager().OnDamageUpgrade(1);
+                    GameManagerBase.GetInstance().GetUpgradeManager().OnDamageUpgrade(1);
                     go.GetComponent<LevelUp>().SetMessage("ATTACK INCREASED!");
                     break;
                 case 1:
                     // Resolve
-                    ObjectManagerHub.Instance.gameManager.GetUpgradeManager().OnRegenerationUpgrade(1);
+                    GameManagerBase.GetInstance().GetUpgradeManager().OnRegenerationUpgrade(1);
                     go.GetComponent<LevelUp>().SetMessage("REGENERATION INCREASED!");
                     break;
                 case 2:
                     // Valour
-                    ObjectManagerHub.Instance.gameManager.GetUpgradeManager().OnMaxHealthUpgrade(1);
+                    GameManagerBase.GetInstance().GetUpgradeManager().OnMaxHealthUpgrade(1);
                     go.GetComponent<LevelUp>().SetMessage("HEALTH INCREASED!");
                     break;
             }			

@@ -318,6 +318,39 @@ namespace Game.Tests
 			Assert.Equal(5, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
 		}
 
+		[Fact]
+		public void APowerUpTakenByTheHeroRaisesTheStatItNamesByATenthAndSaysSo()
+		{
+			GameManager manager = FloorScene.Create();
+			PlayerCombatController combat = PlayerExtension.GetPlayerCombatController(manager);
+			float damage = combat.DamageOutMultiplier, regen = combat.HealthRegen, health = combat.MaxHitpoints;
+			PowerUp powerUp = LevelObject<TextMesh>("PowerUp", FloorScene.SpawnPosition + new Vector3(6f, 0f, 0f)).gameObject.AddComponent<PowerUp>();
+			Trigger(powerUp);
+			Engine.Frame();
+			string stat = powerUp.GetComponent<TextMesh>().text;
+
+			PlayerExtension.GetPlayerObject(manager).transform.position = powerUp.transform.position;
+			Engine.Run(2);
+			Assert.True(powerUp == null);
+			Assert.Equal(stat == "Strength" ? damage * 1.1f : damage, combat.DamageOutMultiplier, 4);
+			Assert.Equal(stat == "Resolve" ? regen * 1.1f : regen, combat.HealthRegen, 4);
+			Assert.Equal(stat == "Valour" ? health * 1.1f : health, combat.MaxHitpoints, 2);
+			Assert.Single(Object.FindObjectsOfType<LevelUp>(), m => m.GetComponent<TextMesh>().text.EndsWith("INCREASED!"));
+		}
+
+		[Fact]
+		public void SoulsSpentOnTheFloorGoToTheHerosExperience()
+		{
+			FloorScene.Create();
+			new GameObject("XPCollector").AddComponent<HeroXPCollector>();
+			HeroData hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData();
+			float xp = hero.xp;
+			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
+			wallet.ModifyCurrency((int)CURRENCY_IDs.SOULS, 5);
+			Assert.True(wallet.TakeCurrency(new Common.Material.Currency(CURRENCY_IDs.SOULS, 3)));
+			Assert.Equal(xp + 3f, (float)hero.xp);
+		}
+
 		static DieUIController FallAndWaitForTheDeathDialog(GameManager manager)
 		{
 			PlayerExtension.GetPlayerCombatController(manager).TakeDamage(new Damage(100000f, 0f));
@@ -355,14 +388,42 @@ namespace Game.Tests
 			Assert.True(GameManagerBase.GetInstance() == null);
 		}
 	
+		/// <summary>The floor, for a player whose wallet on the server holds the souls as the game starts.</summary>
+		static GameManager FloorWithSouls(int souls)
+		{
+			FloorScene.Create();
+			Server.GameServer.Send("inventory/set", new JObject { { ((int)CURRENCY_IDs.SOULS).ToString(), souls } }, null, Server.RequestType.Normal, null);
+			Engine.Run(1);
+			return FloorScene.Create(null, false);
+		}
+
+		[Fact]
+		public void TheDungeonVendorSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
+		{
+			FloorWithSouls(3);
+			VendorSlotRef slot = new GameObject("VendorSlot").AddComponent<VendorSlotRef>();
+			slot.itemIcon = slot.gameObject.AddComponent<Common.UI.Elements.ItemIcon>();
+			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 330, price = 2 });
+			Assert.Equal("health_potion", slot.GetItem().idString);
+			bool bought = false;
+
+			slot.Buy(success => bought = success);
+			Engine.Run(2);
+			Assert.True(bought);
+			Inventory inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			Assert.Equal(1, inventory.GetItemCount(330));
+			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			// One soul is left: the second one is not sold.
+			slot.Buy(success => bought = success);
+			Engine.Run(2);
+			Assert.False(bought);
+			Assert.Equal(1, inventory.GetItemCount(330));
+		}
+
 		[Fact]
 		public void APlayerWithEnoughSoulsRevivesTheFallenHeroWhoComesBackToTheFloor()
 		{
-			FloorScene.Create();
-			// The player's wallet on the server holds three souls when the game starts again.
-			Server.GameServer.Send("inventory/set", JObject.Parse("{ '1': 3 }"), null, Server.RequestType.Normal, null);
-			Engine.Run(1);
-			GameManager manager = FloorScene.Create(null, false);
+			GameManager manager = FloorWithSouls(3);
 			Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 			int alive = ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount();
 

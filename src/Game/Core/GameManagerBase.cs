@@ -44,6 +44,14 @@ namespace Game.Core
 		public FloorParams floorParams;
 
 		protected static GameManagerBase instance;
+
+		private UpgradeManager upgradeManager = new UpgradeManager();
+
+		/// <summary>The hero's upgrades on this floor.</summary>
+		public UpgradeManager GetUpgradeManager()
+		{
+			return upgradeManager;
+		}
 		
 		private InputManager inputManager;
 		

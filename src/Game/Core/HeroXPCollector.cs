@@ -10,18 +10,18 @@ namespace Game.Core
 	{
 		private void Awake()
 		{
-			CustomERPCampaignKPI.Instance.GetEventDispatcher().AddListener<CurrencyEvent>(OnCurrencyAdded);
+			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.AddListener<CurrencyEvent>(OnCurrencyAdded);
 		}
 		
 		private void OnCurrencyAdded(CurrencyEvent e)
 		{
 			// Only soul spending charges the skill, by exactly the amount spent.
-			if (e.CurrencyType != CURRENCY_IDs.SOULS || e.TransactionType != CurrencyEvent.Type.REMOVE)
+			if (e.currencyType != CURRENCY_IDs.SOULS || e.amount >= 0)
 			{
 				return;
 			}
 			
-			ObjectManagerHub.Instance.Game.GetPlayerSkillController().GetSkillQController().AddToSkillAmount(e.Amount);
+			ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData().GainXP(-e.amount);
 		}
 	    
 	    private void OnDestroy()
@@ -29,7 +29,7 @@ namespace Game.Core
 	        // Listener removal is skipped once the hub is gone.
 	        if(ObjectManagerHub.Instance != null)
 	        {
-				CustomERPCampaignKPI.Instance.GetEventDispatcher().RemoveListener<CurrencyEvent>(OnCurrencyAdded);
+				ObjectManagerHub.Instance.InventoryManager.GetCurrencies().Dispatcher.RemoveListener<CurrencyEvent>(OnCurrencyAdded);
 	        }
 	    }
 	}

@@ -63,7 +63,7 @@ namespace Game.UI
 		 **/
 		private void UpdateData()
 		{
-			this.item = global::Helpers.ItemResolver.Resolve(global::Common.ObjectManager.ObjectManagerHub.Instance.ItemManager.ItemDatabase.GetItemData(this.dataObject.item_id));
+			this.item = global::Helpers.ItemResolver.Resolve(global::Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(this.dataObject.item_id));
 			this.itemIcon.Set(item);
 		}
 
@@ -74,7 +74,7 @@ namespace Game.UI
 		{
 			// Room is checked for one unit only. When it fails, a popup is shown and the callback
 			// is never invoked.
-			if (global::Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().CanAdd(item, 1) == true)
+			if (global::Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().hasEnoughInventorySpace() == true)
 			{
 				global::Common.Material.CreateUtil.Create(purchase, callback, null, gameObject);
 			}

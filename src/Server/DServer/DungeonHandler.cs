@@ -8,7 +8,7 @@ namespace Server.DServer
 	/// <summary>
 	/// The player's dungeons, per map ("dungeons": {"mapId": [info, ...]}), and dungeon keys. A new
 	/// player has every dungeon of the game's progression data, the first of the first difficulty
-	/// open, and no keys (the game's data sets none).
+	/// open, and no keys (the game's data sets none). The dungeon vendor sells for the wallet.
 	/// </summary>
 	public class DungeonHandler : DataStorageHandler
 	{
@@ -58,6 +58,18 @@ namespace Server.DServer
 					JObject answer = new JObject { { JsonConstants.DUNGEON_KEYS, keys.DeepClone() }, { DungeonManager.DungeonsKey, Data[DungeonManager.DungeonsKey].DeepClone() } };
 					answer[JsonConstants.DUNGEON_KEYS][JsonConstants.DUNGEON_TIME_OUTSTANDING] = 0;
 					req.HandleResponse(answer);
+					return true;
+				case "vendorBuy":
+					// The vendor's item for its price from the wallet; refused when short or without room.
+					JObject slot = req.RawPayload;
+					Common.Item.CURRENCY_IDs currency = (Common.Item.CURRENCY_IDs)slot.Value<int>("currency");
+					int price = slot.Value<int>("price");
+					bool bought = Handler<InventoryHandler>().GetAmount(currency) >= price && Handler<ItemHandler>().Add(slot.Value<int>("item_id"), 1);
+					if (bought)
+					{
+						Handler<InventoryHandler>().Pay(currency, price);
+					}
+					req.HandleResponse(bought ? new JObject { { "item_id", slot["item_id"] } } : new JObject { { "error", "vendor: not bought " + slot["item_id"] } });
 					return true;
 				default:
 					return base.Handle(method, req);
