@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common.Hero;
+using Common.Item;
+using Newtonsoft.Json.Linq;
 using Common.ObjectManager;
 using Game.AI;
 using Game.Audio;
@@ -241,6 +243,114 @@ namespace Game.Tests
 			Assert.Equal(LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1"), pauseText.wingInfo.text);
 		}
 	
+		/// <summary>The crate's loss from the first swing of a fresh combo, drawn from the seed.</summary>
+		static int FirstSwing(PlayerCombatController combat, Destructable crate)
+		{
+			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			int before = crate.Hitpoints;
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Random.InitState(5);
+			combat.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+			attackButton.SendMessage("OnPress", false);
+			Engine.RunFor(1.5f);
+			return before - crate.Hitpoints;
+		}
+
+		[Fact]
+		public void TheHerosDamageTraitRaisesItsHitsOfThatDamageType()
+		{
+			Destructable crate = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// The hero has unlocked its fire trait (+15% fire damage).
+				ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData().traits = new[] { new HeroTraitData { id = 4, unlocked = true } };
+				crate = LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f));
+				crate.gameObject.AddComponent<SphereCollider>();
+				crate.Hitpoints = 1000;
+			});
+			PlayerCombatController combat = PlayerExtension.GetPlayerCombatController(manager);
+			combat.CritChance = 0f;
+
+			int physical = FirstSwing(combat, crate);
+			combat.DamageType = DamageType.FIRE;
+			int fire = FirstSwing(combat, crate);
+			Assert.InRange(physical, 70, 100);
+			Assert.InRange(fire, physical * 1.15f - 1f, physical * 1.15f + 1f);
+		}
+
+		[Fact]
+		public void ReEnteringAFloorWithTheHeroInPlayResetsItAtTheSpawnPoint()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject before = PlayerExtension.GetPlayerObject(manager);
+			before.transform.position = new Vector3(30f, 0f, 30f);
+			// The floor's manager goes with the hero still in play, and the floor comes again.
+			Object.Destroy(manager.gameObject);
+			Engine.Frame();
+			Assert.True(ObjectManagerHub.Instance.HeroManager.GetActiveHero().IsSpawned());
+			manager = FloorScene.EnterFloor(null, null);
+
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			Assert.True(hero != null && hero != before);
+			Assert.Equal(FloorScene.SpawnPosition, hero.transform.position);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			Assert.Equal((float)combat.MaxHitpoints, (float)combat.Hitpoints);
+		}
+
+		[Fact]
+		public void ASoulsPickupOnTheFloorPaysItsSoulsIntoTheWallet()
+		{
+			FloorScene.Create();
+			GameObject soulsObject = new GameObject("Souls");
+			soulsObject.SetActive(false);
+			soulsObject.transform.position = FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f);
+			SoulsPickup souls = soulsObject.AddComponent<SoulsPickup>();
+			souls.itemMesh = new GameObject("Mesh").transform;
+			souls.itemMesh.parent = soulsObject.transform;
+			souls.modelRefs = new[] { new CurrencyPickup.ModelRef { amount = 10, prefab = new GameObject("SoulModel") } };
+			souls.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 2f);
+			soulsObject.SetActive(true);
+			souls.SetAmount(5);
+
+			Engine.RunFor(1.5f);
+			Assert.True(soulsObject == null);
+			Assert.Equal(5, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+		}
+
+		[Fact]
+		public void APowerUpTakenByTheHeroRaisesTheStatItNamesByATenthAndSaysSo()
+		{
+			GameManager manager = FloorScene.Create();
+			PlayerCombatController combat = PlayerExtension.GetPlayerCombatController(manager);
+			float damage = combat.DamageOutMultiplier, regen = combat.HealthRegen, health = combat.MaxHitpoints;
+			PowerUp powerUp = LevelObject<TextMesh>("PowerUp", FloorScene.SpawnPosition + new Vector3(6f, 0f, 0f)).gameObject.AddComponent<PowerUp>();
+			Trigger(powerUp);
+			Engine.Frame();
+			string stat = powerUp.GetComponent<TextMesh>().text;
+
+			PlayerExtension.GetPlayerObject(manager).transform.position = powerUp.transform.position;
+			Engine.Run(2);
+			Assert.True(powerUp == null);
+			Assert.Equal(stat == "Strength" ? damage * 1.1f : damage, combat.DamageOutMultiplier, 4);
+			Assert.Equal(stat == "Resolve" ? regen * 1.1f : regen, combat.HealthRegen, 4);
+			Assert.Equal(stat == "Valour" ? health * 1.1f : health, combat.MaxHitpoints, 2);
+			Assert.Single(Object.FindObjectsOfType<LevelUp>(), m => m.GetComponent<TextMesh>().text.EndsWith("INCREASED!"));
+		}
+
+		[Fact]
+		public void SoulsSpentOnTheFloorGoToTheHerosExperience()
+		{
+			FloorScene.Create();
+			new GameObject("XPCollector").AddComponent<HeroXPCollector>();
+			HeroData hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData();
+			float xp = hero.xp;
+			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
+			wallet.ModifyCurrency((int)CURRENCY_IDs.SOULS, 5);
+			Assert.True(wallet.TakeCurrency(new Common.Material.Currency(CURRENCY_IDs.SOULS, 3)));
+			Assert.Equal(xp + 3f, (float)hero.xp);
+		}
+
 		static DieUIController FallAndWaitForTheDeathDialog(GameManager manager)
 		{
 			PlayerExtension.GetPlayerCombatController(manager).TakeDamage(new Damage(100000f, 0f));
@@ -268,6 +378,7 @@ namespace Game.Tests
 
 			manager = FloorScene.Create();
 			dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Assert.Equal(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetName(), dieDialog.heroName.text);
 			dieDialog.transform.Find("Exit").SendMessage("OnClick");
 			Engine.Frame();
 			GameObject confirm = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
@@ -277,6 +388,57 @@ namespace Game.Tests
 			Assert.True(GameManagerBase.GetInstance() == null);
 		}
 	
+		/// <summary>The floor, for a player whose wallet on the server holds the souls as the game starts.</summary>
+		static GameManager FloorWithSouls(int souls)
+		{
+			FloorScene.Create();
+			Server.GameServer.Send("inventory/set", new JObject { { ((int)CURRENCY_IDs.SOULS).ToString(), souls } }, null, Server.RequestType.Normal, null);
+			Engine.Run(1);
+			return FloorScene.Create(null, false);
+		}
+
+		[Fact]
+		public void TheDungeonVendorSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
+		{
+			FloorWithSouls(3);
+			VendorSlotRef slot = new GameObject("VendorSlot").AddComponent<VendorSlotRef>();
+			slot.itemIcon = slot.gameObject.AddComponent<Common.UI.Elements.ItemIcon>();
+			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 330, price = 2 });
+			Assert.Equal("health_potion", slot.GetItem().idString);
+			bool bought = false;
+
+			slot.Buy(success => bought = success);
+			Engine.Run(2);
+			Assert.True(bought);
+			Inventory inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			Assert.Equal(1, inventory.GetItemCount(330));
+			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			// One soul is left: the second one is not sold.
+			slot.Buy(success => bought = success);
+			Engine.Run(2);
+			Assert.False(bought);
+			Assert.Equal(1, inventory.GetItemCount(330));
+		}
+
+		[Fact]
+		public void APlayerWithEnoughSoulsRevivesTheFallenHeroWhoComesBackToTheFloor()
+		{
+			GameManager manager = FloorWithSouls(3);
+			Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+			int alive = ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount();
+
+			DieUIController dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Assert.Equal(alive - 1, ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount());
+			Assert.Equal("1", dieDialog.soulCostLabel.text);
+			dieDialog.reviveWithSoulsButton.SendMessage("OnClick");
+			Engine.RunFor(1f);
+
+			Assert.False(hero.IsDead());
+			Assert.Equal(alive, ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount());
+			Assert.True(PlayerExtension.GetPlayerCombatController(manager).IsAlive());
+			Assert.Equal(2, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+		}
+
 		static T LevelObject<T>(string name, Vector3 position) where T : Component
 		{
 			GameObject go = new GameObject(name);
@@ -353,10 +515,123 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void OnTheFirstEntryTheHeroIsWalkedThroughTheCutscenesNodesOnce()
+		{
+			MovePlayerBehaviour walk = null;
+			GameObject gate = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				GameObject walkObject = new GameObject("WalkIn");
+				walkObject.SetActive(false);
+				walk = walkObject.AddComponent<MovePlayerBehaviour>();
+				walk.camTweener = walkObject.AddComponent<TweenTransform>();
+				walk.camTweener.enabled = false;
+				walk.waitSecsAfterStart = 0.5f;
+				gate = new GameObject("Gate");
+				ToggleBehaviour openGate = gate.AddComponent<ToggleBehaviour>();
+				openGate.activateObjects = new GameObject[0];
+				openGate.deactivateObjects = new[] { gate };
+				walk.nodes = new List<MovePlayerBehaviour.AnimationNode>
+				{
+					new MovePlayerBehaviour.AnimationNode
+					{
+						target = LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 4f)),
+						camTarget = LevelObject<Transform>("GateView", new Vector3(0f, 10f, 30f)),
+						triggers = new[] { new BehaviourMapping { obj = openGate, state = BehaviourState.ACTION } }
+					}
+				};
+				walkObject.SetActive(true);
+			});
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Engine.RunFor(4f);
+			Assert.False(gate.activeSelf);
+			Assert.Empty(walk.nodes);
+			Assert.True(Vector3.Distance(hero.transform.position, FloorScene.SpawnPosition + new Vector3(0f, 0f, 4f)) <= 1f);
+			Engine.RunFor(3f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.Null(ObjectManagerHub.Instance.CameraControl.cutSceneLayer.FixedTransform);
+			Assert.Equal(1, Common.Settings.SettingsUtil.getIAPCountFromDungeon(ObjectManagerHub.Instance.currentActivity.mDungeon));
+		}
+
+		[Fact]
+		public void TheStartRoomsTourShowsItsSightsThenHandsTheControlsBackAndATeleporterLeadsIntoItsWing()
+		{
+			StartRoomAnimation tour = null;
+			StartRoomTeleporter teleporter = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// The first wing's machine, as its prefab holds it.
+				GameObject machine = new GameObject("WingMachine");
+				new GameObject("TARGET").AddComponent<MeshRenderer>().transform.parent = machine.transform;
+				GameObject teleporters = new GameObject("Teleporters");
+				GameObject teleporterObject = new GameObject("Teleporter");
+				teleporterObject.SetActive(false);
+				teleporterObject.transform.parent = teleporters.transform;
+				teleporterObject.transform.position = FloorScene.SpawnPosition + new Vector3(-8f, 0f, 8f);
+				teleporter = teleporterObject.AddComponent<StartRoomTeleporter>();
+				teleporter.teleporterTops = new[] { machine };
+				teleporter.locator = teleporter.teleporter = teleporter.transform;
+				teleporter.connectionEffect = new GameObject("Connection");
+				teleporter.entryTrigger = Trigger(teleporter);
+				teleporter.lockTrigger = teleporter.entryTrigger;
+				teleporter.teleporterEffectAnimation = teleporterObject.AddComponent<PlaySimpleAnimations>();
+				teleporter.lockControl = new GameObject("Lock");
+				teleporterObject.SetActive(true);
+
+				GameObject tourObject = new GameObject("StartRoomAnimation");
+				tourObject.SetActive(false);
+				tour = tourObject.AddComponent<StartRoomAnimation>();
+				tour.camTweener = tourObject.AddComponent<TweenTransform>();
+				tour.camTweener.enabled = false;
+				tour.startRoomTeleporter = teleporters.transform;
+				tour.bossGateTarget = LevelObject<Transform>("BossGateView", FloorScene.SpawnPosition + new Vector3(0f, 0f, 15f));
+				tour.dungeonVendor = LevelObject<Transform>("VendorView", FloorScene.SpawnPosition + new Vector3(8f, 0f, 8f));
+				tour.exitTarget = LevelObject<Transform>("ExitView", FloorScene.SpawnPosition + new Vector3(0f, 0f, -8f));
+				tour.vendorSpeechBubbleFeeder = LevelObject<SpeechBubbleFeeder>("Vendor", Vector3.zero);
+				tour.vendorSpeechBubbleFeeder.controller = tour.vendorSpeechBubbleFeeder.gameObject.AddComponent<SpeechBubbleController>();
+				tour.startDelay = tour.waitTeleporterSecs = tour.waitBossGateSecs = 0.5f;
+				tourObject.SetActive(true);
+			});
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+
+			// The first wing is open: its teleporter works.
+			Assert.True(teleporter.entryTrigger.enabled && teleporter.teleporterEffectAnimation.enabled);
+			Assert.NotNull(teleporter.locator.Find("Machine"));
+			// The tour begins once the loading screen is gone: the camera follows it, the HUD is away.
+			Assert.Same(tour.transform, camera.alternateTarget);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Engine.RunFor(1.2f);
+			// At the teleporter, the wing's name shows.
+			Assert.True(Vector3.Distance(tour.transform.position, teleporter.transform.position) < 0.1f);
+			string wingName = LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1");
+			Assert.Contains(Object.FindObjectsOfType<TextOverlayBase>(), o => o.text.StartsWith(wingName));
+
+			Engine.RunFor(6f);
+			Assert.Null(camera.alternateTarget);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.CUTSCENE_UI));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
+			Assert.Contains(0, Common.Settings.SettingsUtil.GetSeenLevels());
+			// The hero walks again, and into the teleporter.
+			hero.transform.position = teleporter.transform.position;
+			Engine.Run(2);
+			Assert.Equal("crypt_wing1", Application.loadedLevelName);
+		}
+
+		[Fact]
 		public void TheStartRoomsBossGateShowsTheClosedBossWingAndItsExitEndsTheRunForTheWorldMap()
 		{
 			GameObject closedGateEffect = null;
+			GameObject wingWall = null;
 			StartRoomExit exit = null;
+			BossWingTransition wingDoorway = null;
 			GameManager manager = FloorScene.Create(() =>
 			{
 				exit = LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, 10f));
@@ -366,9 +641,31 @@ namespace Game.Tests
 				closedGateEffect = new GameObject("Chains");
 				gate.AddComponent<BossGateIndicator>().bossKilledEffects = new[] { closedGateEffect };
 				gate.SetActive(true);
+				// Before the boss wing opens, the way to its gate is clear.
+				wingWall = new GameObject("WingWall");
+				ToggleBehaviour removeWall = LevelObject<ToggleBehaviour>("RemoveWall", Vector3.zero);
+				removeWall.activateObjects = new GameObject[0];
+				removeWall.deactivateObjects = new[] { wingWall };
+				BossWingUnlockedTrigger wingTrigger = LevelObject<BossWingUnlockedTrigger>("BossWingTrigger", Vector3.zero);
+				wingTrigger.openedMappings = new[] { new BehaviourMapping { obj = removeWall, state = BehaviourState.ACTION } };
+				wingDoorway = LevelObject<BossWingTransition>("BossWingDoorway", new Vector3(0f, 0f, 40f));
+				Trigger(wingDoorway);
 			});
 			Engine.Frame();
 			Assert.True(closedGateEffect.activeSelf);
+			Assert.False(wingWall.activeSelf);
+
+			// The boss wing's door swings into its doorway: the camera circles the hero once.
+			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
+			camera.fRotationSpeed = 180f;
+			GameObject door = LevelObject<Rigidbody>("WingDoor", wingDoorway.transform.position + new Vector3(5f, 0f, 0f)).gameObject;
+			door.tag = "WINGDOOR";
+			door.AddComponent<BoxCollider>();
+			door.transform.position = wingDoorway.transform.position;
+			Engine.Run(2);
+			Assert.True(camera.bRotate);
+			Engine.RunFor(2.1f);
+			Assert.False(camera.bRotate);
 
 			// The hero walks out through the start room's exit.
 			PlayerExtension.GetPlayerObject(manager).transform.position = exit.transform.position;

@@ -12,7 +12,8 @@ namespace Server.DServer
 	/// The player's dungeons, per map ("dungeons": {"mapId": [info, ...]}), the best results of
 	/// their wings, and dungeon keys. A new player has every dungeon of the game's progression
 	/// data, the first of the first difficulty open, and a full stock of keys. A key comes back
-	/// each refill period of the game's key settings, up to the stock's maximum.
+	/// each refill period of the game's key settings, up to the stock's maximum. The dungeon
+	/// vendor sells for the wallet.
 	/// </summary>
 	public class DungeonHandler : DataStorageHandler
 	{
@@ -97,6 +98,18 @@ namespace Server.DServer
 					return true;
 				case "highscores":
 					req.HandleResponse(Highscores(param));
+					return true;
+				case "vendorBuy":
+					// The vendor's item for its price from the wallet; refused when short or without room.
+					JObject slot = req.RawPayload;
+					Common.Item.CURRENCY_IDs currency = (Common.Item.CURRENCY_IDs)slot.Value<int>("currency");
+					int price = slot.Value<int>("price");
+					bool bought = Handler<InventoryHandler>().GetAmount(currency) >= price && Handler<ItemHandler>().Add(slot.Value<int>("item_id"), 1);
+					if (bought)
+					{
+						Handler<InventoryHandler>().Pay(currency, price);
+					}
+					req.HandleResponse(bought ? new JObject { { "item_id", slot["item_id"] } } : new JObject { { "error", "vendor: not bought " + slot["item_id"] } });
 					return true;
 				default:
 					return base.Handle(method, req);
