@@ -57,8 +57,8 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears all timers; Time starts again at zero.</summary>
 		public static void Reset()
 		{
-			// Newest first, so the scene's objects go before the services they were made by.
-			foreach (GameObject go in Enumerable.Reverse(gameObjects.ToArray()))
+			// Root objects, newest first, so the scene's objects go before the services they were made by.
+			foreach (GameObject go in Enumerable.Reverse(gameObjects.Where(g => g.transform.parent == null).ToArray()))
 			{
 				if (!go.destroyed)
 				{
