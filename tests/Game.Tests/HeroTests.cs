@@ -266,18 +266,14 @@ namespace Game.Tests
 			Assert.InRange(shown.getHeroData().Appearance.HeadScale, 1.15f, 1.3f);
 		}
 
-		/// <summary>The traits tab as the hero overview makes it: under its content, beside the chooser.</summary>
-		static HeroTraitViewModel OpenTraitsTab()
+		/// <summary>The hero overview, with the tab of this name tapped.</summary>
+		static GameObject OpenOverviewTab(string tab)
 		{
-			GameObject content = new GameObject("Content");
-			GameObject chooser = new GameObject("@chooser");
-			chooser.transform.parent = content.transform;
-			chooser.AddComponent<HeroDisplayChooser>().display = chooser.AddComponent<Common.UI.Elements.HeroDisplay>();
-			GameObject badges = new GameObject("Badges");
-			badges.transform.parent = content.transform;
-			GameObject tab = NGUITools.AddChild(badges, Resources.Load<GameObject>("NGUI/UI/Panels/HeroTraits"));
-			Engine.Frame();
-			return tab.GetComponent<HeroTraitViewModel>();
+			GameObject overview = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.HERO_OVERVIEW_DIALOG, null);
+			Engine.Run(1);
+			overview.transform.Find("Tabs/" + tab).gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			return overview;
 		}
 
 		static bool Shows(HeroTraitRef row, string state)
@@ -293,7 +289,7 @@ namespace Game.Tests
 			camera.AddComponent<AmplifyColorEffect>();
 			camera.AddComponent<VillageCamera>();
 			Hero hero = hub.HeroManager.GetActiveHero();
-			HeroTraitViewModel traits = OpenTraitsTab();
+			HeroTraitViewModel traits = OpenOverviewTab("Badges").GetComponentInChildren<HeroTraitViewModel>();
 			HeroTraitRef first = traits.traitRefs[0];
 			HeroTraitRef second = traits.traitRefs[1];
 			Assert.Equal(2, traits.traitRefs.FindAll(r => r.gameObject.activeSelf).Count);
@@ -385,6 +381,33 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
 			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+		}
+
+		[Fact]
+		public void ASkillChosenForASlotOfTheOverviewBecomesTheHerosBuildWhenItCloses()
+		{
+			ObjectManagerHub hub = StartGame();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			GameObject overview = OpenOverviewTab("Skills");
+			BuildOverviewViewModel build = overview.GetComponentInChildren<BuildOverviewViewModel>();
+			Assert.Equal(2, build.skillReceivers[0].GetSkill().GetId());
+			Assert.Null(build.skillReceivers[1].GetSkill());
+
+			build.skillReceivers[1].TriggerSelected();
+			SkillReference[] listed = build.allSkills.GetComponentsInChildren<SkillReference>().Where(r => r.GetSkill() != null).ToArray();
+			Assert.Equal(new[] { 1, 2 }, listed.Select(r => r.GetSkill().GetId()));
+			Assert.True(listed[1].checkBox.activeSelf);
+			listed[1].TriggerSelected();
+			Assert.False(build.equipButton.gameObject.activeSelf);
+			listed[0].TriggerSelected();
+			build.equipButton.gameObject.SendMessage("OnClick");
+			Assert.Equal(1, build.skillReceivers[1].GetSkill().GetId());
+
+			overview.GetComponent<HeroOverviewViewModel>().closeButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.Equal(1, hero.getHeroData().build.active2);
+			Assert.Equal(1, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["build"].Value<int>("active2"));
 		}
 	}
 }

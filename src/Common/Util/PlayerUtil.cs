@@ -23,6 +23,15 @@ namespace Common.Util {
 
 		}
 
+		/// <summary>
+		/// The players of a server answer; none for no list.
+		/// </summary>
+		public static List<PlayerData> ParsePlayers(JToken players) {
+
+			return players == null ? new List<PlayerData>() : players.ToObject<List<PlayerData>>();
+
+		}
+
 		public static List<ListEntryData> GetFriends(Dictionary<string, Player> friends) {
 
 			List<PlayerData> data = new List<PlayerData>();
@@ -82,7 +91,7 @@ namespace Common.Util {
 			{
 
 
-			Hero.Hero hero = ObjectManagerHub.Instance.Player.GetSelectedHero();
+			Hero.Hero hero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 
 			if (hero != null)
 			{

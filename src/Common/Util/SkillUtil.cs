@@ -164,7 +164,7 @@ namespace Common.Util
 
         public static string GetLevelLabel(string header)
         {
-            return TextUtil.BuildColorTextTag("#", ColorUtil.WHITE);
+            return TextUtil.FormatColoredText("#", ColorUtil.WHITE);
         }
 
         public static string GetSchemeColorCode(string name, SkillColorScheme colorScheme)
@@ -180,10 +180,10 @@ namespace Common.Util
 
         public static Build GetCurrentBuild()
         {
-            // Returns null when there is no equip slot controller.
-            if (ObjectManagerHub.Instance.InventoryManager.ExitPlayerEquipSlotSetController() != null)
+            // Returns null when there is no active hero.
+            if (ObjectManagerHub.Instance.HeroManager.GetActiveHero() != null)
             {
-                return ObjectManagerHub.Instance.InventoryManager.ExitPlayerEquipSlotSetController().CreateBuild();
+                return ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetBuild();
             }
             return null;
         }

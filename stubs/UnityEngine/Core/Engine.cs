@@ -310,18 +310,22 @@ namespace UnityEngine
 		{
 			if (obj is GameObject go)
 			{
-				foreach (Transform child in go.transform.children.ToArray())
+				if (go.activeInHierarchy)
 				{
-					DestroyNow(child.gameObject);
+					// As in Unity, the whole hierarchy is disabled, parents first, before any of it
+					// is destroyed.
+					foreach (Transform t in go.transform.GetComponentsInChildren<Transform>(false))
+					{
+						foreach (Component c in t.gameObject.components.ToArray())
+						{
+							if (c is MonoBehaviour b && awoken.Contains(b) && b.enabled && !b.destroyed)
+							{
+								Call(b, "OnDisable", null, false);
+							}
+						}
+					}
 				}
-				bool active = go.activeInHierarchy;
-				foreach (Component c in go.components.ToArray())
-				{
-					DestroyComponent(c, active);
-				}
-				go.destroyed = true;
-				go.transform.SetParentRaw(null);
-				gameObjects.Remove(go);
+				DestroyTree(go);
 			}
 			else if (obj is Transform t)
 			{
@@ -336,6 +340,21 @@ namespace UnityEngine
 			{
 				obj.destroyed = true;
 			}
+		}
+
+		static void DestroyTree(GameObject go)
+		{
+			foreach (Transform child in go.transform.children.ToArray())
+			{
+				DestroyTree(child.gameObject);
+			}
+			foreach (Component c in go.components.ToArray())
+			{
+				DestroyComponent(c, false);
+			}
+			go.destroyed = true;
+			go.transform.SetParentRaw(null);
+			gameObjects.Remove(go);
 		}
 
 		static void DestroyComponent(Component c, bool active)

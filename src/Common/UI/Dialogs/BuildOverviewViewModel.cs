@@ -98,7 +98,7 @@ namespace Common.UI.Dialogs {
             foreach (var receiver in skillReceivers) {
 
                 // Check if skill is already set
-                if (receiver.GetSkill() != null && receiver.GetSkill().GetSkillId() == skillDescription.GetId()) {
+                if (receiver.GetSkill() != null && receiver.GetSkill().GetId() == skillDescription.GetId()) {
                     noSkillSet = false;
                     SkillUtil.ShowGenericPopupFirst();
                     break;
@@ -291,7 +291,7 @@ namespace Common.UI.Dialogs {
                 // Skipped info texts are not shown
                 if (!data.isSkipped) {
                     // Skipped texts leave the label showing the previous text.
-                    infoLabel.text = info.GetInfoText().infoText;
+                    infoLabel.text = info.GetInfoText().text;
                 }
             }
 
@@ -369,6 +369,30 @@ namespace Common.UI.Dialogs {
 
         public SkillReceiver GetLastSkillReceiver() {
             return lastSkillReceiver;
+        }
+
+        /// <summary>
+        /// The skills the player has opened (level above 0), all of them and by type, and the ids
+        /// the slots hold.
+        /// </summary>
+        private void UpdateSkillDescriptions() {
+            allChildSkills.Clear();
+            allSkillsByType.Clear();
+            foreach (SkillType type in System.Enum.GetValues(typeof(SkillType))) {
+                allSkillsByType[type] = new List<SkillDescription>();
+            }
+            foreach (SkillDescription skill in ObjectManagerHub.Instance.Static.SkillInfo.SkillBlueprintList()) {
+                if (ObjectManagerHub.Instance.SkillManager.Get(skill.GetId()).level > 0) {
+                    allChildSkills.Add(skill);
+                    allSkillsByType[skill.type].Add(skill);
+                }
+            }
+            equippedSkills.Clear();
+            foreach (SkillReceiver receiver in skillReceivers) {
+                if (receiver.GetSkill() != null) {
+                    equippedSkills.Add(receiver.GetSkill().GetId());
+                }
+            }
         }
     }
 }

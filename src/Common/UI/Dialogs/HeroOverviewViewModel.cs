@@ -105,11 +105,11 @@ namespace Common.UI.Dialogs
         {
             this.bg.ResizeCollider();
             Events.Instance.AddListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(this.OnSelectedUI));
-            this.mCurrentHero = ObjectManagerHub.Instance.heroStore.currentHero;
+            this.mCurrentHero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
             if (this.inventoryVM != null)
             {
                 InventoryData inventoryData = this.inventoryVM.gameObject.AddComponent<InventoryData>();
-                inventoryData.SetData(ObjectManagerHub.Instance.inventoryStore.copy);
+                inventoryData.SetData(ObjectManagerHub.Instance.InventoryManager.GetInventory());
             }
             this.UpdateState();
             Events.Instance.AddListener<HeroChangedEvent>(new Events.EventDelegate<HeroChangedEvent>(this.OnHeroChanged));
@@ -195,7 +195,7 @@ namespace Common.UI.Dialogs
         public void SaveBuildData()
         {
             this.UpdatingBuild();
-            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.dungeonStore.lastDungeonInstance;
+            DungeonInstance dungeonInstance = ObjectManagerHub.Instance.currentActivity.mDungeon;
             bool flag;
             // Save when there is no dungeon and no game manager, or when the last dungeon is not
             // cached. With a cached dungeon, or a game manager but no dungeon, the hero store is
@@ -212,7 +212,7 @@ namespace Common.UI.Dialogs
             bool flag3 = dungeonInstance != null && !dungeonInstance.isCached;
             if (flag2 || flag3)
             {
-                ObjectManagerHub.Instance.heroStore.Save();
+                ObjectManagerHub.Instance.HeroManager.ReportActiveHeroState();
             }
         }
 
@@ -239,7 +239,7 @@ namespace Common.UI.Dialogs
             // Apply pending edits before switching heroes; otherwise they would land on the newly
             // selected hero.
             this.UpdatingBuild();
-            this.mCurrentHero = ObjectManagerHub.Instance.heroStore.currentHero;
+            this.mCurrentHero = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
         }
 
         private void OnTabChanged()

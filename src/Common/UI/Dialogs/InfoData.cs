@@ -14,6 +14,11 @@ namespace Common.UI.Dialogs
 
 		public string secondText = string.Empty;
 
+		/// <summary>
+		/// Set for a text the info area does not show: it keeps the text it had.
+		/// </summary>
+		public bool isSkipped;
+
 		public InfoData()
 		{
 		}
