@@ -30,6 +30,15 @@ namespace Game.Tests
 			return ObjectManagerHub.Instance;
 		}
 
+		/// <summary>The game started again on the same device, so the player's state comes anew.</summary>
+		static ObjectManagerHub RestartGame()
+		{
+			Engine.Reset();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			return ObjectManagerHub.Instance;
+		}
+
 		static JObject Ask(string command, string payload)
 		{
 			JObject answer = null;
@@ -395,19 +404,51 @@ namespace Game.Tests
 
 			build.skillReceivers[1].TriggerSelected();
 			SkillReference[] listed = build.allSkills.GetComponentsInChildren<SkillReference>().Where(r => r.GetSkill() != null).ToArray();
-			Assert.Equal(new[] { 1, 2 }, listed.Select(r => r.GetSkill().GetId()));
-			Assert.True(listed[1].checkBox.activeSelf);
-			listed[1].TriggerSelected();
-			Assert.False(build.equipButton.gameObject.activeSelf);
+			Assert.Equal(new[] { 1 }, listed.Select(r => r.GetSkill().GetId()));
+			Assert.False(listed[0].checkBox.activeSelf);
 			listed[0].TriggerSelected();
 			build.equipButton.gameObject.SendMessage("OnClick");
 			Assert.Equal(1, build.skillReceivers[1].GetSkill().GetId());
+
+			build.skillReceivers[0].TriggerSelected();
+			Assert.True(listed[0].checkBox.activeSelf);
+			listed[0].TriggerSelected();
+			Assert.False(build.equipButton.gameObject.activeSelf);
 
 			overview.GetComponent<HeroOverviewViewModel>().closeButton.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 
 			Assert.Equal(1, hero.getHeroData().build.active2);
 			Assert.Equal(1, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["build"].Value<int>("active2"));
+		}
+
+		[Fact]
+		public void ABookDroppedOnItsLockedSkillInTheLibraryOpensTheSkill()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("item/update", "{ inventory: [ { itemId: 340, quantity: 1, itemGuid: '' } ] }");
+			hub = RestartGame();
+			Assert.Equal(0, hub.SkillManager.Get(2).level);
+			Common.Item.SkillbookItem book = (Common.Item.SkillbookItem)hub.Static.ItemFactory.GetInstance(340);
+			GameObject library = hub.DialogManager.ShowDialog<Village.UI.LibraryUI.LibraryData, Common.Item.SkillbookItem>(DIALOG_TYPE.LIBRARY_DIALOG, book, null);
+			Engine.Run(1);
+			Village.UI.LibraryUI.LibrarySkillReferenceWithBooks card = library.GetComponentInChildren<Village.UI.LibraryUI.LibrarySkillReferenceWithBooks>();
+			Assert.Equal(2, card.GetSkill().GetId());
+			Assert.True(card.lockedState[0].activeSelf);
+			Assert.Equal(1, card.bookBacks.FindAll(b => b.gameObject.activeSelf).Count);
+
+			GameObject dragged = library.transform.Find("Book").gameObject;
+			dragged.SendMessage("OnDragStart");
+			UICamera.hoveredObject = card.gameObject;
+			dragged.SendMessage("OnDrag", Vector2.one);
+			dragged.SendMessage("OnDragEnd");
+			Engine.Run(1);
+
+			Assert.True(card.IsUnlocked());
+			Assert.True(card.unlockedState[0].activeSelf);
+			Assert.Equal(0, hub.InventoryManager.GetInventory().GetItemCount(340));
+			Assert.Equal(1, Ask("get_skill", "{}")["list"].First(s => s.Value<int>("id") == 2).Value<int>("level"));
+			Assert.False(card.TryToUnlock());
 		}
 	}
 }

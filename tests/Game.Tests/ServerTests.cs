@@ -74,7 +74,7 @@ namespace Game.Tests
 			string activeHero = hub.HeroManager.GetActiveHero().getHeroData().name;
 			foreach (IBlueprint skill in hub.Static.SkillInfo.SkillBlueprintList())
 			{
-				Assert.Equal(1, hub.SkillManager.Get(((BlueprintBase)skill).id).level);
+				Assert.Equal(((Game.Skill.SkillDescription)skill).unlockItemId > 0 ? 0 : 1, hub.SkillManager.Get(((BlueprintBase)skill).id).level);
 			}
 			Assert.Equal(InventoryManager.DefaultBackpackSlots, hub.InventoryManager.GetInventory().slots.Count);
 			Assert.Empty(hub.QuestList.GetQuests());

@@ -20,6 +20,10 @@ namespace Game.Skill
 		public float damageRatio;
 		public float baseDuration;
 		public float activationChance;
+		/// <summary>
+		/// The books (the skill's unlock item) that open the level.
+		/// </summary>
+		public int unlockCost;
 		public Dictionary<string, object> additionalParams = new Dictionary<string, object>();
 	}
 }

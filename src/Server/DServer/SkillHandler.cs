@@ -68,13 +68,13 @@ namespace Server.DServer
 
 				Game.Skill.SkillInfo skillInfo = Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo;
 				IBlueprint[] skillBlueprintList = skillInfo.SkillBlueprintList();
-				// One entry per blueprint at level 1. A blueprint that is not a SkillDescription,
-				// or a repeated id, throws.
+				// One entry per blueprint at level 1, or at 0 (locked) for a skill learned from a
+				// book. A blueprint that is not a SkillDescription, or a repeated id, throws.
 				foreach (IBlueprint blueprint in skillBlueprintList)
 				{
 					Game.Skill.SkillDescription description = (Game.Skill.SkillDescription)blueprint;
 					currentSkillData.Add(description.id, new Game.Skill.SkillData());
-					currentSkillData[description.id].level = 1;
+					currentSkillData[description.id].level = description.unlockItemId > 0 ? 0 : 1;
 				}
 			}
 		}
@@ -82,6 +82,12 @@ namespace Server.DServer
 		public override void Save(string _XMLData)
 		{
 			WritePreference(_XMLData, JsonConvert.SerializeObject(currentSkillData));
+		}
+
+		private bool UnlockItemsTaken(int id)
+		{
+			Game.Skill.SkillDescription skill = (Game.Skill.SkillDescription)Common.ObjectManager.ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(id);
+			return skill.unlockItemId <= 0 || Handler<ItemHandler>().Take(skill.unlockItemId, skill.levels[0].unlockCost);
 		}
 
 		private void GetSkill(Request _request)
@@ -124,7 +130,9 @@ namespace Server.DServer
 					Logger.LogError(
 						"<color=red>skill is already open!! - " + request.RawPayload, LoggerCategory.NO_CATEGORY);
 				}
-				else
+				// A skill learned from a book takes the books of its first level out of the
+				// inventory; without them it stays locked.
+				else if (UnlockItemsTaken(id))
 				{
 					currentSkillData[id].level = 1;
 					result = true;

@@ -66,7 +66,7 @@ namespace Village.UI.LibraryUI
 
 		protected override void Update()
 		{
-			if (!base._isDragging)
+			if (!base.isDragging)
 			{
 				// Z jitters within ±1.96 degrees each frame.
 				base.gameObject.transform.localEulerAngles = new Vector3(this.startRot.x, this.startRot.y, UnityEngine.Random.Range(-0.19634955f, 0.19634955f) * 10f);

@@ -93,7 +93,7 @@ namespace Village.UI.LibraryUI
 				if (flag2)
 				{
 					// Attention is shown while at least one unlock item for this skill is owned.
-					bool flag3 = ObjectManagerHub.Instance.inventoryManager.GetResourceInventory().GetResourceQuantity(this.skillDescription.unlockItemId) > 0;
+					bool flag3 = ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(this.skillDescription.unlockItemId) > 0;
 					if (flag3)
 					{
 						this.badge.SetState(InfoBadge.State.Attention);

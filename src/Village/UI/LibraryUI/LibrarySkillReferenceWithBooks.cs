@@ -26,7 +26,7 @@ namespace Village.UI.LibraryUI
 						// Shows one back per unit of the first level's unlock cost. All are
 						// checked only at max level.
 						current.gameObject.SetActive(num < this.skillDescription.levels[0].unlockCost);
-						current.value = this.skillData.IsMaxLevel();
+						current.value = this.skillData.level >= this.skillDescription.levels.Length;
 						num++;
 					}
 				}
