@@ -38,6 +38,8 @@ namespace Server
       { "get_training_partner_list", "hero/partners" },
       { "GetPaidCurrencyInfo", "inventory/get" },
       { "upgradeBuilding", "building/upgrade" },
+      { "cmd_save_inventory", "item/sell" },
+      { "craftWeapon", "item/upgradeWithOrb" },
       { Village.Familytree.ServerMessages.FAMILY, "family/get" },
       { Village.Familytree.ServerMessages.FAMILY_UPGRADE, "family/upgrade" },
       { ScriptLocalization.content_quest_path, "quest/get" },
@@ -83,7 +85,8 @@ namespace Server
         "MessageHandler",
         "QuestHandler",
         "SkillHandler",
-        "StatHandler"
+        "StatHandler",
+        "TimedChestHandler"
       };
       handlerNames = handlers;
       gameID = string.Empty;

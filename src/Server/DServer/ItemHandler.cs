@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Common.Hero;
 using Common.Item;
@@ -12,6 +13,7 @@ namespace Server.DServer
     public class ItemHandler : RequestHandler
     {
         const string k_CraftedIndex = "crafted";
+        const string k_StashIndex = "stash";
 
         public ItemHandler()
         {
@@ -20,6 +22,10 @@ namespace Server.DServer
 
         List<InventorySlotData> m_InventorySlots = new List<InventorySlotData>();
         List<InventorySlotData> m_EquippedSlots  = new List<InventorySlotData>();
+        /// <summary>
+        /// The village's stash, slots like the inventory's.
+        /// </summary>
+        List<InventorySlotData> m_StashSlots = NewSlots();
         /// <summary>
         /// The crafted items the player holds, by the GUID their slots name.
         /// </summary>
@@ -44,6 +50,7 @@ namespace Server.DServer
                 case "getSlotUpgradePrice": UnlockSlots(request); break;
                 case "sell": Sell(request); break;
                 case "convertCubelets": ConvertCubelets(request); break;
+                case "upgradeWithOrb": UpgradeWithOrb(request); break;
                 case "unlockCostume": UnlockCostume(request); break;
                 default: return false;
             }
@@ -65,6 +72,7 @@ namespace Server.DServer
                 m_EquippedSlots  = equipmentSlotsArray.ToObject<List<InventorySlotData>>();
                 m_CraftedItems = unserializedData.Value<JArray>(k_CraftedIndex).ToObject<List<CraftedItemData>>();
                 m_Costumes = unserializedData["costumes"] == null ? new List<int>() : unserializedData["costumes"].ToObject<List<int>>();
+                m_StashSlots = unserializedData[k_StashIndex] != null ? unserializedData.Value<JArray>(k_StashIndex).ToObject<List<InventorySlotData>>() : NewSlots();
             }
             else
             {
@@ -72,6 +80,7 @@ namespace Server.DServer
                 m_EquippedSlots  = new List<InventorySlotData>();
                 m_CraftedItems = new List<CraftedItemData>();
                 m_Costumes = new List<int>();
+                m_StashSlots = NewSlots();
                 for (int i = 0; i < 15; i++)
                 {
                     m_InventorySlots.Add(new InventorySlotData());
@@ -94,6 +103,7 @@ namespace Server.DServer
             dataJObject.Add(k_EquipmentIndex, ToJsonArray(m_EquippedSlots.ToArray()));
             dataJObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
             dataJObject.Add("costumes", new JArray(m_Costumes));
+            dataJObject.Add(k_StashIndex, ToJsonArray(m_StashSlots.ToArray()));
 
             WritePreference(data, dataJObject.ToString());
         }
@@ -105,7 +115,148 @@ namespace Server.DServer
             FillEquipData(jObject);
             jObject.Add(k_CraftedIndex, ToJsonArray(m_CraftedItems.ToArray()));
             jObject.Add("costumes", new JArray(m_Costumes));
+            jObject.Add(k_StashIndex, ToJsonArray(m_StashSlots.ToArray()));
             request.HandleResponse(jObject);
+        }
+
+        static List<InventorySlotData> NewSlots()
+        {
+            List<InventorySlotData> slots = new List<InventorySlotData>();
+            for (int i = 0; i < InventoryManager.DefaultBackpackSlots; i++)
+            {
+                slots.Add(new InventorySlotData());
+            }
+            return slots;
+        }
+
+        /// <summary>
+        /// Sells items ("sell": each one's id, GUID for a crafted item, and count) out of the
+        /// inventory or the stash for their sell price in gold (a crafted item's from its
+        /// recipe), after taking the heroes and slots the client sends with it ("owned",
+        /// "inventory", "stash"). Nothing is sold when one of them is missing.
+        /// </summary>
+        void Sell(Request request)
+        {
+            JObject payload = request.RawPayload;
+            if (payload[k_OwnedIndex] != null)
+            {
+                Handler<HeroHandler>().UpdateOwnedHeroes(payload.Value<JArray>(k_OwnedIndex));
+            }
+            ApplySlots(payload);
+            JArray sold = payload.Value<JArray>("sell") ?? new JArray();
+            List<InventorySlotData> slots = new List<InventorySlotData>(m_InventorySlots);
+            slots.AddRange(m_StashSlots);
+            int gold = 0;
+            List<KeyValuePair<InventorySlotData, int>> taken = new List<KeyValuePair<InventorySlotData, int>>();
+            foreach (JToken item in sold)
+            {
+                int itemId = item.Value<int>("itemId");
+                string guid = item.Value<string>("itemGuid") ?? string.Empty;
+                int count = item.Value<int>("count");
+                InventorySlotData slot = slots.Find(s => s.itemId == itemId && (s.itemGuid ?? string.Empty) == guid && s.quantity >= count);
+                if (slot == null)
+                {
+                    request.HandleResponse(Error("no item " + itemId + " to sell"));
+                    return;
+                }
+                taken.Add(new KeyValuePair<InventorySlotData, int>(slot, count));
+                CraftedItemData crafted = m_CraftedItems.Find(c => c.GUID == guid);
+                ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
+                gold += (crafted != null ? new EquipableItem(crafted).GetSellValue() : blueprint == null ? 0 : blueprint.sellPrice) * count;
+            }
+            foreach (KeyValuePair<InventorySlotData, int> take in taken)
+            {
+                take.Key.quantity -= take.Value;
+                if (take.Key.quantity <= 0)
+                {
+                    m_CraftedItems.RemoveAll(c => !string.IsNullOrEmpty(take.Key.itemGuid) && c.GUID == take.Key.itemGuid);
+                    take.Key.Reset();
+                }
+            }
+            Handler<InventoryHandler>().Add(CURRENCY_IDs.GOLD, gold);
+            request.HandleResponse(new JObject { { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Converts cubelets of one kind ("type") between tiers: the "amount" of "fromTier" goes,
+        /// and the cubelets of "toTier" it makes come (ten of a tier make one of the next, one
+        /// makes ten of the one below), for the gold the new cubelets cost at their tier.
+        /// </summary>
+        void ConvertCubelets(Request request)
+        {
+            JObject payload = request.RawPayload;
+            CUBELET_IDs type = (CUBELET_IDs)payload.Value<int>("type");
+            int fromTier = payload.Value<int>("fromTier");
+            int toTier = payload.Value<int>("toTier");
+            int amount = payload.Value<int>("amount");
+            int fromId = InventoryManager.GetCubeletItemId(type, fromTier);
+            int toId = InventoryManager.GetCubeletItemId(type, toTier);
+            int converted = toTier > fromTier ? CubeletsUtil.ApplyTierDecay(fromTier, toTier, amount) : CubeletsUtil.ApplyTierGrowth(fromTier, toTier, amount);
+            CubeletConversion price = ObjectManagerHub.Instance.Static.CubeletConversions.GetBlueprint(toTier) as CubeletConversion;
+            int gold = converted * (price == null ? 0 : price.price_per_cubelet);
+            if (fromId < 0 || toId < 0 || converted <= 0 || Count(fromId) < amount || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, gold))
+            {
+                request.HandleResponse(Error("cannot convert " + amount + " cubelets of tier " + fromTier));
+                return;
+            }
+            Take(fromId, amount);
+            Add(toId, converted);
+            request.HandleResponse(new JObject { { "converted", converted }, { "gold", gold } });
+        }
+
+        /// <summary>
+        /// Upgrades a crafted item ("recipe_id": its GUID) with an orb or a gem of the inventory
+        /// ("item_id"), which is used up: an orb adds its effects (its quality each) and its
+        /// quality to the item's power, for its gold cost; a gem goes into the item's first empty
+        /// socket. The answer is the item's new data.
+        /// </summary>
+        void UpgradeWithOrb(Request request)
+        {
+            string guid = request.RawPayload.Value<string>("recipe_id");
+            int itemId = request.RawPayload.Value<int>("item_id");
+            CraftedItemData item = m_CraftedItems.Find(c => c.GUID == guid);
+            ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
+            Village.Alchemist.OrbDefinition orb = ObjectManagerHub.Instance.Static.OrbDefinitionInfo.GetBlueprint(itemId) as Village.Alchemist.OrbDefinition;
+            SlotGem socket = item == null ? null : (item.gemSlots ?? new SlotGem[0]).FirstOrDefault(gem => gem.id == -1);
+            bool gem = blueprint != null && blueprint.type == ITEM_TYPE.GEM;
+            if (item == null || Count(itemId) < 1 || (gem ? socket == null : orb == null || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, orb.GetGoldCost(item))))
+            {
+                request.HandleResponse(Error("cannot upgrade " + guid + " with " + itemId));
+                return;
+            }
+            if (gem)
+            {
+                socket.id = itemId;
+            }
+            else
+            {
+                foreach (string effect in orb.orbEffect)
+                {
+                    item.randomItemEffects.Add(new ItemEffect { type = (ITEM_EFFECT_TYPE)System.Enum.Parse(typeof(ITEM_EFFECT_TYPE), effect), modifier = ITEM_EFFECT_MODIFIER.ADD, value = orb.quality });
+                }
+                item.power += orb.quality;
+            }
+            Take(itemId, 1);
+            request.HandleResponse(JObject.FromObject(item, JSONUtil.AllowIntegerEnumSerializer));
+        }
+
+        /// <summary>
+        /// Takes the inventory's and the stash's slots as the client sends them, when it does.
+        /// </summary>
+        void ApplySlots(JObject payload)
+        {
+            if (payload == null)
+            {
+                return;
+            }
+            if (payload[k_InventoryIndex] != null)
+            {
+                m_InventorySlots = payload.Value<JArray>(k_InventoryIndex).ToObject<List<InventorySlotData>>();
+            }
+            if (payload[k_StashIndex] != null)
+            {
+                m_StashSlots = payload.Value<JArray>(k_StashIndex).ToObject<List<InventorySlotData>>();
+            }
         }
 
         void Upload(Request request)
@@ -169,91 +320,6 @@ namespace Server.DServer
         }
 
         /// <summary>
-        /// Buys items of the inventory ("sell": each one's id, a crafted item's GUID, the count)
-        /// for their sell value in gold ("gold" in the answer). The client's heroes ("owned") and
-        /// inventory ("inventory"), when sent with the sale, are taken first. Refused, with nothing
-        /// sold, when an item is not held.
-        /// </summary>
-        void Sell(Request request)
-        {
-            JObject payload = request.RawPayload;
-            if (payload[k_OwnedIndex] != null)
-            {
-                Handler<HeroHandler>().UpdateOwnedHeroes(payload.Value<JArray>(k_OwnedIndex));
-            }
-            if (payload[k_InventoryIndex] != null)
-            {
-                m_InventorySlots = payload.Value<JArray>(k_InventoryIndex).ToObject<List<InventorySlotData>>();
-            }
-            int gold = 0;
-            JArray sold = payload.Value<JArray>("sell");
-            foreach (JObject item in sold)
-            {
-                string guid = item.Value<string>("itemGuid");
-                int itemId = item.Value<int>("itemId");
-                int count = item.Value<int>("count");
-                if (!string.IsNullOrEmpty(guid) ? m_InventorySlots.Find(s => s.itemGuid == guid) == null : Count(itemId) < count)
-                {
-                    request.HandleResponse(Error("no item " + itemId + " to sell"));
-                    return;
-                }
-                gold += !string.IsNullOrEmpty(guid) ? new EquipableItem(m_CraftedItems.Find(c => c.GUID == guid)).GetSellValue() : ((Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId)).GetSellValue() * count;
-            }
-            foreach (JObject item in sold)
-            {
-                string guid = item.Value<string>("itemGuid");
-                if (!string.IsNullOrEmpty(guid))
-                {
-                    m_InventorySlots.Find(s => s.itemGuid == guid).Reset();
-                    m_CraftedItems.RemoveAll(c => c.GUID == guid);
-                }
-                else
-                {
-                    Take(item.Value<int>("itemId"), item.Value<int>("count"));
-                }
-            }
-            Handler<InventoryHandler>().Add(CURRENCY_IDs.GOLD, gold);
-            request.HandleResponse(new JObject { { "gold", gold } });
-        }
-
-        /// <summary>
-        /// Converts cubelets of a kind ("type") from one tier to another ("fromTier", "toTier"):
-        /// the amount of the first tier goes; ten of a tier make one of the next, one makes ten of
-        /// the one below ("converted" in the answer). The new cubelets cost their tier's price in
-        /// gold ("gold"). Refused for too few cubelets, too little gold or no room.
-        /// </summary>
-        void ConvertCubelets(Request request)
-        {
-            JObject payload = request.RawPayload;
-            CUBELET_IDs type = (CUBELET_IDs)payload.Value<int>("type");
-            int fromTier = payload.Value<int>("fromTier");
-            int toTier = payload.Value<int>("toTier");
-            int amount = payload.Value<int>("amount");
-            int fromId = InventoryManager.GetCubeletItemId(type, fromTier);
-            int toId = InventoryManager.GetCubeletItemId(type, toTier);
-            int converted = toTier > fromTier ? CubeletsUtil.ApplyTierDecay(fromTier, toTier, amount) : CubeletsUtil.ApplyTierGrowth(fromTier, toTier, amount);
-            int gold = converted * CubeletsUtil.CreateCubeletGoldPrice(toTier).amount;
-            if (fromId < 0 || toId < 0 || amount <= 0 || converted <= 0 || Count(fromId) < amount)
-            {
-                request.HandleResponse(Error("not enough cubelets to convert"));
-                return;
-            }
-            if (Count(toId) == 0 && Count(fromId) > amount && m_InventorySlots.Find(s => s.itemId < 0) == null)
-            {
-                request.HandleResponse(Error("no room for the cubelets"));
-                return;
-            }
-            if (!Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, gold))
-            {
-                request.HandleResponse(Error("not enough gold to convert"));
-                return;
-            }
-            Take(fromId, amount);
-            Add(toId, converted);
-            request.HandleResponse(new JObject { { "converted", converted }, { "gold", gold } });
-        }
-
-        /// <summary>
         /// The costume ("id") is unlocked for the player's heroes.
         /// </summary>
         void UnlockCostume(Request request)
@@ -313,6 +379,7 @@ namespace Server.DServer
             {
                 m_EquippedSlots = equipmentArray.ToObject<List<InventorySlotData>>();
             }
+            ApplySlots(requestData);
 
             All(request);
         }

@@ -198,9 +198,12 @@ namespace UnityEngine
 			{
 				t.rotation = rotation.Value;
 			}
-			foreach (Transform copied in clone.transform.GetComponentsInChildren<Transform>(true))
+			foreach (Object copy in map.Values)
 			{
-				copied.gameObject.activatePending = false;
+				if (copy is GameObject go)
+				{
+					go.activatePending = false;
+				}
 			}
 			Engine.Activate(clone);
 			return map[original];

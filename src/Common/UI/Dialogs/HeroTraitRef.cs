@@ -174,8 +174,15 @@ namespace Common.UI.Dialogs
             }
         }
 
+        /// <summary>
+        /// A row shown for training (SetData with a trait id) tells that trait's description.
+        /// </summary>
         public InfoData GetInfoText()
         {
+            if (this.mAttribute == null)
+            {
+                return new InfoData(TraitUtil.DescriptionForHeroTrait(this.heroLevel, this.traitId));
+            }
             return new InfoData(this.mAttribute.Name, this.mAttribute.Trait.GetLocalizedTypeDescription());
         }
 
