@@ -44,6 +44,9 @@ namespace Common.Dungeon
 
 		public DungeonSessionTimer DungeonSessionTimer { get; private set; }
 
+		/// <summary>The requests sent as the run ends (the way out after a lost elite run).</summary>
+		private readonly System.Collections.Generic.List<Server.CompositeRequest> finalRequests = new System.Collections.Generic.List<Server.CompositeRequest>();
+
 		public DungeonInstance(DungeonBlueprint blueprint)
 		{
 			this.blueprint = blueprint;
@@ -95,9 +98,19 @@ namespace Common.Dungeon
 
 		#region Difficulty
 
+		/// <summary>
+		/// Plays at the difficulty level, with the best results kept there: the wings' stars
+		/// (StarRatings) and the best run the server holds.
+		/// </summary>
 		public void SetDifficulty(int level)
 		{
 			difficulty = level;
+			for (int wing = 0; wing < wingStars.Length; wing++)
+			{
+				wingStars[wing] = ObjectManagerHub.Instance.StarRatings.GetStarRatings(GetId(), difficulty, wing);
+			}
+			DungeonInfo info = ObjectManagerHub.Instance.DungeonManager.GetInfo(difficulty, GetId());
+			personalBest = info != null && info.highscore > 0 ? new DungeonHighscore(info.highscore, info.star_rating) : null;
 		}
 
 		/// <summary>
@@ -171,6 +184,26 @@ namespace Common.Dungeon
 			return started;
 		}
 
+		public void AddFinalRequest(Server.CompositeRequest request)
+		{
+			finalRequests.Add(request);
+		}
+
+		/// <summary>The hero leaves the dungeon by its start room's exit: the run ends won and the
+		/// world map loads.</summary>
+		public void WinLevel()
+		{
+			EndGameSession(true);
+			Common.UI.LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, Common.UI.LoadingScreen.Mode.Full);
+		}
+
+		/// <summary>The run ends here (lost unless success): it is no longer the current activity.</summary>
+		public void EndGameSession(bool success)
+		{
+			IsSessionFailed = !success;
+			ObjectManagerHub.Instance.currentActivity.ClearActivity();
+		}
+
 		/// <summary>
 		/// A hero already in play comes into the floor just loaded anew: the floor's game manager
 		/// spawns it at the floor's spawn point, with full health and mana.
@@ -208,7 +241,8 @@ namespace Common.Dungeon
 
 		/// <summary>
 		/// All encounters of the floor are done: the wing played is merged with a star rating from
-		/// its score, and the best score is kept. The last wing completes the dungeon.
+		/// its score, and the best score is kept, here, in the star ratings and on the server,
+		/// whose answer tells the dungeons it unlocked. The last wing completes the dungeon.
 		/// </summary>
 		public void AddHighScore()
 		{
@@ -223,7 +257,11 @@ namespace Common.Dungeon
 			if (personalBest == null || score > personalBest.score)
 			{
 				personalBest = new DungeonHighscore(score, stars);
+				Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.DungeonEvent(Common.EventManagement.DungeonEventType.HighscoreUpdated, this));
 			}
+			ObjectManagerHub.Instance.StarRatings.AddStar(GetId(), difficulty, wing, stars);
+			JObject result = new JObject { { DungeonManager.MapIdKey, difficulty }, { DungeonManager.DungeonIdKey, GetId() }, { "wing", wing }, { "score", score }, { "stars", stars } };
+			Server.GameServer.Send(DungeonManager.HighscoreCommand, result, ObjectManagerHub.Instance.DungeonManager.ApplyDungeonList);
 			completed = IsArenaWingUnlocked();
 		}
 
@@ -329,6 +367,18 @@ namespace Common.Dungeon
 				wing++;
 			}
 			return wing;
+		}
+
+		/// <summary>The run is played in wings (the start room's teleporters lead to them).</summary>
+		public bool IsGreenRoomAllowed()
+		{
+			return wingStars.Length > 0;
+		}
+
+		/// <summary>The wing played now: the first one not yet merged.</summary>
+		public DungeonWing CurrentWing
+		{
+			get { return new DungeonWing(GetNextArenaWing()); }
 		}
 
 		public bool IsArenaWingUnlocked()
