@@ -450,5 +450,26 @@ namespace Game.Tests
 			Assert.Equal(1, Ask("get_skill", "{}")["list"].First(s => s.Value<int>("id") == 2).Value<int>("level"));
 			Assert.False(card.TryToUnlock());
 		}
+
+		[Fact]
+		public void TheHeroHudOfTheVillageCountsTheMailAndOpensTheMailboxAndTheHighscores()
+		{
+			ObjectManagerHub hub = StartGame();
+			new GameObject("Village").AddComponent<VillageController>();
+			Engine.Run(1);
+			HeroViewModel hud = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>();
+
+			Assert.Equal(TextUtil.FormatInteger(hub.MessageManager.GetMessages().Count), hud.mailCount.text);
+			Assert.True(hud.mailButton.transform.parent.gameObject.activeSelf);
+			Assert.True(hud.highscoreButton.transform.parent.gameObject.activeSelf);
+			Assert.False(hud.eventButton.transform.parent.gameObject.activeSelf);
+			Assert.Equal(hub.TimedChestManager.IsActiveChestAvailable(), hud.chestBadge.gameObject.activeSelf);
+
+			hud.mailButton.gameObject.SendMessage("OnClick");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.MESSAGES));
+			hud.highscoreButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HIGHSCORE_DIALOG));
+		}
 	}
 }

@@ -57,20 +57,20 @@ namespace Common.UI.Dialogs
         #region init
         public override void InitViewModel()
         {
-            ObjectManagerHub.Instance.PlayerManager.PlayerDispatcher.AddListener<RegistrationEvent<CharacterController>>(OnRegistration);
+            ObjectManagerHub.Instance.CombatStatus.dispatcher.AddListener<RegistrationEvent<GameObject>>(OnRegistration);
             ObjectManagerHub.Instance.MessageManager.Dispatcher.AddListener<MessageEvent>(OnMessage);
             EventDelegate.Add(mailButton.onClick, OnMailClicked);
             EventDelegate.Add(eventButton.onClick, OnEventClicked);
             EventDelegate.Add(chestButton.onClick, OnChestClicked);
             EventDelegate.Add(highscoreButton.onClick, OnHighscoreClicked);
 
-            ObjectManagerHub.Instance.BannerManager.EventBannerReady += OnEventBannerReady;
+            ObjectManagerHub.Instance.BannerManager.OnBannerStateChanged += OnEventBannerReady;
             UpdateUIElements();
         }
         #endregion
 
         #region events
-        private void OnRegistration(RegistrationEvent<CharacterController> e)
+        private void OnRegistration(RegistrationEvent<GameObject> e)
         {
             UpdateUIElements();
         }
@@ -87,13 +87,13 @@ namespace Common.UI.Dialogs
 
         private void OnHighscoreClicked() {
             HighscoreData data = new HighscoreData();
-            data.highscoreLoader = new HighscoreLoader();
+            data.loader = new HighscoreLoader();
             data.showPopup = true;
             GameObject o = UIExtension.ShowDialog<HighscoreDataComponent, HighscoreData>(this, DIALOG_TYPE.HIGHSCORE_DIALOG, data, gameObject);
         }
 
         public void OnEventClicked() {
-            ObjectManagerHub.Instance.BannerManager.TriggerActiveAdBounce(BannerPlacement.EventButton, null, true);
+            ObjectManagerHub.Instance.BannerManager.ShowBanner(BannerPlacement.EventButton, null, true);
         }
         #endregion
 
@@ -109,7 +109,7 @@ namespace Common.UI.Dialogs
             chestButton.transform.parent.gameObject.SetActive(mailButton.transform.parent.gameObject.activeSelf);
             highscoreButton.transform.parent.gameObject.SetActive(mailButton.transform.parent.gameObject.activeSelf);
             eventButton.transform.parent.gameObject.SetActive((ObjectChecks.IsGated(PlayerExtension.GetPlayerObject(this), NullValues.DefaultKey)
-                                                               && ObjectManagerHub.Instance.BannerManager.IsPlacementActive(BannerPlacement.EventButton)));
+                                                               && ObjectManagerHub.Instance.BannerManager.IsPlacementLoaded(BannerPlacement.EventButton)));
             sideGrid.Reposition();
 
             inventoryButton.UpdateBanner();
@@ -128,7 +128,7 @@ namespace Common.UI.Dialogs
         /// </summary>
         private void OnMessage(MessageEvent e = null)
         {
-            int count = ObjectManagerHub.Instance.MessageManager.GetAllMessages().Count;
+            int count = ObjectManagerHub.Instance.MessageManager.GetMessages().Count;
 
             TriggerInfoBadge();
             mailCount.text = TextUtil.FormatInteger(count);
@@ -140,7 +140,7 @@ namespace Common.UI.Dialogs
         /// </summary>
         private void CheckTimedChests(TimedChestEvent e = null)
         {
-            chestBadge.SetState(ObjectManagerHub.Instance.TimedChestManager.IsActiveChestAvailable() ? InfoBadge.State.Show : InfoBadge.State.Hide);
+            chestBadge.SetState(ObjectManagerHub.Instance.TimedChestManager.IsActiveChestAvailable() ? InfoBadge.State.Attention : InfoBadge.State.None);
         }
 
         private void ValidateMessageUpdateEffect(int count)
@@ -160,7 +160,7 @@ namespace Common.UI.Dialogs
             // The badge is cleared first and set again on the first unread message. An empty list
             // leaves it hidden.
             mailButtonInfoBadge.SetActive(false);
-            foreach(var item in ObjectManagerHub.Instance.MessageManager.GetAllMessages())
+            foreach(var item in ObjectManagerHub.Instance.MessageManager.GetMessages().Values)
             {
                 if (!item.IsRead())
                 {
@@ -182,11 +182,11 @@ namespace Common.UI.Dialogs
             Invoker.CancelInvoke(ShowMessageUpdateEffect);
 
             // The null checks let teardown run when a manager is already gone.
-            if(ObjectManagerHub.Instance.PlayerManager != null)
+            if(ObjectManagerHub.Instance.CombatStatus != null)
             {
-                if(ObjectManagerHub.Instance.PlayerManager.PlayerDispatcher != null)
+                if(ObjectManagerHub.Instance.CombatStatus.dispatcher != null)
                 {
-                    ObjectManagerHub.Instance.PlayerManager.PlayerDispatcher.RemoveListener<RegistrationEvent<CharacterController>>(OnRegistration);
+                    ObjectManagerHub.Instance.CombatStatus.dispatcher.RemoveListener<RegistrationEvent<GameObject>>(OnRegistration);
                 }
             }
             if(ObjectManagerHub.Instance.MessageManager != null)
@@ -208,7 +208,7 @@ namespace Common.UI.Dialogs
 
             if (ObjectManagerHub.Instance.BannerManager != null)
             {
-                ObjectManagerHub.Instance.BannerManager.EventBannerReady -= OnEventBannerReady;
+                ObjectManagerHub.Instance.BannerManager.OnBannerStateChanged -= OnEventBannerReady;
             }
         }
         #endregion
