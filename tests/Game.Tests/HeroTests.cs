@@ -140,33 +140,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARerolledRecruitIsDeliveredIntoTheRosterAndAConfirmWithoutOneDoesNothing()
-		{
-			ObjectManagerHub hub = StartGame();
-			HeroDrafting drafting = hub.HeroManager.GetDrafting();
-			Assert.False(drafting.HasHero());
-			drafting.ConfirmDraft();
-			Engine.Run(1);
-			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
-
-			bool rerolled = false;
-			drafting.StartCreate(success => rerolled = success, null);
-			Engine.Run(1);
-			Assert.True(rerolled);
-			Hero recruit = drafting.GetHero();
-			Assert.NotNull(recruit);
-			Assert.Null(hub.HeroManager.FindHeroById(recruit.GetID()));
-
-			drafting.ConfirmDraft();
-			Engine.Run(1);
-
-			Assert.False(drafting.HasHero());
-			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
-			Assert.Same(hub.HeroManager.FindHeroById(recruit.GetID()), hub.HeroManager.GetActiveHero());
-			Assert.Equal(8, OwnedOnServer());
-		}
-
-		[Fact]
 		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
 		{
 			ObjectManagerHub hub = StartGame();
@@ -226,10 +199,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruited()
+		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedButNoneCannotBeConfirmed()
 		{
 			ObjectManagerHub hub = StartGame();
 			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
+			hub.HeroManager.GetDrafting().ConfirmDraft();
+			Engine.Run(1);
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
 			hub.HeroManager.GetDrafting().StartCreate(null, null);
 			Engine.Run(1);
 			Hero first = hub.HeroManager.GetDrafting().GetHero();
