@@ -30,6 +30,15 @@ namespace Game.Tests
 			return ObjectManagerHub.Instance;
 		}
 
+		/// <summary>The game started again on the same device, so the player's state comes anew.</summary>
+		static ObjectManagerHub RestartGame()
+		{
+			Engine.Reset();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			return ObjectManagerHub.Instance;
+		}
+
 		static JObject Ask(string command, string payload)
 		{
 			JObject answer = null;
@@ -131,33 +140,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ARerolledRecruitIsDeliveredIntoTheRosterAndAConfirmWithoutOneDoesNothing()
-		{
-			ObjectManagerHub hub = StartGame();
-			HeroDrafting drafting = hub.HeroManager.GetDrafting();
-			Assert.False(drafting.HasHero());
-			drafting.ConfirmDraft();
-			Engine.Run(1);
-			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
-
-			bool rerolled = false;
-			drafting.StartCreate(success => rerolled = success, null);
-			Engine.Run(1);
-			Assert.True(rerolled);
-			Hero recruit = drafting.GetHero();
-			Assert.NotNull(recruit);
-			Assert.Null(hub.HeroManager.FindHeroById(recruit.GetID()));
-
-			drafting.ConfirmDraft();
-			Engine.Run(1);
-
-			Assert.False(drafting.HasHero());
-			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
-			Assert.Same(hub.HeroManager.FindHeroById(recruit.GetID()), hub.HeroManager.GetActiveHero());
-			Assert.Equal(8, OwnedOnServer());
-		}
-
-		[Fact]
 		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
 		{
 			ObjectManagerHub hub = StartGame();
@@ -217,10 +199,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruited()
+		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedButNoneCannotBeConfirmed()
 		{
 			ObjectManagerHub hub = StartGame();
 			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
+			hub.HeroManager.GetDrafting().ConfirmDraft();
+			Engine.Run(1);
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
 			hub.HeroManager.GetDrafting().StartCreate(null, null);
 			Engine.Run(1);
 			Hero first = hub.HeroManager.GetDrafting().GetHero();
@@ -266,18 +251,14 @@ namespace Game.Tests
 			Assert.InRange(shown.getHeroData().Appearance.HeadScale, 1.15f, 1.3f);
 		}
 
-		/// <summary>The traits tab as the hero overview makes it: under its content, beside the chooser.</summary>
-		static HeroTraitViewModel OpenTraitsTab()
+		/// <summary>The hero overview, with the tab of this name tapped.</summary>
+		static GameObject OpenOverviewTab(string tab)
 		{
-			GameObject content = new GameObject("Content");
-			GameObject chooser = new GameObject("@chooser");
-			chooser.transform.parent = content.transform;
-			chooser.AddComponent<HeroDisplayChooser>().display = chooser.AddComponent<Common.UI.Elements.HeroDisplay>();
-			GameObject badges = new GameObject("Badges");
-			badges.transform.parent = content.transform;
-			GameObject tab = NGUITools.AddChild(badges, Resources.Load<GameObject>("NGUI/UI/Panels/HeroTraits"));
-			Engine.Frame();
-			return tab.GetComponent<HeroTraitViewModel>();
+			GameObject overview = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.HERO_OVERVIEW_DIALOG, null);
+			Engine.Run(1);
+			overview.transform.Find("Tabs/" + tab).gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			return overview;
 		}
 
 		static bool Shows(HeroTraitRef row, string state)
@@ -293,7 +274,7 @@ namespace Game.Tests
 			camera.AddComponent<AmplifyColorEffect>();
 			camera.AddComponent<VillageCamera>();
 			Hero hero = hub.HeroManager.GetActiveHero();
-			HeroTraitViewModel traits = OpenTraitsTab();
+			HeroTraitViewModel traits = OpenOverviewTab("Badges").GetComponentInChildren<HeroTraitViewModel>();
 			HeroTraitRef first = traits.traitRefs[0];
 			HeroTraitRef second = traits.traitRefs[1];
 			Assert.Equal(2, traits.traitRefs.FindAll(r => r.gameObject.activeSelf).Count);
@@ -385,6 +366,86 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
 			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+		}
+
+		[Fact]
+		public void ASkillChosenForASlotOfTheOverviewBecomesTheHerosBuildWhenItCloses()
+		{
+			ObjectManagerHub hub = StartGame();
+			Hero hero = hub.HeroManager.GetActiveHero();
+			GameObject overview = OpenOverviewTab("Skills");
+			BuildOverviewViewModel build = overview.GetComponentInChildren<BuildOverviewViewModel>();
+			Assert.Equal(2, build.skillReceivers[0].GetSkill().GetId());
+			Assert.Null(build.skillReceivers[1].GetSkill());
+
+			build.skillReceivers[1].TriggerSelected();
+			SkillReference[] listed = build.allSkills.GetComponentsInChildren<SkillReference>().Where(r => r.GetSkill() != null).ToArray();
+			Assert.Equal(new[] { 1 }, listed.Select(r => r.GetSkill().GetId()));
+			Assert.False(listed[0].checkBox.activeSelf);
+			listed[0].TriggerSelected();
+			build.equipButton.gameObject.SendMessage("OnClick");
+			Assert.Equal(1, build.skillReceivers[1].GetSkill().GetId());
+
+			build.skillReceivers[0].TriggerSelected();
+			Assert.True(listed[0].checkBox.activeSelf);
+			listed[0].TriggerSelected();
+			Assert.False(build.equipButton.gameObject.activeSelf);
+
+			overview.GetComponent<HeroOverviewViewModel>().closeButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+
+			Assert.Equal(1, hero.getHeroData().build.active2);
+			Assert.Equal(1, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["build"].Value<int>("active2"));
+		}
+
+		[Fact]
+		public void ABookDroppedOnItsLockedSkillInTheLibraryOpensTheSkill()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("item/update", "{ inventory: [ { itemId: 340, quantity: 1, itemGuid: '' } ] }");
+			hub = RestartGame();
+			Assert.Equal(0, hub.SkillManager.Get(2).level);
+			Common.Item.SkillbookItem book = (Common.Item.SkillbookItem)hub.Static.ItemFactory.GetInstance(340);
+			GameObject library = hub.DialogManager.ShowDialog<Village.UI.LibraryUI.LibraryData, Common.Item.SkillbookItem>(DIALOG_TYPE.LIBRARY_DIALOG, book, null);
+			Engine.Run(1);
+			Village.UI.LibraryUI.LibrarySkillReferenceWithBooks card = library.GetComponentInChildren<Village.UI.LibraryUI.LibrarySkillReferenceWithBooks>();
+			Assert.Equal(2, card.GetSkill().GetId());
+			Assert.True(card.lockedState[0].activeSelf);
+			Assert.Equal(1, card.bookBacks.FindAll(b => b.gameObject.activeSelf).Count);
+
+			GameObject dragged = library.transform.Find("Book").gameObject;
+			dragged.SendMessage("OnDragStart");
+			UICamera.hoveredObject = card.gameObject;
+			dragged.SendMessage("OnDrag", Vector2.one);
+			dragged.SendMessage("OnDragEnd");
+			Engine.Run(1);
+
+			Assert.True(card.IsUnlocked());
+			Assert.True(card.unlockedState[0].activeSelf);
+			Assert.Equal(0, hub.InventoryManager.GetInventory().GetItemCount(340));
+			Assert.Equal(1, Ask("get_skill", "{}")["list"].First(s => s.Value<int>("id") == 2).Value<int>("level"));
+			Assert.False(card.TryToUnlock());
+		}
+
+		[Fact]
+		public void TheHeroHudOfTheVillageCountsTheMailAndOpensTheMailboxAndTheHighscores()
+		{
+			ObjectManagerHub hub = StartGame();
+			new GameObject("Village").AddComponent<VillageController>();
+			Engine.Run(1);
+			HeroViewModel hud = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>();
+
+			Assert.Equal(TextUtil.FormatInteger(hub.MessageManager.GetMessages().Count), hud.mailCount.text);
+			Assert.True(hud.mailButton.transform.parent.gameObject.activeSelf);
+			Assert.True(hud.highscoreButton.transform.parent.gameObject.activeSelf);
+			Assert.False(hud.eventButton.transform.parent.gameObject.activeSelf);
+			Assert.Equal(hub.TimedChestManager.IsActiveChestAvailable(), hud.chestBadge.gameObject.activeSelf);
+
+			hud.mailButton.gameObject.SendMessage("OnClick");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.MESSAGES));
+			hud.highscoreButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HIGHSCORE_DIALOG));
 		}
 	}
 }

@@ -311,19 +311,22 @@ namespace UnityEngine
 		{
 			if (obj is GameObject go)
 			{
-				// The object's own scripts first, while its children still stand (as Unity does).
-				bool active = go.activeInHierarchy;
-				foreach (Component c in go.components.ToArray())
+				if (go.activeInHierarchy)
 				{
-					DestroyComponent(c, active);
+					// As in Unity, the whole hierarchy is disabled, parents first, before any of it
+					// is destroyed.
+					foreach (Transform t in go.transform.GetComponentsInChildren<Transform>(false))
+					{
+						foreach (Component c in t.gameObject.components.ToArray())
+						{
+							if (c is MonoBehaviour b && awoken.Contains(b) && b.enabled && !b.destroyed)
+							{
+								Call(b, "OnDisable", null, false);
+							}
+						}
+					}
 				}
-				foreach (Transform child in go.transform.children.ToArray())
-				{
-					DestroyNow(child.gameObject);
-				}
-				go.destroyed = true;
-				go.transform.SetParentRaw(null);
-				gameObjects.Remove(go);
+				DestroyTree(go);
 			}
 			else if (obj is Transform t)
 			{
@@ -338,6 +341,22 @@ namespace UnityEngine
 			{
 				obj.destroyed = true;
 			}
+		}
+
+		static void DestroyTree(GameObject go)
+		{
+			// The object's own scripts first, while its children still stand.
+			foreach (Component c in go.components.ToArray())
+			{
+				DestroyComponent(c, false);
+			}
+			foreach (Transform child in go.transform.children.ToArray())
+			{
+				DestroyTree(child.gameObject);
+			}
+			go.destroyed = true;
+			go.transform.SetParentRaw(null);
+			gameObjects.Remove(go);
 		}
 
 		static void DestroyComponent(Component c, bool active)
