@@ -1,4 +1,5 @@
 using System.Linq;
+using Common.Item;
 using Common.Util;
 using Helpers;
 using Newtonsoft.Json.Linq;
@@ -62,13 +63,42 @@ namespace Server.DServer
 					}
 					else
 					{
-						// A picked up or deleted message leaves the mailbox.
+						// A picked up or deleted message leaves the mailbox; a pickup first pays
+						// the message's currencies, items and cubelets to the player.
+						if (method == "pickup")
+						{
+							Grant(found);
+						}
 						found.Remove();
 						req.HandleResponse(new JObject());
 					}
 					return true;
 				default:
 					return base.Handle(method, req);
+			}
+		}
+
+		private static void Grant(JObject message)
+		{
+			foreach (JObject attachment in message.Value<JArray>("attachments") ?? new JArray())
+			{
+				switch (MessageUtil.ParseIntField(attachment))
+				{
+					case 1:
+						Handler<InventoryHandler>().Add((CURRENCY_IDs)attachment.Value<int>("id"), attachment.Value<int>("amount"));
+						break;
+					case 2:
+						Handler<ItemHandler>().Add(attachment.Value<int>("id"), attachment.Value<int>("amount"));
+						break;
+					case 6:
+						// The item table names the item of each cubelet type and tier.
+						int cubelet = InventoryManager.GetCubeletItemId((CUBELET_IDs)attachment.Value<int>("id"), attachment.Value<int>("tier"));
+						if (cubelet >= 0)
+						{
+							Handler<ItemHandler>().Add(cubelet, attachment.Value<int>("amount"));
+						}
+						break;
+				}
 			}
 		}
 
