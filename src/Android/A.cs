@@ -155,8 +155,8 @@ namespace Common.Store
 				return;
 			}
 			StoreHelper.onConfirmed = callback;
-			StoreHelper.purchaseFlow.Setup(new EventDelegate.Callback(StoreHelper.OnFlowConfirmed), new EventDelegate.Callback(StoreHelper.OnFlowCancelled), item);
-			StoreHelper.purchaseFlow.Begin();
+			StoreHelper.purchaseFlow.Initialize(sku => StoreHelper.OnFlowConfirmed(), StoreHelper.OnFlowCancelled, item);
+			StoreHelper.purchaseFlow.StartPurchase();
 		}
 		public static StorePurchaseFlow CreatePurchaseFlow()
 		{
@@ -166,7 +166,7 @@ namespace Common.Store
 			{
 				return new AgeVerificationJP();
 			}
-			if (ContractConfirmDE.IsRequired())
+			if (ContractConfirmDE.ShouldShow())
 			{
 				return new ContractConfirmDE();
 			}
@@ -194,10 +194,10 @@ namespace Common.Store
 		}
 	}
 
-	public class StoreManagerAndroid : StoreManager
+	public class StoreManagerAndroid : StoreIntegrationBase
 	{
 		public static string StoreKey;
-		public static StoreManager Create()
+		public static StoreIntegrationBase Create()
 		{
 			// Every platform other than Android gets the test store.
 			if (Application.platform == RuntimePlatform.Android)
@@ -244,7 +244,7 @@ namespace Common.Store
 		}
 		protected override void OnPurchase(StoreItem item)
 		{
-			GoogleIAB.purchaseProduct(item.ProductId, this.DeveloperPayload);
+			GoogleIAB.purchaseProduct(item.sku, this.DeveloperPayload);
 		}
 		protected override void OnConsume(bool success, string productId, string receipt)
 		{
@@ -262,15 +262,15 @@ namespace Common.Store
 		{
 			if (purchases.Count > 0)
 			{
-				PopUpUtil.ShowMessage(LocaUtil.GetText(StringTable.Get(23549)), LocaUtil.GetText(StringTable.Get(23582), new string[]
+				PopUpUtil.ShowInfoPopUp(LocaUtil.GetText(StringTable.Get(23549)), LocaUtil.GetText(StringTable.Get(23582), new string[]
 				{
 					StringTable.Get(23623),
-					TextUtil.FormatNumber(purchases.Count)
+					TextUtil.FormatInteger(purchases.Count)
 				}), false);
 			}
 			else
 			{
-				PopUpUtil.ShowMessage(StringTable.Get(23549), StringTable.Get(23626), true);
+				PopUpUtil.ShowInfoPopUp(StringTable.Get(23549), StringTable.Get(23626), true);
 			}
 			GoogleIABManager.queryInventorySucceededEvent -= new Action<List<GooglePurchase>, List<GoogleSkuInfo>>(this.OnRestoreInventorySucceeded);
 		}
@@ -314,7 +314,7 @@ namespace Common.Store
 			{
 				if (num != -1002)
 				{
-					PopUpUtil.ShowDialog(StringTable.Get(23663), string.Format(StringTable.Get(23690), response, error), new EventDelegate.Callback(this.CancelPurchase), string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
+					PopUpUtil.ShowPopUp(StringTable.Get(23663), string.Format(StringTable.Get(23690), response, error), new EventDelegate.Callback(this.CancelPurchase), string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
 				}
 				else
 				{
@@ -330,11 +330,11 @@ namespace Common.Store
 		{
 			// This one dialog serves inventory and consume failures alike, and it has no close
 			// callback.
-			PopUpUtil.ShowDialog(StringTable.Get(23663), StringTable.Get(23721), null, string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
+			PopUpUtil.ShowPopUp(StringTable.Get(23663), StringTable.Get(23721), null, string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
 		}
 	}
 
-	public class StoreManagerDummy : StoreManager
+	public class StoreManagerDummy : StoreIntegrationBase
 	{
 		protected override void OnInitialize()
 		{
@@ -348,7 +348,7 @@ namespace Common.Store
 			{
 				// Every test item gets the same fixed price of 0.99 and its localized name as the
 				// title.
-				this.RegisterProductInfo(current.ProductId, StringTable.Get(23758), 0.99, StringTable.Get(23783), LocaUtil.GetText(current.NameKey));
+				this.RegisterProductInfo(current.sku, StringTable.Get(23758), 0.99, StringTable.Get(23783), LocaUtil.GetText(current.NameKey));
 			}
 			this.CompleteProductRequest(true, null);
 		}
@@ -359,9 +359,9 @@ namespace Common.Store
 			JObject jObject = new JObject();
 			jObject.Add(StringTable.Get(23827), StringTable.Get(23850));
 			jObject.Add(StringTable.Get(23875), text);
-			jObject.Add(StringTable.Get(23890), item.ProductId);
+			jObject.Add(StringTable.Get(23890), item.sku);
 			// The test purchase has no signature, so null is passed.
-			this.HandlePurchase(item.ProductId, jObject.ToString(), text, null);
+			this.HandlePurchase(item.sku, jObject.ToString(), text, null);
 		}
 		protected override void OnConsume(bool success, string productId, string receipt)
 		{
@@ -369,7 +369,7 @@ namespace Common.Store
 		public override void RestorePurchases()
 		{
 			// The test store always reports that there is nothing to restore.
-			PopUpUtil.ShowMessage(StringTable.Get(23549), StringTable.Get(23626), true);
+			PopUpUtil.ShowInfoPopUp(StringTable.Get(23549), StringTable.Get(23626), true);
 		}
 	}
 }
@@ -398,12 +398,12 @@ public class IngameOverlay : MonoBehaviour
 	{
 		// The flag and the player's visibility are changed together, so they stay in step.
 		this.isVisible = false;
-		PlayerExtension.GetPlayer(this).Hide();
+		PlayerExtension.GetPlayerObject(this).SetActive(false);
 	}
 	public void Show()
 	{
 		this.isVisible = true;
-		PlayerExtension.GetPlayer(this).Show();
+		PlayerExtension.GetPlayerObject(this).SetActive(true);
 	}
 	private void OnGUI()
 	{

@@ -76,6 +76,44 @@ namespace ClientData
 			return null;
 		}
 
+        /// <summary>
+        /// The settings screen's switches, kept together in the CustomSettings variable (a JSON
+        /// object of flags); a switch never set is on.
+        /// </summary>
+        public bool IsMusicOn() { return GetSetting("music"); }
+        public void SetMusicOn(bool on) { SetSetting("music", on); }
+        public bool IsSoundOn() { return GetSetting("sound"); }
+        public void SetSoundOn(bool on) { SetSetting("sound", on); }
+        public bool IsJoystickOn() { return GetSetting("joystick"); }
+        public void SetJoystickOn(bool on) { SetSetting("joystick", on); }
+        public bool IsChatNotificationOn() { return GetSetting("chat"); }
+        public void SetChatNotificationOn(bool on) { SetSetting("chat", on); }
+
+        private JObject GetSettings()
+        {
+            string stored = GetVariable(ClientVariableType.CustomSettings);
+            try
+            {
+                return stored == null ? new JObject() : JObject.Parse(stored);
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                return new JObject();
+            }
+        }
+
+        private bool GetSetting(string name)
+        {
+            return GetSettings().Value<bool?>(name) ?? true;
+        }
+
+        private void SetSetting(string name, bool on)
+        {
+            JObject settings = GetSettings();
+            settings[name] = on;
+            SetVariable(ClientVariableType.CustomSettings, settings.ToString(Newtonsoft.Json.Formatting.None));
+        }
+
         public void RequestVariables()
         {
             // The response goes through ParseResult, the same path as ApplyFetchedVariables.

@@ -45,7 +45,9 @@ namespace Server
       { "ClientVariablesRequest", "player/get_variables" },
       { "VariableChangeRequest", "player/set_variable" },
       { "setplayername/add", "player/set_nickname" },
-      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" }
+      { Common.Social.FriendManager.RespondCommand, "player/respond_friend" },
+      { Helpers.StringTable.GetString2(28071), "store/catalog" },
+      { Helpers.StringTable.GetString2(28322), "store/validate" }
     };
 
     /// <summary>
@@ -80,7 +82,9 @@ namespace Server
         "MessageHandler",
         "QuestHandler",
         "SkillHandler",
-        "StatHandler"
+        "StatHandler",
+        "ShopHandler",
+        "StoreHandler"
       };
       handlerNames = handlers;
       gameID = string.Empty;

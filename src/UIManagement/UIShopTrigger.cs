@@ -34,7 +34,7 @@ namespace UIManagement
 		{
 			// SpawnDialog passes whatever shop this field last held, so this lookup has to have
 			// run before the dialog spawns.
-			shop = ObjectManagerHub.Instance.ShopManager.GetShopData(shopId);
+			shop = ObjectManagerHub.Instance.ShopManager.GetShop(shopId);
 		}
 	}
 }

@@ -1,6 +1,8 @@
 using Common.Item;
 using Common.ObjectManager;
 using Common.UI;
+using Common.UI.Dialogs;
+using Common.Util;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
@@ -14,10 +16,14 @@ namespace Game.Tests
 	/// </summary>
 	public class MetaGameTests
 	{
-		/// <summary>The first scene, run until the device login and the player's state are done.</summary>
-		static ObjectManagerHub StartGame()
+		/// <summary>The first scene, run until the device login and the player's state are done;
+		/// a new player unless keepPlayer.</summary>
+		static ObjectManagerHub StartGame(bool keepPlayer = false)
 		{
-			PlayerPrefs.DeleteAll();
+			if (!keepPlayer)
+			{
+				PlayerPrefs.DeleteAll();
+			}
 			Engine.Reset();
 			Host.Program.CreateFirstScene();
 			Engine.Run(10);
@@ -37,6 +43,17 @@ namespace Game.Tests
 		{
 			button.gameObject.SendMessage("OnClick");
 			Engine.Run(2);
+		}
+
+		static void Click(GameObject root, string path)
+		{
+			Click(root.transform.Find(path));
+		}
+
+		static string PopupHeader(ObjectManagerHub hub)
+		{
+			GameObject popup = hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			return popup == null ? null : popup.GetComponent<PopUpViewModel>().header.text;
 		}
 
 		[Fact]
@@ -65,6 +82,48 @@ namespace Game.Tests
 			Assert.Empty(view.GetMessages());
 			Assert.Empty(Ask("message/getMessageList", null).Value<JArray>("messages"));
 			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+		}
+
+		[Fact]
+		public void SettingsSaveTheirSwitchesAndReachTheLoginScreenAndACouponThatTheServerJudges()
+		{
+			ObjectManagerHub hub = StartGame();
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Settings/Inactive");
+			GameObject settings = menu.transform.Find("Tabs/Settings/Content").gameObject;
+			Assert.True(settings.activeInHierarchy);
+
+			Click(settings, "Music");
+			Click(settings, "Joystick");
+			Assert.False(hub.ClientVariables.IsMusicOn());
+
+			Click(settings, "SwitchAccountBox/SwitchAccount");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TOY_LOGIN));
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.TOY_LOGIN);
+			Click(settings, "ToyBox/Toy");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.LOGIN);
+
+			JObject record = Ask("player/get", null);
+			record["coupons"]["WELCOME"] = JArray.Parse("[ { id: 0, amount: 100 } ]");
+			Ask("player/set", record.ToString());
+			Click(settings, "RedeemCouponBox/RedeemCoupon");
+			RedeemCouponUI coupon = hub.DialogManager.GetDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG).GetComponent<RedeemCouponUI>();
+			Assert.False(coupon.redeemBtn.isEnabled);
+
+			coupon.inputLabel.value = "NOPE";
+			Click(coupon.redeemBtn);
+			Assert.Equal(LocaUtil.Localize(CommonConstants.LOCA_COUPON_ERROR_CAPTION), PopupHeader(hub));
+			coupon.inputLabel.value = "WELCOME";
+			Click(coupon.redeemBtn);
+			Assert.Equal(LocaUtil.Localize(CommonConstants.LOCA_COUPON_CAPTION), PopupHeader(hub));
+			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+
+			hub = StartGame(true);
+			Assert.False(hub.ClientVariables.IsMusicOn());
+			Assert.False(hub.ClientVariables.IsJoystickOn());
+			Assert.True(hub.ClientVariables.IsSoundOn());
 		}
 	}
 }

@@ -8,5 +8,12 @@ namespace Common.Achievements
 	/// </summary>
 	public class AchievementManager : ObjectWithDispatcher
 	{
+		/// <summary>
+		/// Opens the achievements screen.
+		/// </summary>
+		public void ShowAchievements()
+		{
+			ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.ACHIEVEMENT_DIALOG, null);
+		}
 	}
 }

@@ -151,10 +151,18 @@ namespace Common.ObjectManager
 
 		public RenderingStateFactory RenderingStateFactory { get; private set; }
 
+		/// <summary>The chat client (the side menu's chat panel).</summary>
+		public Common.Chat.SocketChatController SocketChatController { get; private set; }
+
+		/// <summary>The purchases with money, through the platform's store.</summary>
+		public Common.Store.StoreManager StoreManager { get; private set; }
+
 		void StartPlatform()
 		{
 			RenderingStateFactory = new RenderingStateFactory();
 			MetricsTracker = new TapjoyIntegration();
+			StoreManager = new Common.Store.StoreManager();
+			SocketChatController = new Common.Chat.SocketChatController();
 		}
 
 		/// <summary>The name of the data bundle beside the game's streaming assets.</summary>
@@ -203,8 +211,12 @@ namespace Common.ObjectManager
 			return Player != null;
 		}
 
+		/// <summary>The game's shops, whose offers are paid with the game's currencies.</summary>
+		public Common.Shop.ShopManager ShopManager { get; private set; }
+
 		void StartEconomy()
 		{
+			ShopManager = new Common.Shop.ShopManager();
 			InventoryManager = new InventoryManager();
 			MessageManager = new MessageManager();
 			ClientVariables = new ClientVariables();
@@ -243,6 +255,8 @@ namespace Common.ObjectManager
 				QuestList.Initialize(quests);
 			});
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
+			ShopManager.RequestShops();
+			StoreManager.RefreshStore();
 			GameServer.Send("building/all", null, village =>
 			{
 				foreach (JToken building in village["buildings"])

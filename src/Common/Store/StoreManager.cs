@@ -263,8 +263,8 @@ namespace Common.Store
                         // server returns a positive daily limit id.
                         if (dailyLimitId > 0)
                         {
-                            ObjectManagerHub.dataCenter.player.GetShopLimitManager().SetShopLimitStatus(dailyLimitId);
-                            ObjectManagerHub.dataCenter.transaction.AddTransactionMessage(item.sku, item.priceCurrency, item.priceDouble, dailyLimitId, key);
+                            ObjectManagerHub.Instance.ShopManager.SetShopLimitStatus(dailyLimitId);
+                            ObjectManagerHub.Instance.MetricsTracker.TrackValueEvent(item.sku, key, item.priceDouble, dailyLimitId, item.priceCurrency);
                             
                             if (ShopUtil.IsStarterPack(item))
                             {
@@ -352,6 +352,14 @@ namespace Common.Store
             _integration.PurchaseProduct(a_SKU);
         }
 
+        /// <summary>
+        /// Asks the platform store for the purchases it still holds; they come back as purchases.
+        /// </summary>
+        public void RestoreProducts()
+        {
+            _integration.RestorePurchases();
+        }
+
         public void Open()
         {
             SetProgressOngoangStatus(true);
@@ -406,7 +414,7 @@ namespace Common.Store
                         purchase = enumerator.Current;
                         // Only PENDING entries go out; SENT, VALIDATED and FAILED ones are left as
                         // they are.
-                        if (purchase.Status == StorePurchaseStatus.PENDING)
+                        if (purchase.Status == StorePurchaseStatus.NEW)
                         {
                             SendItemValidation(purchase);
                         }

@@ -24,7 +24,7 @@ namespace Common.Store
         {
             if (PurchaseCancelHandler != null)
             {
-                PurchaseCancelHandler(item.Id);
+                PurchaseCancelHandler(item.sku);
             }
         }
 
@@ -43,7 +43,7 @@ namespace Common.Store
             var receiptProgram = CreateForCurrentRegion();
             if (receiptProgram == null)
             {
-                cancel(storeItem.Id);
+                cancel(storeItem.sku);
                 return;
             }
 

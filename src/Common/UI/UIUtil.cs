@@ -33,6 +33,33 @@ namespace Common.UI
 		/// <summary>
 		/// Puts the button into the state; Disabled also stops it from taking clicks.
 		/// </summary>
+		/// <summary>
+		/// Shows the sprite on the object's UISprite at the depth, in full colour when selected,
+		/// dimmed otherwise (a tab).
+		/// </summary>
+		public static void UpdateSprite(GameObject go, string spriteName, int depth, bool selected)
+		{
+			UISprite sprite = go.GetComponentInChildren<UISprite>();
+			if (sprite != null)
+			{
+				sprite.spriteName = spriteName;
+				sprite.depth = depth;
+				sprite.alpha = selected ? 1f : 0.5f;
+			}
+		}
+
+		/// <summary>
+		/// Scrolls the grid's scroll view back to its start.
+		/// </summary>
+		public static void SetScrollViewOffsetToTop(UIGrid grid)
+		{
+			UIScrollView scrollView = NGUITools.FindInParents<UIScrollView>(grid.gameObject);
+			if (scrollView != null)
+			{
+				scrollView.ResetPosition();
+			}
+		}
+
 		public static void SetButtonState(UIButton button, UIButtonColor.State state)
 		{
 			button.isEnabled = state != UIButtonColor.State.Disabled;

@@ -198,7 +198,10 @@ namespace UnityEngine
 			{
 				t.rotation = rotation.Value;
 			}
-			clone.activatePending = false;
+			foreach (GameObject copy in map.Values.OfType<GameObject>())
+			{
+				copy.activatePending = false;
+			}
 			Engine.Activate(clone);
 			return map[original];
 		}

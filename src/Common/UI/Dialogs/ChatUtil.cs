@@ -50,7 +50,7 @@ namespace Common.UI.Dialogs
             }
             // Lines whose token is the local player's name get the locked tag; all others get the
             // clickable one.
-            return ApplyTag(result, ch.token != ObjectManagerHub.Instance.Player.GetName());
+            return ApplyTag(result, ch.token != ObjectManagerHub.Instance.Player.GetUsername());
         }
         
         public static string ApplyTag(string message, bool unlocked)
@@ -77,7 +77,7 @@ namespace Common.UI.Dialogs
             }
             
             //Open the chat dialog.
-            GameObject go = ObjectManagerHub.Instance.DialogManager.OpenDialogStatic(DIALOG_TYPE.SIDE_MENU_DIALOG, null, true, String.Empty, false);           
+            GameObject go = ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.SIDE_MENU_DIALOG, null, true, String.Empty, false);           
             
             // The socket chat controller must point at the component of the dialog just opened,
             // not any earlier one.
@@ -88,7 +88,7 @@ namespace Common.UI.Dialogs
             if (hideOverlay)
             {
                 // Hidden only after opening, so the controller binding above still happens.
-                ObjectManagerHub.Instance.DialogManager.SetDialogVisibility(DIALOG_TYPE.SIDE_MENU_DIALOG, false);
+                ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.SIDE_MENU_DIALOG, false);
             }
         }
     }

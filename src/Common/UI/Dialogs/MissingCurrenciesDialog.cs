@@ -51,7 +51,7 @@ namespace Common.UI.Dialogs
             {
                 // Only gold is shown; if several gold entries exist the last one wins, and with
                 // none the label keeps its existing text.
-                if (currency.id == CurrencyType.Gold)
+                if (currency.id == Common.Item.CURRENCY_IDs.GOLD)
                 {
                     this.goldAmount.text = TextUtil.FormatInteger(currency.amount);
                 }
@@ -63,7 +63,7 @@ namespace Common.UI.Dialogs
             // Makes the same call as a background click, then opens the shop dialog for shop 1 in
             // the normal state.
             UIExtension.OpenDialogForObject(this, string.Empty);
-            ObjectManagerHub.Instance.DialogManager.ShowDialog<ShopData, ShopAndState>(DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.Normal, ObjectManagerHub.Instance.shopManager.GetShop(1), 0), null, string.Empty, false);
+            ObjectManagerHub.Instance.DialogManager.ShowDialog<ShopData, ShopAndState>(DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.Normal, ObjectManagerHub.Instance.ShopManager.GetShop(1), 0), null, string.Empty, false);
         }
 
         public void OnBgClicked()

@@ -6,6 +6,7 @@ using Common.UI.Dialogs;
 using Common.Util;
 using Common.UI.Elements;
 using Common.ObjectManager;
+using Common.Settings;
 
 namespace Common.UI.Dialogs
 {
@@ -43,17 +44,17 @@ namespace Common.UI.Dialogs
 			joystick.OnToggle += OnToggleJoystick;
             chatNotification.OnToggle += OnToggleChatNotification;
 			ObjectManagerHub.Instance.ClientVariables.Dispatcher.AddListener<ClientData.VariablesFetchedEvent>(UpdateClientVariables);
-			EventDelegate.Add(toy.onClick, ObjectManagerHub.Instance.Loader.OnToyBoxClicked);
+			EventDelegate.Add(toy.onClick, ObjectManagerHub.Instance.ShowLoginUI);
 			EventDelegate.Add(redeemCoupon.onClick, SpawnCouponPopup);
 			// The loader's number is used first. The player's number is the fallback when it is
 			// null or empty.
-			if (string.IsNullOrEmpty(ObjectManagerHub.Instance.Loader.Npsn))
+			if (string.IsNullOrEmpty(ObjectManagerHub.Instance.Player.GetUsername()))
 			{
-				npsn.text = ObjectManagerHub.Instance.Player.GetNpsn();
+				npsn.text = ObjectManagerHub.Instance.Player.GetId();
 			}
 			else
 			{
-				npsn.text = ObjectManagerHub.Instance.Loader.Npsn;
+				npsn.text = ObjectManagerHub.Instance.Player.GetUsername();
 			}
 			EventDelegate.Add(switchAccount.onClick, OnSwitchAccountPressed);
 			clearDevice.gameObject.SetActive(false);
@@ -67,20 +68,20 @@ namespace Common.UI.Dialogs
 			
 			EnableButton(redeemCoupon, SettingsUtil.IsRedeemCouponAvailable());
 
-            bool enableGoogle = Application.platform == RuntimePlatform.Android && ObjectManagerHub.Instance.Loader.LoginType == WELVIVIK.NPLoginType.NPLoginTypeGooglePlus;
+            bool enableGoogle = Application.platform == RuntimePlatform.Android && WELVIVIK.NPAccount.Instance.GetLoginType() == WELVIVIK.NPLoginType.NPLoginTypeGooglePlus;
             EnableButton(googleLogOut, enableGoogle);
             EnableButton(goggleAchievements, enableGoogle);
             // Click handlers are added even on hidden buttons, and the hidden parent keeps them
             // out of reach.
-            EventDelegate.Add(googleLogOut.onClick, ObjectManagerHub.Instance.Loader.SignOut);
-            EventDelegate.Add(goggleAchievements.onClick, ObjectManagerHub.Instance.achievements.ShowAchievements);
+            EventDelegate.Add(googleLogOut.onClick, ObjectManagerHub.Instance.GotoTitle);
+            EventDelegate.Add(goggleAchievements.onClick, ObjectManagerHub.Instance.AchievementManager.ShowAchievements);
 
             UpdateToyState();
             Common.EventManagement.Events.Instance.AddListener<Toy.ToyEvent>(UpdateToyState);
 
             bool enableGameCenter = Application.platform == RuntimePlatform.IPhonePlayer;
             EnableButton(gameCenter, enableGameCenter);
-            EventDelegate.Add(gameCenter.onClick, ObjectManagerHub.Instance.achievements.ShowAchievements);
+            EventDelegate.Add(gameCenter.onClick, ObjectManagerHub.Instance.AchievementManager.ShowAchievements);
 		}
 
         private void EnableButton(UIButton button, bool enable)
@@ -94,12 +95,12 @@ namespace Common.UI.Dialogs
 		{
             // A null event means a direct call, as in Awake. Of the toy events, only
             // USER_INFO_CHANGED refreshes the label.
-            if (e != null && e.Type != TOY_EVENT_TYPE.USER_INFO_CHANGED)
+            if (e != null && e.toyEventType != TOY_EVENT_TYPE.USER_INFO_CHANGED)
             {
                 return;
             }
 
-			if (ObjectManagerHub.Instance.Loader.LoginType != WELVIVIK.NPLoginType.NPLoginTypeGuest)
+			if (WELVIVIK.NPAccount.Instance.GetLoginType() != WELVIVIK.NPLoginType.NPLoginTypeGuest)
 			{
 				switchAccountLabel.text = LocaUtil.GetText("switch_account");
 			}
@@ -126,10 +127,10 @@ namespace Common.UI.Dialogs
 			// Music and sound are stored inverted: the toggle's on state is the negation of
 			// IsMusicOn/IsSoundOn, and OnToggleMusic/OnToggleSound write back !on. Joystick and
 			// chat notices are not inverted, so keep each pair matching.
-			bool isMusicOn = !ObjectManagerHub.Instance.ClientData.IsMusicOn();
-			bool isSoundOn = !ObjectManagerHub.Instance.ClientData.IsSoundOn();
-			bool isJoystickOn = ObjectManagerHub.Instance.ClientData.IsJoystickOn();
-            bool isChatNotificationOn = ObjectManagerHub.Instance.ClientData.IsChatNotificationOn();
+			bool isMusicOn = !ObjectManagerHub.Instance.ClientVariables.IsMusicOn();
+			bool isSoundOn = !ObjectManagerHub.Instance.ClientVariables.IsSoundOn();
+			bool isJoystickOn = ObjectManagerHub.Instance.ClientVariables.IsJoystickOn();
+            bool isChatNotificationOn = ObjectManagerHub.Instance.ClientVariables.IsChatNotificationOn();
 
             music.Toggle(isMusicOn);
 			sound.Toggle(isSoundOn);
@@ -139,32 +140,32 @@ namespace Common.UI.Dialogs
 		
 		private void OnToggleMusic(bool on)
 		{
-			ObjectManagerHub.Instance.ClientData.SetMusicOn(!on);
+			ObjectManagerHub.Instance.ClientVariables.SetMusicOn(!on);
 		}
 		
 		private void OnToggleSound(bool on)
 		{
-			ObjectManagerHub.Instance.ClientData.SetSoundOn(!on);
+			ObjectManagerHub.Instance.ClientVariables.SetSoundOn(!on);
 		}
 		
 		private void OnToggleJoystick(bool on)
 		{
-			ObjectManagerHub.Instance.ClientData.SetJoystickOn(on);
+			ObjectManagerHub.Instance.ClientVariables.SetJoystickOn(on);
 		}
 
         private void OnToggleChatNotification(bool on)
         {
-            ObjectManagerHub.Instance.ClientData.SetChatNotificationOn(on);
+            ObjectManagerHub.Instance.ClientVariables.SetChatNotificationOn(on);
             notification.Toggle(on);
         }
 		public void OnRestorePurchase()
 		{
-			ObjectManagerHub.Instance.Store.RestoreProducts();	
+			ObjectManagerHub.Instance.StoreManager.RestoreProducts();	
 		}
 		
 		public void OnCreditsPressed()
 		{
-            ObjectManagerHub.Instance.DialogManager.CreateDialog(DIALOG_TYPE.CREDITS, gameObject, true, string.Empty, false);
+            ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.CREDITS, gameObject, true, string.Empty, false);
 		}
 		
 		private void OnClearDevicePressed()
@@ -177,7 +178,7 @@ namespace Common.UI.Dialogs
 			PlayerPrefs.DeleteKey(GameConstants.GKEY_DEVICE_ID);
 			// Boots only after the key is gone, so the client starts without a stored device ID.
 			// The listener is added first so it catches the resulting toy event.
-			ObjectManagerHub.Instance.Loader.BootClient();
+			ObjectManagerHub.Instance.GotoTitle();
 		}
 		
 		private void OnSwitchAccountPressed()
@@ -188,20 +189,20 @@ namespace Common.UI.Dialogs
 			data.hardPasswordReset = false;
 			
 			// Guests keep the dialog's default texts.
-			if (ObjectManagerHub.Instance.Loader.LoginType != WELVIVIK.NPLoginType.NPLoginTypeGuest)
+			if (WELVIVIK.NPAccount.Instance.GetLoginType() != WELVIVIK.NPLoginType.NPLoginTypeGuest)
 			{
 				data.mainTextTitle = "unlink_title";
 				data.mainTextContent = "unlink_subtitle";
 				data.toyText = "switch_account";
 			}
 			
-			ObjectManagerHub.Instance.DialogManager.CreateDialog<ToyLoginDataRef, ToyLoginData>(DIALOG_TYPE.TOY_LOGIN, data, gameObject, string.Empty, false);	
+			ObjectManagerHub.Instance.DialogManager.ShowDialog<ToyLoginDataRef, ToyLoginData>(DIALOG_TYPE.TOY_LOGIN, data, gameObject, string.Empty, false);	
 		}
 		
 		private void OnToyEvent(Toy.ToyEvent e)
 		{
-			Common.Util.Logger.Log("Toy Event: " + e.Type, LoggerCategory.NO_CATEGORY);
-			if (e.Type == TOY_EVENT_TYPE.NOT_INITIALIZED)
+			Common.Util.Logger.Log("Toy Event: " + e.toyEventType, LoggerCategory.NO_CATEGORY);
+			if (e.toyEventType == TOY_EVENT_TYPE.NOT_INITIALIZED)
 			{
 				GameObject pop = PopUpUtil.ShowPopUp("TOY_TITLE", "TOY_ERROR_DEEP_TEXT",
 				                                     null, string.Empty, 
@@ -214,7 +215,7 @@ namespace Common.UI.Dialogs
 		
 		private void SpawnCouponPopup()
 		{
-			ObjectManagerHub.Instance.DialogManager.CreateDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG, gameObject, true, string.Empty, false);		
+			ObjectManagerHub.Instance.DialogManager.ShowDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG, gameObject, true, string.Empty, false);		
 		}
 		
         private void OnDestroy()

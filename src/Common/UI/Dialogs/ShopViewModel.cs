@@ -75,7 +75,7 @@ namespace Common.UI.Dialogs
 
             Events.Instance.AddListener<SelectedUIEvent> (OnSelected);
 
-            ObjectManagerHub.Instance.Dispatcher.AddListener<ShopEvent>(OnShop);
+            ObjectManagerHub.Instance.ShopManager.Dispatcher.AddListener<ShopEvent>(OnShop);
 
             // Without ShopData the screen opens as SkullsOnly and currentShop stays null, so
             // OnShop ignores every event.
@@ -154,6 +154,34 @@ namespace Common.UI.Dialogs
             }
         }
 
+        /// <summary>
+        /// Shows the shop's offers: a new offer gets its cell in the slot grid and its tab a
+        /// toggle in the tab grid; an offer already shown is refreshed (after a purchase).
+        /// </summary>
+        void UpdateSlots()
+        {
+            foreach (Slot slot in currentShop.GetSlots())
+            {
+                int id = slot.GetSlotData().id;
+                if (!slots.ContainsKey(id))
+                {
+                    slots[id] = NGUITools.AddChild(slotGrid.gameObject, slotPrefab).GetComponent<SlotRef>();
+                }
+                slots[id].SetData(slot);
+
+                int slotTab = slot.GetSlotData().tab;
+                if (!tabs.ContainsKey(slotTab))
+                {
+                    TabRef tabRef = NGUITools.AddChild(tabGrid.gameObject, tabPrefab).GetComponent<TabRef>();
+                    tabRef.tab = slotTab;
+                    EventDelegate.Add(tabRef.GetComponent<UIToggle>().onChange, OnTabSelected);
+                    tabs[slotTab] = tabRef;
+                }
+            }
+            slotGrid.Reposition();
+            tabGrid.Reposition();
+        }
+
         void SetActiveState(bool aNormal, bool aTab, bool aShop, bool aStore, bool aDailyOffer)
         {
             normal.SetActive(aNormal);
@@ -171,7 +199,7 @@ namespace Common.UI.Dialogs
 
             switch (e.GetEventType())
             {
-                case SHOP_EVENT_TYPE.BUY:
+                case SHOP_EVENT_TYPE.UPDATE:
                     UpdateSlots();
                     break;
             }
@@ -240,7 +268,7 @@ namespace Common.UI.Dialogs
             if (info != null)
                 SetInfo(info.GetInfoText());
             else
-                SetInfo();
+                SetInfo(null);
         }
 
 
@@ -252,8 +280,8 @@ namespace Common.UI.Dialogs
             // The hub or its dispatcher may already be gone when this object is destroyed.
             if (ObjectManagerHub.Instance != null)
             {
-                if (ObjectManagerHub.Instance.Dispatcher != null)
-                    ObjectManagerHub.Instance.Dispatcher.RemoveListener<ShopEvent>(OnShop);
+                if (ObjectManagerHub.Instance.ShopManager.Dispatcher != null)
+                    ObjectManagerHub.Instance.ShopManager.Dispatcher.RemoveListener<ShopEvent>(OnShop);
             }
         }
 
@@ -330,7 +358,7 @@ namespace Common.UI.Dialogs
 
         protected virtual void UpdateData()
         {
-            footer.text = slot.GetItemID().Localize();
+            footer.text = LocaUtil.Localize(slot.GetItemID());
             header.text = slot.GetTitle();
 
             icon.spriteName = slot.GetItemID();
@@ -341,7 +369,7 @@ namespace Common.UI.Dialogs
             // stack hero objects.
             if (heroObject != null)
             {
-                hero.Destroy();
+                hero.RemoveSceneObject(heroObject);
                 hero = null;
                 Destroy(heroObject);
                 heroObject = null;
@@ -356,7 +384,7 @@ namespace Common.UI.Dialogs
                     if (slot.GetSlotData().result.costumes.Count > 0)
                     {
                         var om = ObjectManagerHub.Instance;
-                        var hManager = om.heroes;
+                        var hManager = om.HeroManager;
                         var firstHero = hManager.GetActiveHero();
                         if (firstHero == null)
                             hero = Util.HeroUtil.CreateSilentHero();
@@ -366,7 +394,7 @@ namespace Common.UI.Dialogs
                         }
 
                         (hero as Hero.SilentHero).UnequipNonHandItems();
-                        hero.SetHeroCostume(slot.GetSlotData().result.costumes[0], true);
+                        hero.getHeroData().equippedCostume = slot.GetSlotData().result.costumes[0];
                     }
                     else
                         hero = new Hero.SilentHero(slot.GetSlotData().heroResults[0]);
@@ -382,7 +410,7 @@ namespace Common.UI.Dialogs
                         var uiMask = heroObject.AddComponent<UIClippedMesh>();
                     }
 
-                    hero.AddToGameObject(heroObject);
+                    hero.SetSceneObject(heroObject);
 
                     // Every child is moved onto heroCenter's layer so the whole preview renders
                     // alongside heroCenter.
@@ -439,9 +467,9 @@ namespace Common.UI.Dialogs
                 if (particles != null)
                 {
                     var om = ObjectManagerHub.Instance;
-                    var sfx = om.sfx;
+                    var sfx = om.SFXM;
 
-                    om.sfx.PlayExclusiveLibrarySound(global::SoundEffectRef.SHOP_BUY_SLOT, Vector3.zero, Game.Audio.SoundChannelType.UI);
+                    om.SFXM.PlayExclusiveLibrarySound(Game.Audio.SoundEffectType.UIPayGold, Vector3.zero, Game.Audio.SoundChannelType.UI, 0f);
 
                     particles.SetActive(true);
                     var systems = GetComponentsInChildren<ParticleSystem>(true);
@@ -464,7 +492,7 @@ namespace Common.UI.Dialogs
             if (starting)
             {
                 if (heroObject != null)
-                    heroObject.GetComponent<Animator>().SetTrigger(Args.POP);
+                    heroObject.GetComponent<Animator>().SetTrigger("Pop");
             }
         }
 
