@@ -1,5 +1,6 @@
 using Common.Item;
 using Common.ObjectManager;
+using Common.Shop;
 using Common.UI;
 using Common.UI.Dialogs;
 using Common.Util;
@@ -48,6 +49,24 @@ namespace Game.Tests
 		static void Click(GameObject root, string path)
 		{
 			Click(root.transform.Find(path));
+		}
+
+		static UIButton[] PopupButtons(ObjectManagerHub hub, DIALOG_TYPE type)
+		{
+			return hub.DialogManager.GetDialog(type).transform.Find("Buttons").GetComponentsInChildren<UIButton>();
+		}
+
+		/// <summary>The shop as its village trigger opens it, on its first tab.</summary>
+		static ShopViewModel OpenShop(ObjectManagerHub hub)
+		{
+			GameObject shop = hub.DialogManager.ShowDialog<ShopData, ShopAndState>(DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.Normal, hub.ShopManager.GetShop(1), 0), null);
+			Engine.Run(2);
+			return shop.GetComponent<ShopViewModel>();
+		}
+
+		static UIButton Price(ShopViewModel shop, int slot)
+		{
+			return shop.slotGrid.GetComponentsInChildren<SlotRef>(true)[slot].priceButton;
 		}
 
 		static string PopupHeader(ObjectManagerHub hub)
@@ -124,6 +143,64 @@ namespace Game.Tests
 			Assert.False(hub.ClientVariables.IsMusicOn());
 			Assert.False(hub.ClientVariables.IsJoystickOn());
 			Assert.True(hub.ClientVariables.IsSoundOn());
+		}
+	
+		[Fact]
+		public void ShopShowsItsOffersAndSellsOneForTheGamesCurrencyOrSendsThePlayerToTheMissingCurrencies()
+		{
+			StartGame();
+			Ask("inventory/set", "{ '0': 100 }");
+			ObjectManagerHub hub = StartGame(true);
+			ShopViewModel shop = OpenShop(hub);
+			Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(shop.slotGrid.GetComponentsInChildren<SlotRef>(true), slot => slot.gameObject.activeSelf));
+			Assert.Equal("50 40", Price(shop, 0).GetComponentInChildren<UILabel>().text);
+
+			Click(Price(shop, 0));
+			Click(PopupButtons(hub, DIALOG_TYPE.GENERIC_POPUP_DIALOG)[1]);
+			Assert.Equal(60, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 3));
+			Assert.Equal(60, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+
+			Click(Price(shop, 1));
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.MISSING_CURRENCIES_DIALOG));
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MISSING_CURRENCIES_DIALOG), "ToShop");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.MISSING_CURRENCIES_DIALOG));
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.SHOP_DIALOG));
+			Assert.False(hub.InventoryManager.GetInventory().HasItems(320, 1));
+		}
+
+		[Fact]
+		public void APurchaseWithMoneyAsksTheBirthDateRefusesAMinorAndAnUnpaidAnswerGrantsNothing()
+		{
+			ObjectManagerHub hub = StartGame();
+			// The account the Japanese store's age check applies to.
+			PlayerPrefs.SetString(ToySdk.ToyClient.DeviceAccountKey, "gagnamprod@highrise.cyletix.com");
+			ShopViewModel shop = OpenShop(hub);
+			Click(shop.tabGrid.GetComponentsInChildren<TabRef>()[1]);
+			Assert.True(Price(shop, 2).gameObject.activeInHierarchy);
+
+			int year = System.DateTime.Now.Year;
+			Click(Price(shop, 2));
+			AgeVerification age = hub.DialogManager.GetDialog(DIALOG_TYPE.AGE_VERIFICATION_DIALOG).GetComponentInChildren<AgeVerification>();
+			Assert.False(PopupButtons(hub, DIALOG_TYPE.AGE_VERIFICATION_DIALOG)[0].isEnabled);
+			age.month.value = "6";
+			age.year.value = (year - 10).ToString();
+			Click(PopupButtons(hub, DIALOG_TYPE.AGE_VERIFICATION_DIALOG)[0]);
+			Assert.Equal((year - 10) + "-06-01", Ask("player/get", null).Value<string>("birthday"));
+			Assert.Equal(LocaUtil.Localize("age_under_20_title"), PopupHeader(hub));
+
+			// No: the date is given anew, and the store takes the adult's purchase to the server.
+			Click(PopupButtons(hub, DIALOG_TYPE.GENERIC_POPUP_DIALOG)[0]);
+			age = hub.DialogManager.GetDialog(DIALOG_TYPE.AGE_VERIFICATION_DIALOG).GetComponentInChildren<AgeVerification>();
+			Assert.Equal("6", age.month.value);
+			age.year.value = (year - 30).ToString();
+			Click(PopupButtons(hub, DIALOG_TYPE.AGE_VERIFICATION_DIALOG)[0]);
+			Assert.Equal((year - 30) + "-06-01", Ask("player/get", null).Value<string>("birthday"));
+			Assert.Equal("s29722", PopupHeader(hub));
+
+			Assert.Equal(0, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
+			Assert.Equal(0, Ask("inventory/get", null)["currencies"][2].Value<int>("amount"));
+			Assert.True(hub.StoreManager.IsStorePaymentRunning);
 		}
 	}
 }

@@ -32,7 +32,7 @@ namespace Common.Util
 			UILabel label = button.GetComponentInChildren<UILabel>();
 			if (label != null)
 			{
-				label.text = originalCost > cost ? TextUtil.FormatInteger(originalCost) + " " + TextUtil.FormatInteger(cost) : TextUtil.FormatInteger(cost);
+				label.text = originalCost > cost ? originalCost + " " + cost : cost.ToString();
 			}
 			UISprite icon = button.GetComponentInChildren<UISprite>();
 			if (icon != null)
