@@ -201,6 +201,13 @@ namespace Game.Tests
 			Assert.Equal(0, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
 			Assert.Equal(0, Ask("inventory/get", null)["currencies"][2].Value<int>("amount"));
 			Assert.True(hub.StoreManager.IsStorePaymentRunning);
+
+			// The restricted account sees its paid currency in the settings.
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Settings/Inactive");
+			Click(menu, "Tabs/Settings/Content/PaidCurrencyInfo");
+			Assert.Equal(LocaUtil.Localize("paid_currency_text", "%AMOUNT%", "0"), hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG).GetComponent<PopUpViewModel>().text.text);
 		}
 	}
 }
