@@ -46,6 +46,10 @@ namespace Server
       { "VariableChangeRequest", "player/set_variable" },
       { "setplayername/add", "player/set_nickname" },
       { Common.Social.FriendManager.RespondCommand, "player/respond_friend" },
+      { Common.Social.FriendManager.AllCommand, "player/friends" },
+      { Common.Social.FriendManager.FindCommand, "player/find_player" },
+      { Common.Social.FriendManager.RequestCommand, "player/request_friend" },
+      { Common.Social.FriendManager.RemoveCommand, "player/remove_friend" },
       { Helpers.StringTable.GetString2(28071), "store/catalog" },
       { Helpers.StringTable.GetString2(28322), "store/validate" }
     };

@@ -123,6 +123,11 @@ namespace SimpleJSON
 			set { list.Add(value); }
 		}
 
+		public int Count
+		{
+			get { return list.Count; }
+		}
+
 		public void Add(JSONNode item)
 		{
 			list.Add(item);

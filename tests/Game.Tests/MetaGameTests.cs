@@ -48,7 +48,12 @@ namespace Game.Tests
 
 		static void Click(GameObject root, string path)
 		{
-			Click(root.transform.Find(path));
+			Click(root.transform, path);
+		}
+
+		static void Click(Transform root, string path)
+		{
+			Click(root.Find(path));
 		}
 
 		static UIButton[] PopupButtons(ObjectManagerHub hub, DIALOG_TYPE type)
@@ -208,6 +213,62 @@ namespace Game.Tests
 			Click(menu, "Tabs/Settings/Inactive");
 			Click(menu, "Tabs/Settings/Content/PaidCurrencyInfo");
 			Assert.Equal(LocaUtil.Localize("paid_currency_text", "%AMOUNT%", "0"), hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG).GetComponent<PopUpViewModel>().text.text);
+		}
+	
+		/// <summary>Runs the commands on the server as another player, then as the player again.</summary>
+		static void AsPlayer(string playerId, ObjectManagerHub hub, System.Action commands)
+		{
+			Server.DServer.RequestHandler.Server.SetUserId(playerId);
+			commands();
+			Server.DServer.RequestHandler.Server.SetUserId(hub.Player.GetId());
+		}
+
+		[Fact]
+		public void FriendsAreRequestedFromThePlayersOptionsAcceptedFromTheMailboxAndWhisperedInTheChat()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("setplayername/add", "{ userName: 'ann' }");
+			AsPlayer("bob-id", hub, () => Ask("setplayername/add", "{ userName: 'bob' }"));
+
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Chat/Inactive");
+			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
+			options.SetPlayerName("bob");
+			Engine.Run(1);
+			Assert.Equal("bob", options.selectedPlayer.text);
+			Transform buttons = options.buttonGrid.transform;
+			Assert.False(buttons.Find("Remove").gameObject.activeSelf);
+			Click(buttons, "Add");
+			Assert.Equal("Friend Added", PopupHeader(hub));
+			Assert.True(hub.FriendManager.HaveISentRequest("bob-id"));
+
+			Click(buttons, "Whisper");
+			ChatUIController chat = menu.GetComponent<ChatUIController>();
+			chat.input.value = "hello bob";
+			Click(menu, "Tabs/Chat/Content/Send");
+			Assert.Contains("hello bob", chat.chatLog.text);
+			Assert.Equal(string.Empty, chat.input.value);
+
+			AsPlayer("bob-id", hub, () =>
+			{
+				JObject request = (JObject)Ask("message/getMessageList", null)["messages"][0];
+				Assert.Equal((int)MessageUtil.MessageType.FriendRequest, request.Value<int>("type"));
+				Assert.Equal(hub.Player.GetId(), request["attachments"][0].Value<string>(CommonStrings.FRIEND_ID));
+				Ask("friend/request", "{ friendId: '" + hub.Player.GetId() + "' }");
+			});
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			Assert.False(hub.FriendManager.IsFriend("bob-id"));
+			Click(mailbox.GetComponentInChildren<MessageReference>().transform, "Claim");
+			Assert.True(hub.FriendManager.IsFriend("bob-id"));
+			AsPlayer("bob-id", hub, () => Assert.Equal(hub.Player.GetId(), Ask("friend/all", null)["friends"][0].Value<string>()));
+
+			// The device's account has no social network, so its friend list is not offered.
+			Click(menu, "Tabs/Social/Inactive");
+			Assert.False(menu.transform.Find("Tabs/Social/Content/Network").gameObject.activeSelf);
 		}
 	}
 }

@@ -205,6 +205,9 @@ namespace Common.ObjectManager
 		/// <summary>The player's friends (friend requests answered from the mailbox).</summary>
 		public FriendManager FriendManager { get; private set; }
 
+		/// <summary>The platform account's social network.</summary>
+		public SocialManager SocialManager { get; private set; }
+
 		/// <summary>Friend events are tracked for a logged-in player.</summary>
 		public bool IsFriendTrackingEnabled()
 		{
@@ -222,6 +225,7 @@ namespace Common.ObjectManager
 			ClientVariables = new ClientVariables();
 			CacheManager = new CacheManager();
 			FriendManager = new FriendManager();
+			SocialManager = new SocialManager();
 		}
 
 		/// <summary>
@@ -256,6 +260,7 @@ namespace Common.ObjectManager
 			});
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
 			ShopManager.RequestShops();
+			FriendManager.RequestFriends();
 			StoreManager.RefreshStore();
 			GameServer.Send("building/all", null, village =>
 			{

@@ -78,6 +78,36 @@ namespace Server.DServer
 			}
 		}
 
+		private string player = string.Empty;
+
+		public override void Load(string gameId)
+		{
+			player = gameId;
+			base.Load(gameId);
+		}
+
+		/// <summary>
+		/// Puts a new message into a player's mailbox: the current player's, or another's as it
+		/// is stored.
+		/// </summary>
+		public void Deliver(string playerId, int type, JArray attachments, string sender)
+		{
+			string stored = playerId == player ? null : ReadPreference(playerId);
+			JObject mailbox = playerId == player ? Data : (string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored));
+			JArray messages = (JArray)mailbox[RequestHelper.Message.Param.MESSAGE_LIST];
+			int id = messages.OfType<JObject>().Select(message => message.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
+			messages.Add(new JObject
+			{
+				{ "id", id }, { "type", type }, { "sender", sender }, { "is_read", false },
+				{ "timestamp", (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+				{ "attachments", attachments }, { "meta_data", new JObject { { "data", new JObject { { CommonStrings.RENAME_ME, sender } } } } }
+			});
+			if (playerId != player)
+			{
+				WritePreference(playerId, mailbox.ToString(Newtonsoft.Json.Formatting.None));
+			}
+		}
+
 		private static void Grant(JObject message)
 		{
 			foreach (JObject attachment in message.Value<JArray>("attachments") ?? new JArray())

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Common.Item;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -54,6 +55,10 @@ namespace Server.DServer
 					{"setBirthdate",4},
 					{"redeemCoupon",5},
 					{"respond_friend",6},
+					{"friends",7},
+					{"find_player",8},
+					{"request_friend",9},
+					{"remove_friend",10},
 				};
 			}
 			int enumValue;
@@ -99,18 +104,53 @@ namespace Server.DServer
 						break;
 
 					case 6:
-						JArray friends = (JArray)Data["friends"];
-						string friend = param.Value<string>("name");
-						if (friend == null)
+						// The requester (friendId) and the player become each other's friends,
+						// and the requester's mailbox tells of it.
+						string friend = param.Value<string>("friendId");
+						if (string.IsNullOrEmpty(friend))
 						{
 							return false;
 						}
-						if (!friends.Contains(friend))
-						{
-							friends.Add(friend);
-						}
-						request.HandleResponse(new JObject { { "friends", friends.DeepClone() } });
+						AddFriend(Data, friend);
+						JObject requester = Record(friend);
+						AddFriend(requester, player);
+						WritePreference(friend, requester.ToString(Newtonsoft.Json.Formatting.None));
+						Handler<MessageHandler>().Deliver(friend, (int)Common.Util.MessageUtil.MessageType.FriendRequestAccepted, new JArray(), Data.Value<string>("nickname"));
+						goto case 7;
+
+					case 7:
+						request.HandleResponse(new JObject { { "friends", Data["friends"].DeepClone() } });
 						break;
+
+					case 8:
+						// The player of that nickname, if any.
+						string name = param.Value<string>("name") ?? string.Empty;
+						string owner = ReadPreference("name:" + name.ToLower());
+						request.HandleResponse(string.IsNullOrEmpty(owner) ? new JObject() : new JObject { { Common.Social.FriendManager.PLAYER_KEY, new JObject { { "id", owner }, { "screenName", Record(owner).Value<string>("nickname") } } } });
+						break;
+
+					case 9:
+						// A friend request reaches the other player's mailbox; a full friend list
+						// sends none.
+						string other = param.Value<string>("friendId");
+						if (string.IsNullOrEmpty(other) || other == player || ((JArray)Data["friends"]).Count >= MaxFriends)
+						{
+							request.HandleResponse(Error("cannot send a friend request to " + other));
+							break;
+						}
+						string nickname = Data.Value<string>("nickname");
+						Handler<MessageHandler>().Deliver(other, (int)Common.Util.MessageUtil.MessageType.FriendRequest,
+							new JArray { new JObject { { "messageType", 4 }, { Common.Util.CommonStrings.FRIEND_ID, player }, { Common.Util.CommonStrings.RENAME_ME, nickname } } }, nickname);
+						request.HandleResponse(new JObject());
+						break;
+
+					case 10:
+						JToken removed = ((JArray)Data["friends"]).FirstOrDefault(f => f.Value<string>() == param.Value<string>("friendId"));
+						if (removed != null)
+						{
+							removed.Remove();
+						}
+						goto case 7;
 
 					default:
 						return false;
@@ -122,6 +162,25 @@ namespace Server.DServer
 			}
 
 			return true;
+		}
+
+		/// <summary>The most friends a player may have.</summary>
+		public const int MaxFriends = 50;
+
+		private static void AddFriend(JObject record, string friend)
+		{
+			JArray friends = (JArray)record["friends"];
+			if (!friends.Any(f => f.Value<string>() == friend))
+			{
+				friends.Add(friend);
+			}
+		}
+
+		/// <summary>Another player's record, as stored (a new player's when none is).</summary>
+		private JObject Record(string playerId)
+		{
+			string stored = ReadPreference(playerId);
+			return string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored);
 		}
 
 		private bool SetNickname(string name, Request request)

@@ -65,9 +65,11 @@ namespace Common.UI.Dialogs
 		private void Redraw()
 		{
 			StringBuilder text = new StringBuilder();
+			// A player's line is the sender's link (ChatUtil) followed by the message; a line of
+			// no sender is the message itself.
 			for (int i = 0; i < entries.Count; i++)
 			{
-				text.AppendLine(ChatUtil.FormatChatLine(entries[i], i));
+				text.AppendLine(entries[i].token == null ? ChatUtil.FormatChatLine(entries[i], i) : ChatUtil.FormatChatLine(entries[i], i) + " " + entries[i].message);
 			}
 			chatLog.text = text.ToString();
 		}

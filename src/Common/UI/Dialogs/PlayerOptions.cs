@@ -30,7 +30,7 @@ namespace Common.UI.Dialogs
             // Found in a parent; whispering goes through this controller.
             _chatController = NGUITools.FindInParents<ChatUIController>(gameObject);
             //watch for friend updates
-            ObjectManagerHub.Instance.NetworkingManager.Dispatcher.AddListener<FriendEvent>(OnUsersChanged);
+            ObjectManagerHub.Instance.FriendManager.Dispatcher.AddListener<FriendEvent>(OnUsersChanged);
             
             // Each binding gets exactly one click handler chosen by its type.
             foreach (var b in buttons)
@@ -83,16 +83,16 @@ namespace Common.UI.Dialogs
                             break;
                         case ButtonType.Add:
                             // Add shows only for a non-friend with no request already sent.
-                            button.button.gameObject.SetActive(!ObjectManagerHub.Instance.FriendManager.AmIFriend(_selectedPlayer.GetPlayerGuid()) && !ObjectManagerHub.Instance.FriendManager.HaveISentRequest(_selectedPlayer.GetPlayerGuid()));
+                            button.button.gameObject.SetActive(!ObjectManagerHub.Instance.FriendManager.IsFriend(_selectedPlayer.GetPlayerGuid()) && !ObjectManagerHub.Instance.FriendManager.HaveISentRequest(_selectedPlayer.GetPlayerGuid()));
                             break;
                         case ButtonType.Remove:
                             // Remove shows only while a sent request is still pending, not for
                             // accepted friends.
-                            button.button.gameObject.SetActive(!ObjectManagerHub.Instance.FriendManager.AmIFriend(_selectedPlayer.GetPlayerGuid()) && ObjectManagerHub.Instance.FriendManager.HaveISentRequest(_selectedPlayer.GetPlayerGuid()));
+                            button.button.gameObject.SetActive(!ObjectManagerHub.Instance.FriendManager.IsFriend(_selectedPlayer.GetPlayerGuid()) && ObjectManagerHub.Instance.FriendManager.HaveISentRequest(_selectedPlayer.GetPlayerGuid()));
                             break;
                         case ButtonType.Whisper:
                             // Whisper shows only for players who aren't friends.
-                            button.button.gameObject.SetActive(!ObjectManagerHub.Instance.FriendManager.AmIFriend(_selectedPlayer.GetPlayerGuid()));
+                            button.button.gameObject.SetActive(!ObjectManagerHub.Instance.FriendManager.IsFriend(_selectedPlayer.GetPlayerGuid()));
                             break;
                     }
                     
@@ -243,9 +243,9 @@ namespace Common.UI.Dialogs
 
 	    protected void OnDestroy()
 	    {
-            if (ObjectManagerHub.Instance.FriendManager != null && ObjectManagerHub.Instance.NetworkingManager.Dispatcher != null)
+            if (ObjectManagerHub.Instance.FriendManager != null && ObjectManagerHub.Instance.FriendManager.Dispatcher != null)
             {
-	            ObjectManagerHub.Instance.NetworkingManager.Dispatcher.RemoveListener<FriendEvent>(OnUsersChanged);
+	            ObjectManagerHub.Instance.FriendManager.Dispatcher.RemoveListener<FriendEvent>(OnUsersChanged);
             }
 	    }
 

@@ -23,7 +23,7 @@ namespace Common.UI.Dialogs
 		public override void InitViewModel()
 		{
 			// The tab icon sprite name comes from the login type.
-			tabIcon.spriteName = ToyUtil.GetLoginTypeLabel(ObjectManagerHub.Instance.socialManager.loginType);
+			tabIcon.spriteName = ToyUtil.GetLoginTypeLabel(ObjectManagerHub.Instance.SocialManager.loginType);
 			list.OnFormatCustom += OnFormatTexture;
 
 			EventDelegate.Add(socialTab.onClick, UpdateFriendsAndOpen);
@@ -38,7 +38,7 @@ namespace Common.UI.Dialogs
 			friendsContainer.SetActive(true);
 			// The status shows only while the list is empty, so an old list hides "Loading...".
 			EnableStatusWithKey("Loading...");
-			ObjectManagerHub.Instance.socialManager.GetFriends(OnFriendsReceived);
+			ObjectManagerHub.Instance.SocialManager.GetFriends(OnFriendsReceived);
 		}
 
 		private void CloseList()
@@ -50,7 +50,7 @@ namespace Common.UI.Dialogs
 		}
 
 		/// <summary>
-		/// Callback for ObjectManagerHub.Instance.socialManager.GetFriends
+		/// Callback for ObjectManagerHub.Instance.SocialManager.GetFriends
 		/// </summary>
 		private void OnFriendsReceived(List<SocialPlayer> socialFriends)
 		{
