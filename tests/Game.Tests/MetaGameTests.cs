@@ -1,5 +1,9 @@
 using Common.Item;
 using Common.ObjectManager;
+using Common.Quest;
+using Common.Dungeon;
+using Game.Core;
+using Game.Level;
 using Common.Shop;
 using Common.UI;
 using Common.UI.Dialogs;
@@ -269,6 +273,64 @@ namespace Game.Tests
 			// The device's account has no social network, so its friend list is not offered.
 			Click(menu, "Tabs/Social/Inactive");
 			Assert.False(menu.transform.Find("Tabs/Social/Content/Network").gameObject.activeSelf);
+		}
+	
+		/// <summary>A dungeon floor as its scene holds it (FloorScene), entered by the logged-in player.</summary>
+		static void EnterFloor()
+		{
+			DungeonInstance.Create(1, 0).StartDungeon();
+			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
+			new GameObject("PlayerSpawn");
+			FloorParams floorParams = new GameObject("FloorParams").AddComponent<FloorParams>();
+			floorParams.dungeonPackNames = new[] { "Crypt" };
+			GameObject scene = new GameObject("GameManager");
+			scene.SetActive(false);
+			GameManager manager = scene.AddComponent<GameManager>();
+			manager.cameraPrefab = Resources.Load<GameObject>("Prefabs/GameCamera");
+			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
+			manager.floorParams = floorParams;
+			scene.SetActive(true);
+			Engine.Run(2);
+		}
+
+		[Fact]
+		public void QuestsComeFromTheServerCountTheGamesEventsAndShowTheirRewardsAndNewQuestsInTheDungeon()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("quest/set", @"{
+				story: [ { id: 1, idString: 'quest_skulls', objective: { type: 3, tag: 'SKULLS', targetValue: 5 }, bundle_content: { currencies: [ { id: 0, amount: 30 } ] } } ],
+				daily: [ { id: 2, idString: 'daily_keep', objective: { type: 2, tag: 'KEEP', targetValue: 2 } } ] }");
+			Ask("message/set", @"{ messages: [
+				{ id: 1, type: 5, attachments: [ { messageType: 1, id: 2, amount: 5 } ], meta_data: { data: {} } },
+				{ id: 2, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 1 } } },
+				{ id: 3, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 2 } } } ] }");
+			hub = StartGame(true);
+			QuestInstance quest = hub.QuestList.GetQuestsByType(QuestType.Story)[0];
+			Assert.True(quest.IsNew);
+
+			EnterFloor();
+			GameObject rewards = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_REWARDS_DIALOG);
+			Click(rewards.GetComponentInChildren<MessageReference>().transform, "Claim");
+			// The skulls claimed count for the quest on the game's side, and on the server's,
+			// which sends the quest's reward.
+			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
+			Assert.Equal(5, quest.objective.currentValue);
+			Assert.True(hub.QuestList.GetQuestsByType(QuestType.Story)[0].IsObjectiveCompleted());
+			JObject reward = (JObject)Ask("message/getMessageList", null)["messages"].Last;
+			Assert.Equal((int)MessageUtil.MessageType.StoryQuestReward, reward.Value<int>("type"));
+			Assert.Equal(30, reward["attachments"][0].Value<int>("amount"));
+
+			Click(rewards, "Close");
+			GameObject banner = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG);
+			Assert.Equal(LocaUtil.Localize("quest_skulls"), banner.GetComponentInChildren<QuestRef>().questName.text);
+			Click(banner, "Accept");
+			Assert.Empty(MessageUtil.GetMessagesOfType(MessageUtil.MessageType.NewQuest).FindAll(m => m.GetData<int>("quest_instance_id") == 1));
+
+			GameObject dailies = hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI);
+			Assert.Equal(TextUtil.FormatCapped(0, 2), dailies.GetComponentInChildren<QuestRef>().progress.text);
+			Click(dailies, "Close");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.QUEST_DIALOG));
 		}
 	}
 }

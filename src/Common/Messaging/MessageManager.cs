@@ -178,6 +178,14 @@ namespace Common.Messaging
 			return false;
 		}
 		
+		/// <summary>
+		/// Hands the messages to their handler now (a screen that shows them, or a badge).
+		/// </summary>
+		public void AddMessageHandler(List<Message> messages, Action<List<Message>> handler)
+		{
+			handler(messages);
+		}
+
 		public List<Message> GetFriendMessages()
 		{
 			return GetMessagesByType(MessageUtil.MessageType.FriendRequest, MessageUtil.MessageType.FriendDeleted, MessageUtil.MessageType.FriendRequestAccepted);

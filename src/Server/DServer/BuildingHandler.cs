@@ -49,6 +49,7 @@ namespace Server.DServer
 						return true;
 					}
 					Data[id.ToString()]["level"] = (int)next.level;
+					Handler<QuestHandler>().Progress(Common.Quest.QuestObjectiveType.UPGRADE_BUILDING, ((BUILDING_IDs)id).ToString(), (int)next.level, true);
 					req.HandleResponse(new JObject { { "building", Building(id) } });
 					return true;
 				default:

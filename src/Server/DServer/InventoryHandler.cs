@@ -44,6 +44,11 @@ namespace Server.DServer
 		public void Add(CURRENCY_IDs id, int amount)
 		{
 			Data[((int)id).ToString()] = GetAmount(id) + amount;
+			// A gain of skulls counts for the quests that ask for one.
+			if (id == CURRENCY_IDs.SKULLS && amount > 0)
+			{
+				Handler<QuestHandler>().Progress(Common.Quest.QuestObjectiveType.GAIN_CURRENCY, id.ToString(), amount);
+			}
 		}
 
 		/// <summary>

@@ -87,11 +87,12 @@ namespace Server.DServer
 		}
 
 		/// <summary>
-		/// Puts a new message into a player's mailbox: the current player's, or another's as it
-		/// is stored.
+		/// Puts a new message into a player's mailbox: the current player's (null), or another's
+		/// as it is stored.
 		/// </summary>
 		public void Deliver(string playerId, int type, JArray attachments, string sender)
 		{
+			playerId = playerId ?? player;
 			string stored = playerId == player ? null : ReadPreference(playerId);
 			JObject mailbox = playerId == player ? Data : (string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored));
 			JArray messages = (JArray)mailbox[RequestHelper.Message.Param.MESSAGE_LIST];

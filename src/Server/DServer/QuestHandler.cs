@@ -1,10 +1,15 @@
+using System.Linq;
+using Common.Quest;
+using Common.Util;
 using Newtonsoft.Json.Linq;
 
 namespace Server.DServer
 {
 	/// <summary>
 	/// The player's quests by their type's name ("story", "daily"), served by "get". The game's
-	/// data gives a new player none.
+	/// data gives a new player none. The objectives the server can judge count here too: a gain
+	/// of skulls (GAIN_CURRENCY) and a building's level (UPGRADE_BUILDING); a quest that reaches
+	/// its target sends its bundle as a reward message (StoryQuestReward, DailyQuestReward).
 	/// </summary>
 	public class QuestHandler : DataStorageHandler
 	{
@@ -16,6 +21,38 @@ namespace Server.DServer
 		protected override JObject NewData()
 		{
 			return new JObject { { "story", new JArray() }, { "daily", new JArray() } };
+		}
+
+		/// <summary>
+		/// The objectives of the type and tag count the amount (or, with set, take it as their
+		/// value).
+		/// </summary>
+		public void Progress(QuestObjectiveType type, string tag, int amount, bool set = false)
+		{
+			foreach (string list in new[] { "story", "daily" })
+			{
+				foreach (JObject quest in (Data[list] as JArray ?? new JArray()).OfType<JObject>())
+				{
+					JObject objective = quest.Value<JObject>("objective");
+					int current = objective.Value<int>("currentValue");
+					int target = objective.Value<int>("targetValue");
+					if (objective.Value<int>("type") != (int)type || objective.Value<string>("tag") != tag || current >= target)
+					{
+						continue;
+					}
+					objective["currentValue"] = set ? amount : current + amount;
+					if (objective.Value<int>("currentValue") >= target)
+					{
+						JArray attachments = new JArray();
+						foreach (JToken currency in quest.SelectToken("bundle_content.currencies") ?? new JArray())
+						{
+							attachments.Add(new JObject { { "messageType", 1 }, { "id", currency["id"] }, { "amount", currency["amount"] } });
+						}
+						MessageUtil.MessageType reward = list == "story" ? MessageUtil.MessageType.StoryQuestReward : MessageUtil.MessageType.DailyQuestReward;
+						Handler<MessageHandler>().Deliver(null, (int)reward, attachments, quest.Value<string>("idString"));
+					}
+				}
+			}
 		}
 	}
 }

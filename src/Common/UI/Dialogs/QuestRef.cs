@@ -1,0 +1,43 @@
+using Common.Quest;
+using UnityEngine;
+
+namespace Common.UI.Dialogs
+{
+	/// <summary>
+	/// One quest of a quest list: its name, description, objective's progress and whether it is
+	/// new to the player.
+	/// </summary>
+	public class QuestRef : MonoBehaviour
+	{
+		public UILabel questName;
+
+		public UILabel description;
+
+		public UILabel progress;
+
+		public GameObject newBadge;
+
+		private QuestInstance quest;
+
+		public void SetData(QuestInstance questInstance)
+		{
+			quest = questInstance;
+			questName.text = quest.GetLocalizedName();
+			description.text = quest.GetLocalizedDescription();
+			progress.text = quest.GetObjectiveSummary();
+			newBadge.SetActive(quest.IsNew);
+		}
+
+		public QuestInstance GetQuest()
+		{
+			return quest;
+		}
+
+		/// <summary>The player has seen the quest: it is no longer shown as new.</summary>
+		public void MarkAsOld()
+		{
+			quest.IsNew = false;
+			newBadge.SetActive(false);
+		}
+	}
+}
