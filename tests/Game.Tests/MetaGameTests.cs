@@ -332,5 +332,32 @@ namespace Game.Tests
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.QUEST_DIALOG));
 		}
+	
+		[Fact]
+		public void AchievementsComeFromTheServerCountItsObjectivesAndPayTheirRewardOnce()
+		{
+			ObjectManagerHub hub = StartGame();
+			Assert.Equal(2, hub.AchievementManager.GetAchievements().Length);
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			hub.MessageManager.ProcessAll();
+			Engine.Run(1);
+
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Achievements/Inactive");
+			SideMenuAchievementRef[] cells = menu.transform.Find("Tabs/Achievements/Content/Grid").GetComponentsInChildren<SideMenuAchievementRef>();
+			Assert.Equal(new[] { "Skull Collector", "Lord of the Keep" }, System.Array.ConvertAll(cells, cell => cell.achievementName.text));
+			Assert.True(cells[0].ReadyToClaim());
+			Assert.False(cells[1].ReadyToClaim());
+			Assert.True(menu.transform.Find("Tabs/Achievements/Content/InfoBadge").gameObject.activeSelf);
+
+			Click(cells[0].claimButton);
+			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.False(cells[0].claimButton.gameObject.activeSelf);
+			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.NotNull(Ask("Achievement/claim", "{ id: 1 }")["error"]);
+		}
 	}
 }

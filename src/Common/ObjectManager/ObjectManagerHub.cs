@@ -261,6 +261,7 @@ namespace Common.ObjectManager
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
 			ShopManager.RequestShops();
 			FriendManager.RequestFriends();
+			AchievementManager.RequestAchievements();
 			StoreManager.RefreshStore();
 			GameServer.Send("building/all", null, village =>
 			{

@@ -9,7 +9,8 @@ namespace Server.DServer
 	/// The player's quests by their type's name ("story", "daily"), served by "get". The game's
 	/// data gives a new player none. The objectives the server can judge count here too: a gain
 	/// of skulls (GAIN_CURRENCY) and a building's level (UPGRADE_BUILDING); a quest that reaches
-	/// its target sends its bundle as a reward message (StoryQuestReward, DailyQuestReward).
+	/// its target sends its bundle as a reward message (StoryQuestReward, DailyQuestReward). The
+	/// achievements count the same objectives.
 	/// </summary>
 	public class QuestHandler : DataStorageHandler
 	{
@@ -29,6 +30,7 @@ namespace Server.DServer
 		/// </summary>
 		public void Progress(QuestObjectiveType type, string tag, int amount, bool set = false)
 		{
+			Handler<AchievementHandler>().Progress(type, tag, amount, set);
 			foreach (string list in new[] { "story", "daily" })
 			{
 				foreach (JObject quest in (Data[list] as JArray ?? new JArray()).OfType<JObject>())

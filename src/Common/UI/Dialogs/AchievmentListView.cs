@@ -18,6 +18,24 @@ namespace Common.UI.Dialogs
 				private int CELLS_COUNT = 4;
 				private List<SideMenuAchievementRef> achievements = new List<SideMenuAchievementRef> ();
 		
+				/// <summary>
+				/// When first shown, the list asks the server for the achievements and fills
+				/// itself; its cells follow the achievements until it is gone.
+				/// </summary>
+				private void Start ()
+				{
+						ObjectManager.ObjectManagerHub.Instance.AchievementManager.RequestAchievements (() => {
+								UpdateAchievementList ();
+								RegisterAchievmentListeners ();
+								TriggerInfoBadge ();
+						});
+				}
+
+				private void OnDestroy ()
+				{
+						UnregisterAchievmentListeners ();
+				}
+
 				public void UpdateAchievementList ()
 				{
 						// Listeners are unregistered before the cells are destroyed, so destroyed
