@@ -151,10 +151,18 @@ namespace Common.ObjectManager
 
 		public RenderingStateFactory RenderingStateFactory { get; private set; }
 
+		/// <summary>The chat client (the side menu's chat panel).</summary>
+		public Common.Chat.SocketChatController SocketChatController { get; private set; }
+
+		/// <summary>The purchases with money, through the platform's store.</summary>
+		public Common.Store.StoreManager StoreManager { get; private set; }
+
 		void StartPlatform()
 		{
 			RenderingStateFactory = new RenderingStateFactory();
 			MetricsTracker = new TapjoyIntegration();
+			StoreManager = new Common.Store.StoreManager();
+			SocketChatController = new Common.Chat.SocketChatController();
 		}
 
 		/// <summary>The name of the data bundle beside the game's streaming assets.</summary>
@@ -197,19 +205,27 @@ namespace Common.ObjectManager
 		/// <summary>The player's friends (friend requests answered from the mailbox).</summary>
 		public FriendManager FriendManager { get; private set; }
 
+		/// <summary>The platform account's social network.</summary>
+		public SocialManager SocialManager { get; private set; }
+
 		/// <summary>Friend events are tracked for a logged-in player.</summary>
 		public bool IsFriendTrackingEnabled()
 		{
 			return Player != null;
 		}
 
+		/// <summary>The game's shops, whose offers are paid with the game's currencies.</summary>
+		public Common.Shop.ShopManager ShopManager { get; private set; }
+
 		void StartEconomy()
 		{
+			ShopManager = new Common.Shop.ShopManager();
 			InventoryManager = new InventoryManager();
 			MessageManager = new MessageManager();
 			ClientVariables = new ClientVariables();
 			CacheManager = new CacheManager();
 			FriendManager = new FriendManager();
+			SocialManager = new SocialManager();
 		}
 
 		/// <summary>
@@ -245,6 +261,10 @@ namespace Common.ObjectManager
 			});
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
 			GameServer.Send("timedchest/all", null, TimedChestManager.SetChests);
+			ShopManager.RequestShops();
+			FriendManager.RequestFriends();
+			AchievementManager.RequestAchievements();
+			StoreManager.RefreshStore();
 			GameServer.Send("building/all", null, village =>
 			{
 				foreach (JToken building in village["buildings"])

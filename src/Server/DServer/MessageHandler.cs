@@ -1,4 +1,5 @@
 using System.Linq;
+using Common.Item;
 using Common.Util;
 using Helpers;
 using Newtonsoft.Json.Linq;
@@ -62,13 +63,73 @@ namespace Server.DServer
 					}
 					else
 					{
-						// A picked up or deleted message leaves the mailbox.
+						// A picked up or deleted message leaves the mailbox; a pickup first pays
+						// the message's currencies, items and cubelets to the player.
+						if (method == "pickup")
+						{
+							Grant(found);
+						}
 						found.Remove();
 						req.HandleResponse(new JObject());
 					}
 					return true;
 				default:
 					return base.Handle(method, req);
+			}
+		}
+
+		private string player = string.Empty;
+
+		public override void Load(string gameId)
+		{
+			player = gameId;
+			base.Load(gameId);
+		}
+
+		/// <summary>
+		/// Puts a new message into a player's mailbox: the current player's (null), or another's
+		/// as it is stored.
+		/// </summary>
+		public void Deliver(string playerId, int type, JArray attachments, string sender)
+		{
+			playerId = playerId ?? player;
+			string stored = playerId == player ? null : ReadPreference(playerId);
+			JObject mailbox = playerId == player ? Data : (string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored));
+			JArray messages = (JArray)mailbox[RequestHelper.Message.Param.MESSAGE_LIST];
+			int id = messages.OfType<JObject>().Select(message => message.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
+			messages.Add(new JObject
+			{
+				{ "id", id }, { "type", type }, { "sender", sender }, { "is_read", false },
+				{ "timestamp", (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
+				{ "attachments", attachments }, { "meta_data", new JObject { { "data", new JObject { { CommonStrings.RENAME_ME, sender } } } } }
+			});
+			if (playerId != player)
+			{
+				WritePreference(playerId, mailbox.ToString(Newtonsoft.Json.Formatting.None));
+			}
+		}
+
+		private static void Grant(JObject message)
+		{
+			foreach (JObject attachment in message.Value<JArray>("attachments") ?? new JArray())
+			{
+				switch (MessageUtil.ParseIntField(attachment))
+				{
+					case 1:
+						Handler<InventoryHandler>().Add((CURRENCY_IDs)attachment.Value<int>("id"), attachment.Value<int>("amount"));
+						break;
+					case 2:
+						Handler<ItemHandler>().Add(attachment.Value<int>("id"), attachment.Value<int>("amount"));
+						break;
+					case 6:
+						// The item table names the item of each cubelet type and tier.
+						int cubelet = InventoryManager.GetCubeletItemId((CUBELET_IDs)attachment.Value<int>("id"), attachment.Value<int>("tier"));
+						if (cubelet >= 0)
+						{
+							Handler<ItemHandler>().Add(cubelet, attachment.Value<int>("amount"));
+						}
+						break;
+				}
 			}
 		}
 

@@ -1,0 +1,363 @@
+using Common.Item;
+using Common.ObjectManager;
+using Common.Quest;
+using Common.Dungeon;
+using Game.Core;
+using Game.Level;
+using Common.Shop;
+using Common.UI;
+using Common.UI.Dialogs;
+using Common.Util;
+using Newtonsoft.Json.Linq;
+using Server;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The village's side screens as the player reaches them after the login: the mailbox,
+	/// quests, achievements, friends and chat, settings and coupons, the shop and its purchases.
+	/// </summary>
+	public class MetaGameTests
+	{
+		/// <summary>The first scene, run until the device login and the player's state are done;
+		/// a new player unless keepPlayer.</summary>
+		static ObjectManagerHub StartGame(bool keepPlayer = false)
+		{
+			if (!keepPlayer)
+			{
+				PlayerPrefs.DeleteAll();
+			}
+			Engine.Reset();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			return ObjectManagerHub.Instance;
+		}
+
+		/// <summary>Sends the command as the game does and runs a frame; its answer.</summary>
+		static JObject Ask(string command, string payload)
+		{
+			JObject answer = null;
+			GameServer.Send(command, payload == null ? null : JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
+			Engine.Run(1);
+			return answer;
+		}
+
+		static void Click(Component button)
+		{
+			button.gameObject.SendMessage("OnClick");
+			Engine.Run(2);
+		}
+
+		static void Click(GameObject root, string path)
+		{
+			Click(root.transform, path);
+		}
+
+		static void Click(Transform root, string path)
+		{
+			Click(root.Find(path));
+		}
+
+		static UIButton[] PopupButtons(ObjectManagerHub hub, DIALOG_TYPE type)
+		{
+			return hub.DialogManager.GetDialog(type).transform.Find("Buttons").GetComponentsInChildren<UIButton>();
+		}
+
+		/// <summary>The shop as its village trigger opens it, on its first tab.</summary>
+		static ShopViewModel OpenShop(ObjectManagerHub hub)
+		{
+			GameObject shop = hub.DialogManager.ShowDialog<ShopData, ShopAndState>(DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.Normal, hub.ShopManager.GetShop(1), 0), null);
+			Engine.Run(2);
+			return shop.GetComponent<ShopViewModel>();
+		}
+
+		static UIButton Price(ShopViewModel shop, int slot)
+		{
+			return shop.slotGrid.GetComponentsInChildren<SlotRef>(true)[slot].priceButton;
+		}
+
+		static string PopupHeader(ObjectManagerHub hub)
+		{
+			GameObject popup = hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			return popup == null ? null : popup.GetComponent<PopUpViewModel>().header.text;
+		}
+
+		[Fact]
+		public void MailboxListsTheServersMessagesPaysAClaimedAttachmentAndDeletesAMessage()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("message/set", @"{ messages: [
+				{ id: 1, type: 13, attachments: [ { messageType: 1, id: 0, amount: 50 } ], meta_data: { data: {} } },
+				{ id: 2, type: 13, attachments: [ { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } },
+				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			MessageViewModel view = mailbox.GetComponent<MessageViewModel>();
+			Assert.Equal(3, view.GetMessages().Count);
+			Assert.True(hub.MessageManager.GetMessages()[1].IsRead());
+
+			Click(view.acceptAllBtn);
+			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 2));
+			Assert.Single(view.GetMessages());
+
+			Click(view.GetMessages()[3].transform.Find("Delete").GetComponent<UIButton>());
+			Assert.Empty(view.GetMessages());
+			Assert.Empty(Ask("message/getMessageList", null).Value<JArray>("messages"));
+			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+		}
+
+		[Fact]
+		public void SettingsSaveTheirSwitchesAndReachTheLoginScreenAndACouponThatTheServerJudges()
+		{
+			ObjectManagerHub hub = StartGame();
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Settings/Inactive");
+			GameObject settings = menu.transform.Find("Tabs/Settings/Content").gameObject;
+			Assert.True(settings.activeInHierarchy);
+
+			Click(settings, "Music");
+			Click(settings, "Joystick");
+			Assert.False(hub.ClientVariables.IsMusicOn());
+
+			Click(settings, "SwitchAccountBox/SwitchAccount");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TOY_LOGIN));
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.TOY_LOGIN);
+			Click(settings, "ToyBox/Toy");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
+			hub.DialogManager.CloseDialog(DIALOG_TYPE.LOGIN);
+
+			JObject record = Ask("player/get", null);
+			record["coupons"]["WELCOME"] = JArray.Parse("[ { id: 0, amount: 100 } ]");
+			Ask("player/set", record.ToString());
+			Click(settings, "RedeemCouponBox/RedeemCoupon");
+			RedeemCouponUI coupon = hub.DialogManager.GetDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG).GetComponent<RedeemCouponUI>();
+			Assert.False(coupon.redeemBtn.isEnabled);
+
+			coupon.inputLabel.value = "NOPE";
+			Click(coupon.redeemBtn);
+			Assert.Equal(LocaUtil.Localize(CommonConstants.LOCA_COUPON_ERROR_CAPTION), PopupHeader(hub));
+			coupon.inputLabel.value = "WELCOME";
+			Click(coupon.redeemBtn);
+			Assert.Equal(LocaUtil.Localize(CommonConstants.LOCA_COUPON_CAPTION), PopupHeader(hub));
+			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+
+			hub = StartGame(true);
+			Assert.False(hub.ClientVariables.IsMusicOn());
+			Assert.False(hub.ClientVariables.IsJoystickOn());
+			Assert.True(hub.ClientVariables.IsSoundOn());
+		}
+	
+		[Fact]
+		public void ShopShowsItsOffersAndSellsOneForTheGamesCurrencyOrSendsThePlayerToTheMissingCurrencies()
+		{
+			StartGame();
+			Ask("inventory/set", "{ '0': 100 }");
+			ObjectManagerHub hub = StartGame(true);
+			ShopViewModel shop = OpenShop(hub);
+			Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(shop.slotGrid.GetComponentsInChildren<SlotRef>(true), slot => slot.gameObject.activeSelf));
+			Assert.Equal("50 40", Price(shop, 0).GetComponentInChildren<UILabel>().text);
+
+			Click(Price(shop, 0));
+			Click(PopupButtons(hub, DIALOG_TYPE.GENERIC_POPUP_DIALOG)[1]);
+			Assert.Equal(60, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 3));
+			Assert.Equal(60, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+
+			Click(Price(shop, 1));
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.MISSING_CURRENCIES_DIALOG));
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MISSING_CURRENCIES_DIALOG), "ToShop");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.MISSING_CURRENCIES_DIALOG));
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.SHOP_DIALOG));
+			Assert.False(hub.InventoryManager.GetInventory().HasItems(320, 1));
+		}
+
+		[Fact]
+		public void APurchaseWithMoneyAsksTheBirthDateRefusesAMinorAndAnUnpaidAnswerGrantsNothing()
+		{
+			ObjectManagerHub hub = StartGame();
+			// The account the Japanese store's age check applies to.
+			PlayerPrefs.SetString(ToySdk.ToyClient.DeviceAccountKey, "gagnamprod@highrise.cyletix.com");
+			ShopViewModel shop = OpenShop(hub);
+			Click(shop.tabGrid.GetComponentsInChildren<TabRef>()[1]);
+			Assert.True(Price(shop, 2).gameObject.activeInHierarchy);
+
+			int year = System.DateTime.Now.Year;
+			Click(Price(shop, 2));
+			AgeVerification age = hub.DialogManager.GetDialog(DIALOG_TYPE.AGE_VERIFICATION_DIALOG).GetComponentInChildren<AgeVerification>();
+			Assert.False(PopupButtons(hub, DIALOG_TYPE.AGE_VERIFICATION_DIALOG)[0].isEnabled);
+			age.month.value = "6";
+			age.year.value = (year - 10).ToString();
+			Click(PopupButtons(hub, DIALOG_TYPE.AGE_VERIFICATION_DIALOG)[0]);
+			Assert.Equal((year - 10) + "-06-01", Ask("player/get", null).Value<string>("birthday"));
+			Assert.Equal(LocaUtil.Localize("age_under_20_title"), PopupHeader(hub));
+
+			// No: the date is given anew, and the store takes the adult's purchase to the server.
+			Click(PopupButtons(hub, DIALOG_TYPE.GENERIC_POPUP_DIALOG)[0]);
+			age = hub.DialogManager.GetDialog(DIALOG_TYPE.AGE_VERIFICATION_DIALOG).GetComponentInChildren<AgeVerification>();
+			Assert.Equal("6", age.month.value);
+			age.year.value = (year - 30).ToString();
+			Click(PopupButtons(hub, DIALOG_TYPE.AGE_VERIFICATION_DIALOG)[0]);
+			Assert.Equal((year - 30) + "-06-01", Ask("player/get", null).Value<string>("birthday"));
+			Assert.Equal("s29722", PopupHeader(hub));
+
+			Assert.Equal(0, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
+			Assert.Equal(0, Ask("inventory/get", null)["currencies"][2].Value<int>("amount"));
+			Assert.True(hub.StoreManager.IsStorePaymentRunning);
+
+			// The restricted account sees its paid currency in the settings.
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Settings/Inactive");
+			Click(menu, "Tabs/Settings/Content/PaidCurrencyInfo");
+			Assert.Equal(LocaUtil.Localize("paid_currency_text", "%AMOUNT%", "0"), hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG).GetComponent<PopUpViewModel>().text.text);
+		}
+	
+		/// <summary>Runs the commands on the server as another player, then as the player again.</summary>
+		static void AsPlayer(string playerId, ObjectManagerHub hub, System.Action commands)
+		{
+			Server.DServer.RequestHandler.Server.SetUserId(playerId);
+			commands();
+			Server.DServer.RequestHandler.Server.SetUserId(hub.Player.GetId());
+		}
+
+		[Fact]
+		public void FriendsAreRequestedFromThePlayersOptionsAcceptedFromTheMailboxAndWhisperedInTheChat()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("setplayername/add", "{ userName: 'ann' }");
+			AsPlayer("bob-id", hub, () => Ask("setplayername/add", "{ userName: 'bob' }"));
+
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Chat/Inactive");
+			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
+			options.SetPlayerName("bob");
+			Engine.Run(1);
+			Assert.Equal("bob", options.selectedPlayer.text);
+			Transform buttons = options.buttonGrid.transform;
+			Assert.False(buttons.Find("Remove").gameObject.activeSelf);
+			Click(buttons, "Add");
+			Assert.Equal("Friend Added", PopupHeader(hub));
+			Assert.True(hub.FriendManager.HaveISentRequest("bob-id"));
+
+			Click(buttons, "Whisper");
+			ChatUIController chat = menu.GetComponent<ChatUIController>();
+			chat.input.value = "hello bob";
+			Click(menu, "Tabs/Chat/Content/Send");
+			Assert.Contains("hello bob", chat.chatLog.text);
+			Assert.Equal(string.Empty, chat.input.value);
+
+			AsPlayer("bob-id", hub, () =>
+			{
+				JObject request = (JObject)Ask("message/getMessageList", null)["messages"][0];
+				Assert.Equal((int)MessageUtil.MessageType.FriendRequest, request.Value<int>("type"));
+				Assert.Equal(hub.Player.GetId(), request["attachments"][0].Value<string>(CommonStrings.FRIEND_ID));
+				Ask("friend/request", "{ friendId: '" + hub.Player.GetId() + "' }");
+			});
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			Assert.False(hub.FriendManager.IsFriend("bob-id"));
+			Click(mailbox.GetComponentInChildren<MessageReference>().transform, "Claim");
+			Assert.True(hub.FriendManager.IsFriend("bob-id"));
+			AsPlayer("bob-id", hub, () => Assert.Equal(hub.Player.GetId(), Ask("friend/all", null)["friends"][0].Value<string>()));
+
+			// The device's account has no social network, so its friend list is not offered.
+			Click(menu, "Tabs/Social/Inactive");
+			Assert.False(menu.transform.Find("Tabs/Social/Content/Network").gameObject.activeSelf);
+		}
+	
+		/// <summary>A dungeon floor as its scene holds it (FloorScene), entered by the logged-in player.</summary>
+		static void EnterFloor()
+		{
+			DungeonInstance.Create(1, 0).StartDungeon();
+			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
+			new GameObject("PlayerSpawn");
+			FloorParams floorParams = new GameObject("FloorParams").AddComponent<FloorParams>();
+			floorParams.dungeonPackNames = new[] { "Crypt" };
+			GameObject scene = new GameObject("GameManager");
+			scene.SetActive(false);
+			GameManager manager = scene.AddComponent<GameManager>();
+			manager.cameraPrefab = Resources.Load<GameObject>("Prefabs/GameCamera");
+			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
+			manager.floorParams = floorParams;
+			scene.SetActive(true);
+			Engine.Run(2);
+		}
+
+		[Fact]
+		public void QuestsComeFromTheServerCountTheGamesEventsAndShowTheirRewardsAndNewQuestsInTheDungeon()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("quest/set", @"{
+				story: [ { id: 1, idString: 'quest_skulls', objective: { type: 3, tag: 'SKULLS', targetValue: 5 }, bundle_content: { currencies: [ { id: 0, amount: 30 } ] } } ],
+				daily: [ { id: 2, idString: 'daily_keep', objective: { type: 2, tag: 'KEEP', targetValue: 2 } } ] }");
+			Ask("message/set", @"{ messages: [
+				{ id: 1, type: 5, attachments: [ { messageType: 1, id: 2, amount: 5 } ], meta_data: { data: {} } },
+				{ id: 2, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 1 } } },
+				{ id: 3, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 2 } } } ] }");
+			hub = StartGame(true);
+			QuestInstance quest = hub.QuestList.GetQuestsByType(QuestType.Story)[0];
+			Assert.True(quest.IsNew);
+
+			EnterFloor();
+			GameObject rewards = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_REWARDS_DIALOG);
+			Click(rewards.GetComponentInChildren<MessageReference>().transform, "Claim");
+			// The skulls claimed count for the quest on the game's side, and on the server's,
+			// which sends the quest's reward.
+			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
+			Assert.Equal(5, quest.objective.currentValue);
+			Assert.True(hub.QuestList.GetQuestsByType(QuestType.Story)[0].IsObjectiveCompleted());
+			JObject reward = (JObject)Ask("message/getMessageList", null)["messages"].Last;
+			Assert.Equal((int)MessageUtil.MessageType.StoryQuestReward, reward.Value<int>("type"));
+			Assert.Equal(30, reward["attachments"][0].Value<int>("amount"));
+
+			Click(rewards, "Close");
+			GameObject banner = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG);
+			Assert.Equal(LocaUtil.Localize("quest_skulls"), banner.GetComponentInChildren<QuestRef>().questName.text);
+			Click(banner, "Accept");
+			Assert.Empty(MessageUtil.GetMessagesOfType(MessageUtil.MessageType.NewQuest).FindAll(m => m.GetData<int>("quest_instance_id") == 1));
+
+			GameObject dailies = hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI);
+			Assert.Equal(TextUtil.FormatCapped(0, 2), dailies.GetComponentInChildren<QuestRef>().progress.text);
+			Click(dailies, "Close");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.QUEST_DIALOG));
+		}
+	
+		[Fact]
+		public void AchievementsComeFromTheServerCountItsObjectivesAndPayTheirRewardOnce()
+		{
+			ObjectManagerHub hub = StartGame();
+			Assert.Equal(2, hub.AchievementManager.GetAchievements().Length);
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			hub.MessageManager.ProcessAll();
+			Engine.Run(1);
+
+			ChatUtil.OpenChatDialog();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Achievements/Inactive");
+			SideMenuAchievementRef[] cells = menu.transform.Find("Tabs/Achievements/Content/Grid").GetComponentsInChildren<SideMenuAchievementRef>();
+			Assert.Equal(new[] { "Skull Collector", "Lord of the Keep" }, System.Array.ConvertAll(cells, cell => cell.achievementName.text));
+			Assert.True(cells[0].ReadyToClaim());
+			Assert.False(cells[1].ReadyToClaim());
+			Assert.True(menu.transform.Find("Tabs/Achievements/Content/InfoBadge").gameObject.activeSelf);
+
+			Click(cells[0].claimButton);
+			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.False(cells[0].claimButton.gameObject.activeSelf);
+			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.NotNull(Ask("Achievement/claim", "{ id: 1 }")["error"]);
+		}
+	}
+}
