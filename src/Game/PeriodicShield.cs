@@ -59,15 +59,6 @@ namespace Game
             {
                 DamageTriggerWithStun thr = thisObject.GetComponent<DamageTriggerWithStun>();
                 Damage skillDamage = Skill.Skill.CalculateDamage(cCtrl.gameObject, (float)Convert.ToSingle(level_data.baseDamage), (float)Convert.ToSingle(level_data.damageRatio), DamageType.LIGHTNING);
-                if (ObjectManagerHub.Instance.Current != null)
-                {
-                    if (ObjectManagerHub.Instance.Current.CurrentPlayer != null)
-                    {
-                        // Divided by the current player's BonusDamage() when a current player
-                        // exists; otherwise left as calculated.
-                        skillDamage.value /= ObjectManagerHub.Instance.Current.CurrentPlayer.BonusDamage();
-                    }
-                }
                 thr.damage = skillDamage;
                 // Attackers that touch the shield are stunned for pre_warning_time.
                 thr.stunTime = pre_warning_time;

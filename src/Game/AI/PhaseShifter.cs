@@ -51,7 +51,7 @@ namespace Game.AI
 
 			wanderDistance = 7f;
 
-			m_PhaseShiftShimmerEffect = (NPCSkillInfo)ObjectManagerHub.Instance.Repositories.NPCSkillRepo.GetNPCSkillInfo(PheromoneAssetNameLookup.GetAssetName(BaseData.ID.AI));
+			m_PhaseShiftShimmerEffect = (NPCSkillInfo)ObjectManagerHub.Instance.Static.NPCSkillFactory.GetBlueprint("PhaseShifter");
 		}
 
 		/// <summary>
@@ -203,7 +203,7 @@ namespace Game.AI
                     {
 						CharacterMaterialModifier modifier = GetComponent<CombatController>().MaterialModifier;
 						modifier.Reset();
-                        cachedNpcController.GetBuffController().RemoveBuff("E_OR_BLINK");
+                        cachedNpcController.GetBuffController().RemoveBuff(m_PhaseShiftShimmerEffect.skillEffect);
                     }
                 }
 

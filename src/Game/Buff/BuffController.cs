@@ -57,6 +57,13 @@ namespace Game.Buff
 				return null;
 			}
 			Type type = Type.GetType("Game.Buff." + buffName);
+			SkillLevel level = values as SkillLevel;
+			if (level != null && type != null && type.GetConstructor(new Type[] { typeof(SkillLevel) }) == null)
+			{
+				// A buff made from values takes the level's in the order they read them: duration,
+				// damage, damage ratio, range, chance.
+				values = new float[] { level.baseDuration, level.baseDamage, level.damageRatio, level.maxRange, level.activationChance };
+			}
 			if (type == null || !typeof(BaseBuff).IsAssignableFrom(type) || type.GetConstructor(new Type[] { values.GetType() }) == null)
 			{
 				Logger.LogError("Could not create buff " + buffName, LoggerCategory.NO_CATEGORY);

@@ -60,12 +60,6 @@ namespace Game.Buff
 					// randomly about the vertical axis.
 					var element = prefab.Spawn(position + owner.transform.forward * offset + MathUtil.RandomPointInCircle() * scatterRadius, Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.up));
 					var trailDamage = Game.Skill.Skill.CalculateDamage(owner.gameObject, damage, _damageOutMultiptlier, DamageType.POISON);
-					if (ObjectManagerHub.Instance.Player != null && ObjectManagerHub.Instance.Player.Character != null)
-					{
-						// Divides out the player character's per-level multiplier; with no player
-						// the damage stays as calculated.
-						trailDamage.value /= ObjectManagerHub.Instance.Player.Character.GetPerLevelMultiplier();
-					}
 					var trailElement = element.GetComponent<HarmfulTrailElement>();
 					trailElement.damageTrigger.damage = trailDamage;
 					trailElement.Init();

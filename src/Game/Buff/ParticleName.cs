@@ -13,5 +13,6 @@ namespace Game.Buff
 		public const string characterIsBattleCrying = "characterIsBattleCrying";
 		public const string characterWarCryEffect = "characterWarCryEffect";
 		public const string characterIsMarkedLittle = "characterIsMarkedLittle";
+		public const string bloodSmall = "bloodSmall";
 	}
 }

@@ -98,7 +98,7 @@ namespace Game.Buff {
                     if (finalPos == Vector3.zero)
                         return;
 
-                    GameObject spawnPrefab = (GameObject)Common.ObjectManager.ObjectManagerHub.Instance.CurrentLocation.SpawnManager.CreateNPCPrefab(spawnNPC);
+                    GameObject spawnPrefab = (GameObject)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetInstance(spawnNPC);
                     spawnPrefab.transform.position = finalPos;
                     spawnPrefab.transform.rotation = c.transform.rotation;
                     UnityEngine.Object newEffect = GameObject.Instantiate(characterPrefab, spawnPrefab.transform.position, Quaternion.identity);

@@ -23,6 +23,28 @@ namespace Game.Gameplay
 		/// <summary>The countdown's progress, from 0 to 1.</summary>
 		protected float time;
 
+		/// <summary>The countdown's colours: its ground circle in countdownColor, flashing to flashColor.</summary>
+		public Color countdownColor = Color.white;
+		public Color flashColor = Color.red;
+
+		/// <summary>Seconds of the countdown gone by.</summary>
+		protected float currentTimer
+		{
+			get { return time * countdownDuration; }
+		}
+
+		/// <summary>Shows the countdown's ground circle in its flash colour (flash) or its own.</summary>
+		protected void SetBombCountdownColor(bool flash)
+		{
+			if (impactIndicator != null)
+			{
+				foreach (Renderer renderer in impactIndicator.GetComponentsInChildren<Renderer>())
+				{
+					renderer.material.color = flash ? flashColor : countdownColor;
+				}
+			}
+		}
+
 		protected virtual void Start()
 		{
 			time = 0f;

@@ -10,7 +10,7 @@ namespace Game.Gameplay
         float flashingThreshold = 0.4f;
         protected override void Update()
         {
-            if (currentState == State.PreThrow)
+            if (currentState == State.Throwing)
             {
                 // use default explosion on collide
                 base.Update();

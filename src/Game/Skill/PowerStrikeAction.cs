@@ -60,7 +60,7 @@ namespace Game.Skill
             if (this == null)
                 return;
 
-            TargetHelper.CollectLivingUnitsInRadius(HitColliders, Level.maxRange, 60.0f, transform, PureParticles.BLOODSMALL);
+            TargetHelper.CollectLivingUnitsInRadius(HitColliders, Level.maxRange, 60.0f, transform, Game.Buff.ParticleName.bloodSmall);
 
             foreach (Collider target in HitColliders)
             {

@@ -45,6 +45,33 @@ namespace Game.Util
 		}
 
 		/// <summary>
+		/// Fills targets with the living hitables (a combatant with hitpoints left, or a thing
+		/// without) within radius of origin and at most angle degrees off its forward direction,
+		/// origin's own object aside; each one shows the particle effect of that name.
+		/// </summary>
+		public static void CollectLivingUnitsInRadius(List<Collider> targets, float radius, float angle, Transform origin, string particles)
+		{
+			targets.Clear();
+			GameObject effect = Common.Util.ResourceUtil.Load<GameObject>(particles, false);
+			foreach (Collider c in Physics.OverlapSphere(origin.position, radius))
+			{
+				Vector3 direction = c.transform.position - origin.position;
+				direction.y = 0;
+				CombatController combatant = c.GetComponent<CombatController>();
+				if (c.gameObject == origin.gameObject || c.GetComponent<Hitable>() == null || combatant != null && !combatant.IsAlive()
+					|| direction != Vector3.zero && Vector3.Angle(origin.forward, direction) > angle)
+				{
+					continue;
+				}
+				targets.Add(c);
+				if (effect != null)
+				{
+					Object.Instantiate(effect, c.transform.position, c.transform.rotation);
+				}
+			}
+		}
+
+		/// <summary>
 		/// The colliders with one of the tags within radius of the path from origin along path.
 		/// </summary>
 		public static List<Collider> GetTargets(Vector3 path, float radius, Transform origin, string[] tags)

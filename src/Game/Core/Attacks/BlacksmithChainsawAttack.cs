@@ -38,12 +38,6 @@ namespace Game.Core.Attacks
 			movementStart = Time.time;
 			damageTrigger.collider.enabled = true;
 			Damage damage = CreateDamage ();
-			if (Common.ObjectManager.ObjectManagerHub.Instance.CurrentPlayer != null) {
-				if (Common.ObjectManager.ObjectManagerHub.Instance.CurrentPlayer.CurrentBlessing != null) {
-					// Damage is divided by the current player's blessing factor when both exist.
-					damage.value /= Common.ObjectManager.ObjectManagerHub.Instance.CurrentPlayer.CurrentBlessing.SlowRagePerHitMemorySkillFactor();
-				}
-			}
 			damageTrigger.damage = damage;
 			chainsawEffect.SetActive (true);
 		}
@@ -63,6 +57,14 @@ namespace Game.Core.Attacks
 			// false.
 			return lastActivated + attackSpeed > Time.time;
 		}
+		/// <summary>
+		/// The chainsaw still runs, or attackSpeed seconds have not passed since it started.
+		/// </summary>
+		public bool IsCoolingDown ()
+		{
+			return IsActive ();
+		}
+
 		public override void UpdateAttack ()
 		{
 			if (movementActive) {

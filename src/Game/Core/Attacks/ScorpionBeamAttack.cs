@@ -3,7 +3,6 @@ using Common.ObjectManager;
 using Common.Util;
 using Game.Core;
 using Game.Core.Attacks;
-using Game.Core.Combat;
 using Game.FX;
 using Game.Gameplay;
 using Game.UI;
@@ -97,12 +96,6 @@ namespace Game.Core.Attacks
 			beam.endPointTransform.localScale = damageRange * Vector3.one * 2f;
 			DamageTrigger componentInChildren = beam.GetComponentInChildren<DamageTrigger>();
 			Damage damage = CreateDamage();
-			Location currentLocation = ObjectManagerHub.GameSession.CurrentLocation;
-			// Without level data the damage stays unscaled.
-			if (currentLocation != null && currentLocation.LevelData != null)
-			{
-				damage.value /= currentLocation.LevelData.PlayerScaleAdjustment();
-			}
 			damage.type = DamageType.FIRE;
 			componentInChildren.damage = damage;
 			componentInChildren.damageIntervalSecs = damageInterval;

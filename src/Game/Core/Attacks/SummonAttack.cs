@@ -3,7 +3,6 @@ using Common.ObjectManager;
 using Common.Util;
 using Game.Core;
 using Game.Core.Attacks;
-using Game.Core.Combat;
 using Game.FX;
 using Game.Gameplay;
 using Game.NPC;
@@ -66,7 +65,7 @@ namespace Game.Core.Attacks
 				}
 				if (vector2 != Vector3.zero)
 				{
-					GameObject gameObject = (GameObject)ObjectManagerHub.GameSession.Scene.SceneObjectPools.Spawn(summonedEnemy);
+					GameObject gameObject = (GameObject)ObjectManagerHub.Instance.Static.NPCFactory.GetInstance(summonedEnemy);
 					gameObject.transform.position = vector2;
 					gameObject.transform.rotation = rotation;
 					UnityEngine.Object obj = UnityEngine.Object.Instantiate(effectPrefab, gameObject.transform.position, Quaternion.identity);

@@ -3,7 +3,6 @@ using Common.ObjectManager;
 using Common.Util;
 using Game.Core;
 using Game.Core.Attacks;
-using Game.Core.Combat;
 using Game.FX;
 using Game.Gameplay;
 using Game.UI;
@@ -62,11 +61,6 @@ namespace Game.Core.Attacks
 					GameObject gameObject = UnityEngine.Object.Instantiate(projectilePrefab, hit.position, Quaternion.LookRotation(forward, Vector3.up)) as GameObject;
 					WhirlwindProjectile component = gameObject.GetComponent<WhirlwindProjectile>();
 					Damage damage = CreateDamage();
-					Location currentLocation = ObjectManagerHub.GameSession.CurrentLocation;
-					if (currentLocation != null && currentLocation.LevelData != null)
-					{
-						damage.value /= currentLocation.LevelData.PlayerScaleAdjustment();
-					}
 					component.damageTrigger.damage = damage;
 					break;
 				}

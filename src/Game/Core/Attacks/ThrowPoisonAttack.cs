@@ -3,7 +3,6 @@ using Common.ObjectManager;
 using Common.Util;
 using Game.Core;
 using Game.Core.Attacks;
-using Game.Core.Combat;
 using Game.FX;
 using Game.Gameplay;
 using Game.UI;
@@ -89,15 +88,10 @@ namespace Game.Core.Attacks
 				{
 					continue;
 				}
-				GameObject gameObject = ObjectPoolExtensions.InstantiatePooled(projectilePrefab, vector, Quaternion.identity);
+				GameObject gameObject = projectilePrefab.Spawn(vector, Quaternion.identity);
 				ThrownPoison component = gameObject.GetComponent<ThrownPoison>();
 				component.SetTarget(transform.transform.position);
 				Damage damage = CreateDamage();
-				Location currentLocation = ObjectManagerHub.GameSession.CurrentLocation;
-				if (currentLocation != null && currentLocation.LevelData != null)
-				{
-					damage.value /= currentLocation.LevelData.PlayerScaleAdjustment();
-				}
 				damage.type = DamageType.POISON;
 				component.damageTrigger.damage = damage;
 				component.Init();
