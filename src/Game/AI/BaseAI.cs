@@ -240,7 +240,7 @@ namespace Game.AI {
                     onCollisionCourse.Clear();
                     for (int i = 0; i < nearbyColliders.Count; i++) {
                         var other = nearbyColliders[i];
-                        if (other.CompareTag("Monster")) {
+                        if (other.CompareTag(Common.Util.Constants.ENEMY_TAG)) {
                             // Only other "Monster"-tagged colliders count, so a monster never
                             // steers around itself.
                             if (other != collider) {

@@ -17,6 +17,7 @@ namespace Game.Buff {
         private float curveTime = 1.2f;
 
         public PhaseShift(params float[] dmgValues) : base(dmgValues) {
+            cAEffect = Common.Util.ResourceUtil.Load<GameObject>("Buffs/Effects/PhaseShift");
         }
 
         public override void OnApply(Game.Core.CharController c) {

@@ -89,6 +89,11 @@ namespace Game.Core
 
 		private void Start()
 		{
+			// An NPC gets its agent after it is made (NPCModelInfo.AttachNavMeshAgentAndDestroy).
+			if (navMeshAgent == null)
+			{
+				navMeshAgent = GetComponent<NavMeshAgent>();
+			}
 			OnStart();
 		}
 

@@ -87,8 +87,10 @@ namespace Game.Core {
             CharController controller = GetComponent<CharController>();
             CharController c = controller;
             if (attackArray != null) {
+                // A behaviour fills its new array after setting it (NPCFactory registers it again
+                // once filled), so an empty slot is skipped.
                 foreach (BaseAttack attack in attackArray) {
-                    attack.Setup(c, this);
+                    if (attack != null) attack.Setup(c, this);
                 }
             }
         }
@@ -96,7 +98,7 @@ namespace Game.Core {
         protected void UnregisterAttackListeners(BaseAttack[] attackArray) {
             if (attackArray != null) {
                 foreach (BaseAttack attack in attackArray) {
-                    attack.Teardown();
+                    if (attack != null) attack.Teardown();
                 }
             }
         }

@@ -71,7 +71,7 @@ namespace Game.Core
 
                             foreach(Collider collider in targetColliders)
                             {
-                                if(collider.CompareTag("enemy"))
+                                if(collider.CompareTag(Constants.ENEMY_TAG))
                                 {
                                     BaseAI ai = collider.GetComponent<BaseAI>();
 

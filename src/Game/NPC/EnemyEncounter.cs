@@ -118,7 +118,7 @@ namespace Game.NPC {
         
         // Collider hit event, player entered
         private void OnTriggerEnter(Collider other) {
-            if(other.CompareTag("s_player_collider")) {
+            if(other.CompareTag("Player")) {
                 if(CanTrigger()) {
                     Trigger();
                     // Disabling the collider makes the encounter trigger only once.

@@ -118,7 +118,8 @@ namespace Game.NPC
 			{
 				nPCCombatController.ApplyValues(npcInfo.values, 1f, 1f);
 			}
-			BaseAttack[] array = nPCCombatController.Attacks;
+			// The attacks the behaviour has filled in are registered with the controller.
+			BaseAttack[] array = nPCCombatController.Attacks = nPCCombatController.Attacks;
 			Array.ForEach(array, (BaseAttack attack) =>
 			{
 				attack.Initialize();

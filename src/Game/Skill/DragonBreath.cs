@@ -36,7 +36,7 @@ namespace Game.Skill
 
             // Targets in the same range and cone take fire damage once now. Colliders without
             // Hitable are skipped, and damage is calculated per target.
-            TargetHelper.UnitCone(TargetsInAoe, level.maxRange, GroundAngle, caster.transform, "Target");
+            TargetHelper.UnitCone(TargetsInAoe, level.maxRange, GroundAngle, caster.transform, Constants.ENEMY_TAG);
             foreach(Collider c in TargetsInAoe)
             {
                 Hitable hitable = c.GetComponent<Hitable>();

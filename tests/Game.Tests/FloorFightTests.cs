@@ -1,0 +1,230 @@
+using System.Collections.Generic;
+using System.Linq;
+using Common.ObjectManager;
+using Game.AI;
+using Game.Core;
+using Game.Core.Attacks;
+using Game.NPC;
+using Game.Skill;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The fight on a dungeon floor: the hero's skills, buffs, enemies and bosses made from their
+	/// data, encounters, traps, pickups and loot.
+	/// </summary>
+	public class FloorFightTests
+	{
+		static T LevelObject<T>(string name, Vector3 position) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.transform.position = position;
+			return go.AddComponent<T>();
+		}
+
+		/// <summary>A crate of many hitpoints standing at the place.</summary>
+		static Destructable Crate(Vector3 position)
+		{
+			Destructable crate = LevelObject<Destructable>("Crate", position);
+			crate.gameObject.AddComponent<SphereCollider>();
+			crate.Hitpoints = 100000;
+			return crate;
+		}
+
+		[Fact]
+		public void TheHerosSkillsComeFromTheServerAndASkillButtonCastsOneForItsManaThenCoolsDown()
+		{
+			Destructable crate = null;
+			GameManager manager = FloorScene.Create(() => crate = Crate(FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f)));
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			Common.UI.Elements.ActionButtonActiveSkill button = (Common.UI.Elements.ActionButtonActiveSkill)ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(1);
+			Engine.Frame();
+
+			// The hero's build puts frost nova (id 2) first; the server has it at level 1.
+			Skill.Skill frostNova = hero.GetComponent<SkillController>().GetButtonSkill(1);
+			Assert.Equal(2, frostNova.GetId());
+			Assert.Equal(1, frostNova.GetLevel().level);
+			Assert.Same(frostNova, button.Action);
+			Assert.Equal(1f, button.FillAmount);
+
+			float mana = combat.Mana;
+			button.OnPress(true);
+			Engine.Frame();
+			button.OnPress(false);
+			// The cast's clip reaches its effect frame: the nova's cold hits what stands around.
+			hero.GetComponent<PlayerController>().GetModel().SendMessage("SkillAttackTriggerEffect");
+			Assert.Equal(mana - 20f, combat.Mana, 0);
+			Assert.True(crate.Hitpoints < 100000);
+			Engine.Frame();
+			Assert.InRange(button.FillAmount, 0f, 0.1f);
+
+			// Cooling down, the button casts nothing.
+			int hitpoints = crate.Hitpoints;
+			Engine.RunFor(2f);
+			button.OnPress(true);
+			Engine.Run(2);
+			button.OnPress(false);
+			hero.GetComponent<PlayerController>().GetModel().SendMessage("SkillAttackTriggerEffect");
+			Assert.Equal(hitpoints, crate.Hitpoints);
+			Engine.RunFor(9f);
+			Assert.Equal(1f, button.FillAmount);
+		}
+
+		/// <summary>An enemy of the data that stands still, of many hitpoints.</summary>
+		static NPCCombatController Dummy(string npc, Vector3 position)
+		{
+			GameObject enemy = (GameObject)ObjectManagerHub.Instance.Static.NPCFactory.GetInstance(npc);
+			enemy.transform.position = position;
+			enemy.GetComponent<NPCModelInfo>().AttachNavMeshAgentAndDestroy();
+			enemy.GetComponent<BaseAI>().Pause(true);
+			NPCCombatController combat = enemy.GetComponent<NPCCombatController>();
+			combat.MaxHitpoints = combat.Hitpoints = 100000f;
+			return combat;
+		}
+
+		[Fact]
+		public void EachSkillEffectHurtsWhatItsAreaMissileOrStrikeReaches()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			GameObject model = hero.GetComponent<PlayerController>().GetModel();
+			NPCCombatController orc = Dummy("Orc", Vector3.zero);
+			Destructable behind = Crate(FloorScene.SpawnPosition + new Vector3(0f, 0f, -3f));
+			Engine.Frame();
+
+			foreach (int id in new[] { 1, 4, 5, 6, 8, 9, 19 })
+			{
+				SkillDescription description = (SkillDescription)ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint(id);
+				// The enemy is back in front of the hero (a strike knocks it away).
+				orc.transform.position = FloorScene.SpawnPosition + new Vector3(0f, 0f, 2.5f);
+				float hitpoints = orc.Hitpoints;
+				behind.Hitpoints = 100000;
+				Assert.True(new Skill.Skill(description, 1).Apply(hero), description.idString);
+				model.SendMessage("SkillAttackTriggerEffect");
+				Engine.RunFor(0.1f);
+				if (id == 1)
+				{
+					// The strike knocks the enemy up.
+					Assert.NotNull(orc.GetComponent<Game.Gameplay.Knockup>());
+				}
+				Engine.RunFor(description.levels[0].baseDuration + 1.5f);
+				Assert.True(orc.Hitpoints < hitpoints, description.idString);
+				if (id == 8)
+				{
+					// The dragon's breath burns a cone in front of the hero only.
+					Assert.Equal(100000, behind.Hitpoints);
+				}
+			}
+			Assert.Empty(Object.FindObjectsOfType<Game.Gameplay.MultishardGroundAE>());
+		}
+
+		[Fact]
+		public void AnEnemyMadeFromItsDataWalksToTheHeroHitsItWithItsAttackAndDiesDroppingItsLoot()
+		{
+			GameManager manager = FloorScene.Create(() =>
+			{
+				LevelObject<NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
+			});
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController heroCombat = hero.GetComponent<PlayerCombatController>();
+			GameObject orc = GameObject.Find("Orc");
+			NPCCombatController orcCombat = orc.GetComponent<NPCCombatController>();
+			Assert.Equal(Common.Util.Constants.ENEMY_TAG, orc.tag);
+			Assert.IsType<MeleeAttack>(Assert.Single(orcCombat.Attacks));
+			Assert.Equal(120f * ObjectManagerHub.Instance.currentActivity.mDungeon.GetDifficultyHitpointMultiplier(), orcCombat.MaxHitpoints, 1);
+
+			// It sees the hero, walks up and swings; the swing's hit frame hurts the hero.
+			Engine.RunFor(3f);
+			Assert.True(Vector3.Distance(orc.transform.position, hero.transform.position) < 2.6f);
+			Assert.True(orcCombat.CurrentAttack.IsActive());
+			orc.GetComponent<NPCController>().GetModel().SendMessage("AttackApplyDamage");
+			Assert.True(heroCombat.Hitpoints < heroCombat.MaxHitpoints);
+
+			List<Common.EventManagement.MonsterKillEvent> kills = new List<Common.EventManagement.MonsterKillEvent>();
+			Common.EventManagement.Events.Instance.AddListener<Common.EventManagement.MonsterKillEvent>(kills.Add);
+			Game.Loot.LootManager loot = ObjectManagerHub.Instance.currentActivity.mLootManager;
+			loot.GetPendingLoot().AddCostume(7);
+			Assert.True(orcCombat.TakeDamage(new Damage(10000f, 0f), hero, true, false));
+			Engine.Run(2);
+			Assert.True(orc == null);
+			Assert.Equal("Orc", Assert.Single(kills).Monster.idString);
+			Assert.Equal(new[] { 7 }, loot.GetCollectedLoot().GetLootIds());
+		}
+
+		static TriggerNextWaveCondition Never()
+		{
+			return new TriggerNextWaveCondition();
+		}
+
+		/// <summary>A wave of the encounter, spawning the NPCs named, side by side.</summary>
+		static EnemyWave Wave(EnemyEncounter encounter, string name, params string[] npcs)
+		{
+			EnemyWave wave = LevelObject<EnemyWave>(name, encounter.transform.position);
+			wave.transform.parent = encounter.transform;
+			wave.includedInDifficulties = new bool[0];
+			wave.percentOfEnemiesAlive = Never();
+			wave.percentOfWaveHealth = Never();
+			wave.timeSinceWaveStarted = Never();
+			for (int i = 0; i < npcs.Length; i++)
+			{
+				EnemySpawn spawn = LevelObject<EnemySpawn>(npcs[i] + "Spawn", encounter.transform.position + new Vector3(2f * i, 0f, 4f));
+				spawn.transform.parent = wave.transform;
+				spawn.NPCToSpawn = npcs[i];
+			}
+			return wave;
+		}
+
+		[Fact]
+		public void AnEncounterStartsItsWavesWhenTheHeroWalksInTheNextAtHalfTheEnemiesDownAndFinishesWhenAllDie()
+		{
+			EnemyEncounter encounter = null;
+			EnemyWave orcs = null;
+			EnemyWave archers = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				encounter = LevelObject<EnemyEncounter>("Encounter", FloorScene.SpawnPosition + new Vector3(0f, 0f, 12f));
+				BoxCollider trigger = encounter.gameObject.AddComponent<BoxCollider>();
+				trigger.isTrigger = true;
+				trigger.size = new Vector3(4f, 3f, 4f);
+				orcs = Wave(encounter, "Orcs", "Orc", "Orc");
+				orcs.percentOfEnemiesAlive = new TriggerNextWaveCondition { use = true, value = 0.5f };
+				archers = Wave(encounter, "Archers", "GoblinArcher");
+			});
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController heroCombat = hero.GetComponent<PlayerCombatController>();
+			Assert.Same(encounter, Assert.Single(EnemyEncounterManager.GetInstance().all));
+			Assert.Null(orcs.NpcControllers);
+
+			hero.transform.position = encounter.transform.position;
+			Engine.Run(2);
+			Assert.True(orcs.NpcControllers.All(orc => orc.gameObject.activeSelf));
+			Assert.Null(archers.NpcControllers);
+
+			orcs.NpcControllers[0].TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			Engine.Run(2);
+			NPCCombatController archer = Assert.Single(archers.NpcControllers);
+			Assert.IsType<RangedAttack>(Assert.Single(archer.Attacks));
+			// The archer shoots from afar: its arrow flies to the hero.
+			Engine.RunFor(2f);
+			Assert.True(archer.CurrentAttack.IsActive());
+			float hitpoints = heroCombat.Hitpoints;
+			archer.GetComponent<NPCController>().GetModel().SendMessage("AttackApplyDamage");
+			Engine.RunFor(1.5f);
+			Assert.True(heroCombat.Hitpoints < hitpoints);
+
+			Assert.False(encounter.finished);
+			orcs.NpcControllers[1].TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			archer.TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			Engine.Run(2);
+			Assert.True(encounter.finished);
+			Assert.Empty(EnemyEncounterManager.GetInstance().all);
+
+			// A group's budget is spent on its members by their ranks: an orc ranks 2, a mauler 3.
+			Dictionary<int, int> pack = ObjectManagerHub.Instance.Static.EnemyGroups.PickMonsterCounts(1, 4f);
+			Assert.InRange(pack.Sum(p => p.Value * (p.Key == 1 ? 2 : 3)), 4, 6);
+		}
+	}
+}
