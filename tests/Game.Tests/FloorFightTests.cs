@@ -121,6 +121,60 @@ namespace Game.Tests
 			Assert.Empty(Object.FindObjectsOfType<Game.Gameplay.MultishardGroundAE>());
 		}
 
+		static SkillLevel NPCSkillLevel(string id)
+		{
+			return ((NPCSkillInfo)ObjectManagerHub.Instance.Static.NPCSkillFactory.GetBlueprint(id)).values;
+		}
+
+		[Fact]
+		public void SummonTrailAndPeriodicShieldBuffsCallSpidersLeavePoisonAndBlockHits()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController heroCombat = hero.GetComponent<PlayerCombatController>();
+
+			// A summoner calls spiders near it while the hero is in range: two at once, three in all.
+			NPCCombatController summoner = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f));
+			summoner.CharController.GetBuffController().AddBuff("Summon", NPCSkillLevel("npc_summon_spiders"));
+			Engine.RunFor(12f);
+			List<NPCController> spiders = Object.FindObjectsOfType<NPCController>().Where(n => n.name == "Spider").ToList();
+			Assert.Equal(2, spiders.Count);
+			spiders.ForEach(spider => spider.GetComponent<CombatController>().TakeDamage(new Damage(10000f, 0f), hero, true, false));
+			Engine.RunFor(12f);
+			Assert.Single(Object.FindObjectsOfType<NPCController>(), n => n.name == "Spider");
+			Object.Destroy(summoner.gameObject);
+
+			// A monster on the move leaves poison behind it; the hero standing in it is hurt.
+			NPCCombatController walker = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(6f, 0f, 0f));
+			walker.CharController.GetBuffController().AddBuff("HarmfulTrail", NPCSkillLevel("npc_poison_trail"));
+			for (int step = 0; step < 6; step++)
+			{
+				walker.transform.position += new Vector3(-1f, 0f, 0f);
+				Engine.RunFor(0.6f);
+			}
+			Object.Destroy(walker.gameObject);
+			float hitpoints = heroCombat.Hitpoints;
+			Engine.RunFor(1f);
+			Assert.True(heroCombat.Hitpoints < hitpoints);
+			Assert.NotEmpty(Object.FindObjectsOfType<Game.Gameplay.HarmfulTrailElement>());
+
+			// A shielded monster's shield warns, then blocks every hit and stuns whoever touches it.
+			NPCCombatController shielded = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(0f, 0f, -10f));
+			shielded.CharController.GetBuffController().AddBuff("PeriodicShield", NPCSkillLevel("npc_electric_shield"));
+			ElectricShieldEffect shield = null;
+			while (shield == null || !shield.effectActive.activeSelf || !shield.collider.enabled)
+			{
+				Engine.Frame();
+				shield = shielded.GetComponentInChildren<ElectricShieldEffect>(true);
+			}
+			hitpoints = shielded.Hitpoints;
+			shielded.TakeDamage(new Damage(500f, 0f), hero, true, false);
+			Assert.Equal(hitpoints - 1f, shielded.Hitpoints, 0);
+			hero.transform.position = shielded.transform.position + new Vector3(1f, 0f, 0f);
+			Engine.Run(2);
+			Assert.True(hero.GetComponent<PlayerController>().IsStunned());
+		}
+
 		[Fact]
 		public void AnEnemyMadeFromItsDataWalksToTheHeroHitsItWithItsAttackAndDiesDroppingItsLoot()
 		{
@@ -225,6 +279,114 @@ namespace Game.Tests
 			// A group's budget is spent on its members by their ranks: an orc ranks 2, a mauler 3.
 			Dictionary<int, int> pack = ObjectManagerHub.Instance.Static.EnemyGroups.PickMonsterCounts(1, 4f);
 			Assert.InRange(pack.Sum(p => p.Value * (p.Key == 1 ? 2 : 3)), 4, 6);
+		}
+
+		/// <summary>
+		/// A boss of the data facing the hero; the kinds of the attacks it starts over the seconds
+		/// given, in order, with its clips' hit frames coming every half second.
+		/// </summary>
+		static List<System.Type> Fight(string boss, float seconds, float health = 1f)
+		{
+			NPCCombatController combat = Dummy(boss, FloorScene.SpawnPosition + new Vector3(0f, 0f, 5f));
+			combat.GetComponent<BaseAI>().Pause(false);
+			Engine.Frame();
+			combat.Hitpoints = combat.MaxHitpoints * health;
+			List<System.Type> started = new List<System.Type>();
+			for (float end = Time.time + seconds, hit = Time.time; Time.time < end; Engine.Frame())
+			{
+				BaseAttack attack = combat.CurrentAttack;
+				if (attack.IsActive() && (started.Count == 0 || started[started.Count - 1] != attack.GetType()))
+				{
+					started.Add(attack.GetType());
+				}
+				if (Time.time >= hit + 0.5f)
+				{
+					hit = Time.time;
+					combat.CharController.GetModel().SendMessage("AttackApplyDamage");
+				}
+			}
+			Object.Destroy(combat.gameObject);
+			Engine.Frame();
+			return started;
+		}
+
+		static void AssertInOrder(List<System.Type> started, params System.Type[] expected)
+		{
+			int at = 0;
+			foreach (System.Type type in started)
+			{
+				if (at < expected.Length && type == expected[at])
+				{
+					at++;
+				}
+			}
+			Assert.True(at == expected.Length, string.Join(", ", started.Select(t => t.Name)));
+		}
+
+		[Fact]
+		public void BossesFightWithTheirAttackCycles()
+		{
+			GameManager manager = FloorScene.Create();
+			PlayerCombatController hero = PlayerExtension.GetPlayerCombatController(manager);
+			hero.MaxHitpoints = hero.Hitpoints = 1000000f;
+
+			// The blacksmith swings until its special comes, bombs, and past half health saws.
+			AssertInOrder(Fight("Blacksmith", 20f, 0.5f), typeof(PowerMeleeAttack), typeof(CarpetBombAttack), typeof(BlacksmithChainsawAttack), typeof(PowerMeleeAttack));
+			// The lizard king dashes or leaps, then calls lightning.
+			List<System.Type> lizard = Fight("LizardKing", 12f);
+			Assert.Contains(lizard, t => t == typeof(LizardBossMultiDash) || t == typeof(LizardBossLeap));
+			Assert.Contains(typeof(LizardBossLightning), lizard);
+			// The reaper swings, fires its burst and steps through its portal next to the hero.
+			AssertInOrder(Fight("Reaper", 12f), typeof(MeleeAttack), typeof(RangedAttack), typeof(ReaperTeleportAttack), typeof(MeleeAttack));
+
+			// The phase shifter blinks out: shifted, it is slowed, does not attack and hurts what
+			// stands close, until the shift ends.
+			NPCCombatController shifter = Dummy("PhaseShifter", FloorScene.SpawnPosition + new Vector3(0f, 0f, 2f));
+			List<Common.EventManagement.BUFF_EVENT_TYPE> shifts = new List<Common.EventManagement.BUFF_EVENT_TYPE>();
+			shifter.CharController.GetBuffController().Dispatcher.AddListener<Common.EventManagement.BuffEvent>(e => shifts.Add(e.type));
+			Engine.RunFor(1f);
+			Assert.Equal(new[] { Common.EventManagement.BUFF_EVENT_TYPE.ADD }, shifts);
+			Assert.False(shifter.GetComponent<PhaseShifter>().AttackConditionsMet());
+			float hitpoints = hero.Hitpoints;
+			Engine.RunFor(5f);
+			Assert.True(hero.Hitpoints < hitpoints);
+			Assert.Equal(new[] { Common.EventManagement.BUFF_EVENT_TYPE.ADD, Common.EventManagement.BUFF_EVENT_TYPE.REMOVE }, shifts);
+		}
+
+		[Fact]
+		public void BossAttacksMadeFromTheirRowsBurnWithABeamSummonSpidersRaiseWhirlwindsAndThrowPoison()
+		{
+			GameManager manager = FloorScene.Create();
+			PlayerCombatController hero = PlayerExtension.GetPlayerCombatController(manager);
+			hero.MaxHitpoints = hero.Hitpoints = 1000000f;
+			NPCCombatController boss = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(0f, 0f, 6f));
+			boss.transform.rotation = Quaternion.LookRotation(Vector3.back);
+			BaseAttack[] attacks = new[] { "Scorpion/Beam", "MudBoss/SummonProjectiles", "Witch/ThrowPoison", "Spider/Summon" }
+				.Select(id => (BaseAttack)ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance(id)).ToArray();
+			((ThrowPoisonAttack)attacks[2]).projectilePrefab = Resources.Load<GameObject>("Projectiles/ThrownPoison");
+			boss.Attacks = attacks;
+			System.Array.ForEach(attacks, attack => attack.Initialize());
+			GameObject model = boss.CharController.GetModel();
+
+			List<float> damageTaken = new List<float>();
+			int whirlwinds = 0;
+			foreach (BaseAttack attack in attacks)
+			{
+				float hitpoints = hero.Hitpoints;
+				boss.StartAttack(attack);
+				Engine.Frame();
+				model.SendMessage("AttackApplyDamage");
+				Engine.RunFor(3f);
+				damageTaken.Add(hitpoints - hero.Hitpoints);
+				whirlwinds = System.Math.Max(whirlwinds, Object.FindObjectsOfType<Game.Gameplay.WhirlwindProjectile>().Length);
+			}
+			// The beam burns the hero over and over, the whirlwinds rise ahead of the boss and the
+			// poison lands at the hero's feet.
+			Assert.True(damageTaken[0] > 0 && damageTaken[2] > 0, string.Join(", ", damageTaken));
+			Assert.Equal(3, whirlwinds);
+			// The summon calls two spiders, and no more while they live.
+			Assert.Equal(2, Object.FindObjectsOfType<NPCController>().Count(n => n.name == "Spider"));
+			Assert.False(attacks[3].IsInCone(hero.collider));
 		}
 	}
 }

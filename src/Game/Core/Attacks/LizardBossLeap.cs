@@ -19,6 +19,10 @@ namespace Game.Core.Attacks
 
 		protected override void OnAttackHit()
 		{
+			if (leaping)
+			{
+				return;
+			}
 			float distance = 0;
 			GameObject player = combatController.GetPlayerObject();
 			if (player != null)
