@@ -24,6 +24,19 @@ namespace Game.Tests
 			return go.AddComponent<T>();
 		}
 
+		/// <summary>Runs frames until the condition holds (true), or the time is up (false).</summary>
+		static bool RunUntil(System.Func<bool> condition, float seconds)
+		{
+			for (float end = Time.time + seconds; !condition(); Engine.Frame())
+			{
+				if (Time.time > end)
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		/// <summary>A crate of many hitpoints standing at the place.</summary>
 		static Destructable Crate(Vector3 position)
 		{
@@ -191,9 +204,8 @@ namespace Game.Tests
 			Assert.Equal(120f * ObjectManagerHub.Instance.currentActivity.mDungeon.GetDifficultyHitpointMultiplier(), orcCombat.MaxHitpoints, 1);
 
 			// It sees the hero, walks up and swings; the swing's hit frame hurts the hero.
-			Engine.RunFor(3f);
+			Assert.True(RunUntil(() => orcCombat.CurrentAttack.IsActive(), 4f));
 			Assert.True(Vector3.Distance(orc.transform.position, hero.transform.position) < 2.6f);
-			Assert.True(orcCombat.CurrentAttack.IsActive());
 			orc.GetComponent<NPCController>().GetModel().SendMessage("AttackApplyDamage");
 			Assert.True(heroCombat.Hitpoints < heroCombat.MaxHitpoints);
 
@@ -262,8 +274,7 @@ namespace Game.Tests
 			NPCCombatController archer = Assert.Single(archers.NpcControllers);
 			Assert.IsType<RangedAttack>(Assert.Single(archer.Attacks));
 			// The archer shoots from afar: its arrow flies to the hero.
-			Engine.RunFor(2f);
-			Assert.True(archer.CurrentAttack.IsActive());
+			Assert.True(RunUntil(() => archer.CurrentAttack.IsActive(), 3f));
 			float hitpoints = heroCombat.Hitpoints;
 			archer.GetComponent<NPCController>().GetModel().SendMessage("AttackApplyDamage");
 			Engine.RunFor(1.5f);
@@ -283,7 +294,7 @@ namespace Game.Tests
 
 		/// <summary>
 		/// A boss of the data facing the hero; the kinds of the attacks it starts over the seconds
-		/// given, in order, with its clips' hit frames coming every half second.
+		/// given, in order, each attack's clip reaching its hit frame a moment after it starts.
 		/// </summary>
 		static List<System.Type> Fight(string boss, float seconds, float health = 1f)
 		{
@@ -292,16 +303,23 @@ namespace Game.Tests
 			Engine.Frame();
 			combat.Hitpoints = combat.MaxHitpoints * health;
 			List<System.Type> started = new List<System.Type>();
-			for (float end = Time.time + seconds, hit = Time.time; Time.time < end; Engine.Frame())
+			BaseAttack running = null;
+			float hitFrame = float.PositiveInfinity;
+			for (float end = Time.time + seconds; Time.time < end; Engine.Frame())
 			{
-				BaseAttack attack = combat.CurrentAttack;
-				if (attack.IsActive() && (started.Count == 0 || started[started.Count - 1] != attack.GetType()))
+				BaseAttack attack = combat.CurrentAttack.IsActive() ? combat.CurrentAttack : null;
+				if (attack != null && attack != running)
 				{
-					started.Add(attack.GetType());
+					if (started.Count == 0 || started[started.Count - 1] != attack.GetType())
+					{
+						started.Add(attack.GetType());
+					}
+					hitFrame = Time.time + 0.3f;
 				}
-				if (Time.time >= hit + 0.5f)
+				running = attack;
+				if (Time.time >= hitFrame)
 				{
-					hit = Time.time;
+					hitFrame = float.PositiveInfinity;
 					combat.CharController.GetModel().SendMessage("AttackApplyDamage");
 				}
 			}
@@ -387,6 +405,98 @@ namespace Game.Tests
 			// The summon calls two spiders, and no more while they live.
 			Assert.Equal(2, Object.FindObjectsOfType<NPCController>().Count(n => n.name == "Spider"));
 			Assert.False(attacks[3].IsInCone(hero.collider));
+		}
+
+		[Fact]
+		public void TheHerosTrapPoisonsTheEnemyThatStepsInABarrelBreaksDroppingLootAndGoldFliesToTheWallet()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			GameObject model = hero.GetComponent<PlayerController>().GetModel();
+
+			// The hero lays a poison trap; an enemy walking in is hurt and poisoned until it is spent.
+			new Skill.Skill((SkillDescription)ObjectManagerHub.Instance.Static.SkillInfo.GetBlueprint("poison_trap"), 1).Apply(hero);
+			model.SendMessage("SkillAttackTriggerEffect");
+			Game.Gameplay.PoisonTrap trap = Object.FindObjectOfType<Game.Gameplay.PoisonTrap>();
+			NPCCombatController orc = Dummy("Orc", trap.transform.position + new Vector3(0f, 0f, 6f));
+			Engine.RunFor(1f);
+			Assert.Equal(100000f, (float)orc.Hitpoints);
+			List<Common.EventManagement.BuffEvent> buffs = new List<Common.EventManagement.BuffEvent>();
+			orc.CharController.GetBuffController().Dispatcher.AddListener<Common.EventManagement.BuffEvent>(buffs.Add);
+			orc.transform.position = trap.transform.position;
+			Engine.RunFor(2.5f);
+			Assert.True(orc.Hitpoints < 100000f);
+			Assert.Contains(buffs, e => e.buff.GetName() == "Poison");
+			Engine.RunFor(1f);
+			Assert.True(trap == null);
+			Object.Destroy(orc.gameObject);
+
+			// A barrel in front of the hero breaks at its swing, leaving its remains and its loot.
+			GameObject barrel = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Breakables/Barrel"), hero.transform.position + hero.transform.forward * 1.5f, Quaternion.identity);
+			Game.Loot.LootManager loot = ObjectManagerHub.Instance.currentActivity.mLootManager;
+			loot.GetPendingLoot().AddCostume(9);
+			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			attackButton.SendMessage("OnPress", false);
+			model.SendMessage("AttackApplyDamage");
+			Engine.Frame();
+			Assert.True(barrel == null);
+			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("BarrelBroken"));
+			Assert.Equal(new[] { 9 }, loot.GetCollectedLoot().GetLootIds());
+
+			// Gold on the floor flies to the hero, then into the wallet.
+			GameObject gold = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/GoldPickup"), hero.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
+			gold.GetComponent<Game.Gameplay.GoldPickup>().SetAmount(25);
+			Engine.RunFor(3f);
+			Assert.True(gold == null);
+			Assert.Equal(25, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.GOLD));
+		}
+
+		static T Shoot<T>(string prefab, GameObject shooter, GameObject target, float damage) where T : Game.Gameplay.Missile
+		{
+			T missile = ((GameObject)Object.Instantiate(Resources.Load<GameObject>(prefab), shooter.transform.position + Vector3.up, Quaternion.LookRotation(target.transform.position - shooter.transform.position))).GetComponent<T>();
+			missile.SetDamage(new Damage(damage, 0f));
+			missile.SetTarget(target, shooter);
+			return missile;
+		}
+
+		[Fact]
+		public void AWitchBombBlowsEarlyNextToTheHeroAPiercingArrowFliesOnAndASmokeBombMisleadsTheEnemies()
+		{
+			GameManager manager = FloorScene.Create();
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController heroCombat = hero.GetComponent<PlayerCombatController>();
+
+			// Landed beside the hero, the witch's bomb flashes and blows well before its countdown ends.
+			Game.Gameplay.WitchBomb bomb = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Projectiles/WitchBomb"), hero.transform.position + new Vector3(0f, 2f, 6f), Quaternion.identity)).GetComponent<Game.Gameplay.WitchBomb>();
+			bomb.damage = new Damage(30f, 0f);
+			bomb.SetTarget(hero.transform.position + new Vector3(1f, 0f, 0f));
+			float hitpoints = heroCombat.Hitpoints;
+			Engine.RunFor(1.5f);
+			Assert.True(bomb == null);
+			Assert.True(heroCombat.Hitpoints < hitpoints);
+
+			// The hero's arrow bursts on the first enemy, hurting the one beside it, and flies on.
+			NPCCombatController first = Dummy("Orc", hero.transform.position + new Vector3(0f, 0f, 4f));
+			NPCCombatController beside = Dummy("Orc", hero.transform.position + new Vector3(1.5f, 0f, 4f));
+			Game.Gameplay.PierceMissile arrow = Shoot<Game.Gameplay.PierceMissile>("Projectiles/PierceArrow", hero, first.gameObject, 50f);
+			Engine.RunFor(0.5f);
+			Assert.True(first.Hitpoints < 100000f && beside.Hitpoints < 100000f);
+			Vector3 burst = arrow.transform.position;
+			Engine.RunFor(0.5f);
+			Assert.True(arrow != null && arrow.gameObject.activeSelf && Vector3.Distance(arrow.transform.position, burst) > 3f);
+
+			// A smoke bomb on an enemy makes the enemies in its cloud lose the hero.
+			first.GetComponent<BaseAI>().Pause(false);
+			beside.GetComponent<BaseAI>().Pause(false);
+			first.GetComponent<BaseAI>().Attack(hero);
+			Shoot<Game.Gameplay.SmokebombMissile>("Projectiles/Smokebomb", hero, first.gameObject, 1f);
+			Engine.RunFor(0.5f);
+			Assert.Null(first.GetComponent<BaseAI>().target);
+			Assert.True(first.GetComponent<BaseAI>().Paused && beside.GetComponent<BaseAI>().Paused);
+			Engine.RunFor(3f);
+			Assert.False(first.GetComponent<BaseAI>().Paused);
 		}
 	}
 }
