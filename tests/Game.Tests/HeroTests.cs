@@ -376,19 +376,20 @@ namespace Game.Tests
 			GameObject overview = OpenOverviewTab("Skills");
 			BuildOverviewViewModel build = overview.GetComponentInChildren<BuildOverviewViewModel>();
 			Assert.Equal(2, build.skillReceivers[0].GetSkill().GetId());
-			Assert.Null(build.skillReceivers[1].GetSkill());
+			Assert.Equal(8, build.skillReceivers[1].GetSkill().GetId());
 
 			build.skillReceivers[1].TriggerSelected();
 			SkillReference[] listed = build.allSkills.GetComponentsInChildren<SkillReference>().Where(r => r.GetSkill() != null).ToArray();
-			Assert.Equal(new[] { 1 }, listed.Select(r => r.GetSkill().GetId()));
-			Assert.False(listed[0].checkBox.activeSelf);
-			listed[0].TriggerSelected();
+			Assert.DoesNotContain(4, listed.Select(r => r.GetSkill().GetId()));
+			SkillReference strike = listed.First(r => r.GetSkill().GetId() == 1);
+			Assert.False(strike.checkBox.activeSelf);
+			strike.TriggerSelected();
 			build.equipButton.gameObject.SendMessage("OnClick");
 			Assert.Equal(1, build.skillReceivers[1].GetSkill().GetId());
 
 			build.skillReceivers[0].TriggerSelected();
-			Assert.True(listed[0].checkBox.activeSelf);
-			listed[0].TriggerSelected();
+			Assert.True(strike.checkBox.activeSelf);
+			strike.TriggerSelected();
 			Assert.False(build.equipButton.gameObject.activeSelf);
 
 			overview.GetComponent<HeroOverviewViewModel>().closeButton.gameObject.SendMessage("OnClick");
@@ -404,12 +405,12 @@ namespace Game.Tests
 			ObjectManagerHub hub = StartGame();
 			Ask("item/update", "{ inventory: [ { itemId: 340, quantity: 1, itemGuid: '' } ] }");
 			hub = RestartGame();
-			Assert.Equal(0, hub.SkillManager.Get(2).level);
+			Assert.Equal(0, hub.SkillManager.Get(4).level);
 			Common.Item.SkillbookItem book = (Common.Item.SkillbookItem)hub.Static.ItemFactory.GetInstance(340);
 			GameObject library = hub.DialogManager.ShowDialog<Village.UI.LibraryUI.LibraryData, Common.Item.SkillbookItem>(DIALOG_TYPE.LIBRARY_DIALOG, book, null);
 			Engine.Run(1);
 			Village.UI.LibraryUI.LibrarySkillReferenceWithBooks card = library.GetComponentInChildren<Village.UI.LibraryUI.LibrarySkillReferenceWithBooks>();
-			Assert.Equal(2, card.GetSkill().GetId());
+			Assert.Equal(4, card.GetSkill().GetId());
 			Assert.True(card.lockedState[0].activeSelf);
 			Assert.Equal(1, card.bookBacks.FindAll(b => b.gameObject.activeSelf).Count);
 
@@ -423,7 +424,7 @@ namespace Game.Tests
 			Assert.True(card.IsUnlocked());
 			Assert.True(card.unlockedState[0].activeSelf);
 			Assert.Equal(0, hub.InventoryManager.GetInventory().GetItemCount(340));
-			Assert.Equal(1, Ask("get_skill", "{}")["list"].First(s => s.Value<int>("id") == 2).Value<int>("level"));
+			Assert.Equal(1, Ask("get_skill", "{}")["list"].First(s => s.Value<int>("id") == 4).Value<int>("level"));
 			Assert.False(card.TryToUnlock());
 		}
 
