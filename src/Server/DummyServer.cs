@@ -30,6 +30,7 @@ namespace Server
       { "getHeroList", "hero/all" },
       { "sacrificeHero", "hero/revive" },
       { "reviveHero", "hero/resurrect" },
+      { "request-name", "hero/resurrect" },
       { "withdrawHero", "hero/withdraw" },
       { "setCurrentHeroes", "hero/other" },
       { RerollHero.Command, "hero/reroll" },

@@ -118,20 +118,22 @@ namespace Game.Tests
 		[InlineData("ClientVariablesRequest", null, "variables", "VariableChangeRequest", "{ value: 'x' }")]
 		[InlineData("getHeroList", null, "owned", "sacrificeHero", "{ id: 999 }")]
 		[InlineData("rerollHero", null, "s14058", "withdrawHero", "{ id: 999 }")]
-		[InlineData("item/all", null, "inventory", "item/openChest", "{ type: 300, key: 310 }")]
+		[InlineData("item/all", null, "inventory", "item/openChest", "{ type: 300, key: 310 }", true)]
 		[InlineData("inventory/get", null, "currencies", "item/getSlotUpgradePrice", null)]
 		[InlineData("get_skill", "{}", "list", "skill/up_skill", null)]
-		[InlineData("Crafting/getRecipes", null, "recipes", "Crafting/constructEquipableItem", "{ recipe_id: 999, level: 0 }")]
+		[InlineData("Crafting/getRecipes", null, "recipes", "Crafting/constructEquipableItem", "{ recipe_id: 999, level: 0 }", true)]
 		[InlineData("dungeon/info", null, "dungeons", "dungeon/keys/all", null)]
-		[InlineData("message/getMessageList", null, "messages", "s20177", "{ s20275: 5 }")]
+		[InlineData("message/getMessageList", null, "messages", "s20177", "{ s20275: 5 }", true)]
 		[InlineData("content_quest_path", null, "story", "quest/get_all", null)]
-		[InlineData("getFamilyTree", null, "paths", "upgradeTraitPath", "{ path_id: 1 }")]
+		[InlineData("getFamilyTree", null, "paths", "upgradeTraitPath", "{ path_id: 1 }", true)]
 		[InlineData("arena/start", "{ arena_id: 1 }", "wave", "arena/start", "{ device: 'd' }")]
-		[InlineData("building/all", null, "buildings", "upgradeBuilding", "{ level_id: 2 }")]
+		[InlineData("building/all", null, "buildings", "upgradeBuilding", "{ level_id: 2 }", true)]
 		[InlineData("Crafting/getRecipes", null, "recipes", "Crafting/constructEquipableItem", "{ recipe_id: 1, level: 0 }")]
 		[InlineData("timedchest/all", null, "chests", "timedchest/open", "{ id: 2 }")]
 		[InlineData("item/all", null, "stash", "craftWeapon", "{ recipe_id: 'none', item_id: 500 }")]
-		public void EachHandlerAnswersFromItsInputAndRefusesAMistake(string command, string payload, string answerKey, string mistake, string mistakePayload)
+		[InlineData("request-name", "{ id: 0, type: 0 }", "status", "sacrificeHero", "{ id: 999 }", true)]
+		[InlineData("s28071", "{ s6779: 0 }", "s28299", "s28322", "{ s29795: 'no receipt' }", true)]
+		public void EachHandlerAnswersFromItsInputAndRefusesAMistake(string command, string payload, string answerKey, string mistake, string mistakePayload, bool refusedOnTheErrorPath = false)
 		{
 			PlayerPrefs.DeleteAll();
 			StartGame();
@@ -139,7 +141,13 @@ namespace Game.Tests
 			JObject answer = Ask(command, payload);
 			Assert.NotNull(answer[answerKey]);
 			Assert.Null(answer["error"]);
-			Assert.NotNull(Ask(mistake, mistakePayload)["error"]);
+			// A refusal that the caller's callback can't read comes on the error path only.
+			bool answered = false;
+			JObject refusal = null;
+			GameServer.Send(mistake, mistakePayload == null ? null : JObject.Parse(mistakePayload), message => { answered = true; refusal = message; }, RequestType.Normal, message => refusal = message);
+			Engine.Run(1);
+			Assert.NotNull(refusal["error"]);
+			Assert.False(refusedOnTheErrorPath && answered);
 		}
 
 		[Fact]

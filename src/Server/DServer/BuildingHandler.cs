@@ -45,7 +45,7 @@ namespace Server.DServer
 					BuildingLevel next = blueprint == null || Data[id.ToString()] == null ? null : blueprint.levels.Find(level => level.level == Level(id) + 1);
 					if (next == null || Level((int)BUILDING_IDs.KEEP) < next.requiredKeepLevel || !Handler<InventoryHandler>().Pay(blueprint.currency, next.cost))
 					{
-						req.HandleResponse(Error("cannot upgrade building " + id));
+						req.TryHandleError(Error("cannot upgrade building " + id));
 						return true;
 					}
 					Data[id.ToString()]["level"] = (int)next.level;

@@ -87,19 +87,19 @@ namespace Server.DServer
       var cost = ObjectManagerHub.Instance.Static.RecipeCost.GetBlueprint(recipeId) as Village.Crafting.RecipeCost;
       if (cost == null || level < 0 || level >= cost.getLevels().Count)
       {
-        req.HandleResponse(Error("no recipe " + recipeId + " at level " + level));
+        req.TryHandleError(Error("no recipe " + recipeId + " at level " + level));
         return;
       }
       var recipeLevel = cost.getLevels()[level];
       var items = Handler<ItemHandler>();
       if (recipeLevel.cubelets.Exists(c => c.amount > items.Count(Common.Item.InventoryManager.GetCubeletItemId(c.id, c.tier))))
       {
-        req.HandleResponse(Error("missing cubelets"));
+        req.TryHandleError(Error("missing cubelets"));
         return;
       }
       if (!Handler<InventoryHandler>().Pay(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost))
       {
-        req.HandleResponse(Error("not enough gold"));
+        req.TryHandleError(Error("not enough gold"));
         return;
       }
       recipeLevel.cubelets.ForEach(c => items.Take(Common.Item.InventoryManager.GetCubeletItemId(c.id, c.tier), c.amount));
@@ -112,7 +112,7 @@ namespace Server.DServer
       {
         Handler<InventoryHandler>().Add(Common.Item.CURRENCY_IDs.GOLD, recipeLevel.cost);
         recipeLevel.cubelets.ForEach(c => items.Add(Common.Item.InventoryManager.GetCubeletItemId(c.id, c.tier), c.amount));
-        req.HandleResponse(Error("no room in the inventory"));
+        req.TryHandleError(Error("no room in the inventory"));
         return;
       }
       req.HandleResponse(new JObject { { "crafted_item", JObject.FromObject(item, JSONUtil.AllowIntegerEnumSerializer) } });

@@ -39,7 +39,7 @@ namespace Server.DServer
 					TraitPathBlueprint blueprint = ObjectManagerHub.Instance.Static.TraitPathFactory.GetBlueprint(pathId) as TraitPathBlueprint;
 					if (blueprint == null || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.SOULS, PathData(blueprint).price_of_next_upgrade))
 					{
-						req.HandleResponse(Error("cannot upgrade path " + pathId));
+						req.TryHandleError(Error("cannot upgrade path " + pathId));
 						return true;
 					}
 					Data[pathId.ToString()] = PathData(blueprint).upgrades_spent + 1;

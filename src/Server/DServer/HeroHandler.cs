@@ -154,7 +154,7 @@ namespace Server.DServer
             else
             {
                 response.Add(k_ErrorIndex, JToken.FromObject($"{nameof(Revive)} by id {heroId} fail"));
-                request.HandleResponse(response);
+                request.TryHandleError(response);
             }
         }
 

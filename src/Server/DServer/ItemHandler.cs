@@ -221,7 +221,7 @@ namespace Server.DServer
             bool gem = blueprint != null && blueprint.type == ITEM_TYPE.GEM;
             if (item == null || Count(itemId) < 1 || (gem ? socket == null : orb == null || !Handler<InventoryHandler>().Pay(CURRENCY_IDs.GOLD, orb.GetGoldCost(item))))
             {
-                request.HandleResponse(Error("cannot upgrade " + guid + " with " + itemId));
+                request.TryHandleError(Error("cannot upgrade " + guid + " with " + itemId));
                 return;
             }
             if (gem)
@@ -420,7 +420,7 @@ namespace Server.DServer
             ChestBlueprint chest = ObjectManagerHub.Instance.Static.ChestInfo.GetBlueprint(chestId) as ChestBlueprint;
             if (chest == null || System.Array.IndexOf(chest.keys_allowed, keyId) < 0 || Count(chestId) < 1 || Count(keyId) < 1)
             {
-                request.HandleResponse(new JObject { { k_ErrorIndex, "cannot open chest " + chestId + " with key " + keyId } });
+                request.TryHandleError(new JObject { { k_ErrorIndex, "cannot open chest " + chestId + " with key " + keyId } });
                 return;
             }
             Take(chestId, 1);
@@ -454,7 +454,7 @@ namespace Server.DServer
             ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
             if (blueprint == null || blueprint.type != ITEM_TYPE.COMBINABLE || !Take(itemId, 1))
             {
-                request.HandleResponse(new JObject { { k_ErrorIndex, "no combinable item " + itemId } });
+                request.TryHandleError(new JObject { { k_ErrorIndex, "no combinable item " + itemId } });
                 return;
             }
             request.HandleResponse(new JObject

@@ -54,7 +54,7 @@ namespace Server.DServer
 					JObject found = Find(messages, messageId);
 					if (found == null)
 					{
-						req.HandleResponse(Error("no message " + messageId));
+						req.TryHandleError(Error("no message " + messageId));
 					}
 					else if (method == "read")
 					{

@@ -42,7 +42,8 @@ namespace Server.DServer
 		}
 
 		/// <summary>
-		/// An answer that carries only the error.
+		/// An answer that carries only the error. A refusal goes to the request's callback where
+		/// the caller reads the error from the answer, else to its error path (TryHandleError).
 		/// </summary>
 		public static JObject Error(string message)
 		{

@@ -52,7 +52,7 @@ namespace Server.DServer
 					}
 					catch (JsonException)
 					{
-						req.HandleResponse(Error("unreadable receipt"));
+						req.TryHandleError(Error("unreadable receipt"));
 						return true;
 					}
 					req.HandleResponse(new JObject
