@@ -74,6 +74,11 @@ namespace TapjoyUnity
 			this.name = name;
 		}
 
+		public static TJPlacement CreatePlacement(string name)
+		{
+			return new TJPlacement(name);
+		}
+
 		public string GetName()
 		{
 			return name;

@@ -359,5 +359,85 @@ namespace Game.Tests
 			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 			Assert.NotNull(Ask("Achievement/claim", "{ id: 1 }")["error"]);
 		}
+
+		[Fact]
+		public void OfferBannersAreAskedForAsTheGameGoesAndTheAdsStandInShowsNone()
+		{
+			ObjectManagerHub hub = StartGame();
+			Assert.IsType<Common.Banner.TapjoyBannerManager>(hub.BannerManager);
+			new GameObject("Village").AddComponent<Village.VillageController>();
+			Engine.Run(1);
+			HeroViewModel hud = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>();
+			Assert.False(hud.eventButton.transform.parent.gameObject.activeSelf);
+
+			hud.OnEventClicked();
+			hub.BannerManager.ShowSequence(new System.Collections.Generic.List<Common.Banner.BannerPlacement> { Common.Banner.BannerPlacement.EnterShop1, Common.Banner.BannerPlacement.EnterShop2 });
+			bool closed = false;
+			hub.BannerManager.ShowBanner(Common.Banner.BannerPlacement.UsernameSet, () => closed = true);
+			Assert.True(closed);
+			Assert.False(hub.BannerManager.IsPlacementLoaded(Common.Banner.BannerPlacement.EventButton));
+		}
+
+		[Fact]
+		public void AFunnelStepGoesToEveryTrackerAndTheMATStandInKeepsIt()
+		{
+			ObjectManagerHub hub = StartGame();
+			MATSDK.MATBinding.MeasuredEvents.Clear();
+			hub.TutorialManager.TrackFunnelEvent(Common.Tracking.Funnel.First_Castle, Common.Tracking.FunnelEvent.library_closed);
+			Assert.Equal(new[] { Common.Tracking.TrackerUtil.BuildEventKey(Common.Tracking.FunnelEvent.library_closed) }, MATSDK.MATBinding.MeasuredEvents);
+		}
+
+		[Fact]
+		public void CurrencyCollectedOnThePickupScreenFliesInToItsMeter()
+		{
+			ObjectManagerHub hub = StartGame();
+			GameObject goldMeter = new GameObject("GoldMeter");
+			goldMeter.transform.position = new Vector3(3f, 0f, 0f);
+			hub.DialogManager.RegisterPosition(Common.UI.Elements.UIPositions.Positions.GOLD, goldMeter.transform);
+			Common.Material.Loot loot = new Common.Material.Loot();
+			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 5));
+			GameObject dialog = BundleUtil.ShowGenericPickup("primary", "secondary", new GameObject("Emblem"), loot, false);
+			Engine.RunFor(1f);
+			Click(dialog, "Tap");
+			Engine.RunFor(4.5f);
+			Transform flights = hub.DialogManager.GetHudSecondary().transform;
+			Assert.Empty(flights.GetComponentsInChildren<Common.UI.Elements.CurrencyUnit>(true));
+
+			Click(dialog, "Tap");
+			Assert.Equal(5, flights.GetComponentsInChildren<Common.UI.Elements.CurrencyUnit>().Length);
+			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			// They reach the meter well before their lifespan runs out.
+			Engine.RunFor(3f);
+			Assert.Empty(flights.GetComponentsInChildren<Common.UI.Elements.CurrencyUnit>(true));
+			Assert.Empty(flights.GetComponentsInChildren<Common.UI.Elements.CurrencyCollectAnimation>(true));
+		}
+
+		[Fact]
+		public void TheHudsHeroButtonIsBadgedForNewLootAndForATraitTheHeroCanUnlock()
+		{
+			ObjectManagerHub hub = StartGame();
+			new GameObject("Village").AddComponent<Village.VillageController>();
+			Engine.Run(1);
+			Transform button = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).transform.Find("InventoryButton");
+			InfoBadge badge = button.Find("Badge").GetComponent<InfoBadge>();
+			Assert.False(badge.gameObject.activeSelf);
+
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			hub.MessageManager.ProcessAll();
+			Engine.Run(1);
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 2));
+			Assert.Equal(InfoBadge.State.Attention, badge.state);
+			Assert.True(badge.gameObject.activeSelf);
+
+			Click(button);
+			Assert.False(badge.gameObject.activeSelf);
+
+			Common.Hero.Hero hero = hub.HeroManager.GetActiveHero();
+			hero.getHeroData().GainXP(100);
+			hub.HeroManager.SelectHero(hero.GetID());
+			Assert.Equal(InfoBadge.State.Attention, badge.state);
+		}
 	}
 }

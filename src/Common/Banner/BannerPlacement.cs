@@ -198,7 +198,11 @@ namespace Common.Banner
         HellForest_9,
         HellIce_3,
         HellIce_6,
-        HellIce_9
+        HellIce_9,
+        /// <summary>
+        /// No placement: no placement of the ad network is named so.
+        /// </summary>
+        None
     }
     #endregion
 }

@@ -262,11 +262,20 @@ namespace Common.Banner
 				SetPayingUserStatusPerAttributionTimeline();
 				Logger.Log("Setting up Tapjoy event handlers", LoggerCategory.BANNER);
 				
-				ObjectManagerHub.Instance.PlayerManager.Dispatcher.AddListener<PlayerProgressionEvent>(OnLevelUpEventReceived);
+				ObjectManagerHub.Instance.PlayerProgression.Dispatcher.AddListener<PlayerProgressionEvent>(OnLevelUpEventReceived);
 				ObjectManagerHub.Instance.SkillManager.Dispatcher.AddListener<SkillEvent>(OnSkillEventReceived);
 				Events.Instance.AddListener<ItemUpgraded>(OnItemUpgradedEventReceived);
 				
 				AssignTapjoyAttributionUserStatus();
+				
+				// Each placement is created and asked for its content once the SDK is connected.
+				_placementsByName = new Dictionary<BannerPlacement, TJPlacement>();
+				foreach (BannerPlacement value in Enum.GetValues(typeof(BannerPlacement))) {
+					if (value != BannerPlacement.None) {
+						_placementsByName[value] = TJPlacement.CreatePlacement(value.ToString());
+						_placementsByName[value].RequestContent();
+					}
+				}
 				
 				// Must be set before ShowSequence, because ShowBanner returns early without
 				// showing anything while this flag is false.
@@ -300,7 +309,7 @@ namespace Common.Banner
 			// Drops every outside subscriber to state changes, not only this class's own handlers.
 			this.OnBannerStateChanged = null;
 			
-			ObjectManagerHub.Instance.PlayerManager.Dispatcher.RemoveListener<PlayerProgressionEvent>(OnLevelUpEventReceived);
+			ObjectManagerHub.Instance.PlayerProgression.Dispatcher.RemoveListener<PlayerProgressionEvent>(OnLevelUpEventReceived);
 			ObjectManagerHub.Instance.SkillManager.Dispatcher.RemoveListener<SkillEvent>(OnSkillEventReceived);
 			Events.Instance.RemoveListener<ItemUpgraded>(OnItemUpgradedEventReceived);
 			
@@ -361,7 +370,7 @@ namespace Common.Banner
 		}
 		
 		private void OnSkillEventReceived(SkillEvent e) {
-			if (e.Type == SkillEventType.UPGRADE) {
+			if (e.Type == SKILL_EVENT_TYPE.UNLOCKED) {
 				// Skill upgrades count toward banners only once the intro tutorial value reaches
 				// 60. Earlier upgrades are not stored at all.
 				if (TutorialUtil.GetIntroTutorialValue() >= 60) {
@@ -431,12 +440,12 @@ namespace Common.Banner
 
 			// A purchase happens only when the hub is ready, the store is ready and StateChecker
 			// passes for the device platform.
-			if (ObjectManager.ObjectManagerHub.Instance.IsReady() && ObjectManager.ObjectManagerHub.StoreManager.IsReady && StateChecker.Check(ObjectManager.ObjectManagerHub.Instance.DeviceInfo.Platform, StringTable.GetString2(5789))) {
-				StoreItem item = ObjectManagerHub.StoreManager.GetStoreItem(productId);
+			if (ObjectManager.ObjectManagerHub.Instance.Player != null && !ObjectManager.ObjectManagerHub.Instance.StoreManager.IsStorePaymentRunning && StateChecker.Check(Application.platform, StringTable.GetString2(5789))) {
+				StoreItem item = ObjectManagerHub.Instance.StoreManager.FindItem(productId);
 				
-				if (item != null && item.IsPurchasable) {
+				if (item != null && ObjectManagerHub.Instance.StoreManager.GetAvailableItems().Contains(item)) {
 					Logger.Log(string.Format(StringTable.GetString2(5794), placement.GetName(), productId), LoggerCategory.BANNER);
-					ObjectManager.ObjectManagerHub.StoreManager.Purchase(item);
+					ObjectManager.ObjectManagerHub.Instance.StoreManager.BuyItem(item);
 					
 				} else {
 					// An unknown product id or an item that cannot be purchased shows an OK popup
@@ -446,9 +455,9 @@ namespace Common.Banner
 			} else {
 				// Nothing is bought on this path, only logged. When neither the hub nor the store
 				// is ready, nothing is logged either.
-				if (ObjectManager.ObjectManagerHub.Instance.IsReady()) {
+				if (ObjectManager.ObjectManagerHub.Instance.Player != null) {
 					Logger.Log(StringTable.GetString2(5863), LoggerCategory.BANNER);
-				} else if (ObjectManager.ObjectManagerHub.StoreManager.IsReady) {
+				} else if (!ObjectManager.ObjectManagerHub.Instance.StoreManager.IsStorePaymentRunning) {
 					Logger.Log(StringTable.GetString2(5942), LoggerCategory.BANNER);
 				}
 			}
@@ -462,7 +471,7 @@ namespace Common.Banner
 		{
 			// Returns false only when the hub is ready and the preloader dialog is open. Every
 			// other state allows the queue to run.
-			if (ObjectManager.ObjectManagerHub.Instance.IsReady() && ObjectManager.ObjectManagerHub.Instance.DialogManager.HasOpenDialog && ObjectManager.ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER)) {
+			if (ObjectManager.ObjectManagerHub.Instance.Player != null && ObjectManager.ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER)) {
 				return false;
 			}
 			
@@ -471,7 +480,7 @@ namespace Common.Banner
 		
 		private bool IsInMainMenu()
 		{
-			return !ObjectManagerHub.Instance.GameStateManager.IsInDungeon();
+			return !DungeonUtil.IsDungeonLevel();
 		}
 		
 		private void RequestBanner(BannerPlacement placement, Action didClose)
@@ -657,6 +666,13 @@ namespace Common.Banner
 				// Enum.Parse is case-sensitive and throws ArgumentException for a name that is not
 				// a BannerPlacement member.
 				return (BannerPlacement)Enum.Parse(typeof(BannerPlacement), value); 
+		}
+		
+		/// <summary>
+		/// Tells Tapjoy the player's level, by which its placements group the users.
+		/// </summary>
+		private void AssignTapjoyAttributionUserStatus() {
+			Tapjoy.SetUserLevel(ObjectManagerHub.Instance.PlayerProgression.GetPlayerLvl());
 		}
 		
 		private void SetPayingUserStatusPerAttributionTimeline() {

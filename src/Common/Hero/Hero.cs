@@ -79,6 +79,22 @@ namespace Common.Hero
 			return mData.level;
 		}
 
+		/// <summary>
+		/// Whether the hero has reached the level of its next locked trait, so that it can be
+		/// unlocked (HeroTraitUnlocker).
+		/// </summary>
+		public bool CanUnlockNext()
+		{
+			foreach (HeroTrait trait in new Traits(mData.traits).GetHeroTraits())
+			{
+				if (!trait.IsUnlocked())
+				{
+					return GetLevel() >= trait.GetLevelToUnlock();
+				}
+			}
+			return false;
+		}
+
 		public Class GetClass()
 		{
 			return mData.heroClass;

@@ -15,6 +15,8 @@ namespace Common.Item
 
 		private readonly InventoryType type;
 
+		private bool recentLoot;
+
 		public Inventory(InventoryType type, int slotCount)
 		{
 			this.type = type;
@@ -183,6 +185,32 @@ namespace Common.Item
 				}
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// Received loot: added like any item, and kept as the inventory's recent loot until the
+		/// player has seen it (ClearRecentLoot). Listeners of the add already find it recent.
+		/// </summary>
+		public bool AddLoot(int itemId, int count)
+		{
+			bool hadRecentLoot = recentLoot;
+			recentLoot = true;
+			if (!AddByCategoryAndUpdateCount(itemId, count, false))
+			{
+				recentLoot = hadRecentLoot;
+				return false;
+			}
+			return true;
+		}
+
+		public bool HasRecentLoot()
+		{
+			return recentLoot;
+		}
+
+		public void ClearRecentLoot()
+		{
+			recentLoot = false;
 		}
 
 		/// <summary>

@@ -209,11 +209,11 @@ namespace Common.Item
 			}
 			foreach (Material.Item item in loot.GetEquipables())
 			{
-				backpack.AddByCategoryAndUpdateCount(item.id, item.amount, false);
+				backpack.AddLoot(item.id, item.amount);
 			}
 			foreach (Cubelet cubelet in loot.GetCubelets())
 			{
-				backpack.AddByCategoryAndUpdateCount(GetCubeletItemId(cubelet.id, cubelet.tier), cubelet.amount, false);
+				backpack.AddLoot(GetCubeletItemId(cubelet.id, cubelet.tier), cubelet.amount);
 			}
 		}
 

@@ -64,6 +64,7 @@ namespace Common.Material
 			Hero.Hero hero = ObjectManagerHub.Instance.HeroManager.FindHeroById(unlocked.id);
 			hero.getHeroData().traits = unlocked.traits;
 			hero.applyStats(true);
+			Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.HeroTraitUnlockedEvent());
 			base.Execute();
 		}
 	}

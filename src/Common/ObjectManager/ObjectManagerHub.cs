@@ -160,7 +160,7 @@ namespace Common.ObjectManager
 		void StartPlatform()
 		{
 			RenderingStateFactory = new RenderingStateFactory();
-			MetricsTracker = new TapjoyIntegration();
+			MetricsTracker = new TrackerRouter();
 			StoreManager = new Common.Store.StoreManager();
 			SocketChatController = new Common.Chat.SocketChatController();
 		}
@@ -234,6 +234,7 @@ namespace Common.ObjectManager
 		public void SetPlayer(string userId)
 		{
 			Player = new PlayerInfo(userId);
+			MetricsTracker.TrackLabel(userId);
 			LoadPlayer();
 		}
 
@@ -353,7 +354,7 @@ namespace Common.ObjectManager
 			{
 				BuildingManager.AddBuilding((BUILDING_IDs)building.id, building, building.levels[0].level, 0);
 			}
-			BannerManager = new BannerManager();
+			BannerManager = new TapjoyBannerManager();
 			notificationManager = new NotificationManager();
 			FamilyTree = new FamilyTree();
 		}

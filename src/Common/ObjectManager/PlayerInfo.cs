@@ -10,6 +10,11 @@ namespace Common.ObjectManager
 
 		private string username;
 
+		/// <summary>
+		/// The player's Facebook tracking id: none while no Facebook account is linked to the game.
+		/// </summary>
+		public string FBTrackingID { get; private set; }
+
 		public PlayerInfo(string id)
 		{
 			this.id = id;

@@ -33,7 +33,7 @@ namespace Common.Tracking
 
         public void TrackLabel(string newUserId)
         {
-            UserId = ObjectManagerHub.Instance.Profile.UserID;
+            UserId = ObjectManagerHub.Instance.Player.GetId();
 
             Logger.Log(String.Format(Helpers.StringTable.GetString2(30418), UserId), LoggerCategory.TRACKING);
         }
@@ -102,9 +102,9 @@ namespace Common.Tracking
         {
             // The tracking id is added only when the profile has one. Otherwise the event carries
             // just the user id.
-            if (ObjectManagerHub.Instance.Profile.FBTrackingID != null)
+            if (ObjectManagerHub.Instance.Player.FBTrackingID != null)
             {
-                parameters.Add(Helpers.StringTable.GetString2(30779), ObjectManagerHub.Instance.Profile.FBTrackingID);
+                parameters.Add(Helpers.StringTable.GetString2(30779), ObjectManagerHub.Instance.Player.FBTrackingID);
             }
         }
     }

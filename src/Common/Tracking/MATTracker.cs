@@ -26,7 +26,7 @@ namespace Common.Tracking
 
         public void TrackLabel(string newUserId)
         {
-            MATBinding.SetUserId((ObjectManagerHub.Instance.Profile.UserID));
+            MATBinding.SetUserId((ObjectManagerHub.Instance.Player.GetId()));
         }
 
         public void SetTrackingEnabled(bool flag)

@@ -270,7 +270,14 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in SerializedFields(source.GetType()))
 			{
-				f.SetValue(target, CopyValue(f.GetValue(source), map));
+				object value = f.GetValue(source);
+				// Unity does not serialize an instance of a plain class that is not [Serializable]:
+				// the copy keeps the one its own field initializer made.
+				if (value != null && !value.GetType().IsSerializable && !(value is Object) && !(value is Delegate))
+				{
+					continue;
+				}
+				f.SetValue(target, CopyValue(value, map));
 			}
 		}
 

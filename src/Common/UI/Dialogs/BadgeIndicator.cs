@@ -26,7 +26,7 @@ namespace Common.UI.Dialogs
             // Listeners are added only for enabled conditions and OnDestroy removes by the same
             // flags, so they must not change between Awake and OnDestroy.
             if(onNewItems)
-                ObjectManager.ObjectManagerHub.Instance.LootModel.GetLootManager().Dispatcher.AddListener<ItemEvent>(OnItem);
+                ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent>(OnItem);
 
             if(onTraitUnlockable)
             {
@@ -69,7 +69,7 @@ namespace Common.UI.Dialogs
             // showInDungeon lets new loot count while a dungeon is running; otherwise only outside
             // one.
             if(onNewItems)
-                return (showInDungeon || NotInDungeon()) && ObjectManager.ObjectManagerHub.Instance.LootModel.GetLootManager().HasRecentLoot();
+                return (showInDungeon || NotInDungeon()) && ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().HasRecentLoot();
             return false;
         }
 
@@ -81,7 +81,7 @@ namespace Common.UI.Dialogs
         {
             if(onTraitUnlockable)
             {
-                Hero.Hero hero = ObjectManager.ObjectManagerHub.Instance.HeroModel.GetCurrentHero();
+                Hero.Hero hero = ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
                 // No current hero means no trait badge.
                 return (showTraitsInDungeon || NotInDungeon()) && hero != null && hero.CanUnlockNext();
             }
@@ -122,12 +122,12 @@ namespace Common.UI.Dialogs
         private void OnItem(ItemEvent e)
         {
             // Other item event types leave the badge as it is.
-            switch(e.Type)
+            switch(e.type)
             {
                 case ITEM_EVENT_TYPE.ADD:
                 case ITEM_EVENT_TYPE.ADD_TO_NEW_SLOT:
                     //Display the update only when the item has been added to the new items area.
-                    if(e.NewItems)
+                    if(e.inventory.HasRecentLoot())
                         UpdateBadgeState();
                     break;
             }
@@ -140,8 +140,8 @@ namespace Common.UI.Dialogs
         private bool NotInDungeon()
         {
             // The dungeon counts as active only when one exists and has started.
-            return ObjectManager.ObjectManagerHub.Instance.DungeonModel.CurrentDungeon == null ||
-                   !ObjectManager.ObjectManagerHub.Instance.DungeonModel.CurrentDungeon.Started();
+            return ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon == null ||
+                   !ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.Started();
         }
 
         public void Clear()
@@ -151,13 +151,13 @@ namespace Common.UI.Dialogs
             badge.SetState(InfoBadge.State.None);
 
             if(onNewItems)
-                ObjectManager.ObjectManagerHub.Instance.LootModel.GetLootManager().ClearRecentLoot();
+                ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().ClearRecentLoot();
         }
 
         private void OnDestroy()
         {
-            if(onNewItems && ObjectManager.ObjectManagerHub.Instance.LootModel.GetLootManager().Dispatcher != null)
-                ObjectManager.ObjectManagerHub.Instance.LootModel.GetLootManager().Dispatcher.RemoveListener<ItemEvent>(OnItem);
+            if(onNewItems && ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher != null)
+                ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.RemoveListener<ItemEvent>(OnItem);
 
             if(onTraitUnlockable)
             {

@@ -1,4 +1,5 @@
 using Common.ObjectManager;
+using Common.UI.Elements;
 using Common.UI.FSM;
 using Common.UI.Manager;
 using UIManagement;
@@ -98,7 +99,8 @@ namespace Common.UI.Dialogs
 		}
 
 		/// <summary>
-		/// The rewards go into the wallet and the backpack, once.
+		/// The rewards go into the wallet and the backpack, once; each currency flies in from the
+		/// rewards to its meter, one after the other.
 		/// </summary>
 		public void AddToInventory()
 		{
@@ -106,6 +108,13 @@ namespace Common.UI.Dialogs
 			{
 				collected = true;
 				ObjectManagerHub.Instance.InventoryManager.IntegrateLoot(data.loot);
+				foreach (Common.Material.Currency currency in data.loot.GetCurrencies())
+				{
+					GameObject source = NGUITools.AddChild(ObjectManagerHub.Instance.DialogManager.GetHudSecondary());
+					CurrencyCollectAnimation flyIn = CurrencyCollectAnimation.Create(source);
+					flyIn.onFinished = () => Destroy(source);
+					flyIn.Play(rewardContainer.transform.position, currency.id, currency.amount, null);
+				}
 			}
 		}
 

@@ -32,10 +32,6 @@ namespace Common.UI.Elements
 
 		private UIAtlas _iconAtlas;
 
-	    private QuantitiesView.QuantityDisplayType[] _origLeftDisplays;
-	    private QuantitiesView.QuantityDisplayType[] _origRightDisplays;
-	    private QuantitiesView.QuantityDisplayType _origCenterDisplay;
-
 	    private static CurrencyCollectAnimation _instance = null;
 
 	    public static CurrencyCollectAnimation Create(GameObject go)
@@ -69,28 +65,10 @@ namespace Common.UI.Elements
             }
             else
             {
-                _origLeftDisplays = ObjectManagerHub.Instance.DialogManager.Quantities.LeftDisplays;
-                _origRightDisplays = ObjectManagerHub.Instance.DialogManager.Quantities.RightDisplays;
-                _origCenterDisplay = ObjectManagerHub.Instance.DialogManager.Quantities.CenterDisplay;
-
-                // Icons fly to the centre display, so any other layout is switched to legacy
-                // points first. The target is read only after that layout animation completes, so
-                // it uses the final icon position.
-                if (_origCenterDisplay != QuantitiesView.QuantityDisplayType.LegacyPoints)
-                {
-                    ObjectManagerHub.Instance.DialogManager.Quantities.SetLayout(
-                        QuantitiesViewHelper.GetLegacyPointsLayout(),
-                        QuantitiesViewHelper.GetLegacyPointsLayout(),
-                        QuantitiesView.QuantityDisplayType.LegacyPoints, true, false);
-
-                    EventManagement.Events.Instance.AddListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
-                }
-                else
-                {
-                    _target = ObjectManagerHub.Instance.DialogManager.Quantities.GetCenterDisplayIconPosition();
-                    _instance = this;
-                }
-
+                // Icons fly to the place of the currency's meter icon, where the meters register
+                // it (UIPositions); the meters keep the layout of the top dialog.
+                _target = ObjectManagerHub.Instance.DialogManager.GetPosition(GetMeterPosition(_currency)).position;
+                _instance = this;
             }
 
         }
@@ -100,15 +78,23 @@ namespace Common.UI.Elements
             Play(_start, _currency, _amount, _iconAtlas);
         }
 
-        private void PlayWhenQuantitiesAnimDone(QuantitiesViewEvent e)
-	    {
-            if (e.EventType == QuantitiesViewEventType.LayoutAnimationComplete)
+        /// <summary>
+        /// The place of the currency's meter, as QuantityMeter registers it; XP's is at the
+        /// achievements.
+        /// </summary>
+        private static UIPositions.Positions GetMeterPosition(CURRENCY_IDs currency)
+        {
+            switch (currency)
             {
-                Events.Instance.RemoveListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
-                _target = ObjectManagerHub.Instance.DialogManager.Quantities.GetCenterDisplayIconPosition();
-                _instance = this;
+                case CURRENCY_IDs.SOULS:
+                    return UIPositions.Positions.SOULS;
+                case CURRENCY_IDs.SKULLS:
+                    return UIPositions.Positions.SKULLS;
+                case CURRENCY_IDs.XP:
+                    return UIPositions.Positions.ACHIEVEMENTS;
             }
-	    }
+            return UIPositions.Positions.GOLD;
+        }
 
         void Update()
         {
@@ -148,13 +134,6 @@ namespace Common.UI.Elements
             Reset();
             ObjectUtil.ExecuteIfNotNull(onFinished);
 
-            // The layout is restored only if Play switched it.
-            if (_origCenterDisplay != QuantitiesView.QuantityDisplayType.LegacyPoints)
-            {
-                ObjectManagerHub.Instance.DialogManager.Quantities.SetLayout(_origLeftDisplays, _origRightDisplays,
-                    _origCenterDisplay, true, false);
-            }
-
             if (_queue != null)
             {
                 if (_queue.Count > 0)
@@ -166,9 +145,6 @@ namespace Common.UI.Elements
 
         private void Reset()
         {
-            Events e = Events.Instance;
-            e.RemoveListener<QuantitiesViewEvent>(PlayWhenQuantitiesAnimDone);
-
             _instance = null;
 
             if (_currencyUnits != null)
