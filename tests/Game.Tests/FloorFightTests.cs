@@ -292,6 +292,57 @@ namespace Game.Tests
 			Assert.InRange(pack.Sum(p => p.Value * (p.Key == 1 ? 2 : 3)), 4, 6);
 		}
 
+		[Fact]
+		public void AnEncounterIsFilledFromTheDungeonsEnemyTableAndLetsItsEnemiesOutWhenTheHeroComesNear()
+		{
+			Vector3 at = FloorScene.SpawnPosition + new Vector3(60f, 0f, 0f);
+			EncounterComponent encounter = null;
+			GameManager manager = FloorScene.Create(() =>
+			{
+				// As the scene holds it: its rating is set before it wakes and registers.
+				GameObject plate = new GameObject("Encounter");
+				plate.SetActive(false);
+				plate.transform.position = at;
+				encounter = plate.AddComponent<EncounterComponent>();
+				encounter.difficultyRating = 6f;
+				plate.SetActive(true);
+			});
+			// The crypt's table holds orcs (rank 2) and goblin archers (rank 1): they wait, hidden
+			// around the encounter, while the hero is far.
+			List<GameObject> npcs = Enumerable.Range(0, encounter.transform.childCount).Select(i => encounter.transform.GetChild(i).gameObject).ToList();
+			Assert.InRange(npcs.Sum(npc => npc.name == "Orc" ? 2 : 1), 6, 7);
+			Assert.All(npcs, npc => Assert.True(!npc.activeSelf && npc.name != "Mauler" && Vector3.Distance(npc.transform.position, at) < 30f));
+
+			PlayerExtension.GetPlayerObject(manager).transform.position = at + new Vector3(30f, 0f, 0f);
+			Engine.Run(4);
+			Assert.True(encounter == null);
+			Assert.All(npcs, npc => Assert.True(npc.activeSelf && npc.transform.parent == null));
+			Assert.Equal(npcs.Count, AIManager.GetInstance().GetActiveEnemies().Count);
+		}
+
+		[Fact]
+		public void TheDungeonMastersRespawnKeepsTheEnemiesNearTheHeroClearsTheRestAndBringsBackTheWaveTypes()
+		{
+			GameManager manager = FloorScene.Create(() =>
+			{
+				LevelObject<NPCSpawner>("NearSpawn", FloorScene.SpawnPosition + new Vector3(1f, 0f, 0f)).NPCToSpawn = "GoblinArcher";
+				LevelObject<NPCSpawner>("FarSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 20f)).NPCToSpawn = "Orc";
+			});
+			GameObject near = GameObject.Find("GoblinArcher");
+			GameObject far = GameObject.Find("Orc");
+			// An arrow the goblin shot flies on.
+			Game.Gameplay.Missile arrow = LevelObject<Game.Gameplay.Missile>("Arrow", FloorScene.SpawnPosition);
+			arrow.SetTarget(null, near);
+
+			// Orcs come back with waves, goblin archers don't.
+			manager.StartCoroutine(DungeonMaster.EnumerateNpcIds(new HashSet<int> { 1, 2 }));
+			Engine.Run(2);
+			Assert.True(far == null && arrow == null && near != null);
+			GameObject orc = GameObject.Find("Orc");
+			Assert.True(Vector3.Distance(near.transform.position, orc.transform.position) < 1f);
+			Assert.Single(Object.FindObjectsOfType<NPCController>(), npc => npc.name == "GoblinArcher");
+		}
+
 		/// <summary>
 		/// A boss of the data facing the hero; the kinds of the attacks it starts over the seconds
 		/// given, in order, each attack's clip reaching its hit frame a moment after it starts.

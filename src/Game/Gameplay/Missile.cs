@@ -14,6 +14,9 @@ namespace Game.Gameplay
         protected GameObject targetObject = null;
         protected string targetTag = string.Empty;
 
+        /// <summary>The tag of the one that shot it: its hits spare that side.</summary>
+        public string lastOwner { get { return targetTag; } }
+
 
 
         /********** Public Variables **********/ 

@@ -9,14 +9,10 @@ namespace Game.NPC {
         /// </summary>
         public static DungeonMaster GetInstance() {
             if (instance == null) {
-                // The static-data managers refresh their links before the enemy info for the
-                // loaded scene is looked up.
-                Common.ObjectManager.ObjectManagerHub.Instance.staticData.enemyManager.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.Instance.staticData.harmonyManager.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.Instance.staticData.resistanceManager.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.Instance.staticData.npcFactory.UpdateLinks();
-                Common.ObjectManager.ObjectManagerHub.Instance.staticData.touchPatternManager.UpdateLinks();
-                Common.Dungeon.DungeonBlueprintEnemyInfo d = Common.ObjectManager.ObjectManagerHub.Instance.staticData.enemyManager.GetEnemyInfoFromSceneName(Application.loadedLevelName);
+                // The enemy info of the dungeon whose level is loaded (its level is named after
+                // it); another level has none.
+                Common.Dungeon.DungeonBlueprint dungeon = (Common.Dungeon.DungeonBlueprint)Common.ObjectManager.ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprint(Application.loadedLevelName);
+                Common.Dungeon.DungeonBlueprintEnemyInfo d = dungeon != null ? dungeon.enemyInfo : new Common.Dungeon.DungeonBlueprintEnemyInfo();
                 instance = new DungeonMaster(d);
             }
             return instance;

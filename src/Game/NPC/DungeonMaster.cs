@@ -23,6 +23,19 @@ namespace Game.NPC {
         private Common.Dungeon.DungeonBlueprintEnemyInfo enemyInfo;
         private HashSet<int> enemiesSpawned = new HashSet<int>();
 
+        /// <summary>
+        /// Fills the encounter with monsters of the dungeon's enemy table, picked by their
+        /// chances, up to its difficulty rating, and has it spawn them.
+        /// </summary>
+        public void AddEncounter(EncounterComponent component) {
+            Encounter encounter = new Encounter();
+            while(enemyInfo.monsterChances.Count > 0 && encounter.GetDifficultySum() < component.difficultyRating * difficultyMultiplier) {
+                NPCInfo info = (NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(enemyInfo.getWhichMonster(enemyInfo.monsterChances.Keys));
+                encounter.AddCount(info.id, info.CalculateDifficulty());
+            }
+            component.Spawn(encounter);
+        }
+
         public IEnumerator EnumerateSpawnedNpcs() {
             return EnumerateNpcIds(enemiesSpawned);
         }
@@ -40,25 +53,29 @@ namespace Game.NPC {
             Vector3 position = Vector3.zero;
 
             //wait for player to be available
-            while(Game.Gameplay.GUIController.OM.instance.playerStatManager == null) {
+            while(Common.ObjectManager.ObjectManagerHub.Instance.CombatStatus.mPlayer == null) {
                 yield return null;
             }
 
             // Every range check below uses the player's attack range.
-            float range = Game.Gameplay.GUIController.OM.instance.playerStatManager.currentStat.passiveMods.attackRange;
+            Common.ObjectManager.Character player = Common.ObjectManager.ObjectManagerHub.Instance.CombatStatus.mPlayer;
+            float range = player.CombatController.CurrentAttack.damageRange;
 
             //destroy all old enemies
             List<GameObject> toDestroy = new List<GameObject>();
-            HashSet<GameObject> enemies;
+            List<Transform> enemies = new List<Transform>();
             // Live enemies in range are kept and have their breakables broken and navmesh barriers
             // reset; the rest go back to the pool. Position ends as the last kept enemy's
             // position, or zero if none is kept.
-            if(Game.Gameplay.BattleController.OM.instance != null && (enemies = Game.Gameplay.BattleController.OM.instance.liveEnemies).Count > 0) {
-                foreach(GameObject live in enemies) {
-                    if(live.activeInHierarchy && Vector3.Distance(live.transform.position, Game.Gameplay.PlayerController.OM.instance.transform.position) <= range) {
+            if(Game.AI.AIManager.GetInstance() != null) {
+                Game.AI.AIManager.GetInstance().GetEnemiesInPlayerRange(float.PositiveInfinity, enemies);
+            }
+            if(enemies.Count > 0) {
+                foreach(GameObject live in enemies.ConvertAll(e => e.gameObject)) {
+                    if(live.activeInHierarchy && Vector3.Distance(live.transform.position, player.mObject.transform.position) <= range) {
                         position = live.transform.position;
                         foreach(Game.Gameplay.BreakableObject obj in live.GetComponentsInChildren<Game.Gameplay.BreakableObject>(true)) {
-                            obj.BreakBarrier();
+                            obj.TakeDamage(null);
                         }
                         foreach(Game.Gameplay.NavMeshBarrier barrier in live.GetComponentsInChildren<Game.Gameplay.NavMeshBarrier>(true)) {
                             barrier.ResetNavmesh();
@@ -67,40 +84,42 @@ namespace Game.NPC {
                         toDestroy.Add(live);
                     }
                 }
-                toDestroy.ForEach(a => Common.ObjectManager.ObjectManagerHub.Instance.poolCards.DestroyObject(a, true));
+                toDestroy.ForEach(a => a.Recycle());
                 toDestroy.Clear();
             }
 
             foreach(GameObject aoe in GameObject.FindGameObjectsWithTag("AreaOfEffect")) {
-                if(Vector3.Distance(aoe.transform.position, Game.Gameplay.PlayerController.OM.instance.transform.position) <= range) {
+                if(Vector3.Distance(aoe.transform.position, player.mObject.transform.position) <= range) {
                     toDestroy.Add(aoe);
                 }
             }
             // Auto-destruct timers are stripped before each area effect goes back to the pool.
             toDestroy.ForEach(a => {
                 DungeonMaster.DestroyTimer(a);
-                Common.ObjectManager.ObjectManagerHub.Instance.poolCards.DestroyObject(a, true);
+                a.Recycle();
             });
             toDestroy.Clear();
 
-            Game.Core.Attacks.BaseAttack[] attacks = GameObject.FindObjectsOfType<Game.Core.Attacks.BaseAttack>();
-            foreach(Game.Core.Attacks.BaseAttack attack in attacks) {
+            Game.Gameplay.Missile[] attacks = GameObject.FindObjectsOfType<Game.Gameplay.Missile>();
+            foreach(Game.Gameplay.Missile attack in attacks) {
                 // Only non-enemy attacks near the player survive. Enemy attacks anywhere, and any
                 // attack out of range, are destroyed.
-                if(attack.lastOwner != Game.Core.Combat.CombatController.CombatSide.Enemy && Vector3.Distance(attack.transform.position, Game.Gameplay.PlayerController.OM.instance.transform.position) <= range) {
+                if(attack.lastOwner != Common.Util.Constants.ENEMY_TAG && Vector3.Distance(attack.transform.position, player.mObject.transform.position) <= range) {
                     continue;
                 }
-                attack.DestroyAttack();
+                attack.gameObject.Recycle();
             }
 
             int newEnemies = 0;
             foreach(int enemyType in spawns) {
-                NPCModelInfo info = Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(enemyType);
+                NPCInfo info = (NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(enemyType);
                 // Only types flagged Wave or Boss are respawned, and all of them at the same
                 // position.
-                if((info.clone & Blueprint.Factory.BlueprintEnemyInfo.CloneGUI.Wave) > 0 || (info.clone & Blueprint.Factory.BlueprintEnemyInfo.CloneGUI.Boss) > 0) {
+                if((info.clone & NPCInfo.CloneGUI.Wave) > 0 || (info.clone & NPCInfo.CloneGUI.Boss) > 0) {
                     newEnemies++;
-                    GameObject enemy = Game.Gameplay.BattleController.OM.instance.SpawnEnemy(info.key, position, true);
+                    GameObject enemy = (GameObject)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetInstance(info.idString);
+                    enemy.transform.position = position;
+                    enemy.GetComponent<NPCModelInfo>().AttachNavMeshAgentAndDestroy();
                 }
             }
             

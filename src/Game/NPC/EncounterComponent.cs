@@ -38,7 +38,7 @@ namespace Game.NPC
 		protected int countToUpdate = 3;
 		private Transform unitPosition;
 		void Awake () {
-            Logger.LogTrace("[EncounterComponent] ASAF" , LoggerCategory.NO_CATEGORY);
+            Logger.Log("[EncounterComponent] ASAF" , LoggerCategory.NO_CATEGORY);
             // A random start offset spreads encounters across different FixedUpdate ticks, so they
             // do not all check on the same frame.
             counter = UnityEngine.Random.Range(0,countToUpdate);
@@ -53,11 +53,11 @@ namespace Game.NPC
 
         protected virtual void RegisterOnDungeonMaster()
         {
-			if (Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun() == null)
+			if (Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon == null)
 			{
-				DebugDungeonMaster.Instance().AddEncounter(this);
+				DebugDungeonMaster.GetInstance().AddEncounter(this);
 			} else {
-				Common.ObjectManager.ObjectManagerHub.Instance.dungeonMasterInstance.getCurrentRun().GetDifficultyManager().AddEncounter(this);
+				new DungeonMaster(Common.ObjectManager.ObjectManagerHub.Instance.currentActivity.mDungeon.GetEnemyInfo()).AddEncounter(this);
 			}
         }
 			
@@ -81,7 +81,7 @@ namespace Game.NPC
 
             if (unitPosition == null)
             {
-                var player = this.GetPlayer();
+                var player = this.GetPlayerObject();
                 if (player != null)
                     unitPosition = player.transform;
             }
@@ -146,7 +146,7 @@ namespace Game.NPC
 				if (ttransform.childCount > 0) {
 					isPromoted = true;
 					int index = UnityEngine.Random.Range(0, ttransform.childCount);
-					var enemy = Common.ObjectManager.ObjectManagerHub.Instance.poolManager.npcPool.GetNPC(ttransform.GetChild(index).gameObject);
+					var enemy = Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.MakeElite(ttransform.GetChild(index).gameObject);
 				}
 			}
 		}
@@ -157,7 +157,7 @@ namespace Game.NPC
         public void Spawn(Encounter encounter, bool editorOnly = false)
 		{
             int count = 0;
-            foreach (var entry in encounter.NPCPackage)
+            foreach (var entry in encounter.GetCounts())
                 count += entry.Value;
 
 			freeSpots = new List<int> ();
@@ -168,7 +168,7 @@ namespace Game.NPC
 				freeSpots.Add (i);
 			}
 
-            foreach (var entry in encounter.NPCPackage)
+            foreach (var entry in encounter.GetCounts())
 			{
                 SpawnMonsters(entry.Key, entry.Value, editorOnly);
 			}
@@ -188,7 +188,7 @@ namespace Game.NPC
 				Logger.LogWarning ("Ignoring spawn request. Calling plate already destroyed.", LoggerCategory.NO_CATEGORY);
 				return;
 			}
-            var child = (GameObject)Instantiate(Common.ObjectManager.ObjectManagerHub.Instance.poolManager.npcPool.getMonster(id));
+            var child = (GameObject)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetInstance(id);
             child.transform.parent = transform;
             child.transform.localPosition = Vector3.zero;
 			child.transform.localRotation = Quaternion.Euler (0.0f, UnityEngine.Random.Range (0.0f, 360.0f), 0.0f);
@@ -203,7 +203,7 @@ namespace Game.NPC
 			if (spotIndex * 2 < spiralMatrix.Count) {
 				var x = spiralMatrix [spotIndex * 2] * MAX_DISTANCE + UnityEngine.Random.Range (-RESTRICTOR, RESTRICTOR);
 				var z = spiralMatrix [spotIndex * 2 + 1] * MAX_DISTANCE + UnityEngine.Random.Range (-RESTRICTOR, RESTRICTOR);
-                child.transform.position = originalPosition + new Vector3(x, 0, z);
+                child.transform.position = ttransform.position + new Vector3(x, 0, z);
 			}
 			if (editorOnly) {
 				child.tag = "EditorOnly";

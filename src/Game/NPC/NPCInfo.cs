@@ -33,6 +33,12 @@ namespace Game.NPC
 
 		public Role role;
 
+		/// <summary>The respawns that bring this enemy back (DungeonMaster: waves and bosses).</summary>
+		[Flags]
+		public enum CloneGUI { None = 0, Wave = 1, Boss = 2 }
+
+		public CloneGUI clone;
+
 		public static int MaxRoleIndex => 4;
 
 		/// <summary>
