@@ -69,6 +69,9 @@ namespace Game.Tests
 
 			Assert.Equal(1, run.GetCurrentWave());
 			Assert.Equal(1, chests);
+			// The arena's HUD shows the chest that the second wave won.
+			Common.UI.Dialogs.ArenaChestDisplay chest = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponentInChildren<Common.UI.Dialogs.ArenaChestDisplay>();
+			Assert.StartsWith("Wave 2 won you a chest." + LocaUtil.NEW_LINE, chest.linesLabel.text);
 			GameObject stats = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
 			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
 			Assert.True(next.isEnabled);

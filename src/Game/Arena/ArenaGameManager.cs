@@ -262,7 +262,10 @@ namespace Game.Arena
             if (currentWaveData.unlocks_chest)
             {
                 // The chest event is sent before the dungeon manager is told the wave is cleared.
-                Events.Instance.Dispatch(new ArenaChestEvent(ArenaChestEventType.Received, null, currentWaveData.id));
+                ArenaChestEvent chestEvent = new ArenaChestEvent(ArenaChestEventType.Received, null, currentWaveData.id);
+                Events.Instance.Dispatch(chestEvent);
+                // The arena's HUD shows the chest won.
+                ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponentInChildren<Common.UI.Dialogs.ArenaChestDisplay>(true).SetData(chestEvent);
             }
 
             ObjectManagerHub.Instance.currentActivity.mArena.OnWaveComplete(currentWaveData);

@@ -18,7 +18,7 @@ namespace Common.UI.Dialogs
             var lines = new System.Collections.Generic.List<string> { badgeString, counterString };
             // Both lines are shown: the award message and the counter text.
             SetData(LocaUtil.GetText("ARENA_CONTROLLER_BADGE_AWARDED"), lines, lines.Count);
-            ObjectManagerHub.Instance.A.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIJingleItemReceived);
+            ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound(Game.Audio.SoundEffectType.UIJingleItemReceived, Vector3.zero, Game.Audio.SoundChannelType.UI);
         }
     }
 }
