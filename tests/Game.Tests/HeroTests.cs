@@ -333,6 +333,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFamilyTreePathsPanelSwapsItsUpgradeForTheUnlockOfTheSpecialTraitItsUpgradesEarn()
+		{
+			ObjectManagerHub hub = StartGame();
+			Ask("inventory/set", "{ '1': 2000 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 2000);
+			UIManagement.UIDialogTrigger trigger = new GameObject("FamilyTree").AddComponent<UIManagement.UIDialogTrigger>();
+			GameObject dialog = trigger.ShowDialog(DIALOG_TYPE.FAMILYTREE_DIALOG, trigger.gameObject);
+			Engine.Run(1);
+			Village.UI.TraitReference panel = dialog.GetComponent<Village.UI.FamilyTreeViewModel>().traitReference;
+			Assert.Equal(Village.UI.TraitReference.State.Normal, panel.state);
+			Assert.False(panel.unlockButton.gameObject.activeSelf);
+
+			// The strength path's special trait needs five upgrades.
+			for (int i = 0; i < 5; i++)
+			{
+				Assert.True(panel.upgradeButton.gameObject.activeSelf);
+				panel.upgradeButton.gameObject.SendMessage("OnClick");
+				Engine.Run(1);
+			}
+			Assert.Equal(5, hub.FamilyTree.FindFirstPathById(1).GetUpgradesSpent());
+			Assert.Equal(Village.UI.TraitReference.State.Full, panel.state);
+			Assert.Equal(LocaKeys.KeyLabelFull, panel.upgradeValueLabel.text);
+			Assert.True(!panel.upgradeButton.gameObject.activeSelf && panel.unlockButton.gameObject.activeSelf);
+			Assert.True(panel.specialTraitFull.activeSelf && panel.entryParent.transform.Find("Entry5/Fill").gameObject.activeSelf);
+
+			panel.unlockButton.gameObject.SendMessage("OnClick");
+			Assert.Equal("special_mighty", panel.specialTraitIcon.spriteName);
+		}
+
+		[Fact]
 		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
 		{
 			ObjectManagerHub hub = StartGame();

@@ -12,6 +12,12 @@ namespace Village.UI
 		public VisualTraitPath visualTraitPath;
 
 		/// <summary>
+		/// The path's panel: once the path holds the upgrades its special trait needs, its unlock
+		/// button shows the special trait earned.
+		/// </summary>
+		public TraitReference traitReference;
+
+		/// <summary>
 		/// The special traits of the path shown.
 		/// </summary>
 		public SpecialTraitsScrollView specialTraits;
@@ -35,6 +41,8 @@ namespace Village.UI
 			visualTraitPath.tree = tree;
 			visualTraitPath.gameObject.SetActive(true);
 			visualTraitPath.SetTrait(tree.FindFirstPathById(pathId));
+			TraitPath path = tree.FindFirstPathById(pathId);
+			traitReference.SetTrait(path, tree, () => traitReference.SetSpecialTrait(path.GetSpecialTraits().FindLast(trait => trait.IsUnlocked())));
 			specialTraits.Set(tree.GetSpecialTraits(pathId), tree);
 		}
 	}

@@ -42,13 +42,13 @@ namespace Village.UI
 
         TraitEntry[] traitEntries;
 
-        Trait cachedTrait;
+        TraitPath cachedTrait;
 
         FamilyTree cachedFamilyTree;
 
         private int cachedUpgradeCount;
 
-        private TraitProgress cachedTraitProgress;
+        private TraitPathData cachedTraitProgress;
 
         private TraitPathBlueprint cachedTraitPath;
 
@@ -72,7 +72,7 @@ namespace Village.UI
         /// Must run before Start and OnEnable do useful work: Start subscribes on the cached tree,
         /// and UpdateState returns early while no trait is set.
         /// </summary>
-        public void SetTrait(Trait trait, FamilyTree tree, EventDelegate.Callback callback)
+        public void SetTrait(TraitPath trait, FamilyTree tree, EventDelegate.Callback callback)
         {
             specialTraitCallback = callback;
             cachedFamilyTree = tree;
@@ -100,8 +100,7 @@ namespace Village.UI
         //Init all
         private void InitEntries()
         {
-            // Throws when the path id is missing from the blueprint dictionary.
-            cachedTraitPath = OM.HelperData.PathTree.DictIdToTreePath[(int)cachedTrait.PathId];
+            cachedTraitPath = cachedTrait.GetBlueprint();
 
             // Entries keep hierarchy order; each index stands for one upgrade step.
             traitEntries = entryParent.GetComponentsInChildren<TraitEntry>();
@@ -121,7 +120,7 @@ namespace Village.UI
             //Check Selected:
             if (state == State.Normal && cachedSelectedSpecialTrait != null)
             {
-                if (cachedSelectedSpecialTrait.PathId == cachedTrait.PathId)
+                if (cachedSelectedSpecialTrait.PathId == cachedTrait.GetPathId())
                 {
                     state = State.Selected;
                 }
@@ -129,16 +128,16 @@ namespace Village.UI
 
             // Level 0 gives the bonus already gained; the current level gives the value of the
             // next upgrade.
-            var currentSum = AttributeUtil.CreateFormattedFromTrait(cachedTrait, 0f);
+            var currentSum = AttributeUtil.GetTraitAttribute(cachedTrait, 0f);
 
 
 
-            currentSumLabel.text = currentSum.ValueString(false);
+            currentSumLabel.text = currentSum.GetFormattedValue();
 
             if (state != State.Full)
             {
-                var upgrade = AttributeUtil.CreateFormattedFromTrait(cachedTrait, cachedTrait.GetCurrentLevel());
-                upgradeValueLabel.text = upgrade.EffectString();
+                var upgrade = AttributeUtil.GetTraitAttribute(cachedTrait, cachedTrait.GetAttributeIncrease());
+                upgradeValueLabel.text = upgrade.GetStringWithSignChar();
             }
             else
             {
@@ -148,7 +147,7 @@ namespace Village.UI
 
             // Shows the upgrade button again with the price; UpdateButtons then hides it again
             // when the state is Full.
-            UIUtil.ShowCost(upgradeButton.gameObject, new Currency(CURRENCY_IDs.SOULS, cachedTrait.TraitProgress.priceOfNextUpgrade));
+            UIUtil.ShowCost(upgradeButton.gameObject, new Currency(CURRENCY_IDs.SOULS, cachedTrait.GetPriceOfNextUpgrade()));
             UpdateTraitEntries();
             UpdateButtons();
             UpdateGOs();
@@ -159,42 +158,42 @@ namespace Village.UI
         {
             // Also refreshes cachedUpgradeCount, which UpdateTraitEntries reads, so it has to run
             // before that method.
-            cachedUpgradeCount = OM.MainUserData.PathTree.GetPathById(cachedTrait.PathId).upgradeCount;
+            cachedUpgradeCount = cachedFamilyTree.FindFirstPathById(cachedTrait.GetPathId()).GetUpgradesSpent();
 
-            return cachedUpgradeCount >= cachedTraitPath.upgradesNeededForUnlock;
+            return cachedUpgradeCount >= cachedTraitPath.upgrades_needed_for_strait;
         }
 
         private void UpdateColors()
         {
             foreach (var item in backgrounds)
             {
-                item.color = TraitUtil.GetHeaderBgColor(cachedTrait.PathId);
+                item.color = TraitUtil.GetHeaderBgColor(cachedTrait.GetPathId());
             }
 
             foreach (var item in lightGlow)
             {
-                item.color = TraitUtil.GetInnerFill(cachedTrait.PathId);
+                item.color = TraitUtil.GetInnerFill(cachedTrait.GetPathId());
             }
 
             foreach (var item in darkGlow)
             {
-                item.color = TraitUtil.GetIconColor(cachedTrait.PathId);
+                item.color = TraitUtil.GetIconColor(cachedTrait.GetPathId());
             }
 
             foreach (var item in smallInnerGlow)
             {
-                item.color = TraitUtil.GetSmallInnerColor(cachedTrait.PathId);
+                item.color = TraitUtil.GetSmallInnerColor(cachedTrait.GetPathId());
             }
 
             foreach (var item in mediumInnerGlow)
             {
-                item.color = TraitUtil.GetMediumInnerColor(cachedTrait.PathId);
+                item.color = TraitUtil.GetMediumInnerColor(cachedTrait.GetPathId());
             }
 
 
-            selection.color = TraitUtil.GetSelectionColor(cachedTrait.PathId);
-            connector.color = TraitUtil.GetConnectorColor(cachedTrait.PathId);
-            specialTraitIcon.color = TraitUtil.GetIconColor(cachedTrait.PathId);
+            selection.color = TraitUtil.GetSelectionColor(cachedTrait.GetPathId());
+            connector.color = TraitUtil.GetConnectorColor(cachedTrait.GetPathId());
+            specialTraitIcon.color = TraitUtil.GetIconColor(cachedTrait.GetPathId());
         }
 
         private void UpdateButtons()
@@ -203,7 +202,7 @@ namespace Village.UI
             // Exactly one of the two buttons is visible at a time.
             unlockButton.gameObject.SetActive(!upgradeButton.gameObject.activeSelf);
 
-            UIUtil.SetButtonState(upgradeButton, OM.MainUserData.UpgradeTrees.CanUpgrade(cachedTrait) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
+            UIUtil.SetButtonState(upgradeButton, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().HasAmount(cachedTrait.GetCost().id, cachedTrait.GetCost().amount) ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
         }
 
         private void UpdateGOs()
@@ -250,7 +249,7 @@ namespace Village.UI
                         entryState = TraitEntry.State.Inactive;
                     }
                 }
-                traitEntries[i].Set(entryState, cachedTrait.PathId);
+                traitEntries[i].Set(entryState, cachedTrait.GetPathId());
 
                 count++;
             }
@@ -260,7 +259,7 @@ namespace Village.UI
         {
             // The result is not used; the repaint comes from the family tree event dispatched
             // after the change.
-            bool success = this.GetRootDialog().GetComponent<FamilyTreeData>().GetData().UpgradeTrait(cachedTrait);
+            bool success = UIExtension.GetRootUIObject(this).GetComponent<FamilyTreeData>().GetData().TryUpgradePath(cachedTrait);
         }
 
         private void OnFamilyTreeEvent(FamilyTreeEvent e)
@@ -281,7 +280,7 @@ namespace Village.UI
                 cachedFamilyTree.Dispatcher.RemoveListener<FamilyTreeEvent>(OnFamilyTreeEvent);
         }
 
-        public Trait GetTrait()
+        public TraitPath GetTrait()
         {
             return cachedTrait;
         }
@@ -290,7 +289,7 @@ namespace Village.UI
         {
             cachedSelectedSpecialTrait = specialTrait;
             // A null special trait throws here.
-            specialTraitIcon.spriteName = specialTrait.GetDefaultSprite();
+            specialTraitIcon.spriteName = specialTrait.idString;
 
             UpdateState();
         }
