@@ -70,7 +70,7 @@ public class DraggableItem : UIDragDropItem
         {
             this.uniqueIcon.gameObject.SetActive(true);
             this.icon.gameObject.SetActive(false);
-            this.uniqueIcon.spriteName = ((IRenderableIcon)item).GetDisplayName();
+            UISpriteExtension.SetSprite(this.uniqueIcon, (IRenderableIcon)item, true, true);
         }
         else
         {

@@ -16,7 +16,7 @@ public static class UISpriteExtension
 		// set as is.
 		if ( load )
 		{
-			ObjectManagerHub.Instance.SpriteProvider.LoadAtlasOnDemand( spriteName, atlasModeEnabled, false );
+			ObjectManagerHub.Instance.RenderingStateFactory.LoadAtlasOnDemand( spriteName, atlasModeEnabled, false );
 		}
 		a.spriteName = spriteName;
 	}

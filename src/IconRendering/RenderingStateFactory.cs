@@ -47,6 +47,19 @@ namespace IconRendering
 		}
 
 		/// <summary>
+		/// A sprite is about to show the icon: it counts as shown and, in atlas mode, its picture
+		/// is rendered into the icon atlas now (anew with forceRender).
+		/// </summary>
+		public void LoadAtlasOnDemand(string name, bool atlasModeEnabled, bool forceRender)
+		{
+			RegisterVisibleIcon(name, forceRender, true);
+			if (atlasModeEnabled)
+			{
+				states[name].rendered = true;
+			}
+		}
+
+		/// <summary>
 		/// A hidden icon's picture is dropped, so that it is rendered anew when shown again.
 		/// </summary>
 		public void ResolveRenderState(IRenderableIcon icon)

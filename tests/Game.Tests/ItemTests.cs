@@ -160,6 +160,10 @@ namespace Game.Tests
 			greatsword.allItemsDraggable = true;
 			greatsword.gameObject.SendMessage("OnDragStart");
 			UIDragDropItem dragged = UIDragDropItem.draggedItems.Single();
+			// The dragged copy shows the item's own icon, made ready in the icon atlas.
+			IRenderableIcon icon = (IRenderableIcon)greatsword.GetItem();
+			Assert.Equal(icon.GetDisplayName(), ((DraggableItem)dragged).uniqueIcon.spriteName);
+			Assert.True(hub.RenderingStateFactory.GetVisibilityOfIcon(icon));
 			((DraggableItem)dragged).StopDragging(overview.transform.Find("Equipment/Grid/RIGHTHAND").gameObject);
 			Engine.Run(1);
 
