@@ -300,15 +300,22 @@ namespace Game.Tests
 			Assert.True(Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID())["traits"][0].Value<bool>("unlocked"));
 		}
 
+		/// <summary>The family tree dialog opened by its trigger, the player holding the souls.</summary>
+		static GameObject OpenFamilyTree(ObjectManagerHub hub, int souls)
+		{
+			Ask("inventory/set", "{ '1': " + souls + " }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, souls);
+			UIManagement.UIDialogTrigger trigger = new GameObject("FamilyTree").AddComponent<UIManagement.UIDialogTrigger>();
+			GameObject dialog = trigger.ShowDialog(DIALOG_TYPE.FAMILYTREE_DIALOG, trigger.gameObject);
+			Engine.Run(1);
+			return dialog;
+		}
+
 		[Fact]
 		public void AFamilyTreePathIsUpgradedForSoulsUntilTheyRunShort()
 		{
 			ObjectManagerHub hub = StartGame();
-			Ask("inventory/set", "{ '1': 300 }");
-			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 300);
-			UIManagement.UIDialogTrigger trigger = new GameObject("FamilyTree").AddComponent<UIManagement.UIDialogTrigger>();
-			GameObject dialog = trigger.ShowDialog(DIALOG_TYPE.FAMILYTREE_DIALOG, trigger.gameObject);
-			Engine.Run(1);
+			GameObject dialog = OpenFamilyTree(hub, 300);
 			Village.UI.VisualTraitPath path = dialog.GetComponent<Village.UI.FamilyTreeViewModel>().visualTraitPath;
 			UILabel price = path.upgradeButton.GetComponentInChildren<CurrencyRef>().amount;
 			SpecialTraitReference special = dialog.GetComponentInChildren<SpecialTraitReference>();
@@ -336,11 +343,7 @@ namespace Game.Tests
 		public void AFamilyTreePathsPanelSwapsItsUpgradeForTheUnlockOfTheSpecialTraitItsUpgradesEarn()
 		{
 			ObjectManagerHub hub = StartGame();
-			Ask("inventory/set", "{ '1': 2000 }");
-			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 2000);
-			UIManagement.UIDialogTrigger trigger = new GameObject("FamilyTree").AddComponent<UIManagement.UIDialogTrigger>();
-			GameObject dialog = trigger.ShowDialog(DIALOG_TYPE.FAMILYTREE_DIALOG, trigger.gameObject);
-			Engine.Run(1);
+			GameObject dialog = OpenFamilyTree(hub, 2000);
 			Village.UI.TraitReference panel = dialog.GetComponent<Village.UI.FamilyTreeViewModel>().traitReference;
 			Assert.Equal(Village.UI.TraitReference.State.Normal, panel.state);
 			Assert.False(panel.unlockButton.gameObject.activeSelf);
