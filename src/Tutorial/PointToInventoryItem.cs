@@ -32,7 +32,7 @@ namespace Tutorial {
 
     private void Start() {
       Events.Instance.AddListener<HeroEvent>(OnHeroEquipEvent);
-      _playerInventory = ObjectManagerHub.Instance.hero.Inventory();
+      _playerInventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
       _playerInventory.Dispatcher.AddListener<ItemEvent>(OnItemEvent);
 
       // Transform.Find only matches a child path under equipTargetParent. If nothing matches, the
@@ -75,8 +75,8 @@ namespace Tutorial {
     }
 
     private void OnItemEvent(ItemEvent e) {
-      if (e.ItemEventType == ITEM_EVENT_TYPE.ADD_TO_NEW_SLOT) {
-        InventorySlot slot = _playerInventory.Slots[e.SlotIndex];
+      if (e.type == ITEM_EVENT_TYPE.ADD_TO_NEW_SLOT) {
+        InventorySlot slot = _playerInventory.slots[e.index];
         if (GetBluePrintId(slot.GetItem()) == blueprintId) {
           FindItemUIElement();
         }
@@ -92,16 +92,16 @@ namespace Tutorial {
       }
       EquipableItem item = i as EquipableItem;
       if (item != null) {
-        return item.GetBluePrint().id;
+        return item.ItemRecipeBlueprint().id;
       } else {
         return -1;
       }
     }
 
     private void OnHeroEquipEvent(HeroEvent e) {
-      if (GetBluePrintId(e.Item) == blueprintId) {
-        if (e.HeroEventType == HERO_EVENT_TYPE.EQUIP || e.HeroEventType == HERO_EVENT_TYPE.UNEQUIP) {
-          bool unequip = e.HeroEventType == HERO_EVENT_TYPE.UNEQUIP;
+      if (GetBluePrintId(e.item) == blueprintId) {
+        if (e.EventType == HERO_EVENT_TYPE.EQUIP || e.EventType == HERO_EVENT_TYPE.UNEQUIP) {
+          bool unequip = e.EventType == HERO_EVENT_TYPE.UNEQUIP;
           // Unequipping shows the item hint again. Equipping switches to the exit pointer.
           hintPointer.SetActive(unequip);
           exitHintPointer.SetActive(!unequip);
@@ -114,16 +114,16 @@ namespace Tutorial {
     /// searchParent. Otherwise the hint is hidden and the exit pointer shown.
     /// </summary>
     private void FindItemUIElement() {
-      foreach (InventorySlot iSlot in _playerInventory.Slots) {
+      foreach (InventorySlot iSlot in _playerInventory.slots) {
         Item item = iSlot.GetItem();
         if (item != null) {
-          if (item.ItemType == ITEM_TYPE.EQUIPABLE) {
+          if (item.itemType == ITEM_TYPE.EQUIPABLE) {
             int bpId = GetBluePrintId(item);
             if (bpId == blueprintId) {
               var itemUiList = searchParent.GetComponentsInChildren<GameInventoryItem>();
               foreach (GameInventoryItem iItem in itemUiList) {
                 Item uiItem = iItem.GetItem();
-                if (uiItem != null && uiItem.ItemType == ITEM_TYPE.EQUIPABLE) {
+                if (uiItem != null && uiItem.itemType == ITEM_TYPE.EQUIPABLE) {
                   int uiBpId = GetBluePrintId(uiItem);
                   if (uiBpId == blueprintId) {
                     hintPointer.SetActive(false);
@@ -164,22 +164,22 @@ namespace Tutorial {
 
     private void OnDialogEvent(DialogEvent e) {
       if (e.GetDialogType() == DIALOG_TYPE.HERO_OVERVIEW_DIALOG) {
-        if (e.DialogEventType == DialogEventType.Destroyed) {
+        if (e.EventType == DialogEventType.Destroyed) {
           // Hero and item listeners go on every close of the hero overview dialog. The dialog
           // listener stays unless the item is equipped, so a later close is checked again.
           Events.Instance.RemoveListener<HeroEvent>(OnHeroEquipEvent);
           _playerInventory.Dispatcher.RemoveListener<ItemEvent>(OnItemEvent);
 
-          ObjectManagerHub.Instance.tutorialMgr.SetTutorialStepCompleted(ActionKey.EquipOtherWeapon);
+          ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ActionKey.EquipOtherWeapon);
 
           if (ItemIsEquipped()) {
             RemoveListeners();
             PlayerExtension.GetSpeechBubbleController(this).Clear();
             PlayerExtension.GetSpeechBubbleController(this).AddIdString("OTutorialClickAttackOnGoblin", 4f, 0f);
 
-            ObjectManagerHub.Instance.tutorialMgr.SetTutorialStepAllowed(ActionKey.ShootGoblin); // allow showing dialog on how to click attack
+            ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.ShootGoblin); // allow showing dialog on how to click attack
           } else {
-            ObjectManagerHub.Instance.tutorialMgr.SetTutorialStepAllowed(ActionKey.EquipOtherWeapon); // show dialog on how to equip again
+            ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.EquipOtherWeapon); // show dialog on how to equip again
           }
         }
       }

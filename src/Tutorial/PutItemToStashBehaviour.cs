@@ -17,6 +17,8 @@ namespace Tutorial
         public HintPointer manualPointer;
 		public UIWidget hintPointerButton;
 		public UIWidget exitPointer;
+		/// <summary>The hint's speech bubble, which tells the player what to do next.</summary>
+		public SpeechBubbleController HintText;
 
         Item currentItem;
 
@@ -26,17 +28,17 @@ namespace Tutorial
 
 			if (active)
 			{
-				ObjectManagerHub.Instance.StashManager.Stash().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
-				ObjectManagerHub.Instance.StashManager.Backpack().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
-                stashViewModel.ItemModelDisplay += OnModelDisplayChanged;
+				ObjectManagerHub.Instance.InventoryManager.GetVillageStorage().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
+				ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.AddListener<ItemEvent>(OnStashEvent);
+                stashViewModel.OnSetModelDisplayEvent += OnModelDisplayChanged;
 
 				Validate();
 			}
 			else
 			{
-				ObjectManagerHub.Instance.StashManager.Stash().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
-				ObjectManagerHub.Instance.StashManager.Backpack().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
-				stashViewModel.ItemModelDisplay -= OnModelDisplayChanged;
+				ObjectManagerHub.Instance.InventoryManager.GetVillageStorage().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
+				ObjectManagerHub.Instance.InventoryManager.GetInventory().Dispatcher.RemoveListener<ItemEvent>(OnStashEvent);
+				stashViewModel.OnSetModelDisplayEvent -= OnModelDisplayChanged;
 			}
 		}
 
@@ -49,7 +51,7 @@ namespace Tutorial
 		void OnStashEvent(ItemEvent e)
 		{
 			// Only slot removals change which hint applies.
-			if(e.Type == ITEM_EVENT_TYPE.REMOVE_SLOT)
+			if(e.type == ITEM_EVENT_TYPE.REMOVE_SLOT)
 			{
 				Validate();
 			}
@@ -57,13 +59,13 @@ namespace Tutorial
 
 		bool HasStashFreeSlots()
         {
-            return ObjectManagerHub.Instance.StashManager.Stash().HasFreeSlot();
+            return ObjectManagerHub.Instance.InventoryManager.GetVillageStorage().GetOpenSpaces() > 0;
             
         }
 
         bool HasBackpackFreeSlots()
         {
-            return ObjectManagerHub.Instance.StashManager.Backpack().HasFreeSlot();
+            return ObjectManagerHub.Instance.InventoryManager.GetInventory().GetOpenSpaces() > 0;
         }
 
 		protected override void BeforeUnregister()

@@ -18,10 +18,10 @@ namespace Tutorial {
     protected override void OnStateChanged() {
       if (state == BehaviourState.ACTION) {
         lootControl.SetCurrencySpawned(CURRENCY_IDs.XP);
-        var achievements = ObjectManagerHub.Instance.achievementMgr.GetUnlockedAchievements();
+        var achievements = ObjectManagerHub.Instance.AchievementManager.GetUnlockedAchievements();
         foreach (Achievement achievement in achievements) {
           if (achievement.TutorialChallenge()) {
-            ObjectManagerHub.Instance.achievementMgr.ClaimReward(achievement);
+            ObjectManagerHub.Instance.AchievementManager.Claim(achievement);
           }
         }
       }

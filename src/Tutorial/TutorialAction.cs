@@ -48,6 +48,11 @@ namespace Tutorial
 		/// <summary>When set, the world pointer dialog points at it while the step is active.</summary>
 		public Transform worldPointerTarget;
 		public List<ActionKey> inactiveActions;
+		/// <summary>Shown while the step is active.</summary>
+		public GameObject[] activateObjects = new GameObject[0];
+		/// <summary>Hidden while the step is active.</summary>
+		public GameObject[] deactivateObjects = new GameObject[0];
+		public GameObject[] deactivateChildren = new GameObject[0];
 
 		private bool isActive;
 
@@ -85,6 +90,19 @@ namespace Tutorial
 		protected virtual void SetActive(bool active)
 		{
 			isActive = active;
+
+			foreach (GameObject shown in activateObjects)
+			{
+				shown.SetActive(active);
+			}
+			foreach (GameObject hidden in deactivateObjects)
+			{
+				hidden.SetActive(!active);
+			}
+			foreach (GameObject hidden in deactivateChildren)
+			{
+				hidden.SetActive(!active);
+			}
 
 			if (pointObject != null)
 			{

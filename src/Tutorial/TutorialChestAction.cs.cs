@@ -39,8 +39,8 @@ namespace Tutorial
             if(active)
             {
                 Events.Instance.AddListener<TimedChestEvent>(OnTimedChestEvent);
-                viewModel.onStateChanged += OnStateChanged;
-                unlockingDisplay.onStateChanged += OnPurchaseStateChanged;
+                viewModel.StateChangedEvent += OnStateChanged;
+                unlockingDisplay.OnPurchaseStateChanged += OnPurchaseStateChanged;
 
                 // GetComponentInChildren skips inactive objects, so pointObject is switched on
                 // just long enough to find the HintPointer. It is then hidden until DelayedPointer
@@ -54,8 +54,8 @@ namespace Tutorial
             else
             {
                 Events.Instance.RemoveListener<TimedChestEvent>(OnTimedChestEvent);
-                viewModel.onStateChanged -= OnStateChanged;
-                unlockingDisplay.onStateChanged -= OnPurchaseStateChanged;
+                viewModel.StateChangedEvent -= OnStateChanged;
+                unlockingDisplay.OnPurchaseStateChanged -= OnPurchaseStateChanged;
             }
         }
 
@@ -92,7 +92,7 @@ namespace Tutorial
                 UIUtil.SetActiveAndRecalculateSizeOnDeactivation(premiumRewardsButton, false);
             }
 
-            if(state == Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Normal && _isPremium)
+            if(state == Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Idle && _isPremium)
             {
                 pointObject.SetActive(true);
                 _pointer.SetTarget(homeButton.transform);
@@ -125,7 +125,7 @@ namespace Tutorial
         {
             switch(_currentState)
             {
-                case TimedChestViewModel.State.Start:
+                case TimedChestViewModel.State.Overview:
 
                     if(freeRewardsButton.isActiveAndEnabled)
                     {

@@ -113,7 +113,7 @@ namespace Tutorial
             if (i == null) { return -1; }
             
             EquipableItem e = i as EquipableItem;
-            if(e != null) { return e.getBlueprint().id; }
+            if(e != null) { return e.ItemRecipeBlueprint().id; }
             return -1;
 
         }
@@ -146,7 +146,7 @@ namespace Tutorial
                 Item slotItem = slot.GetItem();
                 if(slotItem != null)
                 {
-                    if (slotItem.type == ITEM_TYPE.EQUIPABLE)
+                    if (slotItem.itemType == ITEM_TYPE.EQUIPABLE)
                     {
                         int id = GetBluePrintId(slotItem);
                         if (id == blueprintId)
@@ -155,7 +155,7 @@ namespace Tutorial
                             foreach (GameInventoryItem item in items)
                             {
                                 Item equipable = item.GetItem();
-                                if (equipable != null && equipable.type == ITEM_TYPE.EQUIPABLE)
+                                if (equipable != null && equipable.itemType == ITEM_TYPE.EQUIPABLE)
                                 {
                                     int itemId = GetBluePrintId(equipable);
                                     if (itemId == blueprintId)

@@ -68,13 +68,13 @@ namespace Tutorial
         void SetAsSavedItemAndRemoveFromBackpack(int dropItemId)
         {
             //scan backpack for item and then remove or reduce its amount
-            foreach (var slot in Common.ObjectManager.ObjectManagerHub.Instance.gameData.hero.inventory.slots)
+            foreach (var slot in Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory().slots)
             {
                 var condition = false;
                 if (isRecipeItem)
                 {
                     var eqItem = slot.GetItem() as EquipableItem;
-                    condition = eqItem == null ? false : eqItem.node.id == dropItemId;
+                    condition = eqItem == null ? false : eqItem.ItemRecipeBlueprint().id == dropItemId;
                 }
                 else
                     condition = slot.itemId == dropItemId;
@@ -83,8 +83,8 @@ namespace Tutorial
                 if (condition)
                 {
                     m_refItem = slot.GetItem();
-                    var r = Common.ObjectManager.ObjectManagerHub.Instance.gameData.hero.inventory
-                        .Remove(slot.GetItem(), 1, true);
+                    var r = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory()
+                        .RemoveItem(slot.GetItem(), 1, true);
                     break;
                 }
             }
@@ -105,16 +105,16 @@ namespace Tutorial
 
             if (m_refItem != null)
             {
-                var inventory = Common.ObjectManager.ObjectManagerHub.Instance.gameData.hero.inventory;
+                var inventory = Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetInventory();
                 var isRecipe = false;
                 if (isRecipeItem)
                 {
-                    var hero = Common.ObjectManager.ObjectManagerHub.Instance.hero.hero;
+                    var hero = Common.ObjectManager.ObjectManagerHub.Instance.HeroManager.GetActiveHero();
                     var rcp = (EquipableItem)m_refItem;
-                    isRecipe = hero.HasRecipe(rcp.craftedItemData.GUID);
+                    isRecipe = System.Array.Exists(hero.GetEquippedItems(), worn => worn != null && worn.GetUID() == rcp.craftedItemData.GUID);
                 }
 
-                var refitem = inventory.HasItem(m_refItem.id, 1);
+                var refitem = inventory.HasItems(m_refItem.dataId, 1);
                 if (isRecipeItem)
                 {
                     refitem = false;
@@ -138,7 +138,7 @@ namespace Tutorial
                 // so undoing never duplicates it.
                 if (!refitem && !isRecipe)
                 {
-                    var r = inventory.Add(m_refItem, 1, false);
+                    var r = inventory.AddItem(m_refItem, 1, false);
                 }
 
                 // Cleared so a second call does nothing and any pending auto pickup stops.
@@ -186,7 +186,7 @@ namespace Tutorial
                 else
                 {
                     var item = new Common.Material.Item();
-                    item.id = m_refItem.id;
+                    item.id = m_refItem.dataId;
                     item.amount = 1;
                     receiver.Add(item);
                 }
@@ -276,7 +276,7 @@ namespace Tutorial
                 act.deactivateObjects = new GameObject[] { };
                 act.activateObjects = new GameObject[] { };
                 act.deactivateChildren = new GameObject[] { };
-                ObjectManagerHub.Instance.actionManager.Enqueue(act.key);
+                ObjectManagerHub.Instance.TutorialManager.AddActiveKey(act.key);
             }
         }
 

@@ -114,7 +114,7 @@ namespace Tutorial
 			ObjectManagerHub om3 = ObjectManagerHub.Instance;
 			InventoryManager iam = om3.InventoryManager;
 			Currencies cur = iam.GetCurrencies ();
-			int finishSkullCount = cur.GetSkullCount ();
+			int finishSkullCount = cur.GetAmount (CURRENCY_IDs.SKULLS);
 			// For example, starting with 3 skulls and finishing with 10 records 7. Zero or a loss
 			// records nothing.
 			int difference = finishSkullCount - lootControl.startSkullsCount;
@@ -156,8 +156,8 @@ namespace Tutorial
 			ObjectManagerHub ommmm = ObjectManagerHub.Instance;
 			UIManager uim = ommmm.DialogManager;
 			uim.CloseDialog (DIALOG_TYPE.TUTORIAL_INTRO_CURTAIN, string.Empty);
-			string loadingMessage = Localize.kidLoad20;
-			LoadingScreen.Show (loadingMessage, null, LoadingScreen.Mode.LoadingTextOnly);
+			string loadingMessage = "kidLoad20";
+			LoadingScreen.Show (ObjectManagerHub.VillageScene, loadingMessage, LoadingScreen.Mode.LoadingTextOnly);
 
 			ObjectManagerHub om6 = ObjectManagerHub.Instance;
 			QuestList questList = om6.QuestList;

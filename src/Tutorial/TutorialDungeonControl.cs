@@ -22,7 +22,7 @@ using Blueprint.Factory;
 using StringKeys = Loca.StringKeys;
 using LocaUtil = Common.Util.LocaUtil;
 using Vector3 = UnityEngine.Vector3;
-using EventType = Common.EventManagement.EventType;
+using Game.UI.HUDElements;
 
 namespace Tutorial
 {
@@ -116,7 +116,7 @@ namespace Tutorial
 
 		private void Awake()
 		{
-			ObjectManagerHub.Instance.cb72ffb7a6395bffe67c6dbc65175e73f.c7b5a9736bebdd2f20c12e2a11d04b7b3(true);
+			ObjectManagerHub.Instance.pContent.SetValue(true);
 		}
 
 		public GameObject orkMover;
@@ -192,8 +192,8 @@ namespace Tutorial
 			DungeonMaster.EnumerateNpcIds(npcIDs);
 
 			// Amplify Color runs on both cutscene cameras only at High quality or above.
-			tweenCamera.GetComponent<AmplifyColorEffect>().enabled = QualityManager.c6b7e5481eeb44ba01ddafcc74fe51320 >= QualityManager.QualityLevel.High;
-			monsterCamera.GetComponent<AmplifyColorEffect>().enabled = QualityManager.c6b7e5481eeb44ba01ddafcc74fe51320 >= QualityManager.QualityLevel.High;
+			tweenCamera.GetComponent<AmplifyColorEffect>().enabled = QualityManager.qualityLevel >= QualityManager.QualityLevel.HighQuality;
+			monsterCamera.GetComponent<AmplifyColorEffect>().enabled = QualityManager.qualityLevel >= QualityManager.QualityLevel.HighQuality;
 		
 			Camera camera = tweenCamera.GetComponent<Camera>();
 			QualityManager.ApplyCullingMask(camera);
@@ -365,10 +365,10 @@ namespace Tutorial
 		{
 			// Clones the model referenced by heroModel's PlayerController, not heroModel itself.
 			GameObject m = Object.Instantiate(heroModel.GetComponent<PlayerController>().model) as GameObject;
-			m.name = h.cdd88007e168f0fb9f4ea73ad4a26d0e1();
-			h.ce580e25157acd1cb70311b6d0b421d14(m);
+			m.name = h.GetName();
+			h.UpdateModel(m);
 
-			MeshUtil.c46802e93e9f3ac7995db8fb56662fa79(m.transform, 17);
+			MeshUtil.SetLayerRecursively(m.transform, 17);
 		
 			// Both models share modelSwitchControl's animator controller, which the "Dance"
 			// triggers rely on.
@@ -439,15 +439,15 @@ namespace Tutorial
 							SetMusicVolume(0f);
 							
 							Hero heroCopy = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
-							EquipableItem[] wornEquipment = heroCopy.c0ba2c8958c10ebe99663707a6f6399a5();
+							EquipableItem[] wornEquipment = heroCopy.GetEquippedItems();
 							// Runs only when index 9 of the worn equipment holds an item. The
 							// array must have at least ten entries.
 							EquipableItem currentLeftItem = wornEquipment[9];
 							if (currentLeftItem != null)
 							{
-								Common.Item.EquipableItem previousMainHandItem = heroCopy.ce1ee62c989a522da4bb11deaab0a8c71(
+								Common.Item.EquipableItem previousMainHandItem = heroCopy.Unequip(
 									Common.Hero.ITEM_SLOT.RIGHTHAND, true, false);
-								heroCopy.c47acaf80eb649f4af7f6d276cd26c7fe(currentLeftItem, Common.Hero.ITEM_SLOT.RIGHTHAND, true);
+								heroCopy.Equip(currentLeftItem, Common.Hero.ITEM_SLOT.RIGHTHAND, true);
 							}
 						}
 					}
@@ -512,6 +512,7 @@ namespace Tutorial
 		/// </summary>
 		void Skip()
 		{
+			introSpeechSkipped = true;
 			blockTweenSounds = true;
 		
 			PlayerExtension.GetSpeechBubbleController(this).Clear();
@@ -563,9 +564,49 @@ namespace Tutorial
 			}
 		}
 		
+		private int speechIndex;
+
+		/// <summary>
+		/// The hero dialog: the two heroes step forward and the intro speech opens over them. Each
+		/// tap goes on to the next speech, whose behaviours start (the heroes turn); after the last
+		/// one, or at its skip, the speech closes and IntroSpeechDestroyed selects the hero.
+		/// </summary>
+		private void HeroDialogBegins()
+		{
+			maleSpot.SetActive(true);
+			femaleSpot.SetActive(true);
+			UIManager().Dispatcher.AddListener<DialogEvent>(
+				new Events.EventDelegate<DialogEvent>(IntroSpeechDestroyed));
+			GameObject speech = UIManager().ShowDialog(DIALOG_TYPE.TUTORIAL_INTRO_SPEECH, gameObject, true, string.Empty, false);
+			TutorialSpeechUI speechUI = speech.GetComponent<TutorialSpeechUI>();
+			speechUI.speeches = tutorialIntroSpeeches;
+			EventDelegate.Add(speechUI.tapToContinue.onClick, NextSpeech);
+			EventDelegate.Add(speechUI.skip.onClick, CloseSpeech);
+			speechIndex = 0;
+			NextSpeech();
+		}
+
+		private void NextSpeech()
+		{
+			if (speechIndex >= tutorialIntroSpeeches.speeches.Count)
+			{
+				CloseSpeech();
+				return;
+			}
+			foreach (Behaviour behaviour in tutorialIntroSpeeches.speeches[speechIndex++].enableBehaviours)
+			{
+				behaviour.enabled = true;
+			}
+		}
+
+		private void CloseSpeech()
+		{
+			UIManager().CloseDialog(DIALOG_TYPE.TUTORIAL_INTRO_SPEECH, string.Empty);
+		}
+
 		private void SetPlayerAdress(string value)
 		{
-			StringKeyFormatter.c9fd1bed930a02e2fd3e10e28ff19fc23("PlayerAdress", value);
+			playerName = value;
 		}
 		
 		void FemaleSelect()
@@ -594,7 +635,7 @@ namespace Tutorial
 			// before speaking.
 			sfxManager.ApplyHeroCurrentVoice(currentHero.GetGender(), currentHero.GetVoice());
 
-			SetupPlayerModel(model, currentHero.ca2e0d08c65fb74fa12fff87fc841ef75());
+			SetupPlayerModel(model, currentHero.GetID());
 		
 			OnSelectButtonClicked();
 		}
@@ -611,7 +652,7 @@ namespace Tutorial
 
 			// The unselected hero is found by id. If the female hero's id equals newHeroId the
 			// other one is hero, otherwise femaleHero.
-			Hero unselectedHero = femaleHero.ca2e0d08c65fb74fa12fff87fc841ef75() == newHeroId
+			Hero unselectedHero = femaleHero.GetID() == newHeroId
 				? hero
 				: femaleHero;
 			sfxManager.ApplyHeroCurrentVoice(unselectedHero.GetGender(), unselectedHero.GetVoice());
@@ -649,7 +690,7 @@ namespace Tutorial
 			// it stops. The argument passed here is not read.
 			StartCoroutine(WaitForAnimation(base.animation));
 			
-			ObjectManagerHub.Instance.DialogManager.NotificationList.Hide();
+			ObjectManagerHub.Instance.notificationManager.BlockNotifications(true);
 		}
 	
 		IEnumerator WaitForAnimation(Animation anim)
@@ -730,7 +771,7 @@ namespace Tutorial
 			// Setting this starts the movement check in LateUpdate.
 			playerTransform = modelSwitchControl.startSpot.transform;
 		
-			Transform anchor = UIManager().c91f5bd3b996cb72b43bc4b79e220b2dc.transform;
+			Transform anchor = UIManager().GetHudSlotOne().transform;
 			UIWidget joystickWidget = touchJoystick.GetComponent<UIWidget>();
 			// Left and right share joystickPos.x, and bottom and top share joystickPos.y (default
 			// 160, 160).
@@ -747,7 +788,7 @@ namespace Tutorial
 			}
 			navArrow.ManuallyAddLevelExit(levelExit);
 		
-			ObjectManagerHub.Instance.DialogManager.NotificationList.Restore();
+			ObjectManagerHub.Instance.notificationManager.BlockNotifications(false);
 		
 			inputManager.Resume();
 		

@@ -87,7 +87,7 @@ namespace Tutorial
                 {
                     // The pointer is re-checked only when the selected weapon's creatorUsername
                     // matches the player's account id.
-                    if (string.Equals(e_item.GetItemData().creatorUsername, ObjectManagerHub.Instance.Player.GetAccountId()))
+                    if (string.Equals(e_item.GetCraftedData().creatorUsername, ObjectManagerHub.Instance.Player.GetId()))
                     {
                         ValidatePointer();
                     }

@@ -47,7 +47,7 @@ namespace Tutorial
 
             if (active)
             {
-                shopViewModel.onTabSet += OnTabSet;
+                shopViewModel.TabSet += OnTabSet;
             }
             else
             {
@@ -70,7 +70,7 @@ namespace Tutorial
                 }
                 colliders = null;
 
-                shopViewModel.onTabSet -= OnTabSet;
+                shopViewModel.TabSet -= OnTabSet;
 
                 scrollView.enabled = true;
             }
@@ -92,7 +92,7 @@ namespace Tutorial
                     {
                         UIAdvancedButton button = slotRef.GetComponentInChildren<UIAdvancedButton>();
                         Slot slot = slotRef.GetData();
-                        bool result = slot.idString.Equals(itemIdString);
+                        bool result = slot.GetItemID().Equals(itemIdString);
                         if (result)
                         {
                             // If several slots share the id, each gets the handler, but

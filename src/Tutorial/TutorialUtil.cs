@@ -245,6 +245,13 @@ namespace Tutorial{
 			return item != null && item.GetWeaponType() == RequiredWeaponType;
 		}
 
+		/// <summary>
+		/// No time for a step that waits for the player: the intro tutorial is over.
+		/// </summary>
+		public static bool noTime(){
+			return Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.IsIntroCompleted();
+		}
+
 		public static int GetIntroTutorialValue(){
 			return Common.ObjectManager.ObjectManagerHub.Instance.TutorialManager.pTutorialValues.GetValue(TutorialValue.IntroTutorial);
 		}

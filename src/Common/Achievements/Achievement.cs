@@ -17,6 +17,8 @@ namespace Common.Achievements
 		public QuestObjective objective;
 		public List<Currency> reward = new List<Currency>();
 		public bool claimed;
+		/// <summary>An achievement that the tutorial dungeon reaches and claims for the player.</summary>
+		public bool tutorial;
 
 		public AchievementState GetState()
 		{
@@ -31,6 +33,11 @@ namespace Common.Achievements
 		public bool CanClaim()
 		{
 			return GetState() == AchievementState.Unlocked;
+		}
+
+		public bool TutorialChallenge()
+		{
+			return tutorial;
 		}
 
 		public string GetLocalizedName()

@@ -26,6 +26,12 @@ namespace Common.Achievements
 			return achievements;
 		}
 
+		/// <summary>The achievements reached whose reward is not claimed yet.</summary>
+		public List<Achievement> GetUnlockedAchievements()
+		{
+			return new List<Achievement>(Array.FindAll(achievements, a => a.CanClaim()));
+		}
+
 		public void RequestAchievements(Action onDone = null)
 		{
 			GameServer.Send(GetCommand, null, answer =>

@@ -74,7 +74,8 @@ namespace Common.EventManagement
     public enum SKILL_EVENT_TYPE
     {
         UNLOCKED,
-        UNLOCK_FAILED
+        UNLOCK_FAILED,
+        UPGRADE
     }
 
     public enum SlotEventType

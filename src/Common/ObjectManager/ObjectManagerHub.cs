@@ -367,8 +367,12 @@ namespace Common.ObjectManager
 		/// Creates the tutorial manager and loads its values (from PlayerPrefs, kept per player once
 		/// a player is set). The tutorial stays inactive until a scene's tutorial control turns it on.
 		/// </summary>
+		/// <summary>The player's statistics (the tutorial dungeon's skulls).</summary>
+		public Common.Stats.StatManager StatManager { get; private set; }
+
 		void StartTutorial()
 		{
+			StatManager = new Common.Stats.StatManager();
 			pContent = new TutorialDungeonFlag();
 			TutorialManager = new TutorialManager();
 			TutorialManager.LoadFromJson(null);

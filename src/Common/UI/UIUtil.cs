@@ -140,6 +140,33 @@ namespace Common.UI
 			grid.StartCoroutine(RepositionAtEndOfFrame(grid, scrollView, resetPosition));
 		}
 
+		/// <summary>
+		/// Shows or hides the button; hidden, the table or grid that holds it lays its rows out
+		/// again, so that no gap stays where it stood.
+		/// </summary>
+		public static void SetActiveAndRecalculateSizeOnDeactivation(Component button, bool active)
+		{
+			NGUITools.SetActive(button.gameObject, active);
+			if (!active && button.transform.parent != null)
+			{
+				UITable table = button.transform.parent.GetComponent<UITable>();
+				UIGrid grid = button.transform.parent.GetComponent<UIGrid>();
+				if (table != null)
+					table.Reposition();
+				if (grid != null)
+					grid.Reposition();
+			}
+		}
+
+		/// <summary>
+		/// Switched off, the button takes no taps while a tutorial step leads elsewhere; switched
+		/// back, it takes them again.
+		/// </summary>
+		public static void SwitchInteractableButton(UIButton button, bool switchedOff)
+		{
+			button.isEnabled = !switchedOff;
+		}
+
 		private static IEnumerator RepositionAtEndOfFrame(UIGrid grid, UIScrollView scrollView, bool resetPosition)
 		{
 			yield return new WaitForEndOfFrame();

@@ -1,4 +1,9 @@
+using System.Collections.Generic;
+using CURRENCY_IDs = Common.Item.CURRENCY_IDs;
 using Common.Material;
+using Common.Util;
+using Game.Gameplay;
+using UnityEngine;
 
 namespace Game.Loot
 {
@@ -34,6 +39,54 @@ namespace Game.Loot
 		public void Remove(string guid)
 		{
 			RemoveUniqueId(guid);
+		}
+
+		/// <summary>
+		/// Drops the loot at the target as pickups (currencies, items, cubelets, unique items),
+		/// each flying out to a spot beside it; each pickup goes into spawned when one is given.
+		/// </summary>
+		public void Spawn(Transform target, List<Pickup> spawned)
+		{
+			foreach (Currency currency in currencies)
+			{
+				CurrencyPickup pickup = Drop<CurrencyPickup>(currency.id == CURRENCY_IDs.GOLD ? "Warmup/GoldPickup" : "Warmup/SoulsPickup", target, spawned);
+				if (pickup != null)
+					pickup.SetAmount(currency.amount);
+			}
+			foreach (Common.Material.Item item in items)
+			{
+				ItemPickup pickup = Drop<ItemPickup>("Item/ItemPickup", target, spawned);
+				if (pickup != null)
+					pickup.SetItem(item.id, item.amount);
+			}
+			foreach (Cubelet cubelet in cubelets)
+			{
+				CubeletPickup pickup = Drop<CubeletPickup>("Cubelet/CubeletPickup", target, spawned);
+				if (pickup != null)
+					pickup.SetCubelet(cubelet.id, cubelet.tier, cubelet.amount);
+			}
+			foreach (string guid in uniqueIds)
+			{
+				UniqueItemPickup pickup = Drop<UniqueItemPickup>("Item/UniqueItemPickup", target, spawned);
+				if (pickup != null)
+					pickup.SetItem(guid);
+			}
+		}
+
+		private static T Drop<T>(string prefab, Transform target, List<Pickup> spawned) where T : Pickup
+		{
+			GameObject go = (GameObject)Object.Instantiate(ResourceUtil.Load<GameObject>(prefab, false), target.position, Quaternion.identity);
+			T pickup = go.GetComponent<T>();
+			if (pickup == null)
+			{
+				Object.Destroy(go);
+				return null;
+			}
+			Vector2 aside = Random.insideUnitCircle * 2f;
+			pickup.Init(target.position, target.position + new Vector3(aside.x, 0f, aside.y));
+			if (spawned != null)
+				spawned.Add(pickup);
+			return pickup;
 		}
 	}
 }

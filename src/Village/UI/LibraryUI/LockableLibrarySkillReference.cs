@@ -59,6 +59,7 @@ namespace Village.UI.LibraryUI
 				ObjectManagerHub.Instance.InventoryManager.GetInventory().SubstractByCategoryAndFix(this.skillDescription.unlockItemId, BookCost(), false);
 				this.skillData.level = 1;
 				UpdateData();
+				Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.SkillEvent(Common.EventManagement.SKILL_EVENT_TYPE.UPGRADE));
 			}
 		}
 
