@@ -59,7 +59,7 @@ namespace Tutorial
             userNameInput.selectAllTextOnFocus = false;
             EventDelegate focus = EventUtil.AddDelegate(confirmButton.onClick, this, "SubmitName");
             EventDelegate submit = EventUtil.AddDelegate(userNameInput.onSubmit, this, "SubmitName");
-            EventDelegate change = EventUtil.AddDelegate(userNameInput.onChange, this, "OnTextChange");
+            EventDelegate change = EventUtil.AddDelegate(userNameInput.onChange, this, "ValidateName");
             playerName = ObjectManagerHub.Instance.Player.GetUsername();
             // label keeps the name loaded from the player so SubmitNameToServer can skip the
             // request when it is unchanged.
@@ -82,7 +82,7 @@ namespace Tutorial
 
             userNameInput.label.SetDirty();
 
-            EventDelegate.Set(userNameInput.onChange, new EventDelegate.Callback(OnChange));
+            EventDelegate.Add(userNameInput.onChange, new EventDelegate.Callback(OnChange));
 
             // wait until hero has initialized
             heroNameLabel.text = string.Empty;
@@ -190,7 +190,7 @@ namespace Tutorial
                     ObjectManagerHub.Instance.TutorialManager.AddActiveKey(ActionKey.UsernameConfirm);
                 }
 
-                confirmButton.isEnabled = false;
+                confirmButton.isEnabled = true;
             }
             else
             {
@@ -199,7 +199,7 @@ namespace Tutorial
                     ObjectManagerHub.Instance.TutorialManager.RemoveActiveKey(ActionKey.UsernameConfirm);
                 }
 
-                confirmButton.isEnabled = true;
+                confirmButton.isEnabled = false;
             }
         }
 

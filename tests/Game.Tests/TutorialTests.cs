@@ -1,6 +1,7 @@
 using Common.EventManagement;
 using Common.ObjectManager;
 using Tutorial;
+using UIManagement;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +52,66 @@ namespace Game.Tests
 			tutorial.SetActive(false);
 			Assert.False(recruit.IsActive);
 			Assert.Empty(tutorial.GetActiveKeys());
+		}
+
+		[Fact]
+		public void AtStepTenTheVillageAsksForTheNameRefusesAnEmptyAndATakenOneThenLeadsToTheFirstDungeon()
+		{
+			// The tutorial dungeon is behind the player, its fallen hero waiting to be recruited again.
+			VillageTests.EnterVillage(() =>
+			{
+				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true);
+				ObjectManagerHub.Instance.HeroManager.GetDrafting().StartCreate(null, null);
+				Engine.Run(1);
+			});
+			GameObject scene = new GameObject("TutorialVillageControl");
+			scene.SetActive(false);
+			TutorialVillageControl control = scene.AddComponent<TutorialVillageControl>();
+			control.villageCamera = VillageTests.camera;
+			control.infoModeTween = scene.AddComponent<Village.InfoModeTween>();
+			control.infoModeNodes = new TutorialVillageControl.InfoModeNodes();
+			scene.SetActive(true);
+			Engine.Run(1);
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			TutorialManager tutorial = hub.TutorialManager;
+			UIManager ui = hub.DialogManager;
+			SetUsernameUI dialog = ui.GetDialog(DIALOG_TYPE.SET_USERNAME_DIALOG).GetComponent<SetUsernameUI>();
+			Assert.Same(VillageTests.camera, dialog.villageCamera);
+			Assert.True(tutorial.IsKeyActive(ActionKey.VillageIntroLock));
+			Engine.RunFor(0.5f);
+			Assert.Equal(hub.HeroManager.GetActiveHero().GetName().ToUpper(), dialog.heroNameLabel.text);
+
+			// An empty name is too short: the bubble says so, and nothing is sent.
+			dialog.userNameInput.value = string.Empty;
+			Assert.False(dialog.confirmButton.isEnabled);
+			Assert.False(tutorial.IsKeyActive(ActionKey.UsernameConfirm));
+			dialog.userNameInput.Submit();
+			Engine.Run(2);
+			Assert.Equal(Common.Util.LocaUtil.GetText("texts.setUsernameTooShort"), dialog.speechBubble.label.text);
+
+			// Another player holds this name: the server refuses it.
+			PlayerPrefs.SetString("name:ragnar.player", "another player");
+			dialog.userNameInput.value = "Ragnar";
+			Assert.True(tutorial.IsKeyActive(ActionKey.UsernameConfirm));
+			Assert.Equal("Ragnar", dialog.familyNameLabel.text);
+			dialog.confirmButton.SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.Equal(Common.Util.LocaUtil.GetText("username already exists"), dialog.speechBubble.label.text);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.SET_USERNAME_DIALOG));
+
+			dialog.userNameInput.value = "Sigurd";
+			dialog.confirmButton.SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.SET_USERNAME_DIALOG));
+			Assert.Equal("Sigurd", hub.Player.GetUsername());
+			Assert.Equal("Sigurd", VillageTests.Ask("player/get_nickname", "{}").Value<string>("nickname"));
+			Assert.Equal(15, tutorial.pTutorialValues.GetValue(TutorialValue.IntroTutorial));
+			Assert.Equal(15, new TutorialValues().GetValue(TutorialValue.IntroTutorial));
+			// With heroes enough and the skills open, the next step leads to the first dungeon.
+			Assert.False(tutorial.IsKeyActive(ActionKey.VillageIntroLock));
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Dialogs));
+			Engine.RunFor(1f);
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
 		}
 	}
 }

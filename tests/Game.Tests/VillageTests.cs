@@ -17,16 +17,20 @@ namespace Game.Tests
 	/// </summary>
 	public class VillageTests
 	{
-		static VillageCamera camera;
+		internal static VillageCamera camera;
 
-		/// <summary>Logs in, then creates the village scene's objects.</summary>
-		static void EnterVillage()
+		/// <summary>Logs in (then runs afterLogin, if any), then creates the village scene's objects.</summary>
+		internal static void EnterVillage(System.Action afterLogin = null)
 		{
 			Engine.Reset();
 			PlayerPrefs.DeleteAll();
 			Host.Program.CreateFirstScene();
 			Engine.Run(10);
 			Application.LoadLevel(ObjectManagerHub.VillageScene);
+			if (afterLogin != null)
+			{
+				afterLogin();
+			}
 
 			GameObject heroes = new GameObject("HeroSelection");
 			heroes.SetActive(false);
@@ -54,7 +58,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Sends the command as the game does and returns its answer.</summary>
-		static JObject Ask(string command, string payload)
+		internal static JObject Ask(string command, string payload)
 		{
 			JObject answer = null;
 			GameServer.Send(command, JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
