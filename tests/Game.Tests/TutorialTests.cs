@@ -113,5 +113,56 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
 		}
+
+		[Fact]
+		public void OnTheWorldMapTheTutorialPointsAtItsDungeonAndWhenItIsSelectedAtItsEntry()
+		{
+			WorldMapScene.Login();
+			TutorialManager tutorial = ObjectManagerHub.Instance.TutorialManager;
+			tutorial.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 50, true);
+			WorldMap.WorldMapCamera map = WorldMapScene.Create();
+			WorldMap.WorldMapArea area = Object.FindObjectOfType<WorldMap.WorldMapArea>();
+
+			// The map's tutorial steps, as its scene holds them.
+			GameObject steps = new GameObject("Tutorial");
+			steps.SetActive(false);
+			GameObject overview = new GameObject("Overview");
+			overview.AddComponent<UIPanel>();
+			TutorialDungeonSelectAction select = steps.AddComponent<TutorialDungeonSelectAction>();
+			select.key = ActionKey.WorldmapDungeon1Select;
+			select.worldmapCamera = map;
+			select.window = overview;
+			select.worldmapArea = area;
+			select.dungeonIdString = "crypt";
+			select.dungeonSelectedAction = ActionKey.WorldmapDungeon1Enter;
+			select.hintPointerPrefab = new GameObject("AreaPointer");
+			TutorialExitWorldmapAction exit = steps.AddComponent<TutorialExitWorldmapAction>();
+			exit.key = ActionKey.WorldmapDungeon1Select;
+			exit.worldmapCamera = map;
+			exit.window = overview;
+			exit.exitAction = ActionKey.WorldmapDungeon1ExitVillage;
+			steps.AddComponent<TutorialWorldMapControl>();
+			steps.SetActive(true);
+			Engine.Run(2);
+
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			Assert.True(select.IsActive);
+			Assert.Equal(WorldMapTests.Node(1).transform.position, ui.GetDialog(DIALOG_TYPE.TUTORIAL_WORLDPOINTER).GetComponentInChildren<HintPointer>().transform.position);
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
+			Assert.False(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Enter));
+
+			// In the area with the crypt selected, the step points at its entry half a second later.
+			WorldMapTests.OpenArea();
+			Assert.Equal(WorldMap.WorldMapState.Area, map.GetState());
+			Engine.RunFor(1f);
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Enter));
+			Assert.Equal(0f, overview.GetComponent<UIPanel>().alpha);
+
+			// Past the world map's steps (159), the tutorial is over.
+			tutorial.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 159, true);
+			WorldMapScene.Create().gameObject.AddComponent<TutorialWorldMapControl>();
+			Assert.Equal(200, tutorial.pTutorialValues.GetValue(TutorialValue.IntroTutorial));
+			Assert.False(tutorial.cIsActive);
+		}
 	}
 }
