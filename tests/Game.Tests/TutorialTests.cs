@@ -164,5 +164,46 @@ namespace Game.Tests
 			Assert.Equal(200, tutorial.pTutorialValues.GetValue(TutorialValue.IntroTutorial));
 			Assert.False(tutorial.cIsActive);
 		}
+
+		[Fact]
+		public void AFreezingStepPausesTheFloorUnderTheVignetteUntilItEndsAndTheHintsShowTheirTexts()
+		{
+			Game.Core.GameManager manager = FloorScene.Create();
+			TutorialManager tutorial = ObjectManagerHub.Instance.TutorialManager;
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			TutorialAction freeze = new GameObject("Freeze").AddComponent<TutorialAction>();
+			freeze.key = ActionKey.TutorialBlockAttack;
+			freeze.freezeTime = true;
+			freeze.lockControls = true;
+			Engine.Frame();
+			tutorial.SetActive(true);
+
+			tutorial.AddActiveKey(ActionKey.TutorialBlockAttack);
+			Assert.True(manager.GamePaused());
+			Assert.True(tutorial.IsDialogPaused());
+			Assert.NotNull(ui.GetDialog(DIALOG_TYPE.VIGNETTE).GetComponent<VignetteFade>());
+
+			// The step ends: the vignette fades out, and the game goes on once it is gone.
+			tutorial.RemoveActiveKey(ActionKey.TutorialBlockAttack);
+			Assert.False(tutorial.IsDialogPaused());
+			Engine.RunFor(1f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.VIGNETTE));
+			Assert.False(manager.GamePaused());
+
+			// The statement opens after its delay with its text, and fades out.
+			HintStatementUI.TriggerDialog("hint_door", manager.gameObject, 0.5f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_STATEMENT));
+			Engine.RunFor(1f);
+			Assert.Equal(Common.Util.LocaUtil.GetText("hint_door"), ui.GetDialog(DIALOG_TYPE.TUTORIAL_STATEMENT).GetComponent<HintStatementUI>().label.text);
+			HintStatementUI.FadeOutDialog();
+			Engine.RunFor(1f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_STATEMENT));
+
+			// An info shows once per player.
+			Assert.True(TutorialInfoUI.Trigger("info_potion", manager.gameObject));
+			Assert.Equal(Common.Util.LocaUtil.GetText("info_potion"), ui.GetDialog(DIALOG_TYPE.TUTORIAL_INFO).GetComponent<TutorialInfoUI>().titleLabel.text);
+			ui.CloseDialog(DIALOG_TYPE.TUTORIAL_INFO);
+			Assert.False(TutorialInfoUI.Trigger("info_potion", manager.gameObject));
+		}
 	}
 }
