@@ -205,5 +205,44 @@ namespace Game.Tests
 			ui.CloseDialog(DIALOG_TYPE.TUTORIAL_INFO);
 			Assert.False(TutorialInfoUI.Trigger("info_potion", manager.gameObject));
 		}
+
+		[Fact]
+		public void TheIntroDungeonsDropGivesItsLootAndItsEndLosesTheSupportHeroAndHandsOverToTheVillage()
+		{
+			Game.Core.GameManager manager = FloorScene.Create();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			hub.pContent.SetValue(true);
+			int heroes = hub.HeroManager.GetAliveHeroCount();
+
+			// The dungeon's loot with a drop of gold, and its end: a trigger at the exit.
+			GameObject loot = new GameObject("Loot");
+			TutorialLootControl lootControl = loot.AddComponent<TutorialLootControl>();
+			lootControl.totalGold = 40;
+			GameObject dropObject = new GameObject("Drop");
+			dropObject.transform.parent = loot.transform;
+			TutorialDropBehaviour drop = dropObject.AddComponent<TutorialDropBehaviour>();
+			drop.gold = 25;
+			TutorialDungeonCleanup cleanup = new GameObject("Exit").AddComponent<TutorialDungeonCleanup>();
+			cleanup.lootControl = lootControl;
+			cleanup.itemDropBehaviours = new[] { drop };
+			Engine.Frame();
+			Assert.Same(cleanup, SkipFloorFunctions.curTutCleanup);
+
+			drop.ApplyState(Game.Gameplay.BehaviourState.ACTION);
+			Game.Gameplay.GoldPickup gold = Object.FindObjectOfType<Game.Gameplay.GoldPickup>();
+			Assert.Contains((int)Common.Item.CURRENCY_IDs.GOLD, lootControl.enabledCurrencies);
+			Assert.True(Vector3.Distance(PlayerExtension.GetPlayerObject(manager).transform.position, gold.transform.position) < 3f);
+			// A drop beyond the dungeon's total gives no more gold.
+			Assert.False(lootControl.RegisterCurrencyDrop(Common.Item.CURRENCY_IDs.GOLD, 25));
+
+			cleanup.ExecuteTrigger();
+			Engine.Run(3);
+			Assert.True(hub.TutorialManager.GetFlag(Flag.TutorialCleanupTriggered));
+			Assert.Equal(heroes - 1, hub.HeroManager.GetAliveHeroCount());
+			Assert.Equal(1, hub.TutorialManager.pTutorialValues.GetValue(TutorialValue.TutorialDungeon));
+			Assert.False(hub.pContent.GetValue());
+			Assert.Equal(ObjectManagerHub.VillageScene, Application.loadedLevelName);
+			Assert.Equal(1f, Time.timeScale);
+		}
 	}
 }
