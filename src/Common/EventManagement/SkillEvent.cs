@@ -1,6 +1,9 @@
 namespace Common.EventManagement
 {
-	/// <summary>A change of one of the player's skills (a skill raised a level: UPGRADE).</summary>
+	/// <summary>
+	/// Something happened to one of the player's skills (SkillManager's dispatcher): a skill book
+	/// unlocked it (UNLOCKED; the tutorial hears it raised a level on Events: UPGRADE).
+	/// </summary>
 	public class SkillEvent : GameEvent
 	{
 		public readonly SKILL_EVENT_TYPE Type;
