@@ -1,6 +1,7 @@
 using Common.EventManagement;
 using Common.ObjectManager;
 using Tutorial;
+using UIManagement;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +52,197 @@ namespace Game.Tests
 			tutorial.SetActive(false);
 			Assert.False(recruit.IsActive);
 			Assert.Empty(tutorial.GetActiveKeys());
+		}
+
+		[Fact]
+		public void AtStepTenTheVillageAsksForTheNameRefusesAnEmptyAndATakenOneThenLeadsToTheFirstDungeon()
+		{
+			// The tutorial dungeon is behind the player, its fallen hero waiting to be recruited again.
+			VillageTests.EnterVillage(() =>
+			{
+				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true);
+				ObjectManagerHub.Instance.HeroManager.GetDrafting().StartCreate(null, null);
+				Engine.Run(1);
+			});
+			GameObject scene = new GameObject("TutorialVillageControl");
+			scene.SetActive(false);
+			TutorialVillageControl control = scene.AddComponent<TutorialVillageControl>();
+			control.villageCamera = VillageTests.camera;
+			control.infoModeTween = scene.AddComponent<Village.InfoModeTween>();
+			control.infoModeNodes = new TutorialVillageControl.InfoModeNodes();
+			scene.SetActive(true);
+			Engine.Run(1);
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			TutorialManager tutorial = hub.TutorialManager;
+			UIManager ui = hub.DialogManager;
+			SetUsernameUI dialog = ui.GetDialog(DIALOG_TYPE.SET_USERNAME_DIALOG).GetComponent<SetUsernameUI>();
+			Assert.Same(VillageTests.camera, dialog.villageCamera);
+			Assert.True(tutorial.IsKeyActive(ActionKey.VillageIntroLock));
+			Engine.RunFor(0.5f);
+			Assert.Equal(hub.HeroManager.GetActiveHero().GetName().ToUpper(), dialog.heroNameLabel.text);
+
+			// An empty name is too short: the bubble says so, and nothing is sent.
+			dialog.userNameInput.value = string.Empty;
+			Assert.False(dialog.confirmButton.isEnabled);
+			Assert.False(tutorial.IsKeyActive(ActionKey.UsernameConfirm));
+			dialog.userNameInput.Submit();
+			Engine.Run(2);
+			Assert.Equal(Common.Util.LocaUtil.GetText("texts.setUsernameTooShort"), dialog.speechBubble.label.text);
+
+			// Another player holds this name: the server refuses it.
+			PlayerPrefs.SetString("name:ragnar.player", "another player");
+			dialog.userNameInput.value = "Ragnar";
+			Assert.True(tutorial.IsKeyActive(ActionKey.UsernameConfirm));
+			Assert.Equal("Ragnar", dialog.familyNameLabel.text);
+			dialog.confirmButton.SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.Equal(Common.Util.LocaUtil.GetText("username already exists"), dialog.speechBubble.label.text);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.SET_USERNAME_DIALOG));
+
+			dialog.userNameInput.value = "Sigurd";
+			dialog.confirmButton.SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.SET_USERNAME_DIALOG));
+			Assert.Equal("Sigurd", hub.Player.GetUsername());
+			Assert.Equal("Sigurd", VillageTests.Ask("player/get_nickname", "{}").Value<string>("nickname"));
+			Assert.Equal(15, tutorial.pTutorialValues.GetValue(TutorialValue.IntroTutorial));
+			Assert.Equal(15, new TutorialValues().GetValue(TutorialValue.IntroTutorial));
+			// With heroes enough and the skills open, the next step leads to the first dungeon.
+			Assert.False(tutorial.IsKeyActive(ActionKey.VillageIntroLock));
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Dialogs));
+			Engine.RunFor(1f);
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
+		}
+
+		[Fact]
+		public void OnTheWorldMapTheTutorialPointsAtItsDungeonAndWhenItIsSelectedAtItsEntry()
+		{
+			WorldMapScene.Login();
+			TutorialManager tutorial = ObjectManagerHub.Instance.TutorialManager;
+			tutorial.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 50, true);
+			WorldMap.WorldMapCamera map = WorldMapScene.Create();
+			WorldMap.WorldMapArea area = Object.FindObjectOfType<WorldMap.WorldMapArea>();
+
+			// The map's tutorial steps, as its scene holds them.
+			GameObject steps = new GameObject("Tutorial");
+			steps.SetActive(false);
+			GameObject overview = new GameObject("Overview");
+			overview.AddComponent<UIPanel>();
+			TutorialDungeonSelectAction select = steps.AddComponent<TutorialDungeonSelectAction>();
+			select.key = ActionKey.WorldmapDungeon1Select;
+			select.worldmapCamera = map;
+			select.window = overview;
+			select.worldmapArea = area;
+			select.dungeonIdString = "crypt";
+			select.dungeonSelectedAction = ActionKey.WorldmapDungeon1Enter;
+			select.hintPointerPrefab = new GameObject("AreaPointer");
+			TutorialExitWorldmapAction exit = steps.AddComponent<TutorialExitWorldmapAction>();
+			exit.key = ActionKey.WorldmapDungeon1Select;
+			exit.worldmapCamera = map;
+			exit.window = overview;
+			exit.exitAction = ActionKey.WorldmapDungeon1ExitVillage;
+			steps.AddComponent<TutorialWorldMapControl>();
+			steps.SetActive(true);
+			Engine.Run(2);
+
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			Assert.True(select.IsActive);
+			Assert.Equal(WorldMapTests.Node(1).transform.position, ui.GetDialog(DIALOG_TYPE.TUTORIAL_WORLDPOINTER).GetComponentInChildren<HintPointer>().transform.position);
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
+			Assert.False(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Enter));
+
+			// In the area with the crypt selected, the step points at its entry half a second later.
+			WorldMapTests.OpenArea();
+			Assert.Equal(WorldMap.WorldMapState.Area, map.GetState());
+			Engine.RunFor(1f);
+			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Enter));
+			Assert.Equal(0f, overview.GetComponent<UIPanel>().alpha);
+
+			// Past the world map's steps (159), the tutorial is over.
+			tutorial.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 159, true);
+			WorldMapScene.Create().gameObject.AddComponent<TutorialWorldMapControl>();
+			Assert.Equal(200, tutorial.pTutorialValues.GetValue(TutorialValue.IntroTutorial));
+			Assert.False(tutorial.cIsActive);
+		}
+
+		[Fact]
+		public void AFreezingStepPausesTheFloorUnderTheVignetteUntilItEndsAndTheHintsShowTheirTexts()
+		{
+			Game.Core.GameManager manager = FloorScene.Create();
+			TutorialManager tutorial = ObjectManagerHub.Instance.TutorialManager;
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			TutorialAction freeze = new GameObject("Freeze").AddComponent<TutorialAction>();
+			freeze.key = ActionKey.TutorialBlockAttack;
+			freeze.freezeTime = true;
+			freeze.lockControls = true;
+			Engine.Frame();
+			tutorial.SetActive(true);
+
+			tutorial.AddActiveKey(ActionKey.TutorialBlockAttack);
+			Assert.True(manager.GamePaused());
+			Assert.True(tutorial.IsDialogPaused());
+			Assert.NotNull(ui.GetDialog(DIALOG_TYPE.VIGNETTE).GetComponent<VignetteFade>());
+
+			// The step ends: the vignette fades out, and the game goes on once it is gone.
+			tutorial.RemoveActiveKey(ActionKey.TutorialBlockAttack);
+			Assert.False(tutorial.IsDialogPaused());
+			Engine.RunFor(1f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.VIGNETTE));
+			Assert.False(manager.GamePaused());
+
+			// The statement opens after its delay with its text, and fades out.
+			HintStatementUI.TriggerDialog("hint_door", manager.gameObject, 0.5f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_STATEMENT));
+			Engine.RunFor(1f);
+			Assert.Equal(Common.Util.LocaUtil.GetText("hint_door"), ui.GetDialog(DIALOG_TYPE.TUTORIAL_STATEMENT).GetComponent<HintStatementUI>().label.text);
+			HintStatementUI.FadeOutDialog();
+			Engine.RunFor(1f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_STATEMENT));
+
+			// An info shows once per player.
+			Assert.True(TutorialInfoUI.Trigger("info_potion", manager.gameObject));
+			Assert.Equal(Common.Util.LocaUtil.GetText("info_potion"), ui.GetDialog(DIALOG_TYPE.TUTORIAL_INFO).GetComponent<TutorialInfoUI>().titleLabel.text);
+			ui.CloseDialog(DIALOG_TYPE.TUTORIAL_INFO);
+			Assert.False(TutorialInfoUI.Trigger("info_potion", manager.gameObject));
+		}
+
+		[Fact]
+		public void TheIntroDungeonsDropGivesItsLootAndItsEndLosesTheSupportHeroAndHandsOverToTheVillage()
+		{
+			Game.Core.GameManager manager = FloorScene.Create();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			hub.pContent.SetValue(true);
+			int heroes = hub.HeroManager.GetAliveHeroCount();
+
+			// The dungeon's loot with a drop of gold, and its end: a trigger at the exit.
+			GameObject loot = new GameObject("Loot");
+			TutorialLootControl lootControl = loot.AddComponent<TutorialLootControl>();
+			lootControl.totalGold = 40;
+			GameObject dropObject = new GameObject("Drop");
+			dropObject.transform.parent = loot.transform;
+			TutorialDropBehaviour drop = dropObject.AddComponent<TutorialDropBehaviour>();
+			drop.gold = 25;
+			TutorialDungeonCleanup cleanup = new GameObject("Exit").AddComponent<TutorialDungeonCleanup>();
+			cleanup.lootControl = lootControl;
+			cleanup.itemDropBehaviours = new[] { drop };
+			Engine.Frame();
+			Assert.Same(cleanup, SkipFloorFunctions.curTutCleanup);
+
+			drop.ApplyState(Game.Gameplay.BehaviourState.ACTION);
+			Game.Gameplay.GoldPickup gold = Object.FindObjectOfType<Game.Gameplay.GoldPickup>();
+			Assert.Contains((int)Common.Item.CURRENCY_IDs.GOLD, lootControl.enabledCurrencies);
+			Assert.True(Vector3.Distance(PlayerExtension.GetPlayerObject(manager).transform.position, gold.transform.position) < 3f);
+			// A drop beyond the dungeon's total gives no more gold.
+			Assert.False(lootControl.RegisterCurrencyDrop(Common.Item.CURRENCY_IDs.GOLD, 25));
+
+			cleanup.ExecuteTrigger();
+			Engine.Run(3);
+			Assert.True(hub.TutorialManager.GetFlag(Flag.TutorialCleanupTriggered));
+			Assert.Equal(heroes - 1, hub.HeroManager.GetAliveHeroCount());
+			Assert.Equal(1, hub.TutorialManager.pTutorialValues.GetValue(TutorialValue.TutorialDungeon));
+			Assert.False(hub.pContent.GetValue());
+			Assert.Equal(ObjectManagerHub.VillageScene, Application.loadedLevelName);
+			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 }

@@ -2,7 +2,7 @@ namespace Common.EventManagement
 {
 	/// <summary>
 	/// Something happened to one of the player's skills (SkillManager's dispatcher): a skill book
-	/// unlocked it.
+	/// unlocked it (UNLOCKED; the tutorial hears it raised a level on Events: UPGRADE).
 	/// </summary>
 	public class SkillEvent : GameEvent
 	{

@@ -60,6 +60,7 @@ namespace Village.UI.LibraryUI
 				this.skillData.level = 1;
 				UpdateData();
 				ObjectManagerHub.Instance.SkillManager.RaiseEvent(new Common.EventManagement.SkillEvent(Common.EventManagement.SKILL_EVENT_TYPE.UNLOCKED));
+				Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.SkillEvent(Common.EventManagement.SKILL_EVENT_TYPE.UPGRADE));
 			}
 		}
 
