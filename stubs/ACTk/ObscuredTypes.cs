@@ -1,7 +1,6 @@
 // Stand-in for the Anti-Cheat Toolkit's obscured types (CodeStage.AntiCheat.ObscuredTypes): values
-// that convert to and from their plain type. The value is kept XOR-ed with a key in memory, and
-// Json.NET reads and writes the plain value. An unset value (default) has no key and reads its
-// plain type's default.
+// that convert to and from their plain type. The value is kept as it is, so an unset one (default)
+// reads its plain type's default; Json.NET reads and writes the plain value.
 using System;
 using Newtonsoft.Json;
 
@@ -41,289 +40,130 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
-	public struct ObscuredInt : IEquatable<ObscuredInt>, IComparable<ObscuredInt>
+	public struct ObscuredInt
 	{
-		const int Key = 444444;
-
-		int key;
-
-		int hidden;
-
-		ObscuredInt(int value)
-		{
-			key = Key;
-			hidden = value ^ Key;
-		}
+		int value;
 
 		public static implicit operator ObscuredInt(int value)
 		{
-			return new ObscuredInt(value);
+			return new ObscuredInt { value = value };
 		}
 
 		public static implicit operator int(ObscuredInt value)
 		{
-			return value.hidden ^ value.key;
+			return value.value;
 		}
 
-		public static ObscuredInt operator ++(ObscuredInt value)
-		{
-			return (int)value + 1;
-		}
-
-		public static ObscuredInt operator --(ObscuredInt value)
-		{
-			return (int)value - 1;
-		}
-
-		/// <summary>The value as kept in memory.</summary>
+		/// <summary>The value as kept in memory: here, the value itself.</summary>
 		public int GetEncrypted()
 		{
-			return Encrypt(this);
+			return value;
 		}
 
-		public static int Encrypt(int value)
-		{
-			return value ^ Key;
-		}
-
+		/// <summary>The value of a kept one (GetEncrypted).</summary>
 		public static int Decrypt(int value)
 		{
-			return value ^ Key;
-		}
-
-		public bool Equals(ObscuredInt other)
-		{
-			return (int)this == (int)other;
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredInt o && Equals(o);
-		}
-
-		public override int GetHashCode()
-		{
-			return ((int)this).GetHashCode();
-		}
-
-		public int CompareTo(ObscuredInt other)
-		{
-			return ((int)this).CompareTo((int)other);
+			return value;
 		}
 
 		public override string ToString()
 		{
-			return ((int)this).ToString();
-		}
-
-		public string ToString(string format)
-		{
-			return ((int)this).ToString(format);
+			return value.ToString();
 		}
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
-	public struct ObscuredShort : IEquatable<ObscuredShort>
+	public struct ObscuredShort
 	{
-		const short Key = 214;
-
-		short key;
-
-		short hidden;
-
-		ObscuredShort(short value)
-		{
-			key = Key;
-			hidden = (short)(value ^ Key);
-		}
+		short value;
 
 		public static implicit operator ObscuredShort(short value)
 		{
-			return new ObscuredShort(value);
+			return new ObscuredShort { value = value };
 		}
 
 		public static implicit operator short(ObscuredShort value)
 		{
-			return (short)(value.hidden ^ value.key);
-		}
-
-		public bool Equals(ObscuredShort other)
-		{
-			return (short)this == (short)other;
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredShort o && Equals(o);
-		}
-
-		public override int GetHashCode()
-		{
-			return ((short)this).GetHashCode();
+			return value.value;
 		}
 
 		public override string ToString()
 		{
-			return ((short)this).ToString();
+			return value.ToString();
 		}
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
-	public struct ObscuredFloat : IEquatable<ObscuredFloat>, IComparable<ObscuredFloat>
+	public struct ObscuredFloat
 	{
-		const int Key = 230887;
-
-		int key;
-
-		int hidden;
-
-		ObscuredFloat(float value)
-		{
-			key = Key;
-			hidden = BitConverter.SingleToInt32Bits(value) ^ Key;
-		}
+		float value;
 
 		public static implicit operator ObscuredFloat(float value)
 		{
-			return new ObscuredFloat(value);
+			return new ObscuredFloat { value = value };
 		}
 
 		public static implicit operator float(ObscuredFloat value)
 		{
-			return BitConverter.Int32BitsToSingle(value.hidden ^ value.key);
-		}
-
-		public bool Equals(ObscuredFloat other)
-		{
-			return ((float)this).Equals((float)other);
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredFloat o && Equals(o);
-		}
-
-		public override int GetHashCode()
-		{
-			return ((float)this).GetHashCode();
-		}
-
-		public int CompareTo(ObscuredFloat other)
-		{
-			return ((float)this).CompareTo((float)other);
+			return value.value;
 		}
 
 		public override string ToString()
 		{
-			return ((float)this).ToString();
-		}
-
-		public string ToString(string format)
-		{
-			return ((float)this).ToString(format);
+			return value.ToString();
 		}
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
-	public struct ObscuredDecimal : IEquatable<ObscuredDecimal>
+	public struct ObscuredDecimal
 	{
-		decimal hidden;
-
-		bool odd;
-
-		ObscuredDecimal(decimal value)
-		{
-			hidden = -value;
-			odd = true;
-		}
+		decimal value;
 
 		public static implicit operator ObscuredDecimal(decimal value)
 		{
-			return new ObscuredDecimal(value);
+			return new ObscuredDecimal { value = value };
 		}
 
 		public static implicit operator decimal(ObscuredDecimal value)
 		{
-			return value.odd ? -value.hidden : 0m;
-		}
-
-		public bool Equals(ObscuredDecimal other)
-		{
-			return (decimal)this == (decimal)other;
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredDecimal o && Equals(o);
-		}
-
-		public override int GetHashCode()
-		{
-			return ((decimal)this).GetHashCode();
+			return value.value;
 		}
 
 		public override string ToString()
 		{
-			return ((decimal)this).ToString();
+			return value.ToString();
 		}
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
-	public struct ObscuredBool : IEquatable<ObscuredBool>
+	public struct ObscuredBool
 	{
-		const byte Key = 215;
-
-		byte hidden;
-
-		bool set;
-
-		ObscuredBool(bool value)
-		{
-			hidden = (byte)((value ? 1 : 0) ^ Key);
-			set = true;
-		}
+		bool value;
 
 		public static implicit operator ObscuredBool(bool value)
 		{
-			return new ObscuredBool(value);
+			return new ObscuredBool { value = value };
 		}
 
 		public static implicit operator bool(ObscuredBool value)
 		{
-			return value.set && (value.hidden ^ Key) == 1;
-		}
-
-		public bool Equals(ObscuredBool other)
-		{
-			return (bool)this == (bool)other;
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredBool o && Equals(o);
-		}
-
-		public override int GetHashCode()
-		{
-			return ((bool)this).GetHashCode();
+			return value.value;
 		}
 
 		public override string ToString()
 		{
-			return ((bool)this).ToString();
+			return value.ToString();
 		}
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
-	public sealed class ObscuredString : IEquatable<ObscuredString>
+	public sealed class ObscuredString
 	{
-		const string Key = "4441";
-
-		readonly string hidden;
+		readonly string value;
 
 		ObscuredString(string value)
 		{
-			hidden = EncryptDecrypt(value, Key);
+			this.value = value;
 		}
 
 		public static implicit operator ObscuredString(string value)
@@ -333,11 +173,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator string(ObscuredString value)
 		{
-			return value == null ? null : EncryptDecrypt(value.hidden, Key);
+			return value == null ? null : value.value;
 		}
 
-		/// <summary>XORs each character with the key's characters in turn; applying it twice gives
-		/// the text back.</summary>
+		/// <summary>Each character XOR-ed with the key's characters in turn (ObscuredPrefs masks its
+		/// keys with it); done twice with the same key, it gives the text back.</summary>
 		public static string EncryptDecrypt(string value, string key)
 		{
 			if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(key))
@@ -352,24 +192,19 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return new string(result);
 		}
 
-		public bool Equals(ObscuredString other)
-		{
-			return other != null && hidden == other.hidden;
-		}
-
 		public override bool Equals(object obj)
 		{
-			return Equals(obj as ObscuredString);
+			return obj is ObscuredString other && value == other.value;
 		}
 
 		public override int GetHashCode()
 		{
-			return ((string)this).GetHashCode();
+			return value.GetHashCode();
 		}
 
 		public override string ToString()
 		{
-			return this;
+			return value;
 		}
 	}
 }
