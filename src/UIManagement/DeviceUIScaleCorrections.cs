@@ -13,13 +13,29 @@ namespace UIManagement
 		public float scale;
 	}
 
-	public class DeviceUIScaleCorrections
+	public class DeviceUIScaleCorrections : Blueprint.Factory.BlueprintLoader
 	{
 		public DeviceUIScaleCorrection[] Corrections { get; private set; }
 
 		public string GetCorrectionsSource()
 		{
 			return "data/deviceConfig.json";
+		}
+
+		public override string GetBlueprintKey()
+		{
+			return GetCorrectionsSource();
+		}
+
+		protected override Blueprint.Factory.BlueprintBase ParseBlueprint(JObject json)
+		{
+			return null;
+		}
+
+		/// <summary>The corrections are one object, not a table of rows.</summary>
+		public override void LoadBlueprint()
+		{
+			LoadCorrections();
 		}
 
 		public void LoadCorrections()

@@ -42,7 +42,7 @@ namespace Blueprint.Factory
 		/// Reads the table's data file and parses it. A missing file throws
 		/// FileNotFoundException.
 		/// </summary>
-		public void LoadBlueprint()
+		public virtual void LoadBlueprint()
 		{
 			TextAsset table = Resources.Load(GetBlueprintKey()) as TextAsset;
 			if (table == null)

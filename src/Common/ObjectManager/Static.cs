@@ -130,6 +130,7 @@ namespace Common.ObjectManager
 				Buildings,
 				OrbDefinitions,
 				HeroTraits,
+				UiScaleCorrections,
 				WeaponCombos,
 				DailyQuests,
 				CubeletConversionTable,
@@ -147,7 +148,6 @@ namespace Common.ObjectManager
 				// than done in one call.
 				yield return ThreadUtil.PlayFunc(loader.LoadBlueprint);
 			}
-			yield return ThreadUtil.PlayFunc(UiScaleCorrections.LoadCorrections);
 			PlayerConfig = Newtonsoft.Json.JsonConvert.DeserializeObject<PlayerSettings>(ReadText(PlayerSettingsFile));
 			AiParams = AIManager.AIManagerParams.LoadFromJson();
 		}
