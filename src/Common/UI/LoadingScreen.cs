@@ -37,6 +37,15 @@ namespace Common.UI
 		}
 
 		/// <summary>
+		/// Ends the loading screen when a floor is ready to play, whether its hero is new to it or
+		/// was already on it (playerLoaded: back after a death): as SetVisible(false).
+		/// </summary>
+		public static void FadeForGame(bool playerLoaded)
+		{
+			SetVisible(false);
+		}
+
+		/// <summary>
 		/// Hides the loading screen, or shows it again without loading anything. Hiding it ends
 		/// the level's warm-up: the preloader event tells the level it is ready to play.
 		/// </summary>

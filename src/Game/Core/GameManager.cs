@@ -66,7 +66,7 @@ namespace Game.Core {
 				inst.TrySpawnBuildings();
 			}
 
-			LoadingScreen.SetVisible(false);
+			LoadingScreen.FadeForGame(playerLoaded);
 			
 			Resume(false);
 			
