@@ -89,6 +89,12 @@ namespace Server
             return GetInstance().SendRequest(command, payload, callback, requestType, errorCallback);
         }
 
+        /// <summary>Sends the command as a request that shows the indicator or not (Request.IsShowIndicator).</summary>
+        public static Request Send(string command, JObject payload, ServerCallback callback, RequestType requestType, bool showIndicator)
+        {
+            return Send(new Request(command, payload, callback, requestType, showIndicator));
+        }
+
         public static void Cancel(Request request = null)
         {
             GetInstance().QueueRequest(request);
@@ -492,6 +498,14 @@ namespace Server
             }
         }
 
+        /// <param name="showIndicator">Whether the request shows the indicator (IsShowIndicator).</param>
+        public Request(string command, JObject payload, ServerCallback callback, RequestType requestType, bool showIndicator) : this(command, payload, callback, requestType)
+        {
+            this.showIndicator = showIndicator;
+        }
+
+        private bool? showIndicator;
+
         /// <summary>
         /// Whether the request is should be retried synchronously on errors
         /// </summary>
@@ -506,13 +520,14 @@ namespace Server
 
         /// <summary>
         /// Whether a lost connection keeps the request to send again once the user confirms
-        /// (ErrorHandling marks it persisted): persistent requests only, as MarkPersisted allows.
+        /// (ErrorHandling marks it persisted): as the request was sent, else for persistent
+        /// requests, as MarkPersisted allows.
         /// </summary>
         public bool IsShowIndicator
         {
             get
             {
-                return IsPersistent;
+                return showIndicator ?? IsPersistent;
             }
         }
 

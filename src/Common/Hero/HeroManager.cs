@@ -27,7 +27,7 @@ namespace Common.Hero
 
 		public void RequestHeroList()
 		{
-			Server.GameServer.Send ("getHeroList", null, GetHeroListServerCallback, Server.RequestType.Normal, null);
+			Server.GameServer.Send ("getHeroList", null, GetHeroListServerCallback, Server.RequestType.Normal, false);
 		}
 
 		/// <summary>
@@ -238,7 +238,7 @@ namespace Common.Hero
 					}
 				}
 
-				Server.GameServer.Send(new Server.Request("sacrificeHero", data, SacrificeHeroServerCallback, RequestType.Persistent, null));
+				Server.GameServer.Send(new Server.Request("sacrificeHero", data, SacrificeHeroServerCallback, RequestType.Persistent, false));
 			}
 			else
 			{
@@ -298,7 +298,7 @@ namespace Common.Hero
 
 			data.Add("id", hero.GetID());
 
-			Server.GameServer.Send (new Server.Request("withdrawHero", data, cb, Server.RequestType.Persistent, null));
+			Server.GameServer.Send (new Server.Request("withdrawHero", data, cb, Server.RequestType.Persistent, false));
 
 			return;
 		}
@@ -333,7 +333,7 @@ namespace Common.Hero
 
 					AddSelectedHeroesToData(data, new Hero[]{mainHero});
 
-					Server.GameServer.Send ("setCurrentHeroes", data, null, Server.RequestType.Normal, null);
+					Server.GameServer.Send ("setCurrentHeroes", data, null, Server.RequestType.Normal, false);
 				}
 			}
 		}
@@ -375,7 +375,7 @@ namespace Common.Hero
 
 			if(hero != null)
 			{
-				Server.GameServer.Send(new Server.Request("reviveHero", data, RequestHeroReviveCallback, RequestType.Persistent, null));
+				Server.GameServer.Send(new Server.Request("reviveHero", data, RequestHeroReviveCallback, RequestType.Persistent, false));
 			}
 		}
 

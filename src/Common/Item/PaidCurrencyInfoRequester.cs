@@ -9,7 +9,7 @@ namespace Common.Item
 		{
 			// Each new instance sends one request at construction; replies reach requestHandler
 			// only.
-			Request request = GameServer.Send("GetPaidCurrencyInfo", null, requestHandler, RequestType.Normal, null);
+			Request request = GameServer.Send("GetPaidCurrencyInfo", null, requestHandler, RequestType.Normal, true);
 		}
 	}
 }
