@@ -435,8 +435,16 @@ namespace Game.Tests
 
 			Assert.False(hero.IsDead());
 			Assert.Equal(alive, ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount());
-			Assert.True(PlayerExtension.GetPlayerCombatController(manager).IsAlive());
+			PlayerCombatController combat = PlayerExtension.GetPlayerCombatController(manager);
+			Assert.True(combat.IsAlive());
 			Assert.Equal(2, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
+			// The revived hero is protected for its grace time.
+			float full = combat.Hitpoints;
+			combat.TakeDamage(new Damage(50f, 0.5f));
+			Assert.Equal(full, (float)combat.Hitpoints);
+			Engine.RunFor(4f);
+			combat.TakeDamage(new Damage(50f, 0.5f));
+			Assert.True(combat.Hitpoints < full);
 		}
 
 		static T LevelObject<T>(string name, Vector3 position) where T : Component

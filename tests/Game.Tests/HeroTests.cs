@@ -107,7 +107,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFallenHeroIsReportedAndComesBackForSoulsButNotForAMissingScroll()
+		public void AFallenHeroIsReportedAndComesBackForAScrollButNotWithoutOne()
 		{
 			ObjectManagerHub hub = StartGame();
 			HeroManager heroes = hub.HeroManager;
@@ -127,16 +127,15 @@ namespace Game.Tests
 			Assert.True(fallen.IsDead());
 			Assert.Equal(6, OwnedOnServer());
 
-			Ask("inventory/set", "{ '1': 5 }");
-			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 5);
-			heroes.ReviveActiveHero(ReviveCostType.SOULS);
+			VillageTests.GiveItems(32, 1);
+			heroes.ReviveActiveHero(ReviveCostType.SCROLL);
 			Engine.Run(1);
 
 			Assert.False(fallen.IsDead());
 			Assert.Equal(7, heroes.GetAliveHeroCount());
 			Assert.Equal(7, OwnedOnServer());
-			Assert.Equal(4, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
-			Assert.Equal(4, Ask("inventory/get", null)["currencies"][1].Value<int>("amount"));
+			Assert.Equal(0, hub.InventoryManager.GetInventory().GetItemCount(32));
+			Assert.Equal(0, Server.DServer.RequestHandler.Server.GetHandler<Server.DServer.ItemHandler>().Count(32));
 		}
 
 		[Fact]

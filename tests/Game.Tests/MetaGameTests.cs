@@ -102,6 +102,7 @@ namespace Game.Tests
 			Assert.True(hub.MessageManager.GetMessages()[1].IsRead());
 
 			Click(view.acceptAllBtn);
+			// Each message picked up (Message.RequestPickup → the server → OnSuccessPickup) pays once.
 			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 2));
 			Assert.Single(view.GetMessages());

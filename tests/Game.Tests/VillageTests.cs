@@ -63,7 +63,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Gives the player the items on the game server and brings them to the backpack.</summary>
-		static void GiveItems(params int[] itemIdsAndCounts)
+		internal static void GiveItems(params int[] itemIdsAndCounts)
 		{
 			for (int i = 0; i < itemIdsAndCounts.Length; i += 2)
 			{
