@@ -216,11 +216,17 @@ namespace Game.Tests
 			Assert.Equal(Shown(first, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
 			Assert.Equal(first.getHeroData().traits.Length, recruit.traitRefs.FindAll(t => t.traitType.text != "").Count);
 
+			// The draft's price comes from the settings; a reroll gives it back and pays it again.
+			Assert.Equal(TextUtil.FormatInteger(hub.Static.PlayerSettings.HeroDraftPrice), recruit.reroll.GetComponentInChildren<CurrencyRef>().amount.text);
+			Ask("inventory/set", "{ '0': 100 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 100);
 			recruit.reroll.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 			Hero second = hub.HeroManager.GetDrafting().GetHero();
 			Assert.NotEqual(first.GetID(), second.GetID());
 			Assert.Equal(Shown(second, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
+			Assert.Equal(100, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 
 			recruit.recruit.gameObject.SendMessage("OnClick");
 			Engine.Run(1);

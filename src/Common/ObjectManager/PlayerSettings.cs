@@ -23,6 +23,8 @@ namespace Common.ObjectManager
 		public float SoundVolume;
 		public IconRenderSettings IconRendering;
 		public RegenerationSettings Regeneration;
+		/// <summary>The gold price of the hero drafted in the keep (HeroDrafting's reroll).</summary>
+		public int HeroDraftPrice;
 		/// <summary>
 		/// The dictionaries start empty, never null, so lookups and adds need no null check.
 		/// </summary>

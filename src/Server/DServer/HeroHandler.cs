@@ -253,7 +253,8 @@ namespace Server.DServer
         }
 
         /// <summary>
-        /// Draws a new recruit (rerollHero). The game's data sets no price, so it costs no gold.
+        /// Draws a new recruit (rerollHero) at the draft price of the settings. The game gives back
+        /// the current recruit's price and pays it again (HeroDrafting), so it keeps the same gold.
         /// </summary>
         void Reroll(Request request)
         {
@@ -312,7 +313,7 @@ namespace Server.DServer
             {
                 draft.Add(Helpers.StringTable.GetString2(11493), JObject.FromObject(m_DraftHero, JSONUtil.AllowIntegerEnumSerializer));
             }
-            draft.Add(Helpers.StringTable.GetString2(14085), 0);
+            draft.Add(Helpers.StringTable.GetString2(14085), Common.ObjectManager.ObjectManagerHub.Instance.Static.PlayerSettings.HeroDraftPrice);
             data.Add(Helpers.StringTable.GetString2(14058), draft);
         }
 
