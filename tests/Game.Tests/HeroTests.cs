@@ -139,6 +139,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARosterThatFallsBelowThreeHeroesIsRefilledAndTheServerKnowsTheNewOne()
+		{
+			ObjectManagerHub hub = StartGame();
+			HeroManager heroes = hub.HeroManager;
+
+			foreach (Hero hero in heroes.GetAliveHeroes().GetRange(0, 5))
+			{
+				heroes.SelectHero(hero.GetID());
+				hero.Kill(false);
+				Engine.Run(1);
+			}
+
+			Assert.Equal(3, heroes.GetAliveHeroCount());
+			JArray owned = Ask("getHeroList", null).Value<JArray>("owned");
+			Assert.Equal(heroes.GetAliveHeroes().ConvertAll(h => h.GetID()), owned.Select(h => h.Value<int>("id")).ToList());
+			Assert.DoesNotContain(0, owned.Select(h => h.Value<int>("id")));
+		}
+
+		[Fact]
 		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
 		{
 			ObjectManagerHub hub = StartGame();

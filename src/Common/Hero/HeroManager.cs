@@ -155,6 +155,15 @@ namespace Common.Hero
 			{
 				ownedHeroList.Add(new Hero(Server.DServer.HeroFactory.CreateHero(0)));
 			}
+
+			// The server learns of the new heroes (id 0) and answers the roster with their ids.
+			Hero[] made = ownedHeroList.FindAll(hero => hero.GetID() == 0).ToArray();
+			if (made.Length > 0)
+			{
+				JObject data = new JObject();
+				AddSelectedHeroesToData(data, made);
+				Server.GameServer.Send("setCurrentHeroes", data, GetHeroListServerCallback, Server.RequestType.Normal, false);
+			}
 		}
 
 		private void GetHeroListServerCallback(JObject response)
@@ -265,6 +274,7 @@ namespace Common.Hero
 			if (sacrificedHero != null)
 			{
 				sacrificedHero.SetCoins(amount);
+				RefillRoster();
 
 				if(Game.Core.GameManagerBase.GetInstance() != null)
 				{

@@ -63,7 +63,8 @@ namespace Server.DServer
             }
             else
             {
-                m_HeroIDCounter = 0;
+                // Id 0 is no hero's: the game's new heroes (HeroManager.RefillRoster) carry it.
+                m_HeroIDCounter = 1;
                 m_OwnedHeroes = new List<HeroData>();
                 for (int i = 0; i < 7; i++)
                 {
@@ -202,6 +203,7 @@ namespace Server.DServer
             bool replaced = UpdateOwnedHeroes(request.RawPayload.Value<JArray>(k_OwnedIndex));
             JObject response = new JObject();
             response.Add(k_ResultIndex, JToken.FromObject(replaced ? k_OK : k_Fail));
+            FillOwnedHeroesData(response);
             request.HandleResponse(response);
         }
 
@@ -217,6 +219,12 @@ namespace Server.DServer
                     JObject hero = JObject.FromObject(heroData, JSONUtil.AllowIntegerEnumSerializer);
                     hero.Merge(sent);
                     replaced &= ReplaceOwnedHero(hero, id);
+                }
+                else if (id == 0)
+                {
+                    // A hero the game made to refill its roster (HeroManager.RefillRoster) joins
+                    // the owned heroes under an id of the server's.
+                    m_OwnedHeroes.Add(HeroFactory.CreateHero(m_HeroIDCounter++));
                 }
                 else
                 {
