@@ -62,23 +62,12 @@ namespace Game.Tests
 			return "{ itemId: " + id + ", quantity: " + count + ", itemGuid: '' },";
 		}
 
-		/// <summary>The HUD's inventory button, as the hero HUD's view holds it, clicked.</summary>
+		/// <summary>The village's hero HUD (VillageController opens it), its inventory button clicked.</summary>
 		static GameObject OpenOverview()
 		{
-			GameObject go = new GameObject("InventoryButton");
-			go.AddComponent<BoxCollider>();
-			InventoryButton inventoryButton = go.AddComponent<InventoryButton>();
-			inventoryButton.uiButton = go.AddComponent<UIButton>();
-			inventoryButton.itemIcon = new GameObject("Icon").AddComponent<ItemIcon>();
-			inventoryButton.defaultIcon = new GameObject("Default").AddComponent<UISprite>();
-			inventoryButton.heroLabel = new GameObject("Hero").AddComponent<UILabel>();
-			inventoryButton.itemLabel = new GameObject("Item").AddComponent<UILabel>();
-			inventoryButton.playerNameLabel = new GameObject("Player").AddComponent<UILabel>();
-			inventoryButton.overviewAnchor = new GameObject("Anchor").AddComponent<UIWidget>();
-			inventoryButton.banner = new GameObject("Banner");
-			Engine.Frame();
-			go.SendMessage("OnClick");
+			new GameObject("Village").AddComponent<Village.VillageController>();
 			Engine.Run(1);
+			Click(ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).transform.Find("InventoryButton"));
 			return ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.HERO_OVERVIEW_DIALOG);
 		}
 
@@ -157,7 +146,6 @@ namespace Game.Tests
 			Assert.Equal(WEAPON_TYPE.SWORD, hero.GetEquippedItems()[(int)ITEM_SLOT.LEFTHAND].GetWeaponType());
 
 			GameInventoryItem greatsword = Cell(overview, i => ((EquipableItem)i).GetWeaponType() == WEAPON_TYPE.GREATSWORD);
-			greatsword.allItemsDraggable = true;
 			greatsword.gameObject.SendMessage("OnDragStart");
 			UIDragDropItem dragged = UIDragDropItem.draggedItems.Single();
 			((DraggableItem)dragged).StopDragging(overview.transform.Find("Equipment/Grid/RIGHTHAND").gameObject);
@@ -188,11 +176,7 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = NewPlayer(Slot(300, 1) + Slot(330, 3), 1);
 			GameObject overview = OpenOverview();
-			GameObject pages = overview.transform.Find("Inventory").gameObject;
-			pages.AddComponent<InventoryData>().SetData(hub.InventoryManager.GetInventory());
-			pages.SetActive(true);
-			Engine.Run(1);
-			PageNavBehaviour pageNav = pages.GetComponentInChildren<PageNavBehaviour>();
+			PageNavBehaviour pageNav = overview.transform.Find("Inventory").GetComponentInChildren<PageNavBehaviour>();
 			Assert.Equal(2, pageNav.PageCount);
 
 			Click(overview.transform.Find("Filter/Unlock/Button"));
