@@ -292,21 +292,35 @@ namespace Game.Tests
 			Assert.Equal(1, hub.HeroManager.GetActiveHero().getHeroData().equippedCostume);
 		}
 
+		/// <summary>A message of the type with 50 gold and two potions, claimed in the mailbox's list
+		/// (MessageReference.Process), and the pickup screen that shows its loot.</summary>
+		static GameObject Claim(ObjectManagerHub hub, MessageUtil.MessageType type, DIALOG_TYPE pickup)
+		{
+			Ask("message/set", "{ messages: [ { id: 1, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			Click(mailbox.GetComponentInChildren<Common.UI.MessageReference>().transform.Find("Claim"));
+			Engine.Run(1);
+			return hub.DialogManager.GetDialog(pickup);
+		}
+
 		[Fact]
-		public void TheBundlePickupListsTheLootAndClosesAfterOk()
+		public void TheBundlePickupListsTheLootAndPaysItAfterOk()
 		{
 			ObjectManagerHub hub = NewPlayer("");
-			Common.Material.Loot loot = new Common.Material.Loot();
-			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 50));
-			loot.GetEquipables().Add(new Common.Material.Item(330, 2));
-			GameObject dialog = BundleUtil.ShowBundlePickupForLoot(loot, "header", "category", false, null, null);
-			Engine.Run(1);
+			int gold = Gold();
+			GameObject dialog = Claim(hub, MessageUtil.MessageType.PurchaseItems, DIALOG_TYPE.BUNDLE_PICKUP_DIALOG);
 			Assert.Equal(2, dialog.transform.Find("Bundle/Items").GetComponent<RadioButtonGroup>().radioButtons.Count);
-			Assert.Equal("header", dialog.transform.Find("Header").GetComponent<UILabel>().text);
+			Assert.Equal(gold, Gold());
 
 			Click(dialog.transform.Find("Ok"));
 			Engine.RunFor(2f);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.BUNDLE_PICKUP_DIALOG));
+			Assert.Equal(gold + 50, Gold());
+			Assert.Equal(2, Count(330));
+			Assert.Equal(gold + 50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 		}
 
 		[Fact]
@@ -314,12 +328,8 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = NewPlayer("");
 			int gold = Gold();
-			Common.Material.Loot loot = new Common.Material.Loot();
-			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 50));
-			loot.GetEquipables().Add(new Common.Material.Item(330, 2));
-			GameObject dialog = BundleUtil.ShowGenericPickup("primary", "secondary", new GameObject("Emblem"), loot, false);
+			GameObject dialog = Claim(hub, MessageUtil.MessageType.ArenaRankReward, DIALOG_TYPE.GENERIC_PICKUP_UI);
 			Engine.RunFor(1f);
-			Assert.Equal("primary", dialog.transform.Find("Primary").GetComponent<UILabel>().text);
 			Assert.True(dialog.transform.Find("Tap").gameObject.activeSelf);
 			Assert.Equal(GenericPickupViewModel.State.TapToContinue, dialog.GetComponent<GenericPickupViewModel>().stateMachine.GetCurrentState());
 
