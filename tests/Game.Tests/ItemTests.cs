@@ -228,9 +228,11 @@ namespace Game.Tests
 			Assert.Equal(gold + 70, Gold());
 
 			Click(Cell(overview, i => i.itemType == ITEM_TYPE.COMBINABLE), "OnDoubleClick");
-			Assert.Equal(1, Count(350));
+			Assert.Equal(0, Count(350));
+			Assert.Equal(1, Count(320));
 			hub = StartGame();
-			Assert.Equal(1, Count(350));
+			Assert.Equal(0, Count(350));
+			Assert.Equal(1, Count(320));
 			Assert.Equal(gold + 70, Gold());
 		}
 

@@ -19,6 +19,11 @@ namespace Common.Item
 		/// Set on cubelet items only: the cubelet's material and tier.
 		/// </summary>
 		public CubeletItemAttributes cubeletItemAttributes;
+		/// <summary>
+		/// Set on combinable items only: the item that combineCount of them become when used.
+		/// </summary>
+		public int combinesInto;
+		public int combineCount = 1;
 	}
 
 	[Serializable]

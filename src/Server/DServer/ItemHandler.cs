@@ -445,22 +445,23 @@ namespace Server.DServer
         }
 
         /// <summary>
-        /// Uses up one combinable item of the inventory ("itemId"). The game's data names no item
-        /// it combines into yet, so the new item is none.
+        /// Combines the combinable item of the inventory ("itemId"): as many as its row asks for
+        /// become one of the item it combines into.
         /// </summary>
         void UseItem(Request request)
         {
             int itemId = request.RawPayload.Value<int>("itemId");
             ItemBlueprint blueprint = ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(itemId) as ItemBlueprint;
-            if (blueprint == null || blueprint.type != ITEM_TYPE.COMBINABLE || !Take(itemId, 1))
+            if (blueprint == null || blueprint.type != ITEM_TYPE.COMBINABLE || !Take(itemId, blueprint.combineCount))
             {
                 request.TryHandleError(new JObject { { k_ErrorIndex, "no combinable item " + itemId } });
                 return;
             }
+            Add(blueprint.combinesInto, 1);
             request.HandleResponse(new JObject
             {
-                { "usedItem", new JObject { { "itemId", itemId }, { "count", 1 } } },
-                { "newItem", new JObject { { "itemId", itemId }, { "count", 0 } } }
+                { "usedItem", new JObject { { "itemId", itemId }, { "count", blueprint.combineCount } } },
+                { "newItem", new JObject { { "itemId", blueprint.combinesInto }, { "count", 1 } } }
             });
         }
 
