@@ -57,6 +57,23 @@ namespace Server.DServer
 			}
 		}
 
+		/// <summary>
+		/// Adds the xp of a craft to its workshop, which rises a level each time the xp reaches
+		/// its level's required xp, as the game's Building.AddExperience does.
+		/// </summary>
+		public void AddXp(int id, int xp)
+		{
+			JToken building = Data[id.ToString()];
+			BuildingLevel level;
+			xp += building.Value<int>("xp");
+			while ((level = ((BuildingBlueprint)ObjectManagerHub.Instance.Static.BuildingInfo.GetBlueprint(id)).levels.Find(l => l.level == Level(id))) != null && level.required_xp != -1 && xp >= level.required_xp)
+			{
+				xp -= level.required_xp;
+				building["level"] = Level(id) + 1;
+			}
+			building["xp"] = xp;
+		}
+
 		private int Level(int id)
 		{
 			return Data[id.ToString()] == null ? 0 : Data[id.ToString()].Value<int>("level");

@@ -12,7 +12,7 @@ using Common.ObjectManager;
 namespace Server.DServer
 {
   /// <summary>
-  /// Keeps no data, so Load and Save read and write nothing.
+  /// Keeps no data, so Load and Save read and write nothing (a craft's xp is the building's).
   /// </summary>
   public class CraftingHandler : RequestHandler
   {
@@ -115,6 +115,8 @@ namespace Server.DServer
         req.TryHandleError(Error("no room in the inventory"));
         return;
       }
+      // The craft's xp goes to the recipe's workshop (BuildingUtil.GetBuildingTypeForRecipe).
+      Handler<BuildingHandler>().AddXp((int)System.Enum.Parse(typeof(Village.Buildings.BUILDING_IDs), recipe.type.ToString()), recipeLevel.xp);
       req.HandleResponse(new JObject { { "crafted_item", JObject.FromObject(item, JSONUtil.AllowIntegerEnumSerializer) } });
     }
   }
