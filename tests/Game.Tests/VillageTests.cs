@@ -96,6 +96,14 @@ namespace Game.Tests
 			return ObjectManagerHub.Instance.DialogManager.GetDialog(dialog);
 		}
 
+		/// <summary>Closes the building's screens; the camera zooms back out.</summary>
+		internal static void LeaveBuilding()
+		{
+			ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.UPGRADE_DIALOG);
+			ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG).GetComponent<Village.UI.BuildingOverviewController>().OnClose();
+			Engine.RunFor(10f);
+		}
+
 		/// <summary>Taps the button and lets the frames run.</summary>
 		static void Click(Component button)
 		{
@@ -181,17 +189,15 @@ namespace Game.Tests
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
 			Assert.Equal(1, (int)buildings.GetBuilding(BUILDING_IDs.WEAPON).GetCurrentLevel().level);
 			ui.CloseDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
-			ui.CloseDialog(DIALOG_TYPE.UPGRADE_DIALOG);
+			LeaveBuilding();
 
-			buildings.GetBuilding(BUILDING_IDs.KEEP).GetComponent(BUILDING_COMPONENT_TYPE.UPGRADE).OpenDialog(null);
-			Engine.Run(3);
-			Click(ui.GetDialog(DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy);
+			UIDialogTrigger keep = AddBuilding("keep", BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Click(OpenFromOverview(keep, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy);
 			Assert.Equal(2, buildings.VillageLevel());
-			ui.CloseDialog(DIALOG_TYPE.UPGRADE_DIALOG);
+			LeaveBuilding();
 
-			buildings.GetBuilding(BUILDING_IDs.WEAPON).GetComponent(BUILDING_COMPONENT_TYPE.UPGRADE).OpenDialog(null);
-			Engine.Run(3);
-			upgrade = ui.GetDialog(DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>();
+			upgrade = OpenFromOverview(trigger, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>();
 			Click(upgrade.buttonBuy);
 			Assert.Equal(2, (int)buildings.GetBuilding(BUILDING_IDs.WEAPON).GetCurrentLevel().level);
 			Assert.True(upgrade.labelNoMoreUpgrades.gameObject.activeSelf);
@@ -237,6 +243,12 @@ namespace Game.Tests
 			Assert.Equal("recipe_sword", crafted.ItemRecipeBlueprint().idString);
 			Assert.Equal(crafted.GetDisplayName(), crafting.attributesDisplay.itemName.text);
 			Assert.Equal(150, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(10, ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON).GetExperience());
+
+			// The workshop's xp is the server's too: the game started again has it.
+			Engine.Reset();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
 			Assert.Equal(10, ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON).GetExperience());
 		}
 	

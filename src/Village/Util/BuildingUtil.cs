@@ -14,7 +14,7 @@ namespace Village.Util
         /// rest of the run, including the OpenDialog delegates bound to the first building's
         /// components.
         /// </summary>
-        private static Dictionary<BUILDING_IDs, BuildingOverviewData> _overviewCache = new Dictionary<BUILDING_IDs, BuildingOverviewData>();
+        private static Dictionary<Building, BuildingOverviewData> _overviewCache = new Dictionary<Building, BuildingOverviewData>();
         public static Building GetBuildingTypeForRecipe(RECIPE_TYPE type)
         {
             // Maps by enum member name, so every RECIPE_TYPE used here needs a BUILDING_IDs member
@@ -74,8 +74,9 @@ namespace Village.Util
         {
             BuildingOverviewData data;
             // A cache hit skips the name and component walk, so changes made to the building after
-            // the first call do not appear in the overview.
-            if (_overviewCache.TryGetValue(building.GetBuildingId(), out data))
+            // the first call do not appear in the overview. The cache is by building, so the
+            // buildings of a new login (BuildingManager.AddBuilding) get their own.
+            if (_overviewCache.TryGetValue(building, out data))
             {
                 return data;
             }
@@ -90,7 +91,7 @@ namespace Village.Util
 
                 data.buttonData.Add(buttonData);
             }
-            _overviewCache[building.GetBuildingId()] = data;
+            _overviewCache[building] = data;
             return data;
         }
 
