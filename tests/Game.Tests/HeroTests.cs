@@ -9,6 +9,7 @@ using Common.UI.Dialogs;
 using Common.Util;
 using Newtonsoft.Json.Linq;
 using Server;
+using UIManagement;
 using UnityEngine;
 using Village;
 using Xunit;
@@ -160,9 +161,13 @@ namespace Game.Tests
 		[Fact]
 		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
 		{
-			ObjectManagerHub hub = StartGame();
-			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG, null);
-			Engine.Run(2);
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			UIDialogTrigger trigger = VillageTests.AddBuilding("heroes", Village.Buildings.BUILDING_IDs.NONE, DIALOG_TYPE.HERO_VILLAGE_DIALOG);
+			Engine.Frame();
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			GameObject dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG);
 			HeroVillageController village = dialog.GetComponent<HeroVillageController>();
 			Hero hero = hub.HeroManager.GetAliveHeroes().Find(h => h != hub.HeroManager.GetActiveHero());
 
@@ -258,11 +263,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheKeepShowsTheRosterAndTheSelectedHerosAttributesAndQuality()
 		{
-			ObjectManagerHub hub = StartGame();
-			Village.Buildings.Keep keep = new Village.Buildings.Keep(hub.BuildingManager.GetBuilding(Village.Buildings.BUILDING_IDs.KEEP));
-			keep.OpenDialog(null);
-			Engine.Run(2);
-			Village.UI.KeepUIViewModel view = hub.DialogManager.GetDialog(DIALOG_TYPE.KEEP_DIALOG).GetComponent<Village.UI.KeepUIViewModel>();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			UIDialogTrigger trigger = VillageTests.AddBuilding("keep", Village.Buildings.BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Village.UI.KeepUIViewModel view = VillageTests.OpenFromOverview(trigger, 0, DIALOG_TYPE.KEEP_DIALOG).GetComponent<Village.UI.KeepUIViewModel>();
 			Village.UI.HeroPoolReference[] entries = view.heroGrid.GetComponentsInChildren<Village.UI.HeroPoolReference>();
 			Assert.Equal(7, entries.Length);
 			Assert.Equal(hub.HeroManager.GetAliveHeroes().ConvertAll(h => h.GetName()), new List<Village.UI.HeroPoolReference>(entries).ConvertAll(e => e.heroName.text));

@@ -20,7 +20,7 @@ namespace Game.Tests
 		static VillageCamera camera;
 
 		/// <summary>Logs in, then creates the village scene's objects.</summary>
-		static void EnterVillage()
+		internal static void EnterVillage()
 		{
 			Engine.Reset();
 			PlayerPrefs.DeleteAll();
@@ -88,7 +88,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Taps the building, waits for the camera, and taps the overview's button.</summary>
-		static GameObject OpenFromOverview(UIDialogTrigger trigger, int button, DIALOG_TYPE dialog)
+		internal static GameObject OpenFromOverview(UIDialogTrigger trigger, int button, DIALOG_TYPE dialog)
 		{
 			trigger.SendMessage("OnClick");
 			Engine.RunFor(10f);
@@ -112,7 +112,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A building of the scene (or, for NONE, another tap target): its camera position and its trigger.</summary>
-		static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog)
+		internal static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog)
 		{
 			GameObject position = new GameObject(name);
 			position.transform.parent = camera.cameraPositions.transform;
