@@ -9,6 +9,7 @@ using Common.UI.Dialogs;
 using Common.Util;
 using Newtonsoft.Json.Linq;
 using Server;
+using UIManagement;
 using UnityEngine;
 using Village;
 using Xunit;
@@ -107,7 +108,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AFallenHeroIsReportedAndComesBackForSoulsButNotForAMissingScroll()
+		public void AFallenHeroIsReportedAndComesBackForAScrollButNotWithoutOne()
 		{
 			ObjectManagerHub hub = StartGame();
 			HeroManager heroes = hub.HeroManager;
@@ -127,24 +128,46 @@ namespace Game.Tests
 			Assert.True(fallen.IsDead());
 			Assert.Equal(6, OwnedOnServer());
 
-			Ask("inventory/set", "{ '1': 5 }");
-			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.SOULS, 5);
-			heroes.ReviveActiveHero(ReviveCostType.SOULS);
+			VillageTests.GiveItems(32, 1);
+			heroes.ReviveActiveHero(ReviveCostType.SCROLL);
 			Engine.Run(1);
 
 			Assert.False(fallen.IsDead());
 			Assert.Equal(7, heroes.GetAliveHeroCount());
 			Assert.Equal(7, OwnedOnServer());
-			Assert.Equal(4, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
-			Assert.Equal(4, Ask("inventory/get", null)["currencies"][1].Value<int>("amount"));
+			Assert.Equal(0, hub.InventoryManager.GetInventory().GetItemCount(32));
+			Assert.Equal(0, Server.DServer.RequestHandler.Server.GetHandler<Server.DServer.ItemHandler>().Count(32));
+		}
+
+		[Fact]
+		public void ARosterThatFallsBelowThreeHeroesIsRefilledAndTheServerKnowsTheNewOne()
+		{
+			ObjectManagerHub hub = StartGame();
+			HeroManager heroes = hub.HeroManager;
+
+			foreach (Hero hero in heroes.GetAliveHeroes().GetRange(0, 5))
+			{
+				heroes.SelectHero(hero.GetID());
+				hero.Kill(false);
+				Engine.Run(1);
+			}
+
+			Assert.Equal(3, heroes.GetAliveHeroCount());
+			JArray owned = Ask("getHeroList", null).Value<JArray>("owned");
+			Assert.Equal(heroes.GetAliveHeroes().ConvertAll(h => h.GetID()), owned.Select(h => h.Value<int>("id")).ToList());
+			Assert.DoesNotContain(0, owned.Select(h => h.Value<int>("id")));
 		}
 
 		[Fact]
 		public void TheHeroInTheVillageShowsTheActiveHeroAndOpensItsOverview()
 		{
-			ObjectManagerHub hub = StartGame();
-			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG, null);
-			Engine.Run(2);
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			UIDialogTrigger trigger = VillageTests.AddBuilding("heroes", Village.Buildings.BUILDING_IDs.NONE, DIALOG_TYPE.HERO_VILLAGE_DIALOG);
+			Engine.Frame();
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			GameObject dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_VILLAGE_DIALOG);
 			HeroVillageController village = dialog.GetComponent<HeroVillageController>();
 			Hero hero = hub.HeroManager.GetAliveHeroes().Find(h => h != hub.HeroManager.GetActiveHero());
 
@@ -217,11 +240,17 @@ namespace Game.Tests
 			Assert.Equal(Shown(first, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
 			Assert.Equal(first.getHeroData().traits.Length, recruit.traitRefs.FindAll(t => t.traitType.text != "").Count);
 
+			// The draft's price comes from the settings; a reroll gives it back and pays it again.
+			Assert.Equal(TextUtil.FormatInteger(hub.Static.PlayerSettings.HeroDraftPrice), recruit.reroll.GetComponentInChildren<CurrencyRef>().amount.text);
+			Ask("inventory/set", "{ '0': 100 }");
+			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 100);
 			recruit.reroll.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 			Hero second = hub.HeroManager.GetDrafting().GetHero();
 			Assert.NotEqual(first.GetID(), second.GetID());
 			Assert.Equal(Shown(second, ITEM_EFFECT_TYPE.STRENGTH), recruit.attributes[0].valueLabel.text);
+			Assert.Equal(100, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 
 			recruit.recruit.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
@@ -234,11 +263,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheKeepShowsTheRosterAndTheSelectedHerosAttributesAndQuality()
 		{
-			ObjectManagerHub hub = StartGame();
-			Village.Buildings.Keep keep = new Village.Buildings.Keep(hub.BuildingManager.GetBuilding(Village.Buildings.BUILDING_IDs.KEEP));
-			keep.OpenDialog(null);
-			Engine.Run(2);
-			Village.UI.KeepUIViewModel view = hub.DialogManager.GetDialog(DIALOG_TYPE.KEEP_DIALOG).GetComponent<Village.UI.KeepUIViewModel>();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			UIDialogTrigger trigger = VillageTests.AddBuilding("keep", Village.Buildings.BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Village.UI.KeepUIViewModel view = VillageTests.OpenFromOverview(trigger, 0, DIALOG_TYPE.KEEP_DIALOG).GetComponent<Village.UI.KeepUIViewModel>();
 			Village.UI.HeroPoolReference[] entries = view.heroGrid.GetComponentsInChildren<Village.UI.HeroPoolReference>();
 			Assert.Equal(7, entries.Length);
 			Assert.Equal(hub.HeroManager.GetAliveHeroes().ConvertAll(h => h.GetName()), new List<Village.UI.HeroPoolReference>(entries).ConvertAll(e => e.heroName.text));

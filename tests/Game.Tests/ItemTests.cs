@@ -62,23 +62,12 @@ namespace Game.Tests
 			return "{ itemId: " + id + ", quantity: " + count + ", itemGuid: '' },";
 		}
 
-		/// <summary>The HUD's inventory button, as the hero HUD's view holds it, clicked.</summary>
+		/// <summary>The village's hero HUD (VillageController opens it), its inventory button clicked.</summary>
 		static GameObject OpenOverview()
 		{
-			GameObject go = new GameObject("InventoryButton");
-			go.AddComponent<BoxCollider>();
-			InventoryButton inventoryButton = go.AddComponent<InventoryButton>();
-			inventoryButton.uiButton = go.AddComponent<UIButton>();
-			inventoryButton.itemIcon = new GameObject("Icon").AddComponent<ItemIcon>();
-			inventoryButton.defaultIcon = new GameObject("Default").AddComponent<UISprite>();
-			inventoryButton.heroLabel = new GameObject("Hero").AddComponent<UILabel>();
-			inventoryButton.itemLabel = new GameObject("Item").AddComponent<UILabel>();
-			inventoryButton.playerNameLabel = new GameObject("Player").AddComponent<UILabel>();
-			inventoryButton.overviewAnchor = new GameObject("Anchor").AddComponent<UIWidget>();
-			inventoryButton.banner = new GameObject("Banner");
-			Engine.Frame();
-			go.SendMessage("OnClick");
+			new GameObject("Village").AddComponent<Village.VillageController>();
 			Engine.Run(1);
+			Click(ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).transform.Find("InventoryButton"));
 			return ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.HERO_OVERVIEW_DIALOG);
 		}
 
@@ -157,7 +146,6 @@ namespace Game.Tests
 			Assert.Equal(WEAPON_TYPE.SWORD, hero.GetEquippedItems()[(int)ITEM_SLOT.LEFTHAND].GetWeaponType());
 
 			GameInventoryItem greatsword = Cell(overview, i => ((EquipableItem)i).GetWeaponType() == WEAPON_TYPE.GREATSWORD);
-			greatsword.allItemsDraggable = true;
 			greatsword.gameObject.SendMessage("OnDragStart");
 			UIDragDropItem dragged = UIDragDropItem.draggedItems.Single();
 			// The dragged copy shows the item's own icon, made ready in the icon atlas.
@@ -192,11 +180,7 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = NewPlayer(Slot(300, 1) + Slot(330, 3), 1);
 			GameObject overview = OpenOverview();
-			GameObject pages = overview.transform.Find("Inventory").gameObject;
-			pages.AddComponent<InventoryData>().SetData(hub.InventoryManager.GetInventory());
-			pages.SetActive(true);
-			Engine.Run(1);
-			PageNavBehaviour pageNav = pages.GetComponentInChildren<PageNavBehaviour>();
+			PageNavBehaviour pageNav = overview.transform.Find("Inventory").GetComponentInChildren<PageNavBehaviour>();
 			Assert.Equal(2, pageNav.PageCount);
 
 			Click(overview.transform.Find("Filter/Unlock/Button"));
@@ -248,9 +232,11 @@ namespace Game.Tests
 			Assert.Equal(gold + 70, Gold());
 
 			Click(Cell(overview, i => i.itemType == ITEM_TYPE.COMBINABLE), "OnDoubleClick");
-			Assert.Equal(1, Count(350));
+			Assert.Equal(0, Count(350));
+			Assert.Equal(1, Count(320));
 			hub = StartGame();
-			Assert.Equal(1, Count(350));
+			Assert.Equal(0, Count(350));
+			Assert.Equal(1, Count(320));
 			Assert.Equal(gold + 70, Gold());
 		}
 
@@ -312,21 +298,35 @@ namespace Game.Tests
 			Assert.Equal(1, hub.HeroManager.GetActiveHero().getHeroData().equippedCostume);
 		}
 
+		/// <summary>A message of the type with 50 gold and two potions, claimed in the mailbox's list
+		/// (MessageReference.Process), and the pickup screen that shows its loot.</summary>
+		static GameObject Claim(ObjectManagerHub hub, MessageUtil.MessageType type, DIALOG_TYPE pickup)
+		{
+			Ask("message/set", "{ messages: [ { id: 1, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			Click(mailbox.GetComponentInChildren<Common.UI.MessageReference>().transform.Find("Claim"));
+			Engine.Run(1);
+			return hub.DialogManager.GetDialog(pickup);
+		}
+
 		[Fact]
-		public void TheBundlePickupListsTheLootAndClosesAfterOk()
+		public void TheBundlePickupListsTheLootAndPaysItAfterOk()
 		{
 			ObjectManagerHub hub = NewPlayer("");
-			Common.Material.Loot loot = new Common.Material.Loot();
-			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 50));
-			loot.GetEquipables().Add(new Common.Material.Item(330, 2));
-			GameObject dialog = BundleUtil.ShowBundlePickupForLoot(loot, "header", "category", false, null, null);
-			Engine.Run(1);
+			int gold = Gold();
+			GameObject dialog = Claim(hub, MessageUtil.MessageType.PurchaseItems, DIALOG_TYPE.BUNDLE_PICKUP_DIALOG);
 			Assert.Equal(2, dialog.transform.Find("Bundle/Items").GetComponent<RadioButtonGroup>().radioButtons.Count);
-			Assert.Equal("header", dialog.transform.Find("Header").GetComponent<UILabel>().text);
+			Assert.Equal(gold, Gold());
 
 			Click(dialog.transform.Find("Ok"));
 			Engine.RunFor(2f);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.BUNDLE_PICKUP_DIALOG));
+			Assert.Equal(gold + 50, Gold());
+			Assert.Equal(2, Count(330));
+			Assert.Equal(gold + 50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 		}
 
 		[Fact]
@@ -334,12 +334,8 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = NewPlayer("");
 			int gold = Gold();
-			Common.Material.Loot loot = new Common.Material.Loot();
-			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 50));
-			loot.GetEquipables().Add(new Common.Material.Item(330, 2));
-			GameObject dialog = BundleUtil.ShowGenericPickup("primary", "secondary", new GameObject("Emblem"), loot, false);
+			GameObject dialog = Claim(hub, MessageUtil.MessageType.ArenaRankReward, DIALOG_TYPE.GENERIC_PICKUP_UI);
 			Engine.RunFor(1f);
-			Assert.Equal("primary", dialog.transform.Find("Primary").GetComponent<UILabel>().text);
 			Assert.True(dialog.transform.Find("Tap").gameObject.activeSelf);
 			Assert.Equal(GenericPickupViewModel.State.TapToContinue, dialog.GetComponent<GenericPickupViewModel>().stateMachine.GetCurrentState());
 

@@ -27,7 +27,7 @@ namespace Common.Hero
 
 		public void RequestHeroList()
 		{
-			Server.GameServer.Send ("getHeroList", null, GetHeroListServerCallback, Server.RequestType.Normal, null);
+			Server.GameServer.Send ("getHeroList", null, GetHeroListServerCallback, Server.RequestType.Normal, false);
 		}
 
 		/// <summary>
@@ -155,6 +155,15 @@ namespace Common.Hero
 			{
 				ownedHeroList.Add(new Hero(Server.DServer.HeroFactory.CreateHero(0)));
 			}
+
+			// The server learns of the new heroes (id 0) and answers the roster with their ids.
+			Hero[] made = ownedHeroList.FindAll(hero => hero.GetID() == 0).ToArray();
+			if (made.Length > 0)
+			{
+				JObject data = new JObject();
+				AddSelectedHeroesToData(data, made);
+				Server.GameServer.Send("setCurrentHeroes", data, GetHeroListServerCallback, Server.RequestType.Normal, false);
+			}
 		}
 
 		private void GetHeroListServerCallback(JObject response)
@@ -238,7 +247,7 @@ namespace Common.Hero
 					}
 				}
 
-				Server.GameServer.Send(new Server.Request("sacrificeHero", data, SacrificeHeroServerCallback, RequestType.Persistent, null));
+				Server.GameServer.Send(new Server.Request("sacrificeHero", data, SacrificeHeroServerCallback, RequestType.Persistent, false));
 			}
 			else
 			{
@@ -265,6 +274,7 @@ namespace Common.Hero
 			if (sacrificedHero != null)
 			{
 				sacrificedHero.SetCoins(amount);
+				RefillRoster();
 
 				if(Game.Core.GameManagerBase.GetInstance() != null)
 				{
@@ -298,7 +308,7 @@ namespace Common.Hero
 
 			data.Add("id", hero.GetID());
 
-			Server.GameServer.Send (new Server.Request("withdrawHero", data, cb, Server.RequestType.Persistent, null));
+			Server.GameServer.Send (new Server.Request("withdrawHero", data, cb, Server.RequestType.Persistent, false));
 
 			return;
 		}
@@ -333,7 +343,7 @@ namespace Common.Hero
 
 					AddSelectedHeroesToData(data, new Hero[]{mainHero});
 
-					Server.GameServer.Send ("setCurrentHeroes", data, null, Server.RequestType.Normal, null);
+					Server.GameServer.Send ("setCurrentHeroes", data, null, Server.RequestType.Normal, false);
 				}
 			}
 		}
@@ -375,7 +385,7 @@ namespace Common.Hero
 
 			if(hero != null)
 			{
-				Server.GameServer.Send(new Server.Request("reviveHero", data, RequestHeroReviveCallback, RequestType.Persistent, null));
+				Server.GameServer.Send(new Server.Request("reviveHero", data, RequestHeroReviveCallback, RequestType.Persistent, false));
 			}
 		}
 
