@@ -150,8 +150,13 @@ namespace UnityEngine
 				}
 				foreach (MonoBehaviour b in batch)
 				{
+					// One that an earlier Start of the batch deactivated starts once it is active again.
+					if (!b.destroyed && !b.isActiveAndEnabled)
+					{
+						continue;
+					}
 					pendingStart.Remove(b);
-					if (b.destroyed || !b.isActiveAndEnabled)
+					if (b.destroyed)
 					{
 						continue;
 					}
