@@ -512,7 +512,6 @@ namespace Tutorial
 		/// </summary>
 		void Skip()
 		{
-			introSpeechSkipped = true;
 			blockTweenSounds = true;
 		
 			PlayerExtension.GetSpeechBubbleController(this).Clear();

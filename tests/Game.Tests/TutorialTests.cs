@@ -244,5 +244,124 @@ namespace Game.Tests
 			Assert.Equal(ObjectManagerHub.VillageScene, Application.loadedLevelName);
 			Assert.Equal(1f, Time.timeScale);
 		}
+
+		[Fact]
+		public void TheIntroDungeonOpensWithItsMovieAndSpeechesThenTheChosenHeroTakesTheControlsIntoTheFirstFight()
+		{
+			TutorialDungeonControl control = null;
+			Game.Core.GameManager manager = FloorScene.Create(() =>
+			{
+				// The intro floor's scene: its control with the cutscene's cameras and curtain, the
+				// two heroes' spots and speeches, the intro's input lock, and an orc down the hall.
+				GameObject scene = new GameObject("TutorialDungeonControl");
+				scene.SetActive(false);
+				control = scene.AddComponent<TutorialDungeonControl>();
+				control.heroModel = Resources.Load<GameObject>("Prefabs/Player");
+				control.billboards = new Game.FX.Billboard[0];
+				control.curtainInit = Color.black;
+				control.curtainClear = Color.clear;
+				control.introCutscene = new GameObject("IntroCutscene");
+				control.introCutscene.AddComponent<SpriteColorProxy>();
+				control.introCutscene.AddComponent<Animation>().clip = new AnimationClip { name = "Intro", length = 3f };
+				control.tweenCamera = new GameObject("TweenCamera");
+				control.tweenCamera.AddComponent<Camera>();
+				control.tweenCamera.AddComponent<AmplifyColorEffect>();
+				control.tweenCamera.AddComponent<TweenTransform>().enabled = false;
+				control.monsterCamera = new GameObject("MonsterCamera");
+				control.monsterCamera.AddComponent<AmplifyColorEffect>();
+				control.monsterCamera.SetActive(false);
+				control.maleSpot = new GameObject("MaleSpot");
+				control.maleSpot.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+				control.femaleSpot = new GameObject("FemaleSpot");
+				control.turnLeftAnimation = control.turnRightAnimation = new AnimationClip { length = 1f };
+				control.modelSwitchControl = scene.AddComponent<ModelSwitchControl>();
+				control.modelSwitchControl.animatorController = new RuntimeAnimatorController();
+				control.modelSwitchControl.startSpot = new GameObject("StartSpot");
+				control.modelSwitchControl.startSpot.transform.position = FloorScene.SpawnPosition;
+				control.tutorialIntroSpeeches = scene.AddComponent<TutorialIntroSpeeches>();
+				for (int i = 0; i < 5; i++)
+				{
+					control.tutorialIntroSpeeches.speeches.Add(new TutorialIntroSpeeches.IntroSpeech());
+				}
+				control.orkMover = new GameObject("OrkMover");
+				control.levelExit = new GameObject("Exit").transform;
+				TutorialAction introLock = new GameObject("IntroLock").AddComponent<TutorialAction>();
+				introLock.key = ActionKey.TutorialIntroLock;
+				introLock.lockControls = true;
+				Game.NPC.NPCSpawner orcSpawn = new GameObject("OrcSpawn").AddComponent<Game.NPC.NPCSpawner>();
+				orcSpawn.transform.position = FloorScene.SpawnPosition + new Vector3(0f, 0f, 20f);
+				orcSpawn.NPCToSpawn = "Orc";
+				scene.SetActive(true);
+			});
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			UIManager ui = hub.DialogManager;
+			TutorialManager tutorial = hub.TutorialManager;
+			GameObject player = PlayerExtension.GetPlayerObject(manager);
+			Common.Hero.Hero male = hub.HeroManager.GetAliveHeroes()[0];
+			Common.Hero.Hero female = hub.HeroManager.GetAliveHeroes()[1];
+
+			// Once the floor is loaded, the intro's movie plays behind the cleared curtain; the hero
+			// and the combat HUD wait.
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.INTRO_DIALOG));
+			Assert.Equal(Color.clear, ui.GetDialog(DIALOG_TYPE.TUTORIAL_INTRO_CURTAIN).GetComponentInChildren<UISprite>(true).color);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.GAME_UI));
+			Assert.False(player.activeSelf);
+
+			// A tap ends the movie: the two heroes step forward under the speeches, to the
+			// tutorial's music.
+			ui.GetDialog(DIALOG_TYPE.INTRO_DIALOG).SendMessage("OnClick");
+			Engine.Frame();
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.INTRO_DIALOG));
+			TutorialSpeechUI speech = ui.GetDialog(DIALOG_TYPE.TUTORIAL_INTRO_SPEECH).GetComponent<TutorialSpeechUI>();
+			Assert.True(control.maleSpot.activeSelf && control.femaleSpot.activeSelf);
+			Assert.NotNull(hub.SFXM.GetActiveMusicSourceControl(Game.Audio.SoundEffectType.MusicTutorial));
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.TUT_CUTSCENE_UI));
+
+			// Each tap goes on to the next speech; at the fourth the heroes turn to the player.
+			GameObject maleModel = GameObject.Find(male.GetName());
+			for (int i = 0; i < 3; i++)
+			{
+				speech.tapToContinue.SendMessage("OnClick");
+			}
+			Assert.Equal(250f, maleModel.transform.rotation.eulerAngles.y, 1);
+			Engine.RunFor(1.5f);
+			Assert.Equal(180f, maleModel.transform.rotation.eulerAngles.y, 1);
+			Assert.True(maleModel.GetComponent<Animator>().GetBool("SetToMale"));
+
+			// The intro's skip: the speeches close, the first hero is chosen and the other model
+			// goes; the chosen hero stands at the start with the controls handed over.
+			ui.GetDialog(DIALOG_TYPE.TUTORIAL_SKIP).GetComponentInChildren<Common.UI.NGUI.UIAdvancedButton>().SendMessage("OnClick");
+			Engine.Frame();
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_INTRO_SPEECH));
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_INTRO_CURTAIN));
+			Assert.True(GameObject.Find(female.GetName()) == null && GameObject.Find(male.GetName()) == null);
+			Assert.True(player.activeSelf);
+			Assert.Equal(FloorScene.SpawnPosition, player.transform.position);
+			Assert.False(tutorial.IsKeyActive(ActionKey.TutorialIntroLock));
+			// The cutscene's screen fades out, and the combat HUD comes with the door's hint.
+			Engine.RunFor(1f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUT_CUTSCENE_UI));
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GAME_UI) && ui.IsDialogOpen(DIALOG_TYPE.HERO_HUD));
+			Assert.Equal(Common.Util.LocaUtil.GetText(Loca.StringKeys.Tutorial_ClickEnterDoor), ui.GetDialog(DIALOG_TYPE.TUTORIAL_STATEMENT).GetComponent<HintStatementUI>().label.text);
+
+			// The joystick walks the hero down the hall: the hint goes, and the orc engages.
+			// A press on the screen's left half takes the stick at its place; the drag goes up.
+			Game.UI.TouchJoystick joystick = manager.InputManager.GetTouchJoystick();
+			UICamera.currentTouchID = 0;
+			UICamera.currentTouch.pos = Vector2.zero;
+			UICamera.onPress(null, true);
+			Vector3 stick = UICamera.mainCamera.WorldToViewportPoint(joystick.transform.position);
+			UICamera.currentTouch.pos = new Vector2(stick.x * Screen.width, stick.y * Screen.height + 100);
+			UICamera.onDrag(null, Vector2.zero);
+			Game.Core.NPCCombatController orc = GameObject.Find("Orc").GetComponent<Game.Core.NPCCombatController>();
+			for (float end = Time.time + 5f; !orc.CurrentAttack.IsActive() && Time.time < end; Engine.Frame())
+			{
+			}
+			UICamera.onPress(null, false);
+			Assert.True(orc.CurrentAttack.IsActive());
+			Assert.True(Vector3.Distance(FloorScene.SpawnPosition, player.transform.position) > control.joystickDiff);
+			Engine.RunFor(1f);
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.TUTORIAL_STATEMENT));
+		}
 	}
 }
