@@ -2,6 +2,7 @@ using Common.EventManagement;
 using Common.ObjectManager;
 using Common.Util;
 using Game.Arena;
+using Game.Core;
 using UnityEngine;
 using WorldMap;
 using WorldMap.UI;
@@ -29,6 +30,18 @@ namespace Game.Tests
 			scene.SetActive(true);
 			Engine.Run(2);
 			return manager;
+		}
+
+		/// <summary>The hero's blows fell the monsters of the wave that is up.</summary>
+		static void KillTheWave(ArenaGameManager arena)
+		{
+			GameObject hero = PlayerExtension.GetPlayerObject(arena);
+			NPCCombatController[] wave = Object.FindObjectsOfType<NPCCombatController>();
+			Assert.NotEmpty(wave);
+			foreach (NPCCombatController monster in wave)
+			{
+				monster.TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			}
 		}
 
 		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog.</summary>
@@ -61,18 +74,27 @@ namespace Game.Tests
 			Events.Instance.AddListener(onChest);
 			ArenaGameManager arena = CreateArena();
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_GAME_UI));
-			Engine.RunFor(6f);
+			// The countdown, then the first wave's orc; it falls, and the second wave's comes.
+			Engine.RunFor(9f);
 			Assert.True(arena.GetTime() < run.GetTotalArenaTime());
-			Events.Instance.Dispatch(new MonsterKillEvent(null, null, Vector3.zero));
+			Assert.Equal(0, run.GetCurrentWave());
+			KillTheWave(arena);
+			Engine.RunFor(6f);
+			Assert.Equal(1, run.GetCurrentWave());
+			KillTheWave(arena);
 			Engine.RunFor(10f);
 			Events.Instance.RemoveListener(onChest);
 
-			Assert.Equal(1, run.GetCurrentWave());
 			Assert.Equal(1, chests);
+			// The waves' loot of the arena table: the first wave's gold with the first kill, the
+			// second's potion with its orc.
+			Game.Loot.Base loot = run.mLootManager.GetCollectedLoot();
+			Assert.Equal(20, Assert.Single(loot.GetCurrencies()).amount);
+			Assert.Equal(330, Assert.Single(loot.GetItems()).id);
 			GameObject stats = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
 			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
 			Assert.True(next.isEnabled);
-			Assert.Equal(1, run.GetArenaInfo().highest_score);
+			Assert.Equal(2, run.GetArenaInfo().highest_score);
 			WorldMapTests.Click(next);
 			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
 
@@ -83,7 +105,7 @@ namespace Game.Tests
 			Engine.Run(2);
 			standing = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI).GetComponent<WorldMapArenaInfo>();
 			Assert.Equal(TextUtil.FormatInteger(1), standing.currentRank.text);
-			Assert.Equal(TextUtil.FormatInteger(1), standing.highscore.text);
+			Assert.Equal(TextUtil.FormatInteger(2), standing.highscore.text);
 			Assert.Equal(TextUtil.FormatInteger(2), standing.wavesCleared.text);
 		}
 

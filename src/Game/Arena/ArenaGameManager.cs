@@ -242,6 +242,9 @@ namespace Game.Arena
             if (this.GetPlayerCombatController() != null)
             {
                 currentWaveData = nextWave;
+                // The wave's pattern is put up now: its spawns make their monsters as they start,
+                // before the monsters are spawned.
+                arenaWavePattern = ResourceUtil.Load<GameObject>(nextWave.pattern, true).GetComponent<ArenaWavePattern>();
 
                 // With the defaults, the wave info shows at 1.0s, the fight message at 2.0s and
                 // the monsters spawn at 2.7s, so both texts appear before any monster.
@@ -282,12 +285,11 @@ namespace Game.Arena
         }
 
         /// <summary>
-        /// Puts up the wave's pattern (the prefab of its enemy spawns), which spawns the monsters
-        /// and keeps track of them.
+        /// The wave's pattern (the prefab of its enemy spawns) spawns the monsters and keeps track
+        /// of them.
         /// </summary>
         void SpawnMonsters(ArenaWaveData wave)
         {
-            arenaWavePattern = ResourceUtil.Load<GameObject>(wave.pattern, true).GetComponent<ArenaWavePattern>();
             arenaWavePattern.Spawn();
             // The wave is up: its end, the time and the hero are watched again while the clock
             // runs (not after the run has ended).

@@ -12,6 +12,9 @@ namespace Game.Arena
     {
         private List<GameObject> monsters = new List<GameObject>();
 
+        /// <summary>Set once the monsters are spawned: until then the wave is not over.</summary>
+        private bool spawned;
+
         /// <summary>
         /// Spawns the monster of each spawn below the pattern; each reports its death back through
         /// a DeathNotification.
@@ -24,6 +27,7 @@ namespace Game.Arena
                 monster.AddComponent<DeathNotification>();
                 monsters.Add(monster);
             }
+            spawned = true;
         }
 
         public void MonsterDied(GameObject monster)
@@ -33,7 +37,7 @@ namespace Game.Arena
 
         public bool AllMonstersDefeated()
         {
-            return monsters.Count == 0;
+            return spawned && monsters.Count == 0;
         }
 
         /// <summary>

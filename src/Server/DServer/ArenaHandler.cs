@@ -91,7 +91,8 @@ namespace Server.DServer
 		}
 
 		/// <summary>
-		/// The wave of the arena's wave table with its place (from 0); null past the last wave.
+		/// The wave of the arena's wave table (its loot with it) with its place (from 0); null past
+		/// the last wave.
 		/// </summary>
 		private JObject Wave(string arenaId, int index)
 		{
@@ -103,7 +104,6 @@ namespace Server.DServer
 			}
 			JObject wave = (JObject)waves[index].DeepClone();
 			wave["next_wave_available"] = index + 1 < waves.Count;
-			wave["loot"] = new JObject();
 			return wave;
 		}
 	}
