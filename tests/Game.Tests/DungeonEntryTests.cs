@@ -1,5 +1,6 @@
 using Common.Dungeon;
 using Common.ObjectManager;
+using Common.UI;
 using Common.UI.Dialogs;
 using Newtonsoft.Json.Linq;
 using Server;
@@ -50,6 +51,7 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
 			WorldMapScene.Create();
+			LoadingScreen.SetVisible(false);
 			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
 			panel.pageNav.NextPage();
 			Engine.Run(2);
@@ -63,18 +65,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutKeysTheRefillDialogOpensUntilTheRefillTimeBringsOneBack()
+		public void WithoutKeysTheRefillDialogOpensAndAKeyOfTheClientsRefillAloneIsRefusedByTheServer()
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
-			WorldMapScene.Create();
 			DungeonKeys keys = hub.InventoryManager.GetDungeonKeys();
-			keys.ConsumeKeys(5);
-			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
+			// Five runs spend the five keys, here and on the server: each is entered from the map
+			// and left by the start room's exit, back to the map behind the loading screen.
+			WorldMapScene.Create();
+			for (int i = 0; i < 5; i++)
+			{
+				WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+				hub.currentActivity.mDungeon.WinLevel();
+				WorldMapScene.Create();
+				LoadingScreen.SetVisible(false);
+			}
+			Assert.Equal(0, keys.GetKeyCount());
+			Assert.Equal(0, ServerKeys());
 
+			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
 			WorldMapTests.Click(panel.enterButton);
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG));
 			Assert.Null(hub.currentActivity.mDungeon);
 
+			// The game's clock brings a key back; the server's refill runs on its own, later.
 			Engine.Frame(hub.Static.PlayerSettings.DungeonKeys.replenish_time + 1f);
 			Assert.Equal(1, keys.GetKeyCount());
 			hub.DialogManager.CloseDialog(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG);
@@ -86,6 +99,18 @@ namespace Game.Tests
 			WorldMapTests.Click(panel.enterButton);
 			Assert.NotNull(hub.currentActivity.mDungeon);
 			Assert.Equal(0, keys.GetKeyCount());
+			// The server holds no key yet: it refuses the entry and keeps none.
+			Assert.Equal(0, ServerKeys());
+
+			// Once a refill period has passed on the server's clock (its refill began that long
+			// ago), it holds a key again.
+			JObject stored = null;
+			GameServer.Send("dungeon/get", null, reply => stored = reply);
+			Engine.Run(1);
+			stored["dungeon_keys"]["refill_start"] = stored["dungeon_keys"].Value<long>("refill_start") - hub.Static.PlayerSettings.DungeonKeys.replenish_time;
+			GameServer.Send("dungeon/set", stored, null);
+			Engine.Run(1);
+			Assert.Equal(1, ServerKeys());
 		}
 	}
 }

@@ -17,7 +17,7 @@ namespace Game.Tests
 	/// </summary>
 	public class FloorFightTests
 	{
-		static T LevelObject<T>(string name, Vector3 position) where T : Component
+		internal static T LevelObject<T>(string name, Vector3 position) where T : Component
 		{
 			GameObject go = new GameObject(name);
 			go.transform.position = position;
@@ -226,7 +226,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A wave of the encounter, spawning the NPCs named, side by side.</summary>
-		static EnemyWave Wave(EnemyEncounter encounter, string name, params string[] npcs)
+		internal static EnemyWave Wave(EnemyEncounter encounter, string name, params string[] npcs)
 		{
 			EnemyWave wave = LevelObject<EnemyWave>(name, encounter.transform.position);
 			wave.transform.parent = encounter.transform;
@@ -251,11 +251,8 @@ namespace Game.Tests
 			EnemyWave archers = null;
 			GameManager manager = FloorScene.Create(() =>
 			{
-				encounter = LevelObject<EnemyEncounter>("Encounter", FloorScene.SpawnPosition + new Vector3(0f, 0f, 12f));
-				BoxCollider trigger = encounter.gameObject.AddComponent<BoxCollider>();
-				trigger.isTrigger = true;
-				trigger.size = new Vector3(4f, 3f, 4f);
-				orcs = Wave(encounter, "Orcs", "Orc", "Orc");
+				encounter = FloorScene.Encounter("Orc", "Orc");
+				orcs = encounter.GetComponentInChildren<EnemyWave>();
 				orcs.percentOfEnemiesAlive = new TriggerNextWaveCondition { use = true, value = 0.5f };
 				archers = Wave(encounter, "Archers", "GoblinArcher");
 			});

@@ -4,6 +4,7 @@ using Common.UI;
 using Game.Audio;
 using Game.Core;
 using Game.Level;
+using Game.NPC;
 using UnityEngine;
 
 namespace Game.Tests
@@ -36,6 +37,20 @@ namespace Game.Tests
 			ObjectManagerHub.Instance.pContent.SetValue(false);
 			DungeonInstance.Create(1, 0).StartDungeon();
 			return EnterFloor(buildLevel);
+		}
+
+		/// <summary>
+		/// An encounter of the level ahead of the spawn point, started as the hero walks into its
+		/// trigger: one wave spawning the NPCs named.
+		/// </summary>
+		public static EnemyEncounter Encounter(params string[] npcs)
+		{
+			EnemyEncounter encounter = FloorFightTests.LevelObject<EnemyEncounter>("Encounter", SpawnPosition + new Vector3(0f, 0f, 12f));
+			BoxCollider trigger = encounter.gameObject.AddComponent<BoxCollider>();
+			trigger.isTrigger = true;
+			trigger.size = new Vector3(4f, 3f, 4f);
+			FloorFightTests.Wave(encounter, "Wave", npcs);
+			return encounter;
 		}
 
 		/// <summary>

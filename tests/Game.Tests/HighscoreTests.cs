@@ -1,6 +1,9 @@
 using Common.Dungeon;
 using Common.ObjectManager;
 using Common.UI.Dialogs;
+using Game.Core;
+using Game.Level;
+using Game.NPC;
 using Common.Util;
 using UnityEngine;
 using WorldMap.UI;
@@ -14,16 +17,32 @@ namespace Game.Tests
 	/// </summary>
 	public class HighscoreTests
 	{
-		/// <summary>The crypt entered from the map and its wing ended after three quick kills (score 6).</summary>
-		static void PlayCrypt()
+		/// <summary>
+		/// The crypt entered from the map: on its floor the hero walks into the one encounter and
+		/// fells its three orcs quickly (score 6), which ends the wing; then it leaves by the start
+		/// room's exit for the map.
+		/// </summary>
+		internal static void PlayCrypt()
 		{
 			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
-			DungeonInstance crypt = ObjectManagerHub.Instance.currentActivity.mDungeon;
-			for (int i = 0; i < 3; i++)
+			EnemyEncounter encounter = null;
+			StartRoomExit exit = null;
+			GameManager floor = FloorScene.EnterFloor(() =>
 			{
-				crypt.DungeonStats.OnCaptureMonster();
+				encounter = FloorScene.Encounter("Orc", "Orc", "Orc");
+				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, -10f));
+				exit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			}, null);
+			GameObject hero = PlayerExtension.GetPlayerObject(floor);
+			hero.transform.position = encounter.transform.position;
+			Engine.Run(2);
+			foreach (NPCCombatController orc in encounter.GetComponentInChildren<EnemyWave>().NpcControllers)
+			{
+				orc.TakeDamage(new Damage(10000f, 0f), hero, true, false);
 			}
-			crypt.AddHighScore();
+			Engine.Run(2);
+			Assert.True(encounter.finished);
+			hero.transform.position = exit.transform.position;
 			Engine.Run(2);
 		}
 

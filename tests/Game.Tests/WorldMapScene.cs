@@ -147,16 +147,6 @@ namespace Game.Tests
 			return map;
 		}
 
-		/// <summary>
-		/// Back from a dungeon that is over: the map's scene loads anew, still behind the loading
-		/// screen.
-		/// </summary>
-		public static WorldMapCamera Return()
-		{
-			ObjectManagerHub.Instance.currentActivity.ClearActivity();
-			return Create();
-		}
-
 		/// <summary>A tap on the map at the thing: the touch is over it, and the map's ground takes the click.</summary>
 		public static void Tap(Component target)
 		{

@@ -110,14 +110,15 @@ namespace Game.Tests
 		[Fact]
 		public void ACompletedDungeonUnlocksTheNextWhichTheMapPlaysAlongThePathOnReturn()
 		{
-			WorldMapScene.Login();
+			ObjectManagerHub hub = WorldMapScene.Login();
 			WorldMapScene.Create();
-			Click(OpenArea().enterButton);
-			ObjectManagerHub.Instance.currentActivity.mDungeon.AddHighScore();
-			Engine.Run(2);
+			HighscoreTests.PlayCrypt();
+			// Its score (6) opens the crypt's tough difficulty (unlock score 3).
+			Assert.True(hub.DungeonManager.IsUnlockedDifficulty(1, ((DungeonBlueprint)hub.Static.DungeonFactory.GetBlueprint(1)).difficultyLevels[1]));
 
-			// The unlock waits for the loading screen, then plays with the map's input locked.
-			WorldMapCamera map = WorldMapScene.Return();
+			// Back on the map, the unlock waits for the loading screen, then plays with the map's
+			// input locked.
+			WorldMapCamera map = WorldMapScene.Create();
 			Assert.False(UI().inputBlocker.activeSelf);
 			LoadingScreen.SetVisible(false);
 			Engine.Run(2);

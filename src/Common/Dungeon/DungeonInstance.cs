@@ -268,15 +268,11 @@ namespace Common.Dungeon
 			completed = IsArenaWingUnlocked();
 		}
 
-		/// <summary>1 star for finishing, 2 from the unlock score of the next difficulty, 3 from twice it.</summary>
+		/// <summary>A star for each star score of the difficulty that the score reaches.</summary>
 		private int GetStarsForScore(int score)
 		{
-			int next = difficulty + 1 < blueprint.difficultyLevels.Length ? blueprint.difficultyLevels[difficulty + 1].unlockScore : 0;
-			if (next <= 0)
-			{
-				return 1;
-			}
-			return score >= 2 * next ? 3 : (score >= next ? 2 : 1);
+			int[] starScores = difficulty < blueprint.difficultyLevels.Length ? blueprint.difficultyLevels[difficulty].starScores : new int[0];
+			return System.Array.FindAll(starScores, needed => score >= needed).Length;
 		}
 
 		public bool dungeonHasBeenCompleted()

@@ -10,6 +10,8 @@ namespace Common.Dungeon {
 	public class DungeonKeyConfig {
 		public int replenish_time;
 		public int price;
+		/// <summary>The keys a new player holds, and the most the refill brings.</summary>
+		public int max;
 	}
 
 	public class DungeonKeys : ObjectWithDispatcher {

@@ -241,6 +241,20 @@ namespace Common.Dungeon {
 			return value;
 		}
 
+		/// <summary>The best scores of the dungeons that earned a star, added up over the maps.</summary>
+		public int GetTotalHighest1StarScore()
+		{
+			var total = 0;
+			foreach (var map in dungeonInfo.Values) {
+				foreach (var dungeon in map.Values) {
+					if (dungeon.star_rating > 0) {
+						total += dungeon.highscore;
+					}
+				}
+			}
+			return total;
+		}
+
 		public int GetTotalStarRating()
 		{
 			var count = 0;

@@ -17,9 +17,6 @@ namespace Server.DServer
 	/// </summary>
 	public class DungeonHandler : DataStorageHandler
 	{
-		/// <summary>The keys a new player holds, and the most the refill brings.</summary>
-		public const int StartingKeys = 5;
-
 		private const string ResultsKey = "results";
 		private const string RefillStartKey = "refill_start";
 
@@ -54,11 +51,13 @@ namespace Server.DServer
 				}
 				maps[map.id.ToString()] = infos;
 			}
+			// A new player holds the most keys the refill brings.
+			int keys = ObjectManagerHub.Instance.Static.PlayerSettings.DungeonKeys.max;
 			return new JObject
 			{
 				{ DungeonManager.DungeonsKey, maps },
 				{ ResultsKey, new JArray() },
-				{ JsonConstants.DUNGEON_KEYS, new JObject { { JsonConstants.DUNGEON_KEY_AMOUNT, StartingKeys }, { JsonConstants.DUNGEON_KEY_MAX, StartingKeys }, { RefillStartKey, Now() } } }
+				{ JsonConstants.DUNGEON_KEYS, new JObject { { JsonConstants.DUNGEON_KEY_AMOUNT, keys }, { JsonConstants.DUNGEON_KEY_MAX, keys }, { RefillStartKey, Now() } } }
 			};
 		}
 
@@ -172,7 +171,7 @@ namespace Server.DServer
 		/// <summary>
 		/// A wing's result: its best stars and score are kept, the dungeon's best score and its
 		/// stars over the wings follow, and once every wing of the dungeon has stars its next
-		/// dungeons open. Answers the dungeons.
+		/// dungeons open; harder difficulties open by their unlock score. Answers the dungeons.
 		/// </summary>
 		private JObject AddResult(JObject result)
 		{
@@ -199,6 +198,20 @@ namespace Server.DServer
 				foreach (int next in info["next_dungeons"].Values<int>())
 				{
 					Info(mapId, next)["unlocked"] = true;
+				}
+			}
+			// A dungeon's harder difficulties open on their maps once the best scores of the
+			// dungeons with a star add up to their unlock score.
+			int total = ((JObject)Data[DungeonManager.DungeonsKey]).Properties().SelectMany(map => map.Value).Where(i => i.Value<int>("star_rating") > 0).Sum(i => i.Value<int>("highscore"));
+			foreach (DungeonBlueprint dungeon in ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprints())
+			{
+				foreach (DungeonDifficultyLevel level in dungeon.difficultyLevels.Skip(1).Where(l => total >= l.unlockScore))
+				{
+					JToken harder = Data[DungeonManager.DungeonsKey][level.id.ToString()]?.FirstOrDefault(i => i.Value<int>("id") == dungeon.id);
+					if (harder != null)
+					{
+						harder["unlocked"] = true;
+					}
 				}
 			}
 			return Dungeons();

@@ -177,7 +177,7 @@ namespace WorldMap.UI
             {
             	// Enough total highest 1-star score for this level means only the boss lock
             	// remains; otherwise the score requirement is not met.
-            	if(ObjectManagerHub.Instance.DungeonManager.GetTotalStarRating() >= difficultyLevels[currentDifficultyLevel].unlockScore)
+            	if(ObjectManagerHub.Instance.DungeonManager.GetTotalHighest1StarScore() >= difficultyLevels[currentDifficultyLevel].unlockScore)
                     PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_BOSS_LOCKED_DESC", null);
             	else
             		PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_DIFFICULTY_LOCKED_DESC", null);
