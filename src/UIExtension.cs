@@ -204,6 +204,15 @@ public static class UIExtension
 	}
 
 	/// <summary>
+	/// The dialog of this component goes into the back-button history again, under the tag
+	/// (empty: none), so that the next back press comes to it.
+	/// </summary>
+	public static void AddHistory( this MonoBehaviour a, string tag )
+	{
+		ObjectManagerHub.Instance.DialogManager.AddHistory( a.GetDialogType(), tag );
+	}
+
+	/// <summary>
 	/// 	Determines the type of dialog for this component.
 	/// </summary>
 	/// <returns>The type.</returns>

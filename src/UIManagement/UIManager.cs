@@ -1325,6 +1325,17 @@ namespace UIManagement
 		}
 
 		/// <summary>
+		/// The open dialog goes into the back-button history, if it is not there, with the tag.
+		/// </summary>
+		public void AddHistory(DIALOG_TYPE type, string tag)
+		{
+			if(dialogConfigs.ContainsKey(type) && dialogConfigs[type] != null)
+				dialogConfigs[type].GetConfig().tag = tag;
+			if(dialogs.ContainsKey(type) && !_hierarchyHistory.Contains(type))
+				_hierarchyHistory.Add(type);
+		}
+
+		/// <summary>
 		/// returns how many dialog levels we have histories for
 		/// </summary>
 		/// <returns></returns>

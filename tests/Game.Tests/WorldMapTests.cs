@@ -105,6 +105,11 @@ namespace Game.Tests
 			Assert.False(unlocked.activeSelf);
 			Assert.Equal(1, difficulty.GetDifficulty());
 			Assert.Equal(3, difficulty.legacyPoints.maxValue);
+
+			// The crypt tapped again: its panel opens on the difficulty chosen last.
+			WorldMapScene.Tap(Node(1));
+			Engine.RunFor(2f);
+			Assert.Equal(1, UI().sidePanel.GetComponentInChildren<WorldMapDungeonViewModel>().difficultyInfoRef.GetDifficulty());
 		}
 
 		[Fact]

@@ -241,6 +241,12 @@ namespace Common.Dungeon {
 			return value;
 		}
 
+		/// <summary>A difficulty page of the map's dungeon panel was chosen: the panel opens on it next time.</summary>
+		public void WorldMapDifficultyClick(int difficulty)
+		{
+			PlayerPrefsUtil.SetInt("LastSelectedDifficulty", difficulty);
+		}
+
 		/// <summary>The best scores of the dungeons that earned a star, added up over the maps.</summary>
 		public int GetTotalHighest1StarScore()
 		{

@@ -97,6 +97,7 @@ namespace WorldMap.UI
             // Page index and difficulty index are the same, because the entries are built in
             // difficultyLevels order.
             currentDifficultyLevel = e.Index;
+            ObjectManagerHub.Instance.DungeonManager.WorldMapDifficultyClick(currentDifficultyLevel);
 
             ProcessDungeonInfo();
         }
@@ -202,6 +203,8 @@ namespace WorldMap.UI
         public void OnHistoryBack()
         {
             GoBack();
+            // An empty history entry is added after zooming out.
+            this.AddHistory("");
         }
     }
 }
