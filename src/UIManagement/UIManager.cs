@@ -1325,6 +1325,15 @@ namespace UIManagement
 		}
 
 		/// <summary>
+		/// The reply of the server's task came through: no connection error stands over the
+		/// dialogs (the task is the server's id of the request).
+		/// </summary>
+		public bool IsSuccessfulNetworkReply(int task)
+		{
+			return !IsDialogOpen(DIALOG_TYPE.RETRY_CONNECTION);
+		}
+
+		/// <summary>
 		/// The open dialog goes into the back-button history, if it is not there, with the tag.
 		/// </summary>
 		public void AddHistory(DIALOG_TYPE type, string tag)

@@ -58,6 +58,13 @@ namespace Game.Tests
 			WorldMapScene.Create();
 			PlayCrypt();
 			Assert.Equal(3, hub.StarRatings.GetStarRatings(1, 0, 0));
+			// Another player of this server, bob, has played the crypt too, for less.
+			MetaGameTests.AsPlayer("bob-id", hub, () =>
+			{
+				MetaGameTests.Ask("hero/all", null);
+				MetaGameTests.Ask("setplayername/add", "{ userName: 'bob' }");
+				MetaGameTests.Ask("dungeon/highscore", "{ map_id: 0, dungeon_id: 1, wing: 0, score: 4, stars: 2 }");
+			});
 
 			hub = WorldMapScene.Login(false);
 			Assert.True(hub.StarRatings.IsInitialized());
@@ -74,6 +81,10 @@ namespace Game.Tests
 			GameObject first = panel.global.transform.GetChild(2).gameObject;
 			Assert.Equal(new[] { TextUtil.FormatInteger(1), hub.Player.GetId(), TextUtil.FormatInteger(6) }, Labels(first));
 			Assert.Equal(ColorUtil.NGUI_YELLOW, first.GetComponentsInChildren<UILabel>()[1].color);
+			Assert.Equal(new[] { TextUtil.FormatInteger(2), "bob", TextUtil.FormatInteger(4) }, Labels(panel.global.transform.GetChild(3).gameObject));
+			// Bob is no friend of the player: the friends' list has the player alone.
+			Assert.Equal(hub.Player.GetId(), Labels(panel.friends.transform.GetChild(2).gameObject)[1]);
+			Assert.DoesNotContain("bob", Labels(panel.friends.transform.GetChild(3).gameObject));
 		}
 
 		[Fact]
@@ -92,6 +103,8 @@ namespace Game.Tests
 			Assert.Equal("difficulty_0", highscores.header.text);
 			Assert.Equal(TextUtil.FormatInteger(6), highscores.highscoreDisplays[0].score.text);
 			Assert.Equal(hub.Player.GetId(), highscores.highscores.GetComponentInChildren<Common.UI.Elements.HighscoreEntryDisplay>().playerName.text);
+			// The top hero: the first ranked player's best hero, from the heroes the server keeps.
+			Assert.Equal(hub.HeroManager.GetActiveHero().getHeroData().name, highscores.heroDisplays[0].heroName.text);
 
 			WorldMapTests.Click(highscores.difficultyUp);
 			Assert.Equal("difficulty_1", highscores.header.text);

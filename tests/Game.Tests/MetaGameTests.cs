@@ -36,7 +36,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Sends the command as the game does and runs a frame; its answer.</summary>
-		static JObject Ask(string command, string payload)
+		internal static JObject Ask(string command, string payload)
 		{
 			JObject answer = null;
 			GameServer.Send(command, payload == null ? null : JObject.Parse(payload), message => answer = message, RequestType.Normal, message => answer = message);
@@ -220,7 +220,7 @@ namespace Game.Tests
 		}
 	
 		/// <summary>Runs the commands on the server as another player, then as the player again.</summary>
-		static void AsPlayer(string playerId, ObjectManagerHub hub, System.Action commands)
+		internal static void AsPlayer(string playerId, ObjectManagerHub hub, System.Action commands)
 		{
 			Server.DServer.RequestHandler.Server.SetUserId(playerId);
 			commands();

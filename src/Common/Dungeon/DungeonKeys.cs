@@ -147,7 +147,7 @@ namespace Common.Dungeon {
 		private void RequestUpdateKeysServerReply(JObject reply)
 		{
 			var task = reply.Value<int>(JsonConstants.TASK_ID);
-			var isSuccess = reply != null;
+			var isSuccess = ObjectManagerHub.Instance.HeroManager.GetOverlayStackView().IsSuccessfulNetworkReply(task);
 
 			DungeonKeysRestoreChangedReply(reply);
 			ObjectManagerHub.Instance.DungeonManager.ApplyDungeonList(reply);

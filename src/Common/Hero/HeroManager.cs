@@ -116,6 +116,25 @@ namespace Common.Hero
 			return ownedHeroList.Count;
 		}
 
+		/// <summary>The stack of dialogs and overlays the network's answers show over.</summary>
+		public UIManagement.UIManager GetOverlayStackView()
+		{
+			return ObjectManagerHub.Instance.DialogManager;
+		}
+
+		/// <summary>
+		/// The living heroes as the server counts them (the lives left), checked against this
+		/// roster: a difference is logged, and the server's count is the one that holds.
+		/// </summary>
+		public int ValidateLives(int livesRemaining)
+		{
+			if (livesRemaining != GetAliveHeroCount())
+			{
+				Common.Util.Logger.LogError("The server counts " + livesRemaining + " living heroes, the roster " + GetAliveHeroCount(), LoggerCategory.NO_CATEGORY);
+			}
+			return livesRemaining;
+		}
+
 		public void AddHero(HeroData data)
 		{
 			ownedHeroList.Add(new Hero(data));

@@ -64,7 +64,7 @@ namespace Game.Arena
         {
             int lives_remaining = response.Value<int>(KeyNames.LIVES_REMAINING);
 
-            int response_lives = ObjectManagerHub.Instance.HeroManager.GetAliveHeroCount();
+            int response_lives = ObjectManagerHub.Instance.HeroManager.ValidateLives(lives_remaining);
 
             // Parse the first wave before the floor observer and tracking, so current_wave_ is set
             // by the time the arena is entered.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Common.Util;
 using Game.Arena;
@@ -49,7 +50,7 @@ namespace Server.DServer
 				case "start":
 					req.HandleResponse(new JObject
 					{
-						{ KeyNames.LIVES_REMAINING, Handler<HeroHandler>().OwnedCount() },
+						{ KeyNames.LIVES_REMAINING, Handler<HeroHandler>().LivingCount() },
 						{ KeyNames.ARENA_WAVE, Wave(arenaId, 0) }
 					});
 					return true;
@@ -72,22 +73,21 @@ namespace Server.DServer
 					req.HandleResponse((JObject)record.DeepClone());
 					return true;
 				case "highscore":
-					// The player's standing: the only one this server keeps, ranked once it scored.
-					bool ranked = record.Value<int>("highest_score") > 0;
+					// The player's standing among the players this server keeps who scored in the
+					// arena (by best score; unranked before scoring), and their waves and times.
+					List<KeyValuePair<string, JObject>> ranked = Handler<HeroHandler>().Players()
+						.Select(p => new KeyValuePair<string, JObject>(p, (p == userId ? Data : Stored(p))?[arenaId] as JObject))
+						.Where(r => r.Value != null && r.Value.Value<int>("highest_score") > 0).OrderByDescending(r => r.Value.Value<int>("highest_score")).ToList();
+					int rank = ranked.FindIndex(r => r.Key == userId);
 					JObject answer = (JObject)record.DeepClone();
-					answer["rank"] = ranked ? 1 : -1;
-					answer["wave_leaderboard"] = Leaderboard(ranked, record.Value<int>("highest_wave") + 1);
-					answer["time_leaderboard"] = Leaderboard(ranked, record.Value<int>("best_time"));
+					answer["rank"] = rank < 0 ? -1 : rank + 1;
+					answer["wave_leaderboard"] = Ranking(ranked.Select(r => new KeyValuePair<string, int>(r.Key, r.Value.Value<int>("highest_wave") + 1)).OrderByDescending(r => r.Value));
+					answer["time_leaderboard"] = Ranking(ranked.Select(r => new KeyValuePair<string, int>(r.Key, r.Value.Value<int>("best_time"))).OrderBy(r => r.Value));
 					req.HandleResponse(answer);
 					return true;
 				default:
 					return false;
 			}
-		}
-
-		private JArray Leaderboard(bool ranked, int score)
-		{
-			return ranked ? new JArray { new JObject { { "rank", 1 }, { "user_id", userId }, { "name", userId }, { "score", score } } } : new JArray();
 		}
 
 		/// <summary>

@@ -72,6 +72,25 @@ namespace Server.DServer
       return null;
     }
 
+    /// <summary>Another player's document as stored; null for none.</summary>
+    protected JObject Stored(string playerId)
+    {
+      string stored = ReadPreference(playerId);
+      return string.IsNullOrEmpty(stored) ? null : JObject.Parse(stored);
+    }
+
+    /// <summary>
+    /// Highscore entries of the players' scores in the order given: ranked from 1 and named by
+    /// their nicknames.
+    /// </summary>
+    protected static JArray Ranking(IEnumerable<KeyValuePair<string, int>> scores)
+    {
+      return new JArray(System.Linq.Enumerable.Select(scores, (score, i) => new JObject
+      {
+        { "rank", i + 1 }, { "user_id", score.Key }, { "name", Handler<PlayerHandler>().NicknameOf(score.Key) }, { "score", score.Value }
+      }));
+    }
+
     public override void Load(string gameId)
     {
       // Stored text that is not a JSON object makes Parse throw.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Common.Dungeon;
@@ -219,22 +220,30 @@ namespace Server.DServer
 
 		/// <summary>
 		/// The highscores of a dungeon at a difficulty, or of all dungeons at it (their best scores
-		/// added): the player's as the one entry of the global and the friends' list, as this
-		/// server keeps only its player's results; none when the list asked for starts past it.
+		/// added), from the rank asked for: over the players this server keeps (global) and over
+		/// the player and the player's friends; the top heroes are the ranked players' best heroes.
 		/// </summary>
 		private JObject Highscores(JObject param)
 		{
+			JArray global = Highscores(Handler<HeroHandler>().Players(), param);
+			JArray friends = Highscores(Handler<PlayerHandler>().Friends().Append(userId), param);
+			return new JObject { { "global", global }, { "friends", friends }, { "top_heroes", TopHeroes(global) }, { "friends_top_heroes", TopHeroes(friends) } };
+		}
+
+		private JArray Highscores(IEnumerable<string> players, JObject param)
+		{
 			int mapId = param.Value<int>("difficulty");
 			int? dungeonId = param.Value<int?>(DungeonManager.DungeonIdKey);
-			int score = Data[ResultsKey].Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && (dungeonId == null || r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId))
-				.GroupBy(r => r.Value<int>(DungeonManager.DungeonIdKey)).Sum(g => g.Max(r => r.Value<int>("score")));
-			JArray entries = new JArray();
-			if (score > 0 && param.Value<int?>("from").GetValueOrDefault() < 1)
-			{
-				entries.Add(new JObject { { "rank", 1 }, { "user_id", userId }, { "name", userId }, { "score", score } });
-			}
-			// The results keep no hero, so there are no top heroes to name.
-			return new JObject { { "global", entries }, { "friends", entries.DeepClone() }, { "top_heroes", new JArray() }, { "friends_top_heroes", new JArray() } };
+			var scores = players.Distinct().Select(p => new KeyValuePair<string, int>(p, ((p == userId ? Data : Stored(p))?[ResultsKey] ?? new JArray())
+				.Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && (dungeonId == null || r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId))
+				.GroupBy(r => r.Value<int>(DungeonManager.DungeonIdKey)).Sum(g => g.Max(r => r.Value<int>("score")))));
+			return new JArray(Ranking(scores.Where(s => s.Value > 0).OrderByDescending(s => s.Value)).Skip(param.Value<int?>("from").GetValueOrDefault()));
+		}
+
+		private static JArray TopHeroes(JArray ranking)
+		{
+			return new JArray(ranking.Select(entry => Handler<HeroHandler>().TopHero(entry.Value<string>("user_id"))).Where(hero => hero != null)
+				.Select(hero => JObject.FromObject(hero, JSONUtil.AllowIntegerEnumSerializer)));
 		}
 	}
 }

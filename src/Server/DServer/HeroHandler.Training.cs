@@ -66,6 +66,23 @@ namespace Server.DServer
             request.HandleResponse(new JObject { { "success", true }, { "inn_bootlegs", partners } });
         }
 
+        /// <summary>The players who keep heroes on this server, the player in play among them.</summary>
+        public List<string> Players()
+        {
+            List<string> players = Inn().Values<string>().ToList();
+            if (!players.Contains(m_Player))
+            {
+                players.Add(m_Player);
+            }
+            return players;
+        }
+
+        /// <summary>A player's living hero of the highest level; null for none.</summary>
+        public HeroData TopHero(string player)
+        {
+            return (player == m_Player ? m_OwnedHeroes.FindAll(hero => hero.alive) : InnHeroes(player)).OrderByDescending(hero => hero.level).FirstOrDefault();
+        }
+
         List<HeroData> InnHeroes(string player)
         {
             string stored = ReadPreference(player);

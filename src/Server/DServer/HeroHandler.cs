@@ -316,9 +316,10 @@ namespace Server.DServer
             data.Add(Helpers.StringTable.GetString2(14058), draft);
         }
 
-        public int OwnedCount()
+        /// <summary>The player's living heroes.</summary>
+        public int LivingCount()
         {
-            return m_OwnedHeroes.Count;
+            return m_OwnedHeroes.Count(hero => hero.alive);
         }
 
         public HeroData GetOwnedHero(int id)

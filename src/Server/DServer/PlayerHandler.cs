@@ -169,9 +169,14 @@ namespace Server.DServer
 		/// </summary>
 		public string NicknameOf(string other)
 		{
-			string stored = ReadPreference(other);
-			string nickname = string.IsNullOrEmpty(stored) ? null : JObject.Parse(stored).Value<string>("nickname");
+			string nickname = (other == player ? Data : Record(other)).Value<string>("nickname");
 			return string.IsNullOrEmpty(nickname) ? other : nickname;
+		}
+
+		/// <summary>The player's friends.</summary>
+		public IEnumerable<string> Friends()
+		{
+			return Data["friends"].Values<string>();
 		}
 
 		/// <summary>The most friends a player may have.</summary>
