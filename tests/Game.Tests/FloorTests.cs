@@ -170,6 +170,36 @@ namespace Game.Tests
 			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
 			attackButton.SendMessage("OnPress", false);
 
+			// Armed: a sword crafted in the village is in the hero's hand on the next floor. Its
+			// combo's first swing deals the sword's damage with the hero's own, raised by the
+			// hero's swordsman trait (+10%).
+			MetaGameTests.Ask("item/update", "{ inventory: [ { itemId: 400, quantity: 2, itemGuid: '' } ] }");
+			MetaGameTests.Ask("inventory/set", "{ '0': 2000 }");
+			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 1, level: 0 }");
+			Hero armed = null;
+			manager = FloorScene.Create(() =>
+			{
+				armed = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+				armed.getHeroData().traits = new[] { new HeroTraitData { id = 3, unlocked = true } };
+				armed.Equip((EquipableItem)ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.First(slot => slot.GetItem() is EquipableItem).GetItem(), ITEM_SLOT.RIGHTHAND, false);
+				crate = LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
+				crate.AddComponent<SphereCollider>();
+				target = crate.GetComponent<Destructable>();
+				target.Hitpoints = 1000;
+			}, false);
+			hero = PlayerExtension.GetPlayerObject(manager);
+			combat = hero.GetComponent<PlayerCombatController>();
+			combat.CritChance = 0f;
+			attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+			Assert.Equal(1f, (float)combat.CurrentAttack.attackSpeed);
+			hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+			attackButton.SendMessage("OnPress", false);
+			float own = armed.GetBaseAttributeValue();
+			Assert.InRange(1000 - target.Hitpoints, (90 + own) * 1.1f - 1f, (130 + own) * 1.1f + 1f);
+
 			Assert.False(combat.TakeDamage(new Damage(100f, 0f), crate));
 			Assert.InRange(combat.MaxHitpoints - combat.Hitpoints, 90f, 100f);
 			Assert.True(combat.TakeDamage(new Damage(10000f, 0f), crate));
@@ -235,11 +265,7 @@ namespace Game.Tests
 			Assert.True(navArrow.arrowTransform.gameObject.activeSelf);
 			Assert.Equal(270f, navArrow.arrowTransform.eulerAngles.y, 0);
 
-			GameObject pause = new GameObject("PauseText");
-			pause.SetActive(false);
-			PauseTextController pauseText = pause.AddComponent<PauseTextController>();
-			pauseText.wingInfo = pause.AddComponent<UILabel>();
-			pause.SetActive(true);
+			PauseTextController pauseText = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.GAME_UI).GetComponentInChildren<PauseTextController>();
 			Assert.Equal(LocaUtil.GetText(LocaKeys.ui.START_ROOM_WING_NAME, "%NUMBER%", "1"), pauseText.wingInfo.text);
 		}
 	
@@ -509,7 +535,7 @@ namespace Game.Tests
 			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
 			Assert.True(hero.GetComponentInChildren<NavArrow>(true).gameObject.activeSelf);
 
-			new GameObject("ExitButton").AddComponent<ExitController>().Exit();
+			ui.GetDialog(DIALOG_TYPE.GAME_UI).transform.Find("Pause/Exit").SendMessage("OnClick");
 			Assert.Equal("Floor2", Application.loadedLevelName);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 		}
