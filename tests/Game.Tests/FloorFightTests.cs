@@ -211,13 +211,15 @@ namespace Game.Tests
 
 			List<Common.EventManagement.MonsterKillEvent> kills = new List<Common.EventManagement.MonsterKillEvent>();
 			Common.EventManagement.Events.Instance.AddListener<Common.EventManagement.MonsterKillEvent>(kills.Add);
+			// The run's loot, drawn by the server from the crypt's loot table, waits for its
+			// droppers: the orc drops its potion.
 			Game.Loot.LootManager loot = ObjectManagerHub.Instance.currentActivity.mLootManager;
-			loot.GetPendingLoot().AddCostume(7);
+			Assert.True(loot.GetPendingLoot().HasItems());
 			Assert.True(orcCombat.TakeDamage(new Damage(10000f, 0f), hero, true, false));
 			Engine.Run(2);
 			Assert.True(orc == null);
 			Assert.Equal("Orc", Assert.Single(kills).Monster.idString);
-			Assert.Equal(new[] { 7 }, loot.GetCollectedLoot().GetLootIds());
+			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 		}
 
 		static TriggerNextWaveCondition Never()
@@ -431,7 +433,6 @@ namespace Game.Tests
 			// A barrel in front of the hero breaks at its swing, leaving its remains and its loot.
 			GameObject barrel = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Breakables/Barrel"), hero.transform.position + hero.transform.forward * 1.5f, Quaternion.identity);
 			Game.Loot.LootManager loot = ObjectManagerHub.Instance.currentActivity.mLootManager;
-			loot.GetPendingLoot().AddCostume(9);
 			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
 			attackButton.SendMessage("OnPress", true);
 			Engine.Frame();
@@ -440,7 +441,7 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.True(barrel == null);
 			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("BarrelBroken"));
-			Assert.Equal(new[] { 9 }, loot.GetCollectedLoot().GetLootIds());
+			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 
 			// Gold on the floor flies to the hero, then into the wallet.
 			GameObject gold = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/GoldPickup"), hero.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);

@@ -173,6 +173,9 @@ namespace Common.Dungeon
 			started = true;
 			SetDynamicDifficulty();
 			lootManager = new LootManager();
+			// The run's loot waits for its droppers: the server draws it from the dungeon's loot
+			// table at the difficulty, for the hero's class.
+			Server.GameServer.Send(LootManager.GetLootCommand, new JObject { { "Key", GetId() }, { "Level", difficulty }, { "ShipClass", (int)ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetClass() } }, lootManager.OnPuzzleEndResponse);
 			floorObserver = new DungeonFloorObserver();
 			CheckAndCreateDungeonStats();
 			DungeonSessionTimer = new DungeonSessionTimer();

@@ -12,6 +12,9 @@ namespace Game.Loot
 	/// </summary>
 	public class LootManager : ObjectWithDispatcher
 	{
+		/// <summary>Asks the server's loot tables for a run's loot (Key: the dungeon, Level: the difficulty, ShipClass: the hero's class).</summary>
+		public const string GetLootCommand = "loot/to_get_loot";
+
 		protected Base pendingLoot = new Base();
 		protected Base collectedLoot = new Base();
 		protected ILootOverlay dungeon_loot_overlay_;
@@ -42,7 +45,7 @@ namespace Game.Loot
 		/// A server answer that grants loot: its "loot" object, or the answer itself when it has
 		/// none. A null answer grants nothing.
 		/// </summary>
-		protected void OnPuzzleEndResponse(JObject response)
+		public void OnPuzzleEndResponse(JObject response)
 		{
 			if (response == null)
 			{

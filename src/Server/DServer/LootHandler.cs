@@ -9,11 +9,19 @@ namespace Server.DServer
 {
 	public class LootInstance
 	{
+		private readonly LootBlueprint blueprint;
+
 		public LootInstance(LootBlueprint _LootBlueprint)
 		{
-
+			blueprint = _LootBlueprint;
 		}
 
+		/// <summary>
+		/// The loot of the table's entry for its dungeon (else its first entry): its currencies,
+		/// mana between its bounds, and each item drawn by its chance at the difficulty (_Level;
+		/// a higher one takes the last chance). The hero's class (_ShipClass) takes no part: the
+		/// tables hold no loot bound to a class.
+		/// </summary>
 		public Game.Loot.LootData BuildLootData(int _Level, int _ShipClass)
 		{
 			Game.Loot.LootData lootData = new Game.Loot.LootData();
@@ -24,6 +32,11 @@ namespace Server.DServer
 			// create empty loot data
 			lootData.currencies = new List<Common.Material.Currency>();
 
+			DungeonLoot loot = System.Array.Find(blueprint.dungeons, d => d.dungeon_id == blueprint.id) ?? blueprint.dungeons[0];
+			lootData.currencies = (loot.currencies ?? new List<Currency>()).ConvertAll(c => new Common.Material.Currency((Common.Item.CURRENCY_IDs)c.id, c.amount));
+			lootData.items = (loot.items ?? new List<LootItem>()).FindAll(item => Random.value < item.probability[Mathf.Min(_Level, item.probability.Count - 1)])
+				.ConvertAll(item => new Common.Material.Item(item.id, 1));
+			lootData.mana = Random.Range(loot.mana_min, loot.mana_max + 1);
 			return lootData;
 		}
 	}
