@@ -227,6 +227,17 @@ namespace Game.Tests
 			Server.DServer.RequestHandler.Server.SetUserId(hub.Player.GetId());
 		}
 
+		/// <summary>The chat panel of another player's game, its client connected to the chat under the name.</summary>
+		static ChatUIController OtherGamesChat(string name)
+		{
+			ChatUIController panel = new GameObject(name + "Chat").AddComponent<ChatUIController>();
+			panel.chatLog = panel.gameObject.AddComponent<UILabel>();
+			Common.Chat.SocketChatController client = new Common.Chat.SocketChatController();
+			client.BindUI(panel);
+			client.Connect(new Matrix.Jid(name));
+			return panel;
+		}
+
 		[Fact]
 		public void FriendsAreRequestedFromThePlayersOptionsAcceptedFromTheMailboxAndWhisperedInTheChat()
 		{
@@ -247,11 +258,17 @@ namespace Game.Tests
 			Assert.Equal("Friend Added", PopupHeader(hub));
 			Assert.True(hub.FriendManager.HaveISentRequest("bob-id"));
 
+			// Bob's and carl's games are connected to the chat too, under their names.
+			ChatUIController bobsChat = OtherGamesChat("bob");
+			ChatUIController carlsChat = OtherGamesChat("carl");
+
 			Click(buttons, "Whisper");
 			ChatUIController chat = menu.GetComponent<ChatUIController>();
 			chat.input.value = "hello bob";
 			Click(menu, "Tabs/Chat/Content/Send");
 			Assert.Contains("hello bob", chat.chatLog.text);
+			Assert.Contains("hello bob", bobsChat.chatLog.text);
+			Assert.DoesNotContain("hello bob", carlsChat.chatLog.text);
 			Assert.Equal(string.Empty, chat.input.value);
 
 			AsPlayer("bob-id", hub, () =>

@@ -6,12 +6,16 @@ using Matrix;
 namespace Common.Chat
 {
 	/// <summary>
-	/// The game's chat client: it joins the chat room as the player (its chat address a Jid) and
-	/// shows the room's lines on the bound chat panel. There is no chat server here: the room's
-	/// only member is the player, so a line sent is the line the room delivers back.
+	/// The game's chat client: it connects to the chat server (Matrix.ChatServer) under the
+	/// player's chat address (a Jid: the player's name, its id while it has none), joins the
+	/// global room and shows the lines it receives on the bound chat panel. A line goes to the
+	/// room, or as a whisper to the address of the player whispered to; the sender's panel shows
+	/// its whisper too.
 	/// </summary>
 	public class SocketChatController : IChatClient
 	{
+		public const string GlobalRoom = "global";
+
 		private IChatUIController ui;
 
 		private bool enabled = true;
@@ -22,16 +26,27 @@ namespace Common.Chat
 
 		public Jid Address { get; private set; }
 
+		/// <summary>The address a private line goes to: the player whispered to.</summary>
+		public Jid WhisperTarget { get; set; }
+
 		public void SetChatUIController(ChatUIController controller)
 		{
 			BindUI(controller);
 		}
 
-		/// <summary>The player (re)joins the room under the current name.</summary>
+		/// <summary>The player (re)connects under the current name.</summary>
 		public void ResetPlayerStatus()
 		{
 			PlayerInfo player = ObjectManagerHub.Instance.Player;
-			Address = new Jid(player == null ? string.Empty : player.GetId());
+			Connect(new Jid(player == null ? string.Empty : string.IsNullOrEmpty(player.GetUsername()) ? player.GetId() : player.GetUsername()));
+		}
+
+		/// <summary>Connects to the chat server under the address, in the global room.</summary>
+		public void Connect(Jid address)
+		{
+			ChatServer.Disconnect(OnLine);
+			Address = address;
+			ChatServer.Connect(address, GlobalRoom, OnLine);
 			OnConnected();
 		}
 
@@ -43,6 +58,7 @@ namespace Common.Chat
 		public void OnDisconnected()
 		{
 			connected = false;
+			ChatServer.Disconnect(OnLine);
 		}
 
 		public void SetEnabled(bool active)
@@ -53,6 +69,17 @@ namespace Common.Chat
 		public void BindUI(IChatUIController controller)
 		{
 			ui = controller;
+		}
+
+		/// <summary>A line from the chat server: a room's line, or one to this address alone.</summary>
+		private void OnLine(Jid from, string room, string text)
+		{
+			ReceiveMessage(Sender(from), text, (room == null ? ChatType.Private : ChatType.Global).ToString());
+		}
+
+		private static Player Sender(Jid address)
+		{
+			return new Player(new PlayerData { id = address.ToString(), screenName = address.ToString() });
 		}
 
 		public void ReceiveMessage(Player sender, string message, string channel)
@@ -70,8 +97,15 @@ namespace Common.Chat
 			{
 				return;
 			}
-			PlayerInfo player = ObjectManagerHub.Instance.Player;
-			ReceiveMessage(new Player(new PlayerData { id = Address.ToString(), screenName = player.GetUsername() ?? player.GetId() }), message, type.ToString());
+			if (type == ChatType.Private)
+			{
+				ChatServer.Send(Address, WhisperTarget, message);
+				ReceiveMessage(Sender(Address), message, type.ToString());
+			}
+			else
+			{
+				ChatServer.SendToRoom(Address, GlobalRoom, message);
+			}
 		}
 
 		public void ClearHistory()

@@ -140,6 +140,11 @@ namespace Common.ObjectManager
 
 		private void OnDestroy()
 		{
+			// The chat's connection ends with the game.
+			if (SocketChatController != null)
+			{
+				SocketChatController.OnDisconnected();
+			}
 			if (Instance == this)
 			{
 				Instance = null;

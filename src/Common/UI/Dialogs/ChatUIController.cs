@@ -49,6 +49,7 @@ namespace Common.UI.Dialogs
 		{
 			whisperTarget = name;
 			ChatUtil.SetWhisperTarget(name);
+			ObjectManagerHub.Instance.SocketChatController.WhisperTarget = new Matrix.Jid(name);
 		}
 
 		/// <summary>The send button: the typed line goes out and the field empties.</summary>
