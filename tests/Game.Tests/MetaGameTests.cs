@@ -313,10 +313,9 @@ namespace Game.Tests
 		[Fact]
 		public void QuestsComeFromTheServerCountTheGamesEventsAndShowTheirRewardsAndNewQuestsInTheDungeon()
 		{
+			// A new player's quests are the game's: the quest table's story quest and one daily.
 			ObjectManagerHub hub = StartGame();
-			Ask("quest/set", @"{
-				story: [ { id: 1, idString: 'quest_skulls', objective: { type: 3, tag: 'SKULLS', targetValue: 5 }, bundle_content: { currencies: [ { id: 0, amount: 30 } ] } } ],
-				daily: [ { id: 2, idString: 'daily_keep', objective: { type: 2, tag: 'KEEP', targetValue: 2 } } ] }");
+			Assert.Single(hub.QuestList.GetQuestsByType(QuestType.Daily));
 			Ask("message/set", @"{ messages: [
 				{ id: 1, type: 5, attachments: [ { messageType: 1, id: 2, amount: 5 } ], meta_data: { data: {} } },
 				{ id: 2, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 1 } } },

@@ -77,7 +77,7 @@ namespace Game.Tests
 				Assert.Equal(((Game.Skill.SkillDescription)skill).unlockItemId > 0 ? 0 : 1, hub.SkillManager.Get(((BlueprintBase)skill).id).level);
 			}
 			Assert.Equal(InventoryManager.DefaultBackpackSlots, hub.InventoryManager.GetInventory().slots.Count);
-			Assert.Empty(hub.QuestList.GetQuests());
+			Assert.Equal(2, hub.QuestList.GetQuests().Count);
 
 			Assert.Equal(1, hub.BuildingManager.VillageLevel());
 

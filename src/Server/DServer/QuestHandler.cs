@@ -1,4 +1,5 @@
 using System.Linq;
+using Common.ObjectManager;
 using Common.Quest;
 using Common.Util;
 using Newtonsoft.Json.Linq;
@@ -6,8 +7,8 @@ using Newtonsoft.Json.Linq;
 namespace Server.DServer
 {
 	/// <summary>
-	/// The player's quests by their type's name ("story", "daily"), served by "get". The game's
-	/// data gives a new player none. The objectives the server can judge count here too: a gain
+	/// The player's quests by their type's name ("story", "daily"), served by "get"; a new
+	/// player's come from the game's quest table. The objectives the server can judge count here too: a gain
 	/// of skulls (GAIN_CURRENCY) and a building's level (UPGRADE_BUILDING); a quest that reaches
 	/// its target sends its bundle as a reward message (StoryQuestReward, DailyQuestReward). The
 	/// achievements count the same objectives.
@@ -19,9 +20,17 @@ namespace Server.DServer
 			storageKey = "quest";
 		}
 
+		public const string QuestTable = "Data/Quests/quests";
+
+		/// <summary>
+		/// A new player's quests: the story quests of the quest table, and as many of its daily
+		/// quests as the daily quest settings give a day.
+		/// </summary>
 		protected override JObject NewData()
 		{
-			return new JObject { { "story", new JArray() }, { "daily", new JArray() } };
+			JObject quests = JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text);
+			int dailies = ObjectManagerHub.Instance.Static.DailyQuestSettingsInfo.LoadSettings().numDailyQuests;
+			return new JObject { { "story", quests["story"] }, { "daily", new JArray(quests["daily"].Take(dailies)) } };
 		}
 
 		/// <summary>
