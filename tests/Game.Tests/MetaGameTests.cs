@@ -10,6 +10,7 @@ using Common.UI.Dialogs;
 using Common.Util;
 using Newtonsoft.Json.Linq;
 using Server;
+using UIManagement;
 using UnityEngine;
 using Xunit;
 
@@ -65,12 +66,23 @@ namespace Game.Tests
 			return hub.DialogManager.GetDialog(type).transform.Find("Buttons").GetComponentsInChildren<UIButton>();
 		}
 
-		/// <summary>The shop as its village trigger opens it, on its first tab.</summary>
-		static ShopViewModel OpenShop(ObjectManagerHub hub)
+		/// <summary>
+		/// The shop as the village's shop opens it (the player's stored state): its trigger tapped,
+		/// the shop comes up on its daily offer, and the offer's button leads into the shop.
+		/// </summary>
+		static ShopViewModel OpenShop()
 		{
-			GameObject shop = hub.DialogManager.ShowDialog<ShopData, ShopAndState>(DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.Normal, hub.ShopManager.GetShop(1), 0), null);
-			Engine.Run(2);
-			return shop.GetComponent<ShopViewModel>();
+			VillageTests.EnterVillage(false);
+			UIShopTrigger trigger = (UIShopTrigger)VillageTests.AddBuilding("shop", Village.Buildings.BUILDING_IDs.NONE, DIALOG_TYPE.SHOP_DIALOG, typeof(UIShopTrigger));
+			trigger.shopId = 1;
+			Engine.Frame();
+			trigger.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			ShopViewModel shop = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.SHOP_DIALOG).GetComponent<ShopViewModel>();
+			Assert.True(shop.dailyOffer.activeSelf);
+			Assert.False(shop.normal.activeSelf);
+			Click(shop.dailyOffer, "EnterShop");
+			return shop;
 		}
 
 		static UIButton Price(ShopViewModel shop, int slot)
@@ -91,25 +103,29 @@ namespace Game.Tests
 			Ask("message/set", @"{ messages: [
 				{ id: 1, type: 13, attachments: [ { messageType: 1, id: 0, amount: 50 } ], meta_data: { data: {} } },
 				{ id: 2, type: 13, attachments: [ { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } },
-				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } } ] }");
+				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } },
+				{ id: 4, type: 13, attachments: [ { messageType: 6, id: 0, tier: 1, amount: 3 } ], meta_data: { data: {} } } ] }");
 			hub.MessageManager.RequestMessages();
 			Engine.Run(1);
 
 			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
 			Engine.Run(2);
 			MessageViewModel view = mailbox.GetComponent<MessageViewModel>();
-			Assert.Equal(3, view.GetMessages().Count);
+			Assert.Equal(4, view.GetMessages().Count);
 			Assert.True(hub.MessageManager.GetMessages()[1].IsRead());
 
 			Click(view.acceptAllBtn);
 			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 2));
+			// The cubelets (cloth of tier 1) are the item of their type and tier.
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(400, 3));
 			Assert.Single(view.GetMessages());
 
 			Click(view.GetMessages()[3].transform.Find("Delete").GetComponent<UIButton>());
 			Assert.Empty(view.GetMessages());
 			Assert.Empty(Ask("message/getMessageList", null).Value<JArray>("messages"));
 			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.Contains(Ask("item/all", null)["inventory"], slot => slot.Value<int>("itemId") == 400 && slot.Value<int>("quantity") == 3);
 		}
 
 		[Fact]
@@ -159,8 +175,8 @@ namespace Game.Tests
 		{
 			StartGame();
 			Ask("inventory/set", "{ '0': 100 }");
-			ObjectManagerHub hub = StartGame(true);
-			ShopViewModel shop = OpenShop(hub);
+			ShopViewModel shop = OpenShop();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(shop.slotGrid.GetComponentsInChildren<SlotRef>(true), slot => slot.gameObject.activeSelf));
 			Assert.Equal("50 40", Price(shop, 0).GetComponentInChildren<UILabel>().text);
 
@@ -181,10 +197,11 @@ namespace Game.Tests
 		[Fact]
 		public void APurchaseWithMoneyAsksTheBirthDateRefusesAMinorAndAnUnpaidAnswerGrantsNothing()
 		{
-			ObjectManagerHub hub = StartGame();
+			StartGame();
 			// The account the Japanese store's age check applies to.
 			PlayerPrefs.SetString(ToySdk.ToyClient.DeviceAccountKey, "gagnamprod@highrise.cyletix.com");
-			ShopViewModel shop = OpenShop(hub);
+			ShopViewModel shop = OpenShop();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			Click(shop.tabGrid.GetComponentsInChildren<TabRef>()[1]);
 			Assert.True(Price(shop, 2).gameObject.activeInHierarchy);
 
@@ -217,6 +234,30 @@ namespace Game.Tests
 			Click(menu, "Tabs/Settings/Inactive");
 			Click(menu, "Tabs/Settings/Content/PaidCurrencyInfo");
 			Assert.Equal(LocaUtil.Localize("paid_currency_text", "%AMOUNT%", "0"), hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG).GetComponent<PopUpViewModel>().text.text);
+
+			// On a device in Germany, another account confirms the purchase contract before the
+			// store is asked; the store's answer is unpaid all the same.
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			try
+			{
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				System.Globalization.CultureInfo.CurrentCulture.ClearCachedData();
+				PlayerPrefs.SetString(ToySdk.ToyClient.DeviceAccountKey, "hans@example.de");
+				shop = OpenShop();
+				hub = ObjectManagerHub.Instance;
+				Click(shop.tabGrid.GetComponentsInChildren<TabRef>()[1]);
+				Click(Price(shop, 2));
+				Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.PURCHASE_AGREEMENT_DIALOG));
+				Assert.False(hub.StoreManager.IsStorePaymentRunning);
+				Click(PopupButtons(hub, DIALOG_TYPE.PURCHASE_AGREEMENT_DIALOG)[1]);
+				Assert.True(hub.StoreManager.IsStorePaymentRunning);
+				Assert.Equal(0, Ask("inventory/get", null)["currencies"][2].Value<int>("amount"));
+			}
+			finally
+			{
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+				culture.ClearCachedData();
+			}
 		}
 	
 		/// <summary>Runs the commands on the server as another player, then as the player again.</summary>

@@ -20,10 +20,14 @@ namespace Game.Tests
 		static VillageCamera camera;
 
 		/// <summary>Logs in, then creates the village scene's objects.</summary>
-		static void EnterVillage()
+		/// <summary>The village's scene after the login: a new player unless newPlayer is false.</summary>
+		internal static void EnterVillage(bool newPlayer = true)
 		{
 			Engine.Reset();
-			PlayerPrefs.DeleteAll();
+			if (newPlayer)
+			{
+				PlayerPrefs.DeleteAll();
+			}
 			Host.Program.CreateFirstScene();
 			Engine.Run(10);
 			Application.LoadLevel(ObjectManagerHub.VillageScene);
@@ -103,8 +107,8 @@ namespace Game.Tests
 			Engine.Run(3);
 		}
 
-		/// <summary>A building of the scene (or, for NONE, another tap target): its camera position and its trigger.</summary>
-		static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog)
+		/// <summary>A building of the scene (or, for NONE, another tap target): its camera position and its trigger (of the type given).</summary>
+		internal static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog, System.Type triggerType = null)
 		{
 			GameObject position = new GameObject(name);
 			position.transform.parent = camera.cameraPositions.transform;
@@ -116,7 +120,7 @@ namespace Game.Tests
 				triggerObject.AddComponent<Village.UI.BuildingOverviewDataRef>();
 				triggerObject.AddComponent<VisualBuilding>().buildingId = id;
 			}
-			UIDialogTrigger trigger = triggerObject.AddComponent<UIDialogTrigger>();
+			UIDialogTrigger trigger = (UIDialogTrigger)triggerObject.AddComponent(triggerType ?? typeof(UIDialogTrigger));
 			trigger.dialog = dialog;
 			trigger.animate = true;
 			trigger.dialogsToClose = new List<DIALOG_TYPE>();
