@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Common.Util;
@@ -85,7 +86,7 @@ namespace Server.DServer
     /// </summary>
     protected static JArray Ranking(IEnumerable<KeyValuePair<string, int>> scores)
     {
-      return new JArray(System.Linq.Enumerable.Select(scores, (score, i) => new JObject
+      return new JArray(scores.Select((score, i) => new JObject
       {
         { "rank", i + 1 }, { "user_id", score.Key }, { "name", Handler<PlayerHandler>().NicknameOf(score.Key) }, { "score", score.Value }
       }));
