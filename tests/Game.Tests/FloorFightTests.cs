@@ -17,7 +17,7 @@ namespace Game.Tests
 	/// </summary>
 	public class FloorFightTests
 	{
-		static T LevelObject<T>(string name, Vector3 position) where T : Component
+		internal static T LevelObject<T>(string name, Vector3 position) where T : Component
 		{
 			GameObject go = new GameObject(name);
 			go.transform.position = position;
@@ -211,13 +211,15 @@ namespace Game.Tests
 
 			List<Common.EventManagement.MonsterKillEvent> kills = new List<Common.EventManagement.MonsterKillEvent>();
 			Common.EventManagement.Events.Instance.AddListener<Common.EventManagement.MonsterKillEvent>(kills.Add);
+			// The run's loot, drawn by the server from the crypt's loot table, waits for its
+			// droppers: the orc drops its potion.
 			Game.Loot.LootManager loot = ObjectManagerHub.Instance.currentActivity.mLootManager;
-			loot.GetPendingLoot().AddCostume(7);
+			Assert.True(loot.GetPendingLoot().HasItems());
 			Assert.True(orcCombat.TakeDamage(new Damage(10000f, 0f), hero, true, false));
 			Engine.Run(2);
 			Assert.True(orc == null);
 			Assert.Equal("Orc", Assert.Single(kills).Monster.idString);
-			Assert.Equal(new[] { 7 }, loot.GetCollectedLoot().GetLootIds());
+			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 		}
 
 		static TriggerNextWaveCondition Never()
@@ -226,7 +228,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A wave of the encounter, spawning the NPCs named, side by side.</summary>
-		static EnemyWave Wave(EnemyEncounter encounter, string name, params string[] npcs)
+		internal static EnemyWave Wave(EnemyEncounter encounter, string name, params string[] npcs)
 		{
 			EnemyWave wave = LevelObject<EnemyWave>(name, encounter.transform.position);
 			wave.transform.parent = encounter.transform;
@@ -251,11 +253,8 @@ namespace Game.Tests
 			EnemyWave archers = null;
 			GameManager manager = FloorScene.Create(() =>
 			{
-				encounter = LevelObject<EnemyEncounter>("Encounter", FloorScene.SpawnPosition + new Vector3(0f, 0f, 12f));
-				BoxCollider trigger = encounter.gameObject.AddComponent<BoxCollider>();
-				trigger.isTrigger = true;
-				trigger.size = new Vector3(4f, 3f, 4f);
-				orcs = Wave(encounter, "Orcs", "Orc", "Orc");
+				encounter = FloorScene.Encounter("Orc", "Orc");
+				orcs = encounter.GetComponentInChildren<EnemyWave>();
 				orcs.percentOfEnemiesAlive = new TriggerNextWaveCondition { use = true, value = 0.5f };
 				archers = Wave(encounter, "Archers", "GoblinArcher");
 			});
@@ -485,7 +484,6 @@ namespace Game.Tests
 			// A barrel in front of the hero breaks at its swing, leaving its remains and its loot.
 			GameObject barrel = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Breakables/Barrel"), hero.transform.position + hero.transform.forward * 1.5f, Quaternion.identity);
 			Game.Loot.LootManager loot = ObjectManagerHub.Instance.currentActivity.mLootManager;
-			loot.GetPendingLoot().AddCostume(9);
 			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
 			attackButton.SendMessage("OnPress", true);
 			Engine.Frame();
@@ -494,7 +492,7 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.True(barrel == null);
 			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("BarrelBroken"));
-			Assert.Equal(new[] { 9 }, loot.GetCollectedLoot().GetLootIds());
+			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 
 			// Gold on the floor flies to the hero, then into the wallet.
 			GameObject gold = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/GoldPickup"), hero.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);

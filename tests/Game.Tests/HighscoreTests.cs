@@ -1,6 +1,9 @@
 using Common.Dungeon;
 using Common.ObjectManager;
 using Common.UI.Dialogs;
+using Game.Core;
+using Game.Level;
+using Game.NPC;
 using Common.Util;
 using UnityEngine;
 using WorldMap.UI;
@@ -14,16 +17,32 @@ namespace Game.Tests
 	/// </summary>
 	public class HighscoreTests
 	{
-		/// <summary>The crypt entered from the map and its wing ended after three quick kills (score 6).</summary>
-		static void PlayCrypt()
+		/// <summary>
+		/// The crypt entered from the map: on its floor the hero walks into the one encounter and
+		/// fells its three orcs quickly (score 6), which ends the wing; then it leaves by the start
+		/// room's exit for the map.
+		/// </summary>
+		internal static void PlayCrypt()
 		{
 			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
-			DungeonInstance crypt = ObjectManagerHub.Instance.currentActivity.mDungeon;
-			for (int i = 0; i < 3; i++)
+			EnemyEncounter encounter = null;
+			StartRoomExit exit = null;
+			GameManager floor = FloorScene.EnterFloor(() =>
 			{
-				crypt.DungeonStats.OnCaptureMonster();
+				encounter = FloorScene.Encounter("Orc", "Orc", "Orc");
+				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, -10f));
+				exit.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+			}, null);
+			GameObject hero = PlayerExtension.GetPlayerObject(floor);
+			hero.transform.position = encounter.transform.position;
+			Engine.Run(2);
+			foreach (NPCCombatController orc in encounter.GetComponentInChildren<EnemyWave>().NpcControllers)
+			{
+				orc.TakeDamage(new Damage(10000f, 0f), hero, true, false);
 			}
-			crypt.AddHighScore();
+			Engine.Run(2);
+			Assert.True(encounter.finished);
+			hero.transform.position = exit.transform.position;
 			Engine.Run(2);
 		}
 
@@ -39,6 +58,13 @@ namespace Game.Tests
 			WorldMapScene.Create();
 			PlayCrypt();
 			Assert.Equal(3, hub.StarRatings.GetStarRatings(1, 0, 0));
+			// Another player of this server, bob, has played the crypt too, for less.
+			MetaGameTests.AsPlayer("bob-id", hub, () =>
+			{
+				MetaGameTests.Ask("hero/all", null);
+				MetaGameTests.Ask("setplayername/add", "{ userName: 'bob' }");
+				MetaGameTests.Ask("dungeon/highscore", "{ map_id: 0, dungeon_id: 1, wing: 0, score: 4, stars: 2 }");
+			});
 
 			hub = WorldMapScene.Login(false);
 			Assert.True(hub.StarRatings.IsInitialized());
@@ -55,6 +81,10 @@ namespace Game.Tests
 			GameObject first = panel.global.transform.GetChild(2).gameObject;
 			Assert.Equal(new[] { TextUtil.FormatInteger(1), hub.Player.GetId(), TextUtil.FormatInteger(6) }, Labels(first));
 			Assert.Equal(ColorUtil.NGUI_YELLOW, first.GetComponentsInChildren<UILabel>()[1].color);
+			Assert.Equal(new[] { TextUtil.FormatInteger(2), "bob", TextUtil.FormatInteger(4) }, Labels(panel.global.transform.GetChild(3).gameObject));
+			// Bob is no friend of the player: the friends' list has the player alone.
+			Assert.Equal(hub.Player.GetId(), Labels(panel.friends.transform.GetChild(2).gameObject)[1]);
+			Assert.DoesNotContain("bob", Labels(panel.friends.transform.GetChild(3).gameObject));
 		}
 
 		[Fact]
@@ -73,6 +103,8 @@ namespace Game.Tests
 			Assert.Equal("difficulty_0", highscores.header.text);
 			Assert.Equal(TextUtil.FormatInteger(6), highscores.highscoreDisplays[0].score.text);
 			Assert.Equal(hub.Player.GetId(), highscores.highscores.GetComponentInChildren<Common.UI.Elements.HighscoreEntryDisplay>().playerName.text);
+			// The top hero: the first ranked player's best hero, from the heroes the server keeps.
+			Assert.Equal(hub.HeroManager.GetActiveHero().getHeroData().name, highscores.heroDisplays[0].heroName.text);
 
 			WorldMapTests.Click(highscores.difficultyUp);
 			Assert.Equal("difficulty_1", highscores.header.text);

@@ -58,7 +58,7 @@ namespace Game.Tests
 		public void AtStepTenTheVillageAsksForTheNameRefusesAnEmptyAndATakenOneThenLeadsToTheFirstDungeon()
 		{
 			// The tutorial dungeon is behind the player, its fallen hero waiting to be recruited again.
-			VillageTests.EnterVillage(() =>
+			VillageTests.EnterVillage(afterLogin: () =>
 			{
 				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true);
 				ObjectManagerHub.Instance.HeroManager.GetDrafting().StartCreate(null, null);

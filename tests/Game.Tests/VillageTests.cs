@@ -19,11 +19,14 @@ namespace Game.Tests
 	{
 		internal static VillageCamera camera;
 
-		/// <summary>Logs in (then runs afterLogin, if any), then creates the village scene's objects.</summary>
-		internal static void EnterVillage(System.Action afterLogin = null)
+		/// <summary>The village's scene after the login (a new player unless newPlayer is false; afterLogin, if any, runs once logged in).</summary>
+		internal static void EnterVillage(bool newPlayer = true, System.Action afterLogin = null)
 		{
 			Engine.Reset();
-			PlayerPrefs.DeleteAll();
+			if (newPlayer)
+			{
+				PlayerPrefs.DeleteAll();
+			}
 			Host.Program.CreateFirstScene();
 			Engine.Run(10);
 			Application.LoadLevel(ObjectManagerHub.VillageScene);
@@ -115,8 +118,8 @@ namespace Game.Tests
 			Engine.Run(3);
 		}
 
-		/// <summary>A building of the scene (or, for NONE, another tap target): its camera position and its trigger.</summary>
-		internal static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog)
+		/// <summary>A building of the scene (or, for NONE, another tap target): its camera position and its trigger (of the type given).</summary>
+		internal static UIDialogTrigger AddBuilding(string name, BUILDING_IDs id, DIALOG_TYPE dialog, System.Type triggerType = null)
 		{
 			GameObject position = new GameObject(name);
 			position.transform.parent = camera.cameraPositions.transform;
@@ -128,7 +131,7 @@ namespace Game.Tests
 				triggerObject.AddComponent<Village.UI.BuildingOverviewDataRef>();
 				triggerObject.AddComponent<VisualBuilding>().buildingId = id;
 			}
-			UIDialogTrigger trigger = triggerObject.AddComponent<UIDialogTrigger>();
+			UIDialogTrigger trigger = (UIDialogTrigger)triggerObject.AddComponent(triggerType ?? typeof(UIDialogTrigger));
 			trigger.dialog = dialog;
 			trigger.animate = true;
 			trigger.dialogsToClose = new List<DIALOG_TYPE>();

@@ -105,19 +105,25 @@ namespace Game.Tests
 			Assert.False(unlocked.activeSelf);
 			Assert.Equal(1, difficulty.GetDifficulty());
 			Assert.Equal(3, difficulty.legacyPoints.maxValue);
+
+			// The crypt tapped again: its panel opens on the difficulty chosen last.
+			WorldMapScene.Tap(Node(1));
+			Engine.RunFor(2f);
+			Assert.Equal(1, UI().sidePanel.GetComponentInChildren<WorldMapDungeonViewModel>().difficultyInfoRef.GetDifficulty());
 		}
 
 		[Fact]
 		public void ACompletedDungeonUnlocksTheNextWhichTheMapPlaysAlongThePathOnReturn()
 		{
-			WorldMapScene.Login();
+			ObjectManagerHub hub = WorldMapScene.Login();
 			WorldMapScene.Create();
-			Click(OpenArea().enterButton);
-			ObjectManagerHub.Instance.currentActivity.mDungeon.AddHighScore();
-			Engine.Run(2);
+			HighscoreTests.PlayCrypt();
+			// Its score (6) opens the crypt's tough difficulty (unlock score 3).
+			Assert.True(hub.DungeonManager.IsUnlockedDifficulty(1, ((DungeonBlueprint)hub.Static.DungeonFactory.GetBlueprint(1)).difficultyLevels[1]));
 
-			// The unlock waits for the loading screen, then plays with the map's input locked.
-			WorldMapCamera map = WorldMapScene.Return();
+			// Back on the map, the unlock waits for the loading screen, then plays with the map's
+			// input locked.
+			WorldMapCamera map = WorldMapScene.Create();
 			Assert.False(UI().inputBlocker.activeSelf);
 			LoadingScreen.SetVisible(false);
 			Engine.Run(2);

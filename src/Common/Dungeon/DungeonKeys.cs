@@ -10,6 +10,8 @@ namespace Common.Dungeon {
 	public class DungeonKeyConfig {
 		public int replenish_time;
 		public int price;
+		/// <summary>The keys a new player holds, and the most the refill brings.</summary>
+		public int max;
 	}
 
 	public class DungeonKeys : ObjectWithDispatcher {
@@ -145,7 +147,7 @@ namespace Common.Dungeon {
 		private void RequestUpdateKeysServerReply(JObject reply)
 		{
 			var task = reply.Value<int>(JsonConstants.TASK_ID);
-			var isSuccess = reply != null;
+			var isSuccess = ObjectManagerHub.Instance.HeroManager.GetOverlayStackView().IsSuccessfulNetworkReply(task);
 
 			DungeonKeysRestoreChangedReply(reply);
 			ObjectManagerHub.Instance.DungeonManager.ApplyDungeonList(reply);

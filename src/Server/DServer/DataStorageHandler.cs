@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Common.Util;
@@ -70,6 +71,25 @@ namespace Server.DServer
     protected virtual JObject NewData()
     {
       return null;
+    }
+
+    /// <summary>Another player's document as stored; null for none.</summary>
+    protected JObject Stored(string playerId)
+    {
+      string stored = ReadPreference(playerId);
+      return string.IsNullOrEmpty(stored) ? null : JObject.Parse(stored);
+    }
+
+    /// <summary>
+    /// Highscore entries of the players' scores in the order given: ranked from 1 and named by
+    /// their nicknames.
+    /// </summary>
+    protected static JArray Ranking(IEnumerable<KeyValuePair<string, int>> scores)
+    {
+      return new JArray(scores.Select((score, i) => new JObject
+      {
+        { "rank", i + 1 }, { "user_id", score.Key }, { "name", Handler<PlayerHandler>().NicknameOf(score.Key) }, { "score", score.Value }
+      }));
     }
 
     public override void Load(string gameId)

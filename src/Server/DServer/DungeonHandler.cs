@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Common.Dungeon;
@@ -17,9 +18,6 @@ namespace Server.DServer
 	/// </summary>
 	public class DungeonHandler : DataStorageHandler
 	{
-		/// <summary>The keys a new player holds, and the most the refill brings.</summary>
-		public const int StartingKeys = 5;
-
 		private const string ResultsKey = "results";
 		private const string RefillStartKey = "refill_start";
 
@@ -54,11 +52,13 @@ namespace Server.DServer
 				}
 				maps[map.id.ToString()] = infos;
 			}
+			// A new player holds the most keys the refill brings.
+			int keys = ObjectManagerHub.Instance.Static.PlayerSettings.DungeonKeys.max;
 			return new JObject
 			{
 				{ DungeonManager.DungeonsKey, maps },
 				{ ResultsKey, new JArray() },
-				{ JsonConstants.DUNGEON_KEYS, new JObject { { JsonConstants.DUNGEON_KEY_AMOUNT, StartingKeys }, { JsonConstants.DUNGEON_KEY_MAX, StartingKeys }, { RefillStartKey, Now() } } }
+				{ JsonConstants.DUNGEON_KEYS, new JObject { { JsonConstants.DUNGEON_KEY_AMOUNT, keys }, { JsonConstants.DUNGEON_KEY_MAX, keys }, { RefillStartKey, Now() } } }
 			};
 		}
 
@@ -172,7 +172,7 @@ namespace Server.DServer
 		/// <summary>
 		/// A wing's result: its best stars and score are kept, the dungeon's best score and its
 		/// stars over the wings follow, and once every wing of the dungeon has stars its next
-		/// dungeons open. Answers the dungeons.
+		/// dungeons open; harder difficulties open by their unlock score. Answers the dungeons.
 		/// </summary>
 		private JObject AddResult(JObject result)
 		{
@@ -201,27 +201,49 @@ namespace Server.DServer
 					Info(mapId, next)["unlocked"] = true;
 				}
 			}
+			// A dungeon's harder difficulties open on their maps once the best scores of the
+			// dungeons with a star add up to their unlock score.
+			int total = ((JObject)Data[DungeonManager.DungeonsKey]).Properties().SelectMany(map => map.Value).Where(i => i.Value<int>("star_rating") > 0).Sum(i => i.Value<int>("highscore"));
+			foreach (DungeonBlueprint dungeon in ObjectManagerHub.Instance.Static.DungeonFactory.GetBlueprints())
+			{
+				foreach (DungeonDifficultyLevel level in dungeon.difficultyLevels.Skip(1).Where(l => total >= l.unlockScore))
+				{
+					JToken harder = Data[DungeonManager.DungeonsKey][level.id.ToString()]?.FirstOrDefault(i => i.Value<int>("id") == dungeon.id);
+					if (harder != null)
+					{
+						harder["unlocked"] = true;
+					}
+				}
+			}
 			return Dungeons();
 		}
 
 		/// <summary>
 		/// The highscores of a dungeon at a difficulty, or of all dungeons at it (their best scores
-		/// added): the player's as the one entry of the global and the friends' list, as this
-		/// server keeps only its player's results; none when the list asked for starts past it.
+		/// added), from the rank asked for: over the players this server keeps (global) and over
+		/// the player and the player's friends; the top heroes are the ranked players' best heroes.
 		/// </summary>
 		private JObject Highscores(JObject param)
 		{
+			JArray global = Highscores(Handler<HeroHandler>().Players(), param);
+			JArray friends = Highscores(Handler<PlayerHandler>().Friends().Append(userId), param);
+			return new JObject { { "global", global }, { "friends", friends }, { "top_heroes", TopHeroes(global) }, { "friends_top_heroes", TopHeroes(friends) } };
+		}
+
+		private JArray Highscores(IEnumerable<string> players, JObject param)
+		{
 			int mapId = param.Value<int>("difficulty");
 			int? dungeonId = param.Value<int?>(DungeonManager.DungeonIdKey);
-			int score = Data[ResultsKey].Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && (dungeonId == null || r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId))
-				.GroupBy(r => r.Value<int>(DungeonManager.DungeonIdKey)).Sum(g => g.Max(r => r.Value<int>("score")));
-			JArray entries = new JArray();
-			if (score > 0 && param.Value<int?>("from").GetValueOrDefault() < 1)
-			{
-				entries.Add(new JObject { { "rank", 1 }, { "user_id", userId }, { "name", userId }, { "score", score } });
-			}
-			// The results keep no hero, so there are no top heroes to name.
-			return new JObject { { "global", entries }, { "friends", entries.DeepClone() }, { "top_heroes", new JArray() }, { "friends_top_heroes", new JArray() } };
+			var scores = players.Distinct().Select(p => new KeyValuePair<string, int>(p, ((p == userId ? Data : Stored(p))?[ResultsKey] ?? new JArray())
+				.Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && (dungeonId == null || r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId))
+				.GroupBy(r => r.Value<int>(DungeonManager.DungeonIdKey)).Sum(g => g.Max(r => r.Value<int>("score")))));
+			return new JArray(Ranking(scores.Where(s => s.Value > 0).OrderByDescending(s => s.Value)).Skip(param.Value<int?>("from").GetValueOrDefault()));
+		}
+
+		private static JArray TopHeroes(JArray ranking)
+		{
+			return new JArray(ranking.Select(entry => Handler<HeroHandler>().TopHero(entry.Value<string>("user_id"))).Where(hero => hero != null)
+				.Select(hero => JObject.FromObject(hero, JSONUtil.AllowIntegerEnumSerializer)));
 		}
 	}
 }

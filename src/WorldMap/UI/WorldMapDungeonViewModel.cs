@@ -97,6 +97,7 @@ namespace WorldMap.UI
             // Page index and difficulty index are the same, because the entries are built in
             // difficultyLevels order.
             currentDifficultyLevel = e.Index;
+            ObjectManagerHub.Instance.DungeonManager.WorldMapDifficultyClick(currentDifficultyLevel);
 
             ProcessDungeonInfo();
         }
@@ -177,7 +178,7 @@ namespace WorldMap.UI
             {
             	// Enough total highest 1-star score for this level means only the boss lock
             	// remains; otherwise the score requirement is not met.
-            	if(ObjectManagerHub.Instance.DungeonManager.GetTotalStarRating() >= difficultyLevels[currentDifficultyLevel].unlockScore)
+            	if(ObjectManagerHub.Instance.DungeonManager.GetTotalHighest1StarScore() >= difficultyLevels[currentDifficultyLevel].unlockScore)
                     PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_BOSS_LOCKED_DESC", null);
             	else
             		PopUpUtil.ShowPopUp("DUNGEON_NOT_ACCESSIBLE_TITLE", "DUNGEONS_UNABLE_TO_ENTER_DIFFICULTY_LOCKED_DESC", null);
@@ -202,6 +203,8 @@ namespace WorldMap.UI
         public void OnHistoryBack()
         {
             GoBack();
+            // An empty history entry is added after zooming out.
+            this.AddHistory("");
         }
     }
 }
