@@ -26,14 +26,7 @@ namespace Game.Tests
 			Assert.Same(skills.GetBlueprint(1), skills.GetBlueprint("power_strike"));
 			Assert.Equal(10f, System.Convert.ToSingle(((SkillDescription)skills.GetBlueprint("toughness")).levels[0].additionalParams["armor"]));
 			Assert.True(skills.IsUnlocked(1));
-		}
-
-		[Fact]
-		public void UnknownIdOrIdStringGivesNull()
-		{
-			SkillInfo skills = new SkillInfo();
-			skills.LoadBlueprint();
-
+			// An unknown id or idString gives null.
 			Assert.Null(skills.GetBlueprint(999));
 			Assert.Null(skills.GetBlueprint("no_such_skill"));
 			Assert.False(skills.IsUnlocked(999));

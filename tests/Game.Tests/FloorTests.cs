@@ -182,7 +182,7 @@ namespace Game.Tests
 				armed = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
 				armed.getHeroData().traits = new[] { new HeroTraitData { id = 3, unlocked = true } };
 				armed.Equip((EquipableItem)ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.First(slot => slot.GetItem() is EquipableItem).GetItem(), ITEM_SLOT.RIGHTHAND, false);
-				crate = LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
+				crate = FloorFightTests.LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
 				crate.AddComponent<SphereCollider>();
 				target = crate.GetComponent<Destructable>();
 				target.Hitpoints = 1000;
@@ -291,7 +291,7 @@ namespace Game.Tests
 			{
 				// The hero has unlocked its fire trait (+15% fire damage).
 				ObjectManagerHub.Instance.HeroManager.GetActiveHero().getHeroData().traits = new[] { new HeroTraitData { id = 4, unlocked = true } };
-				crate = LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f));
+				crate = FloorFightTests.LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f));
 				crate.gameObject.AddComponent<SphereCollider>();
 				crate.Hitpoints = 1000;
 			});
@@ -350,7 +350,7 @@ namespace Game.Tests
 			GameManager manager = FloorScene.Create();
 			PlayerCombatController combat = PlayerExtension.GetPlayerCombatController(manager);
 			float damage = combat.DamageOutMultiplier, regen = combat.HealthRegen, health = combat.MaxHitpoints;
-			PowerUp powerUp = LevelObject<TextMesh>("PowerUp", FloorScene.SpawnPosition + new Vector3(6f, 0f, 0f)).gameObject.AddComponent<PowerUp>();
+			PowerUp powerUp = FloorFightTests.LevelObject<TextMesh>("PowerUp", FloorScene.SpawnPosition + new Vector3(6f, 0f, 0f)).gameObject.AddComponent<PowerUp>();
 			Trigger(powerUp);
 			Engine.Frame();
 			string stat = powerUp.GetComponent<TextMesh>().text;
@@ -473,13 +473,6 @@ namespace Game.Tests
 			Assert.True(combat.Hitpoints < full);
 		}
 
-		static T LevelObject<T>(string name, Vector3 position) where T : Component
-		{
-			GameObject go = new GameObject(name);
-			go.transform.position = position;
-			return go.AddComponent<T>();
-		}
-
 		static BoxCollider Trigger(Component at)
 		{
 			BoxCollider box = at.gameObject.AddComponent<BoxCollider>();
@@ -500,24 +493,24 @@ namespace Game.Tests
 				cutscene = cutsceneObject.AddComponent<InGameCutscene>();
 				cutscene.tween = cutsceneObject.AddComponent<TweenTransform>();
 				cutscene.tween.enabled = false;
-				cutscene.cameraTarget = LevelObject<Transform>("BossView", new Vector3(0f, 10f, 40f));
-				cutscene.playerTarget = LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 3f));
+				cutscene.cameraTarget = FloorFightTests.LevelObject<Transform>("BossView", new Vector3(0f, 10f, 40f));
+				cutscene.playerTarget = FloorFightTests.LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 3f));
 				gate = new GameObject("Gate");
 				ToggleBehaviour openGate = gate.AddComponent<ToggleBehaviour>();
 				openGate.activateObjects = new GameObject[0];
 				openGate.deactivateObjects = new[] { gate };
 				cutscene.onFinished = new[] { new BehaviourMapping { obj = openGate, state = BehaviourState.ACTION } };
 
-				ToggleBehaviour showCutscene = LevelObject<ToggleBehaviour>("ShowCutscene", Vector3.zero);
+				ToggleBehaviour showCutscene = FloorFightTests.LevelObject<ToggleBehaviour>("ShowCutscene", Vector3.zero);
 				showCutscene.activateObjects = new[] { cutscene.gameObject };
 				showCutscene.deactivateObjects = new GameObject[0];
-				PlayerTrigger walkIn = LevelObject<PlayerTrigger>("CutsceneTrigger", FloorScene.SpawnPosition);
+				PlayerTrigger walkIn = FloorFightTests.LevelObject<PlayerTrigger>("CutsceneTrigger", FloorScene.SpawnPosition);
 				Trigger(walkIn);
 				walkIn.triggerMapping = new[] { new BehaviourMapping { obj = showCutscene, state = BehaviourState.ACTION } };
 
 				GameObject exits = new GameObject("Exits");
 				exits.tag = Tags.LevelTransitions;
-				LevelTransition exit = LevelObject<LevelTransition>("Exit", new Vector3(0f, 0f, 60f));
+				LevelTransition exit = FloorFightTests.LevelObject<LevelTransition>("Exit", new Vector3(0f, 0f, 60f));
 				exit.transform.parent = exits.transform;
 				exit.scene = "Floor2";
 				Trigger(exit);
@@ -569,8 +562,8 @@ namespace Game.Tests
 				{
 					new MovePlayerBehaviour.AnimationNode
 					{
-						target = LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 4f)),
-						camTarget = LevelObject<Transform>("GateView", new Vector3(0f, 10f, 30f)),
+						target = FloorFightTests.LevelObject<Transform>("Stand", FloorScene.SpawnPosition + new Vector3(0f, 0f, 4f)),
+						camTarget = FloorFightTests.LevelObject<Transform>("GateView", new Vector3(0f, 10f, 30f)),
 						triggers = new[] { new BehaviourMapping { obj = openGate, state = BehaviourState.ACTION } }
 					}
 				};
@@ -623,10 +616,10 @@ namespace Game.Tests
 				tour.camTweener = tourObject.AddComponent<TweenTransform>();
 				tour.camTweener.enabled = false;
 				tour.startRoomTeleporter = teleporters.transform;
-				tour.bossGateTarget = LevelObject<Transform>("BossGateView", FloorScene.SpawnPosition + new Vector3(0f, 0f, 15f));
-				tour.dungeonVendor = LevelObject<Transform>("VendorView", FloorScene.SpawnPosition + new Vector3(8f, 0f, 8f));
-				tour.exitTarget = LevelObject<Transform>("ExitView", FloorScene.SpawnPosition + new Vector3(0f, 0f, -8f));
-				tour.vendorSpeechBubbleFeeder = LevelObject<SpeechBubbleFeeder>("Vendor", Vector3.zero);
+				tour.bossGateTarget = FloorFightTests.LevelObject<Transform>("BossGateView", FloorScene.SpawnPosition + new Vector3(0f, 0f, 15f));
+				tour.dungeonVendor = FloorFightTests.LevelObject<Transform>("VendorView", FloorScene.SpawnPosition + new Vector3(8f, 0f, 8f));
+				tour.exitTarget = FloorFightTests.LevelObject<Transform>("ExitView", FloorScene.SpawnPosition + new Vector3(0f, 0f, -8f));
+				tour.vendorSpeechBubbleFeeder = FloorFightTests.LevelObject<SpeechBubbleFeeder>("Vendor", Vector3.zero);
 				tour.vendorSpeechBubbleFeeder.controller = tour.vendorSpeechBubbleFeeder.gameObject.AddComponent<SpeechBubbleController>();
 				tour.startDelay = tour.waitTeleporterSecs = tour.waitBossGateSecs = 0.5f;
 				tourObject.SetActive(true);
@@ -668,7 +661,7 @@ namespace Game.Tests
 			BossWingTransition wingDoorway = null;
 			GameManager manager = FloorScene.Create(() =>
 			{
-				exit = LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, 10f));
+				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, 10f));
 				Trigger(exit);
 				GameObject gate = new GameObject("BossGate");
 				gate.SetActive(false);
@@ -677,12 +670,12 @@ namespace Game.Tests
 				gate.SetActive(true);
 				// Before the boss wing opens, the way to its gate is clear.
 				wingWall = new GameObject("WingWall");
-				ToggleBehaviour removeWall = LevelObject<ToggleBehaviour>("RemoveWall", Vector3.zero);
+				ToggleBehaviour removeWall = FloorFightTests.LevelObject<ToggleBehaviour>("RemoveWall", Vector3.zero);
 				removeWall.activateObjects = new GameObject[0];
 				removeWall.deactivateObjects = new[] { wingWall };
-				BossWingUnlockedTrigger wingTrigger = LevelObject<BossWingUnlockedTrigger>("BossWingTrigger", Vector3.zero);
+				BossWingUnlockedTrigger wingTrigger = FloorFightTests.LevelObject<BossWingUnlockedTrigger>("BossWingTrigger", Vector3.zero);
 				wingTrigger.openedMappings = new[] { new BehaviourMapping { obj = removeWall, state = BehaviourState.ACTION } };
-				wingDoorway = LevelObject<BossWingTransition>("BossWingDoorway", new Vector3(0f, 0f, 40f));
+				wingDoorway = FloorFightTests.LevelObject<BossWingTransition>("BossWingDoorway", new Vector3(0f, 0f, 40f));
 				Trigger(wingDoorway);
 			});
 			Engine.Frame();
@@ -692,7 +685,7 @@ namespace Game.Tests
 			// The boss wing's door swings into its doorway: the camera circles the hero once.
 			CameraControl camera = ObjectManagerHub.Instance.CameraControl;
 			camera.fRotationSpeed = 180f;
-			GameObject door = LevelObject<Rigidbody>("WingDoor", wingDoorway.transform.position + new Vector3(5f, 0f, 0f)).gameObject;
+			GameObject door = FloorFightTests.LevelObject<Rigidbody>("WingDoor", wingDoorway.transform.position + new Vector3(5f, 0f, 0f)).gameObject;
 			door.tag = "WINGDOOR";
 			door.AddComponent<BoxCollider>();
 			door.transform.position = wingDoorway.transform.position;

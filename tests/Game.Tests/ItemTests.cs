@@ -334,6 +334,9 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = NewPlayer("");
 			int gold = Gold();
+			GameObject goldMeter = new GameObject("GoldMeter");
+			goldMeter.transform.position = new Vector3(3f, 0f, 0f);
+			hub.DialogManager.RegisterPosition(UIPositions.Positions.GOLD, goldMeter.transform);
 			GameObject dialog = Claim(hub, MessageUtil.MessageType.ArenaRankReward, DIALOG_TYPE.GENERIC_PICKUP_UI);
 			Engine.RunFor(1f);
 			Assert.True(dialog.transform.Find("Tap").gameObject.activeSelf);
@@ -343,11 +346,17 @@ namespace Game.Tests
 			Engine.RunFor(4.5f);
 			Assert.Equal(GenericPickupViewModel.State.TapToRewards, dialog.GetComponent<GenericPickupViewModel>().stateMachine.GetCurrentState());
 			Assert.Equal(gold, Gold());
+			Transform flights = hub.DialogManager.GetHudSecondary().transform;
+			Assert.Empty(flights.GetComponentsInChildren<CurrencyUnit>(true));
 
 			Click(dialog.transform.Find("Tap"));
 			Assert.Equal(gold + 50, Gold());
 			Assert.Equal(2, Count(330));
-			Engine.RunFor(2f);
+			// The gold flies in to its meter, one unit for each coin, well before their lifespan runs out.
+			Assert.Equal(50, flights.GetComponentsInChildren<CurrencyUnit>().Length);
+			Engine.RunFor(3f);
+			Assert.Empty(flights.GetComponentsInChildren<CurrencyUnit>(true));
+			Assert.Empty(flights.GetComponentsInChildren<CurrencyCollectAnimation>(true));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_PICKUP_UI));
 		}
 	}

@@ -54,18 +54,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStartBringsUpTheHubAndTheDummyServerAndLogsTheDeviceIn()
-		{
-			Recorder log = StartGame();
-			Engine.Run(10);
-			Logger.Strategy = new DefaultLoggerStrategy();
-
-			Assert.NotNull(ObjectManagerHub.Instance);
-			Assert.True(GameServer.IsReady);
-			Assert.Contains("[DeviceLogin] Login has succeeded.", log.Lines);
-		}
-
-		[Fact]
 		public void AFailedDeviceLoginShowsTheErrorPopupAndThenTheLoginScreen()
 		{
 			StartGame();

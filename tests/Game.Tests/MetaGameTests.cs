@@ -2,8 +2,6 @@ using Common.Item;
 using Common.ObjectManager;
 using Common.Quest;
 using Common.Dungeon;
-using Game.Core;
-using Game.Level;
 using Common.Shop;
 using Common.UI;
 using Common.UI.Dialogs;
@@ -334,24 +332,6 @@ namespace Game.Tests
 			Assert.False(menu.transform.Find("Tabs/Social/Content/Network").gameObject.activeSelf);
 		}
 	
-		/// <summary>A dungeon floor as its scene holds it (FloorScene), entered by the logged-in player.</summary>
-		static void EnterFloor()
-		{
-			DungeonInstance.Create(1, 0).StartDungeon();
-			LoadingScreen.Show("Dungeon", null, LoadingScreen.Mode.Full);
-			new GameObject("PlayerSpawn");
-			FloorParams floorParams = new GameObject("FloorParams").AddComponent<FloorParams>();
-			floorParams.dungeonPackNames = new[] { "Crypt" };
-			GameObject scene = new GameObject("GameManager");
-			scene.SetActive(false);
-			GameManager manager = scene.AddComponent<GameManager>();
-			manager.cameraPrefab = Resources.Load<GameObject>("Prefabs/GameCamera");
-			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
-			manager.floorParams = floorParams;
-			scene.SetActive(true);
-			Engine.Run(2);
-		}
-
 		[Fact]
 		public void QuestsComeFromTheServerCountTheGamesEventsAndShowTheirRewardsAndNewQuestsInTheDungeon()
 		{
@@ -366,7 +346,8 @@ namespace Game.Tests
 			QuestInstance quest = hub.QuestList.GetQuestsByType(QuestType.Story)[0];
 			Assert.True(quest.IsNew);
 
-			EnterFloor();
+			DungeonInstance.Create(1, 0).StartDungeon();
+			FloorScene.EnterFloor();
 			GameObject rewards = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_REWARDS_DIALOG);
 			Click(rewards.GetComponentInChildren<MessageReference>().transform, "Claim");
 			// The skulls claimed count for the quest on the game's side, and on the server's,
@@ -443,31 +424,6 @@ namespace Game.Tests
 			MATSDK.MATBinding.MeasuredEvents.Clear();
 			hub.TutorialManager.TrackFunnelEvent(Common.Tracking.Funnel.First_Castle, Common.Tracking.FunnelEvent.library_closed);
 			Assert.Equal(new[] { Common.Tracking.TrackerUtil.BuildEventKey(Common.Tracking.FunnelEvent.library_closed) }, MATSDK.MATBinding.MeasuredEvents);
-		}
-
-		[Fact]
-		public void CurrencyCollectedOnThePickupScreenFliesInToItsMeter()
-		{
-			ObjectManagerHub hub = StartGame();
-			GameObject goldMeter = new GameObject("GoldMeter");
-			goldMeter.transform.position = new Vector3(3f, 0f, 0f);
-			hub.DialogManager.RegisterPosition(Common.UI.Elements.UIPositions.Positions.GOLD, goldMeter.transform);
-			Common.Material.Loot loot = new Common.Material.Loot();
-			loot.GetCurrencies().Add(new Common.Material.Currency(CURRENCY_IDs.GOLD, 5));
-			GameObject dialog = BundleUtil.ShowGenericPickup("primary", "secondary", new GameObject("Emblem"), loot, false);
-			Engine.RunFor(1f);
-			Click(dialog, "Tap");
-			Engine.RunFor(4.5f);
-			Transform flights = hub.DialogManager.GetHudSecondary().transform;
-			Assert.Empty(flights.GetComponentsInChildren<Common.UI.Elements.CurrencyUnit>(true));
-
-			Click(dialog, "Tap");
-			Assert.Equal(5, flights.GetComponentsInChildren<Common.UI.Elements.CurrencyUnit>().Length);
-			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
-			// They reach the meter well before their lifespan runs out.
-			Engine.RunFor(3f);
-			Assert.Empty(flights.GetComponentsInChildren<Common.UI.Elements.CurrencyUnit>(true));
-			Assert.Empty(flights.GetComponentsInChildren<Common.UI.Elements.CurrencyCollectAnimation>(true));
 		}
 
 		[Fact]

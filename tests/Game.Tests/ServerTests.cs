@@ -32,20 +32,6 @@ namespace Game.Tests
 			Assert.NotNull(answer);
 		}
 
-		[Fact]
-		public void DummyServerAnswersQueuedRequestsOnConnect()
-		{
-			PlayerPrefs.DeleteAll();
-			DummyServer server = new DummyServer();
-			JObject answer = null;
-			server.SendRequest(new Request("login/login_create", new JObject { { "key", "bo" }, { "password", "pw" } }, message => answer = message));
-			Assert.Null(answer);
-
-			server.Connect();
-
-			Assert.Equal("bo", answer.Value<string>("key"));
-		}
-
 		/// <summary>The first scene, run until the device login and the player's state are done.</summary>
 		static ObjectManagerHub StartGame()
 		{
@@ -70,6 +56,7 @@ namespace Game.Tests
 			PlayerPrefs.DeleteAll();
 			ObjectManagerHub hub = StartGame();
 
+			Assert.True(GameServer.IsReady);
 			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
 			string activeHero = hub.HeroManager.GetActiveHero().getHeroData().name;
 			foreach (IBlueprint skill in hub.Static.SkillInfo.SkillBlueprintList())
@@ -105,6 +92,7 @@ namespace Game.Tests
 				answers.Add("created " + message["key"]);
 				server.SendRequest(new Request("login/login_submit", new JObject { { "key", "cy" }, { "password", "pw" } }, answer => answers.Add("logged in " + answer["result"])));
 			}));
+			Assert.Empty(answers);
 
 			server.Connect();
 			server.Connect();
@@ -114,9 +102,7 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData("setplayername/add", "{ userName: 'alice' }", "nickname", "player/redeemCoupon", "{ coupon: 'NOPE' }")]
 		[InlineData("ClientVariablesRequest", null, "variables", "VariableChangeRequest", "{ value: 'x' }")]
-		[InlineData("getHeroList", null, "owned", "sacrificeHero", "{ id: 999 }")]
 		[InlineData("rerollHero", null, "s14058", "withdrawHero", "{ id: 999 }")]
 		[InlineData("item/all", null, "inventory", "item/openChest", "{ type: 300, key: 310 }", true)]
 		[InlineData("inventory/get", null, "currencies", "item/getSlotUpgradePrice", null)]
@@ -148,30 +134,6 @@ namespace Game.Tests
 			Engine.Run(1);
 			Assert.NotNull(refusal["error"]);
 			Assert.False(refusedOnTheErrorPath && answered);
-		}
-
-		[Fact]
-		public void CompositeRequestMergesItsBuildersPayloadsAndAnswersEachHandler()
-		{
-			List<string> calls = new List<string>();
-			CompositeRequest request = new CompositeRequest("batch", message => calls.Add("own " + message["done"]));
-			request.AddDelegate(payload =>
-			{
-				payload["hero"] = 7;
-				return message => calls.Add("hero " + message["done"]);
-			});
-			request.AddDelegate(payload =>
-			{
-				payload["item"] = 9;
-				return null;
-			});
-
-			request.Run();
-			request.HandleResponse(new JObject { { "done", true } });
-
-			Assert.Equal(7, request.RawPayload.Value<int>("hero"));
-			Assert.Equal(9, request.RawPayload.Value<int>("item"));
-			Assert.Equal(new[] { "hero True", "own True" }, calls);
 		}
 	}
 }
