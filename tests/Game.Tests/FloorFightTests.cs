@@ -408,7 +408,8 @@ namespace Game.Tests
 			AssertInOrder(Fight("Reaper", 12f), typeof(MeleeAttack), typeof(RangedAttack), typeof(ReaperTeleportAttack), typeof(MeleeAttack));
 
 			// The phase shifter blinks out: shifted, it is slowed, does not attack and hurts what
-			// stands close, until the shift ends.
+			// stands close, until the shift ends. Its wander is drawn from the seed.
+			Random.InitState(7);
 			NPCCombatController shifter = Dummy("PhaseShifter", FloorScene.SpawnPosition + new Vector3(0f, 0f, 2f));
 			List<Common.EventManagement.BUFF_EVENT_TYPE> shifts = new List<Common.EventManagement.BUFF_EVENT_TYPE>();
 			shifter.CharController.GetBuffController().Dispatcher.AddListener<Common.EventManagement.BuffEvent>(e => shifts.Add(e.type));
