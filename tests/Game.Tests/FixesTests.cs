@@ -1,13 +1,17 @@
 using Common.EventManagement;
 using Common.Item;
 using Common.ObjectManager;
+using Game.Core;
 using UnityEngine;
+using Village.Buildings;
 using Xunit;
 
 namespace Game.Tests
 {
 	/// <summary>
-	/// The player's level, from the level table.
+	/// Mends of the first round: unset obscured bonuses, the restored building and level tables
+	/// (a currency message paying once: the mailbox test; a revived hero protected: the floor's
+	/// revive test).
 	/// </summary>
 	public class FixesTests
 	{
@@ -16,6 +20,28 @@ namespace Game.Tests
 			Engine.Reset();
 			PlayerPrefs.DeleteAll();
 			return new GameObject("Hub").AddComponent<ObjectManagerHub>();
+		}
+
+		[Fact]
+		public void AHitByAHeroWhoseBonusesWereNeverSetIsScaledByTheirPlainDefault()
+		{
+			StartHub();
+			PlayerCombatController hero = new GameObject("Hero").AddComponent<PlayerCombatController>();
+			Damage hit = new Damage(50f, 0.5f);
+
+			hero.ModifyDamage(hit);
+
+			Assert.Equal(0f, hit.value);
+		}
+
+		[Fact]
+		public void TheVillageBuildingsComeFromTheirTable()
+		{
+			ObjectManagerHub hub = StartHub();
+			Building keep = hub.BuildingManager.GetBuilding(BUILDING_IDs.KEEP);
+
+			Assert.Equal(1, hub.BuildingManager.VillageLevel());
+			Assert.Equal(4, (int)keep.GetCurrentLevel().value);
 		}
 
 		[Fact]
