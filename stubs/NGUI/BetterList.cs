@@ -6,8 +6,6 @@ using System.Collections.Generic;
 [Serializable]
 public class BetterList<T> : IEnumerable<T>
 {
-	public delegate int CompareFunc(T left, T right);
-
 	public T[] buffer;
 
 	public int size;
@@ -41,11 +39,6 @@ public class BetterList<T> : IEnumerable<T>
 		buffer = grown;
 	}
 
-	public void Clear()
-	{
-		size = 0;
-	}
-
 	public void Add(T item)
 	{
 		if (buffer == null || size == buffer.Length)
@@ -53,24 +46,6 @@ public class BetterList<T> : IEnumerable<T>
 			AllocateMore();
 		}
 		buffer[size++] = item;
-	}
-
-	public void Insert(int index, T item)
-	{
-		if (buffer == null || size == buffer.Length)
-		{
-			AllocateMore();
-		}
-		if (index > -1 && index < size)
-		{
-			Array.Copy(buffer, index, buffer, index + 1, size - index);
-			buffer[index] = item;
-			size++;
-		}
-		else
-		{
-			Add(item);
-		}
 	}
 
 	public bool Contains(T item)
@@ -115,34 +90,5 @@ public class BetterList<T> : IEnumerable<T>
 		size--;
 		Array.Copy(buffer, index + 1, buffer, index, size - index);
 		buffer[size] = default(T);
-	}
-
-	public T[] ToArray()
-	{
-		T[] result = new T[size];
-		if (size > 0)
-		{
-			Array.Copy(buffer, result, size);
-		}
-		return result;
-	}
-
-	public void Sort(CompareFunc comparer)
-	{
-		if (size > 1)
-		{
-			// A stable insertion sort, as NGUI's keeps equal items in order.
-			for (int i = 1; i < size; i++)
-			{
-				T item = buffer[i];
-				int j = i - 1;
-				while (j >= 0 && comparer(buffer[j], item) > 0)
-				{
-					buffer[j + 1] = buffer[j];
-					j--;
-				}
-				buffer[j + 1] = item;
-			}
-		}
 	}
 }

@@ -24,17 +24,6 @@ public class EventDelegate
 		{
 		}
 
-		public Parameter(UnityEngine.Object obj, string field)
-		{
-			this.obj = obj;
-			this.field = field;
-		}
-
-		public Parameter(object val)
-		{
-			mValue = val;
-		}
-
 		/// <summary>The value set on the parameter, or else the named field or property of obj.</summary>
 		public object value
 		{
@@ -65,18 +54,6 @@ public class EventDelegate
 			set
 			{
 				mValue = value;
-			}
-		}
-
-		public Type type
-		{
-			get
-			{
-				if (mValue != null)
-				{
-					return mValue.GetType();
-				}
-				return obj == null ? typeof(void) : obj.GetType();
 			}
 		}
 	}
@@ -398,15 +375,6 @@ public class EventDelegate
 		list.Clear();
 		list.Add(del);
 		return del;
-	}
-
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list != null)
-		{
-			list.Clear();
-			list.Add(del);
-		}
 	}
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)

@@ -43,11 +43,6 @@ public class HUDText : MonoBehaviour
 
 	float mAlphaTint = 1f;
 
-	public bool isVisible
-	{
-		get { return mList.Count != 0; }
-	}
-
 	static int Comparison(Entry a, Entry b)
 	{
 		return a.movementStart.CompareTo(b.movementStart);
@@ -87,11 +82,6 @@ public class HUDText : MonoBehaviour
 		mList.Remove(ent);
 		mUnused.Add(ent);
 		NGUITools.SetActive(ent.label.gameObject, false);
-	}
-
-	public void Add(object obj, Color c, float stayDuration)
-	{
-		Add(obj, c, stayDuration, false);
 	}
 
 	/// <summary>Shows the text (or number: numbers add up with a recent one of the same sign) for

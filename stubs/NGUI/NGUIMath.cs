@@ -85,9 +85,4 @@ public static class NGUIMath
 	{
 		return Vector3.Lerp(from, to, SpringLerp(strength, deltaTime));
 	}
-
-	public static Vector2 SpringLerp(Vector2 from, Vector2 to, float strength, float deltaTime)
-	{
-		return Vector2.Lerp(from, to, SpringLerp(strength, deltaTime));
-	}
 }

@@ -7,14 +7,6 @@ using UnityEngine;
 public class UISpriteData
 {
 	public string name = "Sprite";
-
-	public int x;
-
-	public int y;
-
-	public int width;
-
-	public int height;
 }
 
 public class UIAtlas : MonoBehaviour
@@ -24,22 +16,6 @@ public class UIAtlas : MonoBehaviour
 
 	[SerializeField]
 	UIAtlas mReplacement;
-
-	public List<UISpriteData> spriteList
-	{
-		get { return mReplacement != null ? mReplacement.spriteList : mSprites; }
-		set
-		{
-			if (mReplacement != null)
-			{
-				mReplacement.spriteList = value;
-			}
-			else
-			{
-				mSprites = value;
-			}
-		}
-	}
 
 	/// <summary>The atlas that widgets using this one draw with instead; a loop is refused.</summary>
 	public UIAtlas replacement

@@ -8,16 +8,13 @@ public abstract class UIBasicSprite : UIWidget
 		Simple,
 		Sliced,
 		Tiled,
-		Filled,
-		Advanced
+		Filled
 	}
 
 	public enum Flip
 	{
 		Nothing,
-		Horizontally,
-		Vertically,
-		Both
+		Horizontally
 	}
 
 	[SerializeField]

@@ -31,28 +31,6 @@ public class UIButtonColor : MonoBehaviour
 		set { SetState(value, false); }
 	}
 
-	/// <summary>The colour of the Normal state, read from the target widget when first needed.</summary>
-	public Color defaultColor
-	{
-		get
-		{
-			if (!mInitDone)
-			{
-				OnInit();
-			}
-			return mStartingColor;
-		}
-		set
-		{
-			if (!mInitDone)
-			{
-				OnInit();
-			}
-			mStartingColor = value;
-			UpdateColor(true);
-		}
-	}
-
 	public virtual bool isEnabled
 	{
 		get { return enabled; }

@@ -13,12 +13,6 @@ public class UICamera : MonoBehaviour
 
 		public Vector2 totalDelta;
 
-		public GameObject last;
-
-		public GameObject current;
-
-		public GameObject pressed;
-
 		public GameObject dragged;
 	}
 
@@ -30,10 +24,6 @@ public class UICamera : MonoBehaviour
 
 	public static List<UICamera> list = new List<UICamera>();
 
-	public static UICamera current;
-
-	public static Camera currentCamera;
-
 	public static int currentTouchID = -1;
 
 	public static MouseOrTouch currentTouch = new MouseOrTouch();
@@ -41,8 +31,6 @@ public class UICamera : MonoBehaviour
 	public static Vector2 lastTouchPosition = Vector2.zero;
 
 	public static RaycastHit lastHit;
-
-	public static bool isDragging;
 
 	public static GameObject fallThrough;
 

@@ -9,8 +9,6 @@ public class UIEventListener : MonoBehaviour
 
 	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
-	public VoidDelegate onSubmit;
-
 	public VoidDelegate onClick;
 
 	public BoolDelegate onHover;
@@ -24,14 +22,6 @@ public class UIEventListener : MonoBehaviour
 	public VectorDelegate onDrag;
 
 	public VoidDelegate onDragEnd;
-
-	void OnSubmit()
-	{
-		if (onSubmit != null)
-		{
-			onSubmit(gameObject);
-		}
-	}
 
 	void OnClick()
 	{

@@ -6,8 +6,7 @@ public class UIGrid : MonoBehaviour
 {
 	public enum Arrangement
 	{
-		Horizontal,
-		Vertical
+		Horizontal
 	}
 
 	public delegate void OnReposition();

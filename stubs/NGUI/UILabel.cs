@@ -8,9 +8,7 @@ public class UILabel : UIWidget
 	public enum Effect
 	{
 		None,
-		Shadow,
-		Outline,
-		Outline8
+		Shadow
 	}
 
 	public enum Overflow
@@ -64,12 +62,6 @@ public class UILabel : UIWidget
 				ResizeCollider();
 			}
 		}
-	}
-
-	/// <summary>The text as printed: the same text, nothing is wrapped away here.</summary>
-	public string processedText
-	{
-		get { return mText; }
 	}
 
 	public UIFont bitmapFont

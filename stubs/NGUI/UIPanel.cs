@@ -6,9 +6,7 @@ public class UIPanel : UIRect
 {
 	public enum RenderQueue
 	{
-		Automatic,
-		StartAt,
-		Explicit
+		Automatic
 	}
 
 	public static List<UIPanel> list = new List<UIPanel>();

@@ -133,17 +133,6 @@ public abstract class UIRect : MonoBehaviour
 		UpdateAnchors();
 	}
 
-	public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
-	{
-		Transform t = go != null ? go.transform : null;
-		leftAnchor.Set(t, 0f, left);
-		rightAnchor.Set(t, 1f, right);
-		bottomAnchor.Set(t, 0f, bottom);
-		topAnchor.Set(t, 1f, top);
-		ResetAnchors();
-		UpdateAnchors();
-	}
-
 	public void ResetAnchors()
 	{
 		mUpdateAnchors = true;

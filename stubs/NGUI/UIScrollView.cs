@@ -35,11 +35,6 @@ public class UIScrollView : MonoBehaviour
 		get { return GetComponent<UIPanel>(); }
 	}
 
-	public bool isDragging
-	{
-		get { return mPressed && mDragStarted; }
-	}
-
 	/// <summary>The bounds of the content in the scroll view's space.</summary>
 	public virtual Bounds bounds
 	{

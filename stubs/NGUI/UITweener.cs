@@ -171,11 +171,6 @@ public abstract class UITweener : MonoBehaviour
 		EventDelegate.Add(onFinished, del);
 	}
 
-	public void AddOnFinished(EventDelegate del)
-	{
-		EventDelegate.Add(onFinished, del);
-	}
-
 	protected virtual void OnDisable()
 	{
 		mStarted = false;

@@ -182,11 +182,6 @@ public class UIWidget : UIRect
 		get { return new Vector2(mWidth, mHeight); }
 	}
 
-	public UIPanel panel
-	{
-		get { return NGUITools.FindInParents<UIPanel>(gameObject); }
-	}
-
 	/// <summary>The rectangle in local space: left, bottom, right, top.</summary>
 	public virtual Vector4 drawingDimensions
 	{
