@@ -1,6 +1,7 @@
 // Stand-in for the Anti-Cheat Toolkit's obscured types (CodeStage.AntiCheat.ObscuredTypes): values
-// that convert to and from their plain type. The value is kept as it is, so an unset one (default)
-// reads its plain type's default; Json.NET reads and writes the plain value.
+// that convert to and from their plain type where the game converts them (ObscuredString holds
+// only the XOR masking that ObscuredPrefs uses). The value is kept as it is, so an unset one
+// (default) reads its plain type's default; Json.NET reads and writes the plain value.
 using System;
 using Newtonsoft.Json;
 
@@ -82,11 +83,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return new ObscuredShort { value = value };
 		}
 
-		public static implicit operator short(ObscuredShort value)
-		{
-			return value.value;
-		}
-
 		public override string ToString()
 		{
 			return value.ToString();
@@ -119,16 +115,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	{
 		decimal value;
 
-		public static implicit operator ObscuredDecimal(decimal value)
-		{
-			return new ObscuredDecimal { value = value };
-		}
-
-		public static implicit operator decimal(ObscuredDecimal value)
-		{
-			return value.value;
-		}
-
 		public override string ToString()
 		{
 			return value.ToString();
@@ -160,21 +146,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 	public sealed class ObscuredString
 	{
 		readonly string value;
-
-		ObscuredString(string value)
-		{
-			this.value = value;
-		}
-
-		public static implicit operator ObscuredString(string value)
-		{
-			return value == null ? null : new ObscuredString(value);
-		}
-
-		public static implicit operator string(ObscuredString value)
-		{
-			return value == null ? null : value.value;
-		}
 
 		/// <summary>Each character XOR-ed with the key's characters in turn (ObscuredPrefs masks its
 		/// keys with it); done twice with the same key, it gives the text back.</summary>

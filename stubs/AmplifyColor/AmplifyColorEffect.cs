@@ -7,8 +7,6 @@ public class AmplifyColorBase : MonoBehaviour
 	public float BlendAmount;
 
 	public Texture LutTexture;
-
-	public Texture LutBlendTexture;
 }
 
 public class AmplifyColorEffect : AmplifyColorBase

@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Google Play in-app billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): there is no store here, so every purchase answers unpaid; only a test's own call to GoogleIABManager.purchaseSucceeded completes one.
+// Stand-in for Prime31's Google Play in-app billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo): there is no store here, so every purchase answers unpaid and no receipt can be consumed.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -40,20 +40,9 @@ public static class GoogleIAB
 		}
 	}
 
-	/// <summary>Consumes a purchase that a test completed; any other receipt fails.</summary>
+	/// <summary>Nothing was bought, so every receipt fails.</summary>
 	public static void consumeProduct(string receipt)
 	{
-		GooglePurchase purchase;
-		if (receipt != null && GoogleIABManager.completed.TryGetValue(receipt, out purchase))
-		{
-			GoogleIABManager.completed.Remove(receipt);
-			Action<GooglePurchase> succeeded = GoogleIABManager.consumePurchaseSucceededEvent;
-			if (succeeded != null)
-			{
-				succeeded(purchase);
-			}
-			return;
-		}
 		Action<string> failed = GoogleIABManager.consumePurchaseFailedEvent;
 		if (failed != null)
 		{
@@ -71,23 +60,8 @@ public static class GoogleIABManager
 	public static Action<string, string> purchaseCompleteAwaitingVerificationEvent;
 	public static Action<GooglePurchase> consumePurchaseSucceededEvent;
 
-	internal static readonly Dictionary<string, GooglePurchase> completed = new Dictionary<string, GooglePurchase>();
-
 	public static void init()
 	{
-	}
-
-	/// <summary>
-	/// For tests only: the store's answer to a paid purchase (the purchase JSON and its signature).
-	/// </summary>
-	public static void purchaseSucceeded(string purchaseData, string signature)
-	{
-		completed[purchaseData] = new GooglePurchase(purchaseData) { signature = signature };
-		Action<string, string> handler = purchaseCompleteAwaitingVerificationEvent;
-		if (handler != null)
-		{
-			handler(purchaseData, signature);
-		}
 	}
 
 	internal static void Raise(Action<List<GooglePurchase>, List<GoogleSkuInfo>> handler, List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)

@@ -1,4 +1,4 @@
-// Stand-in for the SimpleJSON library (JSONNode, JSONArray, JSONClass): a JSON tree that parses and prints through Json.NET.
+// Stand-in for the SimpleJSON library (JSONNode, JSONArray, JSONClass): a JSON tree that prints through Json.NET.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -67,34 +67,6 @@ namespace SimpleJSON
 		{
 			return d == null ? null : d.Value;
 		}
-
-		public static JSONNode Parse(string json)
-		{
-			return FromToken(JToken.Parse(json));
-		}
-
-		internal static JSONNode FromToken(JToken token)
-		{
-			if (token is JArray)
-			{
-				JSONArray array = new JSONArray();
-				foreach (JToken item in (JArray)token)
-				{
-					array.Add(FromToken(item));
-				}
-				return array;
-			}
-			if (token is JObject)
-			{
-				JSONClass obj = new JSONClass();
-				foreach (JProperty property in ((JObject)token).Properties())
-				{
-					obj[property.Name] = FromToken(property.Value);
-				}
-				return obj;
-			}
-			return new JSONData((JValue)token);
-		}
 	}
 
 	public class JSONArray : JSONNode
@@ -126,11 +98,6 @@ namespace SimpleJSON
 		public int Count
 		{
 			get { return list.Count; }
-		}
-
-		public void Add(JSONNode item)
-		{
-			list.Add(item);
 		}
 
 		internal override JToken ToToken()

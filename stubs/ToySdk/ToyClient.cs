@@ -36,18 +36,6 @@ namespace ToySdk
 			runner = host.AddComponent<ToyRunner>();
 		}
 
-		/// <summary>Forgets the SDK's state, so that Initialize starts again.</summary>
-		public static void Shutdown()
-		{
-			if (runner != null)
-			{
-				UnityEngine.Object.Destroy(runner.gameObject);
-			}
-			runner = null;
-			IsInitialized = false;
-			Country = null;
-		}
-
 		public static void CheckTerms(Action<bool> onResult)
 		{
 			onResult(IsInitialized);
