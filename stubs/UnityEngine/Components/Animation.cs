@@ -110,11 +110,6 @@ namespace UnityEngine
 			return parameters.TryGetValue(id, out v) && v is T t ? t : default(T);
 		}
 
-		public void SetBool(string name, bool value)
-		{
-			SetBool(StringToHash(name), value);
-		}
-
 		public void SetBool(int id, bool value)
 		{
 			parameters[id] = value;
@@ -160,11 +155,6 @@ namespace UnityEngine
 			parameters[id] = value;
 		}
 
-		public int GetInteger(string name)
-		{
-			return GetInteger(StringToHash(name));
-		}
-
 		public int GetInteger(int id)
 		{
 			return Get<int>(id);
@@ -182,10 +172,6 @@ namespace UnityEngine
 		}
 
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-		{
-		}
-
-		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 		}
 

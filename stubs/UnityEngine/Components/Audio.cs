@@ -42,8 +42,4 @@ namespace UnityEngine
 			time = 0f;
 		}
 	}
-
-	public class AudioListener : Behaviour
-	{
-	}
 }

@@ -3,167 +3,21 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Clear = 12,
-		Return = 13,
-		Pause = 19,
 		Escape = 27,
-		Space = 32,
 		Alpha0 = 48,
-		Alpha1 = 49,
-		Alpha2 = 50,
-		Alpha3 = 51,
-		Alpha4 = 52,
-		Alpha5 = 53,
-		Alpha6 = 54,
 		Alpha7 = 55,
 		Alpha8 = 56,
-		Alpha9 = 57,
-		A = 97,
-		B = 98,
-		C = 99,
-		D = 100,
-		E = 101,
-		F = 102,
-		G = 103,
-		H = 104,
-		I = 105,
-		J = 106,
-		K = 107,
-		L = 108,
-		M = 109,
-		N = 110,
-		O = 111,
-		P = 112,
-		Q = 113,
-		R = 114,
-		S = 115,
-		T = 116,
-		U = 117,
-		V = 118,
-		W = 119,
-		X = 120,
-		Y = 121,
-		Z = 122,
-		Delete = 127,
-		Keypad0 = 256,
-		Keypad1 = 257,
-		Keypad2 = 258,
-		Keypad3 = 259,
-		Keypad4 = 260,
-		Keypad5 = 261,
-		Keypad6 = 262,
-		Keypad7 = 263,
-		Keypad8 = 264,
-		Keypad9 = 265,
-		KeypadEnter = 271,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Insert = 277,
-		Home = 278,
-		End = 279,
-		PageUp = 280,
-		PageDown = 281,
-		F1 = 282,
-		F2 = 283,
-		F3 = 284,
-		F4 = 285,
-		F5 = 286,
-		F6 = 287,
-		F7 = 288,
-		F8 = 289,
-		F9 = 290,
-		F10 = 291,
-		F11 = 292,
-		F12 = 293,
-		RightShift = 303,
-		LeftShift = 304,
-		RightControl = 305,
-		LeftControl = 306,
-		RightAlt = 307,
-		LeftAlt = 308,
-		Menu = 319,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325,
-		Mouse3 = 326,
-		Mouse4 = 327,
-		Mouse5 = 328,
-		Mouse6 = 329
+		Alpha9 = 57
 	}
 
 	public static class Input
 	{
-		public static int touchCount
-		{
-			get { return 0; }
-		}
-
-		public static Vector3 mousePosition
-		{
-			get { return Vector3.zero; }
-		}
-
-		public static bool GetKey(KeyCode key)
-		{
-			return false;
-		}
-
-		public static bool GetKey(string name)
-		{
-			return false;
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return false;
 		}
 
-		public static bool GetKeyDown(string name)
-		{
-			return false;
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return false;
-		}
-
-		public static bool GetKeyUp(string name)
-		{
-			return false;
-		}
-
 		public static bool GetButton(string buttonName)
-		{
-			return false;
-		}
-
-		public static bool GetButtonDown(string buttonName)
-		{
-			return false;
-		}
-
-		public static bool GetButtonUp(string buttonName)
-		{
-			return false;
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return false;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return false;
-		}
-
-		public static bool GetMouseButtonUp(int button)
 		{
 			return false;
 		}

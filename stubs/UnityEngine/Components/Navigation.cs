@@ -6,9 +6,6 @@ namespace UnityEngine
 	public enum ObstacleAvoidanceType
 	{
 		NoObstacleAvoidance = 0,
-		LowQualityObstacleAvoidance = 1,
-		MedQualityObstacleAvoidance = 2,
-		GoodQualityObstacleAvoidance = 3,
 		HighQualityObstacleAvoidance = 4
 	}
 
@@ -92,11 +89,6 @@ namespace UnityEngine
 			get { return pathSet; }
 		}
 
-		public bool pathPending
-		{
-			get { return false; }
-		}
-
 		public bool isStopped
 		{
 			get { return stopped; }
@@ -108,11 +100,6 @@ namespace UnityEngine
 					currentVelocity = wanted = Vector3.zero;
 				}
 			}
-		}
-
-		public float remainingDistance
-		{
-			get { return pathSet ? Vector3.Distance(nextPosition, target) : 0f; }
 		}
 
 		public Vector3 velocity

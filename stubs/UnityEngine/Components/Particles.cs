@@ -10,8 +10,6 @@ namespace UnityEngine
 
 		public float duration = 5f;
 
-		public bool loop = true;
-
 		public float startSize = 1f;
 
 		public Color startColor = Color.white;
@@ -19,11 +17,6 @@ namespace UnityEngine
 		public float emissionRate = 10f;
 
 		public bool enableEmission = true;
-
-		public bool isPlaying
-		{
-			get { return playing; }
-		}
 
 		ParticleSystem[] Systems(bool withChildren)
 		{
@@ -35,14 +28,6 @@ namespace UnityEngine
 			foreach (ParticleSystem ps in Systems(withChildren))
 			{
 				ps.playing = true;
-			}
-		}
-
-		public void Stop(bool withChildren = true)
-		{
-			foreach (ParticleSystem ps in Systems(withChildren))
-			{
-				ps.playing = false;
 			}
 		}
 

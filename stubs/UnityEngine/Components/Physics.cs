@@ -1,22 +1,10 @@
-// Stand-in for Unity's physics (Unity engine): colliders as simple shapes (boxes as world-aligned boxes; spheres, capsules and character controllers as capsules), overlap and ray queries against them, and trigger enter/exit messages each frame; nothing is simulated.
+// Stand-in for Unity's physics (Unity engine): colliders as simple shapes (boxes as world-aligned boxes; spheres and capsules as capsules), overlap and ray queries against them, and trigger enter/exit messages each frame; nothing is simulated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	[Flags]
-	public enum CollisionFlags
-	{
-		None = 0,
-		Sides = 1,
-		CollidedSides = 1,
-		Above = 2,
-		CollidedAbove = 2,
-		Below = 4,
-		CollidedBelow = 4
-	}
-
 	public struct RaycastHit
 	{
 		public Vector3 point;
@@ -26,11 +14,6 @@ namespace UnityEngine
 		public float distance;
 
 		public Collider collider;
-
-		public Transform transform
-		{
-			get { return collider == null ? null : collider.transform; }
-		}
 	}
 
 	public class Collider : Component
@@ -349,35 +332,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Move goes where it is told: nothing blocks it, and it is always grounded.</summary>
-	public class CharacterController : Collider
-	{
-		public Vector3 center = Vector3.zero;
-
-		public float radius = 0.5f;
-
-		public float height = 2f;
-
-		public Vector3 velocity { get; private set; }
-
-		public bool isGrounded
-		{
-			get { return true; }
-		}
-
-		public CollisionFlags Move(Vector3 motion)
-		{
-			transform.position += motion;
-			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
-		}
-
-		internal override bool Capsule(out Vector3 a, out Vector3 b, out float worldRadius)
-		{
-			return CapsuleAlong(center, radius, height, 1, out a, out b, out worldRadius);
-		}
-	}
-
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
@@ -418,29 +372,6 @@ namespace UnityEngine
 			}
 			return hits.ToArray();
 		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
-			hitInfo = hits.OrderBy(h => h.distance).FirstOrDefault();
-			return hits.Length > 0;
-		}
-
-		public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(ray, out hit, maxDistance, layerMask);
-		}
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		}
 	}
 
 	/// <summary>Runs once per frame after FixedUpdate: the navigation agents move, then the
@@ -468,14 +399,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>Unity's rule: one of the two is a trigger, and one of them belongs to a
-		/// Rigidbody or a CharacterController (on its object or a parent).</summary>
+		/// Rigidbody (on its object or a parent).</summary>
 		static void StepTriggers()
 		{
 			List<Collider> live = Collider.Live();
 			Dictionary<Collider, Component> body = new Dictionary<Collider, Component>();
 			foreach (Collider c in live)
 			{
-				body[c] = (Component)c.GetComponentInParent<Rigidbody>() ?? c.GetComponentInParent<CharacterController>();
+				body[c] = c.GetComponentInParent<Rigidbody>();
 			}
 			Dictionary<(int, int), KeyValuePair<Collider, Collider>> now = new Dictionary<(int, int), KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < live.Count; i++)

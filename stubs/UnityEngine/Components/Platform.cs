@@ -71,16 +71,6 @@ namespace UnityEngine
 			return LoadFromFile(path);
 		}
 
-		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
-		{
-			return new AssetBundleCreateRequest { assetBundle = CreateFromMemoryImmediate(binary) };
-		}
-
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
-		{
-			return new AssetBundle { name = "memory" };
-		}
-
 		public Object Load(string name)
 		{
 			return Load(name, typeof(Object));
@@ -96,25 +86,10 @@ namespace UnityEngine
 			return Resources.Load(name, type);
 		}
 
-		public Object LoadAsset(string name, Type type)
-		{
-			return Load(name, type);
-		}
-
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			unloaded = true;
 		}
-	}
-
-	public class AssetBundleCreateRequest : AsyncOperation
-	{
-		public AssetBundleCreateRequest()
-		{
-			isDone = true;
-		}
-
-		public AssetBundle assetBundle { get; internal set; }
 	}
 
 	public class AndroidJavaObject : IDisposable

@@ -6,21 +6,11 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		bool enabledFlag = true;
-
 		Material[] slots = new Material[0];
 
 		// The materials this renderer made for itself (readonly: a copy of the renderer starts
 		// with none, as in Unity, where a clone makes its own instance on first access).
 		readonly HashSet<Material> instances = new HashSet<Material>();
-
-		public int sortingOrder;
-
-		public bool enabled
-		{
-			get { return enabledFlag; }
-			set { enabledFlag = value; }
-		}
 
 		/// <summary>The world-aligned box around the mesh, or a point at the object with none.</summary>
 		public Bounds bounds
@@ -232,19 +222,13 @@ namespace UnityEngine
 		UpperCenter,
 		UpperRight,
 		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
+		MiddleCenter
 	}
 
 	public enum FontStyle
 	{
 		Normal,
-		Bold,
-		Italic,
-		BoldAndItalic
+		Bold
 	}
 
 	public class Font : Object
@@ -281,8 +265,6 @@ namespace UnityEngine
 
 	public enum FogMode
 	{
-		Linear = 1,
-		Exponential = 2,
 		ExponentialSquared = 3
 	}
 
