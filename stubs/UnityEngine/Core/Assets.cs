@@ -9,31 +9,6 @@ namespace UnityEngine
 		public int width { get; set; }
 
 		public int height { get; set; }
-
-		public FilterMode filterMode { get; set; }
-
-		public TextureWrapMode wrapMode { get; set; }
-	}
-
-	public enum FilterMode
-	{
-		Point,
-		Bilinear,
-		Trilinear
-	}
-
-	public enum TextureWrapMode
-	{
-		Repeat,
-		Clamp
-	}
-
-	public enum TextureFormat
-	{
-		Alpha8 = 1,
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
 	}
 
 	public class Texture2D : Texture
@@ -51,37 +26,13 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
-		{
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			pixels[y * width + x] = color;
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			return pixels[y * width + x];
-		}
-
-		public Color[] GetPixels()
-		{
-			return (Color[])pixels.Clone();
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			pixels = (Color[])colors.Clone();
-		}
-
 		public void Apply()
 		{
-		}
-
-		public bool LoadImage(byte[] data)
-		{
-			return data != null && data.Length > 0;
 		}
 	}
 
@@ -152,12 +103,6 @@ namespace UnityEngine
 			set { SetColor("_Color", value); }
 		}
 
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public Vector2 mainTextureOffset
 		{
 			get { return Get("_MainTex_ST_Offset", Vector2.zero); }
@@ -193,11 +138,6 @@ namespace UnityEngine
 			properties[name] = value;
 		}
 
-		public float GetFloat(string name)
-		{
-			return Get(name, 0f);
-		}
-
 		public void SetFloat(string name, float value)
 		{
 			properties[name] = value;
@@ -206,56 +146,6 @@ namespace UnityEngine
 		public void SetFloat(int nameID, float value)
 		{
 			SetFloat(Shader.PropertyName(nameID), value);
-		}
-
-		public int GetInt(string name)
-		{
-			return Get(name, 0);
-		}
-
-		public void SetInt(string name, int value)
-		{
-			properties[name] = value;
-		}
-
-		public Vector4 GetVector(string name)
-		{
-			return Get(name, Vector4.zero);
-		}
-
-		public void SetVector(string name, Vector4 value)
-		{
-			properties[name] = value;
-		}
-
-		public Texture GetTexture(string name)
-		{
-			return Get<Texture>(name, null);
-		}
-
-		public void SetTexture(string name, Texture value)
-		{
-			properties[name] = value;
-		}
-
-		public void SetTextureOffset(string name, Vector2 offset)
-		{
-			properties[name + "_ST_Offset"] = offset;
-		}
-
-		public void EnableKeyword(string keyword)
-		{
-			properties["keyword:" + keyword] = true;
-		}
-
-		public void DisableKeyword(string keyword)
-		{
-			properties.Remove("keyword:" + keyword);
-		}
-
-		public bool IsKeywordEnabled(string keyword)
-		{
-			return properties.ContainsKey("keyword:" + keyword);
 		}
 	}
 }

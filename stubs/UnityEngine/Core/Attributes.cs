@@ -20,19 +20,6 @@ namespace UnityEngine
 	{
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName)
-		{
-		}
-	}
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class TooltipAttribute : Attribute
 	{
@@ -55,44 +42,6 @@ namespace UnityEngine
 		{
 			this.min = min;
 			this.max = max;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SpaceAttribute : Attribute
-	{
-		public SpaceAttribute()
-		{
-		}
-
-		public SpaceAttribute(float height)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class MultilineAttribute : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TextAreaAttribute : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Method)]
-	public class ContextMenu : Attribute
-	{
-		public ContextMenu(string itemName)
-		{
 		}
 	}
 }

@@ -67,24 +67,9 @@ namespace UnityEngine
 			return owner.CompareTag(tag);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return owner.GetComponents(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -97,29 +82,14 @@ namespace UnityEngine
 			return owner.GetComponentInChildren<T>(includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			return owner.GetComponentInChildren(type, includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			return owner.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return owner.GetComponentsInChildren(type, includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return owner.GetComponentInParent<T>();
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return owner.GetComponentsInParent<T>(includeInactive);
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -169,8 +139,6 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
@@ -182,39 +150,14 @@ namespace UnityEngine
 			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
-		{
-			return StartCoroutine(routine);
-		}
-
 		public void StopCoroutine(IEnumerator routine)
 		{
 			Engine.StopCoroutines(this, c => c.routine == routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			Engine.StopCoroutines(this, c => c == routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, c => c.methodName == methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, c => true);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			Engine.Invoke(this, methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.Invoke(this, methodName, time, repeatRate);
 		}
 
 		public void CancelInvoke()
@@ -225,21 +168,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			Engine.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Engine.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Engine.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 
@@ -272,40 +200,5 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
 	{
-	}
-
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public void Reset()
-		{
-		}
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
-		public bool allowSceneActivation { get; set; }
 	}
 }

@@ -130,10 +130,9 @@ namespace UnityEngine
 			CallAll("FixedUpdate");
 			Time.inFixedTimeStep = false;
 			AfterFixedUpdate?.Invoke();
-			RunCoroutines(c => c.waitingFor is WaitForFixedUpdate);
 			CallAll("Update");
 			RunInvokes();
-			RunCoroutines(c => !(c.waitingFor is WaitForEndOfFrame || c.waitingFor is WaitForFixedUpdate));
+			RunCoroutines(c => !(c.waitingFor is WaitForEndOfFrame));
 			CallAll("LateUpdate");
 			RunCoroutines(c => c.waitingFor is WaitForEndOfFrame);
 			RunDestroys();
@@ -504,10 +503,6 @@ namespace UnityEngine
 			{
 				return other.done;
 			}
-			if (w is AsyncOperation op)
-			{
-				return op.isDone;
-			}
 			if (w is WWW www)
 			{
 				return www.isDone;
@@ -554,7 +549,7 @@ namespace UnityEngine
 				// Held as the absolute time at which the wait ends.
 				current = new WaitForSeconds(Time.time + s.seconds);
 			}
-			else if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+			else if (current is IEnumerator nested)
 			{
 				current = StartCoroutine(c.owner, nested);
 			}
@@ -571,11 +566,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
 		}
 
 		static void RunInvokes()

@@ -79,12 +79,6 @@ namespace UnityEngine
 			get { return activeFlag; }
 		}
 
-		public bool active
-		{
-			get { return activeInHierarchy; }
-			set { SetActive(value); }
-		}
-
 		public bool activeInHierarchy
 		{
 			get
@@ -97,8 +91,6 @@ namespace UnityEngine
 				return parent == null || parent.gameObject.activeInHierarchy;
 			}
 		}
-
-		public bool isStatic { get; set; }
 
 		public Collider collider
 		{
@@ -146,14 +138,6 @@ namespace UnityEngine
 			Engine.HierarchyActivityChanged(this, before);
 		}
 
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in transform.GetComponentsInChildren<Transform>(true))
-			{
-				t.gameObject.SetActive(state);
-			}
-		}
-
 		internal void Attach(Component c)
 		{
 			c.owner = this;
@@ -181,16 +165,6 @@ namespace UnityEngine
 			if (componentType == typeof(Transform))
 			{
 				return ownTransform;
-			}
-			foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-				{
-					if (t != null && GetComponent(t) == null)
-					{
-						AddComponent(t);
-					}
-				}
 			}
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			Attach(c);
@@ -230,20 +204,9 @@ namespace UnityEngine
 			return components.FirstOrDefault(c => !c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type));
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return components.Where(c => !c.destroyed).OfType<T>().ToArray();
-		}
-
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			results.AddRange(GetComponents<T>());
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -251,29 +214,14 @@ namespace UnityEngine
 			return transform.GetComponentInChildren<T>(includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-		{
-			return transform.GetComponentInChildren(type, includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			return transform.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return transform.GetComponentsInChildren(type, includeInactive);
-		}
-
 		public T GetComponentInParent<T>()
 		{
 			return transform.GetComponentInParent<T>();
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			return transform.GetComponentsInParent<T>(includeInactive);
 		}
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -345,34 +293,6 @@ namespace UnityEngine
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.AllGameObjects().Where(go => go.activeInHierarchy && go.tagName == tag).ToArray();
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-
-		public Type m_Type1;
-
-		public Type m_Type2;
-
-		public RequireComponent(Type requiredComponent)
-		{
-			m_Type0 = requiredComponent;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
 		}
 	}
 }

@@ -45,11 +45,6 @@ namespace UnityEngine
 			Set(key, (long)value);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, (double)value);
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;

@@ -18,16 +18,9 @@ namespace UnityEngine
 
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
 		public static float smoothDeltaTime
 		{
 			get { return deltaTime; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return time - levelLoadTime; }
 		}
 
 		public static float realtimeSinceStartup

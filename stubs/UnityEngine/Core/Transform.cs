@@ -43,11 +43,6 @@ namespace UnityEngine
 			get { return children.Count; }
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (newParent == parentTransform)
@@ -155,11 +150,6 @@ namespace UnityEngine
 			return parentTransform == null ? inParent : parentTransform.TransformPoint(inParent);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 inParent = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
@@ -175,31 +165,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
 			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return TransformPoint(vector) - TransformPoint(Vector3.zero);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
 		}
 
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
@@ -242,19 +207,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
 		}
 
 		public Transform GetChild(int index)
@@ -264,11 +219,6 @@ namespace UnityEngine
 				throw new UnityException("Transform child out of bounds");
 			}
 			return children[index];
-		}
-
-		public int GetChildCount()
-		{
-			return children.Count;
 		}
 
 		/// <summary>A child by name, or a path of names ("a/b/c"); inactive children count.</summary>
@@ -307,19 +257,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public int GetSiblingIndex()
-		{
-			return parentTransform == null ? 0 : parentTransform.children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTransform == null)
@@ -331,37 +268,15 @@ namespace UnityEngine
 			siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
 		}
 
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
 		internal T GetComponentInChildren<T>(bool includeInactive)
 		{
 			return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		}
-
-		internal Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
 		}
 
 		internal T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> found = new List<T>();
 			Collect(this, includeInactive, c => { if (c is T t) found.Add(t); });
-			return found.ToArray();
-		}
-
-		internal Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> found = new List<Component>();
-			Collect(this, includeInactive, c => { if (type.IsInstanceOfType(c)) found.Add(c); });
 			return found.ToArray();
 		}
 
@@ -396,19 +311,6 @@ namespace UnityEngine
 				}
 			}
 			return default(T);
-		}
-
-		internal T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> found = new List<T>();
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					found.AddRange(t.gameObject.GetComponents<T>());
-				}
-			}
-			return found.ToArray();
 		}
 
 		public IEnumerator GetEnumerator()

@@ -41,11 +41,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetBytes(sb.ToString());
 			}
 		}
-
-		internal IEnumerable<KeyValuePair<string, string>> Fields
-		{
-			get { return fields; }
-		}
 	}
 
 	public class WWW : IDisposable
@@ -67,10 +62,6 @@ namespace UnityEngine
 		}
 
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url, postData, null)
 		{
 		}
 
@@ -136,11 +127,6 @@ namespace UnityEngine
 			get { return task.IsCompleted; }
 		}
 
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
-
 		public byte[] bytes
 		{
 			get { return isDone ? result : new byte[0]; }
@@ -149,11 +135,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return isDone ? Encoding.UTF8.GetString(result) : ""; }
-		}
-
-		public Texture2D texture
-		{
-			get { return new Texture2D(2, 2) { name = url }; }
 		}
 
 		public void Dispose()
