@@ -10,8 +10,7 @@ namespace UnityEngine
 		Loop = 2,
 		PingPong = 4,
 		Default = 0,
-		ClampForever = 8,
-		Clamp = 1
+		ClampForever = 8
 	}
 
 	[Serializable]
@@ -73,18 +72,6 @@ namespace UnityEngine
 
 		public int length { get { return m_Keys.Count; } }
 
-		public WrapMode preWrapMode
-		{
-			get { return m_PreWrapMode; }
-			set { m_PreWrapMode = value; }
-		}
-
-		public WrapMode postWrapMode
-		{
-			get { return m_PostWrapMode; }
-			set { m_PostWrapMode = value; }
-		}
-
 		private void SetKeys(Keyframe[] keys)
 		{
 			m_Keys = new List<Keyframe>();
@@ -108,112 +95,6 @@ namespace UnityEngine
 			{
 				m_Keys[i] = indexed[i].Value;
 			}
-		}
-
-		private int FindInsertIndex(float time)
-		{
-			int index = 0;
-			while (index < m_Keys.Count && m_Keys[index].time < time)
-			{
-				index++;
-			}
-			return index;
-		}
-
-		private bool HasKeyAt(float time)
-		{
-			for (int i = 0; i < m_Keys.Count; i++)
-			{
-				if (m_Keys[i].time == time)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public int AddKey(float time, float value)
-		{
-			int index = AddKey(new Keyframe(time, value));
-			if (index >= 0)
-			{
-				SmoothTangents(index, 0f);
-			}
-			return index;
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			if (HasKeyAt(key.time))
-			{
-				return -1;
-			}
-			int index = FindInsertIndex(key.time);
-			m_Keys.Insert(index, key);
-			return index;
-		}
-
-		public int MoveKey(int index, Keyframe key)
-		{
-			if (index < 0 || index >= m_Keys.Count)
-			{
-				throw new ArgumentOutOfRangeException("index");
-			}
-			Keyframe old = m_Keys[index];
-			m_Keys.RemoveAt(index);
-			if (HasKeyAt(key.time))
-			{
-				m_Keys.Insert(index, old);
-				return index;
-			}
-			int newIndex = FindInsertIndex(key.time);
-			m_Keys.Insert(newIndex, key);
-			return newIndex;
-		}
-
-		public void RemoveKey(int index)
-		{
-			if (index < 0 || index >= m_Keys.Count)
-			{
-				throw new ArgumentOutOfRangeException("index");
-			}
-			m_Keys.RemoveAt(index);
-		}
-
-		// Catmull-Rom style slope from the neighbouring keys, blended by weight (0 = plain slope).
-		public void SmoothTangents(int index, float weight)
-		{
-			if (index < 0 || index >= m_Keys.Count)
-			{
-				return;
-			}
-			Keyframe k = m_Keys[index];
-			float slope = 0f;
-			bool hasPrev = index > 0;
-			bool hasNext = index < m_Keys.Count - 1;
-			if (hasPrev && hasNext)
-			{
-				Keyframe p = m_Keys[index - 1];
-				Keyframe n = m_Keys[index + 1];
-				float dt = n.time - p.time;
-				slope = dt != 0f ? (n.value - p.value) / dt : 0f;
-			}
-			else if (hasPrev)
-			{
-				Keyframe p = m_Keys[index - 1];
-				float dt = k.time - p.time;
-				slope = dt != 0f ? (k.value - p.value) / dt : 0f;
-			}
-			else if (hasNext)
-			{
-				Keyframe n = m_Keys[index + 1];
-				float dt = n.time - k.time;
-				slope = dt != 0f ? (n.value - k.value) / dt : 0f;
-			}
-			slope *= 1f - Mathf.Clamp01(weight);
-			k.inTangent = slope;
-			k.outTangent = slope;
-			m_Keys[index] = k;
 		}
 
 		private static float WrapTime(float time, float start, float end, WrapMode mode)
@@ -301,11 +182,6 @@ namespace UnityEngine
 				}
 			}
 			return Hermite(m_Keys[lo], m_Keys[hi], time);
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return Linear(timeStart, value, timeEnd, value);
 		}
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)

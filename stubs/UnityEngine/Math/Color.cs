@@ -28,35 +28,8 @@ namespace UnityEngine
 			this.a = 1f;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return r;
-					case 1: return g;
-					case 2: return b;
-					case 3: return a;
-					default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: r = value; break;
-					case 1: g = value; break;
-					case 2: b = value; break;
-					case 3: a = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Color index(" + index + ")!");
-				}
-			}
-		}
-
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color yellow { get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); } }
@@ -67,7 +40,6 @@ namespace UnityEngine
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public float grayscale { get { return 0.299f * r + 0.587f * g + 0.114f * b; } }
-		public float maxColorComponent { get { return Math.Max(Math.Max(r, g), b); } }
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -78,100 +50,12 @@ namespace UnityEngine
 		{
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
-
-		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
-		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
 		public static Color operator *(Color a, float b) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
-		public static Color operator *(float b, Color a) { return new Color(a.r * b, a.g * b, a.b * b, a.a * b); }
-		public static Color operator /(Color a, float b) { return new Color(a.r / b, a.g / b, a.b / b, a.a / b); }
 
 		public static bool operator ==(Color lhs, Color rhs) { return (Vector4)lhs == (Vector4)rhs; }
 		public static bool operator !=(Color lhs, Color rhs) { return !(lhs == rhs); }
 
 		public static implicit operator Vector4(Color c) { return new Vector4(c.r, c.g, c.b, c.a); }
-		public static implicit operator Color(Vector4 v) { return new Color(v.x, v.y, v.z, v.w); }
-
-		public static void RGBToHSV(Color rgbColor, out float H, out float S, out float V)
-		{
-			float max = Math.Max(rgbColor.r, Math.Max(rgbColor.g, rgbColor.b));
-			float min = Math.Min(rgbColor.r, Math.Min(rgbColor.g, rgbColor.b));
-			float delta = max - min;
-			V = max;
-			if (delta == 0f)
-			{
-				H = 0f;
-				S = 0f;
-				return;
-			}
-			S = max > 0f ? delta / max : 0f;
-			float h;
-			if (max == rgbColor.r)
-			{
-				h = (rgbColor.g - rgbColor.b) / delta;
-			}
-			else if (max == rgbColor.g)
-			{
-				h = 2f + (rgbColor.b - rgbColor.r) / delta;
-			}
-			else
-			{
-				h = 4f + (rgbColor.r - rgbColor.g) / delta;
-			}
-			h /= 6f;
-			if (h < 0f)
-			{
-				h += 1f;
-			}
-			H = h;
-		}
-
-		public static Color HSVToRGB(float H, float S, float V)
-		{
-			return HSVToRGB(H, S, V, true);
-		}
-
-		public static Color HSVToRGB(float H, float S, float V, bool hdr)
-		{
-			Color result = white;
-			if (S == 0f)
-			{
-				result.r = V;
-				result.g = V;
-				result.b = V;
-			}
-			else if (V == 0f)
-			{
-				result.r = 0f;
-				result.g = 0f;
-				result.b = 0f;
-			}
-			else
-			{
-				float h = H * 6f;
-				int sector = (int)Math.Floor(h);
-				float f = h - sector;
-				float p = V * (1f - S);
-				float q = V * (1f - S * f);
-				float t = V * (1f - S * (1f - f));
-				switch (((sector % 6) + 6) % 6)
-				{
-					case 0: result.r = V; result.g = t; result.b = p; break;
-					case 1: result.r = q; result.g = V; result.b = p; break;
-					case 2: result.r = p; result.g = V; result.b = t; break;
-					case 3: result.r = p; result.g = q; result.b = V; break;
-					case 4: result.r = t; result.g = p; result.b = V; break;
-					default: result.r = V; result.g = p; result.b = q; break;
-				}
-				if (!hdr)
-				{
-					result.r = Mathf.Clamp01(result.r);
-					result.g = Mathf.Clamp01(result.g);
-					result.b = Mathf.Clamp01(result.b);
-				}
-			}
-			return result;
-		}
 
 		public override bool Equals(object other) { return other is Color && Equals((Color)other); }
 		public bool Equals(Color other) { return r == other.r && g == other.g && b == other.b && a == other.a; }

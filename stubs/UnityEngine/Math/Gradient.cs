@@ -41,38 +41,6 @@ namespace UnityEngine
 			m_AlphaKeys = new GradientAlphaKey[] { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 		}
 
-		public GradientColorKey[] colorKeys
-		{
-			get { return (GradientColorKey[])m_ColorKeys.Clone(); }
-			set { m_ColorKeys = SortedColorKeys(value); }
-		}
-
-		public GradientAlphaKey[] alphaKeys
-		{
-			get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-			set { m_AlphaKeys = SortedAlphaKeys(value); }
-		}
-
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-		{
-			m_ColorKeys = SortedColorKeys(colorKeys);
-			m_AlphaKeys = SortedAlphaKeys(alphaKeys);
-		}
-
-		private static GradientColorKey[] SortedColorKeys(GradientColorKey[] keys)
-		{
-			GradientColorKey[] copy = keys == null ? new GradientColorKey[0] : (GradientColorKey[])keys.Clone();
-			Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-			return copy;
-		}
-
-		private static GradientAlphaKey[] SortedAlphaKeys(GradientAlphaKey[] keys)
-		{
-			GradientAlphaKey[] copy = keys == null ? new GradientAlphaKey[0] : (GradientAlphaKey[])keys.Clone();
-			Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-			return copy;
-		}
-
 		public Color Evaluate(float time)
 		{
 			Color result = Color.white;

@@ -13,28 +13,11 @@ namespace UnityEngine
 			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI"
 		};
 
-		public int value
-		{
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
-
-		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
-
 		public static implicit operator LayerMask(int intVal)
 		{
 			LayerMask mask;
 			mask.m_Mask = intVal;
 			return mask;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer >= 0 && layer < s_LayerNames.Length)
-			{
-				return s_LayerNames[layer];
-			}
-			return "";
 		}
 
 		public static int NameToLayer(string layerName)

@@ -24,14 +24,6 @@ namespace UnityEngine
 		public float m23;
 		public float m33;
 
-		public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-		{
-			m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-			m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-			m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-			m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-		}
-
 		public float this[int row, int column]
 		{
 			get { return this[row + column * 4]; }
@@ -103,26 +95,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isIdentity { get { return this == identity; } }
-
 		public Vector4 GetColumn(int index) { return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]); }
 		public Vector4 GetRow(int index) { return new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]); }
-
-		public void SetColumn(int index, Vector4 column)
-		{
-			this[0, index] = column.x;
-			this[1, index] = column.y;
-			this[2, index] = column.z;
-			this[3, index] = column.w;
-		}
-
-		public void SetRow(int index, Vector4 row)
-		{
-			this[index, 0] = row.x;
-			this[index, 1] = row.y;
-			this[index, 2] = row.z;
-			this[index, 3] = row.w;
-		}
 
 		public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
 		{
@@ -147,13 +121,6 @@ namespace UnityEngine
 			return res;
 		}
 
-		public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs)
-		{
-			return lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1) && lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-		}
-
-		public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) { return !(lhs == rhs); }
-
 		public Vector3 MultiplyPoint(Vector3 point)
 		{
 			Vector3 res;
@@ -168,15 +135,6 @@ namespace UnityEngine
 			return res;
 		}
 
-		public Vector3 MultiplyPoint3x4(Vector3 point)
-		{
-			Vector3 res;
-			res.x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-			res.y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-			res.z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-			return res;
-		}
-
 		public Vector3 MultiplyVector(Vector3 vector)
 		{
 			Vector3 res;
@@ -185,41 +143,7 @@ namespace UnityEngine
 			res.z = m20 * vector.x + m21 * vector.y + m22 * vector.z;
 			return res;
 		}
-
-		public Matrix4x4 transpose { get { return Transpose(this); } }
 		public Matrix4x4 inverse { get { return Inverse(this); } }
-		public float determinant { get { return Determinant(this); } }
-
-		public Quaternion rotation
-		{
-			get
-			{
-				Vector3 c0 = new Vector3(m00, m10, m20).normalized;
-				Vector3 c1 = new Vector3(m01, m11, m21).normalized;
-				Vector3 c2 = new Vector3(m02, m12, m22).normalized;
-				return Quaternion.FromMatrixColumns(c0, c1, c2);
-			}
-		}
-
-		public static Matrix4x4 Transpose(Matrix4x4 m)
-		{
-			Matrix4x4 res = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++)
-				{
-					res[r, c] = m[c, r];
-				}
-			}
-			return res;
-		}
-
-		public static float Determinant(Matrix4x4 m)
-		{
-			double[] a = ToArray(m);
-			double[] inv = Cofactors(a);
-			return (float)(a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12]);
-		}
 
 		public static Matrix4x4 Inverse(Matrix4x4 m)
 		{
@@ -273,15 +197,6 @@ namespace UnityEngine
 			return inv;
 		}
 
-		public static Matrix4x4 Translate(Vector3 vector)
-		{
-			Matrix4x4 m = identity;
-			m.m03 = vector.x;
-			m.m13 = vector.y;
-			m.m23 = vector.z;
-			return m;
-		}
-
 		public static Matrix4x4 Scale(Vector3 vector)
 		{
 			Matrix4x4 m = new Matrix4x4();
@@ -290,11 +205,6 @@ namespace UnityEngine
 			m.m22 = vector.z;
 			m.m33 = 1f;
 			return m;
-		}
-
-		public static Matrix4x4 Rotate(Quaternion q)
-		{
-			return TRS(Vector3.zero, q, Vector3.one);
 		}
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
@@ -321,11 +231,6 @@ namespace UnityEngine
 			m.m23 = pos.z;
 			m.m33 = 1f;
 			return m;
-		}
-
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
-		{
-			this = TRS(pos, q, s);
 		}
 
 		public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)

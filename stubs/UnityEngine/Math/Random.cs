@@ -93,21 +93,5 @@ namespace UnityEngine
 				return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
 			}
 		}
-
-		public static Quaternion rotation
-		{
-			get
-			{
-				// Uniformly distributed unit quaternion (Shoemake).
-				double u1 = NextDouble();
-				double u2 = NextDouble() * 2.0 * Math.PI;
-				double u3 = NextDouble() * 2.0 * Math.PI;
-				double a = Math.Sqrt(1.0 - u1);
-				double b = Math.Sqrt(u1);
-				return new Quaternion((float)(a * Math.Sin(u2)), (float)(a * Math.Cos(u2)), (float)(b * Math.Sin(u3)), (float)(b * Math.Cos(u3)));
-			}
-		}
-
-		public static Quaternion rotationUniform { get { return rotation; } }
 	}
 }

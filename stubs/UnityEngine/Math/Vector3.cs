@@ -55,35 +55,17 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
-		public static Vector3 positiveInfinity { get { return new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity); } }
-		public static Vector3 negativeInfinity { get { return new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity); } }
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { return Normalize(this); } }
 
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-		}
-
 		public void Normalize()
 		{
 			this = Normalize(this);
-		}
-
-		public void Scale(Vector3 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-			z *= scale.z;
 		}
 
 		public static Vector3 Normalize(Vector3 value)
@@ -123,23 +105,6 @@ namespace UnityEngine
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 d = target - current;
-			float sqDist = d.sqrMagnitude;
-			if (sqDist == 0f || (maxDistanceDelta >= 0f && sqDist <= maxDistanceDelta * maxDistanceDelta))
-			{
-				return target;
-			}
-			float dist = (float)Math.Sqrt(sqDist);
-			return current + d / dist * maxDistanceDelta;
-		}
-
 		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
 		{
 			float sqr = vector.sqrMagnitude;
@@ -162,34 +127,6 @@ namespace UnityEngine
 			return (float)Math.Acos(dot) * Mathf.Rad2Deg;
 		}
 
-		public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-		{
-			float unsigned = Angle(from, to);
-			Vector3 c = Cross(from, to);
-			float sign = Math.Sign(axis.x * c.x + axis.y * c.y + axis.z * c.z);
-			return unsigned * sign;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqrMag = Dot(onNormal, onNormal);
-			if (sqrMag < Mathf.Epsilon)
-			{
-				return zero;
-			}
-			return onNormal * (Dot(vector, onNormal) / sqrMag);
-		}
-
-		public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-		{
-			return vector - Project(vector, planeNormal);
-		}
-
-		public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal)
-		{
-			return -2f * Dot(inNormal, inDirection) * inNormal + inDirection;
-		}
-
 		// Unit vector perpendicular to the unit vector n.
 		internal static Vector3 AnyPerpendicular(Vector3 n)
 		{
@@ -201,70 +138,9 @@ namespace UnityEngine
 			return Normalize(p);
 		}
 
-		// Rotates unit vector a towards unit vector b (dot = Dot(a, b)) by angle radians, in their common plane.
-		private static Vector3 RotateUnit(Vector3 a, Vector3 b, float dot, float angle)
-		{
-			Vector3 ortho = b - a * dot;
-			if (ortho.sqrMagnitude < 1E-12f)
-			{
-				if (dot > 0f)
-				{
-					return a;
-				}
-				ortho = AnyPerpendicular(a);
-			}
-			else
-			{
-				ortho = Normalize(ortho);
-			}
-			return a * (float)Math.Cos(angle) + ortho * (float)Math.Sin(angle);
-		}
-
-		public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
-			float ma = a.magnitude;
-			float mb = b.magnitude;
-			if (ma < kEpsilon || mb < kEpsilon)
-			{
-				return LerpUnclamped(a, b, t);
-			}
-			Vector3 na = a / ma;
-			Vector3 nb = b / mb;
-			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-			float theta = (float)Math.Acos(dot) * t;
-			return RotateUnit(na, nb, dot, theta) * (ma + (mb - ma) * t);
-		}
-
-		public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-		{
-			float ma = current.magnitude;
-			float mb = target.magnitude;
-			if (ma < kEpsilon || mb < kEpsilon)
-			{
-				return MoveTowards(current, target, maxMagnitudeDelta);
-			}
-			Vector3 na = current / ma;
-			Vector3 nb = target / mb;
-			float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-			float angle = (float)Math.Acos(dot);
-			float step = Math.Min(angle, maxRadiansDelta);
-			float newMag = Mathf.MoveTowards(ma, mb, maxMagnitudeDelta);
-			return RotateUnit(na, nb, dot, step) * newMag;
-		}
-
 		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime)
 		{
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Mathf.CurrentDeltaTime());
-		}
-
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Mathf.CurrentDeltaTime());
 		}
 
 		/// <summary>Mathf.SmoothDamp on each axis.</summary>
