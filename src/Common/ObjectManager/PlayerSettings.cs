@@ -25,6 +25,8 @@ namespace Common.ObjectManager
 		public RegenerationSettings Regeneration;
 		/// <summary>The gold price of the hero drafted in the keep (HeroDrafting's reroll).</summary>
 		public int HeroDraftPrice;
+		/// <summary>What each level of a floor's power-up adds to the stat it raises, as a share of the stat.</summary>
+		public float PowerUpStep;
 		/// <summary>
 		/// The dictionaries start empty, never null, so lookups and adds need no null check.
 		/// </summary>

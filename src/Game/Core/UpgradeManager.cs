@@ -4,12 +4,15 @@ namespace Game.Core
 {
 	/// <summary>
 	/// The floor's upgrades of the hero in play (a power-up's strength, resolve or valour): each
-	/// level raises the hero's damage, health regeneration or maximum health by a tenth of what it
-	/// was.
+	/// level raises the hero's damage, health regeneration or maximum health by the settings' step
+	/// (PlayerSettings.PowerUpStep) of what it was.
 	/// </summary>
 	public class UpgradeManager
 	{
-		public const float StepPerLevel = 0.1f;
+		private static float StepPerLevel
+		{
+			get { return ObjectManagerHub.Instance.Static.PlayerSettings.PowerUpStep; }
+		}
 
 		private static PlayerCombatController Player()
 		{
