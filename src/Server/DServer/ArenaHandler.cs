@@ -14,17 +14,9 @@ namespace Server.DServer
 	/// </summary>
 	public class ArenaHandler : DataStorageHandler
 	{
-		private string userId;
-
 		public ArenaHandler()
 		{
 			storageKey = "arena";
-		}
-
-		public override void Load(string gameId)
-		{
-			userId = gameId;
-			base.Load(gameId);
 		}
 
 		protected override JObject NewData()
@@ -76,9 +68,9 @@ namespace Server.DServer
 					// The player's standing among the players this server keeps who scored in the
 					// arena (by best score; unranked before scoring), and their waves and times.
 					List<KeyValuePair<string, JObject>> ranked = Handler<HeroHandler>().Players()
-						.Select(p => new KeyValuePair<string, JObject>(p, (p == userId ? Data : Stored(p))?[arenaId] as JObject))
+						.Select(p => new KeyValuePair<string, JObject>(p, DataOf(p)[arenaId] as JObject))
 						.Where(r => r.Value != null && r.Value.Value<int>("highest_score") > 0).OrderByDescending(r => r.Value.Value<int>("highest_score")).ToList();
-					int rank = ranked.FindIndex(r => r.Key == userId);
+					int rank = ranked.FindIndex(r => r.Key == player);
 					JObject answer = (JObject)record.DeepClone();
 					answer["rank"] = rank < 0 ? -1 : rank + 1;
 					answer["wave_leaderboard"] = Ranking(ranked.Select(r => new KeyValuePair<string, int>(r.Key, r.Value.Value<int>("highest_wave") + 1)).OrderByDescending(r => r.Value));

@@ -22,6 +22,9 @@ namespace Server.DServer
     };
 
     protected JObject Data;
+
+    /// <summary>The player whose document Data is.</summary>
+    protected string player = string.Empty;
     
     protected DataStorageHandler()
     {
@@ -73,11 +76,18 @@ namespace Server.DServer
       return null;
     }
 
-    /// <summary>Another player's document as stored; null for none.</summary>
-    protected JObject Stored(string playerId)
+    /// <summary>
+    /// A player's document: the current player's Data, another's as stored (NewData when none
+    /// is).
+    /// </summary>
+    protected JObject DataOf(string playerId)
     {
+      if (playerId == player)
+      {
+        return Data;
+      }
       string stored = ReadPreference(playerId);
-      return string.IsNullOrEmpty(stored) ? null : JObject.Parse(stored);
+      return string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored);
     }
 
     /// <summary>
@@ -94,6 +104,7 @@ namespace Server.DServer
 
     public override void Load(string gameId)
     {
+      player = gameId;
       // Stored text that is not a JSON object makes Parse throw.
       string dataString = ReadPreference(gameId);
       this.Data = string.IsNullOrEmpty(dataString) ? NewData() : JObject.Parse(dataString);

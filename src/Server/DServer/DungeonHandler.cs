@@ -21,17 +21,9 @@ namespace Server.DServer
 		private const string ResultsKey = "results";
 		private const string RefillStartKey = "refill_start";
 
-		private string userId;
-
 		public DungeonHandler()
 		{
 			storageKey = "dungeon";
-		}
-
-		public override void Load(string gameId)
-		{
-			userId = gameId;
-			base.Load(gameId);
 		}
 
 		protected override JObject NewData()
@@ -226,7 +218,7 @@ namespace Server.DServer
 		private JObject Highscores(JObject param)
 		{
 			JArray global = Highscores(Handler<HeroHandler>().Players(), param);
-			JArray friends = Highscores(Handler<PlayerHandler>().Friends().Append(userId), param);
+			JArray friends = Highscores(Handler<PlayerHandler>().Friends().Append(player), param);
 			return new JObject { { "global", global }, { "friends", friends }, { "top_heroes", TopHeroes(global) }, { "friends_top_heroes", TopHeroes(friends) } };
 		}
 
@@ -234,7 +226,7 @@ namespace Server.DServer
 		{
 			int mapId = param.Value<int>("difficulty");
 			int? dungeonId = param.Value<int?>(DungeonManager.DungeonIdKey);
-			var scores = players.Distinct().Select(p => new KeyValuePair<string, int>(p, ((p == userId ? Data : Stored(p))?[ResultsKey] ?? new JArray())
+			var scores = players.Distinct().Select(p => new KeyValuePair<string, int>(p, DataOf(p)[ResultsKey]
 				.Where(r => r.Value<int>(DungeonManager.MapIdKey) == mapId && (dungeonId == null || r.Value<int>(DungeonManager.DungeonIdKey) == dungeonId))
 				.GroupBy(r => r.Value<int>(DungeonManager.DungeonIdKey)).Sum(g => g.Max(r => r.Value<int>("score")))));
 			return new JArray(Ranking(scores.Where(s => s.Value > 0).OrderByDescending(s => s.Value)).Skip(param.Value<int?>("from").GetValueOrDefault()));

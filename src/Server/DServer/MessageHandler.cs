@@ -78,14 +78,6 @@ namespace Server.DServer
 			}
 		}
 
-		private string player = string.Empty;
-
-		public override void Load(string gameId)
-		{
-			player = gameId;
-			base.Load(gameId);
-		}
-
 		/// <summary>
 		/// Puts a new message into a player's mailbox: the current player's (null), or another's
 		/// as it is stored.
@@ -93,8 +85,7 @@ namespace Server.DServer
 		public void Deliver(string playerId, int type, JArray attachments, string sender)
 		{
 			playerId = playerId ?? player;
-			string stored = playerId == player ? null : ReadPreference(playerId);
-			JObject mailbox = playerId == player ? Data : (string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored));
+			JObject mailbox = DataOf(playerId);
 			JArray messages = (JArray)mailbox[RequestHelper.Message.Param.MESSAGE_LIST];
 			int id = messages.OfType<JObject>().Select(message => message.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
 			messages.Add(new JObject

@@ -10,16 +10,10 @@ namespace Server.DServer
 	{
 		private static Dictionary<string, int> enumDic = null;
 
-		/// <summary>
-		/// The player the record belongs to; a nickname is kept by one player only.
-		/// </summary>
-		private string player = string.Empty;
-
 		public PlayerHandler() { storageKey = "player"; }
 
 		public override void Load(string _XMLData)
 		{
-			player = _XMLData;
 			base.Load(_XMLData);
 		}
 
@@ -112,7 +106,7 @@ namespace Server.DServer
 							return false;
 						}
 						AddFriend(Data, friend);
-						JObject requester = Record(friend);
+						JObject requester = DataOf(friend);
 						AddFriend(requester, player);
 						WritePreference(friend, requester.ToString(Newtonsoft.Json.Formatting.None));
 						Handler<MessageHandler>().Deliver(friend, (int)Common.Util.MessageUtil.MessageType.FriendRequestAccepted, new JArray(), Data.Value<string>("nickname"));
@@ -126,7 +120,7 @@ namespace Server.DServer
 						// The player of that nickname, if any.
 						string name = param.Value<string>("name") ?? string.Empty;
 						string owner = ReadPreference("name:" + name.ToLower());
-						request.HandleResponse(string.IsNullOrEmpty(owner) ? new JObject() : new JObject { { Common.Social.FriendManager.PLAYER_KEY, new JObject { { "id", owner }, { "screenName", Record(owner).Value<string>("nickname") } } } });
+						request.HandleResponse(string.IsNullOrEmpty(owner) ? new JObject() : new JObject { { Common.Social.FriendManager.PLAYER_KEY, new JObject { { "id", owner }, { "screenName", DataOf(owner).Value<string>("nickname") } } } });
 						break;
 
 					case 9:
@@ -169,7 +163,7 @@ namespace Server.DServer
 		/// </summary>
 		public string NicknameOf(string other)
 		{
-			string nickname = (other == player ? Data : Record(other)).Value<string>("nickname");
+			string nickname = DataOf(other).Value<string>("nickname");
 			return string.IsNullOrEmpty(nickname) ? other : nickname;
 		}
 
@@ -189,13 +183,6 @@ namespace Server.DServer
 			{
 				friends.Add(friend);
 			}
-		}
-
-		/// <summary>Another player's record, as stored (a new player's when none is).</summary>
-		private JObject Record(string playerId)
-		{
-			string stored = ReadPreference(playerId);
-			return string.IsNullOrEmpty(stored) ? NewData() : JObject.Parse(stored);
 		}
 
 		private bool SetNickname(string name, Request request)
