@@ -1,5 +1,4 @@
 using System.Linq;
-using Common.Item;
 using Common.Quest;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -50,10 +49,7 @@ namespace Server.DServer
         return true;
       }
       achievement["claimed"] = true;
-      foreach (JToken currency in achievement.Value<JArray>("reward") ?? new JArray())
-      {
-        Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
-      }
+      Handler<InventoryHandler>().Add(achievement.Value<JArray>("reward"));
       req.HandleResponse(new JObject { { "achievement", achievement.DeepClone() } });
       return true;
     }

@@ -51,6 +51,15 @@ namespace Server.DServer
 			}
 		}
 
+		/// <summary>Adds each currency of the list (its id and amount); none without a list.</summary>
+		public void Add(JArray currencies)
+		{
+			foreach (JToken currency in currencies ?? new JArray())
+			{
+				Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
+			}
+		}
+
 		/// <summary>
 		/// Pays the amount; nothing is paid (false) when the player holds less.
 		/// </summary>

@@ -433,14 +433,8 @@ namespace Server.DServer
                     contents = new JObject { { "items", spec["items"] }, { "currencies", spec["currencies"] } };
                 }
             }
-            foreach (JToken item in contents.Value<JArray>("items"))
-            {
-                Add(item.Value<int>("id"), item.Value<int>("amount"));
-            }
-            foreach (JToken currency in contents.Value<JArray>("currencies"))
-            {
-                Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
-            }
+            Add(contents.Value<JArray>("items"));
+            Handler<InventoryHandler>().Add(contents.Value<JArray>("currencies"));
             request.HandleResponse(new JObject { { "keyId", keyId }, { "contents", contents } });
         }
 
@@ -526,6 +520,17 @@ namespace Server.DServer
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// Puts each item of the list (its id and amount) into the inventory; none without a list.
+        /// </summary>
+        public void Add(JArray items)
+        {
+            foreach (JToken item in items ?? new JArray())
+            {
+                Add(item.Value<int>("id"), item.Value<int>("amount"));
+            }
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Common.Item;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -221,10 +220,7 @@ namespace Server.DServer
 				return;
 			}
 			((JObject)Data["coupons"]).Remove(code);
-			foreach (JToken currency in currencies)
-			{
-				Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
-			}
+			Handler<InventoryHandler>().Add(currencies);
 			request.HandleResponse(new JObject { { "currencies", currencies } });
 		}
 	}

@@ -49,14 +49,8 @@ namespace Server.DServer
 						return true;
 					}
 					JObject result = slot.Value<JObject>("result") ?? new JObject();
-					foreach (JToken currency in result.Value<JArray>("currencies") ?? new JArray())
-					{
-						Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
-					}
-					foreach (JToken item in result.Value<JArray>("items") ?? new JArray())
-					{
-						Handler<ItemHandler>().Add(item.Value<int>("id"), item.Value<int>("amount"));
-					}
+					Handler<InventoryHandler>().Add(result.Value<JArray>("currencies"));
+					Handler<ItemHandler>().Add(result.Value<JArray>("items"));
 					req.HandleResponse(new JObject { { "slot", slot } });
 					return true;
 				default:
