@@ -127,6 +127,7 @@ namespace Common.ObjectManager
 		{
 			Logger.Log("[ObjectManagerHub] Back to the title", LoggerCategory.OM);
 			DialogManager.CloseAllDialogs(true);
+			currentActivity.ClearActivity();
 			GameServer.Reset();
 			GameServer.Shutdown();
 			StartServer();
@@ -369,13 +370,13 @@ namespace Common.ObjectManager
 		/// <summary>The saved mark that the tutorial dungeon is still to be played.</summary>
 		public TutorialDungeonFlag pContent { get; private set; }
 
+		/// <summary>The player's statistics (the tutorial dungeon's skulls).</summary>
+		public Common.Stats.StatManager StatManager { get; private set; }
+
 		/// <summary>
 		/// Creates the tutorial manager and loads its values (from PlayerPrefs, kept per player once
 		/// a player is set). The tutorial stays inactive until a scene's tutorial control turns it on.
 		/// </summary>
-		/// <summary>The player's statistics (the tutorial dungeon's skulls).</summary>
-		public Common.Stats.StatManager StatManager { get; private set; }
-
 		void StartTutorial()
 		{
 			StatManager = new Common.Stats.StatManager();
