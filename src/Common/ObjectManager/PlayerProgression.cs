@@ -56,8 +56,7 @@ namespace Common.ObjectManager
 		{
 			while (e.currencyType == CURRENCY_IDs.XP && e.amount > 0 && GetXp() >= GetMaxXp())
 			{
-				level++;
-				RaiseEvent(new PlayerProgressionEvent(ProgressionEventType.LevelUp, level));
+				ClientLevelUp();
 			}
 		}
 	}
