@@ -1,7 +1,8 @@
 // Stand-in for the Anti-Cheat Toolkit's obscured types (CodeStage.AntiCheat.ObscuredTypes): values
-// that convert to and from their plain type where the game converts them (ObscuredString holds
-// only the XOR masking that ObscuredPrefs uses). The value is kept as it is, so an unset one
-// (default) reads its plain type's default; Json.NET reads and writes the plain value.
+// that convert to and from their plain type where the game converts them (ObscuredDecimal is only
+// named, ObscuredString holds only the XOR masking that ObscuredPrefs uses). The value is kept as
+// it is, so an unset one (default) reads its plain type's default; Json.NET reads and writes the
+// plain value.
 using System;
 using Newtonsoft.Json;
 
@@ -24,19 +25,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
 		{
 			Type type = value.GetType();
-			MethodInfoFor(type, writer, value, serializer);
-		}
-
-		static void MethodInfoFor(Type type, JsonWriter writer, object value, JsonSerializer serializer)
-		{
-			foreach (System.Reflection.MethodInfo m in type.GetMethods())
-			{
-				if (m.Name == "op_Implicit" && m.GetParameters()[0].ParameterType == type)
-				{
-					serializer.Serialize(writer, m.Invoke(null, new[] { value }));
-					return;
-				}
-			}
+			serializer.Serialize(writer, type.GetMethod("op_Implicit", new[] { type }).Invoke(null, new[] { value }));
 		}
 	}
 
@@ -73,7 +62,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 	}
 
-	[JsonConverter(typeof(ObscuredJsonConverter))]
 	public struct ObscuredShort
 	{
 		short value;
@@ -110,15 +98,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 	}
 
-	[JsonConverter(typeof(ObscuredJsonConverter))]
 	public struct ObscuredDecimal
 	{
-		decimal value;
-
-		public override string ToString()
-		{
-			return value.ToString();
-		}
 	}
 
 	[JsonConverter(typeof(ObscuredJsonConverter))]
@@ -142,11 +123,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 	}
 
-	[JsonConverter(typeof(ObscuredJsonConverter))]
 	public sealed class ObscuredString
 	{
-		readonly string value;
-
 		/// <summary>Each character XOR-ed with the key's characters in turn (ObscuredPrefs masks its
 		/// keys with it); done twice with the same key, it gives the text back.</summary>
 		public static string EncryptDecrypt(string value, string key)
@@ -161,21 +139,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				result[i] = (char)(value[i] ^ key[i % key.Length]);
 			}
 			return new string(result);
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredString other && value == other.value;
-		}
-
-		public override int GetHashCode()
-		{
-			return value.GetHashCode();
-		}
-
-		public override string ToString()
-		{
-			return value;
 		}
 	}
 }
