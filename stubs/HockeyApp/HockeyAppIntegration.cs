@@ -1,6 +1,5 @@
 // Stand-in for the HockeyApp crash-reporting SDK's Unity integration (a tracking service): it keeps
-// its app id and secret and the log lines handed to it; nothing is sent.
-using System.Collections.Generic;
+// its app id and secret; the log lines handed to it are neither kept nor sent.
 using UnityEngine;
 
 namespace HockeyApp
@@ -11,11 +10,8 @@ namespace HockeyApp
 
 		public string secret;
 
-		public readonly List<string> reports = new List<string>();
-
 		public void OnHandleLogCallback(string logString, string stackTrace, LogType type)
 		{
-			reports.Add(type + ": " + logString);
 		}
 	}
 
