@@ -27,7 +27,11 @@ public static class GoogleIAB
 	/// <summary>Answers at once: no product is known and nothing was bought.</summary>
 	public static void queryInventory(string[] skus)
 	{
-		GoogleIABManager.Raise(GoogleIABManager.queryInventorySucceededEvent, new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+		Action<List<GooglePurchase>, List<GoogleSkuInfo>> handler = GoogleIABManager.queryInventorySucceededEvent;
+		if (handler != null)
+		{
+			handler(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+		}
 	}
 
 	/// <summary>Answers at once that billing is unavailable: nothing is charged.</summary>
@@ -62,14 +66,6 @@ public static class GoogleIABManager
 
 	public static void init()
 	{
-	}
-
-	internal static void Raise(Action<List<GooglePurchase>, List<GoogleSkuInfo>> handler, List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
-	{
-		if (handler != null)
-		{
-			handler(purchases, skus);
-		}
 	}
 }
 
