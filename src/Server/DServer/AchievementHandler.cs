@@ -59,12 +59,7 @@ namespace Server.DServer
     {
       foreach (JObject achievement in Achievements().OfType<JObject>())
       {
-        JObject objective = achievement.Value<JObject>("objective");
-        int current = objective.Value<int>("currentValue");
-        if (objective.Value<int>("type") == (int)type && objective.Value<string>("tag") == tag && current < objective.Value<int>("targetValue"))
-        {
-          objective["currentValue"] = set ? amount : current + amount;
-        }
+        QuestHandler.Advance(achievement.Value<JObject>("objective"), type, tag, amount, set);
       }
     }
   }

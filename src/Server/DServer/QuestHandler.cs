@@ -44,15 +44,7 @@ namespace Server.DServer
 			{
 				foreach (JObject quest in (Data[list] as JArray ?? new JArray()).OfType<JObject>())
 				{
-					JObject objective = quest.Value<JObject>("objective");
-					int current = objective.Value<int>("currentValue");
-					int target = objective.Value<int>("targetValue");
-					if (objective.Value<int>("type") != (int)type || objective.Value<string>("tag") != tag || current >= target)
-					{
-						continue;
-					}
-					objective["currentValue"] = set ? amount : current + amount;
-					if (objective.Value<int>("currentValue") >= target)
+					if (Advance(quest.Value<JObject>("objective"), type, tag, amount, set))
 					{
 						JArray attachments = new JArray();
 						foreach (JToken currency in quest.SelectToken("bundle_content.currencies") ?? new JArray())
@@ -64,6 +56,21 @@ namespace Server.DServer
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// An open objective of the type and tag counts the amount (or, with set, takes it as its
+		/// value); true when it reaches its target so.
+		/// </summary>
+		public static bool Advance(JObject objective, QuestObjectiveType type, string tag, int amount, bool set)
+		{
+			int current = objective.Value<int>("currentValue");
+			if (objective.Value<int>("type") != (int)type || objective.Value<string>("tag") != tag || current >= objective.Value<int>("targetValue"))
+			{
+				return false;
+			}
+			objective["currentValue"] = set ? amount : current + amount;
+			return objective.Value<int>("currentValue") >= objective.Value<int>("targetValue");
 		}
 	}
 }
