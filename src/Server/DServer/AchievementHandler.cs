@@ -1,5 +1,4 @@
 using System.Linq;
-using Common.Item;
 using Common.Quest;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -50,10 +49,7 @@ namespace Server.DServer
         return true;
       }
       achievement["claimed"] = true;
-      foreach (JToken currency in achievement.Value<JArray>("reward") ?? new JArray())
-      {
-        Handler<InventoryHandler>().Add((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"));
-      }
+      Handler<InventoryHandler>().Add(achievement.Value<JArray>("reward"));
       req.HandleResponse(new JObject { { "achievement", achievement.DeepClone() } });
       return true;
     }
@@ -63,12 +59,7 @@ namespace Server.DServer
     {
       foreach (JObject achievement in Achievements().OfType<JObject>())
       {
-        JObject objective = achievement.Value<JObject>("objective");
-        int current = objective.Value<int>("currentValue");
-        if (objective.Value<int>("type") == (int)type && objective.Value<string>("tag") == tag && current < objective.Value<int>("targetValue"))
-        {
-          objective["currentValue"] = set ? amount : current + amount;
-        }
+        QuestHandler.Advance(achievement.Value<JObject>("objective"), type, tag, amount, set);
       }
     }
   }
