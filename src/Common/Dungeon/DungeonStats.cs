@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Common.Dungeon
 {
 	/// <summary>
-	/// The numbers of one run (dungeon or arena): its time, the monsters killed, the points they
+	/// The numbers of one run (dungeon or arena): its time, the points its kills
 	/// earned and the kill combo. Each kill inside the combo window raises the multiplier by one;
 	/// a kill after the window has run out starts again at 1.
 	/// </summary>
@@ -19,7 +19,6 @@ namespace Common.Dungeon
 		private float stopTime = -1f;
 		private float lastKillTime = float.NegativeInfinity;
 		private int pointsEarned;
-		private int monstersKilled;
 		private int floorsEntered;
 		private int floorsCompleted;
 
@@ -49,7 +48,6 @@ namespace Common.Dungeon
 				currentComboMultiplier = 1;
 			}
 			lastKillTime = Time.time;
-			monstersKilled++;
 			pointsEarned += currentComboMultiplier;
 		}
 

@@ -2,17 +2,12 @@ namespace Common.Util
 {
 	/// <summary>
 	/// Names the dungeon scenes share: the tag of the enemies (NPCFactory tags hostile NPCs so),
-	/// the player's object, the attach tag of costumes and the ids of data sets.
+	/// the attach tag of costumes and the ids of data sets.
 	/// </summary>
 	public static class Constants
 	{
 		public const string ENEMY_TAG = "HOSTILE";
 		public const string CostumeMaterialType = "Costume";
-
-		public static class Player
-		{
-			public const string GAMEOBJECT_NAME = "Player";
-		}
 
 		public static class DATA_ID
 		{

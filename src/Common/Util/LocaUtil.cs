@@ -64,11 +64,6 @@ namespace Common.Util
 			}
 		}
 
-		public static bool HasKey(string key)
-		{
-			return key != null && Texts.ContainsKey(key);
-		}
-
 		/// <summary>
 		/// The text of the key, with each name of the name/value pairs replaced by its value:
 		/// GetText("WING_NAME", new string[] { "%NUMBER%", "2" }).

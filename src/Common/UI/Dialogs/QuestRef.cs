@@ -28,11 +28,6 @@ namespace Common.UI.Dialogs
 			newBadge.SetActive(quest.IsNew);
 		}
 
-		public QuestInstance GetQuest()
-		{
-			return quest;
-		}
-
 		/// <summary>The player has seen the quest: it is no longer shown as new.</summary>
 		public void MarkAsOld()
 		{

@@ -17,11 +17,6 @@ namespace Common.UI.Elements
 
 		private bool isOn;
 
-		public bool IsOn
-		{
-			get { return isOn; }
-		}
-
 		public void Toggle(bool on)
 		{
 			isOn = on;
