@@ -31,9 +31,6 @@ namespace Common.UI
 		}
 
 		/// <summary>
-		/// Puts the button into the state; Disabled also stops it from taking clicks.
-		/// </summary>
-		/// <summary>
 		/// Shows the sprite on the object's UISprite at the depth, in full colour when selected,
 		/// dimmed otherwise (a tab).
 		/// </summary>
@@ -60,6 +57,9 @@ namespace Common.UI
 			}
 		}
 
+		/// <summary>
+		/// Puts the button into the state; Disabled also stops it from taking clicks.
+		/// </summary>
 		public static void SetButtonState(UIButton button, UIButtonColor.State state)
 		{
 			button.isEnabled = state != UIButtonColor.State.Disabled;

@@ -82,7 +82,7 @@ namespace Common.Util
 		/// <summary>The loca key of a dungeon's description, e.g. "crypt_desc".</summary>
 		public static string GetInfoKey(int dungeonId)
 		{
-			return GetTitleKey(dungeonId) + "_desc";
+			return GetTitleKey(dungeonId) + LocaUtil.DescSuffix;
 		}
 
 		/// <summary>The most a wing of the dungeon rewards (its blueprint's wingRewards), as "+n".</summary>
