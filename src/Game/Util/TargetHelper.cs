@@ -78,16 +78,9 @@ namespace Game.Util
 		{
 			List<Collider> targets = new List<Collider>();
 			Vector3 start = origin.position;
-			float length = path.magnitude;
-			foreach (Collider c in Physics.OverlapSphere(start + path * 0.5f, length * 0.5f + radius))
+			foreach (Collider c in Physics.OverlapSphere(start + path * 0.5f, path.magnitude * 0.5f + radius))
 			{
-				if (System.Array.IndexOf(tags, c.tag) < 0)
-				{
-					continue;
-				}
-				Vector3 offset = c.transform.position - start;
-				float along = length > 0 ? Mathf.Clamp(Vector3.Dot(offset, path) / (length * length), 0, 1) : 0;
-				if (Vector3.Distance(c.transform.position, start + path * along) <= radius)
+				if (System.Array.IndexOf(tags, c.tag) >= 0 && IsNearPath(c, start, path, radius))
 				{
 					targets.Add(c);
 				}
@@ -106,13 +99,21 @@ namespace Game.Util
 			Vector3 path = origin.forward * lookAhead;
 			foreach (Collider c in Physics.OverlapSphere(start + path * 0.5f, lookAhead * 0.5f + radius, LayerMask.GetMask(layerName)))
 			{
-				Vector3 offset = c.transform.position - start;
-				float along = lookAhead > 0 ? Mathf.Clamp(Vector3.Dot(offset, path) / (lookAhead * lookAhead), 0, 1) : 0;
-				if (Vector3.Distance(c.transform.position, start + path * along) <= radius)
+				if (IsNearPath(c, start, path, radius))
 				{
 					colliders.Add(c);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The collider's position lies within radius of the segment from start along path.
+		/// </summary>
+		private static bool IsNearPath(Collider c, Vector3 start, Vector3 path, float radius)
+		{
+			float lengthSquared = path.sqrMagnitude;
+			float along = lengthSquared > 0 ? Mathf.Clamp(Vector3.Dot(c.transform.position - start, path) / lengthSquared, 0, 1) : 0;
+			return Vector3.Distance(c.transform.position, start + path * along) <= radius;
 		}
 
 		/// <summary>
