@@ -284,7 +284,7 @@ namespace Game.Gameplay
         /// </summary>
         protected void AddCurrencyToInventory(CURRENCY_IDs currency, int amount)
         {
-            if (ObjectManagerHub.Instance.InventoryManager != null)
+            if (ObjectManagerHub.Instance.Player != null)
             {
                 ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)currency, amount);
             }
