@@ -59,6 +59,15 @@ namespace Game
             {
                 DamageTriggerWithStun thr = thisObject.GetComponent<DamageTriggerWithStun>();
                 Damage skillDamage = Skill.Skill.CalculateDamage(cCtrl.gameObject, (float)Convert.ToSingle(level_data.baseDamage), (float)Convert.ToSingle(level_data.damageRatio), DamageType.LIGHTNING);
+                if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null)
+                {
+                    if (ObjectManagerHub.Instance.CombatStatus.mPlayer.CombatController != null)
+                    {
+                        // Divided by the current player's bonus damage when a current player
+                        // exists; otherwise left as calculated.
+                        skillDamage.value /= ObjectManagerHub.Instance.CombatStatus.mPlayer.CombatController.DamageOutMultiplier;
+                    }
+                }
                 thr.damage = skillDamage;
                 // Attackers that touch the shield are stunned for pre_warning_time.
                 thr.stunTime = pre_warning_time;

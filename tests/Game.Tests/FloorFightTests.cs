@@ -157,7 +157,9 @@ namespace Game.Tests
 			Assert.Single(Object.FindObjectsOfType<NPCController>(), n => n.name == "Spider");
 			Object.Destroy(summoner.gameObject);
 
-			// A monster on the move leaves poison behind it; the hero standing in it is hurt.
+			// A monster on the move leaves poison behind it; the hero standing in it is hurt, by a
+			// poison that the hero's power (its damage multiplier) is divided out of.
+			heroCombat.DamageOutMultiplier = 100f;
 			NPCCombatController walker = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(6f, 0f, 0f));
 			walker.CharController.GetBuffController().AddBuff("HarmfulTrail", NPCSkillLevel("npc_poison_trail"));
 			for (int step = 0; step < 6; step++)
@@ -170,6 +172,7 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(heroCombat.Hitpoints < hitpoints);
 			Assert.NotEmpty(Object.FindObjectsOfType<Game.Gameplay.HarmfulTrailElement>());
+			Assert.All(Object.FindObjectsOfType<Game.Gameplay.HarmfulTrailElement>(), e => Assert.InRange(e.damageTrigger.damage.value, 0.01f, 1f));
 
 			// A shielded monster's shield warns, then blocks every hit and stuns whoever touches it.
 			NPCCombatController shielded = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(0f, 0f, -10f));
@@ -180,6 +183,7 @@ namespace Game.Tests
 				Engine.Frame();
 				shield = shielded.GetComponentInChildren<ElectricShieldEffect>(true);
 			}
+			Assert.InRange(shield.GetComponent<Game.Gameplay.DamageTriggerWithStun>().damage.value, 0.01f, 1f);
 			hitpoints = shielded.Hitpoints;
 			shielded.TakeDamage(new Damage(500f, 0f), hero, true, false);
 			Assert.Equal(hitpoints - 1f, shielded.Hitpoints, 0);

@@ -60,6 +60,12 @@ namespace Game.Buff
 					// randomly about the vertical axis.
 					var element = prefab.Spawn(position + owner.transform.forward * offset + MathUtil.RandomPointInCircle() * scatterRadius, Quaternion.AngleAxis(Random.Range(0.0f, 360.0f), Vector3.up));
 					var trailDamage = Game.Skill.Skill.CalculateDamage(owner.gameObject, damage, _damageOutMultiptlier, DamageType.POISON);
+					if (ObjectManagerHub.Instance.CombatStatus.mPlayer != null && ObjectManagerHub.Instance.CombatStatus.mPlayer.CombatController != null)
+					{
+						// Divides out the player character's per-level multiplier; with no player
+						// the damage stays as calculated.
+						trailDamage.value /= ObjectManagerHub.Instance.CombatStatus.mPlayer.CombatController.DamageOutMultiplier;
+					}
 					var trailElement = element.GetComponent<HarmfulTrailElement>();
 					trailElement.damageTrigger.damage = trailDamage;
 					trailElement.Init();
