@@ -344,6 +344,48 @@ namespace Game.Tests
 			Assert.Equal(5, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
 		}
 
+		/// <summary>An item pickup of one item, without the item's mesh (the items' art is not here).</summary>
+		class MeshlessItemPickup : ItemPickup
+		{
+			public override void SetItem(int item, int amount)
+			{
+				itemId = item;
+				itemAmount = amount;
+			}
+		}
+
+		static ItemPickup DropItem(int itemId, Vector3 position)
+		{
+			GameObject pickupObject = new GameObject("ItemPickup");
+			pickupObject.SetActive(false);
+			pickupObject.transform.position = position;
+			ItemPickup pickup = pickupObject.AddComponent<MeshlessItemPickup>();
+			pickup.itemMesh = new GameObject("Mesh").transform;
+			pickup.itemMesh.parent = pickupObject.transform;
+			pickupObject.SetActive(true);
+			pickup.SetItem(itemId, 1);
+			return pickup;
+		}
+
+		[Fact]
+		public void AnItemThatStacksInTheFullBackpackFliesToTheHeroAndAnotherStaysOnTheFloor()
+		{
+			FloorScene.Create();
+			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			backpack.AddByCategoryAndUpdateCount(330, 1, true);
+			foreach (InventorySlot slot in backpack.slots.Where(s => s.IsEmpty()))
+			{
+				slot.itemId = 300;
+				slot.storedCount = 1;
+			}
+			ItemPickup potion = DropItem(330, FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f));
+			ItemPickup key = DropItem(310, FloorScene.SpawnPosition + new Vector3(-3f, 0f, 0f));
+
+			Engine.RunFor(1.5f);
+			Assert.True(potion == null);
+			Assert.True(key != null);
+		}
+
 		[Fact]
 		public void APowerUpTakenByTheHeroRaisesTheStatItNamesByATenthAndSaysSo()
 		{

@@ -47,7 +47,7 @@ namespace Game.Gameplay
 			var playerInv = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			// No inventory counts as not fitting.
 			if(playerInv!=null)
-			if(playerInv.hasEnoughInventorySpace())
+			if(playerInv.CanAddItem((Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(itemId), itemAmount))
 				return true;
 			return false;
 		}
