@@ -271,8 +271,21 @@ namespace Game.Core
 			}
 		}
 
+		/// <summary>
+		/// The hero has its skills' animations (WHIRLWIND to DODGE_ROLL, which its skill actions
+		/// play) and the hit; dodge, block, engage and taunt it has not (the enemies' AI plays
+		/// engage).
+		/// </summary>
 		public override bool HasAnimation(CharacterAnimations charAnim)
 		{
+			switch (charAnim)
+			{
+			case CharacterAnimations.DODGE:
+			case CharacterAnimations.BLOCK:
+			case CharacterAnimations.ENGAGE:
+			case CharacterAnimations.TAUNT:
+				return false;
+			}
 			return true;
 		}
 
