@@ -1,7 +1,6 @@
 // Stand-in for Unity's animation (Unity engine): Animator keeps its parameters, clips and controllers keep what is set on them; nothing is animated. A legacy Animation's clip counts as playing for the clip's length in game time.
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -67,36 +66,23 @@ namespace UnityEngine
 	{
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
 
-		static readonly uint[] crcTable = MakeCrcTable();
+		static readonly Dictionary<string, int> ids = new Dictionary<string, int>();
 
 		public RuntimeAnimatorController runtimeAnimatorController;
 
 		public float speed = 1f;
 
-		static uint[] MakeCrcTable()
-		{
-			uint[] table = new uint[256];
-			for (uint n = 0; n < 256; n++)
-			{
-				uint c = n;
-				for (int k = 0; k < 8; k++)
-				{
-					c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-				}
-				table[n] = c;
-			}
-			return table;
-		}
-
-		/// <summary>The CRC-32 of the name, as Unity hashes parameter and state names.</summary>
+		/// <summary>The id of a parameter or state name: the same for the same name, another for
+		/// another name.</summary>
 		public static int StringToHash(string name)
 		{
-			uint crc = 0xFFFFFFFFu;
-			foreach (byte b in Encoding.UTF8.GetBytes(name ?? ""))
+			int id;
+			if (!ids.TryGetValue(name ?? "", out id))
 			{
-				crc = crcTable[(crc ^ b) & 0xFF] ^ (crc >> 8);
+				id = ids.Count + 1;
+				ids[name ?? ""] = id;
 			}
-			return (int)(crc ^ 0xFFFFFFFFu);
+			return id;
 		}
 
 		public int layerCount
