@@ -1,112 +1,42 @@
-// Working replacement for NGUI's UIRoot (Unity UI plug-in): the scaling settings and active height of a UI hierarchy, its scale from the screen size, and the list of roots.
+// Working replacement for NGUI's UIRoot (Unity UI plug-in): the root of a UI hierarchy, scaled so that its active height (the screen's height in UI units) fills the UI camera's two world units unless FreezeSize holds it, and the list of roots that broadcasts reach.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
+	/// <summary>How the root scales: with the screen's height, the one way here.</summary>
 	public enum Scaling
 	{
-		Flexible,
-		Constrained,
-		ConstrainedOnMobiles
+		Flexible
 	}
 
 	public static List<UIRoot> list = new List<UIRoot>();
 
-	public Scaling scalingStyle = Scaling.Flexible;
+	/// <summary>The bounds that UIRootMod keeps the active height within; none unless set.</summary>
+	public int minimumHeight;
 
-	public int manualWidth = 1280;
+	public int maximumHeight = int.MaxValue;
 
-	public int manualHeight = 720;
-
-	public int minimumHeight = 320;
-
-	public int maximumHeight = 1536;
-
-	public bool fitWidth;
-
-	public bool fitHeight = true;
-
+	/// <summary>Whether UIRootMod shows the UI smaller on a portrait screen.</summary>
 	public bool shrinkPortraitUI;
 
 	bool mFrozen;
 
 	public Scaling activeScaling
 	{
-		get
-		{
-			if (scalingStyle == Scaling.ConstrainedOnMobiles)
-			{
-				return Application.isMobilePlatform ? Scaling.Constrained : Scaling.Flexible;
-			}
-			return scalingStyle;
-		}
+		get { return Scaling.Flexible; }
 	}
 
-	/// <summary>The height of the screen in UI units.</summary>
+	/// <summary>The height of the screen in UI units: one unit a pixel.</summary>
 	public virtual int activeHeight
 	{
-		get
-		{
-			Vector2 screen = NGUITools.screenSize;
-			float aspect = screen.y > 0f ? screen.x / screen.y : 1f;
-			if (activeScaling == Scaling.Flexible)
-			{
-				if (screen.y < minimumHeight)
-				{
-					screen.y = minimumHeight;
-					screen.x = screen.y * aspect;
-				}
-				else if (screen.y > maximumHeight)
-				{
-					screen.y = maximumHeight;
-					screen.x = screen.y * aspect;
-				}
-				return Mathf.RoundToInt(shrinkPortraitUI && screen.y > screen.x ? screen.y / aspect : screen.y);
-			}
-			float initialAspect = (float)manualWidth / manualHeight;
-			if (fitWidth && fitHeight)
-			{
-				return initialAspect > aspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
-			}
-			if (fitWidth)
-			{
-				return Mathf.RoundToInt(manualWidth / aspect);
-			}
-			if (fitHeight)
-			{
-				return manualHeight;
-			}
-			return initialAspect < aspect ? Mathf.RoundToInt(manualWidth / aspect) : manualHeight;
-		}
+		get { return Mathf.RoundToInt(NGUITools.screenSize.y); }
 	}
 
 	/// <summary>UI units per screen pixel.</summary>
 	public float pixelSizeAdjustment
 	{
-		get
-		{
-			int height = Mathf.Max(2, Mathf.RoundToInt(NGUITools.screenSize.y));
-			return GetPixelSizeAdjustment(height);
-		}
-	}
-
-	public float GetPixelSizeAdjustment(int height)
-	{
-		height = Mathf.Max(2, height);
-		if (activeScaling == Scaling.Constrained)
-		{
-			return (float)activeHeight / height;
-		}
-		if (height < minimumHeight)
-		{
-			return (float)minimumHeight / height;
-		}
-		if (height > maximumHeight)
-		{
-			return (float)maximumHeight / height;
-		}
-		return 1f;
+		get { return (float)activeHeight / Mathf.Max(1f, NGUITools.screenSize.y); }
 	}
 
 	/// <summary>While frozen the root keeps its current scale whatever the screen does.</summary>
@@ -138,8 +68,8 @@ public class UIRoot : MonoBehaviour
 		UpdateScale(true);
 	}
 
-	/// <summary>Scales the root so that the active height fills two world units, as NGUI's camera
-	/// expects; after a change the anchors below are updated.</summary>
+	/// <summary>Scales the root so that the active height fills the UI camera's two world units
+	/// (an orthographic size of 1); after a change the anchors below are updated.</summary>
 	public void UpdateScale(bool updateAnchors = true)
 	{
 		if (mFrozen)
