@@ -27,7 +27,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public Style style = Style.Once;
 
-	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+	public AnimationCurve animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 
 	public bool ignoreTimeScale = true;
 
@@ -49,9 +49,8 @@ public abstract class UITweener : MonoBehaviour
 
 	float mStartTime;
 
-	float mDuration;
-
-	float mAmountPerDelta = 1000f;
+	/// <summary>1 while the tween plays forward, -1 in reverse.</summary>
+	float mDirection = 1f;
 
 	float mFactor;
 
@@ -60,15 +59,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>The change of the factor per second, signed by the direction of play.</summary>
 	public float amountPerDelta
 	{
-		get
-		{
-			if (mDuration != duration)
-			{
-				mDuration = duration;
-				mAmountPerDelta = Mathf.Abs(duration > 0f ? 1f / duration : 1000f) * Mathf.Sign(mAmountPerDelta);
-			}
-			return mAmountPerDelta;
-		}
+		get { return (duration > 0f ? 1f / duration : 1f) * mDirection; }
 	}
 
 	public float tweenFactor
@@ -114,13 +105,13 @@ public abstract class UITweener : MonoBehaviour
 			if (mFactor > 1f)
 			{
 				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mAmountPerDelta = -mAmountPerDelta;
+				mDirection = -mDirection;
 			}
 			else if (mFactor < 0f)
 			{
 				mFactor = -mFactor;
 				mFactor -= Mathf.Floor(mFactor);
-				mAmountPerDelta = -mAmountPerDelta;
+				mDirection = -mDirection;
 			}
 		}
 		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
@@ -228,11 +219,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Plays forward or in reverse from where the tween is; a disabled tween is enabled and restarts its delay.</summary>
 	public virtual void Play(bool forward)
 	{
-		mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		if (!forward)
-		{
-			mAmountPerDelta = -mAmountPerDelta;
-		}
+		mDirection = forward ? 1f : -1f;
 		if (!enabled)
 		{
 			enabled = true;
@@ -274,11 +261,10 @@ public abstract class UITweener : MonoBehaviour
 		comp.mStarted = false;
 		comp.mFactor = 0f;
 		comp.duration = duration;
-		comp.mDuration = duration;
 		comp.delay = delay;
-		comp.mAmountPerDelta = duration > 0f ? Mathf.Abs(1f / duration) : 1000f;
+		comp.mDirection = 1f;
 		comp.style = Style.Once;
-		comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+		comp.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 		comp.eventReceiver = null;
 		comp.callWhenFinished = null;
 		comp.onFinished.Clear();
