@@ -224,13 +224,9 @@ namespace Game.Tests
 		[Fact]
 		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedButNoneCannotBeConfirmed()
 		{
+			// A new player's first recruit comes with the heroes from the server.
 			ObjectManagerHub hub = StartGame();
 			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
-			hub.HeroManager.GetDrafting().ConfirmDraft();
-			Engine.Run(1);
-			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
-			hub.HeroManager.GetDrafting().StartCreate(null, null);
-			Engine.Run(1);
 			Hero first = hub.HeroManager.GetDrafting().GetHero();
 
 			EnterHeroRoom();
@@ -256,6 +252,10 @@ namespace Game.Tests
 			Engine.Run(1);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.RECRUIT_UI));
 			Assert.Same(hub.HeroManager.FindHeroById(second.GetID()), hub.HeroManager.GetActiveHero());
+			Assert.Equal(8, OwnedOnServer());
+			hub.HeroManager.GetDrafting().ConfirmDraft();
+			Engine.Run(1);
+			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
 			Assert.Equal(8, OwnedOnServer());
 			LeaveHeroRoom();
 		}

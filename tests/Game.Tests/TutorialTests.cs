@@ -57,13 +57,8 @@ namespace Game.Tests
 		[Fact]
 		public void AtStepTenTheVillageAsksForTheNameRefusesAnEmptyAndATakenOneThenLeadsToTheFirstDungeon()
 		{
-			// The tutorial dungeon is behind the player, its fallen hero waiting to be recruited again.
-			VillageTests.EnterVillage(afterLogin: () =>
-			{
-				ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true);
-				ObjectManagerHub.Instance.HeroManager.GetDrafting().StartCreate(null, null);
-				Engine.Run(1);
-			});
+			// The tutorial dungeon is behind the player, its first recruit waiting in the hero room.
+			VillageTests.EnterVillage(afterLogin: () => ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true));
 			GameObject scene = new GameObject("TutorialVillageControl");
 			scene.SetActive(false);
 			TutorialVillageControl control = scene.AddComponent<TutorialVillageControl>();

@@ -13,7 +13,8 @@ namespace Server.DServer
         List<HeroData> m_OwnedHeroes;
         List<HeroData> m_UpgradableHeroes;
         /// <summary>
-        /// The recruit offered in the keep (rerollHero); null until one is drawn.
+        /// The recruit offered in the hero room: a new player's first, then each drawn by rerollHero;
+        /// null once drafted.
         /// </summary>
         HeroData m_DraftHero;
 
@@ -71,7 +72,7 @@ namespace Server.DServer
                     m_OwnedHeroes.Add(HeroFactory.CreateHero(m_HeroIDCounter++));
                 }
                 m_UpgradableHeroes = new List<HeroData>();
-                m_DraftHero = null;
+                m_DraftHero = HeroFactory.CreateHero(m_HeroIDCounter++);
             }
         }
 
