@@ -3,7 +3,6 @@ using System.Linq;
 using Common.Dungeon;
 using Common.Hero;
 using Common.Item;
-using Common.Messaging;
 using Common.ObjectManager;
 using Common.UI.Dialogs;
 using Common.Util;
@@ -90,15 +89,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void HeroXpTurnsIntoTheLevelsOfTheHeroLevelTable()
+		public void HeroXpAcceptedFromTheMailboxTurnsIntoTheLevelsOfTheHeroLevelTable()
 		{
 			ObjectManagerHub hub = StartGame();
 			Hero hero = hub.HeroManager.GetActiveHero();
-			HeroXP attachment = new HeroXP(new JObject { { "hero_id", hero.GetID() }, { "xp", 150 } });
-
-			Assert.True(attachment.Apply());
+			// A mail with XP for the hero, accepted in the mailbox.
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 0, hero_id: " + hero.GetID() + ", xp: 150 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			mailbox.GetComponent<Common.UI.MessageViewModel>().acceptAllBtn.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
 
 			Assert.Equal(2, hero.GetLevel());
+			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+			Assert.Empty(Ask("message/getMessageList", null).Value<JArray>("messages"));
 			hero.getHeroData().GainXP(149);
 			Assert.Equal(2, hero.GetLevel());
 			hero.getHeroData().GainXP(1);

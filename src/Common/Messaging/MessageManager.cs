@@ -136,7 +136,7 @@ namespace Common.Messaging
 		}
 		
 		/// <summary>
-		/// The listed messages whose loot can still be claimed.
+		/// The listed messages with an attachment still to be granted.
 		/// </summary>
 		public List<Message> GetProcessableMessages()
 		{
@@ -144,7 +144,7 @@ namespace Common.Messaging
 			
 			foreach (Message msg in GetMessagesByType())
 			{
-				if (msg.GetState() == MessageState.Default && msg.HasLootAttachments())
+				if (msg.GetState() == MessageState.Default && msg.GetAttachments().Exists(attach => attach.IsExpired()))
 				{
 					result.Add(msg);
 				}
@@ -154,8 +154,8 @@ namespace Common.Messaging
 		}
 		
 		/// <summary>
-		/// Claims the loot of every processable message at once, into the inventory without a
-		/// pickup screen for each.
+		/// Claims every processable message at once: its loot into the inventory without a pickup
+		/// screen for each, its other attachments through their own classes.
 		/// </summary>
 		public void ProcessAll()
 		{

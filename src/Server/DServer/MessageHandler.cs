@@ -64,7 +64,7 @@ namespace Server.DServer
 					else
 					{
 						// A picked up or deleted message leaves the mailbox; a pickup first pays
-						// the message's currencies, items and cubelets to the player.
+						// the message's hero XP, currencies, items and cubelets to the player.
 						if (method == "pickup")
 						{
 							Grant(found);
@@ -106,6 +106,13 @@ namespace Server.DServer
 			{
 				switch (MessageUtil.ParseIntField(attachment))
 				{
+					case 0:
+						Common.Hero.HeroData hero = Handler<HeroHandler>().GetOwnedHero(attachment.Value<int>("hero_id"));
+						if (hero != null)
+						{
+							hero.GainXP(attachment.Value<int>("xp"));
+						}
+						break;
 					case 1:
 						Handler<InventoryHandler>().Add((CURRENCY_IDs)attachment.Value<int>("id"), attachment.Value<int>("amount"));
 						break;
