@@ -68,7 +68,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHero()
+		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHeroWhoStaysActiveAfterARestart()
 		{
 			ObjectManagerHub hub = StartGame();
 			List<HeroStage> stages = EnterHeroRoom();
@@ -86,6 +86,9 @@ namespace Game.Tests
 			Assert.Equal(0.75f, other.transform.localPosition.y, 3);
 			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
 			LeaveHeroRoom();
+
+			// After a restart the chosen hero is still the active one.
+			Assert.Equal(other.hero.GetID(), RestartGame().HeroManager.GetActiveHero().GetID());
 		}
 
 		[Fact]
