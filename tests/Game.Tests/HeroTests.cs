@@ -3,7 +3,6 @@ using System.Linq;
 using Common.Dungeon;
 using Common.Hero;
 using Common.Item;
-using Common.Messaging;
 using Common.ObjectManager;
 using Common.UI.Dialogs;
 using Common.Util;
@@ -69,7 +68,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHero()
+		public void TheRosterStandsOnTheVillageStagesAndATapSelectsTheHeroWhoStaysActiveAfterARestart()
 		{
 			ObjectManagerHub hub = StartGame();
 			List<HeroStage> stages = EnterHeroRoom();
@@ -87,18 +86,28 @@ namespace Game.Tests
 			Assert.Equal(0.75f, other.transform.localPosition.y, 3);
 			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
 			LeaveHeroRoom();
+
+			// After a restart the chosen hero is still the active one.
+			Assert.Equal(other.hero.GetID(), RestartGame().HeroManager.GetActiveHero().GetID());
 		}
 
 		[Fact]
-		public void HeroXpTurnsIntoTheLevelsOfTheHeroLevelTable()
+		public void HeroXpAcceptedFromTheMailboxTurnsIntoTheLevelsOfTheHeroLevelTable()
 		{
 			ObjectManagerHub hub = StartGame();
 			Hero hero = hub.HeroManager.GetActiveHero();
-			HeroXP attachment = new HeroXP(new JObject { { "hero_id", hero.GetID() }, { "xp", 150 } });
-
-			Assert.True(attachment.Apply());
+			// A mail with XP for the hero, accepted in the mailbox.
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 0, hero_id: " + hero.GetID() + ", xp: 150 } ], meta_data: { data: {} } } ] }");
+			hub.MessageManager.RequestMessages();
+			Engine.Run(1);
+			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			Engine.Run(2);
+			mailbox.GetComponent<Common.UI.MessageViewModel>().acceptAllBtn.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
 
 			Assert.Equal(2, hero.GetLevel());
+			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+			Assert.Empty(Ask("message/getMessageList", null).Value<JArray>("messages"));
 			hero.getHeroData().GainXP(149);
 			Assert.Equal(2, hero.GetLevel());
 			hero.getHeroData().GainXP(1);
@@ -224,13 +233,9 @@ namespace Game.Tests
 		[Fact]
 		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedButNoneCannotBeConfirmed()
 		{
+			// A new player's first recruit comes with the heroes from the server.
 			ObjectManagerHub hub = StartGame();
 			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
-			hub.HeroManager.GetDrafting().ConfirmDraft();
-			Engine.Run(1);
-			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
-			hub.HeroManager.GetDrafting().StartCreate(null, null);
-			Engine.Run(1);
 			Hero first = hub.HeroManager.GetDrafting().GetHero();
 
 			EnterHeroRoom();
@@ -256,6 +261,10 @@ namespace Game.Tests
 			Engine.Run(1);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.RECRUIT_UI));
 			Assert.Same(hub.HeroManager.FindHeroById(second.GetID()), hub.HeroManager.GetActiveHero());
+			Assert.Equal(8, OwnedOnServer());
+			hub.HeroManager.GetDrafting().ConfirmDraft();
+			Engine.Run(1);
+			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
 			Assert.Equal(8, OwnedOnServer());
 			LeaveHeroRoom();
 		}
