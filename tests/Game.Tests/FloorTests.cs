@@ -173,32 +173,46 @@ namespace Game.Tests
 			// Armed: a sword crafted in the village is in the hero's hand on the next floor. Its
 			// combo's first swing deals the sword's damage with the hero's own, raised by the
 			// hero's swordsman trait (+10%).
-			MetaGameTests.Ask("item/update", "{ inventory: [ { itemId: 400, quantity: 2, itemGuid: '' } ] }");
+			MetaGameTests.Ask("item/update", "{ inventory: [ { itemId: 400, quantity: 6, itemGuid: '' }, { itemId: -1, quantity: -1, itemGuid: '' }, { itemId: -1, quantity: -1, itemGuid: '' } ] }");
 			MetaGameTests.Ask("inventory/set", "{ '0': 2000 }");
 			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 1, level: 0 }");
+			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 3, level: 0 }");
+			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 4, level: 0 }");
 			Hero armed = null;
-			manager = FloorScene.Create(() =>
+			System.Func<WEAPON_TYPE, float> swing = type =>
 			{
-				armed = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
-				armed.getHeroData().traits = new[] { new HeroTraitData { id = 3, unlocked = true } };
-				armed.Equip((EquipableItem)ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.First(slot => slot.GetItem() is EquipableItem).GetItem(), ITEM_SLOT.RIGHTHAND, false);
-				crate = FloorFightTests.LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
-				crate.AddComponent<SphereCollider>();
-				target = crate.GetComponent<Destructable>();
-				target.Hitpoints = 1000;
-			}, false);
-			hero = PlayerExtension.GetPlayerObject(manager);
-			combat = hero.GetComponent<PlayerCombatController>();
-			combat.CritChance = 0f;
-			attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
-			attackButton.SendMessage("OnPress", true);
-			Engine.Frame();
-			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
-			Assert.Equal(1f, (float)combat.CurrentAttack.attackSpeed);
-			hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
-			attackButton.SendMessage("OnPress", false);
-			float own = armed.GetBaseAttributeValue();
+				manager = FloorScene.Create(() =>
+				{
+					armed = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+					armed.getHeroData().traits = new[] { new HeroTraitData { id = 3, unlocked = true } };
+					armed.Equip(ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.Select(slot => slot.GetItem() as EquipableItem).First(item => item != null && item.GetWeaponType() == type), ITEM_SLOT.RIGHTHAND, false);
+					crate = FloorFightTests.LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
+					crate.AddComponent<SphereCollider>();
+					target = crate.GetComponent<Destructable>();
+					target.Hitpoints = 1000;
+				}, false);
+				hero = PlayerExtension.GetPlayerObject(manager);
+				combat = hero.GetComponent<PlayerCombatController>();
+				combat.CritChance = 0f;
+				attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+				attackButton.SendMessage("OnPress", true);
+				Engine.Frame();
+				Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+				hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+				attackButton.SendMessage("OnPress", false);
+				return armed.GetBaseAttributeValue();
+			};
+			float own = swing(WEAPON_TYPE.SWORD);
+			Assert.Equal(1f, (float)combat.Attacks[0].attackSpeed);
 			Assert.InRange(1000 - target.Hitpoints, (90 + own) * 1.1f - 1f, (130 + own) * 1.1f + 1f);
+			// Each weapon of the crafting table swings its own combo (its animation set and its row
+			// of the combo table): a dagger fast and light, a greatsword slow and hard.
+			own = swing(WEAPON_TYPE.DAGGER);
+			Assert.Equal(1.4f, (float)combat.Attacks[0].attackSpeed);
+			Assert.InRange(1000 - target.Hitpoints, (70 + own) * 0.8f - 1f, (100 + own) * 0.8f + 1f);
+			own = swing(WEAPON_TYPE.GREATSWORD);
+			Assert.Equal(0.7f, (float)combat.Attacks[0].attackSpeed);
+			Assert.InRange(1000 - target.Hitpoints, (150 + own) * 1.3f - 1f, (210 + own) * 1.3f + 1f);
 
 			Assert.False(combat.TakeDamage(new Damage(100f, 0f), crate));
 			Assert.InRange(combat.MaxHitpoints - combat.Hitpoints, 90f, 100f);
