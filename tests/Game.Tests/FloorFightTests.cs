@@ -84,6 +84,20 @@ namespace Game.Tests
 			Assert.Equal(hitpoints, crate.Hitpoints);
 			Engine.RunFor(9f);
 			Assert.Equal(1f, button.FillAmount);
+
+			// Buttons 2 and 3 cast the build's second skill and its ultimate, each for its mana.
+			foreach (int index in new[] { 2, 3 })
+			{
+				Engine.RunFor(3f);
+				Skill.Skill skill = hero.GetComponent<SkillController>().GetButtonSkill(index);
+				Assert.Equal(index == 2 ? 8 : 19, skill.GetId());
+				combat.Mana = combat.MaxMana;
+				Common.UI.Elements.ActionButton other = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(index);
+				other.OnPress(true);
+				Engine.Frame();
+				other.OnPress(false);
+				Assert.Equal(combat.MaxMana - skill.GetLevel().manaCost, combat.Mana, 0);
+			}
 		}
 
 		/// <summary>An enemy of the data that stands still, of many hitpoints.</summary>
