@@ -342,16 +342,8 @@ namespace Game.Tests
 		public void ASoulsPickupOnTheFloorPaysItsSoulsIntoTheWallet()
 		{
 			FloorScene.Create();
-			GameObject soulsObject = new GameObject("Souls");
-			soulsObject.SetActive(false);
-			soulsObject.transform.position = FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f);
-			SoulsPickup souls = soulsObject.AddComponent<SoulsPickup>();
-			souls.itemMesh = new GameObject("Mesh").transform;
-			souls.itemMesh.parent = soulsObject.transform;
-			souls.modelRefs = new[] { new CurrencyPickup.ModelRef { amount = 10, prefab = new GameObject("SoulModel") } };
-			souls.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 2f);
-			soulsObject.SetActive(true);
-			souls.SetAmount(5);
+			GameObject soulsObject = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/SoulsPickup"), FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f), Quaternion.identity);
+			soulsObject.GetComponent<SoulsPickup>().SetAmount(5);
 
 			Engine.RunFor(1.5f);
 			Assert.True(soulsObject == null);

@@ -222,6 +222,10 @@ namespace Game.Tests
 			dropObject.transform.parent = loot.transform;
 			TutorialDropBehaviour drop = dropObject.AddComponent<TutorialDropBehaviour>();
 			drop.gold = 25;
+			drop.souls = 5;
+			drop.cubeletIds = new System.Collections.Generic.List<Common.Item.CUBELET_IDs> { Common.Item.CUBELET_IDs.CLOTH };
+			drop.cubeletTierId = 1;
+			drop.cubeletAmount = 2;
 			TutorialDungeonCleanup cleanup = new GameObject("Exit").AddComponent<TutorialDungeonCleanup>();
 			cleanup.lootControl = lootControl;
 			cleanup.itemDropBehaviours = new[] { drop };
@@ -234,6 +238,16 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(PlayerExtension.GetPlayerObject(manager).transform.position, gold.transform.position) < 3f);
 			// A drop beyond the dungeon's total gives no more gold.
 			Assert.False(lootControl.RegisterCurrencyDrop(Common.Item.CURRENCY_IDs.GOLD, 25));
+			// The souls and the cubelets drop beside it; all are picked up: the currencies into the
+			// wallet, the cubelet shown on the hero's inventory button.
+			Assert.NotNull(Object.FindObjectOfType<Game.Gameplay.SoulsPickup>());
+			Assert.NotNull(Object.FindObjectOfType<Game.Gameplay.CubeletPickup>());
+			Engine.RunFor(4f);
+			Assert.True(Object.FindObjectOfType<Game.Gameplay.Pickup>() == null);
+			Assert.Equal(25, hub.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.GOLD));
+			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.SOULS));
+			Common.UI.Dialogs.InventoryButton inventoryButton = hub.DialogManager.GetPosition(Common.UI.Elements.UIPositions.Positions.INVENTORY).GetComponent<Common.UI.Dialogs.InventoryButton>();
+			Assert.Contains("cloth_1", inventoryButton.itemLabel.text);
 
 			cleanup.ExecuteTrigger();
 			Engine.Run(3);
