@@ -430,13 +430,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheDungeonVendorSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
+		public void TheDungeonVendorOpensFromItsTriggerAndSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
 		{
-			FloorWithSouls(3);
-			VendorSlotRef slot = new GameObject("VendorSlot").AddComponent<VendorSlotRef>();
-			slot.itemIcon = slot.gameObject.AddComponent<Common.UI.Elements.ItemIcon>();
+			// The player comes from the village (its camera at the main view) with souls on the
+			// server; the floor holds the vendor, a trigger of its dialog.
+			VillageTests.EnterVillage();
+			Server.GameServer.Send("inventory/set", new JObject { { ((int)CURRENCY_IDs.SOULS).ToString(), 3 } }, null, Server.RequestType.Normal, null);
+			Engine.Run(1);
+			UIDialogTrigger vendor = null;
+			FloorScene.Create(() =>
+			{
+				vendor = new GameObject("Vendor").AddComponent<UIDialogTrigger>();
+				vendor.dialog = DIALOG_TYPE.DUNGEON_VENDOR_DIALOG;
+				vendor.dialogsToClose = new List<DIALOG_TYPE>();
+			}, false);
+			vendor.SendMessage("OnClick");
+			VendorSlotRef slot = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.DUNGEON_VENDOR_DIALOG).GetComponentInChildren<VendorSlotRef>();
+			// The slot's stock, as the vendor's stock arrives (nothing in the code loads it).
 			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 330, price = 2 });
 			Assert.Equal("health_potion", slot.GetItem().idString);
+			Assert.Equal(slot.GetItem().BaseSpriteName(), slot.itemIcon.sprite.spriteName);
 			bool bought = false;
 
 			slot.Buy(success => bought = success);
