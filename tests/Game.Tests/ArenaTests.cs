@@ -74,6 +74,9 @@ namespace Game.Tests
 			Events.Instance.AddListener(onChest);
 			ArenaGameManager arena = CreateArena();
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_GAME_UI));
+			// The HUD's chest notice shows only once a chest is won.
+			Common.UI.Dialogs.ArenaChestDisplay chest = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponentInChildren<Common.UI.Dialogs.ArenaChestDisplay>(true);
+			Assert.False(chest.gameObject.activeSelf);
 			// The countdown, then the first wave's orc; it falls, and the second wave's comes.
 			Engine.RunFor(9f);
 			Assert.True(arena.GetTime() < run.GetTotalArenaTime());
@@ -87,7 +90,7 @@ namespace Game.Tests
 
 			Assert.Equal(1, chests);
 			// The arena's HUD shows the chest that the second wave won.
-			Common.UI.Dialogs.ArenaChestDisplay chest = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponentInChildren<Common.UI.Dialogs.ArenaChestDisplay>();
+			Assert.True(chest.gameObject.activeSelf);
 			Assert.StartsWith("Wave 2 won you a chest." + LocaUtil.NEW_LINE, chest.linesLabel.text);
 			// The waves' loot of the arena table: the first wave's gold with the first kill, the
 			// second's potion with its orc.
@@ -98,6 +101,8 @@ namespace Game.Tests
 			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
 			Assert.True(next.isEnabled);
 			Assert.Equal(2, run.GetArenaInfo().highest_score);
+			// The run's score: its kills' points.
+			Assert.Equal(TextUtil.FormatInteger(2), stats.GetComponent<ArenaStatsView>().scoreLabel.text);
 			WorldMapTests.Click(next);
 			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
 

@@ -1,18 +1,22 @@
 using Common.ObjectManager;
+using Common.Util;
 using UnityEngine;
 
 namespace Game.Arena
 {
     /// <summary>
-    /// The results dialog at the end of an arena run. Its continue button stays off until the
-    /// server has acknowledged the closing request, then leaves the arena.
+    /// The results dialog at the end of an arena run: the run's score. Its continue button stays
+    /// off until the server has acknowledged the closing request, then leaves the arena.
     /// </summary>
     public class ArenaStatsView : MonoBehaviour
     {
         public UIButton continueButton;
 
+        public UILabel scoreLabel;
+
         private void Start()
         {
+            scoreLabel.text = TextUtil.FormatInteger(ObjectManagerHub.Instance.currentActivity.mStats.GetPointsEarned());
             EventDelegate.Add(continueButton.onClick, OnContinue);
         }
 

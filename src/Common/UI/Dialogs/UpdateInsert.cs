@@ -6,7 +6,7 @@ namespace Common.UI.Dialogs
 {
 	/// <summary>
 	/// A notice that tells of an update: its title, its lines (one a row) and the count of the
-	/// things it tells of.
+	/// things it tells of. It shows once it has something to tell.
 	/// </summary>
 	public class UpdateInsert : MonoBehaviour
 	{
@@ -18,6 +18,7 @@ namespace Common.UI.Dialogs
 
 		public void SetData(string title, List<string> lines, int count)
 		{
+			gameObject.SetActive(true);
 			if (titleLabel != null)
 			{
 				titleLabel.text = title;
