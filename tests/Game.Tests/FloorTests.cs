@@ -173,32 +173,46 @@ namespace Game.Tests
 			// Armed: a sword crafted in the village is in the hero's hand on the next floor. Its
 			// combo's first swing deals the sword's damage with the hero's own, raised by the
 			// hero's swordsman trait (+10%).
-			MetaGameTests.Ask("item/update", "{ inventory: [ { itemId: 400, quantity: 2, itemGuid: '' } ] }");
+			MetaGameTests.Ask("item/update", "{ inventory: [ { itemId: 400, quantity: 6, itemGuid: '' }, { itemId: -1, quantity: -1, itemGuid: '' }, { itemId: -1, quantity: -1, itemGuid: '' } ] }");
 			MetaGameTests.Ask("inventory/set", "{ '0': 2000 }");
 			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 1, level: 0 }");
+			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 3, level: 0 }");
+			MetaGameTests.Ask("Crafting/constructEquipableItem", "{ recipe_id: 4, level: 0 }");
 			Hero armed = null;
-			manager = FloorScene.Create(() =>
+			System.Func<WEAPON_TYPE, float> swing = type =>
 			{
-				armed = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
-				armed.getHeroData().traits = new[] { new HeroTraitData { id = 3, unlocked = true } };
-				armed.Equip((EquipableItem)ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.First(slot => slot.GetItem() is EquipableItem).GetItem(), ITEM_SLOT.RIGHTHAND, false);
-				crate = FloorFightTests.LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
-				crate.AddComponent<SphereCollider>();
-				target = crate.GetComponent<Destructable>();
-				target.Hitpoints = 1000;
-			}, false);
-			hero = PlayerExtension.GetPlayerObject(manager);
-			combat = hero.GetComponent<PlayerCombatController>();
-			combat.CritChance = 0f;
-			attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
-			attackButton.SendMessage("OnPress", true);
-			Engine.Frame();
-			Assert.Same(combat.Attacks[0], combat.CurrentAttack);
-			Assert.Equal(1f, (float)combat.CurrentAttack.attackSpeed);
-			hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
-			attackButton.SendMessage("OnPress", false);
-			float own = armed.GetBaseAttributeValue();
+				manager = FloorScene.Create(() =>
+				{
+					armed = ObjectManagerHub.Instance.HeroManager.GetActiveHero();
+					armed.getHeroData().traits = new[] { new HeroTraitData { id = 3, unlocked = true } };
+					armed.Equip(ObjectManagerHub.Instance.InventoryManager.GetInventory().slots.Select(slot => slot.GetItem() as EquipableItem).First(item => item != null && item.GetWeaponType() == type), ITEM_SLOT.RIGHTHAND, false);
+					crate = FloorFightTests.LevelObject<Destructable>("Crate", FloorScene.SpawnPosition + new Vector3(0f, 0f, 1.5f)).gameObject;
+					crate.AddComponent<SphereCollider>();
+					target = crate.GetComponent<Destructable>();
+					target.Hitpoints = 1000;
+				}, false);
+				hero = PlayerExtension.GetPlayerObject(manager);
+				combat = hero.GetComponent<PlayerCombatController>();
+				combat.CritChance = 0f;
+				attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+				attackButton.SendMessage("OnPress", true);
+				Engine.Frame();
+				Assert.Same(combat.Attacks[0], combat.CurrentAttack);
+				hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+				attackButton.SendMessage("OnPress", false);
+				return armed.GetBaseAttributeValue();
+			};
+			float own = swing(WEAPON_TYPE.SWORD);
+			Assert.Equal(1f, (float)combat.Attacks[0].attackSpeed);
 			Assert.InRange(1000 - target.Hitpoints, (90 + own) * 1.1f - 1f, (130 + own) * 1.1f + 1f);
+			// Each weapon of the crafting table swings its own combo (its animation set and its row
+			// of the combo table): a dagger fast and light, a greatsword slow and hard.
+			own = swing(WEAPON_TYPE.DAGGER);
+			Assert.Equal(1.4f, (float)combat.Attacks[0].attackSpeed);
+			Assert.InRange(1000 - target.Hitpoints, (70 + own) * 0.8f - 1f, (100 + own) * 0.8f + 1f);
+			own = swing(WEAPON_TYPE.GREATSWORD);
+			Assert.Equal(0.7f, (float)combat.Attacks[0].attackSpeed);
+			Assert.InRange(1000 - target.Hitpoints, (150 + own) * 1.3f - 1f, (210 + own) * 1.3f + 1f);
 
 			Assert.False(combat.TakeDamage(new Damage(100f, 0f), crate));
 			Assert.InRange(combat.MaxHitpoints - combat.Hitpoints, 90f, 100f);
@@ -328,16 +342,8 @@ namespace Game.Tests
 		public void ASoulsPickupOnTheFloorPaysItsSoulsIntoTheWallet()
 		{
 			FloorScene.Create();
-			GameObject soulsObject = new GameObject("Souls");
-			soulsObject.SetActive(false);
-			soulsObject.transform.position = FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f);
-			SoulsPickup souls = soulsObject.AddComponent<SoulsPickup>();
-			souls.itemMesh = new GameObject("Mesh").transform;
-			souls.itemMesh.parent = soulsObject.transform;
-			souls.modelRefs = new[] { new CurrencyPickup.ModelRef { amount = 10, prefab = new GameObject("SoulModel") } };
-			souls.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 2f);
-			soulsObject.SetActive(true);
-			souls.SetAmount(5);
+			GameObject soulsObject = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/SoulsPickup"), FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f), Quaternion.identity);
+			soulsObject.GetComponent<SoulsPickup>().SetAmount(5);
 
 			Engine.RunFor(1.5f);
 			Assert.True(soulsObject == null);
@@ -466,13 +472,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheDungeonVendorSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
+		public void TheDungeonVendorOpensFromItsTriggerAndSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
 		{
-			FloorWithSouls(3);
-			VendorSlotRef slot = new GameObject("VendorSlot").AddComponent<VendorSlotRef>();
-			slot.itemIcon = slot.gameObject.AddComponent<Common.UI.Elements.ItemIcon>();
+			// The player comes from the village (its camera at the main view) with souls on the
+			// server; the floor holds the vendor, a trigger of its dialog.
+			VillageTests.EnterVillage();
+			Server.GameServer.Send("inventory/set", new JObject { { ((int)CURRENCY_IDs.SOULS).ToString(), 3 } }, null, Server.RequestType.Normal, null);
+			Engine.Run(1);
+			UIDialogTrigger vendor = null;
+			FloorScene.Create(() =>
+			{
+				vendor = new GameObject("Vendor").AddComponent<UIDialogTrigger>();
+				vendor.dialog = DIALOG_TYPE.DUNGEON_VENDOR_DIALOG;
+				vendor.dialogsToClose = new List<DIALOG_TYPE>();
+			}, false);
+			vendor.SendMessage("OnClick");
+			VendorSlotRef slot = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.DUNGEON_VENDOR_DIALOG).GetComponentInChildren<VendorSlotRef>();
+			// The slot's stock, as the vendor's stock arrives (nothing in the code loads it).
 			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 330, price = 2 });
 			Assert.Equal("health_potion", slot.GetItem().idString);
+			Assert.Equal(slot.GetItem().BaseSpriteName(), slot.itemIcon.sprite.spriteName);
 			bool bought = false;
 
 			slot.Buy(success => bought = success);
