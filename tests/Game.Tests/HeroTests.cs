@@ -397,7 +397,9 @@ namespace Game.Tests
 		[Fact]
 		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
 		{
-			ObjectManagerHub hub = StartGame();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			UIDialogTrigger inn = VillageTests.AddBuilding("inn", Village.Buildings.BUILDING_IDs.NONE, DIALOG_TYPE.TRAINING_DIALOG);
 			UnityEngine.Random.seed = 11;
 			DummyServer partnerServer = new DummyServer();
 			partnerServer.SetUserId("partner");
@@ -408,8 +410,16 @@ namespace Game.Tests
 			JToken teacher = Ask("get_training_partner_list", "{ hero_id: " + hero.GetID() + " }")["inn_bootlegs"].First(p => p["traits"].Any());
 			int trait = teacher["traits"][0].Value<int>();
 
-			GameObject dialog = hub.DialogManager.ShowDialog(DIALOG_TYPE.TRAINING_DIALOG, null);
-			Engine.Run(1);
+			// The back button closes it and the camera zooms back, so the inn opens it again.
+			inn.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			hub.DialogManager.HandleBackButton();
+			Engine.RunFor(10f);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
+			Assert.Equal(Vector3.zero, VillageTests.camera.transform.position);
+			inn.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			GameObject dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG);
 			Village.UI.TrainingUI.TrainingViewModel training = dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
 			Common.UI.NGUI.List.ListEntry[] rows = training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>();
 			Assert.Equal(7, rows.Length);
