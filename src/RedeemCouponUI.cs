@@ -70,6 +70,10 @@ public class RedeemCouponUI : MonoBehaviour, IHistory
 								null,
 								0);
 				} else {
+						// The coupon's currencies reach the wallet the game shows.
+						foreach (Newtonsoft.Json.Linq.JToken currency in response ["currencies"]) {
+								Common.ObjectManager.ObjectManagerHub.Instance.InventoryManager.GetCurrencies ().ModifyCurrency (currency.Value<int> ("id"), currency.Value<int> ("amount"));
+						}
 						GameObject go = Common.Util.PopUpUtil.ShowPopUp (
 								CommonConstants.LOCA_COUPON_CAPTION, 
 								CommonConstants.LOCA_COUPON_GOT, 

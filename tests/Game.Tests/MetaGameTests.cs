@@ -148,9 +148,6 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
 			hub.DialogManager.CloseDialog(DIALOG_TYPE.LOGIN);
 
-			JObject record = Ask("player/get", null);
-			record["coupons"]["WELCOME"] = JArray.Parse("[ { id: 0, amount: 100 } ]");
-			Ask("player/set", record.ToString());
 			Click(settings, "RedeemCouponBox/RedeemCoupon");
 			RedeemCouponUI coupon = hub.DialogManager.GetDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG).GetComponent<RedeemCouponUI>();
 			Assert.False(coupon.redeemBtn.isEnabled);
@@ -162,6 +159,7 @@ namespace Game.Tests
 			Click(coupon.redeemBtn);
 			Assert.Equal(LocaUtil.Localize(CommonConstants.LOCA_COUPON_CAPTION), PopupHeader(hub));
 			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.Equal(100, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 
 			hub = StartGame(true);
 			Assert.False(hub.ClientVariables.IsMusicOn());

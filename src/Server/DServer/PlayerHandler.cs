@@ -9,6 +9,9 @@ namespace Server.DServer
 	{
 		private static Dictionary<string, int> enumDic = null;
 
+		/// <summary>The coupon codes the server honours, each with its currencies.</summary>
+		public const string CouponTable = "Data/Coupons/coupons";
+
 		public PlayerHandler() { storageKey = "player"; }
 
 		public override void Load(string _XMLData)
@@ -18,7 +21,7 @@ namespace Server.DServer
 
 		/// <summary>
 		/// The player's record: the nickname, the client variables by their number, the coupons
-		/// the player may redeem (each a list of currencies) and the friends.
+		/// the player may redeem (the coupon table's, each a list of currencies) and the friends.
 		/// </summary>
 		protected override JObject NewData()
 		{
@@ -26,7 +29,7 @@ namespace Server.DServer
 			{
 				{ "nickname", string.Empty },
 				{ "variables", new JObject() },
-				{ "coupons", new JObject() },
+				{ "coupons", JObject.Parse(Resources.Load<TextAsset>(CouponTable).text) },
 				{ "friends", new JArray() }
 			};
 		}
