@@ -287,10 +287,14 @@ namespace Game.Tests
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Chat/Inactive");
 			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
+			Transform buttons = options.buttonGrid.transform;
+			options.SetPlayerName("nobody");
+			Engine.Run(1);
+			Click(buttons, "Add");
+			Assert.Equal("Friend Add Failed", PopupHeader(hub));
 			options.SetPlayerName("bob");
 			Engine.Run(1);
 			Assert.Equal("bob", options.selectedPlayer.text);
-			Transform buttons = options.buttonGrid.transform;
 			Assert.False(buttons.Find("Remove").gameObject.activeSelf);
 			Click(buttons, "Add");
 			Assert.Equal("Friend Added", PopupHeader(hub));

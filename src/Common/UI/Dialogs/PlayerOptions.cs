@@ -183,7 +183,8 @@ namespace Common.UI.Dialogs
 
         private void OnAdd()
         {
-            ObjectManagerHub.Instance.FriendManager.RequestFriend(_selectedPlayer.GetPlayerGuid());
+            // With no player found for the name, the server refuses the request and the failure shows.
+            ObjectManagerHub.Instance.FriendManager.RequestFriend(_selectedPlayer == null ? null : _selectedPlayer.GetPlayerGuid());
         }
 
         private void OnRemove()
