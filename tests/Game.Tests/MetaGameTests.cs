@@ -312,6 +312,11 @@ namespace Game.Tests
 			Assert.Contains("hello bob", bobsChat.chatLog.text);
 			Assert.DoesNotContain("hello bob", carlsChat.chatLog.text);
 			Assert.Equal(string.Empty, chat.input.value);
+			// Carl's line in the room starts with his name, as a link.
+			Common.Chat.SocketChatController carl = new Common.Chat.SocketChatController();
+			carl.Connect(new Matrix.Jid("carl"));
+			carl.SendMessage("hi all", ChatType.Global);
+			Assert.EndsWith("[url=carl][u]carl[/u][-][/url] hi all", chat.chatLog.text.TrimEnd());
 
 			AsPlayer("bob-id", hub, () =>
 			{

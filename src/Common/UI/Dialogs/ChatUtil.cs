@@ -40,17 +40,16 @@ namespace Common.UI.Dialogs
             string result;
             if (ch.token !=null)
             {
-                // The locked template only uses {0} (nick) and {2} (colour); String.Format ignores
-                // the other arguments.
-                result = String.Format(_lockedLink, ch.nick, ch.token, linkValue, ch.token, url, ch.message);
+                // Lines whose token is the local player's name get the locked link; all others get
+                // the clickable one, the sender's name ({3}) linking to {0} (nick). Each template
+                // uses only some of the arguments; String.Format ignores the others.
+                result = String.Format(ch.token != ObjectManagerHub.Instance.Player.GetUsername() ? _unlockedLink : _lockedLink, ch.nick, ch.token, linkValue, ch.token, url, ch.message);
             }
             else
             {
                 result = ch.message;
             }
-            // Lines whose token is the local player's name get the locked tag; all others get the
-            // clickable one.
-            return ApplyTag(result, ch.token != ObjectManagerHub.Instance.Player.GetUsername());
+            return result;
         }
         
         public static string ApplyTag(string message, bool unlocked)
