@@ -148,9 +148,6 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
 			hub.DialogManager.CloseDialog(DIALOG_TYPE.LOGIN);
 
-			JObject record = Ask("player/get", null);
-			record["coupons"]["WELCOME"] = JArray.Parse("[ { id: 0, amount: 100 } ]");
-			Ask("player/set", record.ToString());
 			Click(settings, "RedeemCouponBox/RedeemCoupon");
 			RedeemCouponUI coupon = hub.DialogManager.GetDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG).GetComponent<RedeemCouponUI>();
 			Assert.False(coupon.redeemBtn.isEnabled);
@@ -162,6 +159,7 @@ namespace Game.Tests
 			Click(coupon.redeemBtn);
 			Assert.Equal(LocaUtil.Localize(CommonConstants.LOCA_COUPON_CAPTION), PopupHeader(hub));
 			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
+			Assert.Equal(100, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 
 			hub = StartGame(true);
 			Assert.False(hub.ClientVariables.IsMusicOn());
@@ -289,10 +287,14 @@ namespace Game.Tests
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Chat/Inactive");
 			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
+			Transform buttons = options.buttonGrid.transform;
+			options.SetPlayerName("nobody");
+			Engine.Run(1);
+			Click(buttons, "Add");
+			Assert.Equal("Friend Add Failed", PopupHeader(hub));
 			options.SetPlayerName("bob");
 			Engine.Run(1);
 			Assert.Equal("bob", options.selectedPlayer.text);
-			Transform buttons = options.buttonGrid.transform;
 			Assert.False(buttons.Find("Remove").gameObject.activeSelf);
 			Click(buttons, "Add");
 			Assert.Equal("Friend Added", PopupHeader(hub));
@@ -310,6 +312,11 @@ namespace Game.Tests
 			Assert.Contains("hello bob", bobsChat.chatLog.text);
 			Assert.DoesNotContain("hello bob", carlsChat.chatLog.text);
 			Assert.Equal(string.Empty, chat.input.value);
+			// Carl's line in the room starts with his name, as a link.
+			Common.Chat.SocketChatController carl = new Common.Chat.SocketChatController();
+			carl.Connect(new Matrix.Jid("carl"));
+			carl.SendMessage("hi all", ChatType.Global);
+			Assert.EndsWith("[url=carl][u]carl[/u][-][/url] hi all", chat.chatLog.text.TrimEnd());
 
 			AsPlayer("bob-id", hub, () =>
 			{
