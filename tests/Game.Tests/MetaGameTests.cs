@@ -288,10 +288,11 @@ namespace Game.Tests
 			Click(menu, "Tabs/Chat/Inactive");
 			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
 			Transform buttons = options.buttonGrid.transform;
+			// No player has the name: the options and their Add button hide.
 			options.SetPlayerName("nobody");
 			Engine.Run(1);
-			Click(buttons, "Add");
-			Assert.Equal("Friend Add Failed", PopupHeader(hub));
+			Assert.False(options.childPanel.gameObject.activeSelf);
+			Assert.False(buttons.Find("Add").gameObject.activeSelf);
 			options.SetPlayerName("bob");
 			Engine.Run(1);
 			Assert.Equal("bob", options.selectedPlayer.text);

@@ -183,8 +183,7 @@ namespace Common.UI.Dialogs
 
         private void OnAdd()
         {
-            // With no player found for the name, the server refuses the request and the failure shows.
-            ObjectManagerHub.Instance.FriendManager.RequestFriend(_selectedPlayer == null ? null : _selectedPlayer.GetPlayerGuid());
+            ObjectManagerHub.Instance.FriendManager.RequestFriend(_selectedPlayer.GetPlayerGuid());
         }
 
         private void OnRemove()
