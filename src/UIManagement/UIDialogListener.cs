@@ -107,6 +107,7 @@ namespace UIManagement
                 case DIALOG_TYPE.UPGRADE_DIALOG:
                 case DIALOG_TYPE.HERO_VILLAGE_DIALOG:
                 case DIALOG_TYPE.TRAINING_DIALOG:
+                case DIALOG_TYPE.AQUIRED_HERO_POPUP:
 
                     // If no other window is present return the camera to townHall
                     if (Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetDialogHistoryCount() == 0)

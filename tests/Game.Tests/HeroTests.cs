@@ -447,6 +447,10 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
 			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+			// Its popup closed, the camera is back, so the inn can open training again.
+			hub.DialogManager.HandleBackButton();
+			Engine.RunFor(10f);
+			Assert.Equal(Vector3.zero, VillageTests.camera.transform.position);
 		}
 
 		[Fact]
