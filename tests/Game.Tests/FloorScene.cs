@@ -1,5 +1,3 @@
-using Common.Dungeon;
-using Common.ObjectManager;
 using Common.UI;
 using Game.Audio;
 using Game.Core;
@@ -12,7 +10,7 @@ namespace Game.Tests
 	/// <summary>
 	/// A dungeon floor as its scene holds it: the game manager with its camera and player prefabs
 	/// and the floor's parameters, and the hero's spawn point; the hub runs with an active hero in
-	/// a started dungeon.
+	/// a dungeon entered from the world map.
 	/// </summary>
 	public static class FloorScene
 	{
@@ -25,18 +23,12 @@ namespace Game.Tests
 		/// </summary>
 		public static GameManager Create(System.Action buildLevel = null, bool newPlayer = true)
 		{
-			Engine.Reset();
-			if (newPlayer)
-			{
-				PlayerPrefs.DeleteAll();
-			}
 			// The program's start: the device login brings the player's heroes.
-			Host.Program.CreateFirstScene();
-			Engine.Run(10);
-			// This player is past the tutorial dungeon, as its cleanup leaves it.
-			ObjectManagerHub.Instance.pContent.SetValue(false);
-			DungeonInstance.Create(1, 0).StartDungeon();
-			return EnterFloor(buildLevel);
+			WorldMapScene.Login(newPlayer);
+			// The world map: a tap on the area, and the panel's enter button starts its open dungeon.
+			WorldMapScene.Create();
+			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+			return EnterFloor(buildLevel, null);
 		}
 
 		/// <summary>

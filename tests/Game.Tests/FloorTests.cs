@@ -403,6 +403,8 @@ namespace Game.Tests
 			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
 
 			manager = FloorScene.Create();
+			// This player is past the intro dungeon, as its end leaves it: the exit leads to the map.
+			ObjectManagerHub.Instance.pContent.SetValue(false);
 			dieDialog = FallAndWaitForTheDeathDialog(manager);
 			Assert.Equal(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetName(), dieDialog.heroName.text);
 			dieDialog.transform.Find("Exit").SendMessage("OnClick");
