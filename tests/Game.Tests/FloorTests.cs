@@ -38,6 +38,12 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(Vector3.Distance(camera.transform.position, hero.transform.position + camera.vOffset * camera.fZoomFactor) < 0.5f);
 			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
+			// The pre-dungeon dialog of the map's entry stays over the floor until its button is tapped.
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			ui.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).transform.Find("Button").SendMessage("OnClick");
+			Engine.Frame();
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.PRE_DUNGEON_DIALOG));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
 		}
 	
 		static List<SoundEffectType> PlayingMusic()
