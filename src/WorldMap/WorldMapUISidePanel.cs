@@ -1,4 +1,5 @@
 using Common.EventManagement;
+using Common.UI;
 using UnityEngine;
 using WorldMap.UI;
 
@@ -78,6 +79,8 @@ namespace WorldMap
 			dungeonView = NGUITools.AddChild(gameObject, dungeonViewTemplate.gameObject).GetComponent<WorldMapDungeonViewModel>();
 			dungeonView.GetComponent<WorldMapDungeonDataRef>().SetData(selected);
 			dungeonView.gameObject.SetActive(true);
+			// The new copy's enter button keeps the lock (WorldMapUI.Lock) of the one before, the template's at first.
+			UIUtil.SetButtonState(dungeonView.enterButton, enterDungeonBtn.isEnabled ? UIButtonColor.State.Normal : UIButtonColor.State.Disabled);
 			enterDungeonBtn = dungeonView.enterButton;
 		}
 	}

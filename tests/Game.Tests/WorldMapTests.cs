@@ -113,7 +113,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ACompletedDungeonUnlocksTheNextWhichTheMapPlaysAlongThePathOnReturn()
+		public void ACompletedDungeonUnlocksTheNextWhichTheMapPlaysAlongThePathOnReturnAndWhichIsThenEntered()
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
 			WorldMapScene.Create();
@@ -136,6 +136,13 @@ namespace Game.Tests
 			Assert.All(map.dungeonPathProgress.spline.dotsOnCurve, d => Assert.True(d.GetComponent<WorldMapQuad>().IsActive));
 			Assert.False(UI().inputBlocker.activeSelf);
 			Assert.Equal("2/2", Object.FindObjectOfType<WorldMapArea>().GetIcon().dungeonsLabel.text);
+
+			// The cave tapped: its enter button enters it.
+			WorldMapScene.Tap(Node(2));
+			Engine.RunFor(2f);
+			WorldMapDungeonViewModel panel = UI().sidePanel.GetComponentInChildren<WorldMapDungeonViewModel>();
+			Click(panel.enterButton);
+			Assert.Equal(2, hub.currentActivity.mDungeon.GetId());
 		}
 	}
 }
