@@ -137,10 +137,11 @@ namespace Game.Tests
 			Assert.False(UI().inputBlocker.activeSelf);
 			Assert.Equal("2/2", Object.FindObjectOfType<WorldMapArea>().GetIcon().dungeonsLabel.text);
 
-			// The cave tapped: its enter button enters it.
+			// The cave tapped: never played, it shows no stars; its enter button enters it.
 			WorldMapScene.Tap(Node(2));
 			Engine.RunFor(2f);
 			WorldMapDungeonViewModel panel = UI().sidePanel.GetComponentInChildren<WorldMapDungeonViewModel>();
+			Assert.All(panel.difficultyInfoRef.starRating.stars, s => Assert.False(s.activeSelf));
 			Click(panel.enterButton);
 			Assert.Equal(2, hub.currentActivity.mDungeon.GetId());
 		}
