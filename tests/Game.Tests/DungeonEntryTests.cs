@@ -65,7 +65,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void WithoutKeysTheRefillDialogOpensAndAKeyOfTheClientsRefillAloneIsRefusedByTheServer()
+		public void WithoutKeysTheRefillDialogOpensAndTheKeyTheRefillBringsIsTheServersToo()
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
 			DungeonKeys keys = hub.InventoryManager.GetDungeonKeys();
@@ -87,9 +87,10 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG));
 			Assert.Null(hub.currentActivity.mDungeon);
 
-			// The game's clock brings a key back; the server's refill runs on its own, later.
+			// The game's clock brings a key back, here and on the server, which counts by the same rule.
 			Engine.Frame(hub.Static.PlayerSettings.DungeonKeys.replenish_time + 1f);
 			Assert.Equal(1, keys.GetKeyCount());
+			Assert.Equal(1, ServerKeys());
 			hub.DialogManager.CloseDialog(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG);
 			// The crypt tapped again shows the panel anew, its enter button back.
 			WorldMapScene.Tap(WorldMapTests.Node(1));
@@ -99,18 +100,8 @@ namespace Game.Tests
 			WorldMapTests.Click(panel.enterButton);
 			Assert.NotNull(hub.currentActivity.mDungeon);
 			Assert.Equal(0, keys.GetKeyCount());
-			// The server holds no key yet: it refuses the entry and keeps none.
+			// The server spent it too.
 			Assert.Equal(0, ServerKeys());
-
-			// Once a refill period has passed on the server's clock (its refill began that long
-			// ago), it holds a key again.
-			JObject stored = null;
-			GameServer.Send("dungeon/get", null, reply => stored = reply);
-			Engine.Run(1);
-			stored["dungeon_keys"]["refill_start"] = stored["dungeon_keys"].Value<long>("refill_start") - hub.Static.PlayerSettings.DungeonKeys.replenish_time;
-			GameServer.Send("dungeon/set", stored, null);
-			Engine.Run(1);
-			Assert.Equal(1, ServerKeys());
 		}
 	}
 }

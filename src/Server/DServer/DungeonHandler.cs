@@ -108,9 +108,15 @@ namespace Server.DServer
 			}
 		}
 
-		private static long Now()
+		/// <summary>
+		/// The server's clock: the wall time it started at, run on by the game's clock
+		/// (TimeUtil), which the client's keys refill by.
+		/// </summary>
+		private readonly long started = DateTime.Now.ToUnixTimestamp() - (long)TimeUtil.GetCurrentTime();
+
+		private long Now()
 		{
-			return DateTime.Now.ToUnixTimestamp();
+			return started + (long)TimeUtil.GetCurrentTime();
 		}
 
 		/// <summary>
