@@ -38,6 +38,12 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(Vector3.Distance(camera.transform.position, hero.transform.position + camera.vOffset * camera.fZoomFactor) < 0.5f);
 			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
+			// The pre-dungeon dialog of the map's entry stays over the floor until its button is tapped.
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			ui.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).transform.Find("Button").SendMessage("OnClick");
+			Engine.Frame();
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.PRE_DUNGEON_DIALOG));
+			Assert.True(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
 		}
 	
 		static List<SoundEffectType> PlayingMusic()
@@ -451,6 +457,8 @@ namespace Game.Tests
 			Assert.True(PlayerExtension.GetPlayerObject(manager) == null);
 
 			manager = FloorScene.Create();
+			// This player is past the intro dungeon, as its end leaves it: the exit leads to the map.
+			ObjectManagerHub.Instance.pContent.SetValue(false);
 			dieDialog = FallAndWaitForTheDeathDialog(manager);
 			Assert.Equal(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetName(), dieDialog.heroName.text);
 			dieDialog.transform.Find("Exit").SendMessage("OnClick");
