@@ -300,6 +300,8 @@ namespace Game.Tests
 				Game.NPC.NPCSpawner orcSpawn = new GameObject("OrcSpawn").AddComponent<Game.NPC.NPCSpawner>();
 				orcSpawn.transform.position = FloorScene.SpawnPosition + new Vector3(0f, 0f, 20f);
 				orcSpawn.NPCToSpawn = "Orc";
+				// The orc's moves are drawn from the seed (unseeded, it sometimes took longer than the wait below).
+				UnityEngine.Random.seed = 3;
 				scene.SetActive(true);
 			});
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
