@@ -181,7 +181,9 @@ namespace Game.Tests
 			EnterVillage();
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
 			BuildingManager buildings = ObjectManagerHub.Instance.BuildingManager;
-			Ask("inventory/set", "{ '0': 1000 }");
+			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
+			Ask("inventory/set", "{ '0': 700 }");
+			wallet.SetAmount(CURRENCY_IDs.GOLD, 700);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			trigger.SendMessage("OnClick");
@@ -202,6 +204,7 @@ namespace Game.Tests
 			Engine.Frame();
 			Click(OpenFromOverview(keep, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy);
 			Assert.Equal(2, buildings.VillageLevel());
+			Assert.Equal(200, wallet.GetAmount(CURRENCY_IDs.GOLD));
 			LeaveBuilding();
 
 			upgrade = OpenFromOverview(trigger, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>();
@@ -211,7 +214,16 @@ namespace Game.Tests
 			Assert.False(upgrade.buttonBuy.gameObject.activeSelf);
 			JObject village = Ask("building/all", "{}");
 			Assert.Equal(2, village["buildings"][1].Value<int>("level"));
-			Assert.Equal(300, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(0, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(0, wallet.GetAmount(CURRENCY_IDs.GOLD));
+			LeaveBuilding();
+
+			// With the gold spent, the armoury's upgrade is refused as the weapon's was.
+			UIDialogTrigger armor = AddBuilding("armor", BUILDING_IDs.ARMOR, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Click(OpenFromOverview(armor, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy);
+			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
+			Assert.Equal(1, (int)buildings.GetBuilding(BUILDING_IDs.ARMOR).GetCurrentLevel().level);
 		}
 	
 		[Fact]
@@ -219,6 +231,7 @@ namespace Game.Tests
 		{
 			EnterVillage();
 			Ask("inventory/set", "{ '0': 250 }");
+			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 250);
 			GiveItems(400, 3);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
@@ -250,6 +263,7 @@ namespace Game.Tests
 			Assert.Equal("recipe_sword", crafted.ItemRecipeBlueprint().idString);
 			Assert.Equal(crafted.GetDisplayName(), crafting.attributesDisplay.itemName.text);
 			Assert.Equal(150, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(150, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 			Assert.Equal(10, ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON).GetExperience());
 
 			// The workshop's xp is the server's too: the game started again has it.
@@ -385,6 +399,7 @@ namespace Game.Tests
 			Assert.Equal(sword.GetCraftedData().power + 1, upgraded.GetCraftedData().power);
 			Assert.Equal(0, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(500));
 			Assert.Equal(900 - cost, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(900 - cost, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 
 			Click(alchemy.modeSwitch.arrowRight.GetComponent<UIButton>());
 			Assert.True(alchemy.gemMode.enabled);

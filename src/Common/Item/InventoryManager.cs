@@ -219,15 +219,24 @@ namespace Common.Item
 
 		/// <summary>
 		/// Pays the creation's price: its currencies from the wallet, its items and cubelets from
-		/// the backpack (Raffle).
+		/// the backpack (Raffle, whose result it tells).
 		/// </summary>
-		public void PayMaterials(CreateableFromMaterial createable)
+		public bool PayMaterials(CreateableFromMaterial createable)
 		{
-			foreach (Material.Currency currency in createable.GetMaterialCost().currencies)
+			foreach (Material.Currency currency in CurrenciesOf(createable))
 			{
 				currencies.TakeCurrency(currency);
 			}
-			Raffle(createable);
+			return Raffle(createable);
+		}
+
+		/// <summary>
+		/// The creation's currencies, as Raffle reads its items: from its own lists where it keeps them.
+		/// </summary>
+		private static System.Collections.Generic.List<Material.Currency> CurrenciesOf(CreateableFromMaterial createable)
+		{
+			IMaterials listed = createable as IMaterials;
+			return listed != null ? listed.GetCurrencies() : createable.GetMaterialCost().currencies;
 		}
 
 		/// <summary>

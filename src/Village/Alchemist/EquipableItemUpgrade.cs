@@ -64,7 +64,7 @@ namespace Village.Alchemist
         {
             // AddExperience reads currencies[0], so it must run before Cleanup clears the
             // currencies.
-            bool noOp = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
+            bool noOp = ObjectManagerHub.Instance.InventoryManager.PayMaterials(this);
             ObjectManagerHub.Instance.Static.ItemFactory.AddCraftedItemData(newData);
             AlchemyHelper.LockItemsNamed(newData.GUID);
             Events.Instance.Dispatch(new ItemUpgraded(newData, targetItemId, ItemUpgradedEventType.ORB));

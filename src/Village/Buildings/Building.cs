@@ -232,8 +232,9 @@ namespace Village.Buildings
                 return false;
 
             // Upgrading requires the village level to be at least the next level's required keep
-            // level.
-            return bm.VillageLevel() >= GetNextLevel().requiredKeepLevel;
+            // level, and the wallet to hold the next level's cost (the server refuses either).
+            return bm.VillageLevel() >= GetNextLevel().requiredKeepLevel
+                && ObjectManagerHub.Instance.InventoryManager.GetCurrencies().HasAmount(buildingBlueprint.currency, GetNextLevel().cost);
         }
 
         public override bool TryParseResponse(JObject data)
@@ -244,7 +245,7 @@ namespace Village.Buildings
 
         public override void Execute()
         {
-            bool noOp = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
+            bool noOp = ObjectManagerHub.Instance.InventoryManager.PayMaterials(this);
 
             // A paid upgrade always advances exactly one level.
             UpgradeToLevel(workingLevel.level + 1);

@@ -197,7 +197,7 @@ namespace Village.Crafting
             // Analytics reads currencies[0] and the current level's cubelets, so it must run
             // before ResetLevel drops back to tier 0.
             craftedItem();
-            bool usedMaterials = ObjectManagerHub.Instance.InventoryManager.Raffle(this);
+            bool usedMaterials = ObjectManagerHub.Instance.InventoryManager.PayMaterials(this);
             bool addedItem = ObjectManagerHub.Instance.InventoryManager.GetInventory().AddItem(equipableItem, 1, false);
 
             Events.Instance.Dispatch(new ItemCraftedEvent(blueprint.idString, blueprint.type, blueprint.equipableItemType));    // DONT MOVE THIS TO OTHER METHOD OR AFTER RESET()
