@@ -397,6 +397,8 @@ namespace Game.Tests
 		[Fact]
 		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
 		{
+			// The active hero has no item trait, which its next levels are taught.
+			UnityEngine.Random.InitState(1);
 			ObjectManagerHub hub = StartGame();
 			UnityEngine.Random.seed = 11;
 			DummyServer partnerServer = new DummyServer();
@@ -428,6 +430,9 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
 			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+			// Once learnt, the trait is taught no more.
+			Assert.Single(hero.getHeroData().traits, t => t.unlocked);
+			Assert.DoesNotContain(Ask("get_training_partner_list", "{ hero_id: " + hero.GetID() + " }")["inn_bootlegs"], p => p["traits"].Any());
 		}
 
 		[Fact]

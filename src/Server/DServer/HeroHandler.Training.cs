@@ -10,7 +10,8 @@ namespace Server.DServer
     /// <summary>
     /// Training: a hero learns the trait of its next level from a partner, a living hero of
     /// another player who keeps heroes on this server (the inn). The trait of a level is of the
-    /// kind that level teaches: armour at 1, item effects at 2 and 3, weapons at 4, damage at 5.
+    /// kind that level teaches, as the training screen names it (TraitUtil.DescriptionForHeroTrait):
+    /// armour at 1, item effects at 2 and 3, weapons at 4, damage at 5.
     /// </summary>
     public partial class HeroHandler
     {
@@ -57,9 +58,8 @@ namespace Server.DServer
                     {
                         { "player_id", player },
                         { "player_name", Handler<PlayerHandler>().NicknameOf(player) },
-                        { "unique_items", new JArray() },
                         { "hero_data", JObject.FromObject(hero, JSONUtil.AllowIntegerEnumSerializer) },
-                        { "traits", new JArray(TeachableTraits(hero, trainee.level + 1).ConvertAll(trait => TraitValue(trait))) }
+                        { "traits", new JArray(TeachableTraits(hero, trainee).ConvertAll(trait => TraitValue(trait))) }
                     });
                 }
             }
@@ -102,7 +102,7 @@ namespace Server.DServer
             string partnerPlayer = payload.Value<string>(ServerKeys.PLAYER_ID);
             HeroData partner = partnerPlayer == m_Player ? null : InnHeroes(partnerPlayer ?? string.Empty).Find(h => h.id == payload.Value<int>(ServerKeys.HERO_ID));
             HeroXp levels = ObjectManagerHub.Instance.Static.HeroXp;
-            HeroTraitBlueprint taught = partner == null || hero == null ? null : TeachableTraits(partner, hero.level + 1).Find(trait => TraitValue(trait) == traitId);
+            HeroTraitBlueprint taught = partner == null || hero == null ? null : TeachableTraits(partner, hero).Find(trait => TraitValue(trait) == traitId);
             if (partner == null || hero == null || levels.GetRequiredXp(hero.level + 1) < 0 || traitId != -1 && taught == null)
             {
                 request.HandleResponse(new JObject { { ServerKeys.STATUS, "no training" } });
@@ -119,14 +119,19 @@ namespace Server.DServer
             request.HandleResponse(new JObject { { ServerKeys.STATUS, ServerKeys.OK }, { ServerKeys.HERO, JObject.FromObject(hero, JSONUtil.AllowIntegerEnumSerializer) } });
         }
 
-        static List<HeroTraitBlueprint> TeachableTraits(HeroData hero, int level)
+        /// <summary>
+        /// The partner's traits of the kind the trainee's next level teaches, but none the trainee
+        /// already has.
+        /// </summary>
+        static List<HeroTraitBlueprint> TeachableTraits(HeroData hero, HeroData trainee)
         {
+            int level = trainee.level + 1;
             HeroTraitCategory category = level == 1 ? HeroTraitCategory.ARMOR : level <= 3 ? HeroTraitCategory.ITEM : level == 4 ? HeroTraitCategory.WEAPON : HeroTraitCategory.DAMAGE;
             List<HeroTraitBlueprint> traits = new List<HeroTraitBlueprint>();
             foreach (HeroTraitData trait in hero.traits ?? new HeroTraitData[0])
             {
                 HeroTraitBlueprint blueprint = ObjectManagerHub.Instance.Static.HeroTraitFactory.GetBlueprint(trait.id) as HeroTraitBlueprint;
-                if (blueprint != null && blueprint.category == category)
+                if (blueprint != null && blueprint.category == category && !(trainee.traits ?? new HeroTraitData[0]).Any(known => known != null && known.id == trait.id))
                 {
                     traits.Add(blueprint);
                 }
