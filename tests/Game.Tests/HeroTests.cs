@@ -406,6 +406,8 @@ namespace Game.Tests
 		[Fact]
 		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
 		{
+			// The active hero has no item trait, which its next levels are taught.
+			UnityEngine.Random.InitState(1);
 			VillageTests.EnterVillage();
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			UIDialogTrigger inn = VillageTests.AddBuilding("inn", Village.Buildings.BUILDING_IDs.NONE, DIALOG_TYPE.TRAINING_DIALOG);
@@ -447,6 +449,9 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.AQUIRED_HERO_POPUP));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.TRAINING_DIALOG));
 			Assert.Equal(2, Ask("getHeroList", null)["owned"].First(h => h.Value<int>("id") == hero.GetID()).Value<int>("level"));
+			// Once learnt, the trait is taught no more.
+			Assert.Single(hero.getHeroData().traits, t => t.unlocked);
+			Assert.DoesNotContain(Ask("get_training_partner_list", "{ hero_id: " + hero.GetID() + " }")["inn_bootlegs"], p => p["traits"].Any());
 			// Its popup closed, the camera is back, so the inn can open training again.
 			hub.DialogManager.HandleBackButton();
 			Engine.RunFor(10f);
