@@ -223,20 +223,13 @@ namespace Common.Item
 		/// </summary>
 		public bool PayMaterials(CreateableFromMaterial createable)
 		{
-			foreach (Material.Currency currency in CurrenciesOf(createable))
+			// Read as Raffle reads the items: from the creation's own lists where it keeps them.
+			IMaterials listed = createable as IMaterials;
+			foreach (Material.Currency currency in listed != null ? listed.GetCurrencies() : createable.GetMaterialCost().currencies)
 			{
 				currencies.TakeCurrency(currency);
 			}
 			return Raffle(createable);
-		}
-
-		/// <summary>
-		/// The creation's currencies, as Raffle reads its items: from its own lists where it keeps them.
-		/// </summary>
-		private static System.Collections.Generic.List<Material.Currency> CurrenciesOf(CreateableFromMaterial createable)
-		{
-			IMaterials listed = createable as IMaterials;
-			return listed != null ? listed.GetCurrencies() : createable.GetMaterialCost().currencies;
 		}
 
 		/// <summary>
