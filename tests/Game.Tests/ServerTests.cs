@@ -68,7 +68,7 @@ namespace Game.Tests
 
 			Assert.Equal(1, hub.BuildingManager.VillageLevel());
 
-			Ask("inventory/set", "{ '0': 620 }");
+			Ask("inventory/set", "{ '0': 620, '4': 100 }");
 			Ask("upgradeBuilding", "{ level_id: 1 }");
 			hub.ClientVariables.SetVariable(ClientVariableType.CustomSettings, "left hand");
 			Engine.Run(1);
@@ -78,6 +78,10 @@ namespace Game.Tests
 			Assert.Equal(2, hub.BuildingManager.VillageLevel());
 			Assert.Equal("left hand", hub.ClientVariables.GetVariable(ClientVariableType.CustomSettings));
 			Assert.Equal(activeHero, hub.HeroManager.GetActiveHero().getHeroData().name);
+			// The server's 100 XP are level 2: the map's arena, open from level 2, is open.
+			WorldMapScene.Create();
+			Engine.Run(1);
+			Assert.True(Object.FindObjectOfType<WorldMap.WorldMapArenaNode>().teleporterActiveGO.activeSelf);
 		}
 
 		[Fact]

@@ -22,6 +22,8 @@ namespace Common.ObjectManager
 			this.wallet = wallet;
 			this.levels = levels;
 			wallet.Dispatcher.AddListener<CurrencyEvent>(OnCurrencyChanged);
+			// The XP that arrived before (the login's wallet) gives the level to start at.
+			OnCurrencyChanged(new CurrencyEvent(CURRENCY_IDs.XP, GetXp()));
 		}
 
 		public int GetPlayerLvl()
