@@ -79,23 +79,22 @@ namespace Game.Tests
 		[Fact]
 		public void TheFloorPlaysTheStartRoomMusicAndItsAmbientLoopAndABossBringsItsMusicUntilItDies()
 		{
-			FloorScene.Create();
+			GameManager manager = FloorScene.Create();
 			Engine.RunFor(2f);
 			Assert.Equal(new[] { SoundEffectType.MusicStartroom }, PlayingMusic().Distinct());
 			AudioSource ambient = ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Ambient).sources.Single();
 			Assert.True(ambient.isPlaying && ambient.loop);
 
-			GameObject bossObject = new GameObject("Boss");
-			TestMonster boss = bossObject.AddComponent<TestMonster>();
-			boss.enabled = false;
-			BossMusicTrigger trigger = bossObject.AddComponent<BossMusicTrigger>();
-			trigger.bossMusicPrefab = Resources.Load<GameObject>("Prefabs/BossMusic");
-			trigger.Engage();
-			trigger.Engage();
+			// The reaper of the data engages the hero near it, and falls.
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerExtension.GetPlayerCombatController(manager).MaxHitpoints = PlayerExtension.GetPlayerCombatController(manager).Hitpoints = 1000000f;
+			GameObject boss = (GameObject)ObjectManagerHub.Instance.Static.NPCFactory.GetInstance("Reaper");
+			boss.transform.position = FloorScene.SpawnPosition + new Vector3(0f, 0f, 3f);
+			boss.GetComponent<Game.NPC.NPCModelInfo>().AttachNavMeshAgentAndDestroy();
 			Engine.RunFor(2f);
 			Assert.Equal(new[] { SoundEffectType.MusicBoss }, PlayingMusic());
 
-			boss.Die();
+			boss.GetComponent<NPCCombatController>().TakeDamage(new Damage(1000000f, 0f), hero, true, false);
 			Engine.RunFor(2f);
 			Assert.Empty(PlayingMusic());
 		}
