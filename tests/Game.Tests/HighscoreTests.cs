@@ -85,6 +85,13 @@ namespace Game.Tests
 			// Bob is no friend of the player: the friends' list has the player alone.
 			Assert.Equal(hub.Player.GetId(), Labels(panel.friends.transform.GetChild(2).gameObject)[1]);
 			Assert.DoesNotContain("bob", Labels(panel.friends.transform.GetChild(3).gameObject));
+			// The global list's expand button shows its rows in the panel's expanded list.
+			WorldMapTests.Click(panel.global.header.GetComponentInChildren<UIButton>());
+			Assert.True(panel.expanded.gameObject.activeSelf);
+			Assert.False(panel.global.gameObject.activeSelf);
+			Assert.Equal(new[] { TextUtil.FormatInteger(2), "bob", TextUtil.FormatInteger(4) }, Labels(panel.expanded.transform.GetChild(3).gameObject));
+			WorldMapTests.Click(panel.collapseButton);
+			Assert.True(panel.global.gameObject.activeSelf);
 		}
 
 		[Fact]
