@@ -494,24 +494,24 @@ namespace Game.Tests
 				vendor.dialogsToClose = new List<DIALOG_TYPE>();
 			}, false);
 			vendor.SendMessage("OnClick");
+			Engine.Run(2);
+			// The vendor's stock comes from the server (Data/Dungeons/vendor): a potion for 2 souls first.
 			VendorSlotRef slot = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.DUNGEON_VENDOR_DIALOG).GetComponentInChildren<VendorSlotRef>();
-			// The slot's stock, as the vendor's stock arrives (nothing in the code loads it).
-			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 330, price = 2 });
 			Assert.Equal("health_potion", slot.GetItem().idString);
 			Assert.Equal(slot.GetItem().BaseSpriteName(), slot.itemIcon.sprite.spriteName);
-			bool bought = false;
 
-			slot.Buy(success => bought = success);
+			slot.SendMessage("OnClick");
 			Engine.Run(2);
-			Assert.True(bought);
 			Inventory inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			Assert.Equal(1, inventory.GetItemCount(330));
 			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
-			// One soul is left: the second one is not sold.
-			slot.Buy(success => bought = success);
+			// One soul is left: the second one is not sold, nor at a price the client makes up.
+			slot.SendMessage("OnClick");
+			JObject refused = null;
+			Server.GameServer.Send("dungeon/vendorBuy", new JObject { { "item_id", 330 }, { "price", 0 } }, answer => refused = answer, Server.RequestType.Normal, null);
 			Engine.Run(2);
-			Assert.False(bought);
 			Assert.Equal(1, inventory.GetItemCount(330));
+			Assert.NotNull(refused.Value<string>("error"));
 		}
 
 		[Fact]

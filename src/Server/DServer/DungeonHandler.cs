@@ -20,6 +20,7 @@ namespace Server.DServer
 	{
 		private const string ResultsKey = "results";
 		private const string RefillStartKey = "refill_start";
+		private const string VendorTable = "Data/Dungeons/vendor";
 
 		public DungeonHandler()
 		{
@@ -91,21 +92,28 @@ namespace Server.DServer
 				case "highscores":
 					req.HandleResponse(Highscores(param));
 					return true;
+				case "vendor":
+					req.HandleResponse(new JObject { { "slots", JArray.FromObject(VendorStock()) } });
+					return true;
 				case "vendorBuy":
-					// The vendor's item for its price from the wallet; refused when short or without room.
-					JObject slot = req.RawPayload;
-					Common.Item.CURRENCY_IDs currency = (Common.Item.CURRENCY_IDs)slot.Value<int>("currency");
-					int price = slot.Value<int>("price");
-					bool bought = Handler<InventoryHandler>().GetAmount(currency) >= price && Handler<ItemHandler>().Add(slot.Value<int>("item_id"), 1);
+					// The stock's item at the stock's price from the wallet; refused when not in stock, short or without room.
+					DungeonVendorSlot slot = VendorStock().FirstOrDefault(s => s.item_id == param.Value<int>("item_id"));
+					bool bought = slot != null && Handler<InventoryHandler>().GetAmount(slot.currency) >= slot.price && Handler<ItemHandler>().Add(slot.item_id, 1);
 					if (bought)
 					{
-						Handler<InventoryHandler>().Pay(currency, price);
+						Handler<InventoryHandler>().Pay(slot.currency, slot.price);
 					}
-					req.HandleResponse(bought ? new JObject { { "item_id", slot["item_id"] } } : new JObject { { "error", "vendor: not bought " + slot["item_id"] } });
+					req.HandleResponse(bought ? new JObject { { "item_id", slot.item_id } } : new JObject { { "error", "vendor: not bought " + param["item_id"] } });
 					return true;
 				default:
 					return base.Handle(method, req);
 			}
+		}
+
+		/// <summary>The dungeon vendor's stock: its table's slots.</summary>
+		private static DungeonVendorSlot[] VendorStock()
+		{
+			return JArray.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(VendorTable).text).ToObject<DungeonVendorSlot[]>();
 		}
 
 		/// <summary>
