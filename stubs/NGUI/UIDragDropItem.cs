@@ -31,8 +31,6 @@ public class UIDragDropItem : MonoBehaviour
 
 	protected UIButton mButton;
 
-	protected UIRoot mRoot;
-
 	protected UIGrid mGrid;
 
 	protected UITable mTable;
@@ -127,10 +125,6 @@ public class UIDragDropItem : MonoBehaviour
 		{
 			return;
 		}
-		if (mRoot != null)
-		{
-			delta *= mRoot.pixelSizeAdjustment;
-		}
 		OnDragDropMove(delta);
 	}
 
@@ -176,7 +170,6 @@ public class UIDragDropItem : MonoBehaviour
 			mCollider.enabled = false;
 		}
 		mParent = mTrans.parent;
-		mRoot = NGUITools.FindInParents<UIRoot>(mParent);
 		mGrid = NGUITools.FindInParents<UIGrid>(mParent);
 		mTable = NGUITools.FindInParents<UITable>(mParent);
 		Vector3 pos = mTrans.localPosition;

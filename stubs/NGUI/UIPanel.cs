@@ -106,17 +106,10 @@ public class UIPanel : UIRect
 		return a.mDepth.CompareTo(b.mDepth);
 	}
 
-	/// <summary>The size of the screen in this UI's units.</summary>
+	/// <summary>The size of the screen in this UI's units: one unit a pixel, as the root's active height is the screen's.</summary>
 	public Vector2 GetViewSize()
 	{
-		Vector2 screen = NGUITools.screenSize;
-		UIRoot rt = root;
-		if (rt == null || screen.y <= 0f)
-		{
-			return screen;
-		}
-		float adjustment = rt.pixelSizeAdjustment;
-		return new Vector2(screen.x * adjustment, screen.y * adjustment);
+		return NGUITools.screenSize;
 	}
 
 	public override Vector3[] localCorners

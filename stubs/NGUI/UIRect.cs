@@ -89,11 +89,6 @@ public abstract class UIRect : MonoBehaviour
 		get { return transform; }
 	}
 
-	public UIRoot root
-	{
-		get { return NGUITools.FindInParents<UIRoot>(transform); }
-	}
-
 	public bool isAnchored
 	{
 		get { return leftAnchor.target != null || rightAnchor.target != null || topAnchor.target != null || bottomAnchor.target != null; }

@@ -33,12 +33,6 @@ public class UIRoot : MonoBehaviour
 		get { return Mathf.RoundToInt(NGUITools.screenSize.y); }
 	}
 
-	/// <summary>UI units per screen pixel.</summary>
-	public float pixelSizeAdjustment
-	{
-		get { return (float)activeHeight / Mathf.Max(1f, NGUITools.screenSize.y); }
-	}
-
 	/// <summary>While frozen the root keeps its current scale whatever the screen does.</summary>
 	public void FreezeSize(bool freeze)
 	{
@@ -60,35 +54,21 @@ public class UIRoot : MonoBehaviour
 
 	protected virtual void Start()
 	{
-		UpdateScale(false);
+		Scale();
 	}
 
 	protected virtual void Update()
 	{
-		UpdateScale(true);
+		Scale();
 	}
 
-	/// <summary>Scales the root so that the active height fills the UI camera's two world units
-	/// (an orthographic size of 1); after a change the anchors below are updated.</summary>
-	public void UpdateScale(bool updateAnchors = true)
+	/// <summary>Unless frozen, scales the root so that the active height fills the UI camera's two
+	/// world units (an orthographic size of 1).</summary>
+	void Scale()
 	{
-		if (mFrozen)
+		if (!mFrozen)
 		{
-			return;
-		}
-		int height = activeHeight;
-		if (height > 0)
-		{
-			float size = 2f / height;
-			Vector3 ls = transform.localScale;
-			if (!(Mathf.Abs(ls.x - size) <= float.Epsilon) || !(Mathf.Abs(ls.y - size) <= float.Epsilon) || !(Mathf.Abs(ls.z - size) <= float.Epsilon))
-			{
-				transform.localScale = new Vector3(size, size, size);
-				if (updateAnchors)
-				{
-					BroadcastMessage("UpdateAnchors", null, SendMessageOptions.DontRequireReceiver);
-				}
-			}
+			transform.localScale = Vector3.one * (2f / Mathf.Max(1, activeHeight));
 		}
 	}
 

@@ -206,11 +206,6 @@ public class UIScrollView : MonoBehaviour
 			}
 		}
 		Vector2 delta = UICamera.currentTouch.delta;
-		UIRoot rt = NGUITools.FindInParents<UIRoot>(transform);
-		if (rt != null)
-		{
-			delta *= rt.pixelSizeAdjustment;
-		}
 		Vector3 offset = Vector3.zero;
 		if (canMoveHorizontally)
 		{

@@ -1,24 +1,23 @@
-// Working replacement for NGUI's UITweener (Unity UI plug-in): the base of the tweens; advances its factor by Time (unscaled when ignoreTimeScale) after the delay, in Once/Loop/PingPong style with easing, and at the end of a Once tween disables itself and runs onFinished with UITweener.current set.
+// Working replacement for NGUI's UITweener (Unity UI plug-in): the base of the tweens; advances its factor by Time (unscaled when ignoreTimeScale) after the delay, with easing, and at the end disables itself and runs onFinished with UITweener.current set.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+	/// <summary>The easings the game sets; EaseOut and EaseInOut keep BounceIn's value.</summary>
 	public enum Method
 	{
 		Linear,
 		EaseIn,
 		EaseOut,
 		EaseInOut,
-		BounceIn,
-		BounceOut
+		BounceIn
 	}
 
+	/// <summary>Each tween plays once, the one style the game sets.</summary>
 	public enum Style
 	{
-		Once,
-		Loop,
-		PingPong
+		Once
 	}
 
 	public static UITweener current;
@@ -34,10 +33,6 @@ public abstract class UITweener : MonoBehaviour
 	public float delay;
 
 	public float duration = 1f;
-
-	public bool steeperCurves;
-
-	public int tweenGroup;
 
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
@@ -93,28 +88,7 @@ public abstract class UITweener : MonoBehaviour
 			return;
 		}
 		mFactor += duration == 0f ? 1f : amountPerDelta * delta;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor -= Mathf.Floor(mFactor);
-			}
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-				mDirection = -mDirection;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= Mathf.Floor(mFactor);
-				mDirection = -mDirection;
-			}
-		}
-		if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+		if (duration == 0f || mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
@@ -167,38 +141,21 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 	}
 
-	/// <summary>Applies the tween at the factor, through the easing method and the curve. The
-	/// eases are powers of the factor (cubes with steeperCurves); a bounce falls to the end and
-	/// bounces off it lower each time.</summary>
+	/// <summary>Applies the tween at the factor, through the easing method and the curve: EaseIn
+	/// squares the factor; BounceIn goes from 0 to 1 in three bounces off 1 that shrink with the
+	/// time left.</summary>
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		float power = steeperCurves ? 3f : 2f;
-		switch (method)
+		if (method == Method.EaseIn)
 		{
-			case Method.EaseIn:
-				val = Mathf.Pow(val, power);
-				break;
-			case Method.EaseOut:
-				val = 1f - Mathf.Pow(1f - val, power);
-				break;
-			case Method.EaseInOut:
-				val = val < 0.5f ? Mathf.Pow(2f * val, power) / 2f : 1f - Mathf.Pow(2f - 2f * val, power) / 2f;
-				break;
-			case Method.BounceIn:
-				val = Bounce(val);
-				break;
-			case Method.BounceOut:
-				val = 1f - Bounce(1f - val);
-				break;
+			val *= val;
+		}
+		else if (method == Method.BounceIn)
+		{
+			val = 1f - Mathf.Abs(Mathf.Cos(val * 2.5f * Mathf.PI)) * (1f - val);
 		}
 		OnUpdate(animationCurve != null ? animationCurve.Evaluate(val) : val, isFinished);
-	}
-
-	/// <summary>From 0 to 1 in three bounces off 1 that shrink with the time left.</summary>
-	static float Bounce(float val)
-	{
-		return 1f - Mathf.Abs(Mathf.Cos(val * 2.5f * Mathf.PI)) * (1f - val);
 	}
 
 	public void Play()
@@ -242,18 +199,6 @@ public abstract class UITweener : MonoBehaviour
 	public static T Begin<T>(GameObject go, float duration, float delay = 0f) where T : UITweener
 	{
 		T comp = go.GetComponent<T>();
-		if (comp != null && comp.tweenGroup != 0)
-		{
-			comp = null;
-			foreach (T t in go.GetComponents<T>())
-			{
-				if (t != null && t.tweenGroup == 0)
-				{
-					comp = t;
-					break;
-				}
-			}
-		}
 		if (comp == null)
 		{
 			comp = go.AddComponent<T>();
@@ -263,7 +208,6 @@ public abstract class UITweener : MonoBehaviour
 		comp.duration = duration;
 		comp.delay = delay;
 		comp.mDirection = 1f;
-		comp.style = Style.Once;
 		comp.animationCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 		comp.eventReceiver = null;
 		comp.callWhenFinished = null;
