@@ -161,9 +161,9 @@ namespace Common.Item
 		}
 
 		/// <summary>
-		/// Takes the creation's material items and cubelets out of the backpack (its currencies
-		/// are paid to the wallet by the creation itself). Nothing is taken unless all of them
-		/// are there; the result tells whether the backpack changed.
+		/// Takes the creation's material items and cubelets out of the backpack; its currencies
+		/// are taken from the wallet by the caller (the creation itself, or PayMaterials). Nothing
+		/// is taken unless all of them are there; the result tells whether the backpack changed.
 		/// </summary>
 		public bool Raffle(CreateableFromMaterial createable)
 		{

@@ -11,7 +11,7 @@ namespace Server.DServer
     /// Training: a hero learns the trait of its next level from a partner, a living hero of
     /// another player who keeps heroes on this server (the inn). The trait of a level is of the
     /// kind that level teaches, as the training screen names it (TraitUtil.DescriptionForHeroTrait):
-    /// armour at 1, item effects at 2 and 3, weapons at 4, damage at 5.
+    /// armour at 1, item effects at 2 and 3, weapons at 4, damage from 5 up.
     /// </summary>
     public partial class HeroHandler
     {
