@@ -231,10 +231,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedButNoneCannotBeConfirmed()
+		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedOnceForTwoTaps()
 		{
-			// A new player's first recruit comes with the heroes from the server.
-			ObjectManagerHub hub = StartGame();
+			// The intro's end brought the first recruit; the player has gold for a reroll.
+			VillageTests.PassIntro();
+			Ask("inventory/set", "{ '0': 100 }");
+			ObjectManagerHub hub = RestartGame();
 			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
 			Hero first = hub.HeroManager.GetDrafting().GetHero();
 
@@ -247,8 +249,6 @@ namespace Game.Tests
 
 			// The draft's price comes from the settings; a reroll gives it back and pays it again.
 			Assert.Equal(TextUtil.FormatInteger(hub.Static.PlayerSettings.HeroDraftPrice), recruit.reroll.GetComponentInChildren<CurrencyRef>().amount.text);
-			Ask("inventory/set", "{ '0': 100 }");
-			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 100);
 			recruit.reroll.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 			Hero second = hub.HeroManager.GetDrafting().GetHero();
@@ -258,14 +258,12 @@ namespace Game.Tests
 			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 
 			recruit.recruit.gameObject.SendMessage("OnClick");
+			recruit.recruit.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.RECRUIT_UI));
 			Assert.Same(hub.HeroManager.FindHeroById(second.GetID()), hub.HeroManager.GetActiveHero());
-			Assert.Equal(8, OwnedOnServer());
-			hub.HeroManager.GetDrafting().ConfirmDraft();
-			Engine.Run(1);
-			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
-			Assert.Equal(8, OwnedOnServer());
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
+			Assert.Equal(7, OwnedOnServer());
 			LeaveHeroRoom();
 		}
 

@@ -58,7 +58,8 @@ namespace Game.Tests
 		public void AtStepTenTheVillageAsksForTheNameRefusesAnEmptyAndATakenOneThenLeadsToTheFirstDungeon()
 		{
 			// The tutorial dungeon is behind the player, its first recruit waiting in the hero room.
-			VillageTests.EnterVillage(afterLogin: () => ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true));
+			VillageTests.PassIntro();
+			VillageTests.EnterVillage(newPlayer: false, afterLogin: () => ObjectManagerHub.Instance.TutorialManager.pTutorialValues.SetValue(TutorialValue.IntroTutorial, 10, true));
 			GameObject scene = new GameObject("TutorialVillageControl");
 			scene.SetActive(false);
 			TutorialVillageControl control = scene.AddComponent<TutorialVillageControl>();
@@ -244,10 +245,13 @@ namespace Game.Tests
 			Common.UI.Dialogs.InventoryButton inventoryButton = hub.DialogManager.GetPosition(Common.UI.Elements.UIPositions.Positions.INVENTORY).GetComponent<Common.UI.Dialogs.InventoryButton>();
 			Assert.Contains("cloth_1", inventoryButton.itemLabel.text);
 
+			// The support hero is lost; the server's answer brings the first recruit.
+			Assert.False(hub.HeroManager.GetDrafting().HasHero());
 			cleanup.ExecuteTrigger();
 			Engine.Run(3);
 			Assert.True(hub.TutorialManager.GetFlag(Flag.TutorialCleanupTriggered));
 			Assert.Equal(heroes - 1, hub.HeroManager.GetAliveHeroCount());
+			Assert.True(hub.HeroManager.GetDrafting().HasHero());
 			Assert.Equal(1, hub.TutorialManager.pTutorialValues.GetValue(TutorialValue.TutorialDungeon));
 			Assert.False(hub.pContent.GetValue());
 			Assert.Equal(ObjectManagerHub.VillageScene, Application.loadedLevelName);

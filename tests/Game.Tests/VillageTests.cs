@@ -60,6 +60,16 @@ namespace Game.Tests
 			Engine.Run(3);
 		}
 
+		/// <summary>A new player past the intro dungeon, whose end withdrew a hero: the server offers the first recruit.</summary>
+		internal static void PassIntro()
+		{
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			Ask("withdrawHero", "{ id: " + ObjectManagerHub.Instance.HeroManager.GetAliveHeroes()[1].GetID() + " }");
+		}
+
 		/// <summary>Sends the command as the game does and returns its answer.</summary>
 		internal static JObject Ask(string command, string payload)
 		{

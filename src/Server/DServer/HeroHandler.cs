@@ -13,8 +13,8 @@ namespace Server.DServer
         List<HeroData> m_OwnedHeroes;
         List<HeroData> m_UpgradableHeroes;
         /// <summary>
-        /// The recruit offered in the hero room: a new player's first, then each drawn by rerollHero;
-        /// null once drafted.
+        /// The recruit offered in the hero room: the first comes when a hero is withdrawn (the intro's
+        /// support hero), then each is drawn by rerollHero; null once drafted.
         /// </summary>
         HeroData m_DraftHero;
 
@@ -72,7 +72,7 @@ namespace Server.DServer
                     m_OwnedHeroes.Add(HeroFactory.CreateHero(m_HeroIDCounter++));
                 }
                 m_UpgradableHeroes = new List<HeroData>();
-                m_DraftHero = HeroFactory.CreateHero(m_HeroIDCounter++);
+                m_DraftHero = null;
             }
         }
 
@@ -237,6 +237,7 @@ namespace Server.DServer
 
         /// <summary>
         /// The hero leaves the owned heroes (withdrawHero); the active hero's state comes with it.
+        /// The answer's draft keys bring a recruit in its place, drawn unless one is offered.
         /// </summary>
         void Withdraw(Request request)
         {
@@ -251,8 +252,10 @@ namespace Server.DServer
             {
                 m_OwnedHeroes.Remove(heroData);
                 m_UpgradableHeroes.Add(heroData);
+                m_DraftHero = m_DraftHero ?? HeroFactory.CreateHero(m_HeroIDCounter++);
                 response.Add(k_ResultIndex, k_OK);
                 response.Add(k_ServerIDIndex, id);
+                FillDraftData(response);
             }
             else
             {
