@@ -87,8 +87,11 @@ namespace Game.Tests
 			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
 			LeaveHeroRoom();
 
-			// After a restart the chosen hero is still the active one.
-			Assert.Equal(other.hero.GetID(), RestartGame().HeroManager.GetActiveHero().GetID());
+			// After a restart the hero room makes the chosen hero the active one again.
+			hub = RestartGame();
+			EnterHeroRoom();
+			Assert.Equal(other.hero.GetID(), hub.HeroManager.GetActiveHero().GetID());
+			LeaveHeroRoom();
 		}
 
 		[Fact]

@@ -84,8 +84,8 @@ namespace Common.Hero
 		{
 			if (mainHero != null)
 			{
-				// A dead active hero is dropped and replaced below. With no heroes, mainHero
-				// stays null.
+				// A dead active hero is dropped and replaced by the first living one. With no
+				// living heroes, mainHero stays null.
 				if (mainHero.IsDead())
 				{
 					mainHero = null;
@@ -96,10 +96,7 @@ namespace Common.Hero
 			{
 				if (ownedHeroList.Count > 0)
 				{
-					// The hero the player chose last (SelectHero keeps its id) while it lives, else
-					// the first of the roster.
-					int chosen = PlayerPrefsUtil.GetInt(Helpers.StringTable.GetString2(14217), -1);
-					mainHero = ownedHeroList.Find(hero => hero.GetID() == chosen && !hero.IsDead()) ?? ownedHeroList[0];
+					mainHero = ownedHeroList[0];
 					ApplyActiveHeroVoice();
 				}
 			}
