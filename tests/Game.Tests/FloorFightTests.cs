@@ -64,9 +64,9 @@ namespace Game.Tests
 			Assert.Equal(1f, button.FillAmount);
 
 			float mana = combat.Mana;
-			button.OnPress(true);
+			button.gameObject.SendMessage("OnPress", true);
 			Engine.Frame();
-			button.OnPress(false);
+			button.gameObject.SendMessage("OnPress", false);
 			// The cast's clip reaches its effect frame: the nova's cold hits what stands around.
 			hero.GetComponent<PlayerController>().GetModel().SendMessage("SkillAttackTriggerEffect");
 			Assert.Equal(mana - 20f, combat.Mana, 0);
@@ -77,9 +77,9 @@ namespace Game.Tests
 			// Cooling down, the button casts nothing.
 			int hitpoints = crate.Hitpoints;
 			Engine.RunFor(2f);
-			button.OnPress(true);
+			button.gameObject.SendMessage("OnPress", true);
 			Engine.Run(2);
-			button.OnPress(false);
+			button.gameObject.SendMessage("OnPress", false);
 			hero.GetComponent<PlayerController>().GetModel().SendMessage("SkillAttackTriggerEffect");
 			Assert.Equal(hitpoints, crate.Hitpoints);
 			Engine.RunFor(9f);
@@ -91,12 +91,12 @@ namespace Game.Tests
 				Engine.RunFor(3f);
 				Skill.Skill skill = hero.GetComponent<SkillController>().GetButtonSkill(index);
 				Assert.Equal(index == 2 ? 8 : 19, skill.GetId());
-				combat.Mana = combat.MaxMana;
-				Common.UI.Elements.ActionButton other = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(index);
-				other.OnPress(true);
+				mana = combat.Mana;
+				GameObject other = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(index).gameObject;
+				other.SendMessage("OnPress", true);
 				Engine.Frame();
-				other.OnPress(false);
-				Assert.Equal(combat.MaxMana - skill.GetLevel().manaCost, combat.Mana, 0);
+				other.SendMessage("OnPress", false);
+				Assert.Equal(mana - skill.GetLevel().manaCost, combat.Mana, 0);
 			}
 		}
 

@@ -97,15 +97,17 @@ namespace Game.Tests
 		[Fact]
 		public void HeroXpAcceptedFromTheMailboxTurnsIntoTheLevelsOfTheHeroLevelTable()
 		{
-			ObjectManagerHub hub = StartGame();
-			Hero hero = hub.HeroManager.GetActiveHero();
-			// A mail with XP for the hero, accepted in the mailbox.
-			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 0, hero_id: " + hero.GetID() + ", xp: 150 } ], meta_data: { data: {} } } ] }");
-			hub.MessageManager.RequestMessages();
+			int heroId = StartGame().HeroManager.GetActiveHero().GetID();
+			// A mail with XP for the hero waits on the server at the next start; the HUD's mail
+			// button opens the mailbox, where it is accepted.
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 0, hero_id: " + heroId + ", xp: 150 } ], meta_data: { data: {} } } ] }");
+			ObjectManagerHub hub = RestartGame();
+			Hero hero = hub.HeroManager.FindHeroById(heroId);
+			new GameObject("Village").AddComponent<VillageController>();
 			Engine.Run(1);
-			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton.gameObject.SendMessage("OnClick");
 			Engine.Run(2);
-			mailbox.GetComponent<Common.UI.MessageViewModel>().acceptAllBtn.gameObject.SendMessage("OnClick");
+			hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<Common.UI.MessageViewModel>().acceptAllBtn.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 
 			Assert.Equal(2, hero.GetLevel());

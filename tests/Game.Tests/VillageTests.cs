@@ -188,12 +188,13 @@ namespace Game.Tests
 		[Fact]
 		public void AnUpgradeWaitsForTheKeepLevelThenTheServerRaisesTheBuilding()
 		{
+			// The player's gold is on the server when the game starts.
 			EnterVillage();
+			Ask("inventory/set", "{ '0': 700 }");
+			EnterVillage(newPlayer: false);
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
 			BuildingManager buildings = ObjectManagerHub.Instance.BuildingManager;
 			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
-			Ask("inventory/set", "{ '0': 700 }");
-			wallet.SetAmount(CURRENCY_IDs.GOLD, 700);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			trigger.SendMessage("OnClick");
@@ -241,7 +242,7 @@ namespace Game.Tests
 		{
 			EnterVillage();
 			Ask("inventory/set", "{ '0': 250 }");
-			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 250);
+			EnterVillage(newPlayer: false);
 			GiveItems(400, 3);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
