@@ -87,22 +87,27 @@ namespace Game.Tests
 			Assert.All(stages.FindAll(s => s != other), s => Assert.False(s.glow.activeSelf));
 			LeaveHeroRoom();
 
-			// After a restart the chosen hero is still the active one.
-			Assert.Equal(other.hero.GetID(), RestartGame().HeroManager.GetActiveHero().GetID());
+			// After a restart the hero room makes the chosen hero the active one again.
+			hub = RestartGame();
+			EnterHeroRoom();
+			Assert.Equal(other.hero.GetID(), hub.HeroManager.GetActiveHero().GetID());
+			LeaveHeroRoom();
 		}
 
 		[Fact]
 		public void HeroXpAcceptedFromTheMailboxTurnsIntoTheLevelsOfTheHeroLevelTable()
 		{
-			ObjectManagerHub hub = StartGame();
-			Hero hero = hub.HeroManager.GetActiveHero();
-			// A mail with XP for the hero, accepted in the mailbox.
-			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 0, hero_id: " + hero.GetID() + ", xp: 150 } ], meta_data: { data: {} } } ] }");
-			hub.MessageManager.RequestMessages();
+			int heroId = StartGame().HeroManager.GetActiveHero().GetID();
+			// A mail with XP for the hero waits on the server at the next start; the HUD's mail
+			// button opens the mailbox, where it is accepted.
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 0, hero_id: " + heroId + ", xp: 150 } ], meta_data: { data: {} } } ] }");
+			ObjectManagerHub hub = RestartGame();
+			Hero hero = hub.HeroManager.FindHeroById(heroId);
+			new GameObject("Village").AddComponent<VillageController>();
 			Engine.Run(1);
-			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
+			hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton.gameObject.SendMessage("OnClick");
 			Engine.Run(2);
-			mailbox.GetComponent<Common.UI.MessageViewModel>().acceptAllBtn.gameObject.SendMessage("OnClick");
+			hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<Common.UI.MessageViewModel>().acceptAllBtn.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 
 			Assert.Equal(2, hero.GetLevel());
@@ -231,10 +236,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedButNoneCannotBeConfirmed()
+		public void TheHeroRoomOffersTheDraftedRecruitWhoIsRerolledAndRecruitedOnceForTwoTaps()
 		{
-			// A new player's first recruit comes with the heroes from the server.
-			ObjectManagerHub hub = StartGame();
+			// The intro's end brought the first recruit; the player has gold for a reroll.
+			VillageTests.PassIntro();
+			Ask("inventory/set", "{ '0': 100 }");
+			ObjectManagerHub hub = RestartGame();
 			hub.TutorialManager.pTutorialValues.SetValue(Tutorial.TutorialValue.IntroTutorial, 20, true, false);
 			Hero first = hub.HeroManager.GetDrafting().GetHero();
 
@@ -247,8 +254,6 @@ namespace Game.Tests
 
 			// The draft's price comes from the settings; a reroll gives it back and pays it again.
 			Assert.Equal(TextUtil.FormatInteger(hub.Static.PlayerSettings.HeroDraftPrice), recruit.reroll.GetComponentInChildren<CurrencyRef>().amount.text);
-			Ask("inventory/set", "{ '0': 100 }");
-			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 100);
 			recruit.reroll.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 			Hero second = hub.HeroManager.GetDrafting().GetHero();
@@ -258,14 +263,12 @@ namespace Game.Tests
 			Assert.Equal(100, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 
 			recruit.recruit.gameObject.SendMessage("OnClick");
+			recruit.recruit.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.RECRUIT_UI));
 			Assert.Same(hub.HeroManager.FindHeroById(second.GetID()), hub.HeroManager.GetActiveHero());
-			Assert.Equal(8, OwnedOnServer());
-			hub.HeroManager.GetDrafting().ConfirmDraft();
-			Engine.Run(1);
-			Assert.Equal(8, hub.HeroManager.GetAliveHeroCount());
-			Assert.Equal(8, OwnedOnServer());
+			Assert.Equal(7, hub.HeroManager.GetAliveHeroCount());
+			Assert.Equal(7, OwnedOnServer());
 			LeaveHeroRoom();
 		}
 

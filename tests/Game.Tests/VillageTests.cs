@@ -60,6 +60,16 @@ namespace Game.Tests
 			Engine.Run(3);
 		}
 
+		/// <summary>A new player past the intro dungeon, whose end withdrew a hero: the server offers the first recruit.</summary>
+		internal static void PassIntro()
+		{
+			Engine.Reset();
+			PlayerPrefs.DeleteAll();
+			Host.Program.CreateFirstScene();
+			Engine.Run(10);
+			Ask("withdrawHero", "{ id: " + ObjectManagerHub.Instance.HeroManager.GetAliveHeroes()[1].GetID() + " }");
+		}
+
 		/// <summary>Sends the command as the game does and returns its answer.</summary>
 		internal static JObject Ask(string command, string payload)
 		{
@@ -178,12 +188,13 @@ namespace Game.Tests
 		[Fact]
 		public void AnUpgradeWaitsForTheKeepLevelThenTheServerRaisesTheBuilding()
 		{
+			// The player's gold is on the server when the game starts.
 			EnterVillage();
+			Ask("inventory/set", "{ '0': 700 }");
+			EnterVillage(newPlayer: false);
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
 			BuildingManager buildings = ObjectManagerHub.Instance.BuildingManager;
 			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
-			Ask("inventory/set", "{ '0': 700 }");
-			wallet.SetAmount(CURRENCY_IDs.GOLD, 700);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			trigger.SendMessage("OnClick");
@@ -231,7 +242,7 @@ namespace Game.Tests
 		{
 			EnterVillage();
 			Ask("inventory/set", "{ '0': 250 }");
-			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 250);
+			EnterVillage(newPlayer: false);
 			GiveItems(400, 3);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
