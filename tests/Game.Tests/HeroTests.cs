@@ -299,9 +299,10 @@ namespace Game.Tests
 			return overview;
 		}
 
+		/// <summary>Whether the row shows the state's mark and no other.</summary>
 		static bool Shows(HeroTraitRef row, string state)
 		{
-			return row.transform.Find(state).gameObject.activeSelf;
+			return new[] { "Active", "Ready", "Locked" }.All(mark => row.transform.Find(mark).gameObject.activeSelf == (mark == state));
 		}
 
 		[Fact]

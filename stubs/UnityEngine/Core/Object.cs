@@ -261,9 +261,16 @@ namespace UnityEngine
 
 		static object CopyValue(object value, Dictionary<Object, Object> map)
 		{
-			if (value == null || value is string || value.GetType().IsValueType || value is Delegate)
+			if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum || value is Delegate)
 			{
 				return value;
+			}
+			if (value.GetType().IsValueType)
+			{
+				// A struct is copied as a class is: its references to the prefab's own objects point at the clone's.
+				object boxed = System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(value);
+				CopySerializedFields(value, boxed, map);
+				return boxed;
 			}
 			Object obj = value as Object;
 			if (!ReferenceEquals(obj, null))
