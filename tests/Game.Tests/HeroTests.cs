@@ -360,6 +360,7 @@ namespace Game.Tests
 			SpecialTraitReference special = dialog.GetComponentInChildren<SpecialTraitReference>();
 			Assert.Equal(TextUtil.FormatInteger(100), price.text);
 			Assert.False(special.IsUnlocked());
+			int strength = hub.HeroManager.GetActiveHero().TotalStrength;
 
 			path.upgradeButton.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
@@ -376,6 +377,10 @@ namespace Game.Tests
 			Assert.Equal(TextUtil.FormatInteger(225), price.text);
 			Assert.False(path.upgradeButton.isEnabled);
 			Assert.Equal(2, Ask("getFamilyTree", null)["paths"][0].Value<int>("upgrades_spent"));
+			// Each upgrade of the strength path gives the heroes its point, the active one among them, and the server keeps it.
+			Assert.Contains(hub.HeroManager.GetActiveHero(), hub.HeroManager.GetAliveHeroes());
+			Assert.Equal(strength + 2, hub.HeroManager.GetActiveHero().TotalStrength);
+			Assert.Equal(strength + 2, RestartGame().HeroManager.GetActiveHero().TotalStrength);
 		}
 
 		[Fact]

@@ -43,6 +43,7 @@ namespace Server.DServer
 						return true;
 					}
 					Data[pathId.ToString()] = PathData(blueprint).upgrades_spent + 1;
+					Handler<HeroHandler>().RaiseAttribute((ITEM_EFFECT_TYPE)System.Enum.Parse(typeof(ITEM_EFFECT_TYPE), blueprint.attribute, true), blueprint.attribute_increase);
 					req.HandleResponse(JObject.FromObject(PathData(blueprint)));
 					return true;
 				default:

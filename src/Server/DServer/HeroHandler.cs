@@ -343,5 +343,22 @@ namespace Server.DServer
             }
             return null;
         }
+
+        /// <summary>
+        /// A family tree path's upgrade: each owned hero gains the path's increase of its attribute,
+        /// as the game gives it (TraitPath.ApplyEffectToHeroes).
+        /// </summary>
+        public void RaiseAttribute(Common.Item.ITEM_EFFECT_TYPE attribute, int increase)
+        {
+            foreach (HeroData hero in m_OwnedHeroes)
+            {
+                switch (attribute)
+                {
+                    case Common.Item.ITEM_EFFECT_TYPE.STRENGTH: hero.strength = hero.strength + increase; break;
+                    case Common.Item.ITEM_EFFECT_TYPE.DEXTERITY: hero.dexterity = hero.dexterity + increase; break;
+                    case Common.Item.ITEM_EFFECT_TYPE.INTELLECT: hero.intelligence = hero.intelligence + increase; break;
+                }
+            }
+        }
     }
 }
