@@ -230,9 +230,9 @@ namespace Game.Tests
 		public void CraftingAWeaponPaysTheTiersCostsAndPutsTheItemInTheBackpack()
 		{
 			EnterVillage();
-			Ask("inventory/set", "{ '0': 250 }");
-			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 250);
-			GiveItems(400, 3);
+			Ask("inventory/set", "{ '0': 50 }");
+			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 50);
+			GiveItems(400, 5);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			Village.UI.CraftingViewModel crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
@@ -247,14 +247,23 @@ namespace Game.Tests
 			Click(rows.GetChild(0));
 			Assert.Equal(Village.UI.CraftingState.GearSelection, crafting.stateMachine.GetCurrentState());
 			Assert.Equal(Common.Util.TextUtil.FormatInteger(100), crafting.priceLabel.text);
-			Assert.Equal(Common.Util.TextUtil.FormatCapped(3, 2), crafting.ingredients[0].amountLabel.text);
+			Assert.Equal(Common.Util.TextUtil.FormatCapped(5, 2), crafting.ingredients[0].amountLabel.text);
 
+			// Short of its gold, the craft gets the game's refusal and is not sent.
+			Click(crafting.craftingButton);
+			Assert.True(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
+			Assert.Equal(Village.UI.CraftingState.RecipeSelection, crafting.stateMachine.GetCurrentState());
+			ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			Ask("inventory/set", "{ '0': 250 }");
+			ObjectManagerHub.Instance.InventoryManager.GetCurrencies().SetAmount(CURRENCY_IDs.GOLD, 250);
+			Click(rows.GetChild(0));
 			Click(crafting.craftingButton);
 			Engine.RunFor(7f);
 			Assert.Equal(Village.UI.CraftingState.Result, crafting.stateMachine.GetCurrentState());
 			Assert.True(crafting.resultOverlay.activeSelf);
 			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
-			Assert.Equal(1, backpack.GetItemCount(400));
+			Assert.Equal(3, backpack.GetItemCount(400));
+			Assert.Equal(3, Server.DServer.RequestHandler.Server.GetHandler<Server.DServer.ItemHandler>().Count(400));
 			EquipableItem crafted = null;
 			foreach (InventorySlot slot in backpack.slots)
 			{

@@ -159,8 +159,6 @@ namespace Village.Crafting
 
                 if (!hasEnoughSubComponents)
                     break;
-
-                bool removed = inventory.SubstractByCategoryAndFix(id, subComponent.amount, false);
             }
 
             // The unlock-level check wins over the missing-components notice, and inventory space
@@ -175,6 +173,12 @@ namespace Village.Crafting
             {
                 GameObject popup = PopUpUtil.ShowPopUp("Missing Components", "Required components are not available in the inventory\nPlease visit Trading Post building", null, "", DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true);
 
+                return false;
+            }
+            else if (!ObjectManagerHub.Instance.InventoryManager.GetCurrencies().HasAmount(CURRENCY_IDs.GOLD, GetCurrencyAmount()))
+            {
+                // The wallet lacks the craft's gold, which the server would refuse: the game's refusal, as a building's upgrade gets.
+                GameObject popup = PopUpUtil.ShowPopUp("UNABLE_TO_UPGRADE", "UPGRADE_PRECONDITION_NOT_FULFILLED", null, string.Empty, DIALOG_TYPE.GENERIC_POPUP_DIALOG, PopUpUtil.ButtonType.Ok, true, true, null, 0);
                 return false;
             }
 
