@@ -321,6 +321,13 @@ namespace Game.Tests
 			Click(unlock.freeButton);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
 			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Idle, unlock.purchaseState.GetCurrentState());
+
+			// The premium chest's button shows its price in skulls.
+			ui.CloseDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			ui.HandleBackButton();
+			Click(chests.premiumChestDisplay.rewardButton);
+			Assert.True(unlock.premiumButton.gameObject.activeSelf);
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(20), unlock.premiumButton.GetComponentInChildren<CurrencyRef>().amount.text);
 		}
 	
 		[Fact]

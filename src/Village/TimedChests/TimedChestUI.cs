@@ -108,8 +108,9 @@ namespace Village.TimedChests
             Unregister();
             this.observer = observer;
             Register();
-            UpdateChest((this.observer != null) ? observer.chest : null);
+            // The chest's buttons are shown before they are filled (UIUtil.ShowCost skips a hidden one).
             UpdateChestState();
+            UpdateChest((this.observer != null) ? observer.chest : null);
             UpdatePurchaseState(PurchaseState.Idle);
         }
 

@@ -100,9 +100,10 @@ namespace Village.TimedChests
             allRewards.AddRange(pathRewards);
             rewards.Set(allRewards);
 
-            unlockDisplay.Set(observer);
-
+            // Shown before it is filled: the price goes only to an active button (UIUtil.ShowCost).
             SetState(State.Rewards);
+
+            unlockDisplay.Set(observer);
         }
         
         private void SetState(State state)
