@@ -48,7 +48,8 @@ namespace Server.DServer
             JArray partners = new JArray();
             foreach (string player in Inn())
             {
-                if (trainee == null || player == m_Player)
+                // No partner is offered for a level that the hero levels' table lacks (Train refuses it).
+                if (trainee == null || player == m_Player || ObjectManagerHub.Instance.Static.HeroXp.GetRequiredXp(trainee.level + 1) < 0)
                 {
                     continue;
                 }
