@@ -302,9 +302,10 @@ namespace Game.Tests
 			return overview;
 		}
 
+		/// <summary>Whether the row shows the state's mark and no other.</summary>
 		static bool Shows(HeroTraitRef row, string state)
 		{
-			return row.transform.Find(state).gameObject.activeSelf;
+			return new[] { "Active", "Ready", "Locked" }.All(mark => row.transform.Find(mark).gameObject.activeSelf == (mark == state));
 		}
 
 		[Fact]
@@ -362,6 +363,7 @@ namespace Game.Tests
 			SpecialTraitReference special = dialog.GetComponentInChildren<SpecialTraitReference>();
 			Assert.Equal(TextUtil.FormatInteger(100), price.text);
 			Assert.False(special.IsUnlocked());
+			int strength = hub.HeroManager.GetActiveHero().TotalStrength;
 
 			path.upgradeButton.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
@@ -378,6 +380,10 @@ namespace Game.Tests
 			Assert.Equal(TextUtil.FormatInteger(225), price.text);
 			Assert.False(path.upgradeButton.isEnabled);
 			Assert.Equal(2, Ask("getFamilyTree", null)["paths"][0].Value<int>("upgrades_spent"));
+			// Each upgrade of the strength path gives the heroes its point, the active one among them, and the server keeps it.
+			Assert.Contains(hub.HeroManager.GetActiveHero(), hub.HeroManager.GetAliveHeroes());
+			Assert.Equal(strength + 2, hub.HeroManager.GetActiveHero().TotalStrength);
+			Assert.Equal(strength + 2, RestartGame().HeroManager.GetActiveHero().TotalStrength);
 		}
 
 		[Fact]
@@ -459,6 +465,23 @@ namespace Game.Tests
 			hub.DialogManager.HandleBackButton();
 			Engine.RunFor(10f);
 			Assert.Equal(Vector3.zero, VillageTests.camera.transform.position);
+
+			// Trained again, to the levels table's last level, the hero is offered no partner.
+			inn.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			training = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG).GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
+			training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>()[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			training.traitRefs[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.Equal(3, hero.GetLevel());
+			hub.DialogManager.HandleBackButton();
+			Engine.RunFor(10f);
+			inn.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG);
+			Assert.Empty(dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>().partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>());
 		}
 
 		[Fact]

@@ -241,9 +241,9 @@ namespace Game.Tests
 		public void CraftingAWeaponPaysTheTiersCostsAndPutsTheItemInTheBackpack()
 		{
 			EnterVillage();
-			Ask("inventory/set", "{ '0': 250 }");
+			Ask("inventory/set", "{ '0': 50 }");
+			GiveItems(400, 5);
 			EnterVillage(newPlayer: false);
-			GiveItems(400, 3);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			Village.UI.CraftingViewModel crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
@@ -258,14 +258,29 @@ namespace Game.Tests
 			Click(rows.GetChild(0));
 			Assert.Equal(Village.UI.CraftingState.GearSelection, crafting.stateMachine.GetCurrentState());
 			Assert.Equal(Common.Util.TextUtil.FormatInteger(100), crafting.priceLabel.text);
-			Assert.Equal(Common.Util.TextUtil.FormatCapped(3, 2), crafting.ingredients[0].amountLabel.text);
+			Assert.Equal(Common.Util.TextUtil.FormatCapped(5, 2), crafting.ingredients[0].amountLabel.text);
 
+			// Short of its gold, the craft gets the game's refusal and is not sent.
+			Click(crafting.craftingButton);
+			Assert.True(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
+			Assert.Equal(Village.UI.CraftingState.RecipeSelection, crafting.stateMachine.GetCurrentState());
+
+			// With the gold on the server, the game started again crafts.
+			Ask("inventory/set", "{ '0': 250 }");
+			EnterVillage(newPlayer: false);
+			trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
+			Engine.Run(2);
+			rows = crafting.recipeScrollView.transform;
+			Click(rows.GetChild(0));
 			Click(crafting.craftingButton);
 			Engine.RunFor(7f);
 			Assert.Equal(Village.UI.CraftingState.Result, crafting.stateMachine.GetCurrentState());
 			Assert.True(crafting.resultOverlay.activeSelf);
 			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
-			Assert.Equal(1, backpack.GetItemCount(400));
+			Assert.Equal(3, backpack.GetItemCount(400));
+			Assert.Equal(3, Server.DServer.RequestHandler.Server.GetHandler<Server.DServer.ItemHandler>().Count(400));
 			EquipableItem crafted = null;
 			foreach (InventorySlot slot in backpack.slots)
 			{
@@ -323,6 +338,13 @@ namespace Game.Tests
 			Click(unlock.freeButton);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
 			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Idle, unlock.purchaseState.GetCurrentState());
+
+			// The premium chest's button shows its price in skulls.
+			ui.CloseDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
+			ui.HandleBackButton();
+			Click(chests.premiumChestDisplay.rewardButton);
+			Assert.True(unlock.premiumButton.gameObject.activeSelf);
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(20), unlock.premiumButton.GetComponentInChildren<CurrencyRef>().amount.text);
 		}
 	
 		[Fact]
