@@ -107,6 +107,10 @@ namespace Game.Tests
 			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Dialogs));
 			Engine.RunFor(1f);
 			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
+
+			// After a restart the name is the server's.
+			VillageTests.EnterVillage(false);
+			Assert.Equal("Sigurd", ObjectManagerHub.Instance.Player.GetUsername());
 		}
 
 		[Fact]

@@ -245,14 +245,15 @@ namespace Common.ObjectManager
 		}
 
 		/// <summary>
-		/// Asks the game server for the player's state, and each manager takes its part: heroes,
-		/// skills, client variables, messages, family tree, dungeons, quests, items, buildings and
+		/// Asks the game server for the player's state, and each manager takes its part: the name,
+		/// heroes, skills, client variables, messages, family tree, dungeons, quests, items, buildings and
 		/// wallet. The tutorial's values are kept per player, so they are read again. The last
 		/// answer logs what arrived.
 		/// </summary>
 		void LoadPlayer()
 		{
 			TutorialManager.LoadFromJson(null);
+			GameServer.Send("player/get_nickname", null, nickname => Player.SetName(nickname.Value<string>("nickname")));
 			HeroManager.RequestHeroList();
 			SkillManager.RequestSkills();
 			ClientVariables.FetchVariables();
