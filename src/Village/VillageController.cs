@@ -32,6 +32,8 @@ namespace Village
 			GameObject d = this.ShowDialog(DIALOG_TYPE.DEBUG_DIALOG, gameObject);
 			GameObject d1 = this.ShowDialog(DIALOG_TYPE.INFOMODE, gameObject);
 			GameObject d2 = this.ShowDialog(DIALOG_TYPE.HERO_HUD, gameObject);
+			// The side menu (settings, chat, friends...) stands beside the HUD.
+			Common.UI.Dialogs.ChatUtil.OpenChatDialog();
 
 			TouchJoystick.PauseByForce();
 

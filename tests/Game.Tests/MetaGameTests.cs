@@ -130,8 +130,8 @@ namespace Game.Tests
 		[Fact]
 		public void SettingsSaveTheirSwitchesAndReachTheLoginScreenAndACouponThatTheServerJudges()
 		{
-			ObjectManagerHub hub = StartGame();
-			ChatUtil.OpenChatDialog();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Settings/Inactive");
 			GameObject settings = menu.transform.Find("Tabs/Settings/Content").gameObject;
@@ -226,7 +226,6 @@ namespace Game.Tests
 			Assert.True(hub.StoreManager.IsStorePaymentRunning);
 
 			// The restricted account sees its paid currency in the settings.
-			ChatUtil.OpenChatDialog();
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Settings/Inactive");
 			Click(menu, "Tabs/Settings/Content/PaidCurrencyInfo");
@@ -283,7 +282,9 @@ namespace Game.Tests
 			Ask("setplayername/add", "{ userName: 'ann' }");
 			AsPlayer("bob-id", hub, () => Ask("setplayername/add", "{ userName: 'bob' }"));
 
-			ChatUtil.OpenChatDialog();
+			// The side menu stands beside the village's HUD.
+			VillageTests.EnterVillage(false);
+			hub = ObjectManagerHub.Instance;
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Chat/Inactive");
 			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
@@ -383,7 +384,8 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementsComeFromTheServerCountItsObjectivesAndPayTheirRewardOnce()
 		{
-			ObjectManagerHub hub = StartGame();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			Assert.Equal(2, hub.AchievementManager.GetAchievements().Length);
 			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
 			hub.MessageManager.RequestMessages();
@@ -391,7 +393,6 @@ namespace Game.Tests
 			hub.MessageManager.ProcessAll();
 			Engine.Run(1);
 
-			ChatUtil.OpenChatDialog();
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Achievements/Inactive");
 			SideMenuAchievementRef[] cells = menu.transform.Find("Tabs/Achievements/Content/Grid").GetComponentsInChildren<SideMenuAchievementRef>();

@@ -108,9 +108,10 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
 
-			// After a restart the name is the server's.
+			// After a restart the name is the server's, and the chat goes under it.
 			VillageTests.EnterVillage(false);
 			Assert.Equal("Sigurd", ObjectManagerHub.Instance.Player.GetUsername());
+			Assert.Equal("Sigurd", ObjectManagerHub.Instance.SocketChatController.Address.ToString());
 		}
 
 		[Fact]
