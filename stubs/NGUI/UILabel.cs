@@ -1,4 +1,4 @@
-// Working replacement for NGUI's UILabel (Unity UI plug-in): keeps text, font, font size, colour, overflow and effect settings; the printed size is estimated (half the font size per character); no drawing.
+// Working replacement for NGUI's UILabel (Unity UI plug-in): keeps text, font, font size, colour, overflow and effect settings; the printed size is estimated (half the font size per character), and so is the link at a point; no drawing.
 using System;
 using System.Text;
 using UnityEngine;
@@ -192,6 +192,49 @@ public class UILabel : UIWidget
 		{
 			SetDimensions(mWidth, Mathf.Max(minHeight, Mathf.CeilToInt(printed.y)));
 		}
+	}
+
+	/// <summary>The link ([url=...]) printed at the point by the estimate of ProcessText (half the
+	/// font size per character, one font size per line, from the top left corner), or null.</summary>
+	public string GetUrlAtPosition(Vector3 worldPos)
+	{
+		float charWidth = mFontSize * 0.5f;
+		int perLine = mOverflow == Overflow.ResizeFreely || charWidth <= 0f ? int.MaxValue : Math.Max(1, Mathf.FloorToInt(mWidth / charWidth));
+		Vector3 point = transform.InverseTransformPoint(worldPos) - localCorners[1];
+		int column = Mathf.FloorToInt(point.x / charWidth);
+		int line = Mathf.FloorToInt(-point.y / mFontSize);
+		string url = null;
+		int row = 0;
+		int col = 0;
+		for (int i = 0; i < mText.Length; i++)
+		{
+			int end = mText[i] == '[' ? mText.IndexOf(']', i) : -1;
+			if (end > i && IsSymbol(mText.Substring(i + 1, end - i - 1)))
+			{
+				string code = mText.Substring(i + 1, end - i - 1);
+				url = code.StartsWith("url=") ? code.Substring(4) : code == "/url" ? null : url;
+				i = end;
+			}
+			else if (mText[i] == '\n')
+			{
+				row++;
+				col = 0;
+			}
+			else
+			{
+				if (col == perLine)
+				{
+					row++;
+					col = 0;
+				}
+				if (row == line && col == column)
+				{
+					return url;
+				}
+				col++;
+			}
+		}
+		return null;
 	}
 
 	/// <summary>The text without NGUI's colour and style codes ([ff0000], [-], [b]...).</summary>

@@ -265,14 +265,21 @@ namespace Game.Tests
 		}
 
 		/// <summary>The chat panel of another player's game, its client connected to the chat under the name.</summary>
-		static ChatUIController OtherGamesChat(string name)
+		static ChatUIController OtherGamesChat(string name, out Common.Chat.SocketChatController client)
 		{
 			ChatUIController panel = new GameObject(name + "Chat").AddComponent<ChatUIController>();
 			panel.chatLog = panel.gameObject.AddComponent<UILabel>();
-			Common.Chat.SocketChatController client = new Common.Chat.SocketChatController();
+			client = new Common.Chat.SocketChatController();
 			client.BindUI(panel);
 			client.Connect(new Matrix.Jid(name));
 			return panel;
+		}
+
+		/// <summary>Taps the first letter of the log's line (where the label stand-in prints it).</summary>
+		static void TapLine(UILabel log, int line)
+		{
+			UICamera.lastHit.point = log.transform.TransformPoint(log.localCorners[1] + new Vector3(log.fontSize * 0.25f, -log.fontSize * (line + 0.5f)));
+			Click(log);
 		}
 
 		[Fact]
@@ -287,38 +294,37 @@ namespace Game.Tests
 			hub = ObjectManagerHub.Instance;
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Chat/Inactive");
+			ChatUIController chat = menu.GetComponent<ChatUIController>();
 			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
 			Transform buttons = options.buttonGrid.transform;
-			// No player has the name: the options and their Add button hide.
-			options.SetPlayerName("nobody");
-			Engine.Run(1);
+
+			// Bob's and carl's games are connected to the chat too, under their names; a line in
+			// the room starts with its sender's name, as a link.
+			Common.Chat.SocketChatController bob, carl;
+			ChatUIController bobsChat = OtherGamesChat("bob", out bob);
+			ChatUIController carlsChat = OtherGamesChat("carl", out carl);
+			bob.SendMessage("hi", ChatType.Global);
+			carl.SendMessage("hey", ChatType.Global);
+			Assert.EndsWith("[url=carl][u]carl[/u][-][/url] hey", chat.chatLog.text.TrimEnd());
+			// A tap on carl's name: no player has it, so the options and their Add button hide.
+			TapLine(chat.chatLog, 1);
 			Assert.False(options.childPanel.gameObject.activeSelf);
 			Assert.False(buttons.Find("Add").gameObject.activeSelf);
-			options.SetPlayerName("bob");
-			Engine.Run(1);
+			TapLine(chat.chatLog, 0);
 			Assert.Equal("bob", options.selectedPlayer.text);
 			Assert.False(buttons.Find("Remove").gameObject.activeSelf);
 			Click(buttons, "Add");
 			Assert.Equal("Friend Added", PopupHeader(hub));
 			Assert.True(hub.FriendManager.HaveISentRequest("bob-id"));
 
-			// Bob's and carl's games are connected to the chat too, under their names.
-			ChatUIController bobsChat = OtherGamesChat("bob");
-			ChatUIController carlsChat = OtherGamesChat("carl");
-
 			Click(buttons, "Whisper");
-			ChatUIController chat = menu.GetComponent<ChatUIController>();
 			chat.input.value = "hello bob";
 			Click(menu, "Tabs/Chat/Content/Send");
-			Assert.Contains("hello bob", chat.chatLog.text);
+			// The player chats under the name the server holds, his own line no link.
+			Assert.EndsWith("<URL i=ann>#a0a0a0FF</URL> hello bob", chat.chatLog.text.TrimEnd());
 			Assert.Contains("hello bob", bobsChat.chatLog.text);
 			Assert.DoesNotContain("hello bob", carlsChat.chatLog.text);
 			Assert.Equal(string.Empty, chat.input.value);
-			// Carl's line in the room starts with his name, as a link.
-			Common.Chat.SocketChatController carl = new Common.Chat.SocketChatController();
-			carl.Connect(new Matrix.Jid("carl"));
-			carl.SendMessage("hi all", ChatType.Global);
-			Assert.EndsWith("[url=carl][u]carl[/u][-][/url] hi all", chat.chatLog.text.TrimEnd());
 
 			AsPlayer("bob-id", hub, () =>
 			{

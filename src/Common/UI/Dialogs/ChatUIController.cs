@@ -63,6 +63,16 @@ namespace Common.UI.Dialogs
 			input.value = string.Empty;
 		}
 
+		/// <summary>A tap on the log: the sender's name under it (its link) is selected in the player's options.</summary>
+		public void OnLinkClicked()
+		{
+			string name = chatLog.GetUrlAtPosition(UICamera.lastHit.point);
+			if (!string.IsNullOrEmpty(name))
+			{
+				GetComponentInChildren<PlayerOptions>().SetPlayerName(name);
+			}
+		}
+
 		private void Redraw()
 		{
 			StringBuilder text = new StringBuilder();
