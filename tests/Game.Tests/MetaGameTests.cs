@@ -333,10 +333,9 @@ namespace Game.Tests
 				Assert.Equal(hub.Player.GetId(), request["attachments"][0].Value<string>(CommonStrings.FRIEND_ID));
 				Ask("friend/request", "{ friendId: '" + hub.Player.GetId() + "' }");
 			});
-			hub.MessageManager.RequestMessages();
-			Engine.Run(1);
-			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
-			Engine.Run(2);
+			// The request sent while the game runs is in the mailbox that the HUD's button opens.
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			GameObject mailbox = hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES);
 			Assert.False(hub.FriendManager.IsFriend("bob-id"));
 			Click(mailbox.GetComponentInChildren<MessageReference>().transform, "Claim");
 			Assert.True(hub.FriendManager.IsFriend("bob-id"));

@@ -46,6 +46,8 @@ namespace Common.UI
             this.UpdateAcceptAllBtn();
             this.UpdateCount();
             this.RedrawGridAndScrollview();
+            // Mail sent since the list was asked for comes as New events, each a row of its own.
+            ObjectManagerHub.Instance.MessageManager.RequestMessages();
             // Runs after the rows are created, with the same full message list.
             ObjectManagerHub.Instance.MessageManager.ProcessMessages(ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]), ActionHolder.Value);
         }
