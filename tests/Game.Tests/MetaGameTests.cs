@@ -130,8 +130,8 @@ namespace Game.Tests
 		[Fact]
 		public void SettingsSaveTheirSwitchesAndReachTheLoginScreenAndACouponThatTheServerJudges()
 		{
-			ObjectManagerHub hub = StartGame();
-			ChatUtil.OpenChatDialog();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Settings/Inactive");
 			GameObject settings = menu.transform.Find("Tabs/Settings/Content").gameObject;
@@ -226,7 +226,6 @@ namespace Game.Tests
 			Assert.True(hub.StoreManager.IsStorePaymentRunning);
 
 			// The restricted account sees its paid currency in the settings.
-			ChatUtil.OpenChatDialog();
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Settings/Inactive");
 			Click(menu, "Tabs/Settings/Content/PaidCurrencyInfo");
@@ -266,14 +265,21 @@ namespace Game.Tests
 		}
 
 		/// <summary>The chat panel of another player's game, its client connected to the chat under the name.</summary>
-		static ChatUIController OtherGamesChat(string name)
+		static ChatUIController OtherGamesChat(string name, out Common.Chat.SocketChatController client)
 		{
 			ChatUIController panel = new GameObject(name + "Chat").AddComponent<ChatUIController>();
 			panel.chatLog = panel.gameObject.AddComponent<UILabel>();
-			Common.Chat.SocketChatController client = new Common.Chat.SocketChatController();
+			client = new Common.Chat.SocketChatController();
 			client.BindUI(panel);
 			client.Connect(new Matrix.Jid(name));
 			return panel;
+		}
+
+		/// <summary>Taps the first letter of the log's line (where the label stand-in prints it).</summary>
+		static void TapLine(UILabel log, int line)
+		{
+			UICamera.lastHit.point = log.transform.TransformPoint(log.localCorners[1] + new Vector3(log.fontSize * 0.25f, -log.fontSize * (line + 0.5f)));
+			Click(log);
 		}
 
 		[Fact]
@@ -283,41 +289,42 @@ namespace Game.Tests
 			Ask("setplayername/add", "{ userName: 'ann' }");
 			AsPlayer("bob-id", hub, () => Ask("setplayername/add", "{ userName: 'bob' }"));
 
-			ChatUtil.OpenChatDialog();
+			// The side menu stands beside the village's HUD.
+			VillageTests.EnterVillage(false);
+			hub = ObjectManagerHub.Instance;
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Chat/Inactive");
+			ChatUIController chat = menu.GetComponent<ChatUIController>();
 			PlayerOptions options = menu.GetComponentInChildren<PlayerOptions>();
 			Transform buttons = options.buttonGrid.transform;
-			// No player has the name: the options and their Add button hide.
-			options.SetPlayerName("nobody");
-			Engine.Run(1);
+
+			// Bob's and carl's games are connected to the chat too, under their names; a line in
+			// the room starts with its sender's name, as a link.
+			Common.Chat.SocketChatController bob, carl;
+			ChatUIController bobsChat = OtherGamesChat("bob", out bob);
+			ChatUIController carlsChat = OtherGamesChat("carl", out carl);
+			bob.SendMessage("hi", ChatType.Global);
+			carl.SendMessage("hey", ChatType.Global);
+			Assert.EndsWith("[url=carl][u]carl[/u][-][/url] hey", chat.chatLog.text.TrimEnd());
+			// A tap on carl's name: no player has it, so the options and their Add button hide.
+			TapLine(chat.chatLog, 1);
 			Assert.False(options.childPanel.gameObject.activeSelf);
 			Assert.False(buttons.Find("Add").gameObject.activeSelf);
-			options.SetPlayerName("bob");
-			Engine.Run(1);
+			TapLine(chat.chatLog, 0);
 			Assert.Equal("bob", options.selectedPlayer.text);
 			Assert.False(buttons.Find("Remove").gameObject.activeSelf);
 			Click(buttons, "Add");
 			Assert.Equal("Friend Added", PopupHeader(hub));
 			Assert.True(hub.FriendManager.HaveISentRequest("bob-id"));
 
-			// Bob's and carl's games are connected to the chat too, under their names.
-			ChatUIController bobsChat = OtherGamesChat("bob");
-			ChatUIController carlsChat = OtherGamesChat("carl");
-
 			Click(buttons, "Whisper");
-			ChatUIController chat = menu.GetComponent<ChatUIController>();
 			chat.input.value = "hello bob";
 			Click(menu, "Tabs/Chat/Content/Send");
-			Assert.Contains("hello bob", chat.chatLog.text);
+			// The player chats under the name the server holds, his own line no link.
+			Assert.EndsWith("<URL i=ann>#a0a0a0FF</URL> hello bob", chat.chatLog.text.TrimEnd());
 			Assert.Contains("hello bob", bobsChat.chatLog.text);
 			Assert.DoesNotContain("hello bob", carlsChat.chatLog.text);
 			Assert.Equal(string.Empty, chat.input.value);
-			// Carl's line in the room starts with his name, as a link.
-			Common.Chat.SocketChatController carl = new Common.Chat.SocketChatController();
-			carl.Connect(new Matrix.Jid("carl"));
-			carl.SendMessage("hi all", ChatType.Global);
-			Assert.EndsWith("[url=carl][u]carl[/u][-][/url] hi all", chat.chatLog.text.TrimEnd());
 
 			AsPlayer("bob-id", hub, () =>
 			{
@@ -326,10 +333,9 @@ namespace Game.Tests
 				Assert.Equal(hub.Player.GetId(), request["attachments"][0].Value<string>(CommonStrings.FRIEND_ID));
 				Ask("friend/request", "{ friendId: '" + hub.Player.GetId() + "' }");
 			});
-			hub.MessageManager.RequestMessages();
-			Engine.Run(1);
-			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
-			Engine.Run(2);
+			// The request sent while the game runs is in the mailbox that the HUD's button opens.
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			GameObject mailbox = hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES);
 			Assert.False(hub.FriendManager.IsFriend("bob-id"));
 			Click(mailbox.GetComponentInChildren<MessageReference>().transform, "Claim");
 			Assert.True(hub.FriendManager.IsFriend("bob-id"));
@@ -383,7 +389,8 @@ namespace Game.Tests
 		[Fact]
 		public void AchievementsComeFromTheServerCountItsObjectivesAndPayTheirRewardOnce()
 		{
-			ObjectManagerHub hub = StartGame();
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			Assert.Equal(2, hub.AchievementManager.GetAchievements().Length);
 			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
 			hub.MessageManager.RequestMessages();
@@ -391,7 +398,6 @@ namespace Game.Tests
 			hub.MessageManager.ProcessAll();
 			Engine.Run(1);
 
-			ChatUtil.OpenChatDialog();
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Achievements/Inactive");
 			SideMenuAchievementRef[] cells = menu.transform.Find("Tabs/Achievements/Content/Grid").GetComponentsInChildren<SideMenuAchievementRef>();

@@ -108,6 +108,11 @@ namespace Game.Tests
 			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1Dialogs));
 			Engine.RunFor(1f);
 			Assert.True(tutorial.IsKeyActive(ActionKey.WorldmapDungeon1ExitVillage));
+
+			// After a restart the name is the server's, and the chat goes under it.
+			VillageTests.EnterVillage(false);
+			Assert.Equal("Sigurd", ObjectManagerHub.Instance.Player.GetUsername());
+			Assert.Equal("Sigurd", ObjectManagerHub.Instance.SocketChatController.Address.ToString());
 		}
 
 		[Fact]
