@@ -1,6 +1,5 @@
 using Common.Dungeon;
 using Common.ObjectManager;
-using Common.UI;
 using Common.UI.Dialogs;
 using Newtonsoft.Json.Linq;
 using Server;
@@ -40,7 +39,6 @@ namespace Game.Tests
 			Assert.Equal(4, keys.GetKeyCount());
 			Assert.Equal(4, ServerKeys());
 			Assert.NotNull(hub.DialogManager.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).GetComponent<PreDungeonController>());
-			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 			Assert.Equal("crypt", Application.loadedLevelName);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.WORLD_MAP));
 			Assert.Equal(1, hub.DungeonManager.TakeLastEnteredDungeon());
@@ -51,7 +49,6 @@ namespace Game.Tests
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
 			WorldMapScene.Create();
-			LoadingScreen.SetVisible(false);
 			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
 			panel.pageNav.NextPage();
 			Engine.Run(2);
@@ -77,7 +74,6 @@ namespace Game.Tests
 				WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
 				hub.currentActivity.mDungeon.WinLevel();
 				WorldMapScene.Create();
-				LoadingScreen.SetVisible(false);
 			}
 			Assert.Equal(0, keys.GetKeyCount());
 			Assert.Equal(0, ServerKeys());

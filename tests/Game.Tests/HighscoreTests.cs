@@ -43,7 +43,7 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.True(encounter.finished);
 			hero.transform.position = exit.transform.position;
-			Engine.Run(2);
+			Engine.Frame();
 		}
 
 		static string[] Labels(GameObject row)

@@ -1,6 +1,5 @@
 using Common.Dungeon;
 using Common.ObjectManager;
-using Common.UI;
 using UnityEngine;
 using WorldMap;
 using WorldMap.UI;
@@ -121,12 +120,11 @@ namespace Game.Tests
 			// Its score (6) opens the crypt's tough difficulty (unlock score 3).
 			Assert.True(hub.DungeonManager.IsUnlockedDifficulty(1, ((DungeonBlueprint)hub.Static.DungeonFactory.GetBlueprint(1)).difficultyLevels[1]));
 
-			// Back on the map, the unlock waits for the loading screen, then plays with the map's
-			// input locked.
+			// Back on the map, the loading screen closes once the map is loaded; the unlock plays
+			// with the map's input locked.
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 			WorldMapCamera map = WorldMapScene.Create();
-			Assert.False(UI().inputBlocker.activeSelf);
-			LoadingScreen.SetVisible(false);
-			Engine.Run(2);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 			Assert.True(UI().inputBlocker.activeSelf);
 			Assert.False(Node(2).teleporterActiveGO.activeSelf);
 			Engine.RunFor(5f);

@@ -69,7 +69,7 @@ namespace UnityEngine
 		public static bool quitRequested { get; private set; }
 
 		/// <summary>There are no scenes: the level's objects are destroyed (but for those kept by
-		/// DontDestroyOnLoad) and the name is recorded.</summary>
+		/// DontDestroyOnLoad) and the name is recorded; the next frame sends OnLevelWasLoaded.</summary>
 		public static void LoadLevel(string name)
 		{
 			levelName = name;

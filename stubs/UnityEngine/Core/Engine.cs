@@ -30,6 +30,9 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+		/// <summary>A level was loaded since the last frame: the next sends OnLevelWasLoaded.</summary>
+		static bool levelLoaded;
+
 		/// <summary>Called at the end of each frame's FixedUpdate step (physics triggers).</summary>
 		public static event Action AfterFixedUpdate;
 
@@ -72,12 +75,14 @@ namespace UnityEngine
 			coroutines.Clear();
 			invokes.Clear();
 			destroyQueue.Clear();
+			levelLoaded = false;
 			Time.Reset();
 		}
 
 		/// <summary>A new level: every root object not kept by DontDestroyOnLoad is destroyed.</summary>
 		internal static void UnloadScene()
 		{
+			levelLoaded = true;
 			foreach (GameObject go in gameObjects.ToArray())
 			{
 				if (!go.destroyed && go.transform.parent == null && !go.dontDestroyOnLoad)
@@ -125,6 +130,15 @@ namespace UnityEngine
 		public static void Frame(float deltaTime = DefaultDeltaTime)
 		{
 			Time.Advance(deltaTime);
+			if (levelLoaded)
+			{
+				// As Unity, once the new level's objects are awake and before they start.
+				levelLoaded = false;
+				foreach (GameObject go in AllGameObjects().Where(g => g.activeInHierarchy))
+				{
+					SendMessage(go, "OnLevelWasLoaded", 0, SendMessageOptions.DontRequireReceiver);
+				}
+			}
 			RunStarts();
 			Time.inFixedTimeStep = true;
 			CallAll("FixedUpdate");
