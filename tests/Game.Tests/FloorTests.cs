@@ -139,6 +139,13 @@ namespace Game.Tests
 			Engine.Run(2);
 			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
 			Assert.True(combat.CurrentAttack.IsActive());
+
+			// The HUD's exit leaves for the next floor, where the attack button works as well.
+			hud.transform.Find("Pause/Exit").SendMessage("OnClick");
+			manager = FloorScene.EnterFloor(null, null);
+			ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).SendMessage("OnPress", true);
+			Engine.Run(2);
+			Assert.True(PlayerExtension.GetPlayerObject(manager).GetComponent<PlayerCombatController>().CurrentAttack.IsActive());
 		}
 	
 		[Fact]

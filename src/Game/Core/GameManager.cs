@@ -183,6 +183,8 @@ namespace Game.Core {
 			ObjectManagerHub.Instance.CameraControl.ZoomTo(0);
 			ObjectManagerHub.Instance.CameraControl = null;
 			UIExtension.HideDialog(this, DIALOG_TYPE.HERO_HUD);
+			// The combat HUD goes with its floor: the next floor's opens anew, its buttons on that floor's input.
+			UIExtension.HideDialog(this, DIALOG_TYPE.GAME_UI);
 		}
 		
 		private void OnDestroy() {
