@@ -467,6 +467,7 @@ namespace Game.Tests
 			// This player is past the intro dungeon, as its end leaves it: the exit leads to the map.
 			ObjectManagerHub.Instance.pContent.SetValue(false);
 			dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Common.Dungeon.DungeonInstance run = ObjectManagerHub.Instance.currentActivity.mDungeon;
 			Assert.Equal(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetName(), dieDialog.heroName.text);
 			dieDialog.transform.Find("Exit").SendMessage("OnClick");
 			Engine.Frame();
@@ -475,6 +476,11 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
 			Assert.True(GameManagerBase.GetInstance() == null);
+			// The run is over: the next entry from the map starts a new one.
+			WorldMapScene.Create();
+			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+			Assert.NotNull(ObjectManagerHub.Instance.currentActivity.mDungeon);
+			Assert.NotSame(run, ObjectManagerHub.Instance.currentActivity.mDungeon);
 		}
 	
 		/// <summary>The floor, for a player whose wallet on the server holds the souls as the game starts.</summary>

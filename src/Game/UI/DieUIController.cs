@@ -225,7 +225,10 @@ namespace Game.UI
                 ObjectManagerHub.Instance.currentActivity.mDungeon.EndGameSession(false);
             }
             else
+            {
+                ObjectManagerHub.Instance.currentActivity.mDungeon.EndGameSession(false);
                 LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, LoadingScreen.Mode.Full);
+            }
         }
         public void ResetMainCamera()
         {
