@@ -1,6 +1,7 @@
 using Common.Dungeon;
 using Common.ObjectManager;
 using Common.UI.Dialogs;
+using Common.Util;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
@@ -80,14 +81,24 @@ namespace Game.Tests
 
 			WorldMapDungeonViewModel panel = WorldMapTests.OpenArea();
 			WorldMapTests.Click(panel.enterButton);
-			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG));
 			Assert.Null(hub.currentActivity.mDungeon);
+			// The dialog shows the keys and the time to the next one.
+			GameObject refill = hub.DialogManager.GetDialog(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG);
+			UILabel amount = refill.transform.Find("Keys/Amount").GetComponent<UILabel>();
+			UILabel timer = refill.transform.Find("Keys/Timer Label").GetComponent<UILabel>();
+			Engine.Frame();
+			Assert.Equal(TextUtil.FormatRatio(0, 5), amount.text);
+			int left = Mathf.FloorToInt(keys.GetTimeUntilNextKey());
+			Assert.Equal(string.Format("{0}:{1:D2}", left / 60, left % 60), timer.text);
 
 			// The game's clock brings a key back, here and on the server, which counts by the same rule.
 			Engine.Frame(hub.Static.PlayerSettings.DungeonKeys.replenish_time + 1f);
 			Assert.Equal(1, keys.GetKeyCount());
 			Assert.Equal(1, ServerKeys());
-			hub.DialogManager.CloseDialog(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG);
+			Engine.RunFor(1f);
+			Assert.Equal(TextUtil.FormatRatio(1, 5), amount.text);
+			refill.transform.Find("Close").SendMessage("OnClick");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DUNGEONKEYS_REFILL_DIALOG));
 			// The crypt tapped again shows the panel anew, its enter button back.
 			WorldMapScene.Tap(WorldMapTests.Node(1));
 			Engine.RunFor(2f);
