@@ -3,6 +3,8 @@ using Common.ObjectManager;
 using Common.Util;
 using Game.Arena;
 using Game.Core;
+using Game.Skill;
+using Game.UI;
 using UnityEngine;
 using WorldMap;
 using WorldMap.UI;
@@ -16,7 +18,7 @@ namespace Game.Tests
 	/// </summary>
 	public class ArenaTests
 	{
-		/// <summary>The arena's level as its scene holds it: the arena's game manager and the hero's spawn point.</summary>
+		/// <summary>The arena's level as its scene holds it: the arena's game manager with its floor's parameters, and the hero's spawn point.</summary>
 		static ArenaGameManager CreateArena()
 		{
 			new GameObject("ArenaSpawn").tag = "ArenaSpawnpoint";
@@ -27,6 +29,8 @@ namespace Game.Tests
 			manager.playerPrefab = Resources.Load<GameObject>("Prefabs/Player");
 			manager.freezeInCurve = manager.freezeOutCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 			manager.freezeInTime = manager.freezeOutTime = 0.5f;
+			manager.floorParams = new GameObject("FloorParams").AddComponent<Game.Level.FloorParams>();
+			manager.floorParams.dungeonPackNames = new string[0];
 			scene.SetActive(true);
 			Engine.Run(2);
 			return manager;
@@ -42,6 +46,29 @@ namespace Game.Tests
 			{
 				monster.TakeDamage(new Damage(10000f, 0f), hero, true, false);
 			}
+		}
+
+		/// <summary>
+		/// The hero holds the arena HUD's attack button until the wave that is up has fallen; each
+		/// swing's hit comes as its animation's event would send it.
+		/// </summary>
+		static void FightTheWave(ArenaGameManager arena)
+		{
+			GameObject hero = PlayerExtension.GetPlayerObject(arena);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			GameObject attack = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponent<LQActionButtonsController>().GetButton(SkillController.AttackButtonIndex).gameObject;
+			attack.SendMessage("OnPress", true);
+			for (int i = 0; i < 200 && System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()); i++)
+			{
+				Engine.Frame();
+				if (combat.CurrentAttack.IsActive())
+				{
+					hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+					Engine.RunFor(combat.CurrentAttack.AttackDuration);
+				}
+			}
+			attack.SendMessage("OnPress", false);
+			Assert.False(System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()));
 		}
 
 		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog.</summary>
@@ -81,7 +108,7 @@ namespace Game.Tests
 			Engine.RunFor(9f);
 			Assert.True(arena.GetTime() < run.GetTotalArenaTime());
 			Assert.Equal(0, run.GetCurrentWave());
-			KillTheWave(arena);
+			FightTheWave(arena);
 			Engine.RunFor(6f);
 			Assert.Equal(1, run.GetCurrentWave());
 			KillTheWave(arena);
@@ -115,6 +142,15 @@ namespace Game.Tests
 			Assert.Equal(TextUtil.FormatInteger(1), standing.currentRank.text);
 			Assert.Equal(TextUtil.FormatInteger(2), standing.highscore.text);
 			Assert.Equal(TextUtil.FormatInteger(2), standing.wavesCleared.text);
+
+			// Another run of the session is fought as the first.
+			WorldMapTests.Click(standing.GetComponent<ArenaEnterUIDataComponent>().enterButton);
+			run = hub.currentActivity.mArena;
+			arena = CreateArena();
+			Engine.RunFor(9f);
+			FightTheWave(arena);
+			Engine.RunFor(6f);
+			Assert.Equal(1, run.GetCurrentWave());
 		}
 
 		[Fact]

@@ -75,6 +75,12 @@ namespace Game.Arena
             }
         }
 
+        void OnDestroy()
+        {
+            // The arena's HUD goes with its level: the next run opens it anew, its buttons on that run's input.
+            this.HideDialog(DIALOG_TYPE.ARENA_GAME_UI);
+        }
+
         void OnDialogEvent(DialogEvent e)
         {
             if (e.EventType == DialogEventType.Destroyed
