@@ -25,9 +25,10 @@ namespace Game.Tests
 		{
 			// The program's start: the device login brings the player's heroes.
 			WorldMapScene.Login(newPlayer);
-			// The world map: a tap on the area, and the panel's enter button starts its open dungeon.
+			// The world map: a tap on the area, and the panel's enter button starts its open dungeon,
+			// whose level is there in the next frame.
 			WorldMapScene.Create();
-			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
 			return EnterFloor(buildLevel, null);
 		}
 

@@ -38,8 +38,10 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(Vector3.Distance(camera.transform.position, hero.transform.position + camera.vOffset * camera.fZoomFactor) < 0.5f);
 			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
-			// The pre-dungeon dialog of the map's entry stays over the floor until its button is tapped.
+			// The pre-dungeon dialog of the map's entry stays over the floor, the combat HUD hidden
+			// under it, until its button is tapped.
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
 			ui.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).transform.Find("Button").SendMessage("OnClick");
 			Engine.Frame();
 			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.PRE_DUNGEON_DIALOG));
@@ -269,6 +271,9 @@ namespace Game.Tests
 				exit.parent = exits.transform;
 				exit.position = FloorScene.SpawnPosition + new Vector3(-20f, 0f, 0f);
 			});
+			// The pre-dungeon dialog's button gives the HUD back.
+			ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).transform.Find("Button").SendMessage("OnClick");
+			Engine.Frame();
 			LQActionButtonsController hud = ObjectManagerHub.Instance.DialogManager.ActionButtons;
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
 
