@@ -38,8 +38,10 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.True(Vector3.Distance(camera.transform.position, hero.transform.position + camera.vOffset * camera.fZoomFactor) < 0.5f);
 			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.PRELOADER));
-			// The pre-dungeon dialog of the map's entry stays over the floor until its button is tapped.
+			// The pre-dungeon dialog of the map's entry stays over the floor, the combat HUD hidden
+			// under it, until its button is tapped.
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
+			Assert.False(ui.GetDialog(DIALOG_TYPE.GAME_UI).activeSelf);
 			ui.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).transform.Find("Button").SendMessage("OnClick");
 			Engine.Frame();
 			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.PRE_DUNGEON_DIALOG));
@@ -138,6 +140,13 @@ namespace Game.Tests
 			Engine.Run(2);
 			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
 			Assert.True(combat.CurrentAttack.IsActive());
+
+			// The HUD's exit leaves for the next floor, where the attack button works as well.
+			hud.transform.Find("Pause/Exit").SendMessage("OnClick");
+			manager = FloorScene.EnterFloor(null, null);
+			ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).SendMessage("OnPress", true);
+			Engine.Run(2);
+			Assert.True(PlayerExtension.GetPlayerObject(manager).GetComponent<PlayerCombatController>().CurrentAttack.IsActive());
 		}
 	
 		[Fact]
@@ -261,6 +270,9 @@ namespace Game.Tests
 				exit.parent = exits.transform;
 				exit.position = FloorScene.SpawnPosition + new Vector3(-20f, 0f, 0f);
 			});
+			// The pre-dungeon dialog's button gives the HUD back.
+			ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.PRE_DUNGEON_DIALOG).transform.Find("Button").SendMessage("OnClick");
+			Engine.Frame();
 			LQActionButtonsController hud = ObjectManagerHub.Instance.DialogManager.ActionButtons;
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
 
@@ -459,6 +471,7 @@ namespace Game.Tests
 			// This player is past the intro dungeon, as its end leaves it: the exit leads to the map.
 			ObjectManagerHub.Instance.pContent.SetValue(false);
 			dieDialog = FallAndWaitForTheDeathDialog(manager);
+			Common.Dungeon.DungeonInstance run = ObjectManagerHub.Instance.currentActivity.mDungeon;
 			Assert.Equal(ObjectManagerHub.Instance.HeroManager.GetActiveHero().GetName(), dieDialog.heroName.text);
 			dieDialog.transform.Find("Exit").SendMessage("OnClick");
 			Engine.Frame();
@@ -467,6 +480,11 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
 			Assert.True(GameManagerBase.GetInstance() == null);
+			// The run is over: the next entry from the map starts a new one.
+			WorldMapScene.Create();
+			WorldMapTests.Click(WorldMapTests.OpenArea().enterButton);
+			Assert.NotNull(ObjectManagerHub.Instance.currentActivity.mDungeon);
+			Assert.NotSame(run, ObjectManagerHub.Instance.currentActivity.mDungeon);
 		}
 	
 		/// <summary>The floor, for a player whose wallet on the server holds the souls as the game starts.</summary>
