@@ -96,7 +96,7 @@ namespace Game.Tests
 			// second's potion with its orc.
 			Game.Loot.Base loot = run.mLootManager.GetCollectedLoot();
 			Assert.Equal(20, Assert.Single(loot.GetCurrencies()).amount);
-			Assert.Equal(330, Assert.Single(loot.GetItems()).id);
+			Assert.Equal(0, Assert.Single(loot.GetItems()).id);
 			GameObject stats = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
 			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
 			Assert.True(next.isEnabled);

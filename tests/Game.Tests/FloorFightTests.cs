@@ -237,7 +237,7 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.True(orc == null);
 			Assert.Equal("Orc", Assert.Single(kills).Monster.idString);
-			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
+			Assert.Equal(0, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 		}
 
 		static TriggerNextWaveCondition Never()
@@ -511,7 +511,7 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.True(barrel == null);
 			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("BarrelBroken"));
-			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
+			Assert.Equal(0, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 
 			// Gold on the floor flies to the hero, then into the wallet.
 			GameObject gold = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/GoldPickup"), hero.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);

@@ -384,13 +384,13 @@ namespace Game.Tests
 		{
 			FloorScene.Create();
 			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
-			backpack.AddByCategoryAndUpdateCount(330, 1, true);
+			backpack.AddByCategoryAndUpdateCount(0, 1, true);
 			foreach (InventorySlot slot in backpack.slots.Where(s => s.IsEmpty()))
 			{
 				slot.itemId = 300;
 				slot.storedCount = 1;
 			}
-			ItemPickup potion = DropItem(330, FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f));
+			ItemPickup potion = DropItem(0, FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f));
 			ItemPickup key = DropItem(310, FloorScene.SpawnPosition + new Vector3(-3f, 0f, 0f));
 
 			Engine.RunFor(1.5f);
@@ -497,7 +497,7 @@ namespace Game.Tests
 			vendor.SendMessage("OnClick");
 			VendorSlotRef slot = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.DUNGEON_VENDOR_DIALOG).GetComponentInChildren<VendorSlotRef>();
 			// The slot's stock, as the vendor's stock arrives (nothing in the code loads it).
-			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 330, price = 2 });
+			slot.SetData(new Common.Dungeon.DungeonVendorSlot { item_id = 0, price = 2 });
 			Assert.Equal("health_potion", slot.GetItem().idString);
 			Assert.Equal(slot.GetItem().BaseSpriteName(), slot.itemIcon.sprite.spriteName);
 			bool bought = false;
@@ -506,13 +506,13 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.True(bought);
 			Inventory inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
-			Assert.Equal(1, inventory.GetItemCount(330));
+			Assert.Equal(1, inventory.GetItemCount(0));
 			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
 			// One soul is left: the second one is not sold.
 			slot.Buy(success => bought = success);
 			Engine.Run(2);
 			Assert.False(bought);
-			Assert.Equal(1, inventory.GetItemCount(330));
+			Assert.Equal(1, inventory.GetItemCount(0));
 		}
 
 		[Fact]

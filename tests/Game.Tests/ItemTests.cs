@@ -178,7 +178,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBackpackUnlocksSlotsForSkullsAndItsGridsPageAndFilter()
 		{
-			ObjectManagerHub hub = NewPlayer(Slot(300, 1) + Slot(330, 3), 1);
+			ObjectManagerHub hub = NewPlayer(Slot(300, 1) + Slot(0, 3), 1);
 			GameObject overview = OpenOverview();
 			PageNavBehaviour pageNav = overview.transform.Find("Inventory").GetComponentInChildren<PageNavBehaviour>();
 			Assert.Equal(2, pageNav.PageCount);
@@ -215,7 +215,7 @@ namespace Game.Tests
 			Click(chest.transform.Find("Unlock"));
 			Assert.Equal(0, Count(300));
 			Assert.Equal(0, Count(310));
-			Assert.Equal(2, Count(330));
+			Assert.Equal(2, Count(0));
 			Assert.Equal(5, Count(400));
 			Assert.Equal(gold + 50, Gold());
 
@@ -302,7 +302,7 @@ namespace Game.Tests
 		/// (MessageReference.Process), and the pickup screen that shows its loot.</summary>
 		static GameObject Claim(ObjectManagerHub hub, MessageUtil.MessageType type, DIALOG_TYPE pickup)
 		{
-			Ask("message/set", "{ messages: [ { id: 1, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } } ] }");
+			Ask("message/set", "{ messages: [ { id: 1, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
 			hub.MessageManager.RequestMessages();
 			Engine.Run(1);
 			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
@@ -325,7 +325,7 @@ namespace Game.Tests
 			Engine.RunFor(2f);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.BUNDLE_PICKUP_DIALOG));
 			Assert.Equal(gold + 50, Gold());
-			Assert.Equal(2, Count(330));
+			Assert.Equal(2, Count(0));
 			Assert.Equal(gold + 50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 		}
 
@@ -351,7 +351,7 @@ namespace Game.Tests
 
 			Click(dialog.transform.Find("Tap"));
 			Assert.Equal(gold + 50, Gold());
-			Assert.Equal(2, Count(330));
+			Assert.Equal(2, Count(0));
 			// The gold flies in to its meter, one unit for each coin, well before their lifespan runs out.
 			Assert.Equal(50, flights.GetComponentsInChildren<CurrencyUnit>().Length);
 			Engine.RunFor(3f);

@@ -100,7 +100,7 @@ namespace Game.Tests
 			ObjectManagerHub hub = StartGame();
 			Ask("message/set", @"{ messages: [
 				{ id: 1, type: 13, attachments: [ { messageType: 1, id: 0, amount: 50 } ], meta_data: { data: {} } },
-				{ id: 2, type: 13, attachments: [ { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } },
+				{ id: 2, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } },
 				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } },
 				{ id: 4, type: 13, attachments: [ { messageType: 6, id: 0, tier: 1, amount: 3 } ], meta_data: { data: {} } } ] }");
 			hub.MessageManager.RequestMessages();
@@ -115,7 +115,7 @@ namespace Game.Tests
 			Click(view.acceptAllBtn);
 			// Each message picked up (Message.RequestPickup → the server → OnSuccessPickup) pays once.
 			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
-			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 2));
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(0, 2));
 			// The cubelets (cloth of tier 1) are the item of their type and tier.
 			Assert.True(hub.InventoryManager.GetInventory().HasItems(400, 3));
 			Assert.Single(view.GetMessages());
@@ -180,7 +180,7 @@ namespace Game.Tests
 			Click(Price(shop, 0));
 			Click(PopupButtons(hub, DIALOG_TYPE.GENERIC_POPUP_DIALOG)[1]);
 			Assert.Equal(60, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
-			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 3));
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(0, 3));
 			Assert.Equal(60, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
 
 			Click(Price(shop, 1));
@@ -444,12 +444,12 @@ namespace Game.Tests
 			InfoBadge badge = button.Find("Badge").GetComponent<InfoBadge>();
 			Assert.False(badge.gameObject.activeSelf);
 
-			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 2, id: 330, amount: 2 } ], meta_data: { data: {} } } ] }");
+			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
 			hub.MessageManager.RequestMessages();
 			Engine.Run(1);
 			hub.MessageManager.ProcessAll();
 			Engine.Run(1);
-			Assert.True(hub.InventoryManager.GetInventory().HasItems(330, 2));
+			Assert.True(hub.InventoryManager.GetInventory().HasItems(0, 2));
 			Assert.Equal(InfoBadge.State.Attention, badge.state);
 			Assert.True(badge.gameObject.activeSelf);
 
