@@ -308,9 +308,10 @@ namespace Common.Item
 		{
 			GameObject icon = Common.Util.ResourceUtil.Load<GameObject>(Constant.CString.WEAPON_ICON + weaponType, false);
 
-			if (icon == null)
+			if (icon == null || icon.GetComponent<ItemRoot>() == null)
 			{
-				// Names with no matching prefab fall back to the default weapon icon.
+				// Names with no matching prefab (a missing model's blank placeholder) fall back to
+				// the default weapon icon.
 				icon = Common.Util.ResourceUtil.Load<GameObject>(Constant.CString.WEAPON_ICON_DEFAULT, false);
 			}
 			GameObject instantiated = Object.Instantiate(icon) as GameObject;
