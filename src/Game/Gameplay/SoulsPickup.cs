@@ -96,7 +96,7 @@ namespace Game.Gameplay
                 if(glowControl == null)
                 {
                     // The meter lookup is retried every frame while it is missing.
-                    glowControl = ObjectManagerHub.Instance.DialogManager.Quantities.GetMeter(QuantityFacade.Type.Souls);
+                    glowControl = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<Common.UI.Dialogs.HeroViewModel>().soulsMeter.GetMeter(QuantityFacade.Type.Souls);
                 }
 
                 if(glowControl == null)

@@ -37,6 +37,9 @@ namespace Common.UI.Dialogs
 
         public InfoBadge chestBadge;
 
+        /// <summary>The player's souls; souls picked up on a floor fly to it (SoulsPickup).</summary>
+        public AnimatedQuantityMeterContainer soulsMeter;
+
         private int prevMessageCount = 0;
 
 
@@ -47,6 +50,7 @@ namespace Common.UI.Dialogs
         /// </summary>
         void Awake()
         {
+            soulsMeter.meter.quantity = new QuantityFacade(QuantityFacade.Type.Souls);
             ObjectManagerHub.Instance.TimedChestManager.Dispatcher.AddListener<TimedChestEvent>(CheckTimedChests);
             ObjectManagerHub.Instance.DialogManager.Dispatcher.AddListener<DialogEvent>(OnDialog);
             TriggerInfoBadge();
