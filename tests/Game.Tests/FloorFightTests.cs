@@ -477,7 +477,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHerosTrapPoisonsTheEnemyThatStepsInABarrelBreaksDroppingLootAndGoldFliesToTheWallet()
+		public void TheHerosTrapPoisonsTheEnemyThatStepsInABarrelBreaksDroppingLoot()
 		{
 			GameManager manager = FloorScene.Create();
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
@@ -512,13 +512,6 @@ namespace Game.Tests
 			Assert.True(barrel == null);
 			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("BarrelBroken"));
 			Assert.Equal(0, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
-
-			// Gold on the floor flies to the hero, then into the wallet.
-			GameObject gold = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/GoldPickup"), hero.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
-			gold.GetComponent<Game.Gameplay.GoldPickup>().SetAmount(25);
-			Engine.RunFor(3f);
-			Assert.True(gold == null);
-			Assert.Equal(25, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.GOLD));
 		}
 
 		static T Shoot<T>(string prefab, GameObject shooter, GameObject target, float damage) where T : Game.Gameplay.Missile

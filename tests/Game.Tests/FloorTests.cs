@@ -344,45 +344,89 @@ namespace Game.Tests
 			Assert.Equal((float)combat.MaxHitpoints, (float)combat.Hitpoints);
 		}
 
+		/// <summary>The count of the item in the inventory the server keeps.</summary>
+		internal static int OnServer(int itemId)
+		{
+			return MetaGameTests.Ask("item/all", null).Value<JArray>("inventory").Where(slot => slot.Value<int>("itemId") == itemId).Sum(slot => slot.Value<int>("quantity"));
+		}
+
 		[Fact]
-		public void ASoulsPickupOnTheFloorPaysItsSoulsIntoTheWallet()
+		public void WhatARunsEnemyAndBarrelDropIsPickedUpIntoTheWalletAndBackpackAndOnTheServerByTheMap()
 		{
-			FloorScene.Create();
-			GameObject soulsObject = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/SoulsPickup"), FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f), Quaternion.identity);
-			soulsObject.GetComponent<SoulsPickup>().SetAmount(5);
-
-			Engine.RunFor(1.5f);
-			Assert.True(soulsObject == null);
-			Assert.Equal(5, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
-		}
-
-		/// <summary>An item pickup of one item, without the item's mesh (the items' art is not here).</summary>
-		class MeshlessItemPickup : ItemPickup
-		{
-			public override void SetItem(int item, int amount)
+			// A player with 480 gold on the server enters the crypt, whose loot table gives 25
+			// gold, 5 souls, a potion and a cloth cubelet.
+			WorldMapScene.Login();
+			MetaGameTests.Ask("inventory/set", "{ '0': 480 }");
+			StartRoomExit exit = null;
+			GameManager manager = FloorScene.Create(() =>
 			{
-				itemId = item;
-				itemAmount = amount;
-			}
-		}
+				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
+				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, -20f));
+				Trigger(exit);
+			}, false);
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
+			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
+			int cloth = InventoryManager.GetCubeletItemId(CUBELET_IDs.CLOTH, 1);
 
-		static ItemPickup DropItem(int itemId, Vector3 position)
-		{
-			GameObject pickupObject = new GameObject("ItemPickup");
-			pickupObject.SetActive(false);
-			pickupObject.transform.position = position;
-			ItemPickup pickup = pickupObject.AddComponent<MeshlessItemPickup>();
-			pickup.itemMesh = new GameObject("Mesh").transform;
-			pickup.itemMesh.parent = pickupObject.transform;
-			pickupObject.SetActive(true);
-			pickup.SetItem(itemId, 1);
-			return pickup;
+			// The orc falls: the first dropper drops the run's currencies and the potion.
+			GameObject.Find("Orc").GetComponent<NPCCombatController>().TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			Engine.Frame();
+			Assert.NotNull(Object.FindObjectOfType<GoldPickup>());
+			Assert.NotNull(Object.FindObjectOfType<SoulsPickup>());
+			Assert.NotNull(Object.FindObjectOfType<ItemPickup>());
+			// A barrel in front of the hero breaks at its swing and drops the cubelet.
+			Object.Instantiate(Resources.Load<GameObject>("Prefabs/Breakables/Barrel"), hero.transform.position + hero.transform.forward * 1.5f, Quaternion.identity);
+			GameObject attackButton = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			attackButton.SendMessage("OnPress", true);
+			Engine.Frame();
+			attackButton.SendMessage("OnPress", false);
+			hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+			Engine.Frame();
+			Assert.NotNull(Object.FindObjectOfType<CubeletPickup>());
+
+			// All fly to the hero, the souls to the hero HUD's souls meter: the currencies into the
+			// wallet, the potion and the cubelet into the backpack, each once.
+			Engine.RunFor(5f);
+			Assert.True(Object.FindObjectOfType<Pickup>() == null);
+			Assert.Equal(505, wallet.GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(5, wallet.GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal("5", ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<Common.UI.Dialogs.HeroViewModel>().soulsMeter.meter.label.text);
+			Assert.Equal(1, backpack.GetItemCount(0));
+			Assert.Equal(1, backpack.GetItemCount(cloth));
+
+			// The hero leaves by the start room's exit; on the map the server holds it all.
+			hero.transform.position = exit.transform.position;
+			Engine.Run(3);
+			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
+			JArray onServer = MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies");
+			Assert.Equal(505, onServer[(int)CURRENCY_IDs.GOLD].Value<int>("amount"));
+			Assert.Equal(5, onServer[(int)CURRENCY_IDs.SOULS].Value<int>("amount"));
+			Assert.Equal(1, OnServer(0));
+			Assert.Equal(1, OnServer(cloth));
+
+			// After a restart the game shows it, and the keep's upgrade (500 gold) is paid from it.
+			VillageTests.EnterVillage(false);
+			wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
+			Assert.Equal(505, wallet.GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(5, wallet.GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(0));
+			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(cloth));
+			UIDialogTrigger keep = VillageTests.AddBuilding("keep", Village.Buildings.BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			VillageTests.OpenFromOverview(keep, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy.SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.Equal(2, ObjectManagerHub.Instance.BuildingManager.VillageLevel());
+			Assert.Equal(5, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)CURRENCY_IDs.GOLD].Value<int>("amount"));
 		}
 
 		[Fact]
 		public void AnItemThatStacksInTheFullBackpackFliesToTheHeroAndAnotherStaysOnTheFloor()
 		{
-			FloorScene.Create();
+			GameManager manager = FloorScene.Create(() =>
+			{
+				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
+			});
 			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			backpack.AddByCategoryAndUpdateCount(0, 1, true);
 			foreach (InventorySlot slot in backpack.slots.Where(s => s.IsEmpty()))
@@ -390,12 +434,14 @@ namespace Game.Tests
 				slot.itemId = 300;
 				slot.storedCount = 1;
 			}
-			ItemPickup potion = DropItem(0, FloorScene.SpawnPosition + new Vector3(3f, 0f, 0f));
-			ItemPickup key = DropItem(310, FloorScene.SpawnPosition + new Vector3(-3f, 0f, 0f));
+			// The orc drops the potion, a barrel the cubelet.
+			GameObject.Find("Orc").GetComponent<NPCCombatController>().TakeDamage(new Damage(10000f, 0f), PlayerExtension.GetPlayerObject(manager), true, false);
+			GameObject barrel = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/Breakables/Barrel"), FloorScene.SpawnPosition + new Vector3(-3f, 0f, 0f), Quaternion.identity);
+			barrel.GetComponent<BreakableObject>().TakeDamage(new Damage(1f, 0f));
 
-			Engine.RunFor(1.5f);
-			Assert.True(potion == null);
-			Assert.True(key != null);
+			Engine.RunFor(5f);
+			Assert.True(Object.FindObjectOfType<ItemPickup>() is CubeletPickup);
+			Assert.Equal(2, backpack.GetItemCount(0));
 		}
 
 		[Fact]

@@ -1,5 +1,6 @@
 using Common.EventManagement;
 using Common.ObjectManager;
+using Newtonsoft.Json.Linq;
 using Tutorial;
 using UIManagement;
 using UnityEngine;
@@ -221,6 +222,7 @@ namespace Game.Tests
 			drop.cubeletIds = new System.Collections.Generic.List<Common.Item.CUBELET_IDs> { Common.Item.CUBELET_IDs.CLOTH };
 			drop.cubeletTierId = 1;
 			drop.cubeletAmount = 2;
+			drop.healthPotions = 1;
 			TutorialDungeonCleanup cleanup = new GameObject("Exit").AddComponent<TutorialDungeonCleanup>();
 			cleanup.lootControl = lootControl;
 			cleanup.itemDropBehaviours = new[] { drop };
@@ -233,19 +235,28 @@ namespace Game.Tests
 			Assert.True(Vector3.Distance(PlayerExtension.GetPlayerObject(manager).transform.position, gold.transform.position) < 3f);
 			// A drop beyond the dungeon's total gives no more gold.
 			Assert.False(lootControl.RegisterCurrencyDrop(Common.Item.CURRENCY_IDs.GOLD, 25));
-			// The souls and the cubelets drop beside it; all are picked up: the currencies into the
-			// wallet, the cubelet shown on the hero's inventory button.
+			// The souls, the health potion and the cubelets drop beside it; all are picked up: the
+			// currencies into the wallet, the potion and the cubelets into the backpack, each shown
+			// in turn on the hero's inventory button.
 			Assert.NotNull(Object.FindObjectOfType<Game.Gameplay.SoulsPickup>());
 			Assert.NotNull(Object.FindObjectOfType<Game.Gameplay.CubeletPickup>());
 			Engine.RunFor(4f);
 			Assert.True(Object.FindObjectOfType<Game.Gameplay.Pickup>() == null);
 			Assert.Equal(25, hub.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.GOLD));
 			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.SOULS));
+			Assert.Equal("health_potion", ((Common.Item.Item)hub.Static.ItemFactory.GetInstance(0)).idString);
+			Assert.Equal(1, hub.InventoryManager.GetInventory().GetItemCount(0));
+			Assert.Equal(2, hub.InventoryManager.GetCubeletAmount(Common.Item.CUBELET_IDs.CLOTH, 1));
 			Common.UI.Dialogs.InventoryButton inventoryButton = hub.DialogManager.GetPosition(Common.UI.Elements.UIPositions.Positions.INVENTORY).GetComponent<Common.UI.Dialogs.InventoryButton>();
-			Assert.Contains("cloth_1", inventoryButton.itemLabel.text);
+			Assert.Matches("cloth_1|Health Potion", inventoryButton.itemLabel.text);
 
 			cleanup.ExecuteTrigger();
 			Engine.Run(3);
+			// The intro's end ends its run: the server holds what was picked up.
+			Assert.Equal(25, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)Common.Item.CURRENCY_IDs.GOLD].Value<int>("amount"));
+			Assert.Equal(5, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)Common.Item.CURRENCY_IDs.SOULS].Value<int>("amount"));
+			Assert.Equal(1, FloorTests.OnServer(0));
+			Assert.Equal(2, FloorTests.OnServer(Common.Item.InventoryManager.GetCubeletItemId(Common.Item.CUBELET_IDs.CLOTH, 1)));
 			Assert.True(hub.TutorialManager.GetFlag(Flag.TutorialCleanupTriggered));
 			Assert.Equal(heroes - 1, hub.HeroManager.GetAliveHeroCount());
 			Assert.Equal(1, hub.TutorialManager.pTutorialValues.GetValue(TutorialValue.TutorialDungeon));

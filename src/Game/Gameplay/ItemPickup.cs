@@ -68,10 +68,15 @@ namespace Game.Gameplay
 
 		bool AddItemToInventory(Inventory backpack)
 		{
-			// In a dungeon or arena the pickup was granted when the item is in the run's collected
-			// loot.
+			// In a dungeon or arena the item goes into the backpack and into the run's picked-up
+			// loot, which reaches the server as the run ends.
 			if(ObjectManagerHub.Instance.currentActivity.HasActivity())
-				return ObjectManagerHub.Instance.currentActivity.mLootManager.GetCollectedLoot().GetItems().Exists(i => i.id == itemId);
+			{
+				if(!backpack.AddByCategoryAndUpdateCount(itemId, itemAmount, true))
+					return false;
+				ObjectManagerHub.Instance.currentActivity.mLootManager.GetPickedUpLoot().AddItem(new Common.Material.Item(itemId, itemAmount));
+				return true;
+			}
 			else if(TutorialManager.ShouldCleanupTutorial())
 				return backpack.AddByCategoryAndUpdateCount(itemId, itemAmount, true);
 			else

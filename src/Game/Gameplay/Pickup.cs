@@ -287,6 +287,9 @@ namespace Game.Gameplay
             if (ObjectManagerHub.Instance.Player != null)
             {
                 ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)currency, amount);
+                // A run's pickups reach the server as the run ends.
+                if (ObjectManagerHub.Instance.currentActivity.HasActivity())
+                    ObjectManagerHub.Instance.currentActivity.mLootManager.GetPickedUpLoot().AddCurrency(new Currency(currency, amount));
             }
             else if (TutorialManager.ShouldCleanupTutorial())
             {

@@ -6,17 +6,22 @@ namespace Game.Loot
 {
 	/// <summary>
 	/// The loot of the current activity. What the server grants waits in the pending loot; each
-	/// monster or breakable that drops hands one unit of it (a unique item, else an item, a
-	/// costume or a cubelet) to the collected loot. After GenerateLootForBossWave the next drop
-	/// hands over everything still pending, currencies and mana included.
+	/// monster or breakable that drops hands the currencies still pending and one unit of the rest
+	/// (a unique item, else an item, a costume or a cubelet) to the collected loot and drops them
+	/// as pickups. After GenerateLootForBossWave the next drop hands over everything still
+	/// pending, mana included. What the hero picks up is kept for the server.
 	/// </summary>
 	public class LootManager : ObjectWithDispatcher
 	{
 		/// <summary>Asks the server's loot tables for a run's loot (Key: the dungeon, Level: the difficulty, ShipClass: the hero's class).</summary>
 		public const string GetLootCommand = "loot/to_get_loot";
 
+		/// <summary>Gives the server what the activity's pickups put into the wallet and the backpack (Base.ToJObject).</summary>
+		public const string AddLootCommand = "loot/to_add_loot";
+
 		protected Base pendingLoot = new Base();
 		protected Base collectedLoot = new Base();
+		protected Base pickedUpLoot = new Base();
 		protected ILootOverlay dungeon_loot_overlay_;
 
 		private bool bossWave;
@@ -66,50 +71,56 @@ namespace Game.Loot
 		}
 
 		/// <summary>
-		/// Hands the dropper's share of the pending loot to the collected loot.
+		/// Hands the dropper's share of the pending loot (the currencies still pending and one
+		/// piece of the rest) to the collected loot, and drops it at the dropper as the pickups of
+		/// its receiver.
 		/// </summary>
 		public void DropLoot(LootBehaviour dropper)
 		{
+			LootData share = new LootData();
+			share.Clear();
+			share.currencies.AddRange(pendingLoot.GetCurrencies());
+			pendingLoot.GetCurrencies().Clear();
+			List<string> uniqueIds = new List<string>();
 			if (bossWave)
 			{
 				bossWave = false;
-				LootData all = new LootData();
-				all.items = new List<Common.Material.Item>(pendingLoot.GetItems());
-				all.currencies = new List<Common.Material.Currency>(pendingLoot.GetCurrencies());
-				all.cubelets = new List<Common.Material.Cubelet>(pendingLoot.GetCubelets());
-				all.costumes = new List<int>(pendingLoot.GetLootIds());
-				all.mana = pendingLoot.SpendMana(int.MaxValue);
-				collectedLoot.Merge(all, new List<string>(pendingLoot.GetLootNames()));
+				share.items.AddRange(pendingLoot.GetItems());
+				share.cubelets.AddRange(pendingLoot.GetCubelets());
+				share.costumes.AddRange(pendingLoot.GetLootIds());
+				share.mana = pendingLoot.SpendMana(int.MaxValue);
+				uniqueIds.AddRange(pendingLoot.GetLootNames());
 				pendingLoot.Clear();
 				pendingLoot.GetLootIds().Clear();
-				recentLoot = true;
-				return;
 			}
-			if (pendingLoot.HasUniqueIds())
+			else if (pendingLoot.HasUniqueIds())
 			{
-				collectedLoot.AddUniqueId(pendingLoot.PopUniqueId());
+				uniqueIds.Add(pendingLoot.PopUniqueId());
 			}
 			else if (pendingLoot.HasItems())
 			{
 				Common.Material.Item item = pendingLoot.PopItem();
-				if (item == null)
+				if (item != null)
 				{
-					return;
+					share.items.Add(item);
 				}
-				collectedLoot.AddItem(item);
 			}
 			else if (pendingLoot.HasCostumes())
 			{
-				collectedLoot.AddCostume(pendingLoot.PopCostume());
+				share.costumes.Add(pendingLoot.PopCostume());
 			}
 			else if (pendingLoot.HasCubelets())
 			{
-				collectedLoot.AddCubelet(pendingLoot.PopCubelet());
+				share.cubelets.Add(pendingLoot.PopCubelet());
 			}
-			else
+			LootReceiver receiver = new LootReceiver();
+			receiver.Merge(share, uniqueIds);
+			if (receiver.GetSortPriority() == 0)
 			{
 				return;
 			}
+			receiver.Spawn(dropper.transform, null);
+			collectedLoot.Merge(share, uniqueIds);
 			recentLoot = true;
 		}
 
@@ -123,6 +134,21 @@ namespace Game.Loot
 		public Base GetCollectedLoot()
 		{
 			return collectedLoot;
+		}
+
+		/// <summary>
+		/// The loot the hero has picked up in this activity so far (a cubelet as the item it is in
+		/// the backpack).
+		/// </summary>
+		public Base GetPickedUpLoot()
+		{
+			return pickedUpLoot;
+		}
+
+		/// <summary>The activity ends: what was picked up reaches the server.</summary>
+		public void SendPickedUpLoot()
+		{
+			Server.GameServer.Send(AddLootCommand, pickedUpLoot.ToJObject());
 		}
 
 		public bool HasRecentLoot()

@@ -18,9 +18,9 @@ namespace Server.DServer
 
 		/// <summary>
 		/// The loot of the table's entry for its dungeon (else its first entry): its currencies,
-		/// mana between its bounds, and each item drawn by its chance at the difficulty (_Level;
-		/// a higher one takes the last chance). The hero's class (_ShipClass) takes no part: the
-		/// tables hold no loot bound to a class.
+		/// mana between its bounds, and each item and cubelet group drawn by its chance at the
+		/// difficulty (_Level; a higher one takes the last chance). The hero's class (_ShipClass)
+		/// takes no part: the tables hold no loot bound to a class.
 		/// </summary>
 		public Game.Loot.LootData BuildLootData(int _Level, int _ShipClass)
 		{
@@ -34,8 +34,13 @@ namespace Server.DServer
 
 			DungeonLoot loot = System.Array.Find(blueprint.dungeons, d => d.dungeon_id == blueprint.id) ?? blueprint.dungeons[0];
 			lootData.currencies = (loot.currencies ?? new List<Currency>()).ConvertAll(c => new Common.Material.Currency((Common.Item.CURRENCY_IDs)c.id, c.amount));
-			lootData.items = (loot.items ?? new List<LootItem>()).FindAll(item => Random.value < item.probability[Mathf.Min(_Level, item.probability.Count - 1)])
+			System.Predicate<LootItem> drawn = item => Random.value < item.probability[Mathf.Min(_Level, item.probability.Count - 1)];
+			lootData.items = (loot.items ?? new List<LootItem>()).FindAll(drawn)
 				.ConvertAll(item => new Common.Material.Item(item.id, 1));
+			// A cubelet group names the item of its cubelets' kind and tier.
+			lootData.cubelets = (loot.cubelet_groups ?? new List<LootItem>()).FindAll(drawn)
+				.ConvertAll(cubelet => ((Common.Item.ItemBlueprint)Common.ObjectManager.ObjectManagerHub.Instance.Static.ItemFactory.GetBlueprint(cubelet.id)).cubeletItemAttributes)
+				.ConvertAll(kind => new Common.Material.Cubelet(kind.type, kind.tier, 1));
 			lootData.mana = Random.Range(loot.mana_min, loot.mana_max + 1);
 			return lootData;
 		}
@@ -75,7 +80,8 @@ namespace Server.DServer
 			{
 				dicToClass = new Dictionary<string, int>(1)
 				{
-					{"to_get_loot",0}
+					{"to_get_loot",0},
+					{"to_add_loot",1}
 				};
 			}
 			int enumValue;
@@ -85,6 +91,10 @@ namespace Server.DServer
 				{
 					case 0:
 						BootToGetLoot(request);
+						break;
+
+					case 1:
+						AddLoot(request);
 						break;
 
 					default:
@@ -114,6 +124,17 @@ namespace Server.DServer
 			LootInstance loot_instance = (LootInstance)lootFacotry.GetInstance((int)param["Key"]);
 
 			request.HandleResponse(JObject.FromObject(loot_instance.BuildLootData((int)param["Level"], (int)param["ShipClass"])));
+		}
+
+		/// <summary>
+		/// What a run's pickups gave the player (its "currencies" and "items", each an id and an
+		/// amount) goes into the wallet and the inventory; the answer is the loot added.
+		/// </summary>
+		private void AddLoot(Request request)
+		{
+			Handler<InventoryHandler>().Add(request.RawPayload.Value<JArray>(DataKeys.LOOT_CURRENCIES));
+			Handler<ItemHandler>().Add(request.RawPayload.Value<JArray>(DataKeys.LOOT_ITEMS));
+			request.HandleResponse(request.RawPayload);
 		}
 	}
 }
