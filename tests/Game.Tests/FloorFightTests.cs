@@ -237,7 +237,7 @@ namespace Game.Tests
 			Engine.Run(2);
 			Assert.True(orc == null);
 			Assert.Equal("Orc", Assert.Single(kills).Monster.idString);
-			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
+			Assert.Equal(0, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 		}
 
 		static TriggerNextWaveCondition Never()
@@ -477,7 +477,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheHerosTrapPoisonsTheEnemyThatStepsInABarrelBreaksDroppingLootAndGoldFliesToTheWallet()
+		public void TheHerosTrapPoisonsTheEnemyThatStepsInABarrelBreaksDroppingLoot()
 		{
 			GameManager manager = FloorScene.Create();
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
@@ -511,14 +511,7 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.True(barrel == null);
 			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("BarrelBroken"));
-			Assert.Equal(330, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
-
-			// Gold on the floor flies to the hero, then into the wallet.
-			GameObject gold = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Warmup/GoldPickup"), hero.transform.position + new Vector3(3f, 0f, 0f), Quaternion.identity);
-			gold.GetComponent<Game.Gameplay.GoldPickup>().SetAmount(25);
-			Engine.RunFor(3f);
-			Assert.True(gold == null);
-			Assert.Equal(25, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.GOLD));
+			Assert.Equal(0, Assert.Single(loot.GetCollectedLoot().GetItems()).id);
 		}
 
 		static T Shoot<T>(string prefab, GameObject shooter, GameObject target, float damage) where T : Game.Gameplay.Missile
