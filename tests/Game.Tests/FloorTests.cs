@@ -416,19 +416,36 @@ namespace Game.Tests
 			Assert.Equal(1, OnServer(0));
 			Assert.Equal(1, OnServer(cloth));
 
+			// A second run of the session: its orc drops the run's loot, which the server adds.
+			WorldMapScene.Create();
+			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
+			manager = FloorScene.EnterFloor(() =>
+			{
+				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
+				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, -20f));
+				Trigger(exit);
+			}, null);
+			hero = PlayerExtension.GetPlayerObject(manager);
+			GameObject.Find("Orc").GetComponent<NPCCombatController>().TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			Engine.RunFor(5f);
+			hero.transform.position = exit.transform.position;
+			Engine.Run(3);
+			Assert.Equal(530, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)CURRENCY_IDs.GOLD].Value<int>("amount"));
+			Assert.Equal(2, OnServer(0));
+
 			// After a restart the game shows it, and the keep's upgrade (500 gold) is paid from it.
 			VillageTests.EnterVillage(false);
 			wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
-			Assert.Equal(505, wallet.GetAmount(CURRENCY_IDs.GOLD));
-			Assert.Equal(5, wallet.GetAmount(CURRENCY_IDs.SOULS));
-			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(0));
+			Assert.Equal(530, wallet.GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal(10, wallet.GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(2, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(0));
 			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(cloth));
 			UIDialogTrigger keep = VillageTests.AddBuilding("keep", Village.Buildings.BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			VillageTests.OpenFromOverview(keep, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy.SendMessage("OnClick");
 			Engine.Run(3);
 			Assert.Equal(2, ObjectManagerHub.Instance.BuildingManager.VillageLevel());
-			Assert.Equal(5, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)CURRENCY_IDs.GOLD].Value<int>("amount"));
+			Assert.Equal(30, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)CURRENCY_IDs.GOLD].Value<int>("amount"));
 		}
 
 		[Fact]
