@@ -369,12 +369,13 @@ namespace Game.Tests
 			WorldMapScene.Login();
 			MetaGameTests.Ask("inventory/set", "{ '0': 480 }");
 			StartRoomExit exit = null;
-			GameManager manager = FloorScene.Create(() =>
+			System.Action level = () =>
 			{
 				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
 				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, -20f));
 				Trigger(exit);
-			}, false);
+			};
+			GameManager manager = FloorScene.Create(level, false);
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
 			Currencies wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
 			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
@@ -419,12 +420,7 @@ namespace Game.Tests
 			// A second run of the session: its orc drops the run's loot, which the server adds.
 			WorldMapScene.Create();
 			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
-			manager = FloorScene.EnterFloor(() =>
-			{
-				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
-				exit = FloorFightTests.LevelObject<StartRoomExit>("StartRoomExit", FloorScene.SpawnPosition + new Vector3(0f, 0f, -20f));
-				Trigger(exit);
-			}, null);
+			manager = FloorScene.EnterFloor(level, null);
 			hero = PlayerExtension.GetPlayerObject(manager);
 			GameObject.Find("Orc").GetComponent<NPCCombatController>().TakeDamage(new Damage(10000f, 0f), hero, true, false);
 			Engine.RunFor(5f);

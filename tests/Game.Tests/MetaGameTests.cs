@@ -103,9 +103,8 @@ namespace Game.Tests
 				{ id: 2, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } },
 				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } },
 				{ id: 4, type: 13, attachments: [ { messageType: 6, id: 0, tier: 1, amount: 3 } ], meta_data: { data: {} } } ] }");
-			hub.MessageManager.RequestMessages();
-			Engine.Run(1);
 
+			// The mailbox asks the server for its messages as it opens.
 			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
 			Engine.Run(2);
 			MessageViewModel view = mailbox.GetComponent<MessageViewModel>();

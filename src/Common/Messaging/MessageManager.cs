@@ -47,9 +47,14 @@ namespace Common.Messaging
 			RequestCallback(parameters);
 		}
 		
-		public void RequestMessages()
+		/// <summary>Asks the server for the message list; then runs once the list is taken.</summary>
+		public void RequestMessages(Action then = null)
 		{
-			Server.GameServer.Send(RequestHelper.Message.GET_MESSAGE_LIST, null, RequestCallback);
+			Server.GameServer.Send(RequestHelper.Message.GET_MESSAGE_LIST, null, response =>
+			{
+				RequestCallback(response);
+				ObjectUtil.ExecuteIfNotNull(then);
+			});
 		}
 		
 		private void RequestCallback(JObject response)

@@ -43,13 +43,16 @@ namespace Common.UI
             {
                 this.CreateMessageEntry(msg);
             }
-            this.UpdateAcceptAllBtn();
             this.UpdateCount();
             this.RedrawGridAndScrollview();
-            // Mail sent since the list was asked for comes as New events, each a row of its own.
-            ObjectManagerHub.Instance.MessageManager.RequestMessages();
-            // Runs after the rows are created, with the same full message list.
-            ObjectManagerHub.Instance.MessageManager.ProcessMessages(ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]), ActionHolder.Value);
+            // Mail sent since the list was asked for comes as New events, each a row of its own;
+            // then the accept-all button and every message are judged by the whole list.
+            ObjectManagerHub.Instance.MessageManager.RequestMessages(() =>
+            {
+                this.UpdateAcceptAllBtn();
+                // Runs after the rows are created, with the same full message list.
+                ObjectManagerHub.Instance.MessageManager.ProcessMessages(ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]), ActionHolder.Value);
+            });
         }
 
         private void UpdateCount()

@@ -217,18 +217,15 @@ namespace Game.UI
             ResetMainCamera();
             this.OpenDialogForObject(string.Empty);
 
-            // A tutorial quit is tracked as a give-up and ends the session instead of loading the
-            // world map.
+            // The run ends either way. A tutorial quit is tracked as a give-up instead of loading
+            // the world map.
+            ObjectManagerHub.Instance.currentActivity.mDungeon.EndGameSession(false);
             if (ObjectManagerHub.Instance.pContent.GetValue())
             {
                 ((Common.Tracking.IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackHeroEvent(Common.Tracking.HeroTrackingEventType.GiveUp, 0, 0);
-                ObjectManagerHub.Instance.currentActivity.mDungeon.EndGameSession(false);
             }
             else
-            {
-                ObjectManagerHub.Instance.currentActivity.mDungeon.EndGameSession(false);
                 LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, LoadingScreen.Mode.Full);
-            }
         }
         public void ResetMainCamera()
         {
