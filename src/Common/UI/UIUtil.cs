@@ -67,11 +67,11 @@ namespace Common.UI
 		}
 
 		/// <summary>
-		/// Shows the price on the button: its currency display (CurrencyRef) takes the cost.
+		/// Shows the price on the button: its currency display (CurrencyRef), shown or not, takes the cost.
 		/// </summary>
 		public static void ShowCost(GameObject go, Common.Material.Currency cost)
 		{
-			CurrencyRef price = go.GetComponentInChildren<CurrencyRef>();
+			CurrencyRef price = go.GetComponentInChildren<CurrencyRef>(true);
 			if (price != null)
 				price.SetData(cost);
 		}

@@ -108,9 +108,8 @@ namespace Village.TimedChests
             Unregister();
             this.observer = observer;
             Register();
-            // The chest's buttons are shown before they are filled (UIUtil.ShowCost skips a hidden one).
-            UpdateChestState();
             UpdateChest((this.observer != null) ? observer.chest : null);
+            UpdateChestState();
             UpdatePurchaseState(PurchaseState.Idle);
         }
 

@@ -100,10 +100,9 @@ namespace Village.TimedChests
             allRewards.AddRange(pathRewards);
             rewards.Set(allRewards);
 
-            // Shown before it is filled: the price goes only to an active button (UIUtil.ShowCost).
-            SetState(State.Rewards);
-
             unlockDisplay.Set(observer);
+
+            SetState(State.Rewards);
         }
         
         private void SetState(State state)
