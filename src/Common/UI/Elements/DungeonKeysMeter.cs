@@ -22,11 +22,11 @@ namespace Common.UI.Elements
 
         protected override void Awake()
         {
-            // The meter of the dungeon keys; its own lookups come first, as base.Awake lays it out.
+            base.Awake();
+            // The meter of the dungeon keys.
             quantity = new QuantityFacade(QuantityFacade.Type.Torches);
             _timerLabel = transform.Find("Timer Label").GetComponent<UILabel>();
             _plusCollider = plus.GetComponent<BoxCollider>();
-            base.Awake();
             // Widens the plus collider to 156 by 60 so the tap area also covers the timer next to
             // the button.
             _plusCollider.size = new Vector3(156, 60, 1);

@@ -61,7 +61,7 @@ namespace Common.UI.Elements
 			// Localized once. Update compares the label against this string to tell whether the
 			// upgrade text is still showing.
 			actionText = LocaUtil.Localize( "Upgrade Vault" );
-			ShowUpgradeButtonIfFull = false;
+			showUpgradeBtnIfFull = false;
 			if( useQuantityDefaults )
 				SetDefaultLookForQuantity();
 
