@@ -215,7 +215,8 @@ namespace Common.Hero
 					AddHero(data);
 				}
 				// The active hero is the roster's new one of its id (one no longer listed stays as it is).
-				mainHero = this.ownedHeroList.Find(hero => mainHero != null && hero.GetID() == mainHero.GetID()) ?? mainHero;
+				if (mainHero != null)
+					mainHero = FindHeroById(mainHero.GetID()) ?? mainHero;
 			}
 
 			JArray unowned = response.Value<JArray>("unowned");
