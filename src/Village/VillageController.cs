@@ -32,8 +32,9 @@ namespace Village
 			GameObject d = this.ShowDialog(DIALOG_TYPE.DEBUG_DIALOG, gameObject);
 			GameObject d1 = this.ShowDialog(DIALOG_TYPE.INFOMODE, gameObject);
 			GameObject d2 = this.ShowDialog(DIALOG_TYPE.HERO_HUD, gameObject);
-			// The side menu (settings, chat, friends...) stands beside the HUD.
-			Common.UI.Dialogs.ChatUtil.OpenChatDialog();
+			// The side menu (settings, chat, friends...) stands beside the HUD; one still open from an earlier visit stays.
+			if (!ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.SIDE_MENU_DIALOG))
+				Common.UI.Dialogs.ChatUtil.OpenChatDialog();
 
 			TouchJoystick.PauseByForce();
 

@@ -466,5 +466,25 @@ namespace Game.Tests
 			hub.HeroManager.SelectHero(hero.GetID());
 			Assert.Equal(InfoBadge.State.Attention, badge.state);
 		}
+
+		[Fact]
+		public void TheSideMenusTabsWorkOnTheSessionsSecondVisitToTheVillage()
+		{
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			// To the world map by the village's way out, and back by the map's village button.
+			UISceneTrigger exit = new GameObject("WorldMapExit").AddComponent<UISceneTrigger>();
+			exit.sceneName = ObjectManagerHub.WorldMapScene;
+			exit.trackingConditions = new UISceneTrigger.TrackingCondition[0];
+			Click(exit);
+			WorldMapScene.Create();
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponent<WorldMap.WorldMapUI>().villageBtn);
+			new GameObject("VillageController").AddComponent<Village.VillageController>();
+			Engine.Run(3);
+
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Settings/Inactive");
+			Assert.True(menu.transform.Find("Tabs/Settings/Content").gameObject.activeInHierarchy);
+		}
 	}
 }
