@@ -298,6 +298,29 @@ namespace Game.Tests
 			Engine.Run(10);
 			Assert.Equal(10, ObjectManagerHub.Instance.BuildingManager.GetBuilding(BUILDING_IDs.WEAPON).GetExperience());
 		}
+
+		[Fact]
+		public void ACraftAgainAfterTheBackKeyFromTheResultPaysTheTiersGoldAsTheServerDoes()
+		{
+			EnterVillage();
+			Ask("inventory/set", "{ '0': 470 }");
+			GiveItems(400, 4);
+			EnterVillage(newPlayer: false);
+			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Village.UI.CraftingViewModel crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
+			Engine.Run(2);
+			Click(crafting.recipeScrollView.transform.GetChild(0));
+			Click(crafting.craftingButton);
+			Engine.RunFor(7f);
+
+			// The back key leads from the result to the recipe's tiers, where the craft is pressed again.
+			ObjectManagerHub.Instance.DialogManager.HandleBackButton();
+			Engine.Run(2);
+			Click(crafting.craftingButton);
+			Engine.RunFor(7f);
+			Assert.Equal(Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"), ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+		}
 	
 		[Fact]
 		public void TheFreeTimedChestOpensWhenItsTimeIsUpGivesItsRewardsAndStartsItsTimeAgain()

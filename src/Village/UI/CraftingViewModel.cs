@@ -340,6 +340,8 @@ namespace Village.UI
                             recipeLevelScrollView.Set(recipe);
 
                             // Update recipe tier.
+                            // The list's selection is kept for the back key's way from a result.
+                            recipeTier = recipeLevelScrollView.GetSelection().tier;
                             UpdateRecipeTier();
                             // Stores the building level before any crafting, so
                             // CheckLevelUpOverlay can detect a gain when leaving the result.
