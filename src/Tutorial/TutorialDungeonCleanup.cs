@@ -156,7 +156,7 @@ namespace Tutorial
 			ObjectManagerHub ommmm = ObjectManagerHub.Instance;
 			UIManager uim = ommmm.DialogManager;
 			uim.CloseDialog (DIALOG_TYPE.TUTORIAL_INTRO_CURTAIN, string.Empty);
-			// The intro's run ends as the village loads: what was picked up in it reaches the server.
+			// The intro's run ends as the village loads.
 			ommmm.currentActivity.mDungeon.EndGameSession (true);
 			string loadingMessage = "kidLoad20";
 			LoadingScreen.Show (ObjectManagerHub.VillageScene, loadingMessage, LoadingScreen.Mode.LoadingTextOnly);

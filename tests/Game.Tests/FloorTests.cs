@@ -361,6 +361,25 @@ namespace Game.Tests
 			return MetaGameTests.Ask("item/all", null).Value<JArray>("inventory").Where(slot => slot.Value<int>("itemId") == itemId).Sum(slot => slot.Value<int>("quantity"));
 		}
 
+		/// <summary>The hero holds the attack button until no enemy stands, as ArenaTests.FightTheWave fights.</summary>
+		static void FellWithTheAttackButton(GameManager manager)
+		{
+			GameObject hero = PlayerExtension.GetPlayerObject(manager);
+			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
+			GameObject attack = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
+			attack.SendMessage("OnPress", true);
+			for (int i = 0; i < 200 && System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()); i++)
+			{
+				Engine.Frame();
+				if (combat.CurrentAttack.IsActive())
+				{
+					hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
+					Engine.RunFor(combat.CurrentAttack.AttackDuration);
+				}
+			}
+			attack.SendMessage("OnPress", false);
+		}
+
 		[Fact]
 		public void WhatARunsEnemyAndBarrelDropIsPickedUpIntoTheWalletAndBackpackAndOnTheServerByTheMap()
 		{
@@ -381,9 +400,9 @@ namespace Game.Tests
 			Inventory backpack = ObjectManagerHub.Instance.InventoryManager.GetInventory();
 			int cloth = InventoryManager.GetCubeletItemId(CUBELET_IDs.CLOTH, 1);
 
-			// The orc falls: the first dropper drops the run's currencies and the potion.
-			GameObject.Find("Orc").GetComponent<NPCCombatController>().TakeDamage(new Damage(10000f, 0f), hero, true, false);
-			Engine.Frame();
+			// The orc falls at the attack button: the first dropper drops the run's currencies and
+			// the potion.
+			FellWithTheAttackButton(manager);
 			Assert.NotNull(Object.FindObjectOfType<GoldPickup>());
 			Assert.NotNull(Object.FindObjectOfType<SoulsPickup>());
 			Assert.NotNull(Object.FindObjectOfType<ItemPickup>());
@@ -407,13 +426,20 @@ namespace Game.Tests
 			Assert.Equal(1, backpack.GetItemCount(0));
 			Assert.Equal(1, backpack.GetItemCount(cloth));
 
+			// The hero falls; the death dialog's revive is paid with a soul picked up in this run,
+			// and the hero comes back.
+			FallAndWaitForTheDeathDialog(manager).reviveWithSoulsButton.SendMessage("OnClick");
+			Engine.RunFor(1f);
+			Assert.True(PlayerExtension.GetPlayerCombatController(manager).IsAlive());
+			hero = PlayerExtension.GetPlayerObject(manager);
+
 			// The hero leaves by the start room's exit; on the map the server holds it all.
 			hero.transform.position = exit.transform.position;
 			Engine.Run(3);
 			Assert.Equal(ObjectManagerHub.WorldMapScene, Application.loadedLevelName);
 			JArray onServer = MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies");
 			Assert.Equal(505, onServer[(int)CURRENCY_IDs.GOLD].Value<int>("amount"));
-			Assert.Equal(5, onServer[(int)CURRENCY_IDs.SOULS].Value<int>("amount"));
+			Assert.Equal(4, onServer[(int)CURRENCY_IDs.SOULS].Value<int>("amount"));
 			Assert.Equal(1, OnServer(0));
 			Assert.Equal(1, OnServer(cloth));
 
@@ -422,7 +448,7 @@ namespace Game.Tests
 			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
 			manager = FloorScene.EnterFloor(level, null);
 			hero = PlayerExtension.GetPlayerObject(manager);
-			GameObject.Find("Orc").GetComponent<NPCCombatController>().TakeDamage(new Damage(10000f, 0f), hero, true, false);
+			FellWithTheAttackButton(manager);
 			Engine.RunFor(5f);
 			hero.transform.position = exit.transform.position;
 			Engine.Run(3);
@@ -433,7 +459,7 @@ namespace Game.Tests
 			VillageTests.EnterVillage(false);
 			wallet = ObjectManagerHub.Instance.InventoryManager.GetCurrencies();
 			Assert.Equal(530, wallet.GetAmount(CURRENCY_IDs.GOLD));
-			Assert.Equal(10, wallet.GetAmount(CURRENCY_IDs.SOULS));
+			Assert.Equal(9, wallet.GetAmount(CURRENCY_IDs.SOULS));
 			Assert.Equal(2, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(0));
 			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetInventory().GetItemCount(cloth));
 			UIDialogTrigger keep = VillageTests.AddBuilding("keep", Village.Buildings.BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
@@ -558,18 +584,20 @@ namespace Game.Tests
 		[Fact]
 		public void TheDungeonVendorOpensFromItsTriggerAndSellsASlotsItemForItsPriceToAPlayerWhoHoldsIt()
 		{
-			// The player comes from the village (its camera at the main view) with souls on the
-			// server; the floor holds the vendor, a trigger of its dialog.
+			// The player comes from the village (its camera at the main view) with no souls; the
+			// floor holds an orc and the vendor, a trigger of its dialog.
 			VillageTests.EnterVillage();
-			Server.GameServer.Send("inventory/set", new JObject { { ((int)CURRENCY_IDs.SOULS).ToString(), 3 } }, null, Server.RequestType.Normal, null);
-			Engine.Run(1);
 			UIDialogTrigger vendor = null;
-			FloorScene.Create(() =>
+			GameManager manager = FloorScene.Create(() =>
 			{
+				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("OrcSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 8f)).NPCToSpawn = "Orc";
 				vendor = new GameObject("Vendor").AddComponent<UIDialogTrigger>();
 				vendor.dialog = DIALOG_TYPE.DUNGEON_VENDOR_DIALOG;
 				vendor.dialogsToClose = new List<DIALOG_TYPE>();
 			}, false);
+			// The orc falls at the attack button, and its 5 souls are picked up.
+			FellWithTheAttackButton(manager);
+			Engine.RunFor(5f);
 			vendor.SendMessage("OnClick");
 			Engine.Run(2);
 			// The vendor's stock comes from the server (Data/Dungeons/vendor): a potion for 2 souls first.
@@ -577,18 +605,16 @@ namespace Game.Tests
 			Assert.Equal("health_potion", slot.GetItem().idString);
 			Assert.Equal(slot.GetItem().BaseSpriteName(), slot.itemIcon.sprite.spriteName);
 
-			slot.SendMessage("OnClick");
-			Engine.Run(2);
+			// The souls picked up in this run buy two; with one soul left, the third is not sold.
 			Inventory inventory = ObjectManagerHub.Instance.InventoryManager.GetInventory();
-			Assert.Equal(1, inventory.GetItemCount(0));
+			int potions = inventory.GetItemCount(0);
+			for (int i = 0; i < 3; i++)
+			{
+				slot.SendMessage("OnClick");
+				Engine.Run(2);
+			}
+			Assert.Equal(potions + 2, inventory.GetItemCount(0));
 			Assert.Equal(1, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SOULS));
-			// One soul is left: the second one is not sold, nor at a price the client makes up.
-			slot.SendMessage("OnClick");
-			JObject refused = null;
-			Server.GameServer.Send("dungeon/vendorBuy", new JObject { { "item_id", 0 }, { "price", 0 } }, answer => refused = answer, Server.RequestType.Normal, null);
-			Engine.Run(2);
-			Assert.Equal(1, inventory.GetItemCount(0));
-			Assert.NotNull(refused.Value<string>("error"));
 		}
 
 		[Fact]

@@ -260,7 +260,7 @@ namespace Game.Tests
 			Assert.False(hub.HeroManager.GetDrafting().HasHero());
 			cleanup.ExecuteTrigger();
 			Engine.Run(3);
-			// The intro's end ends its run: the server holds what was picked up.
+			// The server holds what was picked up.
 			Assert.Equal(25, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)Common.Item.CURRENCY_IDs.GOLD].Value<int>("amount"));
 			Assert.Equal(5, MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies")[(int)Common.Item.CURRENCY_IDs.SOULS].Value<int>("amount"));
 			Assert.Equal(1, FloorTests.OnServer(0));

@@ -203,14 +203,10 @@ namespace Common.Dungeon
 			Common.UI.LoadingScreen.Show(ObjectManagerHub.WorldMapScene, null, Common.UI.LoadingScreen.Mode.Full);
 		}
 
-		/// <summary>
-		/// The run ends here (lost unless success): what was picked up in it reaches the server,
-		/// and it is no longer the current activity.
-		/// </summary>
+		/// <summary>The run ends here (lost unless success): it is no longer the current activity.</summary>
 		public void EndGameSession(bool success)
 		{
 			IsSessionFailed = !success;
-			lootManager.SendPickedUpLoot();
 			ObjectManagerHub.Instance.currentActivity.ClearActivity();
 		}
 

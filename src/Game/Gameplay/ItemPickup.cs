@@ -68,13 +68,15 @@ namespace Game.Gameplay
 
 		bool AddItemToInventory(Inventory backpack)
 		{
-			// In a dungeon or arena the item goes into the backpack and into the run's picked-up
-			// loot, which reaches the server as the run ends.
+			// In a dungeon or arena the item goes into the backpack and reaches the server as it is
+			// taken.
 			if(ObjectManagerHub.Instance.currentActivity.HasActivity())
 			{
 				if(!backpack.AddByCategoryAndUpdateCount(itemId, itemAmount, true))
 					return false;
-				ObjectManagerHub.Instance.currentActivity.mLootManager.GetPickedUpLoot().AddItem(new Common.Material.Item(itemId, itemAmount));
+				Game.Loot.Base taken = new Game.Loot.Base();
+				taken.AddItem(new Common.Material.Item(itemId, itemAmount));
+				Server.GameServer.Send(Game.Loot.LootManager.AddLootCommand, taken.ToJObject());
 				return true;
 			}
 			else if(TutorialManager.ShouldCleanupTutorial())

@@ -287,9 +287,10 @@ namespace Game.Gameplay
             if (ObjectManagerHub.Instance.Player != null)
             {
                 ObjectManagerHub.Instance.InventoryManager.GetCurrencies().ModifyCurrency((int)currency, amount);
-                // A run's pickups reach the server as the run ends.
-                if (ObjectManagerHub.Instance.currentActivity.HasActivity())
-                    ObjectManagerHub.Instance.currentActivity.mLootManager.GetPickedUpLoot().AddCurrency(new Currency(currency, amount));
+                // The pickup reaches the server as it is taken.
+                Game.Loot.Base taken = new Game.Loot.Base();
+                taken.AddCurrency(new Currency(currency, amount));
+                Server.GameServer.Send(Game.Loot.LootManager.AddLootCommand, taken.ToJObject());
             }
             else if (TutorialManager.ShouldCleanupTutorial())
             {

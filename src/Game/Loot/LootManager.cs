@@ -9,19 +9,18 @@ namespace Game.Loot
 	/// monster or breakable that drops hands the currencies still pending and one unit of the rest
 	/// (a unique item, else an item, a costume or a cubelet) to the collected loot and drops them
 	/// as pickups. After GenerateLootForBossWave the next drop hands over everything still
-	/// pending, mana included. What the hero picks up is kept for the server.
+	/// pending, mana included.
 	/// </summary>
 	public class LootManager : ObjectWithDispatcher
 	{
 		/// <summary>Asks the server's loot tables for a run's loot (Key: the dungeon, Level: the difficulty, ShipClass: the hero's class).</summary>
 		public const string GetLootCommand = "loot/to_get_loot";
 
-		/// <summary>Gives the server what the activity's pickups put into the wallet and the backpack (Base.ToJObject).</summary>
+		/// <summary>Gives the server what a pickup put into the wallet or the backpack as it is taken (Base.ToJObject).</summary>
 		public const string AddLootCommand = "loot/to_add_loot";
 
 		protected Base pendingLoot = new Base();
 		protected Base collectedLoot = new Base();
-		protected Base pickedUpLoot = new Base();
 		protected ILootOverlay dungeon_loot_overlay_;
 
 		private bool bossWave;
@@ -134,21 +133,6 @@ namespace Game.Loot
 		public Base GetCollectedLoot()
 		{
 			return collectedLoot;
-		}
-
-		/// <summary>
-		/// The loot the hero has picked up in this activity so far (a cubelet as the item it is in
-		/// the backpack).
-		/// </summary>
-		public Base GetPickedUpLoot()
-		{
-			return pickedUpLoot;
-		}
-
-		/// <summary>The activity ends: what was picked up reaches the server.</summary>
-		public void SendPickedUpLoot()
-		{
-			Server.GameServer.Send(AddLootCommand, pickedUpLoot.ToJObject());
 		}
 
 		public bool HasRecentLoot()

@@ -127,7 +127,7 @@ namespace Server.DServer
 		}
 
 		/// <summary>
-		/// What a run's pickups gave the player (its "currencies" and "items", each an id and an
+		/// What a pickup gave the player (its "currencies" and "items", each an id and an
 		/// amount) goes into the wallet and the inventory; the answer is the loot added.
 		/// </summary>
 		private void AddLoot(Request request)
