@@ -81,18 +81,20 @@ namespace Game.Tests
 		[Fact]
 		public void TheFloorPlaysTheStartRoomMusicAndItsAmbientLoopAndABossBringsItsMusicUntilItDies()
 		{
-			GameManager manager = FloorScene.Create();
+			GameManager manager = FloorScene.Create(() =>
+			{
+				FloorFightTests.LevelObject<Game.NPC.NPCSpawner>("ReaperSpawn", FloorScene.SpawnPosition + new Vector3(0f, 0f, 30f)).NPCToSpawn = "Reaper";
+			});
 			Engine.RunFor(2f);
 			Assert.Equal(new[] { SoundEffectType.MusicStartroom }, PlayingMusic().Distinct());
 			AudioSource ambient = ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Ambient).sources.Single();
 			Assert.True(ambient.isPlaying && ambient.loop);
 
-			// The reaper of the data engages the hero near it, and falls.
+			// The reaper of the level engages the hero who comes near it, and falls.
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
 			PlayerExtension.GetPlayerCombatController(manager).MaxHitpoints = PlayerExtension.GetPlayerCombatController(manager).Hitpoints = 1000000f;
-			GameObject boss = (GameObject)ObjectManagerHub.Instance.Static.NPCFactory.GetInstance("Reaper");
-			boss.transform.position = FloorScene.SpawnPosition + new Vector3(0f, 0f, 3f);
-			boss.GetComponent<Game.NPC.NPCModelInfo>().AttachNavMeshAgentAndDestroy();
+			GameObject boss = GameObject.Find("Reaper");
+			hero.transform.position = boss.transform.position - new Vector3(0f, 0f, 3f);
 			Engine.RunFor(2f);
 			Assert.Equal(new[] { SoundEffectType.MusicBoss }, PlayingMusic());
 
