@@ -14,15 +14,6 @@ namespace Game.UI
 
 		public VendorSlotRef[] slots;
 
-		void Awake()
-		{
-			foreach (VendorSlotRef slot in slots)
-			{
-				VendorSlotRef clicked = slot;
-				EventDelegate.Add(slot.GetComponent<UIButton>().onClick, () => clicked.Buy(null));
-			}
-		}
-
 		void OnEnable()
 		{
 			Load(SetStock);
