@@ -71,19 +71,25 @@ namespace Game.Tests
 			Assert.False(System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()));
 		}
 
-		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog.</summary>
+		/// <summary>The arena tapped on the map and its entry dialog opened by the map panel's enter button.</summary>
+		static ArenaEnterUIDataComponent OpenArenaEntry(ObjectManagerHub hub)
+		{
+			WorldMapScene.Tap(Object.FindObjectOfType<WorldMapArenaArea>().areaColliders.transform);
+			Engine.RunFor(3f);
+			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<WorldMapDungeonViewModel>().enterButton);
+			return hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI).GetComponent<ArenaEnterUIDataComponent>();
+		}
+
+		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog, whose standing it gives.</summary>
 		static WorldMapArenaInfo EnterArena(ObjectManagerHub hub)
 		{
 			WorldMapScene.Create();
 			hub.PlayerProgression.ClientLevelUp();
 			Engine.Run(1);
 			Assert.True(Object.FindObjectOfType<WorldMapArenaNode>().teleporterActiveGO.activeSelf);
-			WorldMapScene.Tap(Object.FindObjectOfType<WorldMapArenaArea>().areaColliders.transform);
-			Engine.RunFor(3f);
-			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<WorldMapDungeonViewModel>().enterButton);
-			GameObject entry = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI);
-			WorldMapTests.Click(entry.GetComponent<ArenaEnterUIDataComponent>().enterButton);
-			return entry.GetComponent<WorldMapArenaInfo>();
+			ArenaEnterUIDataComponent entry = OpenArenaEntry(hub);
+			WorldMapTests.Click(entry.enterButton);
+			return entry.arenaInfo;
 		}
 
 		[Fact]
@@ -134,17 +140,16 @@ namespace Game.Tests
 			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
 
 			// Back on the map, its entry dialog shows the player's standing as the server keeps it.
-			hub.DialogManager.CloseDialog(DIALOG_TYPE.ARENA_ENTER_UI);
 			WorldMapScene.Create();
-			Object.FindObjectOfType<WorldMapArenaNode>().Enter();
-			Engine.Run(2);
-			standing = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI).GetComponent<WorldMapArenaInfo>();
-			Assert.Equal(TextUtil.FormatInteger(1), standing.currentRank.text);
-			Assert.Equal(TextUtil.FormatInteger(2), standing.highscore.text);
-			Assert.Equal(TextUtil.FormatInteger(2), standing.wavesCleared.text);
+			Engine.Run(1);
+			ArenaEnterUIDataComponent entry = OpenArenaEntry(hub);
+			Assert.Equal(TextUtil.FormatInteger(1), entry.arenaInfo.currentRank.text);
+			Assert.Equal(TextUtil.FormatInteger(2), entry.arenaInfo.highscore.text);
+			Assert.Equal(TextUtil.FormatInteger(2), entry.arenaInfo.wavesCleared.text);
 
-			// Another run of the session is fought as the first.
-			WorldMapTests.Click(standing.GetComponent<ArenaEnterUIDataComponent>().enterButton);
+			// Its enter button starts another run, fought as the first.
+			WorldMapTests.Click(entry.enterButton);
+			Assert.NotSame(run, hub.currentActivity.mArena);
 			run = hub.currentActivity.mArena;
 			arena = CreateArena();
 			Engine.RunFor(9f);

@@ -253,6 +253,8 @@ namespace Game.Arena
             {
                 ObjectManagerHub.Instance.DialogManager.SetHudVisible(true);
                 ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.SIDE_MENU_DIALOG, true);
+                // The run is over: the next run becomes the current activity.
+                ObjectManagerHub.Instance.currentActivity.ClearActivity();
                 LoadingScreen.Show(Helpers.StringTable.GetString2(9684), null, LoadingScreen.Mode.Full);
             }
         }

@@ -36,6 +36,8 @@ namespace WorldMap.UI
 		{
 			enterButton.isEnabled = false;
 			ObjectManagerHub.Instance.ArenaManager.EnterArena(data.arenaId);
+			// The entry is done: the map opens it anew (its standing and button) for the next run.
+			ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.ARENA_ENTER_UI);
 		}
 	}
 }
