@@ -1,10 +1,12 @@
 using Common.EventManagement;
+using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
 using Game.Arena;
 using Game.Core;
 using Game.Skill;
 using Game.UI;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using WorldMap;
 using WorldMap.UI;
@@ -92,10 +94,19 @@ namespace Game.Tests
 			return entry.arenaInfo;
 		}
 
+		/// <summary>The gold and potions the game shows, and those the server keeps.</summary>
+		static int[] Loot(ObjectManagerHub hub)
+		{
+			JArray wallet = MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies");
+			return new[] { hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD), hub.InventoryManager.GetInventory().GetItemCount(0),
+				wallet[(int)CURRENCY_IDs.GOLD].Value<int>("amount"), FloorTests.OnServer(0) };
+		}
+
 		[Fact]
 		public void TheArenaIsEnteredFromTheMapItsWavesComeFromTheServerAndTheRunClosesWithItsScore()
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
+			int potions = FloorTests.OnServer(0);
 			WorldMapArenaInfo standing = EnterArena(hub);
 			Assert.Equal("ui.unranked", standing.currentRank.text);
 			Assert.Equal("Arena", Application.loadedLevelName);
@@ -115,6 +126,8 @@ namespace Game.Tests
 			Assert.True(arena.GetTime() < run.GetTotalArenaTime());
 			Assert.Equal(0, run.GetCurrentWave());
 			FightTheWave(arena);
+			// The arena allows no pickups: its orc drops none on the floor.
+			Assert.True(Object.FindObjectOfType<Game.Gameplay.Pickup>() == null);
 			Engine.RunFor(6f);
 			Assert.Equal(1, run.GetCurrentWave());
 			KillTheWave(arena);
@@ -125,11 +138,9 @@ namespace Game.Tests
 			// The arena's HUD shows the chest that the second wave won.
 			Assert.True(chest.gameObject.activeSelf);
 			Assert.StartsWith("Wave 2 won you a chest." + LocaUtil.NEW_LINE, chest.linesLabel.text);
-			// The waves' loot of the arena table: the first wave's gold with the first kill, the
-			// second's potion with its orc.
-			Game.Loot.Base loot = run.mLootManager.GetCollectedLoot();
-			Assert.Equal(20, Assert.Single(loot.GetCurrencies()).amount);
-			Assert.Equal(0, Assert.Single(loot.GetItems()).id);
+			// Both waves won: the first's gold and the second's potion of the arena table are the
+			// player's, in the wallet and the backpack as on the server.
+			Assert.Equal(new[] { 20, potions + 1, 20, potions + 1 }, Loot(hub));
 			GameObject stats = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
 			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
 			Assert.True(next.isEnabled);
@@ -147,7 +158,8 @@ namespace Game.Tests
 			Assert.Equal(TextUtil.FormatInteger(2), entry.arenaInfo.highscore.text);
 			Assert.Equal(TextUtil.FormatInteger(2), entry.arenaInfo.wavesCleared.text);
 
-			// Its enter button starts another run, fought as the first.
+			// Its enter button starts another run, fought as the first; the time runs out in its
+			// second wave, which gives nothing.
 			WorldMapTests.Click(entry.enterButton);
 			Assert.NotSame(run, hub.currentActivity.mArena);
 			run = hub.currentActivity.mArena;
@@ -156,6 +168,13 @@ namespace Game.Tests
 			FightTheWave(arena);
 			Engine.RunFor(6f);
 			Assert.Equal(1, run.GetCurrentWave());
+			arena.SetTime(1);
+			Engine.RunFor(12f);
+			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG).GetComponent<ArenaStatsView>().continueButton);
+			Assert.Equal(new[] { 40, potions + 1, 40, potions + 1 }, Loot(hub));
+
+			// After a restart the game shows what the server keeps.
+			Assert.Equal(new[] { 40, potions + 1, 40, potions + 1 }, Loot(WorldMapScene.Login(false)));
 		}
 
 		[Fact]

@@ -119,7 +119,11 @@ namespace Game.Loot
 			{
 				return;
 			}
-			receiver.Spawn(dropper.transform, null);
+			// The arena allows no pickups: its waves' loot is the player's as each wave is won.
+			if (Common.Util.DungeonUtil.IsPlayInDungeonCampaign())
+			{
+				receiver.Spawn(dropper.transform, null);
+			}
 			collectedLoot.Merge(share, uniqueIds);
 			recentLoot = true;
 		}
