@@ -1,10 +1,12 @@
 using Common.EventManagement;
+using Common.Item;
 using Common.ObjectManager;
 using Common.Util;
 using Game.Arena;
 using Game.Core;
 using Game.Skill;
 using Game.UI;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using WorldMap;
 using WorldMap.UI;
@@ -71,25 +73,40 @@ namespace Game.Tests
 			Assert.False(System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()));
 		}
 
-		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog.</summary>
+		/// <summary>The arena tapped on the map and its entry dialog opened by the map panel's enter button.</summary>
+		static ArenaEnterUIDataComponent OpenArenaEntry(ObjectManagerHub hub)
+		{
+			WorldMapScene.Tap(Object.FindObjectOfType<WorldMapArenaArea>().areaColliders.transform);
+			Engine.RunFor(3f);
+			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<WorldMapDungeonViewModel>().enterButton);
+			return hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI).GetComponent<ArenaEnterUIDataComponent>();
+		}
+
+		/// <summary>The arena chosen on the map (the player at its level) and entered through its dialog, whose standing it gives.</summary>
 		static WorldMapArenaInfo EnterArena(ObjectManagerHub hub)
 		{
 			WorldMapScene.Create();
 			hub.PlayerProgression.ClientLevelUp();
 			Engine.Run(1);
 			Assert.True(Object.FindObjectOfType<WorldMapArenaNode>().teleporterActiveGO.activeSelf);
-			WorldMapScene.Tap(Object.FindObjectOfType<WorldMapArenaArea>().areaColliders.transform);
-			Engine.RunFor(3f);
-			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.WORLD_MAP).GetComponentInChildren<WorldMapDungeonViewModel>().enterButton);
-			GameObject entry = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI);
-			WorldMapTests.Click(entry.GetComponent<ArenaEnterUIDataComponent>().enterButton);
-			return entry.GetComponent<WorldMapArenaInfo>();
+			ArenaEnterUIDataComponent entry = OpenArenaEntry(hub);
+			WorldMapTests.Click(entry.enterButton);
+			return entry.arenaInfo;
+		}
+
+		/// <summary>The gold and potions the game shows, and those the server keeps.</summary>
+		static int[] Loot(ObjectManagerHub hub)
+		{
+			JArray wallet = MetaGameTests.Ask("inventory/get", null).Value<JArray>("currencies");
+			return new[] { hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD), hub.InventoryManager.GetInventory().GetItemCount(0),
+				wallet[(int)CURRENCY_IDs.GOLD].Value<int>("amount"), FloorTests.OnServer(0) };
 		}
 
 		[Fact]
 		public void TheArenaIsEnteredFromTheMapItsWavesComeFromTheServerAndTheRunClosesWithItsScore()
 		{
 			ObjectManagerHub hub = WorldMapScene.Login();
+			int potions = FloorTests.OnServer(0);
 			WorldMapArenaInfo standing = EnterArena(hub);
 			Assert.Equal("ui.unranked", standing.currentRank.text);
 			Assert.Equal("Arena", Application.loadedLevelName);
@@ -109,6 +126,8 @@ namespace Game.Tests
 			Assert.True(arena.GetTime() < run.GetTotalArenaTime());
 			Assert.Equal(0, run.GetCurrentWave());
 			FightTheWave(arena);
+			// The arena allows no pickups: its orc drops none on the floor.
+			Assert.True(Object.FindObjectOfType<Game.Gameplay.Pickup>() == null);
 			Engine.RunFor(6f);
 			Assert.Equal(1, run.GetCurrentWave());
 			KillTheWave(arena);
@@ -119,11 +138,9 @@ namespace Game.Tests
 			// The arena's HUD shows the chest that the second wave won.
 			Assert.True(chest.gameObject.activeSelf);
 			Assert.StartsWith("Wave 2 won you a chest." + LocaUtil.NEW_LINE, chest.linesLabel.text);
-			// The waves' loot of the arena table: the first wave's gold with the first kill, the
-			// second's potion with its orc.
-			Game.Loot.Base loot = run.mLootManager.GetCollectedLoot();
-			Assert.Equal(20, Assert.Single(loot.GetCurrencies()).amount);
-			Assert.Equal(0, Assert.Single(loot.GetItems()).id);
+			// Both waves won: the first's gold and the second's potion of the arena table are the
+			// player's, in the wallet and the backpack as on the server.
+			Assert.Equal(new[] { 20, potions + 1, 20, potions + 1 }, Loot(hub));
 			GameObject stats = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
 			UIButton next = stats.GetComponent<ArenaStatsView>().continueButton;
 			Assert.True(next.isEnabled);
@@ -134,23 +151,30 @@ namespace Game.Tests
 			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
 
 			// Back on the map, its entry dialog shows the player's standing as the server keeps it.
-			hub.DialogManager.CloseDialog(DIALOG_TYPE.ARENA_ENTER_UI);
 			WorldMapScene.Create();
-			Object.FindObjectOfType<WorldMapArenaNode>().Enter();
-			Engine.Run(2);
-			standing = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_ENTER_UI).GetComponent<WorldMapArenaInfo>();
-			Assert.Equal(TextUtil.FormatInteger(1), standing.currentRank.text);
-			Assert.Equal(TextUtil.FormatInteger(2), standing.highscore.text);
-			Assert.Equal(TextUtil.FormatInteger(2), standing.wavesCleared.text);
+			Engine.Run(1);
+			ArenaEnterUIDataComponent entry = OpenArenaEntry(hub);
+			Assert.Equal(TextUtil.FormatInteger(1), entry.arenaInfo.currentRank.text);
+			Assert.Equal(TextUtil.FormatInteger(2), entry.arenaInfo.highscore.text);
+			Assert.Equal(TextUtil.FormatInteger(2), entry.arenaInfo.wavesCleared.text);
 
-			// Another run of the session is fought as the first.
-			WorldMapTests.Click(standing.GetComponent<ArenaEnterUIDataComponent>().enterButton);
+			// Its enter button starts another run, fought as the first; the time runs out in its
+			// second wave, which gives nothing.
+			WorldMapTests.Click(entry.enterButton);
+			Assert.NotSame(run, hub.currentActivity.mArena);
 			run = hub.currentActivity.mArena;
 			arena = CreateArena();
 			Engine.RunFor(9f);
 			FightTheWave(arena);
 			Engine.RunFor(6f);
 			Assert.Equal(1, run.GetCurrentWave());
+			arena.SetTime(1);
+			Engine.RunFor(12f);
+			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG).GetComponent<ArenaStatsView>().continueButton);
+			Assert.Equal(new[] { 40, potions + 1, 40, potions + 1 }, Loot(hub));
+
+			// After a restart the game shows what the server keeps.
+			Assert.Equal(new[] { 40, potions + 1, 40, potions + 1 }, Loot(WorldMapScene.Login(false)));
 		}
 
 		[Fact]
