@@ -21,6 +21,9 @@ namespace Common.Messaging
 		
 		private Action requestProcessesCompleted;
 		
+		/// <summary>Runs once the message list RequestMessages asked for is taken.</summary>
+		private Action messagesTaken;
+		
 		/// <summary>
 		/// Ids removed on the client. SaveMessages skips them, so a later fetch cannot bring a
 		/// deleted message back.
@@ -50,17 +53,16 @@ namespace Common.Messaging
 		/// <summary>Asks the server for the message list; then runs once the list is taken.</summary>
 		public void RequestMessages(Action then = null)
 		{
-			Server.GameServer.Send(RequestHelper.Message.GET_MESSAGE_LIST, null, response =>
-			{
-				RequestCallback(response);
-				ObjectUtil.ExecuteIfNotNull(then);
-			});
+			messagesTaken = then;
+			Server.GameServer.Send(RequestHelper.Message.GET_MESSAGE_LIST, null, RequestCallback);
 		}
 		
 		private void RequestCallback(JObject response)
 		{
 			// If the list key is missing, Value returns null and ProcessMessageArray does nothing.
 			ProcessMessageArray(response.Value<JArray>(RequestHelper.Message.Param.MESSAGE_LIST));
+			ObjectUtil.ExecuteIfNotNull(messagesTaken);
+			messagesTaken = null;
 		}
 		
 		public void ProcessMessageArray(JArray args)

@@ -47,12 +47,14 @@ namespace Common.UI
             this.RedrawGridAndScrollview();
             // Mail sent since the list was asked for comes as New events, each a row of its own;
             // then the accept-all button and every message are judged by the whole list.
-            ObjectManagerHub.Instance.MessageManager.RequestMessages(() =>
-            {
-                this.UpdateAcceptAllBtn();
-                // Runs after the rows are created, with the same full message list.
-                ObjectManagerHub.Instance.MessageManager.ProcessMessages(ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]), ActionHolder.Value);
-            });
+            ObjectManagerHub.Instance.MessageManager.RequestMessages(this.OnMessageListTaken);
+        }
+
+        private void OnMessageListTaken()
+        {
+            this.UpdateAcceptAllBtn();
+            // Runs after the rows are created, with the same full message list.
+            ObjectManagerHub.Instance.MessageManager.ProcessMessages(ObjectManagerHub.Instance.MessageManager.GetMessagesByType(new MessageUtil.MessageType[0]), ActionHolder.Value);
         }
 
         private void UpdateCount()
