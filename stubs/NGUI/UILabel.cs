@@ -167,11 +167,10 @@ public class UILabel : UIWidget
 	public void ProcessText()
 	{
 		mShouldBeProcessed = false;
-		float charWidth = mFontSize * 0.5f;
+		int perLine = CharsPerLine(out float charWidth);
 		string[] lines = StripSymbols(mText).Split('\n');
 		int lineCount = 0;
 		int longest = 0;
-		int perLine = mOverflow == Overflow.ResizeFreely || charWidth <= 0f ? int.MaxValue : Math.Max(1, Mathf.FloorToInt(mWidth / charWidth));
 		foreach (string line in lines)
 		{
 			int length = line.Length;
@@ -194,12 +193,19 @@ public class UILabel : UIWidget
 		}
 	}
 
+	/// <summary>The characters a printed line holds by the estimate of ProcessText, and the width
+	/// of one (half the font size).</summary>
+	int CharsPerLine(out float charWidth)
+	{
+		charWidth = mFontSize * 0.5f;
+		return mOverflow == Overflow.ResizeFreely || charWidth <= 0f ? int.MaxValue : Math.Max(1, Mathf.FloorToInt(mWidth / charWidth));
+	}
+
 	/// <summary>The link ([url=...]) printed at the point by the estimate of ProcessText (half the
 	/// font size per character, one font size per line, from the top left corner), or null.</summary>
 	public string GetUrlAtPosition(Vector3 worldPos)
 	{
-		float charWidth = mFontSize * 0.5f;
-		int perLine = mOverflow == Overflow.ResizeFreely || charWidth <= 0f ? int.MaxValue : Math.Max(1, Mathf.FloorToInt(mWidth / charWidth));
+		int perLine = CharsPerLine(out float charWidth);
 		Vector3 point = transform.InverseTransformPoint(worldPos) - localCorners[1];
 		int column = Mathf.FloorToInt(point.x / charWidth);
 		int line = Mathf.FloorToInt(-point.y / mFontSize);

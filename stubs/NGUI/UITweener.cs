@@ -4,13 +4,11 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	/// <summary>The easings the game sets; EaseOut and EaseInOut keep BounceIn's value.</summary>
+	/// <summary>The easings the game sets.</summary>
 	public enum Method
 	{
 		Linear,
 		EaseIn,
-		EaseOut,
-		EaseInOut,
 		BounceIn
 	}
 
