@@ -298,15 +298,17 @@ namespace Game.Tests
 			Assert.Equal(1, hub.HeroManager.GetActiveHero().getHeroData().equippedCostume);
 		}
 
-		/// <summary>A message of the type with 50 gold and two potions, claimed in the mailbox's list
-		/// (MessageReference.Process), and the pickup screen that shows its loot.</summary>
+		/// <summary>A message of the type with 50 gold and two potions, claimed in the list of the
+		/// mailbox that the village HUD's mail button opens (MessageReference.Process), and the
+		/// pickup screen that shows its loot.</summary>
 		static GameObject Claim(ObjectManagerHub hub, MessageUtil.MessageType type, DIALOG_TYPE pickup)
 		{
 			Ask("message/set", "{ messages: [ { id: 1, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
-			hub.MessageManager.RequestMessages();
+			new GameObject("Village").AddComponent<Village.VillageController>();
 			Engine.Run(1);
-			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
-			Engine.Run(2);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			GameObject mailbox = hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES);
+			Engine.Run(1);
 			Click(mailbox.GetComponentInChildren<Common.UI.MessageReference>().transform.Find("Claim"));
 			Engine.Run(1);
 			return hub.DialogManager.GetDialog(pickup);

@@ -104,9 +104,11 @@ namespace Game.Tests
 				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } },
 				{ id: 4, type: 13, attachments: [ { messageType: 6, id: 0, tier: 1, amount: 3 } ], meta_data: { data: {} } } ] }");
 
-			// The mailbox asks the server for its messages as it opens.
-			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
-			Engine.Run(2);
+			// The mailbox that the village HUD's mail button opens asks the server for its messages.
+			new GameObject("Village").AddComponent<Village.VillageController>();
+			Engine.Run(1);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			GameObject mailbox = hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES);
 			MessageViewModel view = mailbox.GetComponent<MessageViewModel>();
 			Assert.Equal(4, view.GetMessages().Count);
 			Assert.True(hub.MessageManager.GetMessages()[1].IsRead());
