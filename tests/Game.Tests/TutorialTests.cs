@@ -235,6 +235,8 @@ namespace Game.Tests
 			Engine.Frame();
 			Assert.Same(cleanup, SkipFloorFunctions.curTutCleanup);
 
+			// Where the drops land, and so the order they are picked up in, is drawn from the seed.
+			UnityEngine.Random.seed = 1;
 			drop.ApplyState(Game.Gameplay.BehaviourState.ACTION);
 			Game.Gameplay.GoldPickup gold = Object.FindObjectOfType<Game.Gameplay.GoldPickup>();
 			Assert.Contains((int)Common.Item.CURRENCY_IDs.GOLD, lootControl.enabledCurrencies);
@@ -250,11 +252,10 @@ namespace Game.Tests
 			Assert.True(Object.FindObjectOfType<Game.Gameplay.Pickup>() == null);
 			Assert.Equal(25, hub.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.GOLD));
 			Assert.Equal(5, hub.InventoryManager.GetCurrencies().GetAmount(Common.Item.CURRENCY_IDs.SOULS));
-			Assert.Equal("health_potion", ((Common.Item.Item)hub.Static.ItemFactory.GetInstance(0)).idString);
 			Assert.Equal(1, hub.InventoryManager.GetInventory().GetItemCount(0));
 			Assert.Equal(2, hub.InventoryManager.GetCubeletAmount(Common.Item.CUBELET_IDs.CLOTH, 1));
 			Common.UI.Dialogs.InventoryButton inventoryButton = hub.DialogManager.GetPosition(Common.UI.Elements.UIPositions.Positions.INVENTORY).GetComponent<Common.UI.Dialogs.InventoryButton>();
-			Assert.Matches("cloth_1|Health Potion", inventoryButton.itemLabel.text);
+			Assert.Equal("[FFFFFF]Health Potion[-]", inventoryButton.itemLabel.text);
 
 			// The support hero is lost; the server's answer brings the first recruit.
 			Assert.False(hub.HeroManager.GetDrafting().HasHero());
