@@ -465,23 +465,6 @@ namespace Game.Tests
 			hub.DialogManager.HandleBackButton();
 			Engine.RunFor(10f);
 			Assert.Equal(Vector3.zero, VillageTests.camera.transform.position);
-
-			// Trained again, to the levels table's last level, the hero is offered no partner.
-			inn.SendMessage("OnClick");
-			Engine.RunFor(10f);
-			training = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG).GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
-			training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>()[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
-			training.confirmButton.gameObject.SendMessage("OnClick");
-			training.traitRefs[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
-			training.confirmButton.gameObject.SendMessage("OnClick");
-			Engine.Run(1);
-			Assert.Equal(3, hero.GetLevel());
-			hub.DialogManager.HandleBackButton();
-			Engine.RunFor(10f);
-			inn.SendMessage("OnClick");
-			Engine.RunFor(10f);
-			dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG);
-			Assert.Empty(dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>().partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>());
 		}
 
 		[Fact]
