@@ -386,6 +386,26 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void ASkullsQuestsProgressAfterARestartIsTheServers()
+		{
+			// Two mails' skulls, accepted in the mailbox that the HUD's button opens, count for the
+			// story quest on both sides.
+			VillageTests.EnterVillage();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			Ask("message/set", @"{ messages: [
+				{ id: 3, type: 13, attachments: [ { messageType: 1, id: 2, amount: 1 } ], meta_data: { data: {} } },
+				{ id: 4, type: 13, attachments: [ { messageType: 1, id: 2, amount: 2 } ], meta_data: { data: {} } } ] }");
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<MessageViewModel>().acceptAllBtn);
+
+			// After a restart, the game holds the quest's progress as the server does: the wallet's
+			// skulls, loaded, are no gain.
+			hub = StartGame(true);
+			int onServer = Ask("quest/get", null)["story"][0]["objective"].Value<int>("currentValue");
+			Assert.Equal(onServer, hub.QuestList.GetQuestsByType(QuestType.Story)[0].objective.currentValue);
+		}
+
+		[Fact]
 		public void AchievementsComeFromTheServerCountItsObjectivesAndPayTheirRewardOnce()
 		{
 			VillageTests.EnterVillage();

@@ -246,8 +246,8 @@ namespace Common.ObjectManager
 
 		/// <summary>
 		/// Asks the game server for the player's state, and each manager takes its part: the name,
-		/// heroes, skills, client variables, messages, family tree, dungeons, quests, items, buildings and
-		/// wallet. The tutorial's values are kept per player, so they are read again. The last
+		/// heroes, skills, client variables, messages, family tree, dungeons, items, buildings, wallet
+		/// and quests. The tutorial's values are kept per player, so they are read again. The last
 		/// answer logs what arrived.
 		/// </summary>
 		void LoadPlayer()
@@ -262,11 +262,6 @@ namespace Common.ObjectManager
 			FamilyTree.RequestTraitPaths();
 			DungeonManager.RequestDungeonList();
 			InventoryManager.GetDungeonKeys().RequestKeyRefresh();
-			GameServer.Send(ScriptLocalization.content_quest_path, null, quests =>
-			{
-				QuestList.Unsubscribe();
-				QuestList.Initialize(quests);
-			});
 			GameServer.Send("item/all", null, InventoryManager.SetItems);
 			GameServer.Send("timedchest/all", null, TimedChestManager.SetChests);
 			ShopManager.RequestShops();
@@ -289,6 +284,13 @@ namespace Common.ObjectManager
 					currencies.SetAmount((CURRENCY_IDs)currency.Value<int>("id"), currency.Value<int>("amount"), currency.Value<int>("cap"));
 				}
 				HeroManager.EnsureActiveHero();
+			});
+			// The quests after the wallet: the wallet's loading is no skull gain to their objectives.
+			GameServer.Send(ScriptLocalization.content_quest_path, null, quests =>
+			{
+				QuestList.Unsubscribe();
+				QuestList.Initialize(quests);
+				Currencies currencies = InventoryManager.GetCurrencies();
 				Logger.Log(string.Format("[ObjectManagerHub] Player state of {0}: {1} heroes (active: {2}), {3} skills, wallet gold {4} souls {5} skulls {6} xp {7}, {8} quests, {9} messages, village level {10}",
 					Player.GetId(), HeroManager.GetAliveHeroCount(), HeroManager.GetActiveHero() == null ? "none" : HeroManager.GetActiveHero().getHeroData().name,
 					SkillManager.GetSkillIds().Count, currencies.GetAmount(CURRENCY_IDs.GOLD), currencies.GetAmount(CURRENCY_IDs.SOULS),
