@@ -97,19 +97,20 @@ namespace Game.Tests
 		[Fact]
 		public void MailboxListsTheServersMessagesPaysAClaimedAttachmentAndDeletesAMessage()
 		{
+			// Ids after those of the announcements of the new player's quests, which the game holds.
 			ObjectManagerHub hub = StartGame();
 			Ask("message/set", @"{ messages: [
-				{ id: 1, type: 13, attachments: [ { messageType: 1, id: 0, amount: 50 } ], meta_data: { data: {} } },
-				{ id: 2, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } },
-				{ id: 3, type: 4, attachments: [], meta_data: { data: {} } },
-				{ id: 4, type: 13, attachments: [ { messageType: 6, id: 0, tier: 1, amount: 3 } ], meta_data: { data: {} } } ] }");
+				{ id: 3, type: 13, attachments: [ { messageType: 1, id: 0, amount: 50 } ], meta_data: { data: {} } },
+				{ id: 4, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } },
+				{ id: 5, type: 4, attachments: [], meta_data: { data: {} } },
+				{ id: 6, type: 13, attachments: [ { messageType: 6, id: 0, tier: 1, amount: 3 } ], meta_data: { data: {} } } ] }");
 
 			// The mailbox asks the server for its messages as it opens.
 			GameObject mailbox = hub.DialogManager.ShowDialog(DIALOG_TYPE.MESSAGES, null);
 			Engine.Run(2);
 			MessageViewModel view = mailbox.GetComponent<MessageViewModel>();
 			Assert.Equal(4, view.GetMessages().Count);
-			Assert.True(hub.MessageManager.GetMessages()[1].IsRead());
+			Assert.True(hub.MessageManager.GetMessages()[3].IsRead());
 
 			Click(view.acceptAllBtn);
 			// Each message picked up (Message.RequestPickup → the server → OnSuccessPickup) pays once.
@@ -119,7 +120,7 @@ namespace Game.Tests
 			Assert.True(hub.InventoryManager.GetInventory().HasItems(400, 3));
 			Assert.Single(view.GetMessages());
 
-			Click(view.GetMessages()[3].transform.Find("Delete").GetComponent<UIButton>());
+			Click(view.GetMessages()[5].transform.Find("Delete").GetComponent<UIButton>());
 			Assert.Empty(view.GetMessages());
 			Assert.Empty(Ask("message/getMessageList", null).Value<JArray>("messages"));
 			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
@@ -385,6 +386,22 @@ namespace Game.Tests
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.QUEST_DIALOG));
 		}
 	
+		/// <summary>The keep upgraded in the village by its buttons, which finishes the keep's daily.</summary>
+		static void UpgradeTheKeep()
+		{
+			UIDialogTrigger keep = VillageTests.AddBuilding("keep", Village.Buildings.BUILDING_IDs.KEEP, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
+			Engine.Frame();
+			Click(VillageTests.OpenFromOverview(keep, 1, DIALOG_TYPE.UPGRADE_DIALOG).GetComponent<Village.UI.UpgradeViewModelNew>().buttonBuy);
+		}
+
+		/// <summary>A run: the crypt entered from the world map's panel, its floor.</summary>
+		static void EnterFloorFromMap()
+		{
+			WorldMapScene.Create();
+			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
+			FloorScene.EnterFloor(null, null);
+		}
+
 		[Fact]
 		public void ASkullsQuestsProgressAfterARestartIsTheServers()
 		{
@@ -403,6 +420,35 @@ namespace Game.Tests
 			hub = StartGame(true);
 			int onServer = Ask("quest/get", null)["story"][0]["objective"].Value<int>("currentValue");
 			Assert.Equal(onServer, hub.QuestList.GetQuestsByType(QuestType.Story)[0].objective.currentValue);
+		}
+
+		[Fact]
+		public void TheServerAnnouncesTheQuestsItGivesAndGivesTheDailiesAnewOnANewDay()
+		{
+			// The side menu's quests tab marks the story quest that the server gave as new; the
+			// keep's upgrade finishes the daily.
+			VillageTests.EnterVillage();
+			Ask("inventory/set", "{ '0': 500 }");
+			VillageTests.EnterVillage(false);
+			UpgradeTheKeep();
+			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Quests/Inactive");
+			Assert.True(menu.transform.Find("Tabs/Quests/Content/Quests").GetComponentInChildren<QuestRef>().newBadge.activeSelf);
+
+			// A day passes on the server's clock; the mailbox, opened by the HUD's button, lists
+			// what the server has given since: the day's dailies anew.
+			Engine.Frame(24 * 60 * 60f);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+
+			// After a restart, the floor shows the new story quest, then the dailies' dialog with
+			// the day's daily, not begun, on both sides.
+			hub = WorldMapScene.Login(false);
+			EnterFloorFromMap();
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG), "Accept");
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
+			int onServer = Ask("quest/get", null)["daily"][0]["objective"].Value<int>("currentValue");
+			Assert.Equal(new[] { 0, 0 }, new[] { onServer, hub.QuestList.GetQuestsByType(QuestType.Daily)[0].objective.currentValue });
 		}
 
 		[Fact]

@@ -122,7 +122,7 @@ namespace Server.DServer
 		/// </summary>
 		private readonly long started = DateTime.Now.ToUnixTimestamp() - (long)TimeUtil.GetCurrentTime();
 
-		private long Now()
+		public long Now()
 		{
 			return started + (long)TimeUtil.GetCurrentTime();
 		}

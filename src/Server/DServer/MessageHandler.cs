@@ -28,6 +28,8 @@ namespace Server.DServer
 			switch (method)
 			{
 				case "getMessageList":
+					// The day's dailies are given, and announced, before the mailbox is listed.
+					Handler<QuestHandler>().GiveDailies();
 					req.HandleResponse(new JObject { { RequestHelper.Message.Param.MESSAGE_LIST, messages.DeepClone() } });
 					return true;
 				case "processMessage":
@@ -80,24 +82,26 @@ namespace Server.DServer
 
 		/// <summary>
 		/// Puts a new message into a player's mailbox: the current player's (null), or another's
-		/// as it is stored.
+		/// as it is stored; the message.
 		/// </summary>
-		public void Deliver(string playerId, int type, JArray attachments, string sender)
+		public JObject Deliver(string playerId, int type, JArray attachments, string sender)
 		{
 			playerId = playerId ?? player;
 			JObject mailbox = DataOf(playerId);
 			JArray messages = (JArray)mailbox[RequestHelper.Message.Param.MESSAGE_LIST];
 			int id = messages.OfType<JObject>().Select(message => message.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
-			messages.Add(new JObject
+			JObject message = new JObject
 			{
 				{ "id", id }, { "type", type }, { "sender", sender }, { "is_read", false },
 				{ "timestamp", (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() },
 				{ "attachments", attachments }, { "meta_data", new JObject { { "data", new JObject { { CommonStrings.RENAME_ME, sender } } } } }
-			});
+			};
+			messages.Add(message);
 			if (playerId != player)
 			{
 				WritePreference(playerId, mailbox.ToString(Newtonsoft.Json.Formatting.None));
 			}
+			return message;
 		}
 
 		private static void Grant(JObject message)

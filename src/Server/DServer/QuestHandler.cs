@@ -8,7 +8,8 @@ namespace Server.DServer
 {
 	/// <summary>
 	/// The player's quests by their type's name ("story", "daily"), served by "get"; a new
-	/// player's come from the game's quest table. The objectives the server can judge count here too: a gain
+	/// player's come from the game's quest table, the dailies anew each day, each announced by a
+	/// NewQuest message. The objectives the server can judge count here too: a gain
 	/// of skulls (GAIN_CURRENCY) and a building's level (UPGRADE_BUILDING); a quest that reaches
 	/// its target sends its bundle as a reward message (StoryQuestReward, DailyQuestReward). The
 	/// achievements count the same objectives.
@@ -23,14 +24,44 @@ namespace Server.DServer
 		public const string QuestTable = "Data/Quests/quests";
 
 		/// <summary>
-		/// A new player's quests: the story quests of the quest table, and as many of its daily
-		/// quests as the daily quest settings give a day.
+		/// A new player's quests: the story quests of the quest table; the dailies come with the
+		/// first day (GiveDailies).
 		/// </summary>
 		protected override JObject NewData()
 		{
-			JObject quests = JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text);
-			int dailies = ObjectManagerHub.Instance.Static.DailyQuestSettingsInfo.LoadSettings().numDailyQuests;
-			return new JObject { { "story", quests["story"] }, { "daily", new JArray(quests["daily"].Take(dailies)) } };
+			return new JObject { { "story", Announce(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text)["story"]) } };
+		}
+
+		public override bool Handle(string method, Request req)
+		{
+			GiveDailies();
+			return base.Handle(method, req);
+		}
+
+		/// <summary>
+		/// Once the server's calendar date is past the one the dailies were given on (a new day,
+		/// as the game's QuestList.DailiesReset counts it), the day's dailies are given anew: as
+		/// many of the table's daily quests as the daily quest settings give a day.
+		/// </summary>
+		public void GiveDailies()
+		{
+			System.DateTime today = System.DateTimeOffset.FromUnixTimeSeconds(Handler<DungeonHandler>().Now()).LocalDateTime.Date;
+			if (today > Data.Value<System.DateTime>("dailies_given"))
+			{
+				int dailies = ObjectManagerHub.Instance.Static.DailyQuestSettingsInfo.LoadSettings().numDailyQuests;
+				Data["daily"] = Announce(new JArray(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text)["daily"].Take(dailies)));
+				Data["dailies_given"] = today;
+			}
+		}
+
+		/// <summary>Each quest given is announced to the player by a NewQuest message.</summary>
+		private static JToken Announce(JToken quests)
+		{
+			foreach (JToken quest in quests)
+			{
+				Handler<MessageHandler>().Deliver(null, (int)MessageUtil.MessageType.NewQuest, new JArray(), quest.Value<string>("idString"))["meta_data"]["data"]["quest_instance_id"] = quest["id"];
+			}
+			return quests;
 		}
 
 		/// <summary>
