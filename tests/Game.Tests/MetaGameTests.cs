@@ -403,6 +403,40 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AFinishedDailysRewardIsClaimedInTheDailiesDialogWhichThenStaysClosed()
+		{
+			// A player with 500 gold; the first floor (entered as the intro's, not from the map)
+			// shows the quests the server gave, and their dialogs are closed.
+			StartGame();
+			Ask("inventory/set", "{ '0': 500 }");
+			ObjectManagerHub hub = StartGame(true);
+			DungeonInstance.Create(1, 0).StartDungeon();
+			FloorScene.EnterFloor();
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG), "Accept");
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI), "Close");
+
+			// In the village the keep's upgrade finishes the daily; the mailbox that the HUD's
+			// button opens brings its reward, which the next floor's dailies dialog holds to claim.
+			VillageTests.VisitVillage();
+			UpgradeTheKeep();
+			VillageTests.LeaveBuilding();
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			EnterFloorFromMap();
+			GameObject dailies = hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI);
+			Click(dailies.GetComponentInChildren<MessageReference>().transform, "Claim");
+			Click(dailies, "Close");
+
+			// Neither the next run of the session nor one after a restart brings the dialog back,
+			// and the reward is in the wallet as on the server.
+			EnterFloorFromMap();
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
+			hub = WorldMapScene.Login(false);
+			EnterFloorFromMap();
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
+			Assert.Equal(Ask("inventory/get", null)["currencies"][0].Value<int>("amount"), hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+		}
+
+		[Fact]
 		public void ASkullsQuestsProgressAfterARestartIsTheServers()
 		{
 			// Two mails' skulls, accepted in the mailbox that the HUD's button opens, count for the

@@ -22,13 +22,13 @@ namespace Game.Tests
 		/// <summary>The village's scene after the login (a new player unless newPlayer is false; afterLogin, if any, runs once logged in).</summary>
 		internal static void EnterVillage(bool newPlayer = true, System.Action afterLogin = null)
 		{
-			Engine.Reset();
-			if (newPlayer)
-			{
-				PlayerPrefs.DeleteAll();
-			}
-			Host.Program.CreateFirstScene();
-			Engine.Run(10);
+			WorldMapScene.Login(newPlayer);
+			VisitVillage(afterLogin);
+		}
+
+		/// <summary>The village's scene loaded in the session (afterLogin, if any, runs before its scripts come).</summary>
+		internal static void VisitVillage(System.Action afterLogin = null)
+		{
 			Application.LoadLevel(ObjectManagerHub.VillageScene);
 			if (afterLogin != null)
 			{

@@ -89,7 +89,9 @@ namespace Server.DServer
 			playerId = playerId ?? player;
 			JObject mailbox = DataOf(playerId);
 			JArray messages = (JArray)mailbox[RequestHelper.Message.Param.MESSAGE_LIST];
-			int id = messages.OfType<JObject>().Select(message => message.Value<int>("id")).DefaultIfEmpty(0).Max() + 1;
+			// An id is never given again: the game ignores a message under the id of one it deleted.
+			int id = System.Math.Max(mailbox.Value<int>("last_id"), messages.OfType<JObject>().Select(message => message.Value<int>("id")).DefaultIfEmpty(0).Max()) + 1;
+			mailbox["last_id"] = id;
 			JObject message = new JObject
 			{
 				{ "id", id }, { "type", type }, { "sender", sender }, { "is_read", false },
