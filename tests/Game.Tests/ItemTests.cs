@@ -303,7 +303,7 @@ namespace Game.Tests
 		/// pickup screen that shows its loot.</summary>
 		static GameObject Claim(ObjectManagerHub hub, MessageUtil.MessageType type, DIALOG_TYPE pickup)
 		{
-			Ask("message/set", "{ messages: [ { id: 1, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
+			Ask("message/set", "{ messages: [ { id: 3, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
 			new GameObject("Village").AddComponent<Village.VillageController>();
 			Engine.Run(1);
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
