@@ -51,14 +51,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// The hero holds the arena HUD's attack button until the wave that is up has fallen; each
-		/// swing's hit comes as its animation's event would send it.
+		/// The hero holds the HUD's attack button (the floor's, else the arena's) until the enemies
+		/// that are up have fallen; each swing's hit comes as its animation's event would send it.
 		/// </summary>
-		static void FightTheWave(ArenaGameManager arena)
+		internal static void FightTheWave(MonoBehaviour level)
 		{
-			GameObject hero = PlayerExtension.GetPlayerObject(arena);
+			GameObject hero = PlayerExtension.GetPlayerObject(level);
 			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
-			GameObject attack = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponent<LQActionButtonsController>().GetButton(SkillController.AttackButtonIndex).gameObject;
+			GameObject attack = (ObjectManagerHub.Instance.DialogManager.ActionButtons ?? ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.ARENA_GAME_UI).GetComponent<LQActionButtonsController>()).GetButton(SkillController.AttackButtonIndex).gameObject;
 			attack.SendMessage("OnPress", true);
 			for (int i = 0; i < 200 && System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()); i++)
 			{

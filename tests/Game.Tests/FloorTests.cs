@@ -363,25 +363,6 @@ namespace Game.Tests
 			return MetaGameTests.Ask("item/all", null).Value<JArray>("inventory").Where(slot => slot.Value<int>("itemId") == itemId).Sum(slot => slot.Value<int>("quantity"));
 		}
 
-		/// <summary>The hero holds the attack button until no enemy stands, as ArenaTests.FightTheWave fights.</summary>
-		static void FellWithTheAttackButton(GameManager manager)
-		{
-			GameObject hero = PlayerExtension.GetPlayerObject(manager);
-			PlayerCombatController combat = hero.GetComponent<PlayerCombatController>();
-			GameObject attack = ObjectManagerHub.Instance.DialogManager.ActionButtons.GetButton(SkillController.AttackButtonIndex).gameObject;
-			attack.SendMessage("OnPress", true);
-			for (int i = 0; i < 200 && System.Array.Exists(Object.FindObjectsOfType<NPCCombatController>(), m => m.IsAlive()); i++)
-			{
-				Engine.Frame();
-				if (combat.CurrentAttack.IsActive())
-				{
-					hero.GetComponent<PlayerController>().GetModel().SendMessage("AttackApplyDamage");
-					Engine.RunFor(combat.CurrentAttack.AttackDuration);
-				}
-			}
-			attack.SendMessage("OnPress", false);
-		}
-
 		[Fact]
 		public void WhatARunsEnemyAndBarrelDropIsPickedUpIntoTheWalletAndBackpackAndOnTheServerByTheMap()
 		{
@@ -404,7 +385,7 @@ namespace Game.Tests
 
 			// The orc falls at the attack button: the first dropper drops the run's currencies and
 			// the potion.
-			FellWithTheAttackButton(manager);
+			ArenaTests.FightTheWave(manager);
 			Assert.NotNull(Object.FindObjectOfType<GoldPickup>());
 			Assert.NotNull(Object.FindObjectOfType<SoulsPickup>());
 			Assert.NotNull(Object.FindObjectOfType<ItemPickup>());
@@ -450,7 +431,7 @@ namespace Game.Tests
 			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
 			manager = FloorScene.EnterFloor(level, null);
 			hero = PlayerExtension.GetPlayerObject(manager);
-			FellWithTheAttackButton(manager);
+			ArenaTests.FightTheWave(manager);
 			Engine.RunFor(5f);
 			hero.transform.position = exit.transform.position;
 			Engine.Run(3);
@@ -598,7 +579,7 @@ namespace Game.Tests
 				vendor.dialogsToClose = new List<DIALOG_TYPE>();
 			}, false);
 			// The orc falls at the attack button, and its 5 souls are picked up.
-			FellWithTheAttackButton(manager);
+			ArenaTests.FightTheWave(manager);
 			Engine.RunFor(5f);
 			vendor.SendMessage("OnClick");
 			Engine.Run(2);
