@@ -90,7 +90,7 @@ namespace Game.Tests
 			AudioSource ambient = ObjectManagerHub.Instance.SFXM.GetChannel(SoundChannelType.Ambient).sources.Single();
 			Assert.True(ambient.isPlaying && ambient.loop);
 
-			// The reaper of the level engages the hero who comes near it, and falls.
+			// The reaper of the level engages the hero who comes near it, and falls at the attack button.
 			GameObject hero = PlayerExtension.GetPlayerObject(manager);
 			PlayerExtension.GetPlayerCombatController(manager).MaxHitpoints = PlayerExtension.GetPlayerCombatController(manager).Hitpoints = 1000000f;
 			GameObject boss = GameObject.Find("Reaper");
@@ -98,7 +98,7 @@ namespace Game.Tests
 			Engine.RunFor(2f);
 			Assert.Equal(new[] { SoundEffectType.MusicBoss }, PlayingMusic());
 
-			boss.GetComponent<NPCCombatController>().TakeDamage(new Damage(1000000f, 0f), hero, true, false);
+			ArenaTests.FightTheWave(manager);
 			Engine.RunFor(2f);
 			Assert.Empty(PlayingMusic());
 		}
