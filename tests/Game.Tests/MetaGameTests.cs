@@ -493,11 +493,9 @@ namespace Game.Tests
 			VillageTests.EnterVillage();
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			Assert.Equal(2, hub.AchievementManager.GetAchievements().Length);
-			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
-			hub.MessageManager.RequestMessages();
-			Engine.Run(1);
-			hub.MessageManager.ProcessAll();
-			Engine.Run(1);
+			Ask("message/set", "{ messages: [ { id: 3, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<MessageViewModel>().acceptAllBtn);
 
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Achievements/Inactive");
@@ -551,11 +549,9 @@ namespace Game.Tests
 			InfoBadge badge = button.Find("Badge").GetComponent<InfoBadge>();
 			Assert.False(badge.gameObject.activeSelf);
 
-			Ask("message/set", "{ messages: [ { id: 1, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
-			hub.MessageManager.RequestMessages();
-			Engine.Run(1);
-			hub.MessageManager.ProcessAll();
-			Engine.Run(1);
+			Ask("message/set", "{ messages: [ { id: 3, type: 13, attachments: [ { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<MessageViewModel>().acceptAllBtn);
 			Assert.True(hub.InventoryManager.GetInventory().HasItems(0, 2));
 			Assert.Equal(InfoBadge.State.Attention, badge.state);
 			Assert.True(badge.gameObject.activeSelf);
