@@ -237,17 +237,24 @@ namespace Game.Tests
 			Assert.Equal(1, (int)buildings.GetBuilding(BUILDING_IDs.ARMOR).GetCurrentLevel().level);
 		}
 	
-		[Fact]
-		public void CraftingAWeaponPaysTheTiersCostsAndPutsTheItemInTheBackpack()
+		/// <summary>The game started again with the gold on the server, and the workshop's crafting opened by its building's button.</summary>
+		static Village.UI.CraftingViewModel OpenWorkshop(int gold)
 		{
-			EnterVillage();
-			Ask("inventory/set", "{ '0': 50 }");
-			GiveItems(400, 5);
+			Ask("inventory/set", "{ '0': " + gold + " }");
 			EnterVillage(newPlayer: false);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
 			Village.UI.CraftingViewModel crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
 			Engine.Run(2);
+			return crafting;
+		}
+
+		[Fact]
+		public void CraftingAWeaponPaysTheTiersCostsAndPutsTheItemInTheBackpack()
+		{
+			EnterVillage();
+			GiveItems(400, 5);
+			Village.UI.CraftingViewModel crafting = OpenWorkshop(50);
 
 			Transform rows = crafting.recipeScrollView.transform;
 			Assert.Equal("recipe_sword", rows.GetChild(0).GetComponent<Village.UI.RecipeReference>().GetRecipe().GetBlueprint().idString);
@@ -266,12 +273,7 @@ namespace Game.Tests
 			Assert.Equal(Village.UI.CraftingState.RecipeSelection, crafting.stateMachine.GetCurrentState());
 
 			// With the gold on the server, the game started again crafts.
-			Ask("inventory/set", "{ '0': 250 }");
-			EnterVillage(newPlayer: false);
-			trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
-			Engine.Frame();
-			crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
-			Engine.Run(2);
+			crafting = OpenWorkshop(250);
 			rows = crafting.recipeScrollView.transform;
 			Click(rows.GetChild(0));
 			Click(crafting.craftingButton);
@@ -303,13 +305,8 @@ namespace Game.Tests
 		public void ACraftAgainAfterTheBackKeyFromTheResultPaysTheTiersGoldAsTheServerDoes()
 		{
 			EnterVillage();
-			Ask("inventory/set", "{ '0': 470 }");
 			GiveItems(400, 4);
-			EnterVillage(newPlayer: false);
-			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
-			Engine.Frame();
-			Village.UI.CraftingViewModel crafting = OpenFromOverview(trigger, 0, DIALOG_TYPE.WEAPON_CRAFTING_DIALOG).GetComponent<Village.UI.CraftingViewModel>();
-			Engine.Run(2);
+			Village.UI.CraftingViewModel crafting = OpenWorkshop(470);
 			Click(crafting.recipeScrollView.transform.GetChild(0));
 			Click(crafting.craftingButton);
 			Engine.RunFor(7f);
