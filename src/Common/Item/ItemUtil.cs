@@ -308,10 +308,9 @@ namespace Common.Item
 		{
 			GameObject icon = Common.Util.ResourceUtil.Load<GameObject>(Constant.CString.WEAPON_ICON + weaponType, false);
 
-			if (icon == null || icon.GetComponent<ItemRoot>() == null)
+			if (icon == null)
 			{
-				// Names with no matching prefab (a missing model's blank placeholder) fall back to
-				// the default weapon icon.
+				// Names with no matching prefab fall back to the default weapon icon.
 				icon = Common.Util.ResourceUtil.Load<GameObject>(Constant.CString.WEAPON_ICON_DEFAULT, false);
 			}
 			GameObject instantiated = Object.Instantiate(icon) as GameObject;
