@@ -118,8 +118,9 @@ namespace Game.Loot
 			{
 				return;
 			}
-			// The arena allows no pickups: its waves' loot is the player's as each wave is won.
-			if (Common.Util.DungeonUtil.IsPlayInDungeonCampaign())
+			// Where no pickups are allowed (the arena, whose waves' loot is the player's as each
+			// wave is won), none is dropped.
+			if (Game.Core.GameManagerBase.PickupsAllowed)
 			{
 				receiver.Spawn(dropper.transform, null);
 			}
