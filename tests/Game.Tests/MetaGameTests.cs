@@ -570,6 +570,13 @@ namespace Game.Tests
 		{
 			VillageTests.EnterVillage();
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
+			// A tab, a tap beside the menu, which closes it, and the tab buttons still shown.
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Quests/Inactive");
+			Click(menu, "TapToClose");
+			Assert.True(menu.transform.Find("Tabs/Quests/Inactive").gameObject.activeInHierarchy);
+			Click(menu, "Tabs/Quests/Inactive");
+			Assert.True(menu.transform.Find("Tabs/Quests/Content").gameObject.activeInHierarchy);
 			// To the world map by the village's way out, and back by the map's village button.
 			UISceneTrigger exit = new GameObject("WorldMapExit").AddComponent<UISceneTrigger>();
 			exit.sceneName = ObjectManagerHub.WorldMapScene;
@@ -580,7 +587,6 @@ namespace Game.Tests
 			new GameObject("VillageController").AddComponent<Village.VillageController>();
 			Engine.Run(3);
 
-			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Settings/Inactive");
 			Assert.True(menu.transform.Find("Tabs/Settings/Content").gameObject.activeInHierarchy);
 		}
