@@ -110,7 +110,7 @@ namespace Game.Arena
                 ((IEventTracker)ObjectManagerHub.Instance.MetricsTracker).TrackSettingChanged(Helpers.StringTable.GetString2(62411) + arena_.id + KeyNames.DUNGEON_COMPLETE, KeyNames.WAVE + wave.id, true);
 
                 // The wave is won: its loot is the player's, as the server keeps it on the request below.
-                ObjectManagerHub.Instance.InventoryManager.IntegrateLoot(new Game.Loot.Base((wave.loot ?? new JObject()).ToObject<Game.Loot.LootData>(), null));
+                ObjectManagerHub.Instance.InventoryManager.IntegrateLoot(new Game.Loot.Base(wave.loot.ToObject<Game.Loot.LootData>(), null));
 
                 //Get new wave data, and spawn it
                 CompositeRequest request = new CompositeRequest(KeyNames.NEW_ARENA_WAVE, new ServerCallback(OnReceivedNewWaveResponse), RequestType.Retryable);

@@ -49,9 +49,9 @@ namespace Server.DServer
 				case "newWave":
 					record["highest_wave"] = System.Math.Max(record.Value<int>("highest_wave"), param.Value<int>(KeyNames.WAVE_ID));
 					// The wave won: its loot goes into the wallet and the inventory.
-					JObject loot = Wave(arenaId, param.Value<int>(KeyNames.WAVE_ID))?.Value<JObject>("loot");
-					Handler<InventoryHandler>().Add(loot?.Value<JArray>(DataKeys.LOOT_CURRENCIES));
-					Handler<ItemHandler>().Add(loot?.Value<JArray>(DataKeys.LOOT_ITEMS));
+					JObject loot = Wave(arenaId, param.Value<int>(KeyNames.WAVE_ID)).Value<JObject>("loot");
+					Handler<InventoryHandler>().Add(loot.Value<JArray>(DataKeys.LOOT_CURRENCIES));
+					Handler<ItemHandler>().Add(loot.Value<JArray>(DataKeys.LOOT_ITEMS));
 					req.HandleResponse(new JObject { { KeyNames.ARENA_WAVE, Wave(arenaId, param.Value<int>(KeyNames.WAVE_ID) + 1) } });
 					return true;
 				case "close":
