@@ -259,6 +259,7 @@ namespace Game.Tests
 
 			// The support hero is lost; the server's answer brings the first recruit.
 			Assert.False(hub.HeroManager.GetDrafting().HasHero());
+			Common.Dungeon.DungeonInstance intro = hub.currentActivity.mDungeon;
 			cleanup.ExecuteTrigger();
 			Engine.Run(3);
 			// The server holds what was picked up.
@@ -273,6 +274,12 @@ namespace Game.Tests
 			Assert.False(hub.pContent.GetValue());
 			Assert.Equal(ObjectManagerHub.VillageScene, Application.loadedLevelName);
 			Assert.Equal(1f, Time.timeScale);
+
+			// The crypt entered from the world map after the intro is a run of its own.
+			WorldMapScene.Create();
+			WorldMapTests.OpenArea().enterButton.SendMessage("OnClick");
+			Assert.NotNull(hub.currentActivity.mDungeon);
+			Assert.NotSame(intro, hub.currentActivity.mDungeon);
 		}
 
 		[Fact]

@@ -316,7 +316,9 @@ namespace Game.Tests
 			Engine.Run(2);
 			Click(crafting.craftingButton);
 			Engine.RunFor(7f);
-			Assert.Equal(Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"), ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			// Two crafts of the first tier, at 100 gold each.
+			Assert.Equal(270, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
+			Assert.Equal(270, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 		}
 	
 		[Fact]
