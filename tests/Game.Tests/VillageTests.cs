@@ -353,6 +353,7 @@ namespace Game.Tests
 			Assert.Equal(100, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 			Assert.Equal(100, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
 			Assert.False(ObjectManagerHub.Instance.TimedChestManager.GetChest(false).CanUpgrade());
+			Assert.Equal("03 hours 59 minutes", chests.freeChestDisplay.timeLabel.text);
 
 			Click(chests.freeChestDisplay.rewardButton);
 			Click(unlock.freeButton);
