@@ -378,6 +378,7 @@ namespace Game.Tests
 			Click(rewards, "Close");
 			GameObject banner = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG);
 			Assert.Equal(LocaUtil.Localize("quest_skulls"), banner.GetComponentInChildren<QuestRef>().questName.text);
+			Assert.True(banner.GetComponentInChildren<QuestRef>().newBadge.activeSelf);
 			Click(banner, "Accept");
 			Assert.Empty(MessageUtil.GetMessagesOfType(MessageUtil.MessageType.NewQuest).FindAll(m => m.GetData<int>("quest_instance_id") == 1));
 

@@ -226,8 +226,9 @@ namespace Common.Quest
             }
 
             // The index must be built first, because the daily check looks up quests by id.
-            CheckForNewQuests();
+            // The daily check sets the new flags, which the rows that QuestsChanged fills show.
             CheckForDailyQuestCompletion();
+            CheckForNewQuests();
         }
 
         private void HANDLE_MESSAGE_RESPONSE(MessageEvent inEvent)
