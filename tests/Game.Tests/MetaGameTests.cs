@@ -354,10 +354,10 @@ namespace Game.Tests
 			// A new player's quests are the game's: the quest table's story quest and one daily.
 			ObjectManagerHub hub = StartGame();
 			Assert.Single(hub.QuestList.GetQuestsByType(QuestType.Daily));
-			Ask("message/set", @"{ messages: [
-				{ id: 1, type: 5, attachments: [ { messageType: 1, id: 2, amount: 5 } ], meta_data: { data: {} } },
-				{ id: 2, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 1 } } },
-				{ id: 3, type: 6, attachments: [], meta_data: { data: { quest_instance_id: 2 } } } ] }");
+			// The server announced them (messages 1 and 2); a mail of 5 skulls joins them.
+			JObject mail = Ask("message/getMessageList", null);
+			((JArray)mail["messages"]).Add(JObject.Parse("{ id: 3, type: 5, attachments: [ { messageType: 1, id: 2, amount: 5 } ], meta_data: { data: {} } }"));
+			Ask("message/set", mail.ToString());
 			hub = StartGame(true);
 			QuestInstance quest = hub.QuestList.GetQuestsByType(QuestType.Story)[0];
 			Assert.True(quest.IsNew);
