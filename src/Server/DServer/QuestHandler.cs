@@ -59,7 +59,8 @@ namespace Server.DServer
 		{
 			foreach (JToken quest in quests)
 			{
-				Handler<MessageHandler>().Deliver(null, (int)MessageUtil.MessageType.NewQuest, new JArray(), quest.Value<string>("idString"))["meta_data"]["data"]["quest_instance_id"] = quest["id"];
+				JObject message = Handler<MessageHandler>().Deliver(null, (int)MessageUtil.MessageType.NewQuest, new JArray(), quest.Value<string>("idString"));
+				message["meta_data"]["data"]["quest_instance_id"] = quest["id"];
 			}
 			return quests;
 		}
