@@ -456,7 +456,7 @@ namespace Game.Tests
 			// skulls, loaded, are no gain.
 			hub = StartGame(true);
 			int onServer = Ask("quest/get", null)["story"][0]["objective"].Value<int>("currentValue");
-			Assert.Equal(onServer, hub.QuestList.GetQuestsByType(QuestType.Story)[0].objective.currentValue);
+			Assert.Equal(new[] { 3, 3 }, new[] { onServer, hub.QuestList.GetQuestsByType(QuestType.Story)[0].objective.currentValue });
 		}
 
 		[Fact]
