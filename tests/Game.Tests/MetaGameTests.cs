@@ -462,30 +462,41 @@ namespace Game.Tests
 		[Fact]
 		public void TheServerAnnouncesTheQuestsItGivesAndGivesTheDailiesAnewOnANewDay()
 		{
-			// The side menu's quests tab marks the story quest that the server gave as new; the
-			// keep's upgrade finishes the daily.
+			// The side menu's quests tab marks the story quest that the server gave as new. A mail
+			// of 20 skulls waits.
 			VillageTests.EnterVillage();
 			Ask("inventory/set", "{ '0': 500 }");
+			JObject mail = Ask("message/getMessageList", null);
+			((JArray)mail["messages"]).Add(JObject.Parse("{ id: 3, type: 13, attachments: [ { messageType: 1, id: 2, amount: 20 } ], meta_data: { data: {} } }"));
+			Ask("message/set", mail.ToString());
 			VillageTests.EnterVillage(false);
-			UpgradeTheKeep();
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Quests/Inactive");
 			Assert.True(menu.transform.Find("Tabs/Quests/Content/Quests").GetComponentInChildren<QuestRef>().newBadge.activeSelf);
 
-			// A day passes on the server's clock; the mailbox, opened by the HUD's button, lists
-			// what the server has given since: the day's dailies anew.
+			// A day passes on the server's clock; the keep's upgrade to its last level counts for
+			// the day's dailies, given anew first, which leave out the keep's daily; the mailbox,
+			// opened by the HUD's button, lists them, and its skulls, accepted, finish the day's.
 			Engine.Frame(24 * 60 * 60f);
+			UpgradeTheKeep();
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<MessageViewModel>().acceptAllBtn);
 
-			// After a restart, the floor shows the new story quest, then the dailies' dialog with
-			// the day's daily, not begun, on both sides.
+			// After a restart, which renews nothing, the floor shows the story quest's reward, the
+			// new story quest, then the dailies' dialog with the day's daily finished on both
+			// sides; its reward, the only one, claimed by its button, and the story quest's are the
+			// wallet's gold, as on the server.
 			hub = WorldMapScene.Login(false);
 			EnterFloorFromMap();
+			GameObject rewards = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_REWARDS_DIALOG);
+			Click(rewards.GetComponentInChildren<MessageReference>().transform, "Claim");
+			Click(rewards, "Close");
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG), "Accept");
-			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
 			int onServer = Ask("quest/get", null)["daily"][0]["objective"].Value<int>("currentValue");
-			Assert.Equal(new[] { 0, 0 }, new[] { onServer, hub.QuestList.GetQuestsByType(QuestType.Daily)[0].objective.currentValue });
+			Assert.Equal(new[] { 20, 20 }, new[] { onServer, hub.QuestList.GetQuestsByType(QuestType.Daily)[0].objective.currentValue });
+			Click(Assert.Single(hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI).GetComponentsInChildren<MessageReference>()).transform, "Claim");
+			Assert.Equal(new[] { 30 + 20, 30 + 20 }, new[] { Ask("inventory/get", null)["currencies"][0].Value<int>("amount"), hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD) });
 		}
 
 		[Fact]

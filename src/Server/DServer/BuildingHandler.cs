@@ -74,7 +74,7 @@ namespace Server.DServer
 			building["xp"] = xp;
 		}
 
-		private int Level(int id)
+		public int Level(int id)
 		{
 			return Data[id.ToString()] == null ? 0 : Data[id.ToString()].Value<int>("level");
 		}

@@ -3,6 +3,7 @@ using Common.ObjectManager;
 using Common.Quest;
 using Common.Util;
 using Newtonsoft.Json.Linq;
+using Village.Buildings;
 
 namespace Server.DServer
 {
@@ -41,7 +42,8 @@ namespace Server.DServer
 		/// <summary>
 		/// Once the server's calendar date is past the one the dailies were given on (a new day,
 		/// as the game's QuestList.DailiesReset counts it), the day's dailies are given anew: as
-		/// many of the table's daily quests as the daily quest settings give a day.
+		/// many of the table's daily quests as the daily quest settings give a day, leaving out
+		/// those the player can't finish: a building's level that the player already holds.
 		/// </summary>
 		public void GiveDailies()
 		{
@@ -49,7 +51,9 @@ namespace Server.DServer
 			if (today > Data.Value<System.DateTime>("dailies_given"))
 			{
 				int dailies = ObjectManagerHub.Instance.Static.DailyQuestSettingsInfo.LoadSettings().numDailyQuests;
-				Data["daily"] = Announce(new JArray(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text)["daily"].Take(dailies)));
+				Data["daily"] = Announce(new JArray(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text)["daily"].Where(quest =>
+					quest["objective"].Value<int>("type") != (int)QuestObjectiveType.UPGRADE_BUILDING ||
+					Handler<BuildingHandler>().Level((int)System.Enum.Parse<BUILDING_IDs>(quest["objective"].Value<string>("tag"))) < quest["objective"].Value<int>("targetValue")).Take(dailies)));
 				Data["dailies_given"] = today;
 			}
 		}
@@ -67,10 +71,11 @@ namespace Server.DServer
 
 		/// <summary>
 		/// The objectives of the type and tag count the amount (or, with set, take it as their
-		/// value).
+		/// value); the day's dailies are given first, so that the day's progress counts for them.
 		/// </summary>
 		public void Progress(QuestObjectiveType type, string tag, int amount, bool set = false)
 		{
+			GiveDailies();
 			Handler<AchievementHandler>().Progress(type, tag, amount, set);
 			foreach (string list in new[] { "story", "daily" })
 			{
