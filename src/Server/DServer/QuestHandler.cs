@@ -51,11 +51,17 @@ namespace Server.DServer
 			if (today > Data.Value<System.DateTime>("dailies_given"))
 			{
 				int dailies = ObjectManagerHub.Instance.Static.DailyQuestSettingsInfo.LoadSettings().numDailyQuests;
-				Data["daily"] = Announce(new JArray(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text)["daily"].Where(quest =>
-					quest["objective"].Value<int>("type") != (int)QuestObjectiveType.UPGRADE_BUILDING ||
-					Handler<BuildingHandler>().Level((int)System.Enum.Parse<BUILDING_IDs>(quest["objective"].Value<string>("tag"))) < quest["objective"].Value<int>("targetValue")).Take(dailies)));
+				Data["daily"] = Announce(new JArray(JObject.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>(QuestTable).text)["daily"].Where(CanFinish).Take(dailies)));
 				Data["dailies_given"] = today;
 			}
+		}
+
+		/// <summary>A quest to reach a building's level can't be finished once the building has it.</summary>
+		private bool CanFinish(JToken quest)
+		{
+			JObject objective = quest.Value<JObject>("objective");
+			return objective.Value<int>("type") != (int)QuestObjectiveType.UPGRADE_BUILDING ||
+				Handler<BuildingHandler>().Level((int)System.Enum.Parse<BUILDING_IDs>(objective.Value<string>("tag"))) < objective.Value<int>("targetValue");
 		}
 
 		/// <summary>Each quest given is announced to the player by a NewQuest message.</summary>
