@@ -365,6 +365,7 @@ namespace Game.Tests
 			DungeonInstance.Create(1, 0).StartDungeon();
 			FloorScene.EnterFloor();
 			GameObject rewards = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_REWARDS_DIALOG);
+			Assert.Equal(CurrencyUtil.GetCurrencyLocalizedName(CURRENCY_IDs.SKULLS) + ": " + TextUtil.FormatInteger(5), rewards.GetComponentInChildren<MessageReference>().body.text);
 			Click(rewards.GetComponentInChildren<MessageReference>().transform, "Claim");
 			// The skulls claimed count for the quest on the game's side, and on the server's,
 			// which sends the quest's reward.
