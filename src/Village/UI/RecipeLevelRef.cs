@@ -16,7 +16,7 @@ namespace Village.UI
         public void SetLevel(RecipeLevel level)
         {
             this.level = level;
-            tierLabel.text = Common.Util.TextUtil.FormatFloatValue(level.tier);
+            tierLabel.text = Common.Util.TextUtil.FormatInteger(Mathf.RoundToInt(level.tier));
         }
 
         public RecipeLevel GetLevel()
