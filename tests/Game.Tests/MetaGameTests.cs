@@ -476,9 +476,9 @@ namespace Game.Tests
 			Click(menu, "Tabs/Quests/Inactive");
 			Assert.True(menu.transform.Find("Tabs/Quests/Content/Quests").GetComponentInChildren<QuestRef>().newBadge.activeSelf);
 
-			// A day passes on the server's clock; the keep's upgrade to its last level counts for
-			// the day's dailies, given anew first, which leave out the keep's daily; the mailbox,
-			// opened by the HUD's button, lists them, and its skulls, accepted, finish the day's.
+			// A day passes on the server's clock; the keep's upgrade to its last level, the day's
+			// first request, finishes the day's daily, the keep's, given anew first; the mailbox,
+			// opened by the HUD's button, lists them, and its skulls are accepted.
 			Engine.Frame(24 * 60 * 60f);
 			UpgradeTheKeep();
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
@@ -494,8 +494,9 @@ namespace Game.Tests
 			Click(rewards.GetComponentInChildren<MessageReference>().transform, "Claim");
 			Click(rewards, "Close");
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG), "Accept");
-			int onServer = Ask("quest/get", null)["daily"][0]["objective"].Value<int>("currentValue");
-			Assert.Equal(new[] { 20, 20 }, new[] { onServer, hub.QuestList.GetQuestsByType(QuestType.Daily)[0].objective.currentValue });
+			JToken daily = Ask("quest/get", null)["daily"][0];
+			Assert.Equal("daily_keep", daily.Value<string>("idString"));
+			Assert.Equal(new[] { 2, 2 }, new[] { daily["objective"].Value<int>("currentValue"), hub.QuestList.GetQuestsByType(QuestType.Daily)[0].objective.currentValue });
 			Click(Assert.Single(hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI).GetComponentsInChildren<MessageReference>()).transform, "Claim");
 			Assert.Equal(new[] { 30 + 20, 30 + 20 }, new[] { Ask("inventory/get", null)["currencies"][0].Value<int>("amount"), hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD) });
 		}

@@ -40,6 +40,8 @@ namespace Server.DServer
 					req.HandleResponse(new JObject { { "buildings", buildings } });
 					return true;
 				case "upgrade":
+					// The day's dailies are given before the upgrade changes the level they are chosen by.
+					Handler<QuestHandler>().GiveDailies();
 					int id = req.RawPayload.Value<int>("level_id");
 					BuildingBlueprint blueprint = ObjectManagerHub.Instance.Static.BuildingInfo.GetBlueprint(id) as BuildingBlueprint;
 					BuildingLevel next = blueprint == null || Data[id.ToString()] == null ? null : blueprint.levels.Find(level => level.level == Level(id) + 1);
