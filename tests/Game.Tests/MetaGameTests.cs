@@ -506,11 +506,15 @@ namespace Game.Tests
 			VillageTests.EnterVillage();
 			ObjectManagerHub hub = ObjectManagerHub.Instance;
 			Assert.Equal(2, hub.AchievementManager.GetAchievements().Length);
+			// The side menu's achievements tab, shown and closed before the mailbox's skulls,
+			// shows them reached when it is shown again in the same session.
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Achievements/Inactive");
+			Click(menu, "Tabs/Achievements/Active");
 			Ask("message/set", "{ messages: [ { id: 3, type: 13, attachments: [ { messageType: 1, id: 2, amount: 10 } ], meta_data: { data: {} } } ] }");
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.MESSAGES).GetComponent<MessageViewModel>().acceptAllBtn);
 
-			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
 			Click(menu, "Tabs/Achievements/Inactive");
 			SideMenuAchievementRef[] cells = menu.transform.Find("Tabs/Achievements/Content/Grid").GetComponentsInChildren<SideMenuAchievementRef>();
 			Assert.Equal(new[] { "Skull Collector", "Lord of the Keep" }, System.Array.ConvertAll(cells, cell => cell.achievementName.text));

@@ -19,10 +19,10 @@ namespace Common.UI.Dialogs
 				private List<SideMenuAchievementRef> achievements = new List<SideMenuAchievementRef> ();
 		
 				/// <summary>
-				/// When first shown, the list asks the server for the achievements and fills
+				/// Each time it is shown, the list asks the server for the achievements and fills
 				/// itself; its cells follow the achievements until it is gone.
 				/// </summary>
-				private void Start ()
+				private void OnEnable ()
 				{
 						ObjectManager.ObjectManagerHub.Instance.AchievementManager.RequestAchievements (() => {
 								UpdateAchievementList ();
