@@ -358,7 +358,13 @@ namespace Game.Tests
 			JObject mail = Ask("message/getMessageList", null);
 			((JArray)mail["messages"]).Add(JObject.Parse("{ id: 3, type: 5, attachments: [ { messageType: 1, id: 2, amount: 5 } ], meta_data: { data: {} } }"));
 			Ask("message/set", mail.ToString());
+			// The village's side menu shows the story quest as new in its quests tab, then closes it.
 			hub = StartGame(true);
+			VillageTests.VisitVillage();
+			GameObject menu = hub.DialogManager.GetDialog(DIALOG_TYPE.SIDE_MENU_DIALOG);
+			Click(menu, "Tabs/Quests/Inactive");
+			Assert.True(menu.transform.Find("Tabs/Quests/Content/Quests").GetComponentInChildren<QuestRef>().newBadge.activeSelf);
+			Click(menu, "Tabs/Quests/Active");
 			QuestInstance quest = hub.QuestList.GetQuestsByType(QuestType.Story)[0];
 			Assert.True(quest.IsNew);
 
@@ -388,6 +394,11 @@ namespace Game.Tests
 			Click(dailies, "Close");
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI));
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.QUEST_DIALOG));
+
+			// Back in the village, the side menu's quests tab shows the quest seen as no longer new.
+			VillageTests.VisitVillage();
+			Click(menu, "Tabs/Quests/Inactive");
+			Assert.False(menu.transform.Find("Tabs/Quests/Content/Quests").GetComponentInChildren<QuestRef>().newBadge.activeSelf);
 		}
 	
 		/// <summary>The keep upgraded in the village by its buttons, which finishes the keep's daily.</summary>

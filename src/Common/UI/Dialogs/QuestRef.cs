@@ -28,6 +28,15 @@ namespace Common.UI.Dialogs
 			newBadge.SetActive(quest.IsNew);
 		}
 
+		/// <summary>Shown again, the row shows the mark its quest has now.</summary>
+		private void OnEnable()
+		{
+			if (quest != null)
+			{
+				newBadge.SetActive(quest.IsNew);
+			}
+		}
+
 		/// <summary>The player has seen the quest: it is no longer shown as new.</summary>
 		public void MarkAsOld()
 		{
