@@ -59,7 +59,7 @@ namespace Game.Tests
 			Assert.Null(hub.currentActivity.mDungeon);
 			Assert.Equal(5, hub.InventoryManager.GetDungeonKeys().GetKeyCount());
 			GameObject popup = hub.DialogManager.GetDialog(DIALOG_TYPE.GENERIC_POPUP_DIALOG);
-			Assert.Equal("DUNGEONS_UNABLE_TO_ENTER_DIFFICULTY_LOCKED_DESC", popup.GetComponent<PopUpViewModel>().text.text);
+			Assert.Equal("Score higher in the dungeons to unlock this difficulty.", popup.GetComponent<PopUpViewModel>().text.text);
 		}
 
 		[Fact]

@@ -107,14 +107,14 @@ namespace Game.Tests
 			HighscoreViewModel highscores = dialog.GetComponent<HighscoreViewModel>();
 
 			Assert.False(highscores.hourGlass.gameObject.activeSelf);
-			Assert.Equal("difficulty_0", highscores.header.text);
+			Assert.Equal("Normal", highscores.header.text);
 			Assert.Equal(TextUtil.FormatInteger(6), highscores.highscoreDisplays[0].score.text);
 			Assert.Equal(hub.Player.GetId(), highscores.highscores.GetComponentInChildren<Common.UI.Elements.HighscoreEntryDisplay>().playerName.text);
 			// The top hero: the first ranked player's best hero, from the heroes the server keeps.
 			Assert.Equal(hub.HeroManager.GetActiveHero().getHeroData().name, highscores.heroDisplays[0].heroName.text);
 
 			WorldMapTests.Click(highscores.difficultyUp);
-			Assert.Equal("difficulty_1", highscores.header.text);
+			Assert.Equal("Hard", highscores.header.text);
 			Assert.Equal(string.Empty, highscores.highscoreDisplays[0].score.text);
 
 			WorldMapTests.Click(highscores.backButton);

@@ -172,7 +172,7 @@ namespace Game.Tests
 			Assert.Equal("weapon", VillageCamera.GetLastAnimationState());
 			GameObject overview = ui.GetDialog(DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Village.UI.BuildingOverviewController controller = overview.GetComponent<Village.UI.BuildingOverviewController>();
-			Assert.Equal("weapon", controller.header.text);
+			Assert.Equal("Weapon Smith", controller.header.text);
 			Assert.True(controller.buttons[1].gameObject.activeSelf);
 			Assert.False(controller.buttons[2].gameObject.activeSelf);
 
@@ -205,6 +205,7 @@ namespace Game.Tests
 			Assert.Equal(1, upgrade.upgradeHeader.CurrentPage);
 			Assert.True(upgrade.buttonBuy.gameObject.activeSelf);
 			Assert.Equal(Common.Util.TextUtil.FormatInteger(200), upgrade.labelButtonBuy.text);
+			Assert.Equal("Upgrade to level " + Common.Util.TextUtil.FormatInteger(2), upgrade.labelUpgradeInfoHeader.text);
 			Click(upgrade.buttonBuy);
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.GENERIC_POPUP_DIALOG));
 			Assert.Equal(1, (int)buildings.GetBuilding(BUILDING_IDs.WEAPON).GetCurrentLevel().level);
