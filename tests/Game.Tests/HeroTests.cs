@@ -404,7 +404,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(5, hub.FamilyTree.FindFirstPathById(1).GetUpgradesSpent());
 			Assert.Equal(Village.UI.TraitReference.State.Full, panel.state);
-			Assert.Equal(LocaUtil.GetText(LocaKeys.KeyLabelFull), panel.upgradeValueLabel.text);
+			Assert.Equal("Full", panel.upgradeValueLabel.text);
 			Assert.True(!panel.upgradeButton.gameObject.activeSelf && panel.unlockButton.gameObject.activeSelf);
 			Assert.True(panel.specialTraitFull.activeSelf && panel.entryParent.transform.Find("Entry5/Fill").gameObject.activeSelf);
 
