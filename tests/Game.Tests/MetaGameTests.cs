@@ -530,6 +530,7 @@ namespace Game.Tests
 			Click(menu, "Tabs/Achievements/Inactive");
 			SideMenuAchievementRef[] cells = menu.transform.Find("Tabs/Achievements/Content/Grid").GetComponentsInChildren<SideMenuAchievementRef>();
 			Assert.Equal(new[] { "Skull Collector", "Lord of the Keep" }, System.Array.ConvertAll(cells, cell => cell.achievementName.text));
+			Assert.Equal(new[] { 0f, 200f }, System.Array.ConvertAll(cells, cell => cell.transform.localPosition.x));
 			Assert.True(cells[0].ReadyToClaim());
 			Assert.False(cells[1].ReadyToClaim());
 			Assert.True(menu.transform.Find("Tabs/Achievements/Content/InfoBadge").gameObject.activeSelf);

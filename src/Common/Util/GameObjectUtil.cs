@@ -40,7 +40,7 @@ namespace Common.Util
 		public static void DestroyChildren(GameObject go)
 		{
 			for (int i = go.transform.childCount - 1; i >= 0; i--)
-				Object.Destroy(go.transform.GetChild(i).gameObject);
+				NGUITools.Destroy(go.transform.GetChild(i).gameObject);
 		}
 
 		/// <summary>
