@@ -443,6 +443,10 @@ namespace Game.Tests
 			Village.UI.TrainingUI.TrainingViewModel training = dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
 			Common.UI.NGUI.List.ListEntry[] rows = training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>();
 			Assert.Equal(7, rows.Length);
+			// The lines for no partner show only while none is listed.
+			UILabel[] noPartnerLines = dialog.GetComponentsInChildren<UILabel>(true).Where(l => l.text == "No training partner yet." || l.text == "Come back later to find one.").ToArray();
+			Assert.Equal(2, noPartnerLines.Length);
+			Assert.DoesNotContain(noPartnerLines, l => l.gameObject.activeInHierarchy);
 			Assert.Equal("Bea", rows[0].GetComponentInChildren<UILabel>().text);
 			rows.First(r => r.GetMetaData("id") == teacher["hero_data"].Value<int>("id") + "|partner").GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
 			Assert.True(training.traitRefs[0].HasActiveTrait());
