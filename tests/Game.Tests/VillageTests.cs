@@ -346,6 +346,7 @@ namespace Game.Tests
 			Engine.RunFor(1f);
 			Assert.Equal(Village.TimedChests.TimedChestUnlockingDisplay.PurchaseState.Purchase, unlock.purchaseState.GetCurrentState());
 			Assert.True(unlock.rewards.transform.GetChild(0).GetComponent<Common.UI.Elements.GenericRewardDisplay>().genericAmount.text.Length > 0);
+			Assert.Equal("Gold", unlock.rewards.transform.GetChild(0).GetComponent<Common.UI.Elements.GenericRewardDisplay>().genericName.text);
 
 			Click(unlock.tapToContinue);
 			Engine.RunFor(2f);

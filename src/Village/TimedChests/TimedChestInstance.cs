@@ -143,7 +143,7 @@ namespace Village.TimedChests
 		{
 			if (reward.itemId >= 0)
 				return new GenericLoot((Common.Item.Item)ObjectManagerHub.Instance.Static.ItemFactory.GetInstance(reward.itemId), reward.amount);
-			return new GenericLoot(reward.currency.ToString(), CurrencyUtil.GetCurrencyKey(reward.currency), reward.amount);
+			return new GenericLoot(reward.currency.ToString().ToLower(), CurrencyUtil.GetCurrencyKey(reward.currency), reward.amount);
 		}
 	}
 }
