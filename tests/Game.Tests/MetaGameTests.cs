@@ -510,6 +510,13 @@ namespace Game.Tests
 			Assert.Equal(new[] { 2, 2 }, new[] { daily["objective"].Value<int>("currentValue"), hub.QuestList.GetQuestsByType(QuestType.Daily)[0].objective.currentValue });
 			Click(Assert.Single(hub.DialogManager.GetDialog(DIALOG_TYPE.DAILY_QUEST_UPDATE_UI).GetComponentsInChildren<MessageReference>()).transform, "Claim");
 			Assert.Equal(new[] { 30 + 20, 30 + 20 }, new[] { Ask("inventory/get", null)["currencies"][0].Value<int>("amount"), hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD) });
+
+			// The next day (two on the clock, which the restart set back to today), the mailbox
+			// opened by the HUD's button brings that day's daily: with the keep at its last level,
+			// the keep's daily can't be finished and is left out for the skulls'.
+			Engine.Frame(2 * 24 * 60 * 60f);
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
+			Assert.Equal("daily_skulls", Ask("quest/get", null)["daily"][0].Value<string>("idString"));
 		}
 
 		[Fact]
