@@ -309,6 +309,9 @@ namespace Game.Tests
 			EnterVillage();
 			GiveItems(400, 4);
 			Village.UI.CraftingViewModel crafting = OpenWorkshop(470);
+			// The UI root's gold meter shows the wallet.
+			Common.UI.Elements.QuantityMeter gold = ObjectManagerHub.Instance.DialogManager.Quantities.gold;
+			Assert.Equal("470", gold.label.text);
 			Click(crafting.recipeScrollView.transform.GetChild(0));
 			Click(crafting.craftingButton);
 			Engine.RunFor(7f);
@@ -321,6 +324,15 @@ namespace Game.Tests
 			// Two crafts of the first tier, at 100 gold each.
 			Assert.Equal(270, Ask("inventory/get", "{}")["currencies"][0].Value<int>("amount"));
 			Assert.Equal(270, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
+			Assert.Equal("270", gold.label.text);
+
+			// A tap on the meter opens its quantity's info, which its close closes.
+			Click(gold);
+			Game.UI.QuantityFacadeInfoUI info = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO).GetComponent<Game.UI.QuantityFacadeInfoUI>();
+			Assert.Equal("Gold", info.titleLabel.text);
+			Assert.Equal(Common.Util.TextUtil.FormatInteger(270), info.numbersLabel.text);
+			Click(info.transform.Find("Close"));
+			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.QUANTITY_FACADE_INFO));
 		}
 	
 		[Fact]

@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Common.UI.Elements
 {
 	/// <summary>
-	/// The quantity meters on the unscaled UI root (gold, souls and the like). Its config follows
-	/// the UI manager's dialogs and lays the meters out for the top dialog.
+	/// The quantity meters on the unscaled UI root (gold, skulls, xp and the like). Its config
+	/// follows the UI manager's dialogs and lays the meters out for the top dialog; skulls and xp
+	/// follow gold's layout.
 	/// </summary>
 	public class QuantitiesView : MonoBehaviour
 	{
@@ -14,14 +15,20 @@ namespace Common.UI.Elements
 		public QuantityMeter fates;
 		public QuantityMeter souls;
 		public QuantityMeter equip;
+		public QuantityMeter skulls;
+		public QuantityMeter xp;
 
 		private QuantitiesConfig config;
 
 		/// <summary>
-		/// Starts following the manager's dialogs.
+		/// Gives the meters their quantities (a view can't hold one) and starts following the
+		/// manager's dialogs.
 		/// </summary>
 		public void InitConfig(UIManager manager)
 		{
+			Bind(gold, QuantityFacade.Type.Gold);
+			Bind(skulls, QuantityFacade.Type.Skulls);
+			Bind(xp, QuantityFacade.Type.Xp);
 			config = new QuantitiesConfig(this, manager);
 		}
 
@@ -44,6 +51,8 @@ namespace Common.UI.Elements
 			Show(fates, fatesLayout);
 			Show(souls, soulsLayout);
 			Show(equip, equipLayout);
+			Show(skulls, goldLayout);
+			Show(xp, goldLayout);
 			Common.EventManagement.Events.Instance.Dispatch(new Common.EventManagement.QuantitiesViewEvent(Common.EventManagement.QuantitiesViewEventType.NewElementsCreated, this));
 		}
 
@@ -52,12 +61,17 @@ namespace Common.UI.Elements
 		/// </summary>
 		public QuantityMeter GetMeter(QuantityFacade.Type type)
 		{
-			foreach (QuantityMeter meter in new QuantityMeter[] { gold, imbuing, fates, souls, equip })
+			foreach (QuantityMeter meter in Meters)
 			{
 				if (meter != null && meter.gameObject.activeSelf && meter.quantity != null && meter.quantity.Kind == type)
 					return meter;
 			}
 			return null;
+		}
+
+		private QuantityMeter[] Meters
+		{
+			get { return new QuantityMeter[] { gold, imbuing, fates, souls, equip, skulls, xp }; }
 		}
 
 		/// <summary>
@@ -74,6 +88,15 @@ namespace Common.UI.Elements
 		public void Restore()
 		{
 			gameObject.SetActive(true);
+		}
+
+		private static void Bind(QuantityMeter meter, QuantityFacade.Type kind)
+		{
+			if (meter != null)
+			{
+				meter.quantity = new QuantityFacade(kind);
+				meter.SetDefaultLookForQuantity();
+			}
 		}
 
 		private static void Show(QuantityMeter meter, QuantityLayout layout)
