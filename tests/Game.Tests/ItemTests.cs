@@ -298,12 +298,12 @@ namespace Game.Tests
 			Assert.Equal(1, hub.HeroManager.GetActiveHero().getHeroData().equippedCostume);
 		}
 
-		/// <summary>A message of the type with 50 gold and two potions, claimed in the list of the
+		/// <summary>A message of the type with 50 gold, 5 skulls and two potions, claimed in the list of the
 		/// mailbox that the village HUD's mail button opens (MessageReference.Process), and the
 		/// pickup screen that shows its loot.</summary>
 		static GameObject Claim(ObjectManagerHub hub, MessageUtil.MessageType type, DIALOG_TYPE pickup)
 		{
-			Ask("message/set", "{ messages: [ { id: 3, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
+			Ask("message/set", "{ messages: [ { id: 3, type: " + (int)type + ", attachments: [ { messageType: 1, id: 0, amount: 50 }, { messageType: 1, id: 2, amount: 5 }, { messageType: 2, id: 0, amount: 2 } ], meta_data: { data: {} } } ] }");
 			new GameObject("Village").AddComponent<Village.VillageController>();
 			Engine.Run(1);
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.HERO_HUD).GetComponent<HeroViewModel>().mailButton);
@@ -320,7 +320,7 @@ namespace Game.Tests
 			ObjectManagerHub hub = NewPlayer("");
 			int gold = Gold();
 			GameObject dialog = Claim(hub, MessageUtil.MessageType.PurchaseItems, DIALOG_TYPE.BUNDLE_PICKUP_DIALOG);
-			Assert.Equal(2, dialog.transform.Find("Bundle/Items").GetComponent<RadioButtonGroup>().radioButtons.Count);
+			Assert.Equal(3, dialog.transform.Find("Bundle/Items").GetComponent<RadioButtonGroup>().radioButtons.Count);
 			Assert.Equal(gold, Gold());
 
 			Click(dialog.transform.Find("Ok"));
@@ -356,9 +356,12 @@ namespace Game.Tests
 			Assert.Equal(2, Count(0));
 			// The gold flies in to its meter, one unit for each coin, well before their lifespan runs out.
 			Assert.Equal(50, flights.GetComponentsInChildren<CurrencyUnit>().Length);
-			Engine.RunFor(3f);
+			Engine.RunFor(6f);
 			Assert.Empty(flights.GetComponentsInChildren<CurrencyUnit>(true));
 			Assert.Empty(flights.GetComponentsInChildren<CurrencyCollectAnimation>(true));
+			// After the flights the skulls meter shows the wallet's skulls.
+			Assert.Equal(105, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.SKULLS));
+			Assert.Equal(105, hub.DialogManager.Quantities.skulls.Value);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.GENERIC_PICKUP_UI));
 		}
 	}

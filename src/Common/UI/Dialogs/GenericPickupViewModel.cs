@@ -100,7 +100,7 @@ namespace Common.UI.Dialogs
 
 		/// <summary>
 		/// The rewards go into the wallet and the backpack, once; each currency flies in from the
-		/// rewards to its meter, one after the other.
+		/// rewards to its meter, one after the other, and the meters then show the wallet.
 		/// </summary>
 		public void AddToInventory()
 		{
@@ -112,7 +112,12 @@ namespace Common.UI.Dialogs
 				{
 					GameObject source = NGUITools.AddChild(ObjectManagerHub.Instance.DialogManager.GetHudSecondary());
 					CurrencyCollectAnimation flyIn = CurrencyCollectAnimation.Create(source);
-					flyIn.onFinished = () => Destroy(source);
+					// Each arriving unit added one to its meter; once it is in, the meters read the wallet.
+					flyIn.onFinished = () =>
+					{
+						Destroy(source);
+						ObjectManagerHub.Instance.DialogManager.Quantities.RefreshValues();
+					};
 					flyIn.Play(rewardContainer.transform.position, currency.id, currency.amount, null);
 				}
 			}

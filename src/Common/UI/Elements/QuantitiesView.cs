@@ -69,6 +69,18 @@ namespace Common.UI.Elements
 			return null;
 		}
 
+		/// <summary>
+		/// Each meter with a quantity shows its amount again, as its quantity holds it now.
+		/// </summary>
+		public void RefreshValues()
+		{
+			foreach (QuantityMeter meter in Meters)
+			{
+				if (meter != null && meter.quantity != null)
+					meter.RefreshValues();
+			}
+		}
+
 		private QuantityMeter[] Meters
 		{
 			get { return new QuantityMeter[] { gold, imbuing, fates, souls, equip, skulls, xp }; }
