@@ -150,6 +150,13 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
 			hub.DialogManager.CloseDialog(DIALOG_TYPE.LOGIN);
 
+			// The credits show Credits.txt's lines, the header in the screen's colour, until closed.
+			Click(settings, "Credits");
+			GameObject credits = hub.DialogManager.GetDialog(DIALOG_TYPE.CREDITS);
+			Assert.Equal("[FFCC00]Made by[-]\nGames graphics and media maintainers\n", credits.GetComponent<CreditsController>().text.text);
+			Click(credits, "Close");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.CREDITS));
+
 			Click(settings, "RedeemCouponBox/RedeemCoupon");
 			RedeemCouponUI coupon = hub.DialogManager.GetDialog(DIALOG_TYPE.REDEEM_COUPON_DIALOG).GetComponent<RedeemCouponUI>();
 			Assert.False(coupon.redeemBtn.isEnabled);
