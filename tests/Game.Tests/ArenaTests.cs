@@ -148,6 +148,7 @@ namespace Game.Tests
 			// The run's score: its kills' points.
 			Assert.Equal(TextUtil.FormatInteger(2), stats.GetComponent<ArenaStatsView>().scoreLabel.text);
 			WorldMapTests.Click(next);
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_STATS_DIALOG));
 			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
 
 			// Back on the map, its entry dialog shows the player's standing as the server keeps it.
@@ -170,7 +171,10 @@ namespace Game.Tests
 			Assert.Equal(1, run.GetCurrentWave());
 			arena.SetTime(1);
 			Engine.RunFor(12f);
-			WorldMapTests.Click(hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG).GetComponent<ArenaStatsView>().continueButton);
+			// This run's results: its one kill's point.
+			ArenaStatsView second = hub.DialogManager.GetDialog(DIALOG_TYPE.ARENA_STATS_DIALOG).GetComponent<ArenaStatsView>();
+			Assert.Equal(TextUtil.FormatInteger(1), second.scoreLabel.text);
+			WorldMapTests.Click(second.continueButton);
 			Assert.Equal(new[] { 40, potions + 1, 40, potions + 1 }, Loot(hub));
 
 			// After a restart the game shows what the server keeps.

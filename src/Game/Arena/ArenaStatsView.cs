@@ -20,9 +20,10 @@ namespace Game.Arena
             EventDelegate.Add(continueButton.onClick, OnContinue);
         }
 
-        /// <summary>The continue button leaves the arena.</summary>
+        /// <summary>The continue button closes the dialog and leaves the arena.</summary>
         private void OnContinue()
         {
+            ObjectManagerHub.Instance.DialogManager.CloseDialog(DIALOG_TYPE.ARENA_STATS_DIALOG);
             ObjectManagerHub.Instance.currentActivity.mArena.OnClickedAfterArena();
         }
 
