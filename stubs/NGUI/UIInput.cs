@@ -76,7 +76,7 @@ public class UIInput : MonoBehaviour
 		}
 	}
 
-	/// <summary>The label's text at the start is what it shows while the value is empty.</summary>
+	/// <summary>The label's text at the start is what it shows while the value is empty and the input is not selected.</summary>
 	protected void Init()
 	{
 		if (mDoInit && label != null)
@@ -105,6 +105,7 @@ public class UIInput : MonoBehaviour
 		{
 			selection = null;
 		}
+		UpdateLabel();
 	}
 
 	protected virtual void OnDisable()
@@ -168,7 +169,7 @@ public class UIInput : MonoBehaviour
 		{
 			Init();
 		}
-		label.text = string.IsNullOrEmpty(mValue) ? mDefaultText : mValue;
+		label.text = string.IsNullOrEmpty(mValue) && !isSelected ? mDefaultText : mValue;
 	}
 
 	protected void ExecuteOnChange()

@@ -78,13 +78,19 @@ namespace Game.Tests
 			Engine.RunFor(0.5f);
 			Assert.Equal(hub.HeroManager.GetActiveHero().GetName().ToUpper(), dialog.heroNameLabel.text);
 
-			// An empty name is too short: the bubble says so, and nothing is sent.
+			// A name typed into the tapped field and cleared is empty, too short: the bubble says so
+			// at enter, and nothing is sent.
+			string nickname = VillageTests.Ask("player/get_nickname", "{}").Value<string>("nickname");
+			UICamera.selectedObject = dialog.userNameInput.gameObject;
+			dialog.userNameInput.value = "Ra";
 			dialog.userNameInput.value = string.Empty;
+			Assert.Equal(string.Empty, dialog.userNameInput.label.text);
 			Assert.False(dialog.confirmButton.isEnabled);
 			Assert.False(tutorial.IsKeyActive(ActionKey.UsernameConfirm));
 			dialog.userNameInput.Submit();
 			Engine.Run(2);
 			Assert.Equal(Common.Util.LocaUtil.GetText("texts.setUsernameTooShort"), dialog.speechBubble.label.text);
+			Assert.Equal(nickname, VillageTests.Ask("player/get_nickname", "{}").Value<string>("nickname"));
 
 			// Another player holds this name: the server refuses it.
 			PlayerPrefs.SetString("name:ragnar.player", "another player");
