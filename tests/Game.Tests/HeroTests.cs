@@ -412,6 +412,12 @@ namespace Game.Tests
 			Assert.Equal("special_mighty", panel.specialTraitIcon.spriteName);
 		}
 
+		/// <summary>TRAINING_DIALOG's two lines for no partner.</summary>
+		static UILabel[] NoPartnerLines(GameObject dialog)
+		{
+			return dialog.GetComponentsInChildren<UILabel>(true).Where(l => l.text == "No training partner yet." || l.text == "Come back later to find one.").ToArray();
+		}
+
 		[Fact]
 		public void AHeroTrainsWithAPartnerFromTheInnAndLearnsItsTrait()
 		{
@@ -444,7 +450,7 @@ namespace Game.Tests
 			Common.UI.NGUI.List.ListEntry[] rows = training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>();
 			Assert.Equal(7, rows.Length);
 			// The lines for no partner show only while none is listed.
-			UILabel[] noPartnerLines = dialog.GetComponentsInChildren<UILabel>(true).Where(l => l.text == "No training partner yet." || l.text == "Come back later to find one.").ToArray();
+			UILabel[] noPartnerLines = NoPartnerLines(dialog);
 			Assert.Equal(2, noPartnerLines.Length);
 			Assert.DoesNotContain(noPartnerLines, l => l.gameObject.activeInHierarchy);
 			Assert.Equal("Bea", rows[0].GetComponentInChildren<UILabel>().text);
@@ -455,6 +461,8 @@ namespace Game.Tests
 			training.confirmButton.gameObject.SendMessage("OnClick");
 			training.traitRefs[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
 			training.confirmButton.gameObject.SendMessage("OnClick");
+			// While the training request runs, the partners are still listed.
+			Assert.DoesNotContain(noPartnerLines, l => l.gameObject.activeInHierarchy);
 			Engine.Run(1);
 
 			Assert.Equal(2, hero.GetLevel());
@@ -469,6 +477,26 @@ namespace Game.Tests
 			hub.DialogManager.HandleBackButton();
 			Engine.RunFor(10f);
 			Assert.Equal(Vector3.zero, VillageTests.camera.transform.position);
+
+			// Trained again, to the levels table's last level, the hero is offered no partner.
+			inn.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			training = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG).GetComponent<Village.UI.TrainingUI.TrainingViewModel>();
+			training.partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>()[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			training.traitRefs[0].GetComponent<Common.UI.Elements.SelectedUIElement>().Trigger();
+			training.confirmButton.gameObject.SendMessage("OnClick");
+			Engine.Run(1);
+			Assert.Equal(3, hero.GetLevel());
+			hub.DialogManager.HandleBackButton();
+			Engine.RunFor(10f);
+			inn.SendMessage("OnClick");
+			Engine.RunFor(10f);
+			dialog = hub.DialogManager.GetDialog(DIALOG_TYPE.TRAINING_DIALOG);
+			Assert.Empty(dialog.GetComponent<Village.UI.TrainingUI.TrainingViewModel>().partnerList.grid.GetComponentsInChildren<Common.UI.NGUI.List.ListEntry>());
+			noPartnerLines = NoPartnerLines(dialog);
+			Assert.Equal(2, noPartnerLines.Length);
+			Assert.All(noPartnerLines, l => Assert.True(l.gameObject.activeInHierarchy));
 		}
 
 		[Fact]

@@ -86,7 +86,9 @@ namespace Village.UI.TrainingUI
             switch (_state)
             {
                 case State.NoPartners:
-                    allowed = noPartnerElements;
+                    // While a training request runs the partners are still listed: nothing shows.
+                    if (partnerList.GetEntryCount() == 0)
+                        allowed = noPartnerElements;
                     break;
                 case State.NoPartnerSelected:
                     allowed = noPartnerSelectedElements;
