@@ -149,6 +149,7 @@ namespace Game.Tests
 			Assert.Equal(TextUtil.FormatInteger(2), stats.GetComponent<ArenaStatsView>().scoreLabel.text);
 			WorldMapTests.Click(next);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_STATS_DIALOG));
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_HUD));
 			Assert.Equal(Helpers.StringTable.GetString2(9684), Application.loadedLevelName);
 
 			// Back on the map, its entry dialog shows the player's standing as the server keeps it.

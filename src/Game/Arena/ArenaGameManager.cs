@@ -77,8 +77,9 @@ namespace Game.Arena
 
         void OnDestroy()
         {
-            // The arena's HUD goes with its level: the next run opens it anew, its buttons on that run's input.
+            // The arena's HUD and the hero's go with its level: the next run opens them anew, their buttons on that run's input.
             this.HideDialog(DIALOG_TYPE.ARENA_GAME_UI);
+            this.HideDialog(DIALOG_TYPE.HERO_HUD);
         }
 
         void OnDialogEvent(DialogEvent e)
