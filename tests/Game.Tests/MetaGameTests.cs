@@ -154,7 +154,11 @@ namespace Game.Tests
 			Click(settings, "Credits");
 			GameObject credits = hub.DialogManager.GetDialog(DIALOG_TYPE.CREDITS);
 			Assert.Equal("[FFCC00]Made by[-]\nGames graphics and media maintainers\n", credits.GetComponent<CreditsController>().text.text);
-			Click(credits, "Close");
+			hub.DialogManager.HandleBackButton();
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.CREDITS));
+			Assert.True(settings.activeInHierarchy);
+			Click(settings, "Credits");
+			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.CREDITS), "Close");
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.CREDITS));
 
 			Click(settings, "RedeemCouponBox/RedeemCoupon");

@@ -238,10 +238,10 @@ namespace Game.Tests
 			Assert.Equal(1, (int)buildings.GetBuilding(BUILDING_IDs.ARMOR).GetCurrentLevel().level);
 		}
 	
-		/// <summary>The game started again with the gold on the server, and the workshop's crafting opened by its building's button.</summary>
+		/// <summary>The game started again with the gold and 40 xp on the server, and the workshop's crafting opened by its building's button.</summary>
 		static Village.UI.CraftingViewModel OpenWorkshop(int gold)
 		{
-			Ask("inventory/set", "{ '0': " + gold + " }");
+			Ask("inventory/set", "{ '0': " + gold + ", '4': 40 }");
 			EnterVillage(newPlayer: false);
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
@@ -326,13 +326,23 @@ namespace Game.Tests
 			Assert.Equal(270, ObjectManagerHub.Instance.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 			Assert.Equal("270", gold.label.text);
 
-			// A tap on the meter opens its quantity's info, which its close closes.
+			// A tap on the meter opens its quantity's info, which the back key closes.
+			UIManager ui = ObjectManagerHub.Instance.DialogManager;
 			Click(gold);
-			Game.UI.QuantityFacadeInfoUI info = ObjectManagerHub.Instance.DialogManager.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO).GetComponent<Game.UI.QuantityFacadeInfoUI>();
+			Game.UI.QuantityFacadeInfoUI info = ui.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO).GetComponent<Game.UI.QuantityFacadeInfoUI>();
 			Assert.Equal("Gold", info.titleLabel.text);
 			Assert.Equal(Common.Util.TextUtil.FormatInteger(270), info.numbersLabel.text);
+			ui.HandleBackButton();
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.QUANTITY_FACADE_INFO));
+
+			// The xp meter's info shows in its bar the player's 40 xp of the level's 100; its close closes it.
+			Click(ui.Quantities.xp);
+			Engine.RunFor(1f);
+			info = ui.GetDialog(DIALOG_TYPE.QUANTITY_FACADE_INFO).GetComponent<Game.UI.QuantityFacadeInfoUI>();
+			Assert.True(info.clippedMeter.fill.enabled);
+			Assert.Equal(0.4f, info.clippedMeter.fill.fillAmount);
 			Click(info.transform.Find("Close"));
-			Assert.False(ObjectManagerHub.Instance.DialogManager.IsDialogOpen(DIALOG_TYPE.QUANTITY_FACADE_INFO));
+			Assert.False(ui.IsDialogOpen(DIALOG_TYPE.QUANTITY_FACADE_INFO));
 		}
 	
 		[Fact]
