@@ -321,6 +321,9 @@ namespace Game.Tests
 			HeroTraitRef second = traits.traitRefs[1];
 			Assert.Equal(2, traits.traitRefs.FindAll(r => r.gameObject.activeSelf).Count);
 			Assert.True(Shows(first, "Locked"));
+			// A locked trait's entry shows the level that unlocks it.
+			Assert.True(first.levelNumber.gameObject.activeInHierarchy);
+			Assert.Equal(TextUtil.FormatInteger(2), first.levelNumber.text);
 
 			hero.getHeroData().GainXP(100);
 			hub.HeroManager.SelectHero(hero.GetID());
@@ -336,6 +339,9 @@ namespace Game.Tests
 			Engine.Run(1);
 
 			Assert.True(Shows(traits.traitRefs[0], "Active"));
+			// The trained trait's entry shows no level, the still locked one's its own.
+			Assert.False(traits.traitRefs[0].levelNumber.gameObject.activeInHierarchy);
+			Assert.True(second.level.gameObject.activeInHierarchy);
 			Assert.Equal(1, (int)hero.GetQuality());
 			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
 			Assert.Equal(50, Ask("inventory/get", null)["currencies"][0].Value<int>("amount"));
