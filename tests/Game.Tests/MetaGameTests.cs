@@ -150,7 +150,8 @@ namespace Game.Tests
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.LOGIN));
 			hub.DialogManager.CloseDialog(DIALOG_TYPE.LOGIN);
 
-			// The credits show Credits.txt's lines, the header in the screen's colour, until closed.
+			// The credits show Credits.txt's lines, the header in the screen's colour, until the back key
+			// (the side menu stays open) or their close closes them.
 			Click(settings, "Credits");
 			GameObject credits = hub.DialogManager.GetDialog(DIALOG_TYPE.CREDITS);
 			Assert.Equal("[FFCC00]Made by[-]\nGames graphics and media maintainers\n", credits.GetComponent<CreditsController>().text.text);
