@@ -156,8 +156,9 @@ namespace Game.Tests
 			GameObject credits = hub.DialogManager.GetDialog(DIALOG_TYPE.CREDITS);
 			Assert.Equal("[FFCC00]Made by[-]\nGames graphics and media maintainers\n", credits.GetComponent<CreditsController>().text.text);
 			hub.DialogManager.HandleBackButton();
+			Engine.RunFor(0.1f);
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.CREDITS));
-			Assert.True(settings.activeInHierarchy);
+			Assert.True(Common.UI.Dialogs.SideMenuController.IsOpen());
 			Click(settings, "Credits");
 			Click(hub.DialogManager.GetDialog(DIALOG_TYPE.CREDITS), "Close");
 			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.CREDITS));
