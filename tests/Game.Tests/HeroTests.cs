@@ -321,8 +321,9 @@ namespace Game.Tests
 			HeroTraitRef second = traits.traitRefs[1];
 			Assert.Equal(2, traits.traitRefs.FindAll(r => r.gameObject.activeSelf).Count);
 			Assert.True(Shows(first, "Locked"));
-			// A locked trait's entry shows the level that unlocks it.
+			// A locked trait's entry shows the level that unlocks it, and no unlock button.
 			Assert.True(first.levelNumber.gameObject.activeInHierarchy);
+			Assert.False(first.trainingButton.gameObject.activeInHierarchy);
 			Assert.Equal(TextUtil.FormatInteger(2), first.levelNumber.text);
 
 			hero.getHeroData().GainXP(100);
@@ -332,15 +333,16 @@ namespace Game.Tests
 			Ask("inventory/set", "{ '0': 150 }");
 			hub.InventoryManager.GetCurrencies().ModifyCurrency((int)CURRENCY_IDs.GOLD, 150);
 
-			second.trainingButton.gameObject.SendMessage("OnClick");
-			Engine.Run(1);
-			Assert.True(Shows(second, "Locked"));
+			// Only the ready trait's entry offers its unlock.
+			Assert.True(first.trainingButton.gameObject.activeInHierarchy);
+			Assert.False(second.trainingButton.gameObject.activeInHierarchy);
 			first.trainingButton.gameObject.SendMessage("OnClick");
 			Engine.Run(1);
 
 			Assert.True(Shows(traits.traitRefs[0], "Active"));
 			// The trained trait's entry shows no level, the still locked one's its own.
 			Assert.False(traits.traitRefs[0].levelNumber.gameObject.activeInHierarchy);
+			Assert.False(traits.traitRefs[0].trainingButton.gameObject.activeInHierarchy);
 			Assert.True(second.level.gameObject.activeInHierarchy);
 			Assert.Equal(1, (int)hero.GetQuality());
 			Assert.Equal(50, hub.InventoryManager.GetCurrencies().GetAmount(CURRENCY_IDs.GOLD));
