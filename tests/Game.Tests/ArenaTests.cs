@@ -6,6 +6,7 @@ using Game.Arena;
 using Game.Core;
 using Game.Skill;
 using Game.UI;
+using Game.UI.HUDElements;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using WorldMap;
@@ -197,6 +198,24 @@ namespace Game.Tests
 			Assert.Equal(0, run.GetCurrentWave());
 			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_STATS_DIALOG));
 			Assert.False(arena.gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void AHeroKnockedOutInTheArenaIsToldSoAndTheRunEndsWithItsResults()
+		{
+			ObjectManagerHub hub = WorldMapScene.Login();
+			EnterArena(hub);
+			ArenaGameManager arena = CreateArena();
+			Engine.RunFor(9f);
+			NPCCombatController orc = Object.FindObjectOfType<NPCCombatController>();
+
+			PlayerExtension.GetPlayerCombatController(arena).TakeDamage(new Damage(100000f, 0f), orc.gameObject, true, false);
+			Engine.Run(2);
+
+			Assert.Contains(Object.FindObjectsOfType<TextOverlayBase>(), o => o.text == "Knocked out!");
+			Assert.False(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.HERO_HUD));
+			Engine.RunFor(12f);
+			Assert.True(hub.DialogManager.IsDialogOpen(DIALOG_TYPE.ARENA_STATS_DIALOG));
 		}
 	}
 }
