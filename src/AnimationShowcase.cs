@@ -10,6 +10,15 @@ public class AnimationShowcase : MonoBehaviour
 
 	int curAnimation = 0;
 
+	void Start ()
+	{
+		animations = new System.Collections.ArrayList();
+		foreach (AnimationState state in animation)
+		{
+			animations.Add(state.name);
+		}
+	}
+
 	// Update is called once per frame
 	void Update ()
 	{

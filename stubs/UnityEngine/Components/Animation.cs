@@ -1,4 +1,5 @@
 // Stand-in for Unity's animation (Unity engine): Animator keeps its parameters, clips and controllers keep what is set on them; nothing is animated. A legacy Animation's clip counts as playing for the clip's length in game time.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -347,6 +348,15 @@ namespace UnityEngine
 			foreach (AnimationState s in states)
 			{
 				s.time = 0f;
+			}
+		}
+
+		/// <summary>A foreach over the component gives the state of each of its clips.</summary>
+		public IEnumerator GetEnumerator()
+		{
+			foreach (AnimationClip c in m_Animations.Where(a => a != null))
+			{
+				yield return Find(c.name);
 			}
 		}
 	}
