@@ -502,6 +502,16 @@ namespace Common.Banner
 		/// </summary>
 		private void RequestBanner(TJPlacement placement)
 		{
+			// While another banner is on screen, its marker stays and the queue waits for its dismissal.
+			if (_showingPlacement != null) {
+				BannerPlacement placementValue = ParseBannerPlacement(placement.GetName());
+				RunOnBannerDidClosed(placementValue);
+				BannerSequence sequence = GetSequenceWithCurrentPlacement(placementValue);
+				if (sequence != null) {
+					TryToShowNextBannerInSequence(sequence);
+				}
+				return;
+			}
 			_showingPlacement = placement;
 			OnPlacementContentDismissed();
 		}
