@@ -137,7 +137,7 @@ namespace Common.Item
 		}
 
 		public float GetDurabilityRatio(){
-			return IsEmpty() ? 0 : item.GetDurabilityRatio();
+			return IsEmpty() ? 0 : GetItem().GetDurabilityRatio();
 		}
 
 		public JObject ToJson(){
