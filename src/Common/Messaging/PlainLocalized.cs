@@ -24,7 +24,9 @@ namespace Common.Messaging {
 			JToken obj = message.First;
 			JObject jObj = message.ToObject<JObject>();
 			// Keys must match Application.systemLanguage names, e.g. "English".
-			jObj.TryGetValue(Application.systemLanguage.ToString(),out obj);
+			JToken localized;
+			if (jObj.TryGetValue(Application.systemLanguage.ToString(),out localized) && localized != null)
+				obj = localized;
 			return obj.ToString();
 		}
 	}
