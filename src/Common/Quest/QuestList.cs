@@ -406,8 +406,8 @@ namespace Common.Quest
         }
 
         /// <summary>
-        /// Deletes only the messages whose quest is in the current list; the others stay for a
-        /// later pass.
+        /// Deletes only the messages whose quest is in the current list and of the given type;
+        /// the others stay for a later pass.
         /// </summary>
         public void ClearNewQuests( QuestType p_questType )
         {
@@ -417,7 +417,7 @@ namespace Common.Quest
 
                 QuestInstance q;
 
-                if ( currentQuestsDictIdIndex.TryGetValue( questId, out q ) )
+                if ( currentQuestsDictIdIndex.TryGetValue( questId, out q ) && q.questType == p_questType )
                 {
                     q.IsNew = false;
                     m.Delete();
