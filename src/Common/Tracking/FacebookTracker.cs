@@ -68,14 +68,14 @@ namespace Common.Tracking
         {
             Dictionary<string, string> parameters = new Dictionary<string, string>();
             parameters[Helpers.StringTable.GetString2(30506)] = UserId;
-            parameters[Helpers.StringTable.GetString2(30586)] = venderProductID;
+            parameters[Helpers.StringTable.GetString2(30586)] = storeProductName;
             parameters[Helpers.StringTable.GetString2(30603)] = storeProductName;
             AddExtraEventParams(ref parameters);
 
             // Sends the amount and currency with the user, product id and product name as
             // parameters.
-            _account.SubmitTimedEvent(itemAmount, currencyCode, parameters);
-            Logger.Log(string.Format(Helpers.StringTable.GetString2(30626), storeProductName, currencyCode, itemAmount), LoggerCategory.TRACKING);
+            _account.SubmitTimedEvent(itemAmount, venderProductID, parameters);
+            Logger.Log(string.Format(Helpers.StringTable.GetString2(30626), storeProductName, venderProductID, itemAmount), LoggerCategory.TRACKING);
         }
 
         public void TrackTutorialStep(int levelAchieved)
