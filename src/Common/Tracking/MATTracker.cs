@@ -31,7 +31,7 @@ namespace Common.Tracking
 
         public void SetTrackingEnabled(bool flag)
         {
-            if (!flag)
+            if (flag)
             {
                 MATBinding.MeasureSession();
 
