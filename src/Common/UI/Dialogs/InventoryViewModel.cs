@@ -189,9 +189,8 @@ namespace Common.UI.Dialogs
             // still count.
             IsDirty = true;
 
-            // && binds before ||. The method returns when no slots were built, or when the view is
-            // inactive and the slot has no object.
-            if (slotObjects.Count == 0 || !gameObject.activeInHierarchy && !slotObjects.ContainsKey(slotIndex))
+            // The method returns when no slots were built, or when the slot has no object.
+            if (slotObjects.Count == 0 || !slotObjects.ContainsKey(slotIndex))
             {
                 return;
             }
@@ -299,8 +298,14 @@ namespace Common.UI.Dialogs
         {
             base.Refresh();
 
-            UpdateDeleteButtonState();
-            UpdateUnlockChestButtonState();
+            if( sellDelete != null )
+            {
+                UpdateDeleteButtonState();
+            }
+            if( unlockChestButton != null )
+            {
+                UpdateUnlockChestButtonState();
+            }
         }
     }
 }
