@@ -115,9 +115,9 @@ namespace Common.UI.Dialogs
         {
             // Only one list is deactivated here, so full and loadingTextOnly keep whatever state
             // the previous mode left.
-            List<GameObject> list = this.invisible;
+            List<GameObject> list = this.loadingBarOnly;
             List<GameObject>[] array = new List<GameObject>[1];
-            array[0] = this.loadingBarOnly;
+            array[0] = this.invisible;
             this.SetActivationStates(list, array);
         }
 
