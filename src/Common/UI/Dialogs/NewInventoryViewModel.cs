@@ -86,14 +86,19 @@ namespace Common.UI.Dialogs
                 slotObjects.Clear();
 
                 Inventory oldData = inventoryData.GetData();
-                // The listener must leave the old inventory before SetData replaces it. Afterwards
+                // The listeners must leave the old inventory before SetData replaces it. Afterwards
                 // no reference to the old inventory remains.
                 oldData.Dispatcher.RemoveListener<ItemEvent>(OnInventoryUpdated);
+                oldData.Dispatcher.RemoveListener<SlotEvent>(OnAddedSlots);
 
                 // Setting new inventory
                 inventoryData.SetData(i);
                 Inventory newData = inventoryData.GetData();
                 newData.Dispatcher.AddListener<ItemEvent>(OnInventoryUpdated);
+                if (inventoryUnlockPrefab != null && newData.NextSlotToUnlock() != null)
+                {
+                    newData.Dispatcher.AddListener<SlotEvent>(OnAddedSlots);
+                }
 
                 ItemInit();
             }
