@@ -224,6 +224,7 @@ namespace Common.UI.Dialogs
 			sound.OnToggle -= OnToggleSound;
 			joystick.OnToggle -= OnToggleJoystick;
 			Common.EventManagement.Events.Instance.RemoveListener<Toy.ToyEvent>(UpdateToyState);
+			ObjectManagerHub.Instance.ClientVariables.Dispatcher.RemoveListener<ClientData.VariablesFetchedEvent>(UpdateClientVariables);
 		}
 
         private void OnEnable()
