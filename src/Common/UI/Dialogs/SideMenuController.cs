@@ -299,7 +299,7 @@ namespace Common.UI.Dialogs
 		{
 			if (instance != null && IsOpen())
 			{
-				instance.ToggleTabFocus(instance.openOnPauseTab);
+				instance.CloseIfOpen();
 			}
 		}
 
