@@ -36,7 +36,7 @@ namespace Common.UI.Dialogs
 		{
 			if (tabs != null)
 			{
-				tabs = null;
+				tabs.Remove(this);
 			}
 
 			EventDelegate.Remove(selectButtonActive.onClick, SetFocus);
