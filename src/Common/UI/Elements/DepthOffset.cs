@@ -31,6 +31,7 @@ namespace Common.UI.Elements
 						UISprite[] dd = slave.GetComponentsInChildren<UISprite>(true);
 						foreach(UISprite d in dd)
 						{
+							if (d == slave) continue;
 							// Child sprites keep their spacing from the slave's original depth.
 							// For example, slave 5, child 7, master 20 and offset 1 give slave 21
 							// and child 23.
