@@ -30,6 +30,15 @@ public class PageIndicator : MonoBehaviour
 
     void UpdatePages()
     {
+        foreach (Page entry in entries)
+        {
+            if (entry != null)
+            {
+                NGUITools.Destroy(entry.gameObject);
+            }
+        }
+        entries.Clear();
+
         for (int i = 0; i < pages; i++)
         {
             GameObject go = NGUITools.AddChild(grid.gameObject, pagePrefab);
