@@ -50,7 +50,7 @@ public class PageNavBehaviour : MonoBehaviourWithDispatcher
     protected virtual void UpdateLayout()
     {
         if (label != null)
-			label.text = string.Format("PageIndicatorLabel", (currentPageIndex+1), totalPages);
+			label.text = string.Format("{0}/{1}", (currentPageIndex+1), totalPages);
         // Both arrows hide with one page. Without wrapAround the left arrow hides on the first
         // page and the right arrow on the last.
         arrowLeft.SetActive(totalPages > 1 && (wrapAround || currentPageIndex != 0));
