@@ -110,7 +110,7 @@ namespace Common.Util {
 		/// </summary>
 		public static int ApplyTierGrowth(int tier_current, int tier_in, int value_in) {
 			int diff = 0;
-			int value_out = 0;
+			int value_out = value_in;
 			if (tier_in > tier_current) {
 				value_out = value_in;
 				for (; diff < (tier_in - tier_current); diff++) {
