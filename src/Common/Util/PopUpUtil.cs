@@ -91,7 +91,7 @@ namespace Common.Util {
 
 			// The player cannot close this by tapping the background, so Retry is the only way
 			// out.
-			return PopUpUtil.ShowPopUp(header, string.Format("[b][{0}][/b]\n\n{1}", header, LocaUtil.TextSuffix), onRetry, "guide_left_hand", DIALOG_TYPE.RETRY_CONNECTION, PopUpUtil.ButtonType.Retry, false, true, null, TopPanelDepth);
+			return PopUpUtil.ShowPopUp(header, header + LocaUtil.TextSuffix, onRetry, "guide_left_hand", DIALOG_TYPE.RETRY_CONNECTION, PopUpUtil.ButtonType.Retry, false, true, null, TopPanelDepth);
 
 		}
 
