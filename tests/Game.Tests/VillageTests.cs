@@ -265,7 +265,7 @@ namespace Game.Tests
 			}
 			Click(rows.GetChild(0));
 			Assert.Equal(Village.UI.CraftingState.GearSelection, crafting.stateMachine.GetCurrentState());
-			Assert.Equal("%2", crafting.recipeLevelScrollView.transform.GetChild(1).GetComponent<Village.UI.RecipeLevelRef>().tierLabel.text);
+			Assert.Equal("2", crafting.recipeLevelScrollView.transform.GetChild(1).GetComponent<Village.UI.RecipeLevelRef>().tierLabel.text);
 			Assert.Equal(Common.Util.TextUtil.FormatInteger(100), crafting.priceLabel.text);
 			Assert.Equal(Common.Util.TextUtil.FormatCapped(5, 2), crafting.ingredients[0].amountLabel.text);
 

@@ -25,7 +25,7 @@ namespace Common.Util
         /// </summary>
         public static string FormatInteger(int value)
         {
-            return value == 0 ? "" : string.Format("%{0}", value).Replace("_", " ");
+            return value == 0 ? "" : string.Format("{0}", value).Replace("_", " ");
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Common.Util
             var sb = new StringBuilder();
             while (number > 0)
             {
-                for (int i = NUMERAL_VALUES.Length - 1; i >= 0; i--)
+                for (int i = 0; i < NUMERAL_VALUES.Length; i++)
                 {
                     if (number / NUMERAL_VALUES[i] >= 1)
                     {
