@@ -202,11 +202,11 @@ namespace Curves
             showCVs = visible;
             if (showCVs)
             {
-                cvsParent.hideFlags = HideFlags.None;
+                cvsParent.gameObject.hideFlags = HideFlags.None;
             }
             else
             {
-                cvsParent.hideFlags = HideFlags.HideInHierarchy;
+                cvsParent.gameObject.hideFlags = HideFlags.HideInHierarchy;
             }
         }
 
