@@ -202,7 +202,7 @@ public class DraggableItem : UIDragDropItem
             if (_gameInventoryItem != null)
             {
                 // A drop onto an item of the same inventory matches no mode here.
-                if (_gameInventoryItem.GetInventory() != _inventory)
+                if (_inventory != null && _gameInventoryItem.GetInventory() != _inventory)
                 {
                     return DropMode.MoveFromOneInventoryToAnother;
                 }
