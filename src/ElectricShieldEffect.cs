@@ -11,7 +11,7 @@ public class ElectricShieldEffect : MonoBehaviour
 			effectActive.SetActive (false);
 			effectBuildUp.SetActive (true);
 		} else {
-			effectActive.SetActive (true);
+			effectActive.SetActive (s == State.On);
 			effectBuildUp.SetActive (false);
 		}
 	}
