@@ -479,6 +479,8 @@ namespace Game.AI
 				randPosition = RandomNavSphere(owner.wanderDistance);
 				if (randPosition != Vector3.zero)
 					owner.Move(randPosition);
+				else
+					randPosition = owner.transform.position;
 			}
 			public override void OnEnter()
 			{
