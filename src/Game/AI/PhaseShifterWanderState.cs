@@ -34,7 +34,7 @@ namespace Game.AI
 		{
 			base.OnUpdate();
 
-			if (wanderTarget != Vector3.zero)
+			if (wanderTarget == Vector3.zero)
 			{
 				PickNewWanderTarget();
 			}
