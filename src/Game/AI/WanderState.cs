@@ -8,7 +8,7 @@ namespace Game.AI
     /// Designer-configurable wander state with persistent target:
     /// - Caches a reachable NavMesh destination and only refreshes when:
     ///     1) the state is entered, or
-    ///     2) character reaches current destination (arrived)
+    ///     2) character reaches current destination (arrived), or no destination was found
     /// </summary>
     public class WanderState : FSMState<BaseAI, AISTATES>
     {
@@ -87,8 +87,8 @@ namespace Game.AI
             // get current position
             Vector3 currentPos = cachedTransform.position;
 
-            // if this is reached
-            if ((currentPos - wanderTarget).sqrMagnitude <= 0.25f)
+            // if this is reached, or no valid point was found last time
+            if (wanderTarget == Vector3.zero || (currentPos - wanderTarget).sqrMagnitude <= 0.25f)
             {
                 // Squared distance 0.25 means arriving within 0.5 units, checked without a square
                 // root each update.
