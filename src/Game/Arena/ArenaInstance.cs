@@ -264,7 +264,7 @@ namespace Game.Arena
 
         public override int GetActivityId()
         {
-            return highscore_;
+            return arena_.id;
         }
 
         public int GetHighestWave()
