@@ -133,6 +133,9 @@ namespace Game.Audio
                                                                         monitorPos, 
                                                                         SoundChannelType.DungeonMisc, 
                                                                         0.1f ); 
+                    if (loop && source != null) {
+                        source.loop = true;
+                    }
                 } else {
                     source = Common.ObjectManager.ObjectManagerHub.Instance.SFXM.PlayRandomLibrarySound( type, 
                                                                         monitorPos, 
