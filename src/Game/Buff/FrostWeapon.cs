@@ -27,6 +27,7 @@ namespace Game.Buff
 			{
 				ActivateEffect(true);
 				var character = target.GetComponent<CharController>();
+				if (character == null) return damage;
 				var buffController = character.GetBuffController();
 				var buffName = "MoveSpeedDecreasePotionBuff";
 				var buffParams = new Single[]{slowIntensity};
