@@ -122,11 +122,11 @@ namespace Game.Core {
         }
 
         /// <summary>
-        /// attackIndex must stay inside attackList. An empty list makes this throw, and Update
-        /// reads it every frame. Setting Attacks does not reset the index.
+        /// attackIndex should stay inside attackList. An index outside the list gives null, and
+        /// Update reads it every frame. Setting Attacks does not reset the index.
         /// </summary>
         public virtual BaseAttack CurrentAttack {
-            get { return this.attackList[this.attackIndex]; }
+            get { return (this.attackList != null && this.attackIndex >= 0 && this.attackIndex < this.attackList.Length) ? this.attackList[this.attackIndex] : null; }
         }
 
         public virtual void StartAttack(BaseAttack attack) {
