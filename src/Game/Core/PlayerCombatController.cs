@@ -82,7 +82,7 @@ namespace Game.Core
                         // index back so the tail repeats. With 3 main and 3 off-hand attacks,
                         // index 6 becomes 4, so the last main/off pair repeats. With 3 and 2,
                         // index 5 becomes 4, which repeats main-hand attack 2.
-                        m_CurrentAttackPatternIndex -= 2 - Mathf.Abs(m_MainHandAttacks.Length - m_OffHandAttacks.Length);
+                        m_CurrentAttackPatternIndex -= 2 - Mathf.Min(1, Mathf.Abs(m_MainHandAttacks.Length - m_OffHandAttacks.Length));
                     }
                 }
                 else
