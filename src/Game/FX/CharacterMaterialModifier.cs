@@ -123,7 +123,7 @@ namespace Game.FX
             // プレイヤーが持ってる全てのRendererの持ってる全てのマテリアルを上書き
             foreach (Renderer r in backOriginalMaterials.Keys)
             {
-                Material[] mats = r.materials;
+                Material[] mats = r.sharedMaterials;
                 for (int i = 0; i < mats.Length; ++i)
                 {
                     Material m = GetPooledMaterial();
@@ -138,6 +138,10 @@ namespace Game.FX
                         // Hackオブジェクトは置いてくるのでエフェクトかかったマテリアル全部取るとは限らない
                         // 上書きした場合のみ取ってくる
                         mats[i] = m;
+                    }
+                    else
+                    {
+                        ReturnToPool(m);
                     }
                 }
                 r.sharedMaterials = mats;
