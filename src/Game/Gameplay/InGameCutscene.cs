@@ -71,6 +71,7 @@ namespace Game.Gameplay
 		private GameObject navArrow;
 		private GameObject uiObject;
 		private bool playerReached;
+		private bool stopping;
 
 		private bool HasBlockerDialogs()
 		{
@@ -111,8 +112,11 @@ namespace Game.Gameplay
 			}
 			Invoker.CancelInvoke(FadeFromPlayer);
 			Invoker.CancelInvoke(FadeToPlayer);
+			ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogDestroyed);
 			// StopAnimation's checks let this run even when the cutscene never started.
-			StopAnimation();
+			if (!stopping) {
+				StopAnimation();
+			}
 
 		}
 
@@ -282,7 +286,9 @@ namespace Game.Gameplay
 			}
 			// Deactivating triggers OnDisable, which clears the tween callbacks and cancels
 			// pending fades.
+			stopping = true;
 			gameObject.SetActive(false);
+			stopping = false;
 		}
 
 		private void Update()
