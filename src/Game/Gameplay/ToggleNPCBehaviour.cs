@@ -92,7 +92,10 @@ namespace Game.Gameplay
             // does nothing.
             foreach (GameObject go in this.cachedNPCs)
             {
-                go.SetActive(active);
+                if (go != null)
+                {
+                    go.SetActive(active);
+                }
             }
         }
     }
