@@ -147,10 +147,10 @@ namespace Game.Level {
             {
                 GameObject instance = (GameObject)Instantiate(attObject);
                 Transform t = instance.transform;
-                t.position = Vector3.zero;
-                t.rotation = Quaternion.identity;
-                t.localScale = Vector3.one;
                 t.parent = gameCamera.transform;
+                t.localPosition = Vector3.zero;
+                t.localRotation = Quaternion.identity;
+                t.localScale = Vector3.one;
             }
         }
 
