@@ -126,6 +126,15 @@ namespace Game.NPC {
                     // Both barrier sets close once the encounter starts.
                     SetBarriersOpened(entranceBarriers, false, false);
                     SetBarriersOpened(exitBarriers, false, false);
+                    // With no required waves at this difficulty, the encounter is over at once.
+                    if(requiredFinishCount == 0) {
+                        finished = true;
+                        SetBarriersOpened(entranceBarriers, true, false);
+                        SetBarriersOpened(exitBarriers, true, false);
+                        if(onEncounterFinished != null) {
+                            onEncounterFinished(this);
+                        }
+                    }
                 }
             }
         }
