@@ -31,7 +31,11 @@ namespace Game.NPC
 				NPCInfo npcInfo = (NPCInfo)Common.ObjectManager.ObjectManagerHub.Instance.Static.NPCFactory.GetBlueprint(line.enemy);
 				// Range's int max is exclusive, so the +1 makes maxNumber reachable: 2 and 4 give
 				// 2, 3 or 4.
-				AddMonster(npcInfo.id, UnityEngine.Random.Range(line.minNumber, line.maxNumber + 1), npcInfo.difficultyRating);
+				int amount = UnityEngine.Random.Range(line.minNumber, line.maxNumber + 1);
+				if (amount > 0)
+				{
+					AddMonster(npcInfo.id, amount, npcInfo.difficultyRating);
+				}
 			}
 		}
 
