@@ -63,7 +63,7 @@ namespace Game.NPC
         }
 
         public void ApplyTo(GameObject gameObject) {
-            skillEffect.Disable(skillLevel, gameObject);
+            skillEffect.Apply(skillLevel, gameObject);
         }
     }
 
