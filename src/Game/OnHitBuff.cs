@@ -48,6 +48,7 @@ namespace Game
                     {
                         // Recreated under the attacker when the effect object is gone.
                         thisObject = InstantiatePrefab(effectPrefab, o.transform);
+                        allChildren = thisObject.GetComponentsInChildren<ParticleSystem>(true);
                     }
                     // A flat part plus a share of the hit, e.g. 10 + 50 * 0.2 = 20.
                     OnHitEffect(hitEffect + d.value * hitScaleValue, cCtrl);
