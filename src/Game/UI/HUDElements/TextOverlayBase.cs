@@ -131,7 +131,7 @@ namespace Game.UI.HUDElements
         }
 
         public static TextOverlayBase CreateOverlayWithTopOffset(TextOverlayType type, string text, int topOffset) {
-            var textOverlay = CreateOverlay(TextOverlayType.LevelIntro, text);
+            var textOverlay = CreateOverlay(type, text);
             if (topOffset != 0 && textOverlay != null) {
                 Transform parentXform = Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.GetHudSlotOne().transform;
                 var widget = textOverlay.GetComponent<UIWidget>();
