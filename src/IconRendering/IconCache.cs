@@ -46,6 +46,13 @@ namespace IconRendering
 		/// </summary>
 		public void RebuildCache()
 		{
+			foreach (List<IRenderableIcon> group in mIconGroups)
+			{
+				group.Clear();
+			}
+
+			RefreshLoot();
+
 			CacheHeroIcons();
 
 			CacheInventoryIcons();
