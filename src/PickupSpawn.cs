@@ -30,6 +30,7 @@ public class PickupSpawn : MonoBehaviour
 		//create new and off this spawn point
 		Object.Instantiate(prefab, spawnpoint.position, spawnpoint.rotation);
 
+		spawnpoint.parent = null;
 		Object.Destroy (spawnpoint.gameObject);
 	}
 }
