@@ -290,6 +290,11 @@ namespace Server
 						return;
 				}
 			}
+            if (iResponse == null)
+            {
+                ErrorHandling.ShowErrorPopup(request, Constant.RESULT_ERROR_EMPTY + request.RequestType, PopUpUtil.PopupErrorType.Default);
+                return;
+            }
             JObject data = iResponse.Value<JObject>(RequestData.KEY_REQUEST_HEAD);
             string requestUrl = data.Value<string>(RequestData.KEY_URL);
             data[RequestData.KEY_URL] = requestUrl != null ? requestUrl.Substring(0, Mathf.Min(requestUrl.Length, 500)) + Constant.TRUNCATED_SUFFIX : string.Empty;
