@@ -95,6 +95,8 @@ public class TileChances : MonoBehaviour {
 		
 		public TileChance[] chances = new TileChance[0];
 		
+		private static readonly System.Random sharedRandom = new System.Random();
+		
 
 		/// <summary>
 		/// Walks cumulative fractions. With 0.5, 0.3 and 0.2, a roll of 0.6 lands on the second
@@ -102,7 +104,7 @@ public class TileChances : MonoBehaviour {
 		/// is returned.
 		/// </summary>
 		public string  PickRandomKey(string dflt) {
-			System.Random rand = new System.Random();
+			System.Random rand = sharedRandom;
 			
 			double chance = rand.NextDouble();
 			
