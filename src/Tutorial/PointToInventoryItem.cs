@@ -160,6 +160,9 @@ namespace Tutorial {
 
     private void OnDestroy() {
       exitHintPointer.SetActive(false);
+      if (_playerInventory != null) {
+        RemoveListeners();
+      }
     }
 
     private void OnDialogEvent(DialogEvent e) {
