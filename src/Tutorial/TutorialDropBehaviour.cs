@@ -181,7 +181,7 @@ namespace Tutorial
                     EquipableItem eqItem = (EquipableItem)m_refItem;
                     refItem = eqItem.craftedItemData;
                     m_refCraftedGuid = refItem.GUID;
-                    receiver.Remove(refItem.GUID);
+                    receiver.AddUniqueId(refItem.GUID);
                 }
                 else
                 {
@@ -203,10 +203,10 @@ namespace Tutorial
                 int[] tier = new int[Cubelets.maxTierId];
                 tier[cubeletTierId] = cubeletAmount;
 
-                // Dictionary.Add throws if an id is already a key, whether from a repeated id or
-                // from an earlier Spawn.
+                // An id that is already a key, whether from a repeated id or from an earlier
+                // Spawn, gets its entry replaced.
                 foreach (var id in cubeletIds)
-                    cubeletsDrop.Add((int)id, tier);
+                    cubeletsDrop[(int)id] = tier;
             }
 
             // Also covers entries put into cubeletsDrop directly. Tiers with a zero amount are
@@ -283,9 +283,9 @@ namespace Tutorial
         IEnumerator DelayAutoPickup(List<Pickup> collection)
         {
             yield return new WaitForSeconds(autoPickupSecs);
-            // Auto pickup only runs while the taken item is still held, so calling ReAddSavedItem
-            // during the delay cancels it.
-            if (m_refItem != null)
+            // When an item was taken, auto pickup only runs while it is still held, so calling
+            // ReAddSavedItem during the delay cancels it.
+            if (dropItemId == -1 || m_refItem != null)
             {
                 while (collection.Count > 0)
                 {

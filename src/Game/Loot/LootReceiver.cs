@@ -35,12 +35,6 @@ namespace Game.Loot
 			return items.Count + currencies.Count + cubelets.Count + uniqueIds.Count + costumes.Count;
 		}
 
-		/// <summary>A unique item (by its GUID) that must not drop again.</summary>
-		public void Remove(string guid)
-		{
-			RemoveUniqueId(guid);
-		}
-
 		/// <summary>
 		/// Drops the loot at the target as pickups (currencies, items, cubelets, unique items),
 		/// each flying out to a spot beside it; each pickup goes into spawned when one is given.
