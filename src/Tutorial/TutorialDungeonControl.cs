@@ -465,7 +465,7 @@ namespace Tutorial
 				}
 				else if (monsterCamera.activeSelf && currentTweenCamera != monsterCamera)
 				{
-					currentTweenCamera = tweenCamera;
+					currentTweenCamera = monsterCamera;
 					SetBillboardCamera(currentTweenCamera);
 				}
 			}
