@@ -68,7 +68,7 @@ namespace Tutorial {
 		}
 
 		private void ToggleOverviewPointer(bool value) {
-			hintPointer.SetActive( true );
+			hintPointer.SetActive( value );
 		}
 
 		private void DelayedPointer() {
