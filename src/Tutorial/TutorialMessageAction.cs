@@ -21,8 +21,15 @@ namespace Tutorial
 		protected override void SetActive(bool active)
 		{
 			// Once the message tutorial is done, SetActive returns before base.SetActive, so
-			// activation and deactivation are both skipped.
-			if(ObjectManagerHub.Instance.TutorialManager.GetFlag(Flag.TutorialMessageProcessed)) return;
+			// activation is skipped and deactivation only drops the message listener.
+			if(ObjectManagerHub.Instance.TutorialManager.GetFlag(Flag.TutorialMessageProcessed))
+			{
+				if(!active)
+				{
+					RemoveListeners();
+				}
+				return;
+			}
 			
 			if(active)
 			{
