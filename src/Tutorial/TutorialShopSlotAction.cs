@@ -53,8 +53,12 @@ namespace Tutorial
             {
                 // Deactivation undoes what OnTabSet set up: the click handler, the slot buttons,
                 // the tab colliders and the scroll lock.
-                bool result = EventDelegate.Remove(buyPotionButton.onClick, OnPotionBuyClicked);
+                if (buyPotionButton != null)
+                {
+                    bool result = EventDelegate.Remove(buyPotionButton.onClick, OnPotionBuyClicked);
+                }
 
+                if (slotRefs != null)
                 foreach (SlotRef slotRef in slotRefs)
                 {
                     UIAdvancedButton button = slotRef.GetComponentInChildren<UIAdvancedButton>();
@@ -64,6 +68,7 @@ namespace Tutorial
                 // Clearing slotRefs and colliders lets the next activation collect them again.
                 slotRefs = null;
 
+                if (colliders != null)
                 foreach (Collider collider in colliders)
                 {
                     collider.enabled = true;
