@@ -28,22 +28,22 @@ namespace Tutorial
         protected override void SetActive(bool active)
         {
             // If a checked skill is already unlocked, the call returns before listeners or
-            // base.SetActive, on activation and deactivation alike.
-            if(checkForActive)
+            // base.SetActive, on activation only.
+            if(active && checkForActive)
             {
                 bool condition = TutorialUtil.IsPrimarySkillUnlocked();
                 if(condition)
                 { return; }
             }
 
-            if(checkForPassive)
+            if(active && checkForPassive)
             {
                 bool condition = TutorialUtil.IsSecondarySkillUnlocked();
                 if(condition)
                 { return; }
             }
 
-            if(checkForUltimate)
+            if(active && checkForUltimate)
             {
                 bool conditon = TutorialUtil.IsTertiarySkillUnlocked();
                 if(conditon)
