@@ -681,16 +681,18 @@ namespace UIManagement
 						topFullscreen = openConfig;
 				}
 				
-				// If a fullscreen dialog is left, only it stays shown among the dialogs that
-				// honour fullscreen hiding. If none is left, every open dialog is shown again.
+				// If a fullscreen dialog is left, only it and the dialogs above it on the stack
+				// stay shown among the dialogs that honour fullscreen hiding. If none is left,
+				// every open dialog is shown again.
 				if(topFullscreen != null)
 				{
 					disableMainCamera = topFullscreen.GetConfig().disableMainCamera;
+					int topIndex = _hierarchyStack.IndexOf(GetDialogType(topFullscreen.gameObject));
 					foreach(GameObject dd in dialogs.Values)
 					{
 						Common.UI.Manager.UIDialogConfigRef dialogDiref = dd.GetComponent<Common.UI.Manager.UIDialogConfigRef>();
 						if(dialogDiref == null || !dialogDiref.config.ignoreFullscreen)
-							dd.SetActive(dd == topFullscreen.gameObject);
+							dd.SetActive(_hierarchyStack.IndexOf(GetDialogType(dd)) >= topIndex);
 					}
 				}
 				else
