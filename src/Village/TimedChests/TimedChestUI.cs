@@ -135,6 +135,8 @@ namespace Village.TimedChests
 
         private void UpdateData()
         {
+            if (chest == null)
+                return;
             nameLabel.text = chest.GetName();
             descLabel.text = chest.GetDescription();
             UpdateTime(chest.GetTimeLeft());
