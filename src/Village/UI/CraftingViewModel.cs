@@ -623,7 +623,7 @@ namespace Village.UI
                     // Waits out the rest of MIN_CRAFTING_TIME on the unscaled clock, so the forge
                     // runs at least 3.5 seconds in all. For example, a start at 10.0 and an answer
                     // at 11.5 gives a delay of 3.5 - 11.5 + 10.0 = 2.0 seconds.
-                    Invoker.Invoke(CraftingDone, MIN_CRAFTING_TIME - Time.unscaledTime + craftingStartTime);
+                    Invoker.InvokeUnscaled(CraftingDone, MIN_CRAFTING_TIME - Time.unscaledTime + craftingStartTime);
                 }
             }
             else
@@ -644,7 +644,10 @@ namespace Village.UI
             }
             // Runs after the crafted item is handed to the attributes display.
             recipe.ResetLevel();
-            forgeController.EndAnimation(recipe.GetItem().Rarity);
+            if(recipe.GetItem() != null)
+            {
+                forgeController.EndAnimation(recipe.GetItem().Rarity);
+            }
 
             // Go to the next state.
             Invoker.InvokeUnscaled(SwitchToResult, 2.0f);
