@@ -118,6 +118,7 @@ namespace Village.UI {
 		}
 
 		private void OnLeftTierSelected(GameObject centeredObject) {
+			if (centeredObject == null) return;
 			OnUpdateSelectedTier (centeredObject, ref leftTier, left, right);
 			// The right side snaps to one tier above the left, clamped to Cubelets.MAX_LEVEL. At
 			// the top tier both sides land on the same tier.
