@@ -192,7 +192,11 @@ namespace Village.UI
 					mostOwned = value;
 				}
 			}
-			// If every entry is hidden, mostOwned stays null and this throws.
+			// If every entry is hidden, mostOwned stays null and nothing is centred.
+			if (null == mostOwned)
+			{
+				return;
+			}
 			centerOnChild.CenterOn((null != highestAvailable) ? highestAvailable.gameObject.transform : mostOwned.gameObject.transform);
 		}
 
