@@ -48,7 +48,7 @@ namespace Village.UI.LibraryUI
 			// unlock succeeds.
 			base.transform.localEulerAngles = this.startRot;
 			base.transform.localPosition = this.startPos;
-			LockableLibrarySkillReference component = surface.GetComponent<LockableLibrarySkillReference>();
+			LockableLibrarySkillReference component = surface != null ? surface.GetComponent<LockableLibrarySkillReference>() : null;
 			if (component != null && !component.IsUnlocked() && !component.TryToUnlock())
 			{
 				base.transform.localPosition = this.startPos;
@@ -60,7 +60,7 @@ namespace Village.UI.LibraryUI
 
 		protected override void OnDragDropMove(Vector2 delta)
 		{
-			this.lockSkill = UICamera.hoveredObject.GetComponent<LockableLibrarySkillReference>();
+			this.lockSkill = UICamera.hoveredObject != null ? UICamera.hoveredObject.GetComponent<LockableLibrarySkillReference>() : null;
 			base.OnDragDropMove(delta);
 		}
 
