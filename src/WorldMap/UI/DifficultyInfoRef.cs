@@ -217,9 +217,12 @@ namespace WorldMap.UI
 
 		// Updates the highscore amount, as well as star ratings for each dungeon
 		private void UpdateHighscores(DungeonInstance dungeonInstance) {
-			// Without a personal best the score label and stars keep whatever they showed before,
-			// possibly values from another dungeon.
-			if (!dungeonInstance.HasHighScore()) return;
+			// Without a personal best the score label and stars are reset to zero.
+			if (!dungeonInstance.HasHighScore()) {
+				scoreLabel.text = TextUtil.GetDungeonScoreText(0);
+				starRating.Set(0);
+				return;
+			}
 
 			scoreLabel.text = TextUtil.GetDungeonScoreText(dungeonInstance.personalBest.GetScore());
 			starRating.Set(dungeonInstance.GetNumberOfStars());
