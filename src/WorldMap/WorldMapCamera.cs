@@ -765,7 +765,12 @@ namespace WorldMap
 
         private void ProcessArenaAreaClicked(GameObject selectedObject)
         {
-            this.arenaArea = selectedObject.transform.GetComponentInParent<WorldMapArenaArea>();
+            WorldMapArenaArea clickedArenaArea = selectedObject.transform.GetComponentInParent<WorldMapArenaArea>();
+            if (clickedArenaArea == null)
+            {
+                return;
+            }
+            this.arenaArea = clickedArenaArea;
             
             if (this.arenaArea != null)
             {
