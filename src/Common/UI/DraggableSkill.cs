@@ -15,8 +15,8 @@ namespace Common.UI
         protected override void OnDragDropRelease(GameObject surface)
         {
             HeroOverviewViewModel component = UIExtension.GetRootUIObject(this).GetComponent<HeroOverviewViewModel>();
-            SkillReceiver receiver = surface.GetComponent<SkillReceiver>();
-            SkillReference reference = surface.GetComponent<SkillReference>();
+            SkillReceiver receiver = surface != null ? surface.GetComponent<SkillReceiver>() : null;
+            SkillReference reference = surface != null ? surface.GetComponent<SkillReference>() : null;
             // The skill came from a slot and was dropped on a skill list entry, so the source slot
             // is cleared.
             if (((this.sRec != null) && (reference != null)) && (receiver == null))
