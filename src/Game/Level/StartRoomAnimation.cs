@@ -358,6 +358,8 @@ namespace Game.Level {
 			Invoker.CancelInvoke(WaitFinished);
 			Invoker.CancelInvoke(MoveToNextNode);
 			Invoker.CancelInvoke(ScaleTutorialCollider);
+			Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(CheckForPreloaderClose);
+			Common.ObjectManager.ObjectManagerHub.Instance.DialogManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
 		}
 	}
 }
