@@ -217,6 +217,8 @@ namespace Game.Level {
 			// Pending invokes would otherwise call back into a destroyed object.
 			Invoker.CancelInvoke(this.WaitFinished);
 			Invoker.CancelInvoke(this.MoveToNextNode);
+			OM.UI.Dispatcher.RemoveListener<DialogEvent>(CheckForPreloaderClose);
+			OM.UI.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
 		}
 		
 		bool IsTriggerConditionValid () {
