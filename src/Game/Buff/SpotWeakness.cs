@@ -25,6 +25,7 @@ namespace Game.Buff {
 			if(d.crit && Common.Util.RandomUtil.Chance(rate)) {
 				this.ActivateEffect(true);
 				Game.Core.CharController cc = target.GetComponent<Game.Core.CharController>();
+				if(cc == null) return d;
 				BuffController bc = cc.GetBuffController();
 				string bName = BuffName.markedForDeath;
 				float[] val = new float[2];
