@@ -63,7 +63,7 @@ namespace Common.Tracking
             };
             eventBuilder.items = items;
             eventBuilder.revenue = itemAmount;
-            eventBuilder.Currency = currencyCode;
+            eventBuilder.Currency = venderProductD;
             MATBinding.MeasureEvent(eventBuilder);
         }
 
