@@ -27,7 +27,7 @@ namespace Common.Tracking
         
         public void TrackValueEvent(string pipoint, string marketing, double pitemCost, int currenyDAmount, string currencyTyype)
         {
-            TapjoyUnity.Tapjoy.TrackPurchase(pipoint, marketing, pitemCost, ConstantStrings.Empty);
+            TapjoyUnity.Tapjoy.TrackPurchase(pipoint, currencyTyype, pitemCost, ConstantStrings.Empty);
             TrackCurrencySpent(CURRENCY_IDs.SKULLS, currenyDAmount.ToString(), currenyDAmount.ToString(), currenyDAmount);
         }
         
