@@ -63,6 +63,14 @@ namespace Game.Tests
 			Assert.False(second.activeSelf);
 			Assert.True(login.activeSelf);
 
+			// A dialog opened above the fullscreen one stays shown when another one closes.
+			GameObject above = ui.ShowDialog(DIALOG_TYPE.ERROR_DIALOG, null);
+			PopUpUtil.ShowPopUp("notice_title", "text", null, "", DIALOG_TYPE.RETRY_CONNECTION);
+			ui.CloseDialog(DIALOG_TYPE.RETRY_CONNECTION);
+			Assert.True(above.activeSelf);
+			Assert.False(second.activeSelf);
+			ui.CloseDialog(DIALOG_TYPE.ERROR_DIALOG);
+
 			ui.CloseDialog(DIALOG_TYPE.LOGIN);
 			Assert.True(second.activeSelf);
 			Assert.Equal(DIALOG_TYPE.GENERIC_POPUP_DIALOG, ui.GetTopDialogType());
