@@ -484,6 +484,7 @@ namespace Game.Tests
 
 			Click(alchemy.modeSwitch.arrowRight.GetComponent<UIButton>());
 			Assert.True(alchemy.gemMode.enabled);
+			Assert.Equal("2/2", alchemy.modeSwitch.label.text);
 			ClickItem(alchemy.orbsView, 320);
 			Click(alchemy.gemMode.upgradeButton);
 			Assert.Equal(new[] { 320 }, ((EquipableItem)ObjectManagerHub.Instance.Static.ItemFactory.GetItemByUID(sword.GetUID())).GetGemIDs());
