@@ -47,7 +47,7 @@ public class HeroVillageController : ViewModel, IHistory {
 	}
 
 	public void OnHistoryBack() {
-		UIExtension.OpenDialogForObject(this, string.Empty);
+		UIExtension.CloseDialogForObject(this, string.Empty);
 	}
 
 	private void OpenHeroOverview() {

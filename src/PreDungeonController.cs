@@ -15,7 +15,7 @@ public class PreDungeonController : MonoBehaviour
 
   public void Close()
   {
-    this.OpenDialogForObject(string.Empty);
+    this.CloseDialogForObject(string.Empty);
   }
 
   /// <summary>

@@ -91,7 +91,7 @@ public class RedeemCouponUI : MonoBehaviour, IHistory
 
 		void Close ()
 		{
-				UIExtension.OpenDialogForObject (this, string.Empty);
+				UIExtension.CloseDialogForObject (this, string.Empty);
 		}
 	
 	/// <summary>

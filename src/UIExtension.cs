@@ -192,7 +192,7 @@ public static class UIExtension
 	/// Closes the dialog that owns this component, found through its root UI object. sourceName is
 	/// passed through to CloseDialog.
 	/// </summary>
-	public static void OpenDialogForObject( this MonoBehaviour a, string sourceName = "" )
+	public static void CloseDialogForObject( this MonoBehaviour a, string sourceName = "" )
 	{
 		// Sometimes the dialog is destroyed before close call is fired, throwing errors.
 		if ( ObjectManagerHub.Instance != null && !ObjectManagerHub.Instance.IsQuitting )

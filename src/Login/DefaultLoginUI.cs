@@ -64,7 +64,7 @@ namespace Login
 			// Unsubscribe before leaving so later events no longer change this screen's buttons.
 			Common.EventManagement.Events.Instance.RemoveListener <Toy.ToyEvent> (OnToyEvent);
 
-			UIExtension.OpenDialogForObject (this, string.Empty);
+			UIExtension.CloseDialogForObject (this, string.Empty);
 		}
 
 		private bool IsReadyToLogin ()

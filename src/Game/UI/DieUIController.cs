@@ -131,7 +131,7 @@ namespace Game.UI
                 {
                     GameManagerBase.GetInstance().floorParams.ApplyFloorParams();
                 }
-                this.OpenDialogForObject(string.Empty);
+                this.CloseDialogForObject(string.Empty);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Game.UI
                     ObjectManagerHub.Instance.currentActivity.mDungeon.AddFinalRequest(request);
                     request.Run(null);
                     Request r = GameServer.Send(request);
-                    this.OpenDialogForObject(string.Empty);
+                    this.CloseDialogForObject(string.Empty);
                     break;
                 case EliteDungeonReviveEventType.Back:
                     uiOpened = false;
@@ -215,7 +215,7 @@ namespace Game.UI
             // Set first so no revive or second exit can start while leaving.
             uiOpened = true;
             ResetMainCamera();
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
 
             // The run ends either way. A tutorial quit is tracked as a give-up instead of loading
             // the world map.

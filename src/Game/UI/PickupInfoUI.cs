@@ -30,7 +30,7 @@ namespace Game.UI
             {
                 gmBase.Resume(false, false);
             }
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
         }
 
     }

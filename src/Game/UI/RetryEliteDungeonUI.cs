@@ -47,7 +47,7 @@ namespace Game.UI
 
         void Close()
         {
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
         }
     }
 

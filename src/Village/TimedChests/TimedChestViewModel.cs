@@ -134,7 +134,7 @@ namespace Village.TimedChests
             }
             else
             {
-                UIExtension.OpenDialogForObject(this, string.Empty);
+                UIExtension.CloseDialogForObject(this, string.Empty);
             }
         }
 

@@ -29,7 +29,7 @@ namespace Village.UI {
 		}
 
 		public void OnHistoryBack() {
-			UIExtension.OpenDialogForObject(this, string.Empty);
+			UIExtension.CloseDialogForObject(this, string.Empty);
 		}
 	}
 

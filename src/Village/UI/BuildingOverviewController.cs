@@ -140,7 +140,7 @@ namespace Village.UI
         
         public void OnClose()
         {
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
         }
         
         public void Trigger(int index)

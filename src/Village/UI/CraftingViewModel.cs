@@ -694,7 +694,7 @@ namespace Village.UI
                 // Go back to the home screen.
                 case CraftingState.RecipeSelection:
                     // From recipe selection, back leaves the crafting screen entirely.
-                    UIExtension.OpenDialogForObject(this, UIConstants.BACK);
+                    UIExtension.CloseDialogForObject(this, UIConstants.BACK);
                     break;
             }
         }

@@ -134,7 +134,7 @@ namespace Village.UI {
         }
 
         /// <summary>
-        /// Only on delivery: listeners get the selected data, then OpenDialogForObject is called
+        /// Only on delivery: listeners get the selected data, then CloseDialogForObject is called
         /// with an empty name, as in OnHistoryBack.
         /// </summary>
         private void OnDraftingFinished(bool deliver) {
@@ -142,7 +142,7 @@ namespace Village.UI {
                 if (onRecruited != null) {
                     onRecruited(selectedHeroData);
                 }
-                UIExtension.OpenDialogForObject(this, string.Empty);
+                UIExtension.CloseDialogForObject(this, string.Empty);
             }
         }
 
@@ -159,7 +159,7 @@ namespace Village.UI {
         }
 
         public void OnHistoryBack() {
-            UIExtension.OpenDialogForObject(this, string.Empty);
+            UIExtension.CloseDialogForObject(this, string.Empty);
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Village.UI {
 			if(onHeroDelivered != null)
 				onHeroDelivered();
 
-			UIExtension.OpenDialogForObject(this, string.Empty);
+			UIExtension.CloseDialogForObject(this, string.Empty);
 		}
 
 		private void Reroll() {

@@ -257,7 +257,7 @@ namespace Village.UI {
 			Events.Instance.RemoveListener<SelectedUIEvent>(new Events.EventDelegate<SelectedUIEvent>(OnSelectedUIElement));
 		}
 		public void OnHistoryBack() {
-			UIExtension.OpenDialogForObject(this, string.Empty);
+			UIExtension.CloseDialogForObject(this, string.Empty);
 		}
 	}
 }

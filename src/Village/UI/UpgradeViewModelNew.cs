@@ -163,7 +163,7 @@ namespace Village.UI
             // result switches the dialog to the default target.
             if (BuildingUtil.GetOverviewData(data).buttonData[0].OpenDialog(gameObject))
             {
-                this.OpenDialogForObject(UIDialogListener.DefaultTarget);
+                this.CloseDialogForObject(UIDialogListener.DefaultTarget);
             }
         }
         

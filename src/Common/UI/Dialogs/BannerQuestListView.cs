@@ -41,7 +41,7 @@ namespace Common.UI.Dialogs
 				{
 						MessageUtil.MarkMessagesRead (MessageUtil.MessageType.NewQuest);
 						questRefs.ForEach (questRef => questRef.MarkAsOld ());
-						UIExtension.OpenDialogForObject (this, string.Empty);
+						UIExtension.CloseDialogForObject (this, string.Empty);
 				}
 
 				private void OnAccept ()

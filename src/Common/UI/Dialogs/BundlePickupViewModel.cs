@@ -211,7 +211,7 @@ namespace Common.UI.Dialogs
 
         void DelayedClose()
         {
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
         }
 
         void EnableUserInteraction(bool enable)

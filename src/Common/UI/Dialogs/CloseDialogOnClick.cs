@@ -9,7 +9,7 @@ namespace Common.UI.Dialogs
 	{
 		private void OnClick()
 		{
-			UIExtension.OpenDialogForObject(this, string.Empty);
+			UIExtension.CloseDialogForObject(this, string.Empty);
 		}
 	}
 }

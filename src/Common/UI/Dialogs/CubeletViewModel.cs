@@ -113,7 +113,7 @@ namespace Common.UI.Dialogs
 
         public void OnHistoryBack()
         {
-            UIExtension.OpenDialogForObject(this, string.Empty);
+            UIExtension.CloseDialogForObject(this, string.Empty);
         }
 
 

@@ -29,7 +29,7 @@ namespace Common.UI.Dialogs {
         ObjectManagerHub.Instance.DialogManager.SetDialogActive(DIALOG_TYPE.RETRY_CONNECTION, false);
       }
 
-      this.OpenDialogForObject(string.Empty);
+      this.CloseDialogForObject(string.Empty);
     }
     // function to show the error dialog with a custom message
     public static void Show(string message, GameObject caller) {

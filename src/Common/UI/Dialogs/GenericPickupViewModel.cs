@@ -125,7 +125,7 @@ namespace Common.UI.Dialogs
 
 		public void OnHistoryBack()
 		{
-			this.OpenDialogForObject(string.Empty);
+			this.CloseDialogForObject(string.Empty);
 		}
 	}
 }

@@ -336,7 +336,7 @@ namespace Common.UI.Dialogs
 
         public void OnHistoryBack()
         {
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
         }
 
         private void OnDisable()

@@ -257,7 +257,7 @@ namespace Common.UI.Dialogs
         /// </summary>
         public void OnHistoryBack()
         {
-            UIExtension.OpenDialogForObject(this, string.Empty);
+            UIExtension.CloseDialogForObject(this, string.Empty);
         }
 
         private void OnDestroy()

@@ -62,13 +62,13 @@ namespace Common.UI.Dialogs
         {
             // Makes the same call as a background click, then opens the shop dialog for shop 1 in
             // the normal state.
-            UIExtension.OpenDialogForObject(this, string.Empty);
+            UIExtension.CloseDialogForObject(this, string.Empty);
             ObjectManagerHub.Instance.DialogManager.ShowDialog<ShopData, ShopAndState>(DIALOG_TYPE.SHOP_DIALOG, new ShopAndState(ShopViewModel.State.Normal, ObjectManagerHub.Instance.ShopManager.GetShop(1), 0), null, string.Empty, false);
         }
 
         public void OnBgClicked()
         {
-            UIExtension.OpenDialogForObject(this, string.Empty);
+            UIExtension.CloseDialogForObject(this, string.Empty);
         }
     }
 }

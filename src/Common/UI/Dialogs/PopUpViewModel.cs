@@ -90,7 +90,7 @@ namespace Common.UI.Dialogs
 				{
 						// Passing an empty dialog name for this object is how the popup is closed
 						// here.
-						UIExtension.OpenDialogForObject (this, string.Empty);
+						UIExtension.CloseDialogForObject (this, string.Empty);
 				}
 
 				/// <summary>

@@ -86,7 +86,7 @@ namespace Common.UI.Dialogs
 				ObjectManagerHub.Instance.QuestList.ClearNewQuests(questType);
 				questRefs.ForEach(questRef => questRef.MarkAsOld());
 			}
-			UIExtension.OpenDialogForObject(this, string.Empty);
+			UIExtension.CloseDialogForObject(this, string.Empty);
 		}
 
 		public void OnHistoryBack()

@@ -288,7 +288,7 @@ namespace Common.UI.Dialogs
 
         public void GoBack()
         {
-            this.OpenDialogForObject(string.Empty);
+            this.CloseDialogForObject(string.Empty);
         }
 
 

@@ -17,7 +17,7 @@ namespace Common.UI.Elements
 			// Runs only after the new dialog has been shown.
 			if (closeCurrentDialog)
 			{
-				UIExtension.OpenDialogForObject(this, string.Empty);
+				UIExtension.CloseDialogForObject(this, string.Empty);
 			}
         }
     }

@@ -31,7 +31,7 @@ namespace Game.UI.HUDElements
 			TweenAlpha tween = UITweener.Begin<TweenAlpha>(gameObject, fadeSecs);
 			tween.from = tween.value;
 			tween.to = 0f;
-			tween.AddOnFinished(() => this.OpenDialogForObject(string.Empty));
+			tween.AddOnFinished(() => this.CloseDialogForObject(string.Empty));
 		}
 	}
 }

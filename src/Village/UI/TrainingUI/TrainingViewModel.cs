@@ -300,7 +300,7 @@ namespace Village.UI.TrainingUI
                 // Unity's null check, false when the view was destroyed while the request was
                 // pending.
                 if (this != null)
-                    UIExtension.OpenDialogForObject(this, string.Empty);
+                    UIExtension.CloseDialogForObject(this, string.Empty);
             }
         }
 
@@ -328,7 +328,7 @@ namespace Village.UI.TrainingUI
             }
             else
             {
-                UIExtension.OpenDialogForObject(this, string.Empty);
+                UIExtension.CloseDialogForObject(this, string.Empty);
             }
         }
 
