@@ -38,17 +38,17 @@ namespace Common.Util
 		public const string PercentAttribute = "percent_attribute";
 		public const string ValueAttribute = "value_attribute";
 
-		// TextUtil's time, pair, percent and count formats, under the names its calls use.
-		public const string ccdaaa9df26df06c6114ec1c1456cbf18 = "time_days_hours";
-		public const string c6e03acb1d128008428db1b844a5bef44 = "time_hours_minutes";
-		public const string cc8a80256170096c68d5e1174492de3aa = "time_minutes";
-		public const string ccdcd03041e073567aed811234250b3e7 = "time_label_format";
-		public const string c23d3d38436c5f7ff50fd0e2b1f86e1db = "pair_format";
-		public const string cbd2f3905d46672092b98f3b00159fe7d = "pair_with_key_format";
-		public const string c08c74f5f68cca613764aa74415420963 = "percent_format";
-		public const string cdf34fb71ab9c42df3165740606be284b = "count_format";
-		public const string cce4dedc4739e14ffcaa067708203ccc0 = "percent_count_format";
-		public const string c7e41ea95a87fdeb3ffada19d008bdab7 = "amount_format";
+		// TextUtil's time, pair, percent and count formats.
+		public const string TimeDaysHours = "time_days_hours";
+		public const string TimeHoursMinutes = "time_hours_minutes";
+		public const string TimeMinutes = "time_minutes";
+		public const string TimeLabelFormat = "time_label_format";
+		public const string PairFormat = "pair_format";
+		public const string PairWithKeyFormat = "pair_with_key_format";
+		public const string PercentFormat = "percent_format";
+		public const string CountFormat = "count_format";
+		public const string PercentCountFormat = "percent_count_format";
+		public const string AmountFormat = "amount_format";
 
 		/// <summary>The texts of the dungeon's start room.</summary>
 		public static class ui

@@ -75,15 +75,15 @@ namespace Common.Util
             TimeSpan timeSpan = new TimeSpan(0, 0, delay);
             if (timeSpan.Days > 0)
             {
-                return LocaUtil.Localize(LocaKeys.ccdaaa9df26df06c6114ec1c1456cbf18, "DAY", DP(timeSpan.Days), "HOUR", DP(timeSpan.Hours));
+                return LocaUtil.Localize(LocaKeys.TimeDaysHours, "DAY", DP(timeSpan.Days), "HOUR", DP(timeSpan.Hours));
             }
             else if (timeSpan.Hours > 0)
             {
-                return LocaUtil.Localize(LocaKeys.c6e03acb1d128008428db1b844a5bef44, "HOUR", DP(timeSpan.Hours), "MIN", DP(timeSpan.Minutes));
+                return LocaUtil.Localize(LocaKeys.TimeHoursMinutes, "HOUR", DP(timeSpan.Hours), "MIN", DP(timeSpan.Minutes));
             }
             else
             {
-                return LocaUtil.Localize(LocaKeys.cc8a80256170096c68d5e1174492de3aa, "MIN", DP(timeSpan.Minutes));
+                return LocaUtil.Localize(LocaKeys.TimeMinutes, "MIN", DP(timeSpan.Minutes));
             }
         }
 
@@ -187,12 +187,12 @@ namespace Common.Util
         {
             // Arguments after the key are placeholder/value pairs: the token " { " receives key
             // and " : " receives value.
-            return LocaUtil.Localize(LocaKeys.c23d3d38436c5f7ff50fd0e2b1f86e1db, " { ", key, " : ", value);
+            return LocaUtil.Localize(LocaKeys.PairFormat, " { ", key, " : ", value);
         }
 
         public static string FormatPairWithKey(string key, string value)
         {
-            return LocaUtil.Localize(LocaKeys.cbd2f3905d46672092b98f3b00159fe7d, " { ", key, " : ", value);
+            return LocaUtil.Localize(LocaKeys.PairWithKeyFormat, " { ", key, " : ", value);
         }
 
         public static string FormatFloatValue(float value)
@@ -209,13 +209,13 @@ namespace Common.Util
 
         private static string PercentText(string percentString)
         {
-            string result = LocaKeys.c08c74f5f68cca613764aa74415420963;
+            string result = LocaKeys.PercentFormat;
             return LocaUtil.Localize(result, "{", percentString);
         }
 
         public static string FormatTimeLabel(int value)
         {
-            string result = LocaKeys.ccdcd03041e073567aed811234250b3e7;
+            string result = LocaKeys.TimeLabelFormat;
             return LocaUtil.Localize(result, "{", FormatInteger(value));
         }
 
@@ -225,7 +225,7 @@ namespace Common.Util
             if (rate == 0)
                 return criticalText;
 
-            string result = LocaKeys.cdf34fb71ab9c42df3165740606be284b;
+            string result = LocaKeys.CountFormat;
             return LocaUtil.Localize(result, "VALUE", criticalText, "RATE", FormatInteger(rate));
         }
 
@@ -233,16 +233,16 @@ namespace Common.Util
         {
             string valueString;
             if (isPercent)
-                valueString = LocaKeys.cce4dedc4739e14ffcaa067708203ccc0;
+                valueString = LocaKeys.PercentCountFormat;
             else
-                valueString = LocaKeys.cdf34fb71ab9c42df3165740606be284b;
+                valueString = LocaKeys.CountFormat;
 
             return LocaUtil.Localize(valueString, "{", FormatInteger(value));
         }
 
         public static string FormatAmountLabel(int condition)
         {
-            string valueString = LocaKeys.c7e41ea95a87fdeb3ffada19d008bdab7;
+            string valueString = LocaKeys.AmountFormat;
             return LocaUtil.Localize(valueString, "{", FormatInteger(condition));
         }
 
