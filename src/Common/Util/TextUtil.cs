@@ -209,14 +209,12 @@ namespace Common.Util
 
         private static string PercentText(string percentString)
         {
-            string result = LocaKeys.PercentFormat;
-            return LocaUtil.Localize(result, "{", percentString);
+            return LocaUtil.Localize(LocaKeys.PercentFormat, "{", percentString);
         }
 
         public static string FormatTimeLabel(int value)
         {
-            string result = LocaKeys.TimeLabelFormat;
-            return LocaUtil.Localize(result, "{", FormatInteger(value));
+            return LocaUtil.Localize(LocaKeys.TimeLabelFormat, "{", FormatInteger(value));
         }
 
         public static string FormatSuffix(string criticalText, int rate)
@@ -225,8 +223,7 @@ namespace Common.Util
             if (rate == 0)
                 return criticalText;
 
-            string result = LocaKeys.CountFormat;
-            return LocaUtil.Localize(result, "VALUE", criticalText, "RATE", FormatInteger(rate));
+            return LocaUtil.Localize(LocaKeys.CountFormat, "VALUE", criticalText, "RATE", FormatInteger(rate));
         }
 
         public static string FormatCountLabel(int value, bool isPercent = false)
@@ -242,8 +239,7 @@ namespace Common.Util
 
         public static string FormatAmountLabel(int condition)
         {
-            string valueString = LocaKeys.AmountFormat;
-            return LocaUtil.Localize(valueString, "{", FormatInteger(condition));
+            return LocaUtil.Localize(LocaKeys.AmountFormat, "{", FormatInteger(condition));
         }
 
         public static string JoinWithComma(params string[] texts)
