@@ -4,6 +4,21 @@ using Common.Util;
 using Newtonsoft.Json.Linq;
 
 namespace Tutorial{
+	/// <summary>
+	/// There are no explicit values here. TutorialDungeon is 0, and inserting a member renumbers
+	/// the ones after it.
+	/// </summary>
+	public enum TutorialValue
+	{
+		TutorialDungeon,
+		IntroTutorial,
+		HeroTrained,
+		PotionTutorial,
+		RecruitTutorial,
+		PassiveSkillEquipped,
+		UltimateSkillEquipped
+	}
+
 	[Serializable]
 	public class TutorialCondition{
 		public TutorialValue valueType;
