@@ -95,11 +95,11 @@ namespace Village.UI {
 			
 			if(!selectedItem.IsEmpty()) { 
 				
-				// One unit is added to the other inventory before it is removed from this one.
-				// Each click moves a single unit.
+				// One unit is added to the other inventory before it is removed from this one, and
+				// only once it was added. Each click moves a single unit.
 				bool success = otherInventory.AddItem(selectedItem.GetItem(), 1, false);
 
-				bool removed = myInventory.RemoveItem(selectedItem.GetItem(), 1, false);
+				bool removed = success && myInventory.RemoveItem(selectedItem.GetItem(), 1, false);
 			}
 		}
 
