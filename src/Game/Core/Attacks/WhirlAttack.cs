@@ -107,6 +107,7 @@ namespace Game.Core.Attacks
 					if (num <= hitCone && vector.magnitude < damageRange * 1.3f)
 					{
 						Damage damage = CreateDamage(gameObject.GetComponent<CombatController>());
+						gameObject.GetComponent<CombatController>().TakeDamage(damage, base.gameObject, true, true);
 						// Set once so the sweep registers the player only once per attack.
 						playerHit = true;
 					}
