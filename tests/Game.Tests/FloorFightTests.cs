@@ -477,6 +477,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheLizardDashersDashHurtsTheHeroItRunsInto()
+		{
+			GameManager manager = FloorScene.Create();
+			PlayerCombatController hero = PlayerExtension.GetPlayerCombatController(manager);
+			NPCCombatController dasher = Dummy("Orc", FloorScene.SpawnPosition + new Vector3(0f, 0f, 6f));
+			dasher.transform.rotation = Quaternion.LookRotation(Vector3.back);
+			BaseAttack dash = (BaseAttack)ObjectManagerHub.Instance.Static.NPCAttackFactory.GetInstance("LizardDasher/MultiDash");
+			dasher.Attacks = new[] { dash };
+			dash.Initialize();
+			float hitpoints = hero.Hitpoints;
+			dasher.StartAttack(dash);
+			Engine.Frame();
+			dasher.CharController.GetModel().SendMessage("AttackApplyDamage");
+			Engine.RunFor(3f);
+			Assert.True(hero.Hitpoints < hitpoints);
+		}
+
+		[Fact]
 		public void TheHerosTrapPoisonsTheEnemyThatStepsInABarrelBreaksDroppingLoot()
 		{
 			GameManager manager = FloorScene.Create();

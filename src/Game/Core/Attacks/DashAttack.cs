@@ -131,6 +131,7 @@ namespace Game.Core.Attacks
 					if(directionToTarget.magnitude < hitRange)
 					{
 						Damage damage = CreateDamage();
+						target.GetComponent<CombatController>().TakeDamage(damage, gameObject, true, true);
 						playerHit = true;
 						Vector3 pushBackDir = transform.right;
 						pushBackDir.y = 0;
