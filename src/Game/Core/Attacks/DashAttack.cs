@@ -89,6 +89,7 @@ namespace Game.Core.Attacks
 			base.OnAttackCleanup ();
 			if (impactIndicator != null) {
 				impactIndicator.Recycle();
+				impactIndicator = null;
 			}
 		}
 
