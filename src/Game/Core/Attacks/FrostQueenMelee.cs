@@ -62,6 +62,7 @@ namespace Game.Core.Attacks
 			}
 
 			indicator.Recycle();
+			indicator = null;
 
 			spawnStarted = true;
 			// Origin and direction are fixed at hit time, so the line stays put if the character
