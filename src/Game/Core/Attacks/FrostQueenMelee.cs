@@ -88,7 +88,7 @@ namespace Game.Core.Attacks
 				float spawnTime = i*spawnInterval;
 				// An icicle is released on the frame whose time step crosses i*spawnInterval; a
 				// long frame can release several at once.
-				if(spawnCounter >= spawnTime && lastSpawnCounter < spawnTime)
+				if(spawnCounter > spawnTime && lastSpawnCounter <= spawnTime)
 				{
 				    // E.g. icicle 3 lands 7.5 units ahead of the origin, jittered by up to 0.3.
 				    Vector3 spawnPos = spawnStart + spawnDirection*i*spacing + MathUtil.RandomPointInCircle()*randomOffset;
