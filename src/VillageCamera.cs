@@ -76,6 +76,8 @@ public class VillageCamera : MonoBehaviour
 		lastRotation = transform.rotation.eulerAngles;
 
 		UICamera.onPress += OnPress;
+		UICamera.onDrag += OnDrag;
+		UICamera.onDragEnd += OnDragEnd;
 
 		// Checked once at Start; later quality changes do not toggle the effect.
 		GetComponent<AmplifyColorEffect>().enabled = QualityManager.qualityLevel >= QualityManager.QualityLevel.MediumQuality ? true : false;

@@ -163,6 +163,17 @@ namespace Game.Tests
 		public void ATapOnABuildingZoomsToItAndOpensItsOverviewAndClosingItZoomsBack()
 		{
 			EnterVillage();
+			// A drag across the village looks around: 20 px to the right turn the camera by half a
+			// degree, and letting go turns it back.
+			UICamera.currentTouch.pos = new Vector2(100, 100);
+			UICamera.onPress(null, true);
+			UICamera.currentTouch.pos = new Vector2(120, 100);
+			UICamera.onDrag(null, new Vector2(20, 0));
+			Assert.Equal(359.5f, camera.transform.rotation.eulerAngles.y, 3);
+			UICamera.onDragEnd(null);
+			UICamera.onPress(null, false);
+			Assert.Equal(0f, camera.transform.rotation.eulerAngles.y, 3);
+
 			UIManager ui = ObjectManagerHub.Instance.DialogManager;
 			UIDialogTrigger trigger = AddBuilding("weapon", BUILDING_IDs.WEAPON, DIALOG_TYPE.BUILDING_OVERVIEW_DIALOG);
 			Engine.Frame();
