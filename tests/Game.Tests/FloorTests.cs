@@ -695,8 +695,10 @@ namespace Game.Tests
 			Assert.True(ui.IsDialogOpen(DIALOG_TYPE.PRELOADER));
 		}
 	
-		[Fact]
-		public void OnTheFirstEntryTheHeroIsWalkedThroughTheCutscenesNodesOnce()
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void OnTheFirstEntryTheHeroIsWalkedThroughTheCutscenesNodesOnce(bool cameraTween)
 		{
 			MovePlayerBehaviour walk = null;
 			GameObject gate = null;
@@ -705,8 +707,11 @@ namespace Game.Tests
 				GameObject walkObject = new GameObject("WalkIn");
 				walkObject.SetActive(false);
 				walk = walkObject.AddComponent<MovePlayerBehaviour>();
-				walk.camTweener = walkObject.AddComponent<TweenTransform>();
-				walk.camTweener.enabled = false;
+				if (cameraTween)
+				{
+					walk.camTweener = walkObject.AddComponent<TweenTransform>();
+					walk.camTweener.enabled = false;
+				}
 				walk.waitSecsAfterStart = 0.5f;
 				gate = new GameObject("Gate");
 				ToggleBehaviour openGate = gate.AddComponent<ToggleBehaviour>();

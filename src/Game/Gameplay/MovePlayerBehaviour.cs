@@ -143,7 +143,7 @@ namespace Game.Gameplay
 
         void TweenCameraTo(Transform to)
         {
-            if (to != null)
+            if (to != null && camTweener != null)
             {
                 var cc = Common.ObjectManager.ObjectManagerHub.Instance.CameraControl;
                 // Each tween starts where the previous one ended. Before the first tween it starts
