@@ -399,6 +399,10 @@ namespace Game.Tests
 			GameObject banner = hub.DialogManager.GetDialog(DIALOG_TYPE.QUEST_DIALOG);
 			Assert.Equal(LocaUtil.Localize("quest_skulls"), banner.GetComponentInChildren<QuestRef>().questName.text);
 			Assert.True(banner.GetComponentInChildren<QuestRef>().newBadge.activeSelf);
+			// The banner stretches over the dialog's quest rows, here its one row.
+			UIWidget strip = banner.transform.Find("Banner").GetComponent<UIWidget>();
+			Assert.Same(banner.GetComponentInChildren<QuestRef>().transform, strip.leftAnchor.target);
+			Assert.Same(banner.GetComponentInChildren<QuestRef>().transform, strip.rightAnchor.target);
 			Click(banner, "Accept");
 			Assert.Empty(MessageUtil.GetMessagesOfType(MessageUtil.MessageType.NewQuest).FindAll(m => m.GetData<int>("quest_instance_id") == 1));
 

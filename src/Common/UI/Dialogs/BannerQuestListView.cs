@@ -16,12 +16,14 @@ namespace Common.UI.Dialogs
 
 				protected override void FillGrid (List<QuestInstance> questList)
 				{
-						// Anchors use the grid's children as they are before base.FillGrid runs,
-						// with a 45-unit margin on each side.
+						base.FillGrid (questList);
+
+						// Anchors use the rows that base.FillGrid just built, with a 45-unit margin
+						// on each side.
 						if (banner != null) {
-								if (questGrid.transform.childCount > 0) {
-										Transform firstQuest = questGrid.transform.GetChild (0);
-										Transform lastQuest = questGrid.transform.GetChild (questGrid.transform.childCount - 1);
+								if (questRefs.Count > 0) {
+										Transform firstQuest = questRefs [0].transform;
+										Transform lastQuest = questRefs [questRefs.Count - 1].transform;
 										banner.leftAnchor.Set (firstQuest, 0, -45);
 										banner.rightAnchor.Set (lastQuest, 1, 45);
 										banner.ResetAndUpdateAnchors ();
@@ -29,8 +31,6 @@ namespace Common.UI.Dialogs
 						}
 						if (acceptButton != null)
 								EventDelegate.Add (acceptButton.onClick, OnAccept);
-			
-						base.FillGrid (questList);
 				}
 
 				/// <summary>
