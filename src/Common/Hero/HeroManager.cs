@@ -460,7 +460,7 @@ namespace Common.Hero
 					}
 
 					//if we are dead, lets respawn
-					if(ObjectManagerHub.Instance.currentActivity.mDungeon.IsSessionFailed == false)
+					if(ObjectManagerHub.Instance.currentActivity.mDungeon == null || ObjectManagerHub.Instance.currentActivity.mDungeon.IsSessionFailed == false)
 					{
 						Game.Core.GameManager manager = Game.Core.GameManager.GetGameManagerInstance();
 						if(manager != null)
