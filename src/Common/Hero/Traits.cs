@@ -75,6 +75,10 @@ namespace Common.Hero
                     // Traits get a 1-based position: the entry at index 0 is initialised with 1.
                     traitDictionary[dataId].Init(traitData[i], i + 1);
                 }
+                else
+                {
+                    traitDictionary.Remove(dataId);
+                }
             }
             itemTraits.Clear();
             weaponTraits.Clear();
