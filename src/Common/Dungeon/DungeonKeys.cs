@@ -148,6 +148,9 @@ namespace Common.Dungeon {
 		{
 			var task = reply.Value<int>(JsonConstants.TASK_ID);
 			var isSuccess = ObjectManagerHub.Instance.HeroManager.GetOverlayStackView().IsSuccessfulNetworkReply(task);
+			if (!isSuccess) {
+				return;
+			}
 
 			DungeonKeysRestoreChangedReply(reply);
 			ObjectManagerHub.Instance.DungeonManager.ApplyDungeonList(reply);
