@@ -149,11 +149,11 @@ public partial class VisualEquipment : ViewModel {
   void UpdateEquipButtonState() {
     var msgStr = "";
     if(selectedItem != null) {
-      // Msg : Unequip 
-      msgStr = LocaUtil.GetText(AlchemyConstants.UNEQUIP_STR_LOCID);
-    } else {
       // Msg : Equip
       msgStr = LocaUtil.GetText(AlchemyConstants.EQUIP_STR_LOCID);
+    } else {
+      // Msg : Unequip 
+      msgStr = LocaUtil.GetText(AlchemyConstants.UNEQUIP_STR_LOCID);
     }
 
     // Only buttons active in the hierarchy are updated; hidden ones keep their previous label and
