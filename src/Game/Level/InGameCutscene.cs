@@ -103,7 +103,7 @@ namespace Game.Level {
 				OM.LevelControl.SpawnJoystick();
 				
 				uiManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
-				OM.LevelControl.Joystick.Enable(false);
+				OM.LevelControl.Joystick.Enable(true);
 				ui.FadeOutAndDestroy();
 				
 				OM.UI.RestoreHeroButton.Restore();
@@ -111,7 +111,7 @@ namespace Game.Level {
 			else
 			{
 				OM.LevelControl.CheckRoomLockAction(Tutorial.ActionKey.StartRoomLock);
-				OM.LevelControl.Joystick.Enable(true);
+				OM.LevelControl.Joystick.Enable(false);
 				ui = CutsceneUI.Spawn(this.gameObject);
 
 				uiManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
