@@ -193,14 +193,18 @@ namespace Game.Core
             }
 
             Vector2 axis;
-            // Both branches read the touch joystick. Only non-mobile platforms also process
-            // keyboard shortcuts.
+            // Both branches read the touch joystick. Mobile platforms add the input axes here;
+            // the others read them, with the keyboard shortcuts, in KeyboardControls, and only
+            // while the player is alive.
+            // Sources are summed, not normalised, so the magnitude can exceed 1 when several
+            // inputs are active at once.
             switch(Application.platform)
             {
                 case RuntimePlatform.Android:
                 case RuntimePlatform.IPhonePlayer:
                     axis = touchJoystick.GetAxis();
                     ProcessAxis(axis.x, axis.y);
+                    JoystickProcessing();
                 break;
                 
                 default:
@@ -209,10 +213,6 @@ namespace Game.Core
                     KeyboardControls();
                 break;
             }
-
-            // Sources are summed, not normalised, so the magnitude can exceed 1 when several
-            // inputs are active at once.
-            JoystickProcessing();
         }
 
         private void JoystickProcessing()
