@@ -51,7 +51,10 @@ namespace UIManagement
 					}
 					default:
 					{
-						return Mathf.RoundToInt(base.activeHeight * ObjectManagerHub.Instance.DialogManager.ScaleCorrection);
+						// Without the hub, no scale correction is applied here either.
+						if(ObjectManagerHub.Instance != null)
+							return Mathf.RoundToInt(base.activeHeight * ObjectManagerHub.Instance.DialogManager.ScaleCorrection);
+						return base.activeHeight;
 					}
 				}
 			}
