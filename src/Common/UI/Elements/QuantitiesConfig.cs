@@ -14,8 +14,7 @@ public class QuantitiesConfig
         m_UIManager = manager;
         IgnoreDialogs = false;
         
-        // The listener stays until the finalizer runs, and the garbage collector decides when that
-        // happens.
+        // The dispatcher holds the listener, so the finalizer can't run before Release removes it.
         m_UIManager.Dispatcher.AddListener<DialogEvent>(OnDialogEvent);
 	}
     
@@ -105,6 +104,12 @@ public class QuantitiesConfig
                 fateMeter.ShowUpgradeButtonIfFull = true;
             }
         }
+    }
+
+    public void Release()
+    {
+        m_UIManager.Dispatcher.RemoveListener<DialogEvent>(OnDialogEvent);
+        Events.Instance.RemoveListener<QuantitiesViewEvent>(UpdateSoulsDisplayOnNewElementCreated);
     }
 
     ~QuantitiesConfig()

@@ -123,7 +123,7 @@ namespace Common.UI.Elements
 		public void Shutdown()
 		{
 			if (config != null)
-				config.IgnoreDialogs = true;
+				config.Release();
 			config = null;
 		}
 	}
